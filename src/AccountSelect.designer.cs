@@ -1,0 +1,9 @@
+using Foundation;
+
+namespace EldaTro
+{
+	[Register ("AccountSelect")]
+	partial class AccountSelect
+	{
+	}
+}

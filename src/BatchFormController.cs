@@ -1,0 +1,212 @@
+using System;
+
+using AppKit;
+using EldaTro.Shared;
+using Foundation;
+
+namespace EldaTro
+{
+	/// <summary>
+	/// This class defines the Batch form controller.
+	/// </summary>
+	[Register("BatchFormController")]
+	public class BatchFormController : NSWindowController
+	{
+		#region Outlets
+
+		/// <summary>
+		/// Outlets are bound by name from the window's interface file, so renaming one or its type
+		/// requires the matching change there, or the link is not set and the property stays null.
+		/// </summary>
+		[Outlet]
+		NSTextField _briefLabel { get; set; }
+
+		/// <summary>
+		/// The underscore-prefixed text fields are captions paired with the control of the same
+		/// name without the prefix, for example this one with briefOrEventID below.
+		/// </summary>
+		[Outlet]
+		NSTextField _briefOrEventID { get; set; }
+
+		[Outlet]
+		NSTextField _briefOrEventIDError { get; set; }
+
+		[Outlet]
+		NSTextField _briefOrEventIDOptional { get; set; }
+
+		[Outlet]
+		NSTextField _eventType { get; set; }
+
+		[Outlet]
+		NSTextField _fixedName { get; set; }
+
+		[Outlet]
+		NSTextField _name { get; set; }
+
+		[Outlet]
+		NSTextField _note { get; set; }
+
+		[Outlet]
+		NSTextField _noteOptional { get; set; }
+
+		[Outlet]
+		NSTextField _type { get; set; }
+
+		[Outlet]
+		NSTextField briefOrEventID { get; set; }
+
+		[Outlet]
+		NSButton cancel { get; set; }
+
+		[Outlet]
+		NSTextField errors { get; set; }
+
+		/// <summary>
+		/// Three status image views share one type, so name, type and event checks can show their
+		/// results in the same way.
+		/// </summary>
+		[Outlet]
+		NSDMImageView eventIDStatus { get; set; }
+
+		[Outlet]
+		NSPopUpButton eventType { get; set; }
+
+		[Outlet]
+		NSImageView exclusive { get; set; }
+
+		[Outlet]
+		NSButton move { get; set; }
+
+		[Outlet]
+		NSTextField name { get; set; }
+
+		[Outlet]
+		NSDMImageView nameStatus { get; set; }
+
+		[Outlet]
+		NSTextView note { get; set; }
+
+		[Outlet]
+		NSButton ok { get; set; }
+
+		[Outlet]
+		NSTextField selectedRights { get; set; }
+
+		[Outlet]
+		NSTextField selectedType { get; set; }
+
+		[Outlet]
+		NSSegmentedControl type { get; set; }
+
+		[Outlet]
+		NSDMImageView typeStatus { get; set; }
+
+		#endregion
+		#region Public methods
+
+		/// <summary>
+		/// Sets the batch data file (leave NULL for new or file for edit).
+		/// </summary>
+		public Batch Batch { get; set; } = null;
+
+		/// <summary>
+		/// Shows the window.
+		/// </summary>
+		public override void ShowWindow(NSObject sender)
+		{
+			// Call the parent
+			base.ShowWindow(sender);
+		}
+
+		/// <summary>
+		/// Raised when the window is loaded.
+		/// </summary>
+		public override void WindowDidLoad()
+		{
+			// Call the parent
+			base.WindowDidLoad();
+
+		}
+		#endregion
+		#region Hidden methods
+
+		/// <summary>
+		/// Releases the unmanaged resources used.
+		/// </summary>
+		private void ReleaseDesignerOutlets()
+		{
+			// Dispose of objects
+			ok?.Dispose();
+			// Each outlet is disposed and then set to null, so calling this method a second time
+			// only hits the null checks and does not dispose a native object twice.
+			ok = null;
+			cancel?.Dispose();
+			cancel = null;
+			briefOrEventID?.Dispose();
+			briefOrEventID = null;
+			eventType?.Dispose();
+			eventType = null;
+			errors?.Dispose();
+			errors = null;
+			eventIDStatus?.Dispose();
+			eventIDStatus = null;
+			// Every outlet declared above is released here; a newly added outlet must be added to
+			// this list as well, or its native object is not disposed by this method.
+			_fixedName?.Dispose();
+			_fixedName = null;
+			move?.Dispose();
+			move = null;
+			_name?.Dispose();
+			_name = null;
+			name?.Dispose();
+			name = null;
+			nameStatus?.Dispose();
+			nameStatus = null;
+			note?.Dispose();
+			note = null;
+			_briefLabel?.Dispose();
+			_briefLabel = null;
+			_briefOrEventID?.Dispose();
+			_briefOrEventID = null;
+			_briefOrEventIDError?.Dispose();
+			_briefOrEventIDError = null;
+			_briefOrEventIDOptional?.Dispose();
+			_briefOrEventIDOptional = null;
+			_eventType?.Dispose();
+			_eventType = null;
+			_type?.Dispose();
+			_type = null;
+			exclusive?.Dispose();
+			exclusive = null;
+			selectedRights?.Dispose();
+			selectedRights = null;
+			selectedType?.Dispose();
+			selectedType = null;
+			type?.Dispose();
+			type = null;
+			typeStatus?.Dispose();
+			typeStatus = null;
+			_noteOptional?.Dispose();
+			_noteOptional = null;
+			_note?.Dispose();
+			_note = null;
+		}
+
+		/// <summary>
+		/// Occurs when the close button is pressed.
+		/// </summary>
+		/// <param name="s">The sender of the event.</param>
+		/// <param name="e">The parameter is not used for this event.</param>
+		private void OnCloseClicked(object s, EventArgs e) => CloseForm();
+		/// <summary>
+		/// Closes this form.
+		/// </summary>
+		private void CloseForm()
+		{
+			// Close this window
+			Window.Close();
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,19 @@
+using Foundation;
+using System.CodeDom.Compiler;
+
+namespace EldaTro
+{
+	partial class BoardList
+	{
+		[Outlet]
+		NSDMSplitView splitView { get; set; }
+
+		void ReleaseDesignerOutlets ()
+		{
+			if (splitView != null) {
+				splitView.Dispose ();
+				splitView = null;
+			}
+		}
+	}
+}

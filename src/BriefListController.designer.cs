@@ -1,0 +1,95 @@
+using AppKit;
+using Foundation;
+using WebKit;
+using System.Runtime.CompilerServices;
+
+namespace EldaTro
+{
+	[Register ("BriefListController")]
+	partial class BriefListController
+	{
+		[Outlet]
+		NSDMTableView grid { get; set; }
+
+		[Outlet]
+		AppKit.NSTextField itemCount { get; set; }
+
+		[Outlet]
+		AppKit.NSSplitView mainSplitter { get; set; }
+
+		[Outlet]
+		AppKit.NSSegmentedControl mediaType { get; set; }
+
+		[Outlet]
+		AppKit.NSSegmentedControl mode { get; set; }
+
+		[Outlet]
+		AppKit.NSTabView previewSelector { get; set; }
+
+		[Outlet]
+		AppKit.NSSlider previewSlider { get; set; }
+
+		[Outlet]
+		AppKit.NSSegmentedControl type { get; set; }
+
+		[Outlet]
+		WebKit.WebView webViewInfo { get; set; }
+
+		[Outlet]
+		WebKit.WebView webViewStats { get; set; }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void ReleaseDesignerOutlets ()
+        {
+            if (grid != null) {
+                grid.Dispose ();
+                grid = null;
+            }
+
+            if (itemCount != null) {
+                itemCount.Dispose ();
+                itemCount = null;
+            }
+
+            if (mainSplitter != null) {
+                mainSplitter.Dispose ();
+                mainSplitter = null;
+            }
+
+            if (mediaType != null) {
+                mediaType.Dispose ();
+                mediaType = null;
+            }
+
+            if (mode != null) {
+                mode.Dispose ();
+                mode = null;
+            }
+
+            if (previewSelector != null) {
+                previewSelector.Dispose ();
+                previewSelector = null;
+            }
+
+            if (previewSlider != null) {
+                previewSlider.Dispose ();
+                previewSlider = null;
+            }
+
+            if (type != null) {
+                type.Dispose ();
+                type = null;
+            }
+
+            if (webViewInfo != null) {
+                webViewInfo.Dispose ();
+                webViewInfo = null;
+            }
+
+            if (webViewStats != null) {
+                webViewStats.Dispose ();
+                webViewStats = null;
+            }
+        }
+	}
+}

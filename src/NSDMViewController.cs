@@ -1,0 +1,75 @@
+#nullable disable warnings
+using Foundation;
+using AppKit;
+
+using EldaTro.Shared;
+
+namespace EldaTro
+{
+	/// <summary>
+	/// Base for the panes. AwakeFromNib clears observers, then runs OnAwakeFromNib, then Load, so a
+	/// subclass registers its observers once per awake.
+	/// </summary>
+	public abstract class NSDMViewController : NSViewController
+	{
+	  public virtual void SelectItem(PersistableObject item)
+	  {
+			if (item is null)
+				return;
+
+			var openItems = Properties.Settings.Default.OpenItemOrFolderDefault;
+
+			// A null setting means ask the user. Open or Folder is saved, so later calls skip the
+			// alert. Cancel saves nothing, so the question comes back next time.
+			if (openItems is null)
+			{
+				var alert = new NSAlert { MessageText = item.Name ?? string.Empty };
+
+				alert.AddButton(LocalizationKeys.OpenItems.Localized());
+				alert.AddButton(LocalizationKeys.OpenFolder.Localized());
+				alert.AddButton(LocalizationKeys.Cancel.Localized());
+
+				var choice = alert.RunModal();
+
+				if (choice == (long) NSAlertButtonReturn.Third)
+					return;
+
+				openItems = choice == (long) NSAlertButtonReturn.First;
+
+				Properties.Settings.Default.OpenItemOrFolderDefault = openItems;
+				Properties.Settings.Default.     Save();
+			}
+
+			// true opens the item itself. false reveals it in Finder.
+			if (openItems ?? false)
+				item.URL.AsURL().Perform();
+			else
+				item.URL.AsURL().RevealInFinder();
+	  }
+
+	  public virtual void SetPreviewMode(PreviewMode mode) => Preview.Show(mode);
+
+	  public override void AwakeFromNib()
+	  {
+			base.AwakeFromNib();
+
+			this.RemoveObservers();									// neccessary installing a handler for AwakeFromNib notification outside its control
+
+			OnAwakeFromNib();
+
+			Load();
+		}
+
+	  public void Load() => OnLoad();
+
+		public void Unload() => OnUnload();
+
+		public abstract void Refresh();
+
+		protected abstract void OnAwakeFromNib();
+		
+		protected abstract void OnLoad();
+		
+		protected abstract void OnUnload();
+	}
+}

@@ -1,0 +1,444 @@
+using System;
+using AppKit;
+using Foundation;
+using System.Runtime.CompilerServices;
+using ObjCRuntime;
+using System.Collections.Generic;
+using CoreGraphics;
+using SkiaSharp;
+using NReco.VideoConverter;
+using static System.Net.Mime.MediaTypeNames;
+using System.Net.Security;
+using System.Text.Json;
+using System.Security.Policy;
+using NReco.VideoInfo;
+using System.Text.Json.Serialization;
+
+/// <summary>
+/// Maps each member of enum T by its integer value, built once per T by the static constructor.
+/// </summary>
+public static class Enum<T> where T : struct
+{
+    public static readonly Dictionary<int, T> Values;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static Enum()
+    {
+        Values = new Dictionary<int, T>();
+        // A second member sharing an integer value makes Dictionary.Add throw, which surfaces as a
+        // TypeInitializationException on first use of Enum<T>.
+        foreach (var typevalue in Enum.GetValues(typeof(T)))
+        {
+            // The cast to int unboxes, so it only succeeds for enums whose underlying type is int;
+            // other underlying types throw InvalidCastException here.
+            Values.Add((int)typevalue, (T)typevalue);
+        }
+    }
+}
+
+namespace EldaTro
+{
+    internal static class MainClass
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Main (string[] args)
+        {	
+		}
+
+	}
+
+		
+	/// <summary>
+	/// The registered Objective-C name must match the class name referenced from the main menu nib.
+	/// </summary>
+	[Register ("AppDelegate")]
+	public class AppDelegate : NSApplicationDelegate
+	{
+        /// <summary>
+        /// System.Threading.Timer fires on a thread-pool thread, so any AppKit work it triggers
+        /// must be moved back to the main thread.
+        /// </summary>
+        System.Threading.Timer Timer;
+
+        /// <summary>
+        /// Drops every outlet reference so the managed wrappers no longer keep the native menu
+        /// objects alive; each new outlet needs a matching line here.
+        /// </summary>
+        void ReleaseDesignerOutlets ()
+        {
+            this.menuAbout = null;
+            this.menuAddFiles = null;
+
+            this.menuBackup = null;
+ this.menuBringAllToFront = null;
+
+            this.menuCheckGrammarWithSpelling = null;
+
+            this.menuCheckSoftUpdate = null;
+
+            this.menuCheckSpelling = null;
+
+            this.menuCheckSpellingWhileTyping = null;
+
+            this.menuCopy = null;
+
+            this.menuCreateBatch = null;
+
+            this.menuCut = null;
+
+            this.menuDelete = null;
+
+            this.menuEdit = null;
+
+            this.menuExport = null;
+
+            this.menuFile = null;
+
+            this.menuFind = null;
+
+            this.menuGettingStarted = null;
+
+            this.menuGoToESP = null;
+
+            this.menuHelp = null;
+
+            this.menuHideEldaTro = null;
+
+            this.menuHideOthers = null;
+
+            this.menuItemEdit = null;
+
+            this.menuItemFile = null;
+
+            this.menuItemHelp = null;
+
+            this.menuItemSpeech = null;
+
+            this.menuItemSpellingAndGrammar = null;
+
+            this.menuItemSubstitutions = null;
+
+            this.menuItemWindow = null;
+
+            this.menuMinimize = null;
+
+            this.menuPaste = null;
+
+            this.menuPreferences = null;
+
+            this.menuQuit = null;
+
+            this.menuRedo = null;
+            this.menuSelectAll = null;
+
+            this.menuShowAll = null;
+
+            this.menuShowSpelling = null;
+
+            this.menuSmartCopyPaste = null;
+
+            this.menuSmartLinks = null;
+
+            this.menuSmartQuotes = null;
+
+            this.menuSpeech = null;
+
+            this.menuSpellingAndGrammar = null;
+
+            this.menuStartSpeaking = null;
+
+            this.menuStopSpeaking = null;
+
+            this.menuSubstitutions = null;
+
+            this.menuUndo = null;
+
+            this.menuWindow = null;
+
+            this.menuZoom = null;
+
+        }
+        /// <summary>
+        /// Outlets are assigned from the nib at load time and are null until then.
+        /// </summary>
+        [Outlet]
+        NSMenuItem menuAbout { get; set; }
+
+        [Outlet]
+        NSMenuItem menuAddFiles { get; set; }
+
+        [Outlet]
+        NSMenuItem menuBackup { get; set; }
+
+        [Outlet]
+        NSMenuItem menuBringAllToFront { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCheckGrammarWithSpelling { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCheckSoftUpdate { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCheckSpelling { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCheckSpellingWhileTyping { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCopy { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCreateBatch { get; set; }
+
+        [Outlet]
+        NSMenuItem menuCut { get; set; }
+
+        [Outlet]
+        NSMenuItem menuDelete { get; set; }
+
+        [Outlet]
+        NSMenuItem menuEdit { get; set; }
+
+        [Outlet]
+        NSMenuItem menuExport { get; set; }
+
+        [Outlet]
+        NSMenuItem menuFile { get; set; }
+
+        [Outlet]
+        NSMenuItem menuFind { get; set; }
+
+        [Outlet]
+        NSMenuItem menuGettingStarted { get; set; }
+
+        [Outlet]
+        NSMenuItem menuGoToESP { get; set; }
+
+        [Outlet]
+        NSMenuItem menuHelp { get; set; }
+
+        [Outlet]
+        NSMenuItem menuHideEldaTro { get; set; }
+
+        [Outlet]
+        NSMenuItem menuHideOthers { get; set; }
+
+        /// <summary>
+        /// These outlets hold submenus, so they are typed NSMenu rather than NSMenuItem.
+        /// </summary>
+        [Outlet]
+        NSMenu menuItemEdit { get; set; }
+
+        [Outlet]
+        NSMenu menuItemFile { get; set; }
+
+        [Outlet]
+        NSMenu menuItemHelp { get; set; }
+
+        [Outlet]
+        NSMenu menuItemSpeech { get; set; }
+
+        [Outlet]
+        NSMenu menuItemSpellingAndGrammar { get; set; }
+
+        [Outlet]
+        NSMenu menuItemSubstitutions { get; set; }
+
+        [Outlet]
+        NSMenu menuItemWindow { get; set; }
+
+        [Outlet]
+        NSMenuItem menuMinimize { get; set; }
+
+        [Outlet]
+        NSMenuItem menuPaste { get; set; }
+
+        [Outlet]
+        NSMenuItem menuPreferences { get; set; }
+
+        [Outlet]
+        NSMenuItem menuQuit { get; set; }
+
+        [Outlet]
+        NSMenuItem menuRedo { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSelectAll { get; set; }
+
+        [Outlet]
+        NSMenuItem menuShowAll { get; set; }
+
+        [Outlet]
+        NSMenuItem menuShowSpelling { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSmartCopyPaste { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSmartLinks { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSmartQuotes { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSpeech { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSpellingAndGrammar { get; set; }
+
+        [Outlet]
+        NSMenuItem menuStartSpeaking { get; set; }
+
+        [Outlet]
+        NSMenuItem menuStopSpeaking { get; set; }
+
+        [Outlet]
+        NSMenuItem menuSubstitutions { get; set; }
+
+        
+
+        [Outlet]
+        NSMenuItem menuUndo { get; set; }
+
+        [Outlet]
+        NSMenuItem menuWindow { get; set; }
+
+        [Outlet]
+        NSMenuItem menuZoom { get; set; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+            public AppDelegate ()
+		{
+		}
+			
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		public override void WillFinishLaunching (Foundation.NSNotification notification)
+		{			
+		}
+
+        [MethodImpl (MethodImplOptions.NoInlining)]
+		public override void DidFinishLaunching (NSNotification notification)
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void WillTerminate (NSNotification notification)
+        {
+
+        }
+
+        // Runtime
+        [MethodImpl (MethodImplOptions.NoInlining)]
+		protected void InitRuntime ()
+		{
+
+		}
+
+			
+		[MethodImpl (MethodImplOptions.NoInlining)]
+		protected void LocalizeMenu ()
+		{
+		}
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        void UndoHandler_StatusChanged(string change, int undoCount, int redoCount)
+        {
+        }
+
+    }
+
+
+    public partial class SourceListDataSource : NSOutlineViewDataSource
+    {
+        /// <summary>
+        /// Backs the top level of the outline; it must be assigned before the view first asks for
+        /// rows, or the count lookup throws.
+        /// </summary>
+        public List<SourceListItem> Items;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+            public SourceListDataSource(SourceListView controller)
+        {
+
+            Print("ItemsChanged event subscribed by .ctor");
+        }
+
+        [Export("outlineView:numberOfChildrenOfItem:")]
+        public nint GetChildrenCount(NSOutlineView outlineView, NSObject item)
+        {
+            // A null item is the outline view asking for the root level, so the count comes from
+            // Items; any item that is not a ReloadableSourceListItem is also answered from Items.
+            if (item == null || item as ReloadableSourceListItem == null)
+            {
+                return Items.Count;
+            }
+            else
+            {
+                return ((ReloadableSourceListItem)item).Children.Count;
+            }
+        }
+
+        [Export("outlineView:child:ofItem:")]
+        public NSObject GetChild(NSOutlineView outlineView, nint childIndex, NSObject item)
+        {
+            // Same split as GetChildrenCount: null or a non-Reloadable item indexes into Items, so
+            // the two methods must agree or the view will index past the end.
+            if (item == null || item as ReloadableSourceListItem == null)
+            {
+                // childIndex is trusted to be below the count returned for the same item; an
+                // out-of-range index throws from the List indexer.
+                return Items[(int)childIndex];
+            }
+            else
+            {
+                ReloadableSourceListItem parent = item as ReloadableSourceListItem;
+                return parent.Children[(int)childIndex];
+            }
+        }
+
+        [Export("outlineView:isItemExpandable:")]
+        public bool ItemExpandable(NSOutlineView outlineView, NSObject item)
+        {
+            // Expandable exactly when the item reports one or more children; a non-Reloadable item
+            // is answered with the root count, so such items expand whenever Items is non-empty.
+            return GetChildrenCount(outlineView, item) > 0 as bool? ?? false;
+        }
+    }
+
+
+    public class SourceListDelegate : NSOutlineViewDelegate
+    {
+
+        private SourceListView _controller;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SourceListDelegate(SourceListView controller)
+        {
+            // Kept for use by selection handling on the owning source list view.
+            _controller = controller;
+        }
+
+        [Export("outlineView:isGroupItem:")]
+        public bool IsGroupItem(NSOutlineView outlineView, NSObject item)
+        {
+            // Items that are not SourceListItem, including null, are never drawn as group rows.
+            return (item as SourceListItem)?.IsGroupItem ?? false;
+        }
+
+        [Export("outlineView:shouldSelectItem:")]
+        public bool ShouldSelectItem(NSOutlineView outlineView, NSObject item)
+        {
+            // Group headings return false so they cannot be selected; anything that is not a
+            // SourceListItem is selectable.
+            return !((item as SourceListItem)?.IsGroupItem ?? false);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+            public override void SelectionDidChange(NSNotification notification)
+        {
+        }
+    }
+
+
+}

@@ -1,0 +1,76 @@
+using Foundation;
+using System.CodeDom.Compiler;
+using AppKit;
+using CoreGraphics;
+using WebKit;
+
+namespace EldaTro
+{
+	partial class ReviewListController
+	{
+		[Outlet]
+		NSDMTableView grid { get; set; }
+
+
+		[Outlet]
+		NSTextField itemCount { get; set; }
+
+
+		[Outlet]
+		NSSplitView mainSplitter { get; set; }
+
+
+		[Outlet]
+		NSSegmentedControl mode { get; set; }
+
+
+		[Outlet]
+		NSTabView previewSelector { get; set; }
+
+
+		[Outlet]
+		NSSlider previewSlider { get; set; }
+
+
+		[Outlet]
+		WebView webView { get; set; }
+
+		void ReleaseDesignerOutlets ()
+		{
+			if (grid != null) {
+				grid.Dispose ();
+				grid = null;
+			}
+
+			if (itemCount != null) {
+				itemCount.Dispose ();
+				itemCount = null;
+			}
+
+			if (mainSplitter != null) {
+				mainSplitter.Dispose ();
+				mainSplitter = null;
+			}
+
+			if (mode != null) {
+				mode.Dispose ();
+				mode = null;
+			}
+
+			if (previewSelector != null) {
+				previewSelector.Dispose ();
+				previewSelector = null;
+			}
+
+			if (previewSlider != null) {
+				previewSlider.Dispose ();
+				previewSlider = null;
+			}
+
+			if (webView != null) {
+				webView.Dispose ();
+				webView = null;
+			}
+		}
+	}
+}

@@ -1,0 +1,73 @@
+using System;
+using AppKit;
+using CoreGraphics;
+using Foundation;
+using System.Timers;
+using EldaTro.Shared;
+
+namespace EldaTro
+{
+	/// <summary>
+	/// Adapts an NSSegmentedControl as a multiple-choice control; each segment index maps to one
+	/// choice.
+	/// </summary>
+	public class SegmentsMultiVM : VM, IMultiChoiceVM
+    {
+		protected NSSegmentedControl SegmentedControl;
+
+		public event VM.EventHandler SelectionChanged = delegate { };
+
+        public event VM.EventHandler LostFocus = delegate { };
+
+		public SegmentsMultiVM (NSSegmentedControl segmentedControl)
+		{
+			this.SegmentedControl = segmentedControl;
+
+            // Activated fires on user clicks, not when SetState changes selection in code.
+            this.SegmentedControl.Activated += SegmentedControl_Activated;
+        }
+
+        void SegmentedControl_Activated(object s, EventArgs e)
+        {
+            this.SelectionChanged(s, e);
+        }
+
+        public bool Enabled
+		{
+			set{
+				this.SegmentedControl.Enabled = value;
+			}
+		}
+		public bool Visible { set { this.SegmentedControl.Hidden = !value; } }
+
+		public string BackgroundColor {
+			set {
+			}
+		}
+
+		public string Placeholder {
+			set {
+			}
+		}
+
+        /// <summary>
+        /// Index is the zero-based segment position; it must be within the control's segment count.
+        /// </summary>
+        public void SetText(int idx, string txt)
+        {
+            this.SegmentedControl.SetLabel(txt, idx);
+        }
+
+        public void SetTooltip(int idx, string txt)
+        {
+        }
+
+        /// <summary>
+        /// Sets one segment's selection without raising SelectionChanged.
+        /// </summary>
+        public void SetState(int idx, bool selected)
+        {
+            this.SegmentedControl.SetSelected(selected, idx);
+        }
+    }
+}

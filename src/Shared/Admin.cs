@@ -1,0 +1,993 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// Root object for user settings, credentials, sync timestamps and account data, written by the
+	/// persistence layer.
+	/// </summary>
+	public class Admin : PersistableRootObject
+	{
+		#region delegates
+
+		/// <summary>
+		/// Delegate for the ActiveBatchChanged event.
+		/// </summary>
+		public delegate void ActiveBatchEventHandler();
+
+		/// <summary>
+		/// Delegate for the CredentialsChanged event.
+		/// </summary>
+		public delegate void CredentialsEventHandler();
+
+		/// <summary>
+		/// Delegate for the KeywordingChanged event.
+		/// </summary>
+		public delegate void KeywordingEventHandler();
+
+		#endregion
+
+
+		#region events
+
+		/// <summary>
+		/// Handlers of <see cref="ActiveBatchChanged"/>.
+		/// </summary>
+		private ActiveBatchEventHandler activeBatchChanged;
+
+		/// <summary>
+		/// Handlers of <see cref="CredentialsChanged"/>.
+		/// </summary>
+		private CredentialsEventHandler credentialsChanged;
+
+		/// <summary>
+		/// Handlers of <see cref="KeywordingChanged"/>.
+		/// </summary>
+		private KeywordingEventHandler keywordingChanged;
+
+		#endregion
+
+
+		#region constants
+
+		/// <summary>
+		/// Default Shoot Country Mode
+		/// </summary>
+		private readonly ShootCountryMode DefaultShootCountryMode;
+
+
+		/// <summary>
+		/// Login data for ESP.
+		/// </summary>
+		public LoginData ESPLoginData;
+
+
+		/// <summary>
+		/// ESP credentials as they are sent as part of the login data.
+		/// This has been obsoleted by promoting <see cref="UserID"/> to a separate field.
+		/// </summary>
+		private Credentials ESPCredentials_Obsolete;
+
+
+		/// <summary>
+		/// <see cref="ACMCredentials"/>.
+		/// </summary>
+		public Credentials ACMCredentials;
+
+
+		/// <summary>
+		/// <see cref="ISTOCKCredentials"/>.
+		/// </summary>
+		public Credentials ISTOCKCredentials;
+
+
+		/// <summary>
+		/// <see cref="GETTYCredentials"/>.
+		/// </summary>
+		public Credentials GETTYCredentials;
+
+
+		/// <summary>
+		/// See <see cref="CreativeStillDefault"/>.
+		/// </summary>
+		public AdminTypeFlags CreativeStill;
+
+
+		/// <summary>
+		/// See <see cref="EditorialStillDefault"/>.
+		/// </summary>
+		public AdminTypeFlags EditorialStill;
+
+
+		/// <summary>
+		/// See <see cref="CreativeIllustrationDefault"/>.
+		/// </summary>
+		public AdminTypeFlags CreativeIllustration;
+
+
+		/// <summary>
+		/// See <see cref="CreativeVideoDefault"/>.
+		/// </summary>
+		public AdminTypeFlags CreativeVideo;
+
+
+		/// <summary>
+		/// See <see cref="EditorialVideoDefault"/>.
+		/// </summary>
+		public AdminTypeFlags EditorialVideo;
+
+
+		/// <summary>
+		/// Default <see cref="CreativeStill"/>.
+		/// </summary>
+		protected const AdminTypeFlags CreativeStillDefault = AdminTypeFlags.CopyFileOnImport;
+
+
+		/// <summary>
+		/// Default <see cref="EditorialStill"/>.
+		/// </summary>
+		protected const AdminTypeFlags EditorialStillDefault = AdminTypeFlags.CopyFileOnImport;
+
+
+		/// <summary>
+		/// Default <see cref="CreativeIllustration"/>.
+		/// </summary>
+		protected const AdminTypeFlags CreativeIllustrationDefault = AdminTypeFlags.CopyFileOnImport;
+
+
+		/// <summary>
+		/// Default <see cref="CreativeVideo"/>.
+		/// </summary>
+		protected const AdminTypeFlags CreativeVideoDefault = AdminTypeFlags.None;
+
+
+		/// <summary>
+		/// Default <see cref="EditorialVideo"/>.
+		/// </summary>
+		protected const AdminTypeFlags EditorialVideoDefault = AdminTypeFlags.None;
+
+		#endregion
+
+
+
+
+		#region persisted fields
+
+		/// <summary>
+		/// <see cref="AdminFlags"/>.
+		/// </summary>
+		public AdminFlags Flags;
+
+
+		/// <summary>
+		/// User roles as present in ESP.
+		/// </summary>
+		public Roles Roles;
+
+
+		/// <summary>
+		/// Field restrictions.
+		/// </summary>
+		public FieldRestrictions FieldRestrictions;
+
+
+		/// <summary>
+		/// Session information
+		/// </summary>
+		public Session Session;
+
+
+		/// <summary>
+		/// Information for suggesting new keywords / examining the user-supplied keywording database
+		/// </summary>
+		public KeywordSuggestions KeywordSuggestions;
+
+
+		/// <summary>
+		/// Information about export content/structure.
+		/// </summary>
+		public Export Export;
+
+
+		/// <summary>
+		/// The website name.
+		/// </summary>
+		public string Domain;
+
+
+		/// <summary>
+		/// User tier.
+		/// </summary>
+		public string Tier;
+
+
+		/// <summary>
+		/// Contributor ID.
+		/// </summary>
+		public string UserID;
+
+
+		/// <summary>
+		/// Common identifier used for the contributor across the ESP platform.
+		/// </summary>
+		public string IntegrationID;
+
+
+		/// <summary>
+		/// Contributor vendor id of the user - ref:integration_core_user_activity
+		/// </summary>
+		public string VendorID;
+
+
+		/// <summary>
+		/// Contributor signatory id - ref:integration_core_agreement
+		/// </summary>
+		public string SignatoryID;
+
+
+		/// <summary>
+		/// Username as used while running EldaTro.
+		/// </summary>
+		public string ReportedUsername;
+
+
+		/// <summary>
+		/// istock username only used when running as gtystock domain. 
+		/// </summary>
+		public string IstockUsername;
+
+
+		/// <summary>
+		/// istock userid -  used when running as gtystock domain. 
+		/// </summary>
+		public string IstockUserID;
+
+		/// <summary>
+		/// Email of the member.
+		/// </summary>
+		public string Email;
+
+
+		/// <summary>
+		/// First Name of member.
+		/// </summary>
+		public string FirstName;
+
+
+		/// <summary>
+		/// Last name of member.
+		/// </summary>
+		public string LastName;
+
+
+		/// <summary>
+		/// <see cref="AdminYTDDownloadsImageFieldID"/>.
+		/// </summary>
+		public int YTDDownloadsImage;
+
+
+		/// <summary>
+		/// <see cref="AdminYTDDownloadsIllustrationFieldID"/>.
+		/// </summary>
+		public int YTDDownloadsIllustration;
+
+
+		/// <summary>
+		/// <see cref="AdminYTDDownloadsVideoFieldID"/>.
+		/// </summary>
+		public int YTDDownloadsVideo;
+
+
+		/// <summary>
+		/// Royalty of images for the current month fetched from ESP.
+		/// </summary>
+		public int RoyaltyRateImage;
+
+
+		/// <summary>
+		/// Royalty of illustrations for the current month fetched from ESP.
+		/// </summary>
+		public int RoyaltyRateIllustration;
+
+
+		/// <summary>
+		/// Royalty of videos for the current month fetched from ESP.
+		/// </summary>
+		public int RoyaltyRateVideo;
+
+
+		/// <summary>
+		/// User city.
+		/// </summary>
+		public string UserCity;
+
+
+		/// <summary>
+		/// User state.
+		/// </summary>
+		public string UserState;
+
+
+		/// <summary>
+		/// User zip/postal code.
+		/// </summary>
+		public string UserZIP;
+
+
+		/// <summary>
+		/// User contry.
+		/// </summary>
+		public string UserCountry;
+
+
+		/// <summary>
+		/// Last path used while adding assets.
+		/// </summary>
+		public string LastPathAddAsset_CreativeStill;
+
+
+		/// <summary>
+		/// Last path used while adding assets.
+		/// </summary>
+		public string LastPathAddAsset_CreativeVideo;
+
+
+		/// <summary>
+		/// Last path used while adding assets.
+		/// </summary>
+		public string LastPathAddAsset_CreativeIllustration;
+
+
+		/// <summary>
+		/// Last path used while adding assets.
+		/// </summary>
+		public string LastPathAddAsset_EditorialStill;
+
+
+		/// <summary>
+		/// Last path used while adding assets.
+		/// </summary>
+		public string LastPathAddAsset_EditorialVideo;
+
+
+		/// <summary>
+		/// Last path used while adding releases.
+		/// </summary>
+		public string LastPathAddRelease;
+
+
+		/// <summary>
+		/// Last path used while saving assets. Doubled-up in export settings
+		/// </summary>
+		public string LastPathExport;
+
+
+		/// <summary>
+		/// Last path used in statements tab.
+		/// </summary>
+		public string LastPathStatements;
+
+
+		/// <summary>
+		/// Count of contributions that are in the portfolio.
+		/// </summary>
+		public int OfficialIstockImagePortfolioCount;
+
+
+		/// <summary>
+		/// Count of contributions that are in the portfolio.
+		/// </summary>
+		public int OfficialIstockVideoPortfolioCount;
+
+
+		/// <summary>
+		/// Count of contributions that are in the portfolio.
+		/// </summary>
+		public int OfficialGettyImagePortfolioCount;
+
+
+		/// <summary>
+		/// Count of contributions that are in the portfolio.
+		/// </summary>
+		public int OfficialGettyVideoPortfolioCount;
+
+
+		/// <summary>
+		/// Shoot country mode.
+		/// </summary>
+		public ShootCountryMode ShootCountryMode;
+
+
+		/// <summary>
+		/// Current shoot country.
+		/// If a fixed (don't ask question) value is set (or none), then the country is returned.
+		/// If the shoot mode is follow then the current value is set in the batch process.
+		/// Otherwise Nag/Null.
+		/// </summary>
+		protected Country CurShootCountry;
+
+
+		/// <summary>
+		/// Last UserData evaluation (should be &lt; 24h)
+		/// </summary>
+		public DateTime? LastUserDataUpdate;
+
+
+		/// <summary>
+		/// Time of last V2 Import
+		/// </summary>
+		public DateTime? LastV2Import;
+
+
+		/// <summary>
+		/// Last sync made to the ESP site.
+		/// </summary>
+		public DateTime? LastSync;
+
+
+		/// <summary>
+		/// Last time the recent activity was updated.
+		/// </summary>
+		public DateTime? LastRecentActivityUpdate;
+
+
+		/// <summary>
+		/// Timestamp of last portfolio content fetch for the entire portfolio / .
+		/// </summary>
+		public DateTime? LastPortfolioFetch;
+
+
+		/// <summary>
+		/// Timestamp of last royalty statements fetch.
+		/// </summary>
+		public DateTime? LastRoyaltyFetch;
+
+
+		/// <summary>
+		/// Timestamp of last boards fetch.
+		/// </summary>
+		public DateTime? LastBoardFetch;
+
+
+		/// <summary>
+		/// Timestamp of last brief fetch.
+		/// </summary>
+		public DateTime? LastBriefFetch;
+
+
+		/// <summary>
+		/// Timestamp of last brief extended data fetch.
+		/// </summary>
+		public DateTime? LastBriefExtFetch;
+
+
+		/// <summary>
+		/// Timestamp of last fieldrestriction fetch.
+		/// </summary>
+		public DateTime? LastFieldRestrictionFetch;
+
+
+		/// <summary>
+		/// Timestamp of latest synced royalty period.
+		/// </summary>
+		public DateTime? LastSyncedRoyaltyPeriod;
+
+
+		/// <summary>
+		/// Last time an upload was triggered.
+		/// </summary>
+		public DateTime? LastUpload;
+
+
+		/// <summary>
+		/// Last time Rewards was fetched.
+		/// </summary>
+		public DateTime? LastRewardFetch;
+
+
+		/// <summary>
+		/// Last successful login.
+		/// </summary>
+		public DateTime? LastSuccessfulEspLogin;
+
+
+		/// <summary>
+		/// <see cref="LastRecentActivityHashFieldID"/>.
+		/// </summary>
+		public byte[] LastRecentActivityHash;
+
+
+		/// <summary>
+		/// <see cref="AdminLastRecentActivityViewsFieldID"/>.
+		/// </summary>
+		public int LastRecentActivityViews;
+
+
+		/// <summary>
+		/// <see cref="AdminLastRecentActivityInteractionsFieldID"/>.
+		/// </summary>
+		public int LastRecentActivityInteractions;
+
+
+		/// <summary>
+		/// <see cref="ActiveBatch"/>.
+		/// </summary>
+		protected Guid _ActiveBatchID;
+
+
+		#endregion
+
+
+		#region unpersisted fields
+
+		/// <summary>
+		/// Number of users synced while syncing statements.
+		/// </summary>
+		public int LastSyncedStatementCount;
+
+
+		/// <summary>
+		/// Number of statement periods synced while syncing statements.
+		/// </summary>
+		public int LastSyncedStatementPeriodCount;
+
+
+		/// <summary>
+		/// List of known Getty Artist names.
+		/// </summary>
+		public Dictionary<string, int> GTYArtistNames;
+
+		#endregion
+
+
+
+
+		#region persisted read/write values
+
+		/// <summary>
+		/// ID to distinguish persisted roots.
+		/// </summary>
+		public Guid Id;
+
+
+		/// <summary>
+		/// Location in the startup-sequence.
+		/// </summary>
+		public int StartupSequence;
+
+
+		/// <summary>
+		/// Counts various errors too.
+		/// </summary>
+		public int DmErrorStartup;
+
+
+		/// <summary>
+		/// Counts various errors too.
+		/// </summary>
+		public int DmErrorKnock100;
+
+
+		/// <summary>
+		/// Counts various errors too.
+		/// </summary>
+		public int DmErrorKnock200;
+
+
+		/// <summary>
+		/// Counts various errors too.
+		/// </summary>
+		public int DmErrorKnock300;
+
+		#endregion
+
+
+
+
+		#region evaluated props
+
+
+		/// <summary>
+		/// Triggered when the active batch changes.
+		/// </summary>
+		public event ActiveBatchEventHandler ActiveBatchChanged
+		{
+			// The event uses custom accessors over the private activeBatchChanged field.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add 
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove 
+			{
+			}
+		}
+
+
+		/// <summary>
+		/// Triggered when Credentials change.
+		/// </summary>
+		public event CredentialsEventHandler CredentialsChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add 
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove 
+			{
+			}
+		}
+
+
+		/// <summary>
+		/// Triggered when the database with the good/bad keywords is updated.
+		/// </summary>
+		public event KeywordingEventHandler KeywordingChanged
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			add 
+			{
+			}
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			remove 
+			{
+			}
+		}
+
+
+		/// <summary>
+		/// Default size of the writer buffers.
+		/// </summary>
+		protected override int SuggestedRecordBufferSize
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// ID used by the persistence layer to locate a persisted root.
+		/// </summary>
+		protected override int PersistID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Name to use for the file when being discovered by the persistent object management system.
+		/// </summary>
+		protected override string NameForFile
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Verifies that login data contains needed information.
+		/// </summary>
+		public bool UserDataIsValid
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Evaluates whether we are logged in or rather not.
+		/// </summary>
+		public bool MemberConfigNeeded
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// <see cref="ACMCredentials"/>.
+		/// </summary>
+		public string ACMPassword
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Evaluates whether Domain is GETTY.
+		/// </summary>
+		public bool DomainIsGETTY
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Evaluates whether Domain is ISTOCK.
+		/// </summary>
+		public bool DomainIsISTOCK
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		/// <summary>
+		/// Returns the credentials fitting to the current domain.
+		/// </summary>
+		public Credentials DomainCredentials
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Whether the logged in user is self.
+		/// </summary>
+		public bool UserIsSelf
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// <see cref="ISTOCKCredentials"/>.
+		/// </summary>
+		public string ISTOCK_PLen
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// <see cref="GETTYCredentials"/>.
+		/// </summary>
+		public string GETTY_PLen
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// <see cref="ACMCredentials"/>.
+		/// </summary>
+		public string ACM_PLen
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// ;-separated list of known Getty Artist names.
+		/// </summary>
+		public string GettyArtistNamesAsString
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		#endregion
+
+
+
+
+		#region construction
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="Admin"/> class.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Admin()
+		{
+		}
+		#endregion
+
+
+
+
+		#region methods
+
+		/// <summary>
+		/// Resets the current object.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Reset ()
+		{
+		}
+
+
+		/// <summary>
+		/// Composes the current domain URL.
+		/// </summary>
+		public string DomainUrl
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Active batch.
+		/// </summary>
+		public Batch ActiveBatch
+		{
+			get;
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			protected set;
+		}
+
+
+		/// <summary>
+		/// Sets the ID of the active batch.
+		/// </summary>
+		public Guid ActiveBatchID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set 
+			{
+			}
+		}
+
+
+		/// <summary>
+		/// Sets or gets the shoot country.
+		/// If the mode is nag, each retrieval may trigger the diag.
+		/// </summary>
+		public Country ShootCountry
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set 
+			{
+			}
+		}
+
+
+		/// <summary>
+		/// Sets the last used path.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetLastPathAsset (AssetType assetType, string path)
+		{
+		}
+
+
+		/// <summary>
+		/// Sets the copy file on import.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetCopyFileOnImport(BatchType type, bool condition)
+		{
+		}
+
+
+		/// <summary>
+		/// Sets the fixed shoot country.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetFixedShootCountry(Country country)
+		{
+		}
+
+
+		/// <summary>
+		/// Sets the login information retrieved from ESP.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ReadFromESP (ESP_UserAccount currentUser, ESP_UserAccount userWithId)
+		{
+		}
+
+
+		/// <summary>
+		/// Sets the active batch.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetActiveBatch (Batch batch)
+		{
+		}
+
+
+		/// <summary>
+		/// Adds an artist name to the list of artist names.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddGettyArtistName(string artist)
+		{
+		}
+
+
+		/// <summary>
+		/// Sets the portfolio count.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetOfficialPortfolioCount(int count, bool isVideo)
+		{
+		}
+
+		#endregion
+
+
+		#region unpersisting
+
+		/// <summary>
+		/// Triggers the assignment of credentials to the dbs model members.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void TriggerCredentialsChanged()
+		{
+		}
+
+
+		/// <summary>
+		/// Triggers the reassignment of items from the good/bad keyword database.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void TriggerKeywordingChanged()
+		{
+		}
+
+
+		/// <summary>
+		/// Clears the list of known Getty artist names.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ResetGettyArtistNames ()
+		{
+		}
+
+
+		/// <summary>
+		/// Whether the logged in user has an istock portfolio
+		/// </summary>
+		public bool UserHasIstockPortfolio
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Whether the logged in user has a getty portfolio
+		/// </summary>
+		public bool UserHasGettyPortfolio
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+
+		/// <summary>
+		/// Whether the logged in user might have rewards (based on signatory id)
+		/// </summary>
+		public bool UserHasRewardsAccess
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		/// <summary>
+		/// Writes the base record first; the fields written after it must be read back in the same
+		/// order.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void PersistData(System.IO.BinaryWriter writer)
+		{
+			base.PersistData(writer);
+
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,858 @@
+namespace EldaTro.Shared
+{
+	using System;
+	using System.IO;
+	using System.Collections.Generic;
+	using System.Collections.Concurrent;
+	using System.Runtime.CompilerServices;
+	#if MAC
+	using AppKit;
+	using CoreGraphics;
+	#else
+	#endif
+
+	public class Batch : PersistableObject
+	{
+		#region Private
+
+		protected BatchFields _this;
+		#endregion
+
+		#region Public
+
+		public const BatchStatus DefaultStatus = BatchStatus.ToEdit;
+		public const BatchType DefaultType = BatchType.CreativeStill;
+		public const BatchEventType DefaultEventType = BatchEventType.NotApplicable;
+		public const int MaxUpdateFailCount = 2;
+
+		public Guid ID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public string ESPID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public BatchType Type
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public BatchEventType EventType
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public BatchStatus Status
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public string Name
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public string Note
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public string BriefID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public string EventID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public bool StockDirty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public bool LockedToBrief
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int AssetCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int PendingCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int ReviewedCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int RevisableCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int SubmittedCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public int UpdateFailCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime AddedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? UpdatedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? ESPCreatedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? ESPUpdatedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? ESPLastSubmittedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? ESPLastContributionSubmittedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		public DateTime? LastDownloadedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int Downloads
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int ConnectTransactions
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsUS
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsNonUS
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsPremium
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsSubscription
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsCredits
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsIStock
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsGetty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsThinkStock
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsPhotosCom
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadsPartnerPortal
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal Royalty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyConnect
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyUS
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyNonUS
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyPremium
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltySubscription
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyCredits
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyIStock
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyGetty
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyThinkStock
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyPhotosCom
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyPartnerPortal
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int ActiveCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int DownloadedAssetCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal DownloadsPerMonth
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RoyaltyPerMonth
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RPD
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal RPI
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public decimal STR
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public ConcurrentDictionary<Guid, byte> AssetIDs
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		#endregion
+
+		#region Constructor
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Batch()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public Batch(Batch srcBatch)
+		{
+		}
+
+		#endregion
+
+		#region Properties
+
+		public IEnumerable<Asset> Assets
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsHighlighted
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public MediaType BatchMediaType
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string TypeStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string EventTypeStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsOnESP
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsLocal
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string StatusStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int LocalAssetCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int VirtualAssetCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int ErrorCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsEditorial
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool IsPortfolio
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyConnectStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyUSStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyNonUSStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyPremiumStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltySubscriptionStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyCreditsStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyIStockStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyGettyStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyThinkStockStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyPhotosComStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyPartnerPortalStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RPDStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RPIStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string STRStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string DownloadsPerMonthStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RoyaltyPerMonthStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public Asset FirstAsset
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public Brief Brief
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DateTime? BriefExpiresAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DateTime? ClosesAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowViewBrief
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public object TypeImg
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowViewOnESPSite
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowShowInList
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowEdit
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowBriefOrEventEdit
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public bool AllowEventType
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int RecentViews
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int ViewChanges
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DateTime? LastViewDate
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int RecentInteractions
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public int InteractionChanges
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DateTime? LastInteractionDate
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public DateTime CreatedAt
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string DefaultName
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string NameWithCount
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string WarningInsufficientSlots
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string LargeThumbFilePath
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string PublicThumbURL
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RecentViewsStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string ViewChangesStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string RecentInteractionsStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string InteractionChangesStr
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void PersistData(BinaryWriter writer)
+		{
+		}
+
+		public object Thumb
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public string BriefOrEventID
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set{}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetStockDirtyAndFailCount(bool value)
+		{
+		}
+
+		public bool AllowDelete
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		public List<Release> Releases
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		protected bool AllowShowStatusInList
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		protected bool AllowShowTypeInList
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void ReadFromESP(ESP_SubmissionBatch submissionBatch)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Delete()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void AddAsset(Guid assetID, bool skipNotification = false)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void RemoveAsset(Guid assetID)
+		{
+		}
+		#endregion
+
+		protected class BatchFields
+		{
+			#region Private
+			protected int Flags;
+
+			protected const int Flag_StockDirty = 0x00000001;
+			protected const int Flag_LockedToBrief = 0x00000002;
+			#endregion
+
+			#region Public
+
+			public Guid ID;
+			public string ESPID;
+			public BatchType Type;
+			public BatchStatus Status;
+			public BatchEventType EventType;
+			public string Name;
+			public string Note;
+			public string BriefID;
+			public string EventID;
+			public int AssetCount;
+			public int PendingCount;
+			public int ReviewedCount;
+			public int RevisableCount;
+			public int SubmittedCount;
+			public int UpdateFailCount;
+			public DateTime AddedAt;
+			public DateTime? UpdatedAt;
+			public DateTime? ESPCreatedAt;
+			public DateTime? ESPUpdatedAt;
+			public DateTime? ESPLastSubmittedAt;
+			public DateTime? ESPLastContributionSubmittedAt;
+			public ConcurrentDictionary<Guid, byte> AssetIDs;
+			public bool StockDirty
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set{}
+			}
+
+			public bool LockedToBrief
+			{
+				[MethodImpl(MethodImplOptions.NoInlining)]
+				set{}
+			}
+
+			#endregion
+
+			#region Constructor
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public BatchFields()
+			{
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public BatchFields(BatchFields fields)
+			{
+			}
+
+			#endregion
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public void PersistData(BinaryWriter writer)
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace EldaTro.Shared
+	{
+	public class BatchTypeVM : VM
+		{
+		public ChoiceVM<object>			type;
+		public ILabelVM					selectedType;
+		public ILabelVM					selectedRights;
+		public IImageVM					exclusive;
+
+		public event EventHandler		SelectionChanged;
+
+		private const int				idxCreativeImage = 0;
+		private const int				idxEditorialImage = 1;
+		private const int				idxCreativeVideo = 2;
+		private const int				idxCreaIlluOrEdiVid = 3;
+
+		public BatchType				SelectedBatchType											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return type.SelectedChoices.FirstOrDefault() as BatchType; } }
+
+		public bool						Enabled														{ [MethodImpl(MethodImplOptions.NoInlining)] set {
+																																			selectedType.Parent.Enabled				= value;
+																																			selectedRights.Parent.Enabled			= value;
+
+																																			Localize();
+																																			} }
+		public string					Error														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return type.Error; } }
+		public bool						HasError													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return type.HasError; } }
+
+		public string					UploadRightsStr												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return SelectedBatchType?.UploadRightsStr; } }
+		public bool						UserCanUpload												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return UploadRightsStr == LocStr.CanUpload; } }
+		public bool						UserIsExclusive												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return UploadRightsStr == LocStr.CanNotUpload; } }
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void			OnLoad()
+			{
+			type										= widget<ChoiceVM<object>>		("type");
+			selectedType								= widget<ILabelVM>				("selectedType");
+			selectedRights								= widget<ILabelVM>				("selectedRights");
+			exclusive									= widget<IImageVM>				("exclusive");
+			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void			OnUnload()
+			{
+			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void						Localize()
+			{
+			type.LocalizeChoice(idxCreativeImage,		BatchType.CreativeImage.Str);
+			type.LocalizeChoice(idxEditorialImage,		BatchType.EditorialImage.Str);
+			type.LocalizeChoice(idxCreativeVideo,		BatchType.CreativeVideo.Str);
+			type.LocalizeChoice(idxCreaIlluOrEdiVid,	BatchType.CreaIlluOrEdiVid.Str);
+
+			UpdateSelectedLabels();
+			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void						ModelToView(BatchType batchType)
+			{
+			type.Choice<IChoiceItemVM>(idxCreativeImage).Selected		= batchType == BatchType.CreativeImage;
+			type.Choice<IChoiceItemVM>(idxEditorialImage).Selected		= batchType == BatchType.EditorialImage;
+			type.Choice<IChoiceItemVM>(idxCreativeVideo).Selected		= batchType == BatchType.CreativeVideo;
+			type.Choice<IChoiceItemVM>(idxCreaIlluOrEdiVid).Selected	= batchType == BatchType.CreaIlluOrEdiVid;
+			type.SelectionChanged		+= TypeSelect_SelectionChanged;
+
+#if DEVELOP || DEBUG
+			exclusive.View.Hidden		= false;
+#endif
+			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void					TypeSelect_SelectionChanged()
+			{
+			UpdateSelectedLabels();
+
+			SelectionChanged(this, EventArgs.Empty);
+			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private void					UpdateSelectedLabels()
+			{
+			string typeStr = type.SelectedChoices.FirstOrDefault() is BatchType batchType ? batchType.Str : null;
+
+			if (typeStr == null)
+				{
+				selectedType.Text				= LocStr.NoBatchType;
+				selectedRights.Text				= "";
+				exclusive.Visible				= false;
+				}
+			else
+				{
+				selectedType.Text				= typeStr;
+				selectedType.Attr("style", "color: #F2284A;");
+				selectedRights.Attr("style", SelectedBatchType.UploadRightsColor == LocStr.Green ? "color: #007CBA;" : "color: #9ebdd2;");
+				exclusive.Visible				= SelectedBatchType.UploadRightsStr == LocStr.CanNotUpload;
+				selectedRights.Text				= SelectedBatchType.UploadRightsStr;
+				}
+			}
+		}
+	}

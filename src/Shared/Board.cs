@@ -1,0 +1,787 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// A board is one collection of a contributor's assets, kept with its API identity, type,
+    /// status and asset list and saved through PersistData.
+    /// </summary>
+    public class Board : PersistableObject
+    {
+        /// <summary>
+        /// All state lives in this nested holder so the outer object only ever reaches it through
+        /// _this.
+        /// </summary>
+        protected class BoardFields
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public BoardFields()
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public BoardFields(BoardFields fields)
+            {
+            }
+
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public void PersistData(BinaryWriter writer)
+            {
+            }
+
+            /// <summary>
+            /// Guid.Empty means no ID has been assigned yet; PersistData writes it as is.
+            /// </summary>
+            public Guid ID = Guid.Empty;
+            /// <summary>
+            /// Null means the board has no API identity; PersistData records this as a 0 flag byte
+            /// and writes no string after it.
+            /// </summary>
+            public string APIID = null;
+            /// <summary>
+            /// Defaults come from the constants on Board, so a new board starts as Local, Undefined
+            /// type and Undefined status.
+            /// </summary>
+            public BoardSource Source = Board.DefaultSource;
+            public BoardType Type = Board.DefaultType;
+            public BoardStatus Status = Board.DefaultStatus;
+            /// <summary>
+            /// Name and Description start empty rather than null, because PersistData writes them
+            /// with BinaryWriter.Write(string), which rejects null.
+            /// </summary>
+            public string Name = "";
+            public string Description = "";
+            public int AssetCount = 0;
+            /// <summary>
+            /// DateTime.MinValue means "not set" for AddedAt, which is never null and is always
+            /// written with ToBinary.
+            /// </summary>
+            public DateTime AddedAt = DateTime.MinValue;
+            public DateTime? UpdatedAt = null;
+            public DateTime? APIDateCreated = null;
+            public DateTime? APIDateLastUpdated = null;
+            /// <summary>
+            /// Null and an empty list both persist as a count of 0, so the two cannot be told apart
+            /// when the record is read back.
+            /// </summary>
+            public List<string> AssetMasterIDs = null;
+        }
+
+        /// <summary>
+        /// Only the field holder is created in the constructors; every property reads from or
+        /// writes to it.
+        /// </summary>
+        protected BoardFields _this;
+
+        /// <summary>
+        /// Each constant is written to disk as a single byte, so BoardSource, BoardType and
+        /// BoardStatus values must fit in 0 to 255.
+        /// </summary>
+        public const BoardSource DefaultSource = BoardSource.Local;
+        public const BoardType DefaultType = BoardType.Undefined;
+        public const BoardStatus DefaultStatus = BoardStatus.Undefined;
+
+        /// <summary>
+        /// This is only a starting size for the record buffer. It adds fixed room for the other
+        /// fields to the name's length in characters, for example 54+37+36+36 = 163 plus 10 for a
+        /// ten-character name gives 173.
+        /// </summary>
+        protected override int SuggestedRecordBufferSize
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                // _this.Name must not be null here, or reading Length throws.
+                return 54 + 37 + 36 + 36 + _this.Name.Length;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Board()
+        {
+            // Each board owns its own field holder, so no two boards share state.
+            _this = new BoardFields();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Board(Board srcBoard)
+        {
+            _this = new BoardFields();
+        }
+
+        public System.Guid ID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public string APIID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public BoardSource Source
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public BoardType Type
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public BoardStatus Status
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public string Name
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public string Description
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public int AssetCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        /// <summary>
+        /// This returns the live list, not a copy, so callers that change it change the board's
+        /// saved asset list.
+        /// </summary>
+        public List<string> AssetMasterIDs
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return _this.AssetMasterIDs;
+            }
+        }
+
+        public DateTime AddedAt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public DateTime? UpdatedAt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public DateTime? APIDateCreated
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public DateTime? APIDateLastUpdated
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] set
+            {
+            }
+        }
+
+        public int UseCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public bool IsHighlighted
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return false;
+            }
+        }
+
+        public DateTime? LastDownloadedAt
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return null;
+            }
+        }
+
+        public int Downloads
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int ConnectTransactions
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsUS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsNonUS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsPremium
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsSubscription
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsCredits
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsIStock
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsGetty
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsThinkStock
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsPhotosCom
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int DownloadsPartnerPortal
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal Royalty
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyConnect
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyUS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyNonUS
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyPremium
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltySubscription
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyCredits
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyIStock
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyGetty
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyThinkStock
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyPhotosCom
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyPartnerPortal
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RPD
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RPI
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal STR
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int RecentViews
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int RecentInteractions
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal DownloadsPerMonth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public decimal RoyaltyPerMonth
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public int LocalAssetCount
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 0;
+            }
+        }
+
+        public string RoyaltyStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyConnectStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyUSStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyNonUSStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyPremiumStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltySubscriptionStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyCreditsStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyIStockStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyGettyStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyThinkStockStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyPhotosComStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyPartnerPortalStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RPDStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RPIStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string STRStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string DownloadsPerMonthStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RoyaltyPerMonthStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// A board counts as local only when its Source is BoardSource.Local; every other source is
+        /// treated as coming from the site.
+        /// </summary>
+        public bool IsLocal
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return _this.Source == BoardSource.Local;
+            }
+        }
+
+        public string SourceStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string TypeStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string StatusStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// A local board has no page on the site, so the command to open it there is offered only
+        /// for boards from other sources.
+        /// </summary>
+        public bool AllowViewOnSite
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                if (IsLocal)
+                    return false;
+
+                return true;
+            }
+        }
+
+        public string SiteBaseURL
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                if (!IsLocal)
+                    return "";
+
+                return "";
+            }
+        }
+
+        public string SiteURL
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                if (!IsLocal)
+                    return "";
+
+                return "";
+            }
+        }
+
+        public string RecentViewsStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public string RecentInteractionsStr
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "";
+            }
+        }
+
+        public Asset FirstAsset
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                Asset asset = null;
+
+                return asset;
+            }
+        }
+
+        public object Thumb
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return null;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ReadFromAPI(GTY_Board gtyBoard, bool fromBulkRequest)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Delete()
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveAsset(string masterID)
+        {
+        }
+
+        /// <summary>
+        /// The order of fields written here is the record layout. Reading must follow the same
+        /// order, and a change here needs a new file name in Boards.NameForFile.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void PersistData(BinaryWriter writer)
+        {
+            PersistHelper.WriteGuid(writer, _this.ID);
+            // This presence byte comes before the string so that a null APIID can be told apart
+            // from an empty one.
+            writer.Write(_this.APIID == null ? (byte)0 : (byte)1);
+            if (_this.APIID != null)
+                writer.Write(_this.APIID);
+            writer.Write((byte)_this.Source);
+            writer.Write((byte)_this.Type);
+            writer.Write((byte)_this.Status);
+            writer.Write(_this.Name);
+            writer.Write(_this.Description);
+            // AssetCount is written separately from the ID list below, so the two values can
+            // differ.
+            writer.Write(_this.AssetCount);
+            // This count prefix tells the reader how many strings follow.
+            writer.Write(_this.AssetMasterIDs == null ? 0 : _this.AssetMasterIDs.Count);
+            if (_this.AssetMasterIDs != null)
+            {
+                foreach (var current in _this.AssetMasterIDs)
+                {
+                    writer.Write(current);
+                }
+            }
+            // ToBinary keeps DateTimeKind, so the value can be rebuilt with DateTime.FromBinary.
+            writer.Write(_this.AddedAt.ToBinary());
+            // A missing date is written as 0. When read back, 0 decodes to DateTime.MinValue
+            // unless the reader maps it back to null.
+            writer.Write(_this.UpdatedAt.HasValue ? _this.UpdatedAt.Value.ToBinary() : 0);
+            writer.Write(_this.APIDateCreated.HasValue ? _this.APIDateCreated.Value.ToBinary() : 0);
+            writer.Write(_this.APIDateLastUpdated.HasValue ? _this.APIDateLastUpdated.Value.ToBinary() : 0);
+        }
+    }
+}

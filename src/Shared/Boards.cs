@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+
+using System.Runtime.CompilerServices;
+
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// This is the root collection of every board, saved as a single file.
+    /// </summary>
+    public class Boards : PersistableRootCollection<Board>, IPersistableCollection<Board>, System.Collections.Generic.IEnumerable<Board>, System.Collections.IEnumerable
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override void Add(Board board)
+        {
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Remove(Board board)
+        {
+        }
+
+        /// <summary>
+        /// This ID marks the collection's records, so it must stay unique among the persistable
+        /// collections and stable across releases.
+        /// </summary>
+        protected override int PersistID
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return 4004;
+            }
+        }
+
+        /// <summary>
+        /// The file name includes the format version, so a layout change can move to a new file
+        /// instead of misreading an old one.
+        /// </summary>
+        protected override string NameForFile
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                return "Boards(v1.0)";
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Boards()
+        {
+        }
+    }
+}

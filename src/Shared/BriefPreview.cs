@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+	{
+	/// <summary>
+	/// This class has no members.
+	/// </summary>
+	public class BriefPreview
+		{
+		}
+	}

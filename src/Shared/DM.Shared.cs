@@ -1,0 +1,153 @@
+using System;
+using System.Threading.Tasks;
+
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text.Json;
+using System.Net.Http.Json;
+
+using Path = System.IO.Path;
+using File = System.IO.File;
+using Directory = System.IO.Directory;
+using MetadataExtractor;
+using MetadataExtractor.Formats.Xmp;
+
+using NReco.VideoConverter;
+using NReco.VideoInfo;
+
+namespace EldaTro.Shared
+{
+	//-------------------------------------------------------------
+	public class DM : Singleton<DM>
+	{
+		public event LatestSoftVersionEventHandler LatestSoftVersionChanged;
+
+		//-------------------------------------------------------------
+		const bool DEBUG_MODE = false;
+
+		//-------------------------------------------------------------
+		const string BaseUrl = "https://api.service.example/";
+		const string BaseUrl2 = "https://api2.service.example/";
+
+		const double HttpTimeout = 60;
+
+		const long MaxContentBufferSize = 256000;
+
+		const int MaxAppErrorCount = 50;
+		int AppErrorCount = 0;
+		int AppEventCount = 0;
+		bool Throttle = false;
+
+		public int ReportDbsFolderContentsForPath_Count;
+
+		//-------------------------------------------------------------
+		public HttpClient Client;
+		public HttpClient Client2;
+		//-------------------------------------------------------------
+		public const string HeaderServerVersion = "X-ServerVersion";
+		public const string HeaderSessionId = "X-SessionId";
+		public const string HeaderXessionId = "X-XessionId";
+		public const string HeaderAge = "X-Age";
+		public const string HeaderChallenge = "X-Envelope";
+		public const string HeaderOptionsId = "X-OptionsId";
+		public const string HeaderAdminId = "X-AdminId";
+		public const string HeaderStartupIdx = "X-StartupIdx";
+
+		public const string CRPKE = "<crypto-key>";
+		//-------------------------------------------------------------
+		public DM() : base()
+		{
+		}
+		//-------------------------------------------------------------
+		public delegate void LatestSoftVersionEventHandler();
+
+		//-------------------------------------------------------------
+		public void NotifyLatestSoftVersionChanged()
+		{
+		}
+
+		//-------------------------------------------------------------
+		int StartupIdx = 0;
+		public void RegStartup2()
+		{
+		}
+
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public async Task<HttpResponseMessage> DoRequestAsync(HttpRequestMessage request)
+		{
+
+			// The await resumes on a thread-pool thread instead of the caller's context, so a
+			// caller that blocks on the returned task does not deadlock waiting for the UI thread.
+			HttpResponseMessage response = await Client.SendAsync(request)
+			.ConfigureAwait(continueOnCapturedContext: false);
+
+			return response;
+		}
+		//-----------------------------------------------------------------------
+		public async Task RegStartupAsync()
+		{
+			// The counter goes up before the request is sent, so it also counts attempts that
+			// throw.
+			StartupIdx++;
+
+			DM_Startup startup = new DM_Startup();
+			startup = new DM_Startup();
+			HttpRequestMessage request = new HttpRequestMessage();
+			HttpResponseMessage HttpResponseMessage = await DoRequestAsync(request);
+
+			HttpContent HttpContent = HttpResponseMessage.Content;
+			// The body is read to a string here and read again as JSON below; the second read
+			// relies on the content having been buffered by the first.
+			string Content = HttpContent.ReadAsStringAsync()
+			.ConfigureAwait(continueOnCapturedContext: false)
+			.GetAwaiter().GetResult();
+
+			// If the body is empty or the JSON literal null, result is null and the next line
+			// throws.
+			DM_StartupResult result = await HttpResponseMessage.Content.ReadFromJsonAsync<DM_StartupResult>()
+			.ConfigureAwait(continueOnCapturedContext: false);
+
+			startup.Login = result.login;
+			startup.SelectedSignatory = result.signatory;
+		}
+		//-------------------------------------------------------------
+		public void ReportAppEvent(int eventType, Exception ex = null, string description = "")
+		{
+		}
+		//-----------------------------------------------------------------------
+		public void ReportAppEvent(int eventID, string description)
+		{
+			// Passes a null exception so this overload and the three-argument one produce the same
+			// kind of report.
+			this.ReportAppEvent(eventID, null, description);
+		}
+		//-----------------------------------------------------------------------
+		public async Task<DM_Knock> KnockAsync(string sentChallengeSeed, string expectedChallengeSeed, DM_Knock knock, string age)
+		{
+			// Values are joined without URL encoding, so an ampersand or equals sign in a name or
+			// email would split into extra query fields.
+			string query = "knock?sentChallengeSeed=" + sentChallengeSeed + "&expected" + "ChallengeSeed=" + expectedChallengeSeed + "&familyName=" + knock.FamilyName + "&givenName=" + knock.GivenName + "&email=" + knock.Email + "&age=" + age + "&origin=" + knock.Origin;
+
+			string query2 = "userId=" + knock.UserId + "&username=" + knock.Username + "&osName=" + knock.OsName + "&osArch=" + knock.OsArch + "&osVersion=" + knock.OsVersion;
+
+			HttpRequestMessage request = new HttpRequestMessage();
+			// The send task is kept in r so it can be awaited twice: once through the continuation
+			// and once for its response.
+			var r = Client2.SendAsync(request);
+			await r.ContinueWith(task =>
+			{
+				// Reading task.Result rethrows here if the send failed; the await on r below then
+				// sees the same fault.
+				string res = task.Result.ToString();
+			}).ConfigureAwait(continueOnCapturedContext: false);
+
+			HttpResponseMessage HttpResponseMessage = await r;
+
+			// Returns null when the response body is the JSON literal null.
+			DM_Knock result = await HttpResponseMessage.Content.ReadFromJsonAsync<DM_Knock>()
+			.ConfigureAwait(continueOnCapturedContext: false);
+
+			return result;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// Command group for the DO area.
+    /// </summary>
+    public static class DOCmd
+    {
+    }
+}

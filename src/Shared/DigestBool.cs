@@ -1,0 +1,34 @@
+namespace EldaTro.Shared
+{
+	using System.Runtime.CompilerServices;
+
+	public class DigestBool
+	{
+		public int TrueCount;
+		public int FalseCount;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Add(bool value)
+		{
+		}
+
+		/// <summary>
+		/// True only when both true and false values were added.
+		/// </summary>
+		public bool Indeterminate
+			=> TrueCount > 0 && FalseCount > 0;
+
+		/// <summary>
+		/// Null both when values are mixed and when nothing was added; use Indeterminate to tell
+		/// the two apart.
+		/// </summary>
+		public bool? State
+			=> TrueCount > 0 && FalseCount > 0
+				? (bool?)null
+				: TrueCount > 0
+					? true
+					: FalseCount > 0
+						? (bool?)false
+						: null;
+	}
+}

@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// Command group for iStock commands.
+    /// </summary>
+    public static class ISTCmd
+    {
+    }
+}

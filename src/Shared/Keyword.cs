@@ -1,0 +1,95 @@
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// Flag values, so types combine with bitwise OR; bits 10 to 15 are left unused between Corona
+    /// and VideoImageTechnique.
+    /// </summary>
+    public enum KeywordSuggestionType {
+        None					= 0,
+		TextualKeywords			= 1 << 0,
+		VisualKeywords			= 1 << 1,
+        Age						= 1 << 2,
+        FemaleGender			= 1 << 3,
+        MaleGender				= 1 << 4,
+        NumberOfPeople			= 1 << 5,
+		Composition				= 1 << 6,
+		Viewpoint				= 1 << 7,
+		Colors					= 1 << 8,
+		Corona					= 1 << 9,
+		/// <summary>
+		/// Keep these at their fixed bit positions; changing a shift alters every stored
+		/// combination of flags.
+		/// </summary>
+		VideoImageTechnique		= 1 << 16,
+		ImageTechnique			= 1 << 17,
+		PositiveEmotions		= 1 << 18,
+		NegativeEmotions		= 1 << 19,
+    }
+
+    /// <summary>
+    /// Also flags, but with no zero member, so "no options" has no named value.
+    /// </summary>
+    public enum KeywordSuggestionOption {
+		ShowPopularity			= 1 << 0,
+		UseShowMoreButtons		= 1 << 1,
+    }
+
+    public enum KeywordRefineType {
+		Keywords,
+		Suggestions,
+        CueCards,
+    }
+
+    public enum KeywordAction {
+        Render,
+		Resize,
+        RemoveItem,
+        RemoveAll,
+        AddItem,
+    }
+
+    public enum KeywordSuggestBoxType {
+        Keyword,
+        RefineKeywords,
+        RefineSuggestions,
+        RefineCueCards
+    }
+
+    public enum SuggestBoxStatus {
+		Uninitialized,
+        ServerError,
+        ContactingServer,
+        NoItemsPresent,
+        ItemsPresent
+    }
+
+    public enum TagsBoxStatus {
+		Uninitialized,
+        ServerError,
+        ContactingServer,
+		ItemsPresent
+    }
+
+    public enum TermCategory {
+		Unknown,
+        Composition,
+		Concept,
+		Location,
+		NumberOfPeople,
+		Gender,
+		Entertainment,
+		ImageTechnique,
+		Viewpoint,
+		Ethnicity,
+		Age,
+		SpecificPeople,
+		Color,
+    }
+
+    public enum TermForKeywords {
+		All,
+		AllWithKeyword,
+		Some,
+		None
+    }
+}

@@ -1,0 +1,79 @@
+namespace EldaTro.Shared
+{
+	using System;
+	using System.IO;
+	using System.Runtime.CompilerServices;
+	using UtilityPack;
+
+	public class LoginData
+	{
+		/// <summary>
+		/// WebClient won't send the Authorization header when authapikey and authhandle are empty string.
+		/// Therefore the ForgetHandle flag is used to set authhandle to a non-empty string, even if we forget the handle.
+		/// </summary>
+		protected const int cst_Flag_ForgetHandle = 1;
+
+		/// <summary>
+		/// Also true with no API key when the forget-handle flag is set, so the Authorization
+		/// header still goes out.
+		/// </summary>
+		public bool ArePresent
+			=> !AuthApiKey.IsNullOrWhitespace() || (Flags & cst_Flag_ForgetHandle) != 0;
+
+		/// <summary>
+		/// Needs a key and a handle stamped within the last 11 hours; a null timestamp always
+		/// fails.
+		/// </summary>
+		public bool AuthRefreshIsPossible
+			=> 
+			(!AuthApiKey.IsNullOrWhitespace() && AuthHandleTimestamp != null && AuthHandleTimestamp > DateTime.UtcNow - TimeSpan.FromHours(11));
+
+		/// <summary>
+		/// Unlike ArePresent, the forget-handle flag alone does not count as a valid login.
+		/// </summary>
+		public bool LoginIsOk
+			=> !AuthApiKey.IsNullOrWhitespace() && AuthHandleTimestamp != null;
+
+		public bool ForgetHandle
+		{
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			set
+			{
+				// Only bit 1 changes; any other flag bits are kept.
+				if (value)
+					Flags |= cst_Flag_ForgetHandle;
+				else
+					Flags &= ~cst_Flag_ForgetHandle;
+			}
+		}
+
+		public int Flags;
+
+
+		public string Username;                             // We don't need it in srv mode
+		public string AuthHandle;
+		public string AuthApiKey;
+		public DateTime? AuthHandleTimestamp;
+		public DateTime? LastSuccessfulLogin;
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetAndReportChange(string authApiKey, string authHandle)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Invalidate()
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Persist(BinaryWriter writer)
+		{
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Unpersist(BinaryReader reader, int minorVersion)
+		{
+		}
+	}
+}

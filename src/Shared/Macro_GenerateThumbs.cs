@@ -1,0 +1,48 @@
+using System;
+using EldaTro.UI;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace EldaTro.Shared
+{
+    public class Macro_GenerateThumbs : Macro
+    {
+        protected Queue<Guid> Queue;
+
+        /// Queue thumbnail generation for an asset.
+        public void Request(Asset asset)
+        {
+            if (this.Queue == null)
+                this.Queue = new Queue<Guid>();
+            lock (this.Queue)
+            {
+                this.Queue.Enqueue(asset.ID);
+            }
+
+            this.DoAsync(async () =>
+            {
+                while (true)
+                {
+                    Guid assetID;
+                    lock (this.Queue)
+                    {
+                        if (this.Queue.Any())
+                            assetID = this.Queue.Dequeue();
+                        else
+                            return;
+                    }
+                    try {
+                        await App.Model.CreateThumbnailFromAssetUsingLocalIfNeeded(App.Model.GetAsset(assetID)).ConfigureAwait(false);
+                    } catch (Exception ex) {
+                        Log.WriteError($"Asset {assetID}", ex.ToString());
+                        this.BeginDo(() =>
+                        {
+                            new Popup("Preview Failed", $"Generating a preview failed, you'll need to manually upload a thumbnail: {ex.ToString()}").EnqueueAndShow(buttons: Popup.OKButton);
+                        });
+                    }
+                }
+            });
+        }
+    }
+}

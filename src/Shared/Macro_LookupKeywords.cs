@@ -1,0 +1,101 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Threading;
+
+namespace EldaTro.Shared
+{
+    public partial class Macro_LookupKeywords : Macro
+    {
+        public enum MacroResult { OK , LoginError, Failed }
+
+        public delegate void KeywordStatusHandler(IEnumerable<string> keywords);
+        public event KeywordStatusHandler? KeywordStatusChanged;
+
+        public volatile MacroResult Result = MacroResult.OK;
+
+        /// <summary>
+        /// Caps how many keywords a single lookup carries.
+        /// </summary>
+        protected const int MaxKeywordsPerLookup = 100;
+
+        protected object Lock = new();
+        protected Queue<string> Queue;
+        protected HashSet<Asset> Assets;
+        protected new HashSet<string> BeingProcessed;
+        protected new HashSet<string> Failed;
+
+        private volatile int RetriesLeft = MaxRetries;
+        private const int MaxRetries = 5;
+        private readonly Timer RetryTimer;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Macro_LookupKeywords()
+        {
+            Queue = [];
+            RetryTimer = new(OnRetryTimer);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Request(IEnumerable<string> keywords, IEnumerable<Asset>? assets = null) => MainThread.WorkerIO.Enqueue(() =>
+        {
+            // Only the queue update is under the lock; the Assets set is changed outside it.
+            lock (Queue)
+            foreach (var keyword in keywords)
+                if (!Queue.Contains(keyword))
+                    Queue.Enqueue(keyword);
+
+            // Assets build up across requests instead of being replaced by each new one.
+            if (assets != null)
+            {
+                if (Assets == null)
+                    Assets = [.. assets];
+                else
+                    foreach (var asset in assets)
+                        Assets.Add(asset);
+            }
+
+            ProcessQueue().ContinueWith(task =>
+            {
+                TaskException.Check(task);
+            });
+        });
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RequestRetry()
+        {
+            HashSet<string> queued;
+
+            lock (Queue)
+            {
+                // No retry while the queue still has work, so a retry never runs alongside a
+                // pending lookup.
+                if (Queue.Count > 0)
+                    return;
+
+                if (Failed == null)
+                    return;
+
+                // The failed keywords move back onto the queue, and Failed is cleared so they are
+                // not retried twice.
+                Queue = new(queued = [..Failed]);
+                Failed = null;
+            }
+
+            Request(queued);
+
+            // Counts down only after a retry actually goes out; the early returns leave the count
+            // unchanged.
+            RetriesLeft--;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnRetryTimer(object data)
+        {
+            // Up to five retries are attempted in all.
+            if (RetriesLeft > 0)
+                RequestRetry();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+namespace EldaTro.Shared {
+    public enum MediaType {
+        Undefined,
+        Still,
+        Illustration,
+		Video,
+    }
+
+    /// <summary>
+    /// Explicit spaced values keep stored numbers stable; new levels can go between them without
+    /// renumbering.
+    /// </summary>
+    public enum ModelType {
+        Undefined				= 0,
+		NotRequired				= 10,
+		Optional				= 20,
+		Required				= 30,
+    }
+
+    public enum ReleaseEnhanced {
+        /// <summary>
+        /// Undefined is -1 so that Yes takes the value zero.
+        /// </summary>
+        Undefined				= -1,
+		Yes						= 0,
+		No						= 1,
+    }
+
+    /// <summary>
+    /// Undefined is -1, keeping Female at zero and the others numbered from there.
+    /// </summary>
+    public enum ReleaseGender {
+        Undefined				= -1,
+		Female					= 0,
+		Male					= 1,
+		Transgender				= 2,
+		NonBinary				= 3,
+		Nonconforming			= 4,
+		Intersex				= 5,
+		NoneStated				= 6,
+		Other					= 7,
+    }
+
+	public enum ReleaseType {
+		Model, Property
+	}
+
+    /// <summary>
+    /// Spaced explicit values; persisted numbers must not change when members are added.
+    /// </summary>
+    public enum ReviewStatus {
+        Undefined				= 0,
+		Approved				= 10,
+		Revise					= 20,
+		Review					= 30,
+		Rejected				= 40,
+	}
+}

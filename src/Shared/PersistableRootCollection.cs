@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Linq;
+using System.Timers;
+
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// Items are keyed by their own id. Change notices go to two events:
+    /// CollectionChangedUnthrottled fires at once for every change, while CollectionChanged gets
+    /// them in batches after a one-second delay.
+    /// </summary>
+    public abstract class PersistableRootCollection<T> : PersistableRootObject, INotifyCollectionChanged, IPersistableCollection<T> where T : PersistableObject, new()
+    {
+        public event NotifyCollectionChangedEventHandler CollectionChangedUnthrottled;
+        public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+        /// <summary>
+        /// The dictionary is concurrent because the throttle timer's Elapsed handler runs on a
+        /// thread-pool thread, not on the caller's thread.
+        /// </summary>
+        protected ConcurrentDictionary<Guid, T> _Dict = new ConcurrentDictionary<Guid, T>();
+        public int Count => this._Dict.Count;
+        /// <summary>
+        /// This is a snapshot copy, so later adds and removes do not show up in a list already
+        /// taken.
+        /// </summary>
+        public List<T> AsList => this._Dict.Values.ToList();
+        /// <summary>
+        /// This throws KeyNotFoundException for an unknown id rather than returning null.
+        /// </summary>
+        public T this[Guid id] => this._Dict[id];
+
+        protected Timer ThrottleTimer;
+        protected ConcurrentQueue<NotifyCollectionChangedEventArgs> ThrottleQueue = new ConcurrentQueue<NotifyCollectionChangedEventArgs>();
+
+        public abstract void Add(T item);
+
+        /// <summary>
+        /// Items are written in dictionary enumeration order, which is not insertion order. Nothing
+        /// here may depend on that order.
+        /// </summary>
+        protected override void PersistData(BinaryWriter writer)
+        {
+            foreach (var item in this._Dict.Values)
+                item.Persist(writer);
+        }
+
+        public void NotifyReset(bool setDiskDirty)
+        {
+            var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
+            this.ThrottleCollectionChanged(args, setDiskDirty);
+        }
+
+        protected void NotifyItemAdded(T item, bool setDiskDirty, Guid? token = null)
+        {
+            var args = new NotifyCollectionChangedEventArgsEx(NotifyCollectionChangedAction.Add, item, token);
+            this.ThrottleCollectionChanged(args, setDiskDirty);
+        }
+
+        public void NotifyItemChanged(T item, bool setDiskDirty, Guid? token = null)
+        {
+            // Replace is sent with the same item as both the old and the new value, so listeners
+            // can't tell what changed, only which item.
+            var args = new NotifyCollectionChangedEventArgsEx(NotifyCollectionChangedAction.Replace, item, item, token); // yes, replacing
+            this.ThrottleCollectionChanged(args, setDiskDirty);
+        }
+
+        /// <summary>
+        /// Besides sending the notice, this also takes the item out of the dictionary. A subclass
+        /// must not remove the item itself first and then expect this call to find it.
+        /// </summary>
+        protected void NotifyItemRemoved(T item, bool setDiskDirty)
+        {
+            this._Dict.TryRemove(item.id, out _);
+            var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item);
+            this.ThrottleCollectionChanged(args, setDiskDirty);
+        }
+
+        public PersistableRootCollection() { }
+
+        public void Clear()
+        {
+            this._Dict.Clear();
+            this.NotifyReset(true);
+        }
+
+        /// <summary>
+        /// The disk-dirty flag is set before any listener runs, so a listener that saves sees the
+        /// change as pending.
+        /// </summary>
+        private void ThrottleCollectionChanged(NotifyCollectionChangedEventArgs args, bool setDiskDirty)
+        {
+            if (setDiskDirty)
+                this.IsDiskDirty = true;
+
+            if (this.CollectionChangedUnthrottled != null)
+                this.CollectionChangedUnthrottled(this, args);
+
+            // Nothing is queued when no throttled listener is attached, so changes made before a
+            // listener subscribes are never sent to it.
+            if (this.CollectionChanged != null)
+            {
+                this.ThrottleQueue.Enqueue(args);
+
+                // Only one timer runs at a time. Later changes join the queue and go out with the
+                // first change's batch, at most about one second after it.
+                if (this.ThrottleTimer == null)
+                {
+                    // AutoReset is false so the timer fires once. It is dropped in the Elapsed
+                    // handler and the next change starts a new one.
+                    this.ThrottleTimer = new Timer(1000) { AutoReset = false };
+                    this.ThrottleTimer.Elapsed += this.ThrottleTimer_Elapsed;
+                    this.ThrottleTimer.Start();
+                }
+            }
+        }
+
+        /// <summary>
+        /// This runs on a timer thread, so listeners must move to the UI thread themselves. Notices
+        /// that can be throttled are merged into one argument-less notice per action type. Example:
+        /// five Adds and two Replaces give one Add notice and one Replace notice. Notices that
+        /// can't be throttled are passed on one by one, in order, ahead of the merged ones.
+        /// </summary>
+        private void ThrottleTimer_Elapsed(object sender, ElapsedEventArgs e)
+        {
+            var actions = new Dictionary<NotifyCollectionChangedAction, bool>();
+            while (this.ThrottleQueue.TryDequeue(out NotifyCollectionChangedEventArgs arg))
+                if (this.CanBeThrottled(arg))
+                    actions[arg.Action] = true;
+                else
+                    this.CollectionChanged(this, arg);
+
+            foreach (var kvp in actions)
+                this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(kvp.Key));
+
+            // The timer is cleared only after the queue is drained. A change queued while draining
+            // may be sent now, or wait for the next timer.
+            this.ThrottleTimer = null;
+
+        }
+
+        public override void Persist(BinaryWriter writer)
+        {
+            // The element count goes into the header before the base class writes, so a reader
+            // knows how many item records follow.
+            this.IDto.Elements = this._Dict.Count;
+            base.Persist(writer);
+        }
+    }
+}

@@ -1,0 +1,40 @@
+namespace EldaTro.Shared
+{
+  /// <summary>
+  /// Preview for reviews; despite the handler name it listens to the review store.
+  /// </summary>
+  public class ReviewPreviewVM : PreviewVM<Review>
+  {
+    protected override ViewSectionID ViewSectionID
+    {
+      get { return ViewSectionID.PreviewReviews; }
+    }
+
+    protected override void ExecAction(string action, string param)
+    {
+    }
+
+    void Batches_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+    {
+    }
+
+    /// <summary>
+    /// Subscribe before base activation; each activation must be paired with a deactivation.
+    /// </summary>
+    public override void OnActivate()
+    {
+      AppSettings.ReviewStore.ObjectsChanged += Batches_CollectionChanged;
+      base.OnActivate();
+    }
+
+    public override void OnDeactivate()
+    {
+      AppSettings.ReviewStore.ObjectsChanged -= Batches_CollectionChanged;
+      base.OnDeactivate();
+    }
+
+    public ReviewPreviewVM()
+    {
+    }
+  }
+}

@@ -1,0 +1,52 @@
+using System.IO;
+
+using Path = System.IO.Path;
+
+using Xamarin.Mac;
+using CoreGraphics;
+
+using EldaTro;
+using EldaTro.Shared;
+
+namespace EldaTro.Shared
+{
+  /// <summary>
+  /// Preview for assets in the metadata synchronize view; its action dispatcher and activation
+  /// hooks add nothing beyond the base yet.
+  /// </summary>
+  public class SyncPreviewVM : PreviewVM<Asset>
+  {
+    protected override ViewSectionID ViewSectionID
+    {
+      get { return ViewSectionID.PreviewSynchMeta; }
+    }
+
+    /// <summary>
+    /// Not subscribed anywhere in this class, so it never runs.
+    /// </summary>
+    void Thumbs_ActionChanged(string action)
+    {
+    }
+
+    public override void OnActivate()
+    {
+      base.OnActivate();
+    }
+
+    public override void OnDeactivate()
+    {
+      base.OnDeactivate();
+    }
+
+    protected override void ExecAction(string action, string param)
+    {
+      switch (action)
+      {
+      }
+    }
+
+    public SyncPreviewVM()
+    {
+    }
+  }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Foundation;
+
+namespace EldaTro.Shared
+{
+    /// <summary>
+    /// Refers to a release by ID on disk; the Release object reference is used only at run time.
+    /// </summary>
+    public class ReleaseRef : PersistableObject  // Releases can be referenced by id: Release can be referenced by IDs
+    {
+        public Release Release;           // We use references for Run-Time-only things
+
+        #region CTors
+        [MethodImpl(MethodImplOptions.NoInlining)] public ReleaseRef() { }
+        [MethodImpl(MethodImplOptions.NoInlining)] public ReleaseRef(Release release) { Release = release; }
+        #endregion CTors
+
+        /// <summary>
+        /// Only the ID is persisted, so Release must be set before the object is saved.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void PersistData(BinaryWriter writer) => writer.Write(Release.ID.ToByteArray());
+    }
+
+    public partial class ReleaseRefs : PersistableObject, IPersistableCollection<ReleaseRef>, IEnumerable<ReleaseRef>, System.Collections.IEnumerable // A collection of ReleaseRefs
+    {
+        protected Dictionary<Guid, ReleaseRef> _Dict = new();
+
+        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get => _Dict.Count; }
+
+        public IEnumerable<Guid> IDs { [MethodImpl(MethodImplOptions.NoInlining)] get => _Dict.Keys; }
+
+        public IEnumerable<Release> Releases { [MethodImpl(MethodImplOptions.NoInlining)] get => _Dict.Values.Select(u => u.Release); }
+
+        public ReleaseRef First { [MethodImpl(MethodImplOptions.NoInlining)] get => _Dict.Values.FirstOrDefault(); }
+
+        #region CTors
+        [MethodImpl(MethodImplOptions.NoInlining)] public ReleaseRefs() { }
+        /// <summary>
+        /// Copies the dictionary but shares the ReleaseRef objects with the source.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)] public ReleaseRefs(ReleaseRefs srcReleaseRefs) => _Dict = new(srcReleaseRefs._Dict);
+        #endregion CTors
+
+        public string AsCompactCSV { [MethodImpl(MethodImplOptions.NoInlining)] get => string.Join(",", Releases.Select(r => r.Name).ToList()); }
+        /// <summary>
+        /// The key is a release ID, despite the parameter name. Returns null when there is no
+        /// entry.
+        /// </summary>
+        public ReleaseRef this[Guid linkedAssetID] { [MethodImpl(MethodImplOptions.NoInlining)] get => _Dict.TryGetValue(linkedAssetID, out ReleaseRef releaseRef) ? releaseRef : null; }
+        /// <summary>
+        /// Reports the errors of the first release only.
+        /// </summary>
+        public int ErrorCount { [MethodImpl(MethodImplOptions.NoInlining)] get => First?.Release.ErrorCount ?? 0; }
+
+        public string AsCSV
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => string.Join(",", Releases.Select(r => string.Join(",", new string[] { r.Name, r.TypeStr, r.GenderStr, r.EnhancedStr, r.UpdatedAt?.ToString("yyyyMMdd"),
+            r.BirthDate?.ToString("yyyyMMdd"), r.ShootDate?.ToString("yyyyMMdd"), r.Ethnicities.ToString() })).ToList());
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override void PersistData(BinaryWriter writer) => writer.WriteCollection(_Dict.Values.ToList(), BinaryExtension.PersistLengthEncoding.Guid);
+
+        /// <summary>
+        /// Throws when a ref to the same release is already present.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Add(ReleaseRef releaseRef) => _Dict.Add(releaseRef.Release.ID, releaseRef);
+
+        /// <summary>
+        /// Also removes the release from the ReleaseAggrs of the first asset that owns this
+        /// collection. GetFirst must find that owner, or the call fails before anything is removed.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Remove(ReleaseRef releaseRef)
+        {
+            // Remove release (model/property) for Secondary asset handling: create a new Releases aggregate (based on the use aggregate containing this asset), then remove release (and persist new list of releases):
+            App.AssetUseCoordinator.Assets.GetFirst(u => u.ReleaseRefs == this).ReleaseAggrs.RemoveRelease(releaseRef.Release);
+            _Dict.Remove(releaseRef.Release.ID);
+        }
+
+        /// <summary>
+        /// Removes the entry only and leaves every aggregation as it is.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RemoveSpecial(ReleaseRef releaseRef)
+        {
+            try
+            {
+                _Dict.Remove(releaseRef.Release.ID);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.Message);
+
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] public void Clear() => _Dict.Clear();
+    }
+}

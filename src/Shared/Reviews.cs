@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+
+namespace EldaTro.Shared {
+  public class Reviews : PersistableRootCollection<Review> {
+    protected override int PersistID {
+      get { return _saveIdReviews; }
+    }
+    protected override string NameForFile {
+      get { return "Reviews.dat"; }
+    }
+    public override void Add(Review review) {
+      var wasUpdated = false;
+      var wasAdded = false;
+      // The review is matched per asset. Where an asset already has a review, the id is added to
+      // that review; otherwise this review is added.
+      foreach (var espid in review.AssetIDs) {
+        if (!GetReviewFromAssetID(espid, out Review ReviewFound)) {
+          base.Add(review);
+          wasAdded = true;
+        } else {
+          ReviewFound.AssetIDs.Add(espid);
+          wasUpdated = true;
+        }
+      }
+      // NeedsSave is set here only when every asset matched an existing review.
+      if (wasUpdated && !wasAdded) {
+        NeedsSave = true;
+      }
+    }
+    public void Remove(Review review) {
+      base.Remove(review);
+    }
+  }
+}

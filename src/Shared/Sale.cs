@@ -1,0 +1,484 @@
+using System;
+using static EldaTro.Shared.Asset;
+
+namespace EldaTro.Shared
+{
+    public static class SaleGrid
+    {
+        public static System.Collections.Generic.IEnumerable<ColumnID?> PossibleColumns
+        {
+            get
+            {
+                // The leading null is the undefined choice, so a consumer's index 0 means no
+                // column.
+                yield return null; // Undefined
+                yield return ColumnID.DACS;
+                yield return ColumnID.SaleDate;
+                yield return ColumnID.SaleType;
+                yield return ColumnID.BarCode;
+                yield return ColumnID.GrossRoyalty;
+                yield return ColumnID.InvoiceNumber;
+                yield return ColumnID.SaleCollection;
+                yield return ColumnID.SaleRegion;
+                yield return ColumnID.ProductType;
+                yield return ColumnID.Agent;
+                yield return ColumnID.AssetID;
+                yield return ColumnID.AssetType;
+                yield return ColumnID.RightsUsage;
+                yield return ColumnID.RightsTerritoryDuration;
+                yield return ColumnID.DownloadSite;
+                yield return ColumnID.LicenseFee;
+                yield return ColumnID.RoyaltyRate;
+                yield return ColumnID.Country;
+                yield return ColumnID.RoyaltyMonth;
+                yield return ColumnID.AssetMasterID;
+                yield return ColumnID.AssetTitle;
+                yield return ColumnID.Keywords;
+                yield return ColumnID.IndemnifiedStatus;
+                yield return ColumnID.ArtistsCount;
+                yield return ColumnID.ArtistName;
+                yield return ColumnID.ArtistBirthYear;
+                yield return ColumnID.ArtistGender;
+                yield return ColumnID.DateCreated;
+                yield return ColumnID.ContractID;
+                yield return ColumnID.StatementType;
+            }
+        }
+
+        public static System.Collections.Generic.IEnumerable<GridCommand> ContextMenu
+        {
+            get
+            {
+                yield return new GridCommand { Caption = _($"Go To Batch\t" + App.CI_GoToBatch.KeyModifiersStr), Command = SaleGridCommand.GoToBatch };
+                yield return new GridCommand { Caption = _($"Delete\t{App.CI_Delete.KeyModifiersStr} "), Command = SaleGridCommand.Delete };
+                yield return new GridCommand { Caption = _($"Copy\t{App.CI_Copy.KeyModifiersStr}\t"), Command = SaleGridCommand.Copy };
+                // A caption of "-" with no command marks a separator.
+                yield return new GridCommand { Caption = _("-") };
+                yield return new GridCommand { Caption = _($"Export Excel\t{App.CI_ExportExcel.KeyModifiersStr} "), Command = SaleGridCommand.Export };
+            }
+        }
+
+        public static void CommandExec(SaleGridCommand command, System.Collections.Generic.IList<Sale> sales, string param = "", IDataGridVM<Sale> dataGridVM = null)
+        {
+            switch (command)
+            {
+                case SaleGridCommand.GoToBatch: ExecGoToBatch(sales); break;
+                case SaleGridCommand.Delete: ExecDelete(sales); break;
+                case SaleGridCommand.Copy: ExecCopy(sales, dataGridVM); break;
+                case SaleGridCommand.Export: ExecExport(sales); break;
+            }
+        }
+
+        public static void ExecGoToBatch(System.Collections.Generic.IList<Sale> sales)
+        {
+            if (sales == null || sales.Count == 0)
+                return;
+
+            var sale = sales[0];
+            // The statement is looked up again by ID; if it no longer exists, neither the
+            // selection nor the undo point changes.
+            var statement = Statements.GetStatement(sale.Statement.ID);
+            if (statement == null)
+                return;
+
+            // The undo point is set before the selection changes, so undo goes back to the
+            // previous batch.
+            BatchMgr.SetUndoPoint(BatchesChangeAction.SelectionChanged, $"Go to '{statement.Title}' statement.");
+            BatchMgr.SelectedBatch = Batches.GetBatchForStatement(sale.Statement.ID);
+        }
+
+        public static void ExecDelete(System.Collections.Generic.IList<Sale> sales)
+        {
+            if (sales == null || sales.Count == 0)
+                return;
+
+            if (!sales.AreAllModifiables(ModifyPromptAction.Delete))
+                return;
+
+            if (!App.PromptYesNo(string.Format(_(@"You are about to delete definitively {0} sales (if they are modifyable).
+Note that deleting sales can potentially dissociate assets from their last known royalty state.
+Do you really want to do that?"), sales.Count)))
+                return;
+
+            // The state is taken before any deletion so the undo point can bring the sales back.
+            SaveStateKey state = sales.GetSaveState();
+            bool oneDeleted = false;
+            // Walks the full set and filters by the selection, so selected sales not in the set
+            // are skipped.
+            foreach (var sale in Sales.Set)
+            {
+                 if (!sales.Contains(sale))
+                     continue;
+
+                 if (sale.Statement == null)
+                     continue;
+
+                 // Unmodifiable statements are skipped only when Explorium is null; otherwise
+                 // every sale with a statement is deleted.
+                 if ((sale.Statement != null) && (Global.Explorium == null) && !Statements.GetStatement(sale.Statement.ID).IsModifiable())
+                     continue;
+
+                 // Delete only drops the statement link; the sale stays in the set.
+                 sale.Delete();
+
+                oneDeleted = true;
+             }
+
+            // Nothing is saved and no undo point is set when nothing was deleted.
+            if (!oneDeleted)
+            {
+                App.PromptOK(_(@"No sales were deleted (all sales are from archived batches)."));
+            }
+            else
+            {
+                // Changes are persisted before writing to file, and the undo point is set only
+                // after both.
+                Sales.PersistChanges();
+                Sales.SaveToFile();
+
+                // The message counts the selection, which may be more than the sales actually
+                // deleted.
+                BatchMgr.SetUndoPoint(BatchesChangeAction.SalesChanged, $"Deleted {sales.Count} sales.", state);
+            }
+        }
+
+        public static void ExecCopy(System.Collections.Generic.IList<Sale> sales, IDataGridVM<Sale> dataGridVM = null)
+        {
+            if (sales == null || sales.Count == 0)
+                return;
+
+            // A single selected sale is called cells, as copying one row can mean copying single
+            // cells.
+            var word = sales.Count > 1 ? "sales" : "cells";
+            var caption = $"You are about to copy {sales.Count} {word}. Do you wish to proceed?";
+            if (!App.PromptYesNo(caption))
+                return;
+
+            HeadlessExcel.CopySalesToClipboard(sales, dataGridVM);
+        }
+
+        public static void ExecExport(System.Collections.Generic.IList<Sale> sales)
+        {
+            if (sales == null || sales.Count == 0)
+                return;
+
+            var caption = $"You are about to export {sales.Count} sales. Do you wish to proceed?";
+            if (!App.PromptYesNo(caption))
+                return;
+
+            HeadlessExcel.ExportSalesXML(sales);
+        }
+    }
+
+    // Optimized, to reduce stream size. We'll have zillions of sales
+    public class Sale : PersistableObject
+    {
+        protected class SaleFields
+        {
+            public Guid ID;
+            public SaleType Type;
+            public Statement Statement;
+            public DateTime SalesDate;
+            public decimal GrossRoyalty;
+            public string InvoiceNumber;
+            public SaleCollection Collection;
+            public bool Exclusive;
+            public SaleRegion Region;
+            public SaleProductType ProductType;
+            public string Agent;
+            public string AssetMasterID;
+            public AssetType AssetType;
+            public string RightsUsage;
+            public string RightsTerritoryDuration;
+            public SaleSite Site;
+            public decimal LicenseFee;
+            public decimal RoyaltyRate;
+            public Country Country;
+            public Country USState;
+
+            public SaleFields()
+            {
+            }
+
+            /// <summary>
+            /// A shallow copy: the statement and country objects are shared, not duplicated.
+            /// </summary>
+            public SaleFields(SaleFields fields)
+            {
+                ID = fields.ID;
+                Type = fields.Type;
+                Statement = fields.Statement;
+                SalesDate = fields.SalesDate;
+                GrossRoyalty = fields.GrossRoyalty;
+                InvoiceNumber = fields.InvoiceNumber;
+                Collection = fields.Collection;
+                Exclusive = fields.Exclusive;
+                Region = fields.Region;
+                ProductType = fields.ProductType;
+                Agent = fields.Agent;
+                AssetMasterID = fields.AssetMasterID;
+                AssetType = fields.AssetType;
+                RightsUsage = fields.RightsUsage;
+                RightsTerritoryDuration = fields.RightsTerritoryDuration;
+                Site = fields.Site;
+                LicenseFee = fields.LicenseFee;
+                RoyaltyRate = fields.RoyaltyRate;
+                Country = fields.Country;
+                USState = fields.USState;
+            }
+
+            public void PersistData(System.IO.BinaryWriter writer)
+            {
+                // The field order here is the stored format; adding or moving a field changes how
+                // saved sales read back.
+                PersistSimpleLabel(writer, 15);
+
+                PersistSimpleField(writer, ref ID);
+                PersistSimpleField(writer, ref Type);
+                PersistSimpleField(writer, ref Statement);
+                PersistSimpleField(writer, ref SalesDate);
+                PersistSimpleField(writer, ref GrossRoyalty);
+                PersistSimpleField(writer, ref InvoiceNumber);
+                PersistSimpleField(writer, ref Collection);
+                PersistSimpleField(writer, ref Exclusive);
+                PersistSimpleField(writer, ref Region);
+                PersistSimpleField(writer, ref ProductType);
+
+                PersistSimpleField(writer, ref Agent);
+                PersistSimpleField(writer, ref AssetMasterID);
+                PersistSimpleField(writer, ref AssetType);
+                PersistSimpleField(writer, ref RightsUsage);
+                PersistSimpleField(writer, ref RightsTerritoryDuration);
+                PersistSimpleField(writer, ref Site);
+                PersistSimpleField(writer, ref LicenseFee);
+                PersistSimpleField(writer, ref RoyaltyRate);
+                PersistSimpleField(writer, ref Country);
+                PersistSimpleField(writer, ref USState);
+            }
+        }
+
+        public Guid ID { get { return _this.ID; } set { _this.ID = value; } }
+        public const SaleType DefaultType = SaleType.Regular;
+        public SaleType Type { get { return _this.Type; } set { _this.Type = value; } }
+        public Statement Statement { get { return _this.Statement; } set { _this.Statement = value; } }
+        public DateTime SalesDate { get { return _this.SalesDate; } set { _this.SalesDate = value; } }
+        public decimal GrossRoyalty { get { return _this.GrossRoyalty; } set { _this.GrossRoyalty = value; } }
+        public string InvoiceNumber { get { return _this.InvoiceNumber; } set { _this.InvoiceNumber = value; } }
+        public const SaleCollection DefaultCollection = SaleCollection.Other;
+        public SaleCollection Collection { get { return _this.Collection; } set { _this.Collection = value; } }
+        public bool Exclusive { get { return _this.Exclusive; } set { _this.Exclusive = value; } }
+        public const SaleRegion DefaultRegion = SaleRegion.Other;
+        public SaleRegion Region { get { return _this.Region; } set { _this.Region = value; } }
+        public const SaleProductType DefaultProductType = SaleProductType.Other;
+        public SaleProductType ProductType { get { return _this.ProductType; } set { _this.ProductType = value; } }
+        public string Agent { get { return _this.Agent; } set { _this.Agent = value; } }
+        public AssetType AssetType { get { return _this.AssetType; } set { _this.AssetType = value; } }
+        public string RightsUsage { get { return _this.RightsUsage; } set { _this.RightsUsage = value; } }
+        public string RightsTerritoryDuration { get { return _this.RightsTerritoryDuration; } set { _this.RightsTerritoryDuration = value; } }
+        public const SaleSite DefaultSite = SaleSite.Other;
+        public SaleSite Site { get { return _this.Site; } set { _this.Site = value; } }
+        public decimal LicenseFee { get { return _this.LicenseFee; } set { _this.LicenseFee = value; } }
+        public decimal RoyaltyRate { get { return _this.RoyaltyRate; } set { _this.RoyaltyRate = value; } }
+        public Country Country { get { return _this.Country; } set { _this.Country = value; } }
+        public Country USState { get { return _this.USState; } set { _this.USState = value; } }
+        public string AssetMasterID { get { return _this.AssetMasterID; } set { _this.AssetMasterID = value; } }
+
+        protected SaleFields _this;
+
+        public Sale()
+        {
+            _this = new SaleFields();
+        }
+
+        public Sale(Sale srcSale)
+        {
+            _this = new SaleFields(srcSale._this);
+        }
+
+        protected override int SuggestedRecordBufferSize => 1000;
+        public bool IsHighlighted
+        {
+            get
+            {
+                // Highlighted when no agent is set and the statement is not Direct; a sale with no
+                // statement counts as not Direct.
+                return (string.IsNullOrEmpty(Agent) && Statement?.StatementType != StatementType.Direct);
+            }
+        }
+
+        public string RoyaltyMonthStr
+        {
+            get
+            {
+                // Two-digit year and month, e.g. year 2023 and month 4 give "23-04"; throws if
+                // Statement is null.
+                return string.Format("{0:00}-{1:00}", Statement.RoyaltyYear - 2000, Statement.RoyaltyMonth);
+            }
+        }
+
+        public DateTime RoyaltyMonth => Statement.RoyaltyMonth_DateTime;
+
+        public string TypeStr => SharedUtils.GetEnumCaption(Type, typeof(SaleType));
+        public string ContractID => Statement?.ContractID;
+        /// <summary>
+        /// A sale without a statement counts as GettyIFrance, so it also counts as DACS.
+        /// </summary>
+        public StatementType StatementType => Statement?.StatementType ?? StatementType.GettyIFrance;
+        public string CollectionStr => SharedUtils.GetEnumCaption(Collection, typeof(SaleCollection));
+        public string RegionStr => SharedUtils.GetEnumCaption(Region, typeof(SaleRegion));
+        public string ProductTypeStr => SharedUtils.GetEnumCaption(ProductType, typeof(SaleProductType));
+        /// <summary>
+        /// An undefined asset type falls back to the linked asset's type.
+        /// </summary>
+        public AssetType ResolvedAssetType => (AssetType == AssetType.Undefined && Asset != null) ? Asset.AssetType : AssetType;
+        public object ExclusiveImg => Exclusive ? AppRes.GetBitmap("GridExclusive_16x16.png") : null;
+        public string AssetTypeStr => ResolvedAssetType.GetCaptionI();
+        public string LicenseFeeStr => LicenseFee.ToStringMonetaryAmount();
+        public string RoyaltyRateStr => RoyaltyRate.ToStringPercentageValue();
+        public string GrossRoyaltyStr => GrossRoyalty.ToStringMonetaryAmount();
+        public string SiteStr => SharedUtils.GetEnumCaption(Site, typeof(SaleSite));
+        public string CountryStr => SharedUtils.GetEnumCaption(Country, typeof(Country));
+        public string USStateStr => SharedUtils.GetEnumCaption(USState, typeof(Country));
+        protected bool AllowShowTypeInList => Type != DefaultType;
+        protected bool AllowShowAssetTypeInList => ResolvedAssetType != AssetType.Undefined;
+        /// <summary>
+        /// The separator is always there, even when one of the parts is empty.
+        /// </summary>
+        public string Territory => string.Join(" - ", CountryStr, USStateStr);
+        public DateTime? UploadDate
+        {
+            get
+            {
+                if (Asset == null)
+                    return null;
+
+                if (Asset.UploadDates == null || Asset.UploadDates.Count == 0)
+                    return null;
+
+                // The first upload date in the list is taken as the upload date.
+                return Asset.UploadDates[0];
+            }
+        }
+        /// <summary>
+        /// Has no setter and is never set here, so it stays null and everything that depends on it
+        /// returns its fallback.
+        /// </summary>
+        public Asset Asset { get; }
+        public bool IsDACS => StatementType == StatementType.GettyIFrance;
+
+        public object Thumb
+        {
+            get
+            {
+                if (IsDACS)
+                    return AppRes.GetBitmap("GridDACS_16x16.png");
+                else
+                    return null;
+            }
+        }
+
+        public string LargeThumbFilePath
+        {
+            get
+            {
+                return Asset?.LargeThumbFilePath;
+            }
+        }
+
+        public string PublicThumbURL
+        {
+            get
+            {
+                return Asset?.PublicThumbURL;
+            }
+        }
+
+        protected override void PersistData(System.IO.BinaryWriter writer)
+        {
+            PersistSimpleLabel(writer, 4);
+
+            PersistSimpleField(writer, ref _this);
+
+            PersistSimpleLabel(writer, 3);
+        }
+
+        public void Delete()
+        {
+            // The statement's timestamp is updated before the link is cut, so the change shows on
+            // that statement.
+            if (Statement != null)
+                Statement.DateCreatedUTC = DateTime.UtcNow;
+
+            // A sale with no statement counts as deleted; ExecDelete skips such sales.
+            Statement = null;
+        }
+    }
+
+    /// <summary>
+    /// Running totals of downloads and royalties, overall and per sales channel.
+    /// </summary>
+    public abstract class SaleAggregate
+    {
+        public class SaleData
+        {
+            public int DL;
+            public decimal GrossRoyalty;
+            public void Add(Sale sale)
+            {
+                // DirectIndependent sales add neither a download nor royalty; this throws if the
+                // statement is null.
+                if (sale.Statement.StatementType == StatementType.DirectIndependent)
+                    return;
+
+                GrossRoyalty += sale.GrossRoyalty;
+                DL++;
+            }
+        }
+
+        public DateTime? LastDownloadedAt;
+        public int Downloads;
+        public int ConnectTransactions;
+        public int DownloadsUS;
+        public int DownloadsNonUS;
+        public int DownloadsPremium;
+        public int DownloadsSubscription;
+        public int DownloadsCredits;
+        public int DownloadsIStock;
+        public int DownloadsGetty;
+        public int DownloadsThinkStock;
+        public int DownloadsPhotosCom;
+        public int DownloadsPartnerPortal;
+        public decimal GrossRoyalty;
+        public decimal GrossRoyaltyConnect;
+        public decimal GrossRoyaltyUS;
+        public decimal GrossRoyaltyNonUS;
+        public decimal GrossRoyaltyPremium;
+        public decimal GrossRoyaltySubscription;
+        public decimal GrossRoyaltyCredits;
+        public decimal GrossRoyaltyIStock;
+        public decimal GrossRoyaltyGetty;
+        public decimal GrossRoyaltyThinkStock;
+        public decimal GrossRoyaltyPhotosCom;
+        public decimal GrossRoyaltyPartnerPortal;
+        public decimal SumRoyaltyRate;
+        public decimal AverageRoyaltyRate
+        {
+            get
+            {
+                // The divisor is the non-US download count only, so the rate sum must hold non-US
+                // rates alone; e.g. 1.2 over 4 gives 0.3.
+                var weightSum = DownloadsNonUS;
+                if (weightSum == 0)
+                    return 0;
+
+                return SumRoyaltyRate / weightSum;
+            }
+        }
+
+        /// <summary>
+        /// Royalty per download counts Connect transactions as downloads: 90 over 25 + 5 gives 3. A
+        /// zero count returns 0 instead of throwing.
+        /// </summary>
+        public decimal RPD => (Downloads + ConnectTransactions) == 0 ? 0 : GrossRoyalty / (Downloads + ConnectTransactions);
+    }
+}

@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+using System.Security.Policy;
+
+#if __MAC__
+#else
+using System.Windows;
+#endif
+
+namespace EldaTro.Shared;
+
+public class Session
+{
+  protected const ushort MaxEventID = 155;
+
+  private uint[] uiEvents;
+  private DateTime? startedOn = null;
+  private DateTime? stoppedOn = null;
+
+  public uint[] UIEvents
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    set { uiEvents = value; }
+  }
+
+  public DateTime? StartedOn
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    set { startedOn = value; }
+  }
+
+  public DateTime? StoppedOn
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    set { stoppedOn = value; }
+  }
+
+  // Called multiple times through the Session's lifetime, this function simply
+  // increments the corresponding value of an integer tracking its amount of calls.
+  
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void IncUIEvent(int id)
+  {
+    int ptr = id;
+    if (ptr >= 0 && ptr < uiEvents.Length)
+    {
+      uiEvents[ptr]++;
+    }
+  }
+
+  public string AsJson
+  {
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    get;
+  }
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public Session()
+  {
+  }
+
+  // in the end, we persist an array containing the number of occurrences of
+  // each of the actions and events in total:
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void PersistData(BinaryWriter writer)
+  {
+    writer.Write((UInt32)uiEvents.Length);
+    foreach (uint item in uiEvents) writer.Write((UInt32)item);
+    writer.Write((UInt64)startedOn.Value.Ticks);
+    writer.Write((UInt64)stoppedOn.Value.Ticks);
+  }
+
+  [MethodImpl(MethodImplOptions.NoInlining)]
+  public void UnpersistData(BinaryReader reader, int persistID)
+  {
+    int version = reader.ReadInt32();
+    int num = (int)reader.ReadUInt32();
+    uiEvents = new uint[num];
+    for (int i = 0; i < MaxEventID; i++)
+    {
+      if (i >= num) break;
+      uiEvents[i] = (uint)reader.ReadUInt32();
+    }
+    startedOn = new DateTime((long)reader.ReadUInt64());
+    stoppedOn = new DateTime((long)reader.ReadUInt64());
+  }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+
+namespace EldaTro.Shared {
+    public class TSV_SaleHeader {
+        public readonly string Line;
+        protected Dictionary<string, int> FieldNames;
+
+        public StatementType Type { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public TSV_SaleHeader( string line) {
+            Line = line;
+            // The whole line is lowercased before splitting, and each name is trimmed of quotes
+            // only. Duplicate column names throw.
+            FieldNames = Line.ToLower().Split('\t').Select((s, i) => (s, i)).ToDictionary(t => t.Item1.Trim('"'), t => t.Item2);
+        }
+
+
+    }
+}

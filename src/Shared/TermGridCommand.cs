@@ -1,0 +1,9 @@
+namespace EldaTro.Shared {
+    /// <summary>
+    /// Order sets the underlying values; append new commands rather than inserting.
+    /// </summary>
+    public enum TermGridCommand {
+		GoToBatch,
+		Copy, Export,
+    }
+}

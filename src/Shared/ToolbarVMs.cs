@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using static EldaTro.AppDelegate;
+
+namespace EldaTro.Shared
+{
+    public class MultiTermBoxCompare : IComparer<FlowPanelItemVM<Term>>
+    {
+        AssetDigest Digest;
+        public MultiTermBoxCompare(AssetDigest digest) { Digest = digest; }
+    }
+
+    public abstract class MultiTermBoxVM : FlowPanelItemVM<Term>
+    {
+        int maxCount;
+
+        public abstract string Text { get; set; }
+        public int MaxCount { set { maxCount = value; } }
+        public abstract int Count { get; set; }
+
+        public abstract bool? Selected { get; }
+        public abstract bool? SilentSelected { set; }
+        public bool SingleSelect { get; }
+
+        /// <summary>
+        /// Intermediate states and a null selection are ignored; only a definite on/off changes
+        /// Count.
+        /// </summary>
+        protected void OnSelectionChanged(bool? selected)
+        {
+            if (InIntermediate || !selected.HasValue)
+                return;
+
+            // In single-select mode, selecting fills Count up to maxCount, while deselecting, or
+            // selecting when Count is already at or above maxCount, resets it to 0.
+            if (SingleSelect)
+            {
+                if (selected.Value && Count < maxCount)
+                    Count = maxCount;
+                else
+                    Count = 0;
+            }
+
+        }
+
+        public abstract bool Enabled { set; }
+        public abstract string ToolTip { set; }
+        public abstract string Background { set; }
+
+        protected void UpdateUI()
+        {
+
+        }
+
+        public override FlowPanelItemType Type { get; }
+    }
+
+    public class MainToolbarVM : VM
+    {
+        public IButtonVM CreateBatch;
+        public ChoiceVM<Batch> Batches;
+        public IButtonVM ShowAllBatches;
+
+        EventThrottler BatchListEventThrottler;
+        protected bool SuspendSelectionChangedEvent;
+
+        [MethodImpl(MethodImplOptions.NoInlining)] protected override void OnLoad()
+        {
+            ShowAllBatches.Clicked += ShowAllBatches_Clicked;
+            CreateBatch.Clicked += CreateBatch_Clicked;
+
+            // The throttler limits batch list refreshes to one per
+            // Constants.BatchListRefreshThrottleInterval, so bursts of change events cause a
+            // single Refresh.
+            BatchListEventThrottler = EventThrottler.Factory(Constants.BatchListRefreshThrottleInterval, RefreshBatches);
+            CompanyBound_StatusChanged();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] protected override void OnUnload()
+        {
+            ShowAllBatches.Clicked -= ShowAllBatches_Clicked;
+            CreateBatch.Clicked -= CreateBatch_Clicked;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void ShowAllBatches_Clicked()
+        {
+            // With no batch selected, this leaves to all-batch editing; otherwise it shows all
+            // batches and fires the selection handler only if that changed the selected batch.
+            if (Batches.SelectedIndex < 0)
+                Admin.BatchEditExitToAllBatchEditing();
+            else
+            {
+                Batch last = SelectedBatch;
+                Admin.BatchShowAll();
+                if (last != SelectedBatch)
+                    Batches_SelectionChanged();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void CreateBatch_Clicked() => Admin.BatchEditCreateNew();
+
+        [MethodImpl(MethodImplOptions.NoInlining)] public void Localize()
+        {
+            UpdateShowAllBatchesButton();
+            CreateBatch.Caption = Loc.GetString("Create New");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] public void UpdateShowAllBatchesButton()
+        {
+            ShowAllBatches.Text = Loc.GetString(IsAllBatchSelected ? "Back to Last Selection" : "Show All");
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void Batches_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            // Only a Reset rebuilds the list. The "[multiple batches]" choice is appended after
+            // the real batches each time.
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                Batches.Clear();
+                Batches.Populate(Order.Select(Admin.IDs), Table.Batch);
+                Batches.AddExtraChoice(Loc.GetString("[multiple batches]"), ManyBatches);
+                UpdateShowAllBatchesButton();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void Assets_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            if (e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Reset)
+            {
+                ListedBatches = null;
+                UpdateShowAllBatchesButton();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void Admin_ActiveBatchChanged()
+        {
+            Refresh();
+            UpdateShowAllBatchesButton();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] protected void Batches_SelectionChanged()
+        {
+            // SuspendSelectionChangedEvent lets code set the selection without writing it back to
+            // Admin.
+            if (!SuspendSelectionChangedEvent)
+            {
+                int idx = Batches.SelectedIndex;
+                switch (idx)
+                {
+                    // Index 0 and -1 both clear Admin.SelectedBatch; only indices above 0 select a
+                    // batch.
+                    case var _ when idx > 0:
+                        Admin.SelectedBatch = Batches.Selected;
+                        break;
+                    default:
+                        Admin.SelectedBatch = null;
+                        break;
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)] void RefreshBatches(ThrottleReason reason, Guid? token = default)
+        {
+            Refresh();
+            UpdateShowAllBatchesButton();
+        }
+    }
+}

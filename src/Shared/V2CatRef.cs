@@ -1,0 +1,37 @@
+using SkiaSharp;
+using System.IO;
+using System.Collections.Concurrent;
+using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
+using MetadataExtractor;
+using MetadataExtractor.Formats.Exif.Makernotes;
+using MetadataExtractor.Formats.Exif;
+using MetadataExtractor.Formats.Xmp;
+using MetadataExtractor.Formats.Iptc;
+
+#if __MAC__
+
+#else
+
+using FfmpegProcess;
+using NReco.VideoConverter;
+using NReco.VideoInfo;
+
+#endif
+
+namespace EldaTro.Shared
+{
+	public class V2CatRef : V2PersistableObject
+	{
+		#region PERSISTENCE
+
+		// Overrides
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override void UnpersistData(BinaryReader reader,int persistID)
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,70 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+
+
+namespace EldaTro.Shared
+	{
+	/// <summary>
+	/// Keeps tag refs keyed by TermID, so a term can appear at most once across both saved and
+	/// pending refs.
+	/// </summary>
+	public class V36TagRefs : PersistableObject, IPersistableCollection<V36TagRef>
+		{
+		protected Dictionary<long,V36TagRef> Refs = new Dictionary<long,V36TagRef>();
+		protected Dictionary<long,V36TagRef> MarkedForAddition;
+
+		/// <summary>
+		/// Counts pending additions too, even though they are not yet written by PersistData.
+		/// </summary>
+		public int Count { get { return this.Refs.Count + (this.MarkedForAddition?.Count ?? 0); } }
+
+		public void Add( V36TagRef item )
+			{
+			if ( this.MarkedForAddition == null)
+				this.MarkedForAddition = new Dictionary<long,V36TagRef>();
+
+			// Duplicates by TermID are dropped silently; the first ref added for a term wins.
+			if ( this.Refs.ContainsKey(item.TermID) || this.MarkedForAddition.ContainsKey(item.TermID) )
+				return;
+
+			this.MarkedForAddition.Add(item.TermID, item);
+			}
+
+
+		protected override void PersistData( BinaryWriter writer )
+			{
+			// Only Refs are written; entries still in MarkedForAddition are not persisted.
+			writer.Write(this.Refs.Count);
+			foreach ( var tag in this.Refs.Values )
+				tag.Persist(writer);
+			}
+
+
+		public static void Unpersist( BinaryReader reader, TermRefs termRefs, Keywords keywords )
+			{
+			//This doesn't return anything.  It populates the TermRefs and Keywords lists passed in
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
+				{
+				// The tag ID is stored as a string and parsed, so a non-numeric value throws
+				// FormatException.
+				long tagID = long.Parse(reader.ReadString());
+
+				Guid guid = new Guid(reader.ReadBytes(16));
+
+				TermRef termRef = new TermRef(guid);
+				// When the guid is already present, the existing TermRef is reused so its TermID
+				// stays consistent.
+				if ( !termRefs.TryAdd(termRef) )
+					termRef = termRefs.FindByPurchaseID(guid);
+
+				bool isParent = reader.ReadBoolean() == true ? true : false;
+
+				V36TagRef tagRef = new V36TagRef(tagID, termRef.TermID, isParent);
+				keywords.Add(tagRef);
+				}
+			}
+		}
+	}

@@ -1,0 +1,513 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using CoreFoundation;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// VM base class
+	/// </summary>
+	public abstract class VM
+	{
+		public delegate void EventHandler();
+
+		bool Initialized = false;
+
+		/// <summary>
+		/// True while performing updates
+		/// </summary>
+		protected bool Silent;
+
+		/// <summary>
+		/// Model defined this:
+		/// </summary>
+		protected virtual void OnLoad() { }
+
+		/// <summary>
+		/// Model defined this:
+		/// </summary>
+		protected virtual void OnUnload() { }
+
+		/// <summary>
+		/// Initialize this view
+		/// </summary>
+		public void Load()
+		{
+			// OnLoad runs silently so setting up the controls does not fire their change handlers;
+			// Initialized is set only after it finishes.
+			DoSilent(OnLoad);
+			Initialized = true;
+		}
+
+		/// <summary>
+		/// Free-up resources to save memory
+		/// </summary>
+		public void Unload()
+		{
+			// Unloading a VM that was never loaded does nothing, so Unload is safe to call more
+			// than once.
+			if (!Initialized) return;
+
+			if (Silent)
+			{
+				// While a silent action is running, the unload is pushed to a later main-queue
+				// pass so it does not run in the middle of that action.
+				DispatchQueue.MainQueue.DispatchAsync(Unload);
+				return;
+			}
+
+			DoSilent(OnUnload);
+			Initialized = false;
+		}
+
+		/// <summary>
+		/// Do actions without triggering other events
+		/// </summary>
+		protected void DoSilent(Action action)
+		{
+			// The earlier value is restored in finally, so nested DoSilent calls and thrown
+			// exceptions leave Silent as it was.
+			bool preSilent = Silent;
+			try
+			{
+				Silent = true;
+				action();
+			}
+			finally
+			{
+				Silent = preSilent;
+			}
+		}
+
+		/// <summary>
+		/// True if Silent is not set, then run the event for binding
+		/// </summary>
+		protected void DoEvent(EventHandler handler)
+		{
+			// Events are skipped while Silent, so updates made in code do not notify the bindings.
+			if (Silent) return;
+
+			handler(); // Call the event
+		}
+	}
+
+	/// <summary>
+	/// Actions triggered by UI in the BatchGrid
+	/// </summary>
+	public static class BatchGrid
+	{
+		/// <summary>
+		/// Selectable columns for filtering
+		/// </summary>
+		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
+			ColumnID.ID,
+			ColumnID.Website,
+			ColumnID.Status,
+			ColumnID.Created,
+			ColumnID.Country,
+			ColumnID.Category,
+			ColumnID.GenAI,
+			ColumnID.MatureContent,
+			ColumnID.Editorial,
+			ColumnID.Location,
+			ColumnID.Price,
+			ColumnID.TemplateName,
+		};
+
+		/// <summary>
+		/// Default commands (shortcuts showing in the context menu)
+		/// </summary>
+		public static IEnumerable<GridCommand> ContextMenu { get; } = new [] {
+			new GridCommand(BatchGridCommand.Edit, 3),
+			new GridCommand(BatchGridCommand.Delete, 3),
+			new GridCommand(BatchGridCommand.Copy, 3),
+			new GridCommand(BatchGridCommand.Export, 3),
+		};
+
+		/// <summary>
+		/// Execute a command on a batch
+		/// </summary>
+		public static void CommandExec(BatchGridCommand command, IList<Batch> batches, string param = "", IDataGridVM<Batch> dataGridVM = null)
+		{
+			switch (command)
+			{
+				case BatchGridCommand.Edit:
+					ExecEdit(batches);
+					break;
+				case BatchGridCommand.Delete:
+					ExecDelete(batches);
+					break;
+				case BatchGridCommand.ViewFiles:
+					ExecViewFiles(batches);
+					break;
+				case BatchGridCommand.ViewOnESP:
+					ExecViewOnESPSite(batches);
+					break;
+				case BatchGridCommand.ViewBrief:
+					ExecViewBrief(batches);
+					break;
+                case BatchGridCommand.GoToBatch:
+                    ExecGoToBatch(batches, param);
+                    break;
+                case BatchGridCommand.Copy:
+					ExecCopy(batches, dataGridVM);
+					break;
+				case BatchGridCommand.Export:
+					ExecExport(batches);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Edit batches
+		/// </summary>
+		public static void ExecEdit(IList<Batch> batches)
+		{
+			// Edit, view files, view on site, brief and go-to act only when exactly one batch is
+			// selected; other counts do nothing.
+			if (batches.Count != 1)
+				return;
+
+			Batch batch = batches[0];
+
+			Shell.QueueUI(() =>
+			{
+				Shell.Instance.OpenMetadataBulkEdit(batch);
+			});
+		}
+
+		/// <summary>
+		/// Delete batches
+		/// </summary>
+		public static void ExecDelete(IList<Batch> batches)
+		{
+			foreach (Batch batch in batches)
+			{
+				batch.Delete();
+			}
+		}
+
+		/// <summary>
+		/// View files on disk
+		/// </summary>
+		public static void ExecViewFiles(IList<Batch> batches)
+		{
+			if (batches.Count != 1)
+				return;
+
+			Batch batch = batches[0];
+
+			Shell.Instance.ViewFiles(batch);
+		}
+
+		/// <summary>
+		/// Select images in ESP catalog
+		/// </summary>
+		public static void ExecViewOnESPSite(IList<Batch> batches)
+		{
+			if (batches.Count != 1)
+				return;
+
+			Batch batch = batches[0];
+            ESP.OpenOnESP(batch);
+		}
+
+		/// <summary>
+		/// View brief
+		/// </summary>
+		public static void ExecViewBrief(IList<Batch> batches)
+		{
+			if (batches.Count != 1)
+				return;
+
+			Batch batch = batches[0];
+
+			Shell.QueueUI(() =>
+			{
+				Shell.Instance.ViewDescriptionBatch(batch);
+			});
+		}
+
+        /// <summary>
+        /// Go to supplier
+        /// </summary>
+        public static void ExecGoToBatch(IList<Batch> batches, string param)
+        {
+            if (batches.Count != 1)
+                return;
+
+            Batch batch = batches[0];
+
+            // An unknown param does nothing. The cases must match the exact strings the caller
+            // sends, including "WoodPress".
+            switch (param)
+            {
+                case "ESP":
+                    batch.SelectedFilesOnESPSite();
+                    break;
+                case "IST":
+                    batch.SelectedFilesOnISTSite();
+                    break;
+				case "GTY":
+					batch.SelectedFilesOnGTYSite();
+					break;
+				case "WoodPress":
+                    batch.ViewInWordpressCatalog();
+                    break;
+                case "PortfolioLink":
+                    batch.GoToPortfolioWebsite();
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Copy
+        /// </summary>
+        public static void ExecCopy(IList<Batch> batches, IDataGridVM<Batch> dataGridVM = null)
+		{
+			StringBuilder sb = new();
+
+			// With more than one batch, one column is written per visible grid column, so
+			// dataGridVM must not be null here. A single batch writes just its filename.
+			if (batches.Count > 1)
+				dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{Batch.PropertyByName(c.Key)};"));
+			else
+				sb.Append("Batch;");
+
+			// Rows are separated by semicolons and CRLF, with one row for each asset.
+			sb.Append($"{Loc.Localize("Filename", "Filename")}\r\n");
+
+			foreach (Batch batch in batches)
+			{
+				foreach (Asset asset in batch.GetAssets())
+				{
+					if (batches.Count > 1)
+						dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{batch.PropertyOf(Batch.PropertyByName(c.Key))?.ToString().Trim()};"));
+					else
+						sb.Append($"{batch.Filename};");
+
+					sb.Append($"{asset.Filename}\r\n");
+				}
+			}
+
+			// Clipboard failures are ignored, and no copied message is shown when one happens.
+			try
+			{
+				ClipboardSupport.SetText(sb.ToString());
+				Shell.Instance.ShowCopiedMessage();
+			}
+			catch (Exception ex)
+			{
+
+			}
+		}
+
+		/// <summary>
+		/// Export (selection || all)
+		/// </summary>
+		public static void ExecExport(IList<Batch> batches)
+		{
+			// An empty selection exports every batch.
+			var filter = batches.Count > 0 ?
+				batches :
+				BatchDB.GetAll();
+
+			NoImage_CSVExportClass csvExp = new NoImage_CSVExportClass(BatchDB.PROP_NAMES, filter);
+            csvExp.Export();
+		}
+	}
+
+	/// <summary>
+	/// Actions triggered by UI in the ReleaseGrid
+	/// </summary>
+	public static class ReleaseGrid
+	{
+		/// <summary>
+		/// Selectable columns for filtering
+		/// </summary>
+		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
+			ColumnID.ID,
+			ColumnID.Name,
+			ColumnID.Status,
+			ColumnID.Type,
+			ColumnID.Enhanced,
+			ColumnID.MRID,
+			ColumnID.ReleaseExpiry,
+		};
+
+		/// <summary>
+		/// Default commands (shortcuts showing in the context menu)
+		/// </summary>
+		public static IEnumerable<GridCommand> ContextMenu { get; } = new[] {
+			new GridCommand(ReleaseGridCommand.Edit, 3),
+			new GridCommand(ReleaseGridCommand.Delete, 3),
+			new GridCommand(ReleaseGridCommand.Copy, 3),
+			new GridCommand(ReleaseGridCommand.Export, 3),
+		};
+
+		/// <summary>
+		/// Execute a command on a batch
+		/// </summary>
+		public static void CommandExec(ReleaseGridCommand command, IList<Release> releases, IDataGridVM<Release> dataGridVM = null)
+		{
+			switch (command)
+			{
+				case ReleaseGridCommand.Edit:
+					ExecEdit(releases);
+					break;
+				case ReleaseGridCommand.Delete:
+					ExecDelete(releases);
+					break;
+				case ReleaseGridCommand.Copy:
+					ExecCopy(releases, dataGridVM);
+					break;
+				case ReleaseGridCommand.Export:
+					ExecExport(releases);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Edit selected releases
+		/// </summary>
+		public static void ExecEdit(IList<Release> releases)
+		{
+			if (releases.Count != 1)
+				return;
+
+			Release release = releases[0];
+
+			Shell.Instance.OpenMetadataModelRelease(release);
+		}
+
+		/// <summary>
+		/// Delete selected releases
+		/// </summary>
+		public static void ExecDelete(IList<Release> releases)
+		{
+			foreach (Release release in releases)
+				release.Delete();
+		}
+
+		/// <summary>
+		/// Copy
+		/// </summary>
+		public static void ExecCopy(IList<Release> releases, IDataGridVM<Release> dataGridVM = null)
+		{
+			StringBuilder sb = new();
+
+			// With more than one release, dataGridVM is needed and must not be null; a single
+			// release writes only its model name.
+			if (releases.Count > 1)
+				dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{Release.PropertyByName(c.Key)};"));
+			else
+				sb.Append("Model;");
+
+			sb.Append($"{Loc.Localize("Filename", "Filename")}\r\n");
+
+			foreach (Release release in releases)
+			{
+				foreach (Asset asset in release.GetAssets())
+				{
+					if (releases.Count > 1)
+						dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{release.PropertyOf(Release.PropertyByName(c.Key))?.ToString().Trim()};"));
+					else
+						sb.Append($"{release.Modelname};");
+
+					sb.Append($"{asset.Filename}\r\n");
+				}
+			}
+
+			try
+			{
+				ClipboardSupport.SetText(sb.ToString());
+				Shell.Instance.ShowCopiedMessage();
+			}
+			catch (Exception ex)
+			{
+
+			}
+		}
+
+		/// <summary>
+		/// Export (selection || all)
+		/// </summary>
+		public static void ExecExport(IList<Release> releases)
+		{
+			// An empty selection exports every release.
+			var filter = releases.Count > 0 ?
+				releases :
+				ReleaseDB.GetAll();
+
+			NoImage_CSVExportClass csvExp = new NoImage_CSVExportClass(ReleaseDB.PROP_NAMES, filter);
+            csvExp.Export();
+        }
+    }
+
+	/// <summary>
+	/// Actions triggered by UI in the History Grid
+	/// </summary>
+	public static class HistoryGrid
+	{
+		/// <summary>
+		/// Selectable columns for filtering
+		/// </summary>
+		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
+			ColumnID.Website,
+			ColumnID.Timestamp,
+			ColumnID.Action,
+			ColumnID.Description,
+			ColumnID.Items,
+			ColumnID.Status,
+			ColumnID.Notes,
+			ColumnID.BatchName,
+			ColumnID.SourcePath,
+			ColumnID.Uploaded,
+			ColumnID.Result,
+			ColumnID.ErrorReason
+		};
+
+		/// <summary>
+		/// Default commands (shortcuts showing in the context menu)
+		/// </summary>
+		public static IEnumerable<GridCommand> ContextMenu { get; } = new[] {
+			new GridCommand(HistoryGridCommand.Copy, 3),
+		};
+
+		/// <summary>
+		/// Execute a command on a batch
+		/// </summary>
+		public static void CommandExec(HistoryGridCommand command, IList<HistoryItem> historyItems, IDataGridVM<HistoryItem> dataGridVM = null)
+		{
+			switch (command)
+			{
+				case HistoryGridCommand.Copy:
+					ExecCopy(historyItems, dataGridVM);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Copy
+		/// </summary>
+		public static void ExecCopy(IList<HistoryItem> historyItems, IDataGridVM<HistoryItem> dataGridVM = null)
+		{
+			StringBuilder sb = new();
+
+			// No separator is added between items, so each item's notes run straight into the next
+			// item's website.
+			historyItems.ToList().ForEach(h => sb.Append($"{h.PropertyOf(HistoryItem.PropertyByName("Website"))?.ToString().Trim()} API Call: \r\n\r\n{h.PropertyOf(HistoryItem.PropertyByName("Notes"))?.ToString().Trim()}"));
+
+			try
+			{
+				ClipboardSupport.SetText(sb.ToString());
+				Shell.Instance.ShowCopiedMessage();
+			}
+			catch (Exception ex)
+			{
+			}
+		}
+	}
+}

@@ -1,0 +1,64 @@
+using System;
+
+namespace EldaTro.Shared
+{
+	//--------------------------------------------------------------------------------------------------
+	/// <summary>
+	/// Base class for the Mac and Windows implementations of WebBrowserVM, which are basically
+	/// HTML UI controls
+	/// </summary>
+	public abstract class WebBrowserVM: VM, IWebBrowserVM
+	{
+		public abstract event WebBrowserNavigation Navigating;
+		private WebBrowserScriptEvent scriptEvent;
+		public event EventHandler LostFocus;
+		//--------------------------------------------------------------------------------------------------
+		protected abstract void SendInvokeScript(string action, string param);
+		public abstract bool Enabled { set; }
+		public abstract bool Visible { set; }
+		//--------------------------------------------------------------------------------------------------
+		public abstract void NavigateToString(string html);
+		//--------------------------------------------------------------------------------------------------
+		protected class ScriptData
+		{
+			public string Fn;
+			public string Param;
+		}
+		//--------------------------------------------------------------------------------------------------
+		protected ScriptData DelayedScriptData;
+		protected bool PageLoadDone;
+		public bool ScriptIsBusy;
+		//--------------------------------------------------------------------------------------------------
+		public void InvokeScript(string fn, string param)
+		{
+			if (PageLoadDone && !ScriptIsBusy)
+				SendInvokeScript(fn, param);
+			else
+				DelayedScriptData = new ScriptData() { Fn = fn, Param = param };
+		}
+		//--------------------------------------------------------------------------------------------------
+		protected void OnLoadCompleted()
+		{
+			// Page load and the end of a busy script both count as ready. Any stored call is sent
+			// once and then discarded.
+			PageLoadDone = true;
+			ScriptIsBusy = false;
+
+			if (DelayedScriptData != null)
+			{
+				SendInvokeScript(DelayedScriptData.Fn, DelayedScriptData.Param);
+				// The stored call is cleared after sending so that a later load does not run it
+				// again.
+				DelayedScriptData = null;
+			}
+		}
+		//--------------------------------------------------------------------------------------------------
+		public void OnBrowserScriptEvent(string message) => scriptEvent?.Invoke(message);
+		//--------------------------------------------------------------------------------------------------
+		public event WebBrowserScriptEvent ScriptEvent { add => scriptEvent += value; remove => scriptEvent -= value; }
+		//--------------------------------------------------------------------------------------------------
+		public virtual string BackgroundColor { set {} }
+		//--------------------------------------------------------------------------------------------------
+		public string Placeholder { set {} }
+	}
+}
