@@ -42,6 +42,8 @@ namespace Shared
 	public class Column<T> : ColumnBase where T : class
 	{
 		protected PropertyGetter<T> Value;
+
+		public override object GetValue(object instance) => Value?.Invoke((T)instance);
 	} // class
 }
 

@@ -59,6 +59,7 @@ namespace EldaTro
 
         public bool Checked
         {
+            get => CheckBox.State == NSCellStateValue.On;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
@@ -69,6 +70,7 @@ namespace EldaTro
 
         public System.Nullable<bool> CheckedState
         {
+            get => CheckBox.State == NSCellStateValue.Mixed ? (bool?)null : CheckBox.State == NSCellStateValue.On;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

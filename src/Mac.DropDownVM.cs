@@ -57,6 +57,8 @@ namespace EldaTro
 
         public override int SelectedIndex
         {
+            // Placeholder box has an index offset of '-1'
+            get => (int)DropDown.IndexOfSelectedItem - 1;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {

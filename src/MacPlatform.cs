@@ -100,6 +100,7 @@ namespace EldaTro
         #region UI elements
         public NSImage Bullet
         {
+            get { return m_Bullet; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -109,6 +110,7 @@ namespace EldaTro
 
         public NSImage SwitchOn
         {
+            get { return m_SwitchOn; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -118,6 +120,7 @@ namespace EldaTro
 
         public NSImage SwitchOff
         {
+            get { return m_SwitchOff; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -127,6 +130,7 @@ namespace EldaTro
 
         public NSImage SwitchThreestate
         {
+            get { return m_SwitchThreestate; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -136,6 +140,7 @@ namespace EldaTro
 
         public NSImage SmallDelete
         {
+            get { return m_SmallDelete; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -145,6 +150,7 @@ namespace EldaTro
 
         public NSImage DeleteWhite
         {
+            get { return m_DeleteWhite; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -154,6 +160,7 @@ namespace EldaTro
 
         public NSImage TagWhite
         {
+            get { return m_TagWhite; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -163,6 +170,7 @@ namespace EldaTro
 
         public NSImage BulbWhite
         {
+            get { return m_BulbWhite; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -172,6 +180,7 @@ namespace EldaTro
 
         public NSImage CueCardWhite
         {
+            get { return m_CueCardWhite; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -181,6 +190,7 @@ namespace EldaTro
 
         public NSImage BrokenImg
         {
+            get { return m_BrokenImg; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -190,6 +200,7 @@ namespace EldaTro
 
         public NSImage ImgFolder
         {
+            get { return m_ImgFolder; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -199,6 +210,7 @@ namespace EldaTro
 
         public NSImage ImgInfinite
         {
+            get { return m_ImgInfinite; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -208,6 +220,7 @@ namespace EldaTro
 
         public NSImage ImgCrown
         {
+            get { return m_ImgCrown; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -217,6 +230,7 @@ namespace EldaTro
 
         public NSImage ImgHeart
         {
+            get { return m_ImgHeart; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -226,6 +240,7 @@ namespace EldaTro
 
         public NSImage StarBlackFilled
         {
+            get { return m_StarBlackFilled; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -235,6 +250,7 @@ namespace EldaTro
 
         public NSImage StarBlackOutline
         {
+            get { return m_StarBlackOutline; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -244,6 +260,7 @@ namespace EldaTro
 
         public NSImage StarBlackHalf
         {
+            get { return m_StarBlackHalf; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -253,6 +270,7 @@ namespace EldaTro
 
         public NSImage IST
         {
+            get { return m_IST; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -262,6 +280,7 @@ namespace EldaTro
 
         public NSImage GTY
         {
+            get { return m_GTY; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -271,6 +290,7 @@ namespace EldaTro
 
         public NSImage IST_GTY
         {
+            get { return m_IST_GTY; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -280,6 +300,7 @@ namespace EldaTro
 
         public NSImage Unknown
         {
+            get { return m_Unknown; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -289,6 +310,7 @@ namespace EldaTro
 
         public NSImage TypeCreativeStill
         {
+            get { return m_TypeCreativeStill; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -298,6 +320,7 @@ namespace EldaTro
 
         public NSImage TypeCreativeVideo
         {
+            get { return m_TypeCreativeVideo; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -307,6 +330,7 @@ namespace EldaTro
 
         public NSImage TypeCreativeIllustration
         {
+            get { return m_TypeCreativeIllustration; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -316,6 +340,7 @@ namespace EldaTro
 
         public NSImage TypeEditorialStill
         {
+            get { return m_TypeEditorialStill; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -325,6 +350,7 @@ namespace EldaTro
 
         public NSImage TypeEditorialVideo
         {
+            get { return m_TypeEditorialVideo; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -334,6 +360,7 @@ namespace EldaTro
 
         public NSImage ImgTrafficRed
         {
+            get { return m_ImgTrafficRed; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -343,6 +370,7 @@ namespace EldaTro
 
         public NSImage ImgTrafficOrange
         {
+            get { return m_ImgTrafficOrange; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -352,6 +380,7 @@ namespace EldaTro
 
         public NSImage ImgTrafficGreen
         {
+            get { return m_ImgTrafficGreen; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -361,6 +390,7 @@ namespace EldaTro
 
         public NSImage TypeModelRelease
         {
+            get { return m_TypeModelRelease; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -370,6 +400,7 @@ namespace EldaTro
 
         public NSImage TypePropertyRelease
         {
+            get { return m_TypePropertyRelease; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -379,6 +410,7 @@ namespace EldaTro
 
         public NSImage CollectionSignature
         {
+            get { return m_CollectionSignature; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -388,6 +420,7 @@ namespace EldaTro
 
         public NSImage CollectionSignaturePlus
         {
+            get { return m_CollectionSignaturePlus; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -397,6 +430,7 @@ namespace EldaTro
 
         public NSImage CollectionMoment
         {
+            get { return m_CollectionMoment; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -406,6 +440,7 @@ namespace EldaTro
 
         public NSImage UploadStart
         {
+            get { return m_UploadStart; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -415,6 +450,7 @@ namespace EldaTro
 
         public NSImage UploadPause
         {
+            get { return m_UploadPause; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -424,6 +460,7 @@ namespace EldaTro
 
         public NSImage ResizePicColor
         {
+            get { return m_ResizePicColor; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -433,6 +470,7 @@ namespace EldaTro
 
         public NSImage ResizePicBW
         {
+            get { return m_ResizePicBW; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -442,6 +480,7 @@ namespace EldaTro
 
         public NSImage Errors1
         {
+            get { return m_Errors1; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -451,6 +490,7 @@ namespace EldaTro
 
         public NSImage Errors2
         {
+            get { return m_Errors2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -460,6 +500,7 @@ namespace EldaTro
 
         public NSImage Errors3
         {
+            get { return m_Errors3; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -469,6 +510,7 @@ namespace EldaTro
 
         public NSImage Errors4
         {
+            get { return m_Errors4; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -478,6 +520,7 @@ namespace EldaTro
 
         public NSImage Errors5
         {
+            get { return m_Errors5; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -487,6 +530,7 @@ namespace EldaTro
 
         public NSImage Errors6
         {
+            get { return m_Errors6; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -496,6 +540,7 @@ namespace EldaTro
 
         public NSImage Errors7
         {
+            get { return m_Errors7; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -505,6 +550,7 @@ namespace EldaTro
 
         public NSImage Errors8
         {
+            get { return m_Errors8; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -514,6 +560,7 @@ namespace EldaTro
 
         public NSImage Errors9
         {
+            get { return m_Errors9; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -523,6 +570,7 @@ namespace EldaTro
 
         public NSImage Errors10
         {
+            get { return m_Errors10; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -532,6 +580,7 @@ namespace EldaTro
 
         public NSImage Errors
         {
+            get { return m_Errors; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -541,6 +590,7 @@ namespace EldaTro
 
         public NSImage Rating0
         {
+            get { return m_Rating0; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -550,6 +600,7 @@ namespace EldaTro
 
         public NSImage Rating1
         {
+            get { return m_Rating1; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -559,6 +610,7 @@ namespace EldaTro
 
         public NSImage Rating2
         {
+            get { return m_Rating2; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -568,6 +620,7 @@ namespace EldaTro
 
         public NSImage Rating3
         {
+            get { return m_Rating3; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -577,6 +630,7 @@ namespace EldaTro
 
         public NSImage Rating4
         {
+            get { return m_Rating4; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -586,6 +640,7 @@ namespace EldaTro
 
         public NSImage Rating5
         {
+            get { return m_Rating5; }
             [MethodImpl(MethodImplOptions.NoInlining)]
             protected set
             {
@@ -597,6 +652,8 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MacPlatform()
         {
+            // The public version comes from the bundle, as AboutVM reads it.
+            Version.TryParse(NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleShortVersionString")?.ToString(), out Env.SoftVersion);
         }
 
         public bool IsMacOS
@@ -891,7 +948,15 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoMainWindow()
         {
+            if (MainWindowController == null)
+                MainWindowController = new MainWindowController();
+            MainWindowController.ShowWindow(MainWindowController);
         }
+
+        /// <summary>
+        /// The main window's controller, once DoMainWindow made it.
+        /// </summary>
+        public MainWindowController MainWindowController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoPreferences(PreferencesTab initialTab)
@@ -961,6 +1026,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GotoUISection(UISection section, PersistableObject selectedItem = null)
         {
+            MainWindowController?.GoToUISection(section, selectedItem);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

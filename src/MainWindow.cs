@@ -1,9 +1,5 @@
 using Foundation;
 using AppKit;
-using VM;
-using DM;
-using Localization;
-using Localization.Views;
 using EldaTro.Shared;
 
 namespace EldaTro

@@ -1,12 +1,7 @@
 using System;
 using AppKit;
 using Foundation;
-using Generator;
-using VM;
-using DM;
-using Localization;
-using Localization.Views;
-using Merlin;
+using System.Collections.Generic;
 using EldaTro.Shared;
 
 namespace EldaTro
@@ -21,13 +16,7 @@ namespace EldaTro
 		}
 
 		public override void WindowDidLoad() {
-			var cmrs = new alrira.Hosting.HostingServices();
-
-			LocalizationControl.Initialize(new CNControlLocalizer());
-
-			AppGlobals.Window = Window;
-
-			Window.BackgroundColor = EldaTroVM.MacAppearance == "aqua" ? NSColor.White : NSColor.ControlBackground;
+			Window.BackgroundColor = Window.Appearance?.Name != NSAppearance.NameVibrantDark ? NSColor.White : NSColor.ControlBackground;
 
 			accountStatus.Action = new ObjCRuntime.Selector("openIntAcctSite");
 
@@ -40,13 +29,71 @@ namespace EldaTro
 		}
 
 		public void GoToUISection(UISection section, PersistableObject selectedItem = null) {
+			CurrentSection = section;
+			SelectTab(section);
+			UpdateMainArea();
 		}
 
+		/// <summary>
+		/// Selects the section's row in the source list without going to the section again.
+		/// </summary>
 		public void SelectTab(UISection section) {
+			int row = sourceList.Items.FindIndex(item => item.Section == section);
+			if (row < 0 || sourceList.SelectedRow == row)
+				return;
+			selectingTab = true;
+			try {
+				sourceList.SelectRow(row, false);
+			}
+			finally {
+				selectingTab = false;
+			}
 		}
 
+		/// <summary>
+		/// Honours the answer of the maker's startup service: its startup message is shown, and
+		/// MustQuit ends the program.
+		/// </summary>
 		public void EvaluateStartupResult(DM_StartupResult startupResult) {
+			if (startupResult == null || !startupResult.IsValid)
+				return;
+			string message = startupResult.Messages?.Startup;
+			if (startupResult.MustQuit) {
+				MacPlatform.ShowAlertDialogDirect(message ?? "", AlertStyle.Critical, "OK");
+				MacPlatform.Default.ExitApplication();
+				return;
+			}
+			if (!string.IsNullOrEmpty(message))
+				MacPlatform.Default.ShowAlertDialog(message, AlertStyle.Informational, "OK");
 		}
+
+		public UISection CurrentSection { get; private set; } = UISection.None;
+
+		/// <summary>
+		/// The view controller shown in the main area, and the section it belongs to.
+		/// </summary>
+		public NSViewController SectionController { get; private set; }
+		UISection sectionControllerSection = UISection.None;
+		bool selectingTab;
+
+		/// <summary>
+		/// The registered controller class of each section's pane.
+		/// </summary>
+		static readonly Dictionary<UISection, string> SectionControllerNames = new Dictionary<UISection, string> {
+			{ UISection.Batches, "BatchListController" },
+			{ UISection.Assets, "AssetListController" },
+			{ UISection.Releases, "ReleaseListController" },
+			{ UISection.Reviews, "ReviewListController" },
+			{ UISection.Briefs, "BriefListController" },
+			{ UISection.Terms, "TermListController" },
+			{ UISection.Boards, "BoardListController" },
+			{ UISection.Sync, "SyncPaneController" },
+			{ UISection.Upload, "UploadPaneController" },
+			{ UISection.Statements, "StatementListController" },
+			{ UISection.Sales, "SaleListController" },
+			{ UISection.Stats, "StatsPanelController" },
+			{ UISection.History, "HistoryListController" },
+		};
 
 		[Export("showAbout:")]
 		public void ShowAbout(NSObject sender) {
@@ -154,6 +201,15 @@ namespace EldaTro
 
 #region Protected Methods
         protected void InitSourceList() {
+			foreach (UISection section in Enum.GetValues(typeof(UISection))) {
+				if (section != UISection.None)
+					sourceList.AddItem(new SourceListItem(section.ToString(), section));
+			}
+			sourceList.ItemSelected += item => {
+				if (!selectingTab)
+					GoToUISection(item.Section);
+			};
+			sourceList.Initialize();
         }
 
         public void Localize() {
@@ -199,7 +255,23 @@ namespace EldaTro
 		void UpdateSourceList() {
 		}
 
+		/// <summary>
+		/// Puts the current section's pane into the main area. A section whose controller is not
+		/// part of the program leaves the main area empty.
+		/// </summary>
 		void UpdateMainArea() {
+			if (sectionControllerSection == CurrentSection)
+				return;
+			SectionController?.View.RemoveFromSuperview();
+			SectionController = null;
+			sectionControllerSection = CurrentSection;
+			if (!SectionControllerNames.TryGetValue(CurrentSection, out string name))
+				return;
+			Type type = ObjCRuntime.Runtime.GetRegisteredType(name);
+			if (type == null)
+				return;
+			SectionController = (NSViewController)Activator.CreateInstance(type);
+			mainArea.AddSubview(SectionController.View);
 		}
 
 		void UpdateSplitter() {

@@ -5,7 +5,6 @@ using Foundation;
 using CoreAnimation;
 using CoreGraphics;
 
-using static EldaTro.Math;
 
 
 #region Mac

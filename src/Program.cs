@@ -6,6 +6,7 @@ using ObjCRuntime;
 using System.Collections.Generic;
 using CoreGraphics;
 using SkiaSharp;
+using EldaTro.Shared;
 using NReco.VideoConverter;
 using static System.Net.Mime.MediaTypeNames;
 using System.Net.Security;
@@ -42,7 +43,16 @@ namespace EldaTro
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         static void Main (string[] args)
-        {	
+        {
+			Env.ParamQueue = new System.Collections.Concurrent.ConcurrentQueue<double>();
+			foreach (var arg in args)
+			{
+				if (double.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double value))
+					Env.ParamQueue.Enqueue(value);
+			}
+			Env.Init();
+			NSApplication.Init();
+			NSApplication.Main(args);
 		}
 
 	}
@@ -314,18 +324,45 @@ namespace EldaTro
 			
 		[MethodImpl (MethodImplOptions.NoInlining)]
 		public override void WillFinishLaunching (Foundation.NSNotification notification)
-		{			
+		{
+			Env.Platform = MacPlatform.Default;
+			App.Start();
+			InitRuntime();
 		}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
 		public override void DidFinishLaunching (NSNotification notification)
 		{
+			MacPlatform.Default.DoMainWindow();
+			LocalizeMenu();
+			System.Threading.Tasks.Task.Run(RegStartup);
+		}
+
+		/// <summary>
+		/// The startup check with the maker's service. A failed call is counted and the program goes
+		/// on; an answer is evaluated on the main thread.
+		/// </summary>
+		async System.Threading.Tasks.Task RegStartup()
+		{
+			try
+			{
+				await DM.Default.RegStartupAsync();
+			}
+			catch (Exception e)
+			{
+				App.CUR.Admin.DmErrorStartup++;
+				MacPlatform.Default.Log("DM startup failed: " + e.Message);
+				return;
+			}
+			BeginInvokeOnMainThread(() => MacPlatform.Default.MainWindowController.EvaluateStartupResult(Env.StartupResult));
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WillTerminate (NSNotification notification)
         {
-
+			Timer?.Dispose();
+			MacPlatform.Default.MainWindowController?.Close();
+			App.Stop();
         }
 
         // Runtime
@@ -361,7 +398,8 @@ namespace EldaTro
             public SourceListDataSource(SourceListView controller)
         {
 
-            Print("ItemsChanged event subscribed by .ctor");
+            Items = controller.Items;
+            MacPlatform.Default.Log("ItemsChanged event subscribed by .ctor");
         }
 
         [Export("outlineView:numberOfChildrenOfItem:")]
@@ -437,6 +475,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
             public override void SelectionDidChange(NSNotification notification)
         {
+            _controller.RaiseItemSelected(_controller.ItemAtRow(_controller.SelectedRow) as SourceListItem);
         }
     }
 

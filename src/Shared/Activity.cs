@@ -69,6 +69,11 @@ namespace EldaTro.Shared
 			_this.PersistData(writer);
 		}
 
+		protected override bool UnpersistData(BinaryReader reader, int persistID)
+		{
+			return _this.UnpersistData(reader, persistID);
+		}
+
 		protected class ActivityFields
 		{
 			public Guid ID;
@@ -114,6 +119,25 @@ namespace EldaTro.Shared
 				writer.Write(VideoDownloads);
 				writer.Write(VideoViews);
 				writer.Write(VideoInteractions);
+			}
+
+			/// <summary>
+			/// Reads the fields back in the order PersistData wrote them.
+			/// </summary>
+			public bool UnpersistData(BinaryReader reader, int persistID)
+			{
+				ID = new Guid(reader.ReadBytes(16));
+				Date = new DateTime(reader.ReadInt64());
+				ImageDownloads = reader.ReadInt32();
+				ImageViews = reader.ReadInt32();
+				ImageInteractions = reader.ReadInt32();
+				IllustrationDownloads = reader.ReadInt32();
+				IllustrationViews = reader.ReadInt32();
+				IllustrationInteractions = reader.ReadInt32();
+				VideoDownloads = reader.ReadInt32();
+				VideoViews = reader.ReadInt32();
+				VideoInteractions = reader.ReadInt32();
+				return true;
 			}
 		}
 

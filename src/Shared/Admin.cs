@@ -988,6 +988,13 @@ namespace EldaTro.Shared
 
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override bool UnpersistData(BinaryReader reader, int persistID)
+		{
+			// Mirrors PersistData, which writes only the base record.
+			return base.UnpersistData(reader, persistID);
+		}
+
 		#endregion
 	}
 }

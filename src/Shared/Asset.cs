@@ -42,6 +42,32 @@ namespace EldaTro.Shared
     /// </summary>
     public static int CurUploadOrder;
 
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public Asset()
+    {
+      _this = new Asset.AssetFields();
+    }
+
+    public override Guid ID
+    {
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      get => _this.ID;
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      set => _this.ID = value;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override void PersistData(System.IO.BinaryWriter writer)
+    {
+      _this.PersistData(writer);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+    {
+      return _this.UnpersistData(reader, persistID);
+    }
+
     public delegate bool BoolField(Asset asset);
 
     public delegate string StringField(Asset asset);
@@ -187,6 +213,233 @@ namespace EldaTro.Shared
       public int VisualColor;
       public string TempKeywords;
       public string ThumbnailUrl;
+
+      /// <summary>
+      /// Writes every field, Flags first, in declaration order, between labels 90 and 91; a new
+      /// field goes at the end of the list, before the closing label.
+      /// </summary>
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public void PersistData(System.IO.BinaryWriter writer)
+      {
+        PersistSimpleLabel(writer, 90);
+        PersistSimpleField(writer, ref Flags);
+        PersistSimpleField(writer, ref _Status);
+        PersistSimpleField(writer, ref UploadOrder);
+        PersistSimpleField(writer, ref ESPID);
+        PersistSimpleField(writer, ref MasterID);
+        PersistSimpleField(writer, ref IStockID);
+        PersistSimpleField(writer, ref ID);
+        PersistSimpleField(writer, ref BatchID);
+        PersistSimpleField(writer, ref Type);
+        PersistSimpleField(writer, ref Title);
+        PersistSimpleField(writer, ref Description);
+        PersistSimpleField(writer, ref EventID);
+        PersistSimpleField(writer, ref FileOrigPath);
+        PersistSimpleField(writer, ref RasterOrigPath);
+        PersistSimpleField(writer, ref ShootCountry);
+        PersistSimpleField(writer, ref ShootDate);
+        PersistSimpleField(writer, ref PosterTimecode);
+        PersistSimpleField(writer, ref TermRefs);
+        PersistSimpleField(writer, ref Keywords);
+        PersistSimpleField(writer, ref ReleaseRefs);
+        PersistSimpleField(writer, ref RawIstockCollection);
+        PersistSimpleField(writer, ref CollectionCode);
+        PersistSimpleField(writer, ref ContentWarnings);
+        PersistSimpleField(writer, ref ArtistName);
+        PersistSimpleField(writer, ref NumberOfPeople);
+        PersistSimpleField(writer, ref FacialExpressions);
+        PersistSimpleField(writer, ref AdditionalFacialExpressions);
+        PersistSimpleField(writer, ref PersonCompositions);
+        PersistSimpleField(writer, ref ViewsIndication);
+        PersistSimpleField(writer, ref BriefNotes);
+        PersistSimpleField(writer, ref AddedAt);
+        PersistSimpleField(writer, ref UpdatedAt);
+        PersistSimpleField(writer, ref RawUploadedAt);
+        PersistSimpleField(writer, ref ESPUpdatedAt);
+        PersistSimpleField(writer, ref ESPPublishedAt);
+        PersistSimpleField(writer, ref InactiveDate);
+        PersistSimpleField(writer, ref RecordedDate);
+        PersistSimpleField(writer, ref FileHash);
+        PersistSimpleField(writer, ref RasterHash);
+        PersistSimpleField(writer, ref ExifDateTimeOriginal);
+        PersistSimpleField(writer, ref IptcObjectName);
+        PersistSimpleField(writer, ref IptcCaption);
+        PersistSimpleField(writer, ref IptcKeywords);
+        PersistSimpleField(writer, ref IptcCountry);
+        PersistSimpleField(writer, ref RecentViews);
+        PersistSimpleField(writer, ref ViewChanges);
+        PersistSimpleField(writer, ref LastViewDate);
+        PersistSimpleField(writer, ref RecentInteractions);
+        PersistSimpleField(writer, ref InteractionChanges);
+        PersistSimpleField(writer, ref LastInteractionDate);
+        PersistSimpleField(writer, ref V2LastDownloadAt);
+        PersistSimpleField(writer, ref V2Royalty);
+        PersistSimpleField(writer, ref V2Views);
+        PersistSimpleField(writer, ref V2Downloads);
+        PersistSimpleField(writer, ref ImageWidth);
+        PersistSimpleField(writer, ref ImageHeight);
+        PersistSimpleField(writer, ref ImageOrientation);
+        PersistSimpleField(writer, ref FileSize);
+        PersistSimpleField(writer, ref RasterFileSize);
+        PersistSimpleField(writer, ref MasteredToCompression);
+        PersistSimpleField(writer, ref VisualSuggestions);
+        PersistSimpleField(writer, ref ClipLength);
+        PersistSimpleField(writer, ref Format);
+        PersistSimpleField(writer, ref VideoCodec);
+        PersistSimpleField(writer, ref VideoFramerate);
+        PersistSimpleField(writer, ref VideoPixelFormat);
+        PersistSimpleField(writer, ref AudioCodec);
+        PersistSimpleField(writer, ref FrameComposition);
+        PersistSimpleField(writer, ref FrameRate);
+        PersistSimpleField(writer, ref FrameSize);
+        PersistSimpleField(writer, ref MediaFormat);
+        PersistSimpleField(writer, ref OriginalFrameComposition);
+        PersistSimpleField(writer, ref OriginalFrameRate);
+        PersistSimpleField(writer, ref OriginalFrameSize);
+        PersistSimpleField(writer, ref OriginalMediaFormat);
+        PersistSimpleField(writer, ref Rank);
+        PersistSimpleField(writer, ref ContentProviderTitle);
+        PersistSimpleField(writer, ref ParentSource);
+        PersistSimpleField(writer, ref PreferredLicenseModel);
+        PersistSimpleField(writer, ref Era);
+        PersistSimpleField(writer, ref ReleaseInformation);
+        PersistSimpleField(writer, ref PulledReason);
+        PersistSimpleField(writer, ref MediaType);
+        PersistSimpleField(writer, ref SiteDestination);
+        PersistSimpleField(writer, ref SpecialInstructions);
+        PersistSimpleField(writer, ref RiskCategory);
+        PersistSimpleField(writer, ref CreditLine);
+        PersistSimpleField(writer, ref Copyright);
+        PersistSimpleField(writer, ref City);
+        PersistSimpleField(writer, ref ProvinceState);
+        PersistSimpleField(writer, ref ContentProviderName);
+        PersistSimpleField(writer, ref AlternateId);
+        PersistSimpleField(writer, ref ClipType);
+        PersistSimpleField(writer, ref IptcCategory);
+        PersistSimpleField(writer, ref IptcSubjects);
+        PersistSimpleField(writer, ref IptcCaptionWriter);
+        PersistSimpleField(writer, ref Note);
+        PersistSimpleField(writer, ref Priority);
+        PersistSimpleField(writer, ref Source);
+        PersistSimpleField(writer, ref SourceCode);
+        PersistSimpleField(writer, ref ShotSpeed);
+        PersistSimpleField(writer, ref VisualColor);
+        PersistSimpleField(writer, ref TempKeywords);
+        PersistSimpleField(writer, ref ThumbnailUrl);
+        PersistSimpleLabel(writer, 91);
+      }
+
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+      {
+        if (!UnpersistSimpleLabel(reader, 90))
+          return false;
+        UnpersistSimpleField(reader, ref Flags, persistID);
+        UnpersistSimpleField(reader, ref _Status, persistID);
+        UnpersistSimpleField(reader, ref UploadOrder, persistID);
+        UnpersistSimpleField(reader, ref ESPID, persistID);
+        UnpersistSimpleField(reader, ref MasterID, persistID);
+        UnpersistSimpleField(reader, ref IStockID, persistID);
+        UnpersistSimpleField(reader, ref ID, persistID);
+        UnpersistSimpleField(reader, ref BatchID, persistID);
+        UnpersistSimpleField(reader, ref Type, persistID);
+        UnpersistSimpleField(reader, ref Title, persistID);
+        UnpersistSimpleField(reader, ref Description, persistID);
+        UnpersistSimpleField(reader, ref EventID, persistID);
+        UnpersistSimpleField(reader, ref FileOrigPath, persistID);
+        UnpersistSimpleField(reader, ref RasterOrigPath, persistID);
+        UnpersistSimpleField(reader, ref ShootCountry, persistID);
+        UnpersistSimpleField(reader, ref ShootDate, persistID);
+        UnpersistSimpleField(reader, ref PosterTimecode, persistID);
+        UnpersistSimpleField(reader, ref TermRefs, persistID);
+        UnpersistSimpleField(reader, ref Keywords, persistID);
+        UnpersistSimpleField(reader, ref ReleaseRefs, persistID);
+        UnpersistSimpleField(reader, ref RawIstockCollection, persistID);
+        UnpersistSimpleField(reader, ref CollectionCode, persistID);
+        UnpersistSimpleField(reader, ref ContentWarnings, persistID);
+        UnpersistSimpleField(reader, ref ArtistName, persistID);
+        UnpersistSimpleField(reader, ref NumberOfPeople, persistID);
+        UnpersistSimpleField(reader, ref FacialExpressions, persistID);
+        UnpersistSimpleField(reader, ref AdditionalFacialExpressions, persistID);
+        UnpersistSimpleField(reader, ref PersonCompositions, persistID);
+        UnpersistSimpleField(reader, ref ViewsIndication, persistID);
+        UnpersistSimpleField(reader, ref BriefNotes, persistID);
+        UnpersistSimpleField(reader, ref AddedAt, persistID);
+        UnpersistSimpleField(reader, ref UpdatedAt, persistID);
+        UnpersistSimpleField(reader, ref RawUploadedAt, persistID);
+        UnpersistSimpleField(reader, ref ESPUpdatedAt, persistID);
+        UnpersistSimpleField(reader, ref ESPPublishedAt, persistID);
+        UnpersistSimpleField(reader, ref InactiveDate, persistID);
+        UnpersistSimpleField(reader, ref RecordedDate, persistID);
+        UnpersistSimpleField(reader, ref FileHash, persistID);
+        UnpersistSimpleField(reader, ref RasterHash, persistID);
+        UnpersistSimpleField(reader, ref ExifDateTimeOriginal, persistID);
+        UnpersistSimpleField(reader, ref IptcObjectName, persistID);
+        UnpersistSimpleField(reader, ref IptcCaption, persistID);
+        UnpersistSimpleField(reader, ref IptcKeywords, persistID);
+        UnpersistSimpleField(reader, ref IptcCountry, persistID);
+        UnpersistSimpleField(reader, ref RecentViews, persistID);
+        UnpersistSimpleField(reader, ref ViewChanges, persistID);
+        UnpersistSimpleField(reader, ref LastViewDate, persistID);
+        UnpersistSimpleField(reader, ref RecentInteractions, persistID);
+        UnpersistSimpleField(reader, ref InteractionChanges, persistID);
+        UnpersistSimpleField(reader, ref LastInteractionDate, persistID);
+        UnpersistSimpleField(reader, ref V2LastDownloadAt, persistID);
+        UnpersistSimpleField(reader, ref V2Royalty, persistID);
+        UnpersistSimpleField(reader, ref V2Views, persistID);
+        UnpersistSimpleField(reader, ref V2Downloads, persistID);
+        UnpersistSimpleField(reader, ref ImageWidth, persistID);
+        UnpersistSimpleField(reader, ref ImageHeight, persistID);
+        UnpersistSimpleField(reader, ref ImageOrientation, persistID);
+        UnpersistSimpleField(reader, ref FileSize, persistID);
+        UnpersistSimpleField(reader, ref RasterFileSize, persistID);
+        UnpersistSimpleField(reader, ref MasteredToCompression, persistID);
+        UnpersistSimpleField(reader, ref VisualSuggestions, persistID);
+        UnpersistSimpleField(reader, ref ClipLength, persistID);
+        UnpersistSimpleField(reader, ref Format, persistID);
+        UnpersistSimpleField(reader, ref VideoCodec, persistID);
+        UnpersistSimpleField(reader, ref VideoFramerate, persistID);
+        UnpersistSimpleField(reader, ref VideoPixelFormat, persistID);
+        UnpersistSimpleField(reader, ref AudioCodec, persistID);
+        UnpersistSimpleField(reader, ref FrameComposition, persistID);
+        UnpersistSimpleField(reader, ref FrameRate, persistID);
+        UnpersistSimpleField(reader, ref FrameSize, persistID);
+        UnpersistSimpleField(reader, ref MediaFormat, persistID);
+        UnpersistSimpleField(reader, ref OriginalFrameComposition, persistID);
+        UnpersistSimpleField(reader, ref OriginalFrameRate, persistID);
+        UnpersistSimpleField(reader, ref OriginalFrameSize, persistID);
+        UnpersistSimpleField(reader, ref OriginalMediaFormat, persistID);
+        UnpersistSimpleField(reader, ref Rank, persistID);
+        UnpersistSimpleField(reader, ref ContentProviderTitle, persistID);
+        UnpersistSimpleField(reader, ref ParentSource, persistID);
+        UnpersistSimpleField(reader, ref PreferredLicenseModel, persistID);
+        UnpersistSimpleField(reader, ref Era, persistID);
+        UnpersistSimpleField(reader, ref ReleaseInformation, persistID);
+        UnpersistSimpleField(reader, ref PulledReason, persistID);
+        UnpersistSimpleField(reader, ref MediaType, persistID);
+        UnpersistSimpleField(reader, ref SiteDestination, persistID);
+        UnpersistSimpleField(reader, ref SpecialInstructions, persistID);
+        UnpersistSimpleField(reader, ref RiskCategory, persistID);
+        UnpersistSimpleField(reader, ref CreditLine, persistID);
+        UnpersistSimpleField(reader, ref Copyright, persistID);
+        UnpersistSimpleField(reader, ref City, persistID);
+        UnpersistSimpleField(reader, ref ProvinceState, persistID);
+        UnpersistSimpleField(reader, ref ContentProviderName, persistID);
+        UnpersistSimpleField(reader, ref AlternateId, persistID);
+        UnpersistSimpleField(reader, ref ClipType, persistID);
+        UnpersistSimpleField(reader, ref IptcCategory, persistID);
+        UnpersistSimpleField(reader, ref IptcSubjects, persistID);
+        UnpersistSimpleField(reader, ref IptcCaptionWriter, persistID);
+        UnpersistSimpleField(reader, ref Note, persistID);
+        UnpersistSimpleField(reader, ref Priority, persistID);
+        UnpersistSimpleField(reader, ref Source, persistID);
+        UnpersistSimpleField(reader, ref SourceCode, persistID);
+        UnpersistSimpleField(reader, ref ShotSpeed, persistID);
+        UnpersistSimpleField(reader, ref VisualColor, persistID);
+        UnpersistSimpleField(reader, ref TempKeywords, persistID);
+        UnpersistSimpleField(reader, ref ThumbnailUrl, persistID);
+        return UnpersistSimpleLabel(reader, 91);
+      }
     }
   }
 }

@@ -2,12 +2,11 @@ namespace EldaTro.Shared
 {
 	using System;
 	using System.IO;
+	using System.Linq;
 	using System.Collections.Generic;
 	using System.Collections.Concurrent;
 	using System.Runtime.CompilerServices;
 	#if MAC
-	using AppKit;
-	using CoreGraphics;
 	#else
 	#endif
 
@@ -368,11 +367,13 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Batch()
 		{
+			_this = new BatchFields();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Batch(Batch srcBatch)
 		{
+			_this = new BatchFields(srcBatch._this);
 		}
 
 		#endregion
@@ -724,6 +725,13 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(BinaryWriter writer)
 		{
+			_this.PersistData(writer);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override bool UnpersistData(BinaryReader reader, int persistID)
+		{
+			return _this.UnpersistData(reader, persistID);
 		}
 
 		public object Thumb
@@ -824,13 +832,13 @@ namespace EldaTro.Shared
 			public bool StockDirty
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				set{}
+				set{ Flags = value ? (Flags | Flag_StockDirty) : (Flags & ~Flag_StockDirty); }
 			}
 
 			public bool LockedToBrief
 			{
 				[MethodImpl(MethodImplOptions.NoInlining)]
-				set{}
+				set{ Flags = value ? (Flags | Flag_LockedToBrief) : (Flags & ~Flag_LockedToBrief); }
 			}
 
 			#endregion
@@ -840,11 +848,37 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public BatchFields()
 			{
+				ID = Guid.NewGuid();
+				AddedAt = DateTime.Now;
+				AssetIDs = new ConcurrentDictionary<Guid, byte>();
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public BatchFields(BatchFields fields)
 			{
+				Flags = fields.Flags;
+				ID = fields.ID;
+				ESPID = fields.ESPID;
+				Type = fields.Type;
+				Status = fields.Status;
+				EventType = fields.EventType;
+				Name = fields.Name;
+				Note = fields.Note;
+				BriefID = fields.BriefID;
+				EventID = fields.EventID;
+				AssetCount = fields.AssetCount;
+				PendingCount = fields.PendingCount;
+				ReviewedCount = fields.ReviewedCount;
+				RevisableCount = fields.RevisableCount;
+				SubmittedCount = fields.SubmittedCount;
+				UpdateFailCount = fields.UpdateFailCount;
+				AddedAt = fields.AddedAt;
+				UpdatedAt = fields.UpdatedAt;
+				ESPCreatedAt = fields.ESPCreatedAt;
+				ESPUpdatedAt = fields.ESPUpdatedAt;
+				ESPLastSubmittedAt = fields.ESPLastSubmittedAt;
+				ESPLastContributionSubmittedAt = fields.ESPLastContributionSubmittedAt;
+				AssetIDs = new ConcurrentDictionary<Guid, byte>(fields.AssetIDs);
 			}
 
 			#endregion
@@ -852,6 +886,68 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void PersistData(BinaryWriter writer)
 			{
+				// Field order is the record layout; UnpersistData reads it back in this order.
+				writer.Write(Flags);
+				writer.Write(ID.ToByteArray());
+				writer.WriteString(ESPID);
+				writer.Write((int)Type);
+				writer.Write((int)Status);
+				writer.Write((int)EventType);
+				writer.WriteString(Name);
+				writer.WriteString(Note);
+				writer.WriteString(BriefID);
+				writer.WriteString(EventID);
+				writer.Write(AssetCount);
+				writer.Write(PendingCount);
+				writer.Write(ReviewedCount);
+				writer.Write(RevisableCount);
+				writer.Write(SubmittedCount);
+				writer.Write(UpdateFailCount);
+				writer.Write(AddedAt.ToBinary());
+				WriteNullableDateTime(writer, UpdatedAt);
+				WriteNullableDateTime(writer, ESPCreatedAt);
+				WriteNullableDateTime(writer, ESPUpdatedAt);
+				WriteNullableDateTime(writer, ESPLastSubmittedAt);
+				WriteNullableDateTime(writer, ESPLastContributionSubmittedAt);
+				// A snapshot of the keys, so the count matches the IDs that follow.
+				var assetIDs = AssetIDs == null ? new Guid[0] : AssetIDs.Keys.ToArray();
+				writer.Write(assetIDs.Length);
+				foreach (var assetID in assetIDs)
+					writer.Write(assetID.ToByteArray());
+			}
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool UnpersistData(BinaryReader reader, int persistID)
+			{
+				Flags = reader.ReadInt32();
+				ID = new Guid(reader.ReadBytes(16));
+				ESPID = reader.ReadNullableString();
+				Type = (BatchType)reader.ReadInt32();
+				Status = (BatchStatus)reader.ReadInt32();
+				EventType = (BatchEventType)reader.ReadInt32();
+				Name = reader.ReadNullableString();
+				Note = reader.ReadNullableString();
+				BriefID = reader.ReadNullableString();
+				EventID = reader.ReadNullableString();
+				AssetCount = reader.ReadInt32();
+				PendingCount = reader.ReadInt32();
+				ReviewedCount = reader.ReadInt32();
+				RevisableCount = reader.ReadInt32();
+				SubmittedCount = reader.ReadInt32();
+				UpdateFailCount = reader.ReadInt32();
+				AddedAt = DateTime.FromBinary(reader.ReadInt64());
+				UpdatedAt = ReadNullableDateTime(reader);
+				ESPCreatedAt = ReadNullableDateTime(reader);
+				ESPUpdatedAt = ReadNullableDateTime(reader);
+				ESPLastSubmittedAt = ReadNullableDateTime(reader);
+				ESPLastContributionSubmittedAt = ReadNullableDateTime(reader);
+				int count = reader.ReadInt32();
+				if (count < 0)
+					return false;
+				AssetIDs = new ConcurrentDictionary<Guid, byte>();
+				for (int ii = 0; ii < count; ++ii)
+					AssetIDs[new Guid(reader.ReadBytes(16))] = 0;
+				return true;
 			}
 		}
 	}

@@ -25,11 +25,79 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             public BoardFields(BoardFields fields)
             {
+                ID = fields.ID;
+                APIID = fields.APIID;
+                Source = fields.Source;
+                Type = fields.Type;
+                Status = fields.Status;
+                Name = fields.Name;
+                Description = fields.Description;
+                AssetCount = fields.AssetCount;
+                AddedAt = fields.AddedAt;
+                UpdatedAt = fields.UpdatedAt;
+                APIDateCreated = fields.APIDateCreated;
+                APIDateLastUpdated = fields.APIDateLastUpdated;
+                AssetMasterIDs = fields.AssetMasterIDs == null ? null : new List<string>(fields.AssetMasterIDs);
             }
 
+            /// <summary>
+            /// Same record layout as Board.PersistData writes.
+            /// </summary>
             [MethodImpl(MethodImplOptions.NoInlining)]
             public void PersistData(BinaryWriter writer)
             {
+                PersistHelper.WriteGuid(writer, ID);
+                writer.Write(APIID == null ? (byte)0 : (byte)1);
+                if (APIID != null)
+                    writer.Write(APIID);
+                writer.Write((byte)Source);
+                writer.Write((byte)Type);
+                writer.Write((byte)Status);
+                writer.Write(Name ?? "");
+                writer.Write(Description ?? "");
+                writer.Write(AssetCount);
+                writer.Write(AssetMasterIDs == null ? 0 : AssetMasterIDs.Count);
+                if (AssetMasterIDs != null)
+                {
+                    foreach (var current in AssetMasterIDs)
+                    {
+                        writer.Write(current);
+                    }
+                }
+                writer.Write(AddedAt.ToBinary());
+                writer.Write(UpdatedAt.HasValue ? UpdatedAt.Value.ToBinary() : 0);
+                writer.Write(APIDateCreated.HasValue ? APIDateCreated.Value.ToBinary() : 0);
+                writer.Write(APIDateLastUpdated.HasValue ? APIDateLastUpdated.Value.ToBinary() : 0);
+            }
+
+            /// <summary>
+            /// Reads the layout PersistData writes. A 0 date long is read back as null; an ID list
+            /// written with count 0 comes back as an empty list.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool UnpersistData(BinaryReader reader, int persistID)
+            {
+                ID = PersistHelper.ReadGuid(reader);
+                APIID = reader.ReadByte() != 0 ? reader.ReadString() : null;
+                Source = (BoardSource)reader.ReadByte();
+                Type = (BoardType)reader.ReadByte();
+                Status = (BoardStatus)reader.ReadByte();
+                Name = reader.ReadString();
+                Description = reader.ReadString();
+                AssetCount = reader.ReadInt32();
+                int count = reader.ReadInt32();
+                if (count < 0)
+                    return false;
+                AssetMasterIDs = new List<string>(count);
+                for (int ii = 0; ii < count; ++ii)
+                {
+                    AssetMasterIDs.Add(reader.ReadString());
+                }
+                AddedAt = DateTime.FromBinary(reader.ReadInt64());
+                UpdatedAt = reader.ReadZeroNullableDateTime();
+                APIDateCreated = reader.ReadZeroNullableDateTime();
+                APIDateLastUpdated = reader.ReadZeroNullableDateTime();
+                return true;
             }
 
             /// <summary>
@@ -782,6 +850,12 @@ namespace EldaTro.Shared
             writer.Write(_this.UpdatedAt.HasValue ? _this.UpdatedAt.Value.ToBinary() : 0);
             writer.Write(_this.APIDateCreated.HasValue ? _this.APIDateCreated.Value.ToBinary() : 0);
             writer.Write(_this.APIDateLastUpdated.HasValue ? _this.APIDateLastUpdated.Value.ToBinary() : 0);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            return _this.UnpersistData(reader, persistID);
         }
     }
 }

@@ -175,6 +175,61 @@ namespace EldaTro.Shared
                 writer.Write(NegativeDaysRemaining);
                 writer.Write(Interested);
                 }
+            /// <summary>
+            /// Reads the record PersistData wrote, in the same order. The fields PersistData skips
+            /// (TitleInEnglish, Regions, ESPOldID, AddedAt) keep their current values.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+			public bool UnpersistData(BinaryReader reader, int persistID)
+                {
+                IsStills				= reader.ReadBoolean();
+                IsVideo					= reader.ReadBoolean();
+                IsIllustration			= reader.ReadBoolean();
+                AlwaysNeeded			= reader.ReadBoolean();
+
+                if (!Guid.TryParse(reader.ReadString(), out ID))
+                    return false;
+                ESPID					= reader.ReadString();
+                ESPParentID				= reader.ReadInt32();
+                Type					= (BriefType)reader.ReadInt32();
+                Title					= reader.ReadString();
+                ModelType				= (ModelType)reader.ReadInt32();
+                ThumbUrl				= reader.ReadString();
+                MEID					= reader.ReadString();
+                Headline				= reader.ReadString();
+                Body					= reader.ReadString();
+                ExampleImages			= reader.ReadString();
+
+                Keywords				= new Keywords();
+                foreach (string keyword in reader.ReadString().Split(','))
+                    Keywords.Add(keyword);
+
+                UpdatedAt				= ReadVariableWidthDate(reader);
+                ExclusivesOnly			= reader.ReadBoolean();
+                RewardPoints			= reader.ReadInt32();
+                StartsAt				= ReadVariableWidthDate(reader);
+                ExpiresAt				= ReadVariableWidthDate(reader);
+
+                NegativeDaysRemaining	= reader.ReadBoolean();
+                Interested				= reader.ReadBoolean();
+                return true;
+                }
+
+            /// <summary>
+            /// Counterpart of the date writes above: a missing date is a 4-byte int 0, a present one
+            /// an 8-byte ToBinary long. The low 4 bytes of the long come first, so a zero int is
+            /// taken as "no date"; a date whose low 32 bits are all zero cannot be told apart
+            /// from that and would be misread.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            private static Nullable<DateTime> ReadVariableWidthDate(BinaryReader reader)
+                {
+                uint low = reader.ReadUInt32();
+                if (low == 0)
+                    return null;
+                long high = reader.ReadInt32();
+                return DateTime.FromBinary((high << 32) | low);
+                }
             }
         #region Properties
 
@@ -339,6 +394,12 @@ namespace EldaTro.Shared
 			{
 			_this.PersistData(writer);
 			}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override bool UnpersistData(BinaryReader reader, int persistID)
+		{
+			return _this.UnpersistData(reader, persistID);
+		}
 		public object					IsStillsImg 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsStills); } }
 		public object					IsVideoImg														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsVideo); } }
 		public object					IsIllustrationImg												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsIllustration); } }

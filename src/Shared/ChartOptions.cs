@@ -58,5 +58,20 @@ namespace EldaTro.Shared
             writer.Write((int)this.sortDirection);
             writer.Write(this.maxItems);
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            this.show = reader.ReadBoolean();
+            this.xMetricID = (ChartMetricID)reader.ReadInt32();
+            int count = reader.ReadInt32();
+            this.yMetricIDs = new List<ChartMetricID>(count);
+            for (int ii = 0; ii < count; ++ii)
+                this.yMetricIDs.Add((ChartMetricID)reader.ReadInt32());
+            this.zMetricID = (ChartMetricID)reader.ReadInt32();
+            this.sortMetricID = (ChartMetricID)reader.ReadInt32();
+            this.sortDirection = (ChartSortDirection)reader.ReadInt32();
+            this.maxItems = reader.ReadInt32();
+            return true;
+        }
     }
 }

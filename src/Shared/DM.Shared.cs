@@ -57,7 +57,15 @@ namespace EldaTro.Shared
 		//-------------------------------------------------------------
 		public DM() : base()
 		{
+			Client = new HttpClient { Timeout = TimeSpan.FromSeconds(HttpTimeout), MaxResponseContentBufferSize = MaxContentBufferSize };
+			Client2 = new HttpClient { Timeout = TimeSpan.FromSeconds(HttpTimeout), MaxResponseContentBufferSize = MaxContentBufferSize };
 		}
+
+		/// <summary>
+		/// The service's address, a setting (ELDATRO_DM_URL) that points at this machine; it is read
+		/// for each request.
+		/// </summary>
+		public static string ServiceAddress => Environment.GetEnvironmentVariable("ELDATRO_DM_URL") ?? "http://127.0.0.1:5080/";
 		//-------------------------------------------------------------
 		public delegate void LatestSoftVersionEventHandler();
 
@@ -92,7 +100,23 @@ namespace EldaTro.Shared
 
 			DM_Startup startup = new DM_Startup();
 			startup = new DM_Startup();
-			HttpRequestMessage request = new HttpRequestMessage();
+			startup.SoftVersion = Env.SoftVersion;
+			startup.GSeq = App.CUR?.Admin?.StartupSequence ?? 0;
+			startup.NetVersion = Environment.Version;
+			startup.OsName = Env.OSName;
+			startup.OsVersion = Env.OSVersion;
+			startup.CommandLine = Environment.CommandLine;
+			startup.RuntimePath = Env.RuntimePath;
+			startup.ProcCnt = Environment.ProcessorCount;
+			startup.WorkingSet = Environment.WorkingSet;
+			startup.Domain = Environment.UserDomainName;
+			startup.Username = Environment.UserName;
+			startup.Culture = System.Globalization.CultureInfo.CurrentCulture.Name;
+			startup.Headers = "EldaTro/" + Env.SoftVersion;
+			HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, new Uri(new Uri(ServiceAddress), "startup"));
+			request.Content = JsonContent.Create(startup);
+			request.Headers.Add(HeaderSessionId, Env.SessionId);
+			request.Headers.Add(HeaderStartupIdx, StartupIdx.ToString());
 			HttpResponseMessage HttpResponseMessage = await DoRequestAsync(request);
 
 			HttpContent HttpContent = HttpResponseMessage.Content;
@@ -107,8 +131,7 @@ namespace EldaTro.Shared
 			DM_StartupResult result = await HttpResponseMessage.Content.ReadFromJsonAsync<DM_StartupResult>()
 			.ConfigureAwait(continueOnCapturedContext: false);
 
-			startup.Login = result.login;
-			startup.SelectedSignatory = result.signatory;
+			Env.StartupResult = result;
 		}
 		//-------------------------------------------------------------
 		public void ReportAppEvent(int eventType, Exception ex = null, string description = "")

@@ -15,16 +15,27 @@ namespace EldaTro.Shared {
         private string cookie;
         private string key;
         private string error;
-        public string Id { set {} }
-        public int? Seq { set {} }
-        public string Username { set {} }
-        public string Form { set {} }
-        public string Authcode { set {} }
-        public string Token { set {} }
-        public string Handle { set {} }
-        public int? Exp { set {} }
-        public string Cookie { set {} }
-        public string Key { set {} }
-        public string Error { set {} }
+        public string Id { get => id; set => id = value; }
+        public int? Seq { get => seq; set => seq = value; }
+        public string Username { get => username; set => username = value; }
+        public string Form { get => form; set => form = value; }
+        public string Authcode { get => authcode; set => authcode = value; }
+        public string Token { get => token; set => token = value; }
+        public string Handle { get => handle; set => handle = value; }
+        public int? Exp { get => exp; set => exp = value; }
+        public string Cookie { get => cookie; set => cookie = value; }
+        public string Key { get => key; set => key = value; }
+        public string Error { get => error; set => error = value; }
+        /// <summary>
+        /// Who knocks, and from which machine; sent as query values.
+        /// </summary>
+        public string FamilyName { get; set; }
+        public string GivenName { get; set; }
+        public string Email { get; set; }
+        public string Origin { get; set; }
+        public string UserId { get; set; }
+        public string OsName { get; set; }
+        public string OsArch { get; set; }
+        public string OsVersion { get; set; }
     }
 }

@@ -52,20 +52,20 @@ namespace EldaTro.Shared {
 		//| Public Accessors                  |
 		//*-----------------------------------*
 		#region Accessors
-		public System.Version     SoftVersion {[MethodImpl(MethodImplOptions.NoInlining)]set{this.softVersion  =value;}}   //  Soft: pass Local[Soft] to Cloud
-		public int                GSeq       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.gSeq         =value;}}   //  Gsas: pass Local[Gsas] to Cloud
-		public int                USeq       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.uSeq         =value;}}   //  User: pass Local[User] to Cloud
-		public System.Version     NetVersion {[MethodImpl(MethodImplOptions.NoInlining)]set{this.netVersion   =value;}}   //   Net: pass Version to Cloud
-		public string             OsName     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.osName       =value;}}   //    Os: pass Name to Cloud
-		public string             OsVersion  {[MethodImpl(MethodImplOptions.NoInlining)]set{this.osVersion    =value;}}   //    Os: pass Version to Cloud
-		public string             CommandLine{[MethodImpl(MethodImplOptions.NoInlining)]set{this.commandLine  =value;}}   //   Cli: pass Command to Cloud
-		public string             RuntimePath{[MethodImpl(MethodImplOptions.NoInlining)]set{this.runtimePath  =value;}}   //    Rt: pass Path to Cloud
-		public int                ProcCnt    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.procCnt      =value;}}   //    Pc: pass Count to Cloud
-		public long               WorkingSet {[MethodImpl(MethodImplOptions.NoInlining)]set{this.workingSet   =value;}}   //    Ws: pass Size to Cloud
-		public string             Domain     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.domain       =value;}}   // Domain: pass IsDomainUser to Cloud
-		public string             Username   {[MethodImpl(MethodImplOptions.NoInlining)]set{this.username     =value;}}   //  User: pass UserName to Cloud
-		public string             Culture    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.culture      =value;}}   //  Culc: pass Name to Cloud
-		public string             Headers    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.headers      =value;}}   //  Http: pass UserAgent to Cloud
+		public System.Version     SoftVersion {get=>this.softVersion;[MethodImpl(MethodImplOptions.NoInlining)]set{this.softVersion  =value;}}   //  Soft: pass Local[Soft] to Cloud
+		public int                GSeq       {get=>this.gSeq;[MethodImpl(MethodImplOptions.NoInlining)]set{this.gSeq         =value;}}   //  Gsas: pass Local[Gsas] to Cloud
+		public int                USeq       {get=>this.uSeq;[MethodImpl(MethodImplOptions.NoInlining)]set{this.uSeq         =value;}}   //  User: pass Local[User] to Cloud
+		public System.Version     NetVersion {get=>this.netVersion;[MethodImpl(MethodImplOptions.NoInlining)]set{this.netVersion   =value;}}   //   Net: pass Version to Cloud
+		public string             OsName     {get=>this.osName;[MethodImpl(MethodImplOptions.NoInlining)]set{this.osName       =value;}}   //    Os: pass Name to Cloud
+		public string             OsVersion  {get=>this.osVersion;[MethodImpl(MethodImplOptions.NoInlining)]set{this.osVersion    =value;}}   //    Os: pass Version to Cloud
+		public string             CommandLine{get=>this.commandLine;[MethodImpl(MethodImplOptions.NoInlining)]set{this.commandLine  =value;}}   //   Cli: pass Command to Cloud
+		public string             RuntimePath{get=>this.runtimePath;[MethodImpl(MethodImplOptions.NoInlining)]set{this.runtimePath  =value;}}   //    Rt: pass Path to Cloud
+		public int                ProcCnt    {get=>this.procCnt;[MethodImpl(MethodImplOptions.NoInlining)]set{this.procCnt      =value;}}   //    Pc: pass Count to Cloud
+		public long               WorkingSet {get=>this.workingSet;[MethodImpl(MethodImplOptions.NoInlining)]set{this.workingSet   =value;}}   //    Ws: pass Size to Cloud
+		public string             Domain     {get=>this.domain;[MethodImpl(MethodImplOptions.NoInlining)]set{this.domain       =value;}}   // Domain: pass IsDomainUser to Cloud
+		public string             Username   {get=>this.username;[MethodImpl(MethodImplOptions.NoInlining)]set{this.username     =value;}}   //  User: pass UserName to Cloud
+		public string             Culture    {get=>this.culture;[MethodImpl(MethodImplOptions.NoInlining)]set{this.culture      =value;}}   //  Culc: pass Name to Cloud
+		public string             Headers    {get=>this.headers;[MethodImpl(MethodImplOptions.NoInlining)]set{this.headers      =value;}}   //  Http: pass UserAgent to Cloud
 		#endregion
 
 	}

@@ -33,14 +33,14 @@ namespace EldaTro.Shared {
 		//| Public Accessors                  |
 		//*-----------------------------------*
 		#region Accessors
-		public System.Boolean          MustQuit       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.mustQuit=value;}}
-		public DM_LatestVersions       LatestVersions {[MethodImpl(MethodImplOptions.NoInlining)]set{this.latestVersions=value;}}
-		public DM_Messages             Messages       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.messages=value;}}
-		public DM_Flags                Flags          {[MethodImpl(MethodImplOptions.NoInlining)]set{this.flags=value;}}
-		public DM_Mappings             Mappings       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.mappings=value;}}
-		public DM_Params               Params         {[MethodImpl(MethodImplOptions.NoInlining)]set{this.parameters=value;}}
-		public string                  Key            {[MethodImpl(MethodImplOptions.NoInlining)]set{this.key=value;}}  //  Key: pass EncryptionKey
-		public string                  Cookie         {[MethodImpl(MethodImplOptions.NoInlining)]set{this.cookie=value;}}  // Kake: pass Cookie
+		public System.Boolean          MustQuit       {get=>this.mustQuit;[MethodImpl(MethodImplOptions.NoInlining)]set{this.mustQuit=value;}}
+		public DM_LatestVersions       LatestVersions {get=>this.latestVersions;[MethodImpl(MethodImplOptions.NoInlining)]set{this.latestVersions=value;}}
+		public DM_Messages             Messages       {get=>this.messages;[MethodImpl(MethodImplOptions.NoInlining)]set{this.messages=value;}}
+		public DM_Flags                Flags          {get=>this.flags;[MethodImpl(MethodImplOptions.NoInlining)]set{this.flags=value;}}
+		public DM_Mappings             Mappings       {get=>this.mappings;[MethodImpl(MethodImplOptions.NoInlining)]set{this.mappings=value;}}
+		public DM_Params               Params         {get=>this.parameters;[MethodImpl(MethodImplOptions.NoInlining)]set{this.parameters=value;}}
+		public string                  Key            {get=>this.key;[MethodImpl(MethodImplOptions.NoInlining)]set{this.key=value;}}  //  Key: pass EncryptionKey
+		public string                  Cookie         {get=>this.cookie;[MethodImpl(MethodImplOptions.NoInlining)]set{this.cookie=value;}}  // Kake: pass Cookie
 		#endregion
 
 
@@ -52,7 +52,7 @@ namespace EldaTro.Shared {
 		/// <summary>
 		/// Return result-validity flag
 		/// </summary>
-		public bool     IsValid   {[MethodImpl(MethodImplOptions.NoInlining)]get;}
+		public bool     IsValid   {[MethodImpl(MethodImplOptions.NoInlining)]get => this.mustQuit || this.messages != null || this.latestVersions != null || this.flags != null || this.mappings != null;}
 		#endregion
 	}
 
@@ -76,10 +76,10 @@ namespace EldaTro.Shared {
 		//| Public Accessors                  |
 		//*-----------------------------------*
 		#region Accessors
-		public System.Version     ReleaseVersion {[MethodImpl(MethodImplOptions.NoInlining)]set{this.releaseVersion  =value;}}    //    Rv: pass ReleaseVersion
-		public System.DateTime?   ReleaseDate    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.releaseDate     =value;}}    //    Rd: pass ReleaseDate
-		public System.Version     BetaVersion    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.betaVersion     =value;}}    //    Bv: pass BetaVersion
-		public System.DateTime?   BetaDate       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.betaDate        =value;}}    //    Bd: pass BetaDate
+		public System.Version     ReleaseVersion {get=>this.releaseVersion;[MethodImpl(MethodImplOptions.NoInlining)]set{this.releaseVersion  =value;}}    //    Rv: pass ReleaseVersion
+		public System.DateTime?   ReleaseDate    {get=>this.releaseDate;[MethodImpl(MethodImplOptions.NoInlining)]set{this.releaseDate     =value;}}    //    Rd: pass ReleaseDate
+		public System.Version     BetaVersion    {get=>this.betaVersion;[MethodImpl(MethodImplOptions.NoInlining)]set{this.betaVersion     =value;}}    //    Bv: pass BetaVersion
+		public System.DateTime?   BetaDate       {get=>this.betaDate;[MethodImpl(MethodImplOptions.NoInlining)]set{this.betaDate        =value;}}    //    Bd: pass BetaDate
 		#endregion
 	}
 
@@ -101,10 +101,10 @@ namespace EldaTro.Shared {
 		//| Public Accessors                  |
 		//*-----------------------------------*
 		#region Accessors
-		public System.String   Splash  {[MethodImpl(MethodImplOptions.NoInlining)]set{this.splash=value;}}
-		public System.String   Startup {[MethodImpl(MethodImplOptions.NoInlining)]set{this.startup=value;}}
-		public System.String   Sync    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.sync=value;}}
-		public System.String   Upload  {[MethodImpl(MethodImplOptions.NoInlining)]set{this.upload=value;}}
+		public System.String   Splash  {get=>this.splash;[MethodImpl(MethodImplOptions.NoInlining)]set{this.splash=value;}}
+		public System.String   Startup {get=>this.startup;[MethodImpl(MethodImplOptions.NoInlining)]set{this.startup=value;}}
+		public System.String   Sync    {get=>this.sync;[MethodImpl(MethodImplOptions.NoInlining)]set{this.sync=value;}}
+		public System.String   Upload  {get=>this.upload;[MethodImpl(MethodImplOptions.NoInlining)]set{this.upload=value;}}
 		#endregion
 	}
 
@@ -118,9 +118,9 @@ namespace EldaTro.Shared {
 		private  long source;
 		private  long target0;
 		private  long target1;
-		public long         Source  {[MethodImpl(MethodImplOptions.NoInlining)]set{this.source=value;}}
-		public long         Target0 {[MethodImpl(MethodImplOptions.NoInlining)]set{this.target0=value;}}
-		public long         Target1 {[MethodImpl(MethodImplOptions.NoInlining)]set{this.target1=value;}}
+		public long         Source  {get=>this.source;[MethodImpl(MethodImplOptions.NoInlining)]set{this.source=value;}}
+		public long         Target0 {get=>this.target0;[MethodImpl(MethodImplOptions.NoInlining)]set{this.target0=value;}}
+		public long         Target1 {get=>this.target1;[MethodImpl(MethodImplOptions.NoInlining)]set{this.target1=value;}}
 	}
 
 	/// <summary>
@@ -150,25 +150,25 @@ namespace EldaTro.Shared {
 		private string     firBrief;
 		private string     espAuthPtrn;
 
-		public string     EspApi      {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espApi=value;}}
-		public string     EspSite     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espSite=value;}}
+		public string     EspApi      {get=>this.espApi;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espApi=value;}}
+		public string     EspSite     {get=>this.espSite;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espSite=value;}}
 
-		public string     EspUi       {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espUi=value;}}
-		public string     EspUiAuth   {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espUiAuth=value;}}
-		public string     EspAuth     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espAuth=value;}}
-		public string     GtyApi      {[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyApi=value;}}
+		public string     EspUi       {get=>this.espUi;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espUi=value;}}
+		public string     EspUiAuth   {get=>this.espUiAuth;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espUiAuth=value;}}
+		public string     EspAuth     {get=>this.espAuth;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espAuth=value;}}
+		public string     GtyApi      {get=>this.gtyApi;[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyApi=value;}}
 
-		public string     GtyAuth     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyAuth=value;}}
-		public string     GtyW        {[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyW=value;}}
-		public string     Ist         {[MethodImpl(MethodImplOptions.NoInlining)]set{this.ist=value;}}
-		public string     Acm         {[MethodImpl(MethodImplOptions.NoInlining)]set{this.acm=value;}}
+		public string     GtyAuth     {get=>this.gtyAuth;[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyAuth=value;}}
+		public string     GtyW        {get=>this.gtyW;[MethodImpl(MethodImplOptions.NoInlining)]set{this.gtyW=value;}}
+		public string     Ist         {get=>this.ist;[MethodImpl(MethodImplOptions.NoInlining)]set{this.ist=value;}}
+		public string     Acm         {get=>this.acm;[MethodImpl(MethodImplOptions.NoInlining)]set{this.acm=value;}}
 
-		public string     AcmAuth     {[MethodImpl(MethodImplOptions.NoInlining)]set{this.acmAuth=value;}}
-		public string     Cont        {[MethodImpl(MethodImplOptions.NoInlining)]set{this.cont=value;}}
-		public string     Fir         {[MethodImpl(MethodImplOptions.NoInlining)]set{this.fir=value;}}
-		public string     FirBrief    {[MethodImpl(MethodImplOptions.NoInlining)]set{this.firBrief=value;}}
+		public string     AcmAuth     {get=>this.acmAuth;[MethodImpl(MethodImplOptions.NoInlining)]set{this.acmAuth=value;}}
+		public string     Cont        {get=>this.cont;[MethodImpl(MethodImplOptions.NoInlining)]set{this.cont=value;}}
+		public string     Fir         {get=>this.fir;[MethodImpl(MethodImplOptions.NoInlining)]set{this.fir=value;}}
+		public string     FirBrief    {get=>this.firBrief;[MethodImpl(MethodImplOptions.NoInlining)]set{this.firBrief=value;}}
 
-		public string     EspAuthPtrn {[MethodImpl(MethodImplOptions.NoInlining)]set{this.espAuthPtrn=value;}}
+		public string     EspAuthPtrn {get=>this.espAuthPtrn;[MethodImpl(MethodImplOptions.NoInlining)]set{this.espAuthPtrn=value;}}
 	}
 
 	/// <summary>
@@ -181,7 +181,7 @@ namespace EldaTro.Shared {
 		/// </summary>
 		private double c530096;
 		private double c530097;
-		public double C530096 {[MethodImpl(MethodImplOptions.NoInlining)]set{this.c530096=value;}}
-		public double C530097 {[MethodImpl(MethodImplOptions.NoInlining)]set{this.c530097=value;}}
+		public double C530096 {get=>this.c530096;[MethodImpl(MethodImplOptions.NoInlining)]set{this.c530096=value;}}
+		public double C530097 {get=>this.c530097;[MethodImpl(MethodImplOptions.NoInlining)]set{this.c530097=value;}}
 	}
 }

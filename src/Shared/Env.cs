@@ -170,6 +170,24 @@ namespace EldaTro.Shared
     public static DM_StartupResult StartupResult;
 
     /// <summary>
+    /// Sets what is known at start: the session id, the OS and runtime, and the per-user data
+    /// folder built from the company and program names.
+    /// </summary>
+    public static void Init()
+    {
+      TimeSinceStartup = System.Diagnostics.Stopwatch.StartNew();
+      Stopwatch = TimeSinceStartup;
+      SessionId = Guid.NewGuid().ToString("N");
+      OSName = System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+      OSVersion = Environment.OSVersion.Version.ToString();
+      RuntimePath = System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory();
+      RootPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), DataPathCompanyName, DataPathProgramName);
+      System.IO.Directory.CreateDirectory(RootPath);
+      DeployedDataPath = AppContext.BaseDirectory;
+      Initialized = true;
+    }
+
+    /// <summary>
     /// Integer values are fixed so stored or passed modes keep their meaning.
     /// </summary>
     public enum EnumWindowsMode : int

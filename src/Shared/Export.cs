@@ -1,4 +1,3 @@
-using EldaTro.Server;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,6 @@
 namespace EldaTro.Shared
 {
 	using System.Runtime.CompilerServices;
-	using Extensions;
 
 	/// <summary>
 	/// One export column: its group, header, access level and how to read the value.

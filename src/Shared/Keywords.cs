@@ -133,6 +133,24 @@ namespace EldaTro.Shared
             writer.Write(ToAutoMatch);
         }
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            _List = reader.ReadStringList();
+            ToAutoMatch = reader.ReadStringHashSet();
+            return true;
+        }
+
+        /// <summary>
+        /// The keywords in list order, comma separated; records that store keywords as one string
+        /// (e.g. Brief) write this and split it on commas when reading.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override string ToString()
+        {
+            return String.Join(",", _List);
+        }
+
 
         /// <summary>
         /// Enumerates the items in the order they were added.

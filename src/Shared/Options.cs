@@ -1554,6 +1554,14 @@ namespace EldaTro.Shared
           {
               RequestStoringUponExit();
           }
+
+          [MethodImpl(MethodImplOptions.NoInlining)]
+          protected override bool UnpersistData(BinaryReader reader, int persistID)
+          {
+              // PersistData writes nothing (saving goes through the StoringUponExit subscribers), so there is
+              // nothing to read back here.
+              return true;
+          }
           
           protected override int SuggestedRecordBufferSize
           {

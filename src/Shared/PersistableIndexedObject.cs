@@ -9,6 +9,11 @@ namespace EldaTro.Shared
 		/// </summary>
 		public abstract Guid ID { get; set; }
 
+		/// <summary>
+		/// Keyed collections use the ID directly, without the base class's lookup.
+		/// </summary>
+		public override Guid id => ID;
+
 		protected PersistableIndexedObject()
 		{ }
 	}

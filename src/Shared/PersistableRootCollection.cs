@@ -49,6 +49,23 @@ namespace EldaTro.Shared
                 item.Persist(writer);
         }
 
+        /// <summary>
+        /// Reads back the item records PersistData wrote; the header read before this says how
+        /// many there are. Items are added straight to the dictionary without change notices.
+        /// </summary>
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            int count = this.IDto.Elements;
+            for (int ii = 0; ii < count; ++ii)
+            {
+                var item = new T();
+                if (!item.Unpersist(reader, persistID))
+                    return false;
+                this._Dict[item.id] = item;
+            }
+            return true;
+        }
+
         public void NotifyReset(bool setDiskDirty)
         {
             var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);

@@ -78,6 +78,21 @@ namespace EldaTro.Shared {
       _this.PersistData(writer);
     }
 
+    protected override bool UnpersistData(BinaryReader reader, int persistID) {
+      return _this.UnpersistData(reader, persistID, out ReviewID);
+    }
+
+    // ID of the owning review as read from file; Review itself is set by the owner.
+    public Guid ReviewID;
+
+    // A reason is written inside its review's record, as a record of its own.
+    public void Write(BinaryWriter writer) {
+      Persist(writer);
+    }
+    public bool Read(BinaryReader reader, int persistID) {
+      return Unpersist(reader, persistID);
+    }
+
     protected class ReasonFields {
       public Guid ID;
       public Review Review;
@@ -111,6 +126,19 @@ namespace EldaTro.Shared {
         // A null time is stored as DateTime.MinValue.
         writer.Write(CreatedAt ?? DateTime.MinValue);
         writer.Write(UpdatedAt ?? DateTime.MinValue);
+      }
+      // Reads what PersistData wrote. The owning review is not resolved here: its ID is returned
+      // through reviewID and the owner sets Review after reading.
+      public bool UnpersistData(BinaryReader reader, int persistID, out Guid reviewID) {
+        ID = reader.ReadGuid();
+        reviewID = reader.ReadGuid();
+        Type = (ReasonType)reader.ReadInt32();
+        ESPID = reader.ReadString();
+        Title = reader.ReadString();
+        Description = reader.ReadString();
+        CreatedAt = reader.ReadMinValueNullableDateTime();
+        UpdatedAt = reader.ReadMinValueNullableDateTime();
+        return true;
       }
     }
     #endregion

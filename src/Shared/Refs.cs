@@ -1,4 +1,3 @@
-using EldaTro.Shared.Res;
 using System.Collections.Generic;
 using System.IO;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using AppKit;
-using Foundation;
 using static EldaTro.AppConsts;
 using static EldaTro.MiscUtils;
 
@@ -100,6 +98,35 @@ namespace EldaTro.Shared
                 for (int i = 0; i < Ethnicities.Count; i++)
                     writer.Write(Ethnicities[i]);
                 writer.Write(UseCount);
+            }
+
+            /// <summary>
+            /// Reads the fields in PersistData's order; a 0 date long comes back as null.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool UnpersistData(BinaryReader reader, int persistID)
+            {
+                ID = new Guid(reader.ReadBytes(16));
+                Type = (ReleaseType)reader.ReadByte();
+                FileOrigPath = reader.ReadNullableString();
+                Name = reader.ReadNullableString();
+                // Enhanced and Gender use -1 for Undefined, which went out as the byte 255.
+                Enhanced = (ReleaseEnhanced)(sbyte)reader.ReadByte();
+                Gender = (ReleaseGender)(sbyte)reader.ReadByte();
+                AddedAt = DateTime.FromBinary(reader.ReadInt64());
+                UpdatedAt = reader.ReadZeroNullableDateTime();
+                BirthDate = reader.ReadZeroNullableDateTime();
+                ShootDate = reader.ReadZeroNullableDateTime();
+                FileHash = reader.ReadByteArray();
+                ScaledFileHash = reader.ReadByteArray();
+                int count = reader.ReadInt32();
+                if (count < 0)
+                    return false;
+                Ethnicities = new List<int>(count);
+                for (int i = 0; i < count; i++)
+                    Ethnicities.Add(reader.ReadInt32());
+                UseCount = reader.ReadInt32();
+                return true;
             }
         }
 
@@ -242,6 +269,54 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) => _this.PersistData(writer);
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            return _this.UnpersistData(reader, persistID);
+        }
+
+        #region IReleaseErrors
+        string IReleaseErrors.ModelName { [MethodImpl(MethodImplOptions.NoInlining)] get => Name; }
+
+        /// <summary>
+        /// Only a model release needs a birth date; a property release has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool IReleaseErrors.BirthDate_NullError() => Type == ReleaseType.Model && !BirthDate.HasValue;
+
+        /// <summary>
+        /// True when the birth date falls on or after the shooting date (or after today when no
+        /// shooting date is set).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool IReleaseErrors.BirthDate_InPastOrFuture() => Type == ReleaseType.Model && BirthDate.HasValue && BirthDate.Value.Date >= (ShootDate ?? DateTime.Now).Date;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        bool IReleaseErrors.Enhanced_UndefinedError() => Enhanced == ReleaseEnhanced.Undefined;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        string IReleaseErrors.GetBirthdateString() => BirthDate?.ToString("yyyy-MM-dd") ?? "";
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        string IReleaseErrors.GetShootingDateString() => ShootDate?.ToString("yyyy-MM-dd") ?? "";
+
+        /// <summary>
+        /// Counts at most one birth date error (missing wins over misplaced, as in ReleaseErrors)
+        /// plus the enhanced error.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        int IReleaseErrors.ErrorCount()
+        {
+            IReleaseErrors model = this;
+            int count = 0;
+            if (model.BirthDate_NullError() || model.BirthDate_InPastOrFuture())
+                count++;
+            if (model.Enhanced_UndefinedError())
+                count++;
+            return count;
+        }
+        #endregion IReleaseErrors
 
         public static IEnumerable<string> EthnicityUINames { [MethodImpl(MethodImplOptions.NoInlining)] get => EthnicityEntries.Select(e => e.NameForUI); }
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Foundation;
 
 namespace EldaTro.Shared
 {
@@ -24,6 +23,16 @@ namespace EldaTro.Shared
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) => writer.Write(Release.ID.ToByteArray());
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            // Only the ID is on disk. The Release read here carries just that ID until the owner of the
+            // releases swaps in the loaded release with the same ID.
+            var releaseID = new Guid(reader.ReadBytes(16));
+            Release = new Release() { ID = releaseID };
+            return true;
+        }
     }
 
     public partial class ReleaseRefs : PersistableObject, IPersistableCollection<ReleaseRef>, IEnumerable<ReleaseRef>, System.Collections.IEnumerable // A collection of ReleaseRefs
@@ -67,6 +76,18 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) => writer.WriteCollection(_Dict.Values.ToList(), BinaryExtension.PersistLengthEncoding.Guid);
 
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            var releaseRefs = reader.ReadCollection<ReleaseRef>(BinaryExtension.PersistLengthEncoding.Guid, persistID);
+            if (releaseRefs == null)
+                return false;
+            _Dict.Clear();
+            foreach (var releaseRef in releaseRefs)
+                _Dict[releaseRef.Release.ID] = releaseRef;
+            return true;
+        }
+
         /// <summary>
         /// Throws when a ref to the same release is already present.
         /// </summary>
@@ -103,5 +124,8 @@ namespace EldaTro.Shared
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void Clear() => _Dict.Clear();
+
+        [MethodImpl(MethodImplOptions.NoInlining)] public IEnumerator<ReleaseRef> GetEnumerator() => _Dict.Values.GetEnumerator();
+        [MethodImpl(MethodImplOptions.NoInlining)] System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }

@@ -177,6 +177,21 @@ namespace EldaTro.Shared {
       }
     }
 
+    protected override bool UnpersistData(BinaryReader reader, int persistID) {
+      if (!_this.UnpersistData(reader, persistID))
+        return false;
+      int count = reader.ReadInt32();
+      Reasons = new List<Reason>(Math.Max(count, 0));
+      for (int ii = 0; ii < count; ++ii) {
+        var reason = new Reason();
+        if (!reason.Read(reader, persistID))
+          return false;
+        reason.Review = this;
+        Reasons.Add(reason);
+      }
+      return true;
+    }
+
     protected class ReviewFields {
       public Guid ID;
       public string ESPID;
@@ -213,6 +228,20 @@ namespace EldaTro.Shared {
         }
         // A null time is stored as DateTime.MinValue.
         writer.Write(UpdatedAt ?? DateTime.MinValue);
+      }
+      public bool UnpersistData(BinaryReader reader, int persistID) {
+        ID = reader.ReadGuid();
+        ESPID = reader.ReadString();
+        BatchID = reader.ReadGuid();
+        Status = (ReviewStatus)reader.ReadInt32();
+        Note = reader.ReadString();
+        int count = reader.ReadInt32();
+        AssetIDs = new List<Guid>(Math.Max(count, 0));
+        for (int ii = 0; ii < count; ++ii) {
+          AssetIDs.Add(reader.ReadGuid());
+        }
+        UpdatedAt = reader.ReadMinValueNullableDateTime();
+        return true;
       }
     }
     #endregion

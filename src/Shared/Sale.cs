@@ -255,6 +255,38 @@ Do you really want to do that?"), sales.Count)))
                 PersistSimpleField(writer, ref Country);
                 PersistSimpleField(writer, ref USState);
             }
+
+            /// <summary>
+            /// Reads the fields in the order PersistData wrote them, starting with label 15.
+            /// </summary>
+            public bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+            {
+                if (!UnpersistSimpleLabel(reader, 15))
+                    return false;
+
+                UnpersistSimpleField(reader, ref ID, persistID);
+                UnpersistSimpleField(reader, ref Type, persistID);
+                UnpersistSimpleField(reader, ref Statement, persistID);
+                UnpersistSimpleField(reader, ref SalesDate, persistID);
+                UnpersistSimpleField(reader, ref GrossRoyalty, persistID);
+                UnpersistSimpleField(reader, ref InvoiceNumber, persistID);
+                UnpersistSimpleField(reader, ref Collection, persistID);
+                UnpersistSimpleField(reader, ref Exclusive, persistID);
+                UnpersistSimpleField(reader, ref Region, persistID);
+                UnpersistSimpleField(reader, ref ProductType, persistID);
+
+                UnpersistSimpleField(reader, ref Agent, persistID);
+                UnpersistSimpleField(reader, ref AssetMasterID, persistID);
+                UnpersistSimpleField(reader, ref AssetType, persistID);
+                UnpersistSimpleField(reader, ref RightsUsage, persistID);
+                UnpersistSimpleField(reader, ref RightsTerritoryDuration, persistID);
+                UnpersistSimpleField(reader, ref Site, persistID);
+                UnpersistSimpleField(reader, ref LicenseFee, persistID);
+                UnpersistSimpleField(reader, ref RoyaltyRate, persistID);
+                UnpersistSimpleField(reader, ref Country, persistID);
+                UnpersistSimpleField(reader, ref USState, persistID);
+                return true;
+            }
         }
 
         public Guid ID { get { return _this.ID; } set { _this.ID = value; } }
@@ -400,6 +432,49 @@ Do you really want to do that?"), sales.Count)))
             PersistSimpleField(writer, ref _this);
 
             PersistSimpleLabel(writer, 3);
+        }
+
+        protected override bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 4))
+                return false;
+
+            UnpersistSimpleField(reader, ref _this, persistID);
+
+            return UnpersistSimpleLabel(reader, 3);
+        }
+
+        /// <summary>
+        /// The field block is written in place through its own PersistData.
+        /// </summary>
+        protected static void PersistSimpleField(System.IO.BinaryWriter writer, ref SaleFields fields)
+        {
+            fields.PersistData(writer);
+        }
+
+        protected static void UnpersistSimpleField(System.IO.BinaryReader reader, ref SaleFields fields, int persistID)
+        {
+            var readFields = new SaleFields();
+            if (!readFields.UnpersistData(reader, persistID))
+                throw new System.IO.InvalidDataException("Sale: could not read the sale fields");
+            fields = readFields;
+        }
+
+        /// <summary>
+        /// A sale refers to its statement, which is stored with the statements, so only the
+        /// statement's ID goes into the sale record (Guid.Empty for none). Reading gives a
+        /// statement object that holds only that ID; the owner of the sales swaps in the loaded
+        /// statement with the same ID.
+        /// </summary>
+        protected static void PersistSimpleField(System.IO.BinaryWriter writer, ref Statement statement)
+        {
+            writer.Write((statement?.id ?? Guid.Empty).ToByteArray());
+        }
+
+        protected static void UnpersistSimpleField(System.IO.BinaryReader reader, ref Statement statement, int persistID)
+        {
+            var statementID = new Guid(reader.ReadBytes(16));
+            statement = statementID == Guid.Empty ? null : new Statement() { ID = statementID };
         }
 
         public void Delete()

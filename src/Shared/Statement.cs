@@ -1,4 +1,3 @@
-using EldaTro.Client;
 using System;
 using System.IO;
 using System.Linq;
@@ -203,6 +202,73 @@ namespace EldaTro.Shared
                 writer.Write(Actual_GrossRoyalty);
                 writer.Write(Actual_LicenseFee);
             }
+
+            /// <summary>
+            /// Reads the fields in the order PersistData wrote them. ParseVersion is not in the
+            /// record and keeps its current value.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool UnpersistData(BinaryReader reader, int persistID)
+            {
+                ID = new Guid(reader.ReadBytes(16));
+                Type = (StatementType)reader.ReadByte();
+                Status = (StatementStatus)reader.ReadByte();
+                ContactID = reader.ReadString();
+                ContractID = reader.ReadString();
+                ContractName = reader.ReadString();
+                Period = new DateTime(reader.ReadInt64());
+                ItemCount = reader.ReadInt32();
+                FileOrigPath = reader.ReadString();
+                AddedAt = new DateTime(reader.ReadInt64());
+
+                // -1 stands for no update time.
+                long updatedAtTicks = reader.ReadInt64();
+                UpdatedAt = updatedAtTicks == -1L ? (DateTime?)null : new DateTime(updatedAtTicks);
+
+                FileHash = DeepBinaryReaderWriter.ReadByteArray(reader);
+
+                RoyaltyPayDate = new DateTime(reader.ReadInt64());
+                ContributorsNetPayment = reader.ReadDecimal();
+                Currency = reader.ReadInt32();
+                CarryForwardNegativeEarnings = reader.ReadDecimal();
+                CarryForwardNegativePrevious = reader.ReadDecimal();
+                ContributorsPercentage = reader.ReadDecimal();
+                ExchangeRate = reader.ReadDecimal();
+                NewAdvance = reader.ReadDecimal();
+                OpeningBalance = reader.ReadDecimal();
+                US_ContributorsShare = reader.ReadDecimal();
+                US_Deductions = reader.ReadDecimal();
+                US_Gross = reader.ReadDecimal();
+                US_MinimumNotMetCarriedForward = reader.ReadDecimal();
+                US_Net = reader.ReadDecimal();
+                US_NetPayment = reader.ReadDecimal();
+                US_NetPaymentInCurrency = reader.ReadDecimal();
+                US_PaymentCarriedForward = reader.ReadDecimal();
+                US_EstimatedTaxOnAmount = reader.ReadDecimal();
+                US_EstimatedTaxOnAmountInCurrency = reader.ReadDecimal();
+                NonUS_ContributorsShare = reader.ReadDecimal();
+                NonUS_Deductions = reader.ReadDecimal();
+                NonUS_Gross = reader.ReadDecimal();
+                NonUS_MinimumNotMetCarriedForward = reader.ReadDecimal();
+                NonUS_NetEarnings = reader.ReadDecimal();
+                NonUS_Net = reader.ReadDecimal();
+                NonUS_NetPaymentInCurrency = reader.ReadDecimal();
+                NonUS_PaymentCarriedForward = reader.ReadDecimal();
+                NonUS_EstimatedTaxOnAmount = reader.ReadDecimal();
+                NonUS_EstimatedTaxOnAmountInCurrency = reader.ReadDecimal();
+                Totals_ClosingBalance = reader.ReadDecimal();
+                Totals_Deductions = reader.ReadDecimal();
+                Totals_Gross = reader.ReadDecimal();
+                Totals_MinimumNotMetCarriedForward = reader.ReadDecimal();
+                Totals_NetEarnings = reader.ReadDecimal();
+                Totals_NetPayment = reader.ReadDecimal();
+                Totals_PaymentCarriedForward = reader.ReadDecimal();
+                Totals_EstimatedTaxOnAmount = reader.ReadDecimal();
+                Totals_EstimatedTaxOnAmountInCurrency = reader.ReadDecimal();
+                Actual_GrossRoyalty = reader.ReadDecimal();
+                Actual_LicenseFee = reader.ReadDecimal();
+                return true;
+            }
         }
 
 
@@ -214,6 +280,11 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.ID = value;
         }
+
+        /// <summary>
+        /// Key for keyed collections and for the statement reference in a sale record.
+        /// </summary>
+        public override Guid id { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.ID; }
 
         public byte ParseVersion
         {
@@ -1102,6 +1173,12 @@ namespace EldaTro.Shared
         protected override void PersistData(BinaryWriter writer)
         {
             _this.PersistData(writer);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            return _this.UnpersistData(reader, persistID);
         }
     }
 }

@@ -60,5 +60,23 @@ namespace EldaTro.Shared
                 options.Persist(writer);
             }
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            this.type = (StatsOptionType)reader.ReadInt32();
+            this.name = reader.ReadString();
+
+            int count = reader.ReadInt32();
+            this.charts = new Dictionary<ChartID, ChartOptions>();
+            for (int ii = 0; ii < count; ++ii)
+            {
+                var key = (ChartID)reader.ReadInt32();
+                var options = new ChartOptions();
+                if (!options.Unpersist(reader, persistID))
+                    return false;
+                this.charts[key] = options;
+            }
+            return true;
+        }
     }
 }

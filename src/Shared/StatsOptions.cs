@@ -18,6 +18,11 @@ namespace EldaTro.Shared
         public int ActiveIndex;
 
         /// <summary>
+        /// Set when a preset is added, so the owner knows the options need saving.
+        /// </summary>
+        public bool IsDiskDirty;
+
+        /// <summary>
         /// A larger record buffer is asked for because every preset with all its charts goes into
         /// this one record.
         /// </summary>
@@ -47,6 +52,21 @@ namespace EldaTro.Shared
             // The active index is written after the presets, so a reader must read all the presets
             // first.
             writer.Write(this.ActiveIndex);
+        }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            int count = reader.ReadInt32();
+            this.Options = new List<StatsOption>(count);
+            for (int ii = 0; ii < count; ++ii)
+            {
+                var option = new StatsOption();
+                if (!option.Unpersist(reader, persistID))
+                    return false;
+                this.Options.Add(option);
+            }
+            this.ActiveIndex = reader.ReadInt32();
+            return true;
         }
     }
 }

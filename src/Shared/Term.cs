@@ -34,6 +34,8 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Term()
     {
+      _this = new TermFields();
+      _this.Category = DefaultCategory;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -406,6 +408,30 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void PersistData(BinaryWriter writer)
     {
+      writer.Write(ID);
+      _this.PersistData(writer);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override bool UnpersistData(BinaryReader reader, int persistID)
+    {
+      ID = reader.ReadInt32();
+      _this = new TermFields();
+      return _this.UnpersistData(reader, persistID);
+    }
+
+    /// <summary>
+    /// Orders terms by their text: the local text when there is one, else the English text. A null
+    /// term sorts first.
+    /// </summary>
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public int CompareTo(Term other)
+    {
+      if (other == null)
+        return 1;
+      string text = string.IsNullOrEmpty(_this?.LocalText) ? _this?.EnglishText : _this.LocalText;
+      string otherText = string.IsNullOrEmpty(other._this?.LocalText) ? other._this?.EnglishText : other._this.LocalText;
+      return string.Compare(text, otherText, StringComparison.CurrentCultureIgnoreCase);
     }
 
     //
@@ -423,9 +449,26 @@ namespace EldaTro.Shared
       {
       }
 
+      /// <summary>
+      /// English text, local text, category and popularity, in that order.
+      /// </summary>
       [MethodImpl(MethodImplOptions.NoInlining)]
       public void PersistData(BinaryWriter writer)
       {
+        writer.Write(EnglishText ?? string.Empty);
+        writer.Write(LocalText ?? string.Empty);
+        writer.Write((int)Category);
+        writer.Write(Popularity);
+      }
+
+      [MethodImpl(MethodImplOptions.NoInlining)]
+      public bool UnpersistData(BinaryReader reader, int persistID)
+      {
+        EnglishText = reader.ReadString();
+        LocalText = reader.ReadString();
+        Category = (TermCategory)reader.ReadInt32();
+        Popularity = reader.ReadByte();
+        return true;
       }
     }
   }
@@ -506,6 +549,7 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     public TermRefs()
     {
+      _List = new List<int>();
     }
 
     /// <summary>
@@ -514,6 +558,7 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     public TermRefs(TermRefs srcTermRefs)
     {
+      _List = new List<int>(srcTermRefs._List);
     }
 
     public string AsLogStr
@@ -531,6 +576,17 @@ namespace EldaTro.Shared
     /// Pass true to replace the whole list.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
+    public IEnumerator<int> GetEnumerator()
+    {
+      return _List.GetEnumerator();
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+    {
+      return GetEnumerator();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
     public void RegisterAndAddTerms(IEnumerable<Term> terms, Language language, bool clearFirst = false)
     {
     }
@@ -538,6 +594,21 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void PersistData(BinaryWriter writer)
     {
+      // The count is one byte, so at most 255 IDs are written; any beyond that are dropped.
+      int count = Math.Min(_List.Count, 255);
+      writer.Write((byte)count);
+      for (int ii = 0; ii < count; ++ii)
+        writer.Write(_List[ii]);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override bool UnpersistData(BinaryReader reader, int persistID)
+    {
+      int count = reader.ReadByte();
+      _List = new List<int>(count);
+      for (int ii = 0; ii < count; ++ii)
+        _List.Add(reader.ReadInt32());
+      return true;
     }
   }
 
@@ -628,7 +699,7 @@ namespace EldaTro.Shared
     public Term this[int termID]
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => _Dict.TryGetValue(termID, out Term term) ? term : null;
     }
 
     //
@@ -637,6 +708,20 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void NotifyCollectionChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs args, bool setDiskDirty)
     {
+    }
+
+    //
+    // IEnumerable<Term> Interface
+    //
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public IEnumerator<Term> GetEnumerator()
+    {
+      return _Dict.Values.GetEnumerator();
+    }
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+    {
+      return GetEnumerator();
     }
 
     //
@@ -663,11 +748,37 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void PersistData(BinaryWriter writer)
     {
+      // Saved as a plain list: a count, then one record per term.
+      var terms = _Dict.Values.ToList();
+      writer.Write(terms.Count);
+      foreach (var term in terms)
+        term.Persist(writer);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    protected override bool UnpersistData(BinaryReader reader, int persistID)
+    {
+      int count = reader.ReadInt32();
+      if (count < 0)
+        return false;
+      var dict = new ConcurrentDictionary<int, Term>();
+      for (int ii = 0; ii < count; ++ii)
+      {
+        var term = new Term();
+        if (!term.Unpersist(reader, persistID))
+          return false;
+        dict[term.ID] = term;
+      }
+      _Dict = dict;
+      return true;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Terms()
     {
+      _Dict = new ConcurrentDictionary<int, Term>();
+      DefaultTermData = new Dictionary<int, TermData>();
+      LocalTermData = new Dictionary<int, TermData>();
     }
 
     /// <summary>

@@ -93,6 +93,18 @@ namespace EldaTro.Shared
 
             PersistSimpleLabel(writer, 1);
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 2))
+                return false;
+
+            UnpersistSimpleField(reader, ref ColumnDefID, persistID);
+            UnpersistSimpleField(reader, ref Width, persistID);
+            UnpersistSimpleField(reader, ref SortIdx, persistID);
+
+            return UnpersistSimpleLabel(reader, 1);
+        }
     }
 
     /// <summary>
@@ -240,6 +252,17 @@ namespace EldaTro.Shared
             PersistSimpleField(writer, ref AllowUserSort);
 
             PersistSimpleLabel(writer, 1);
+        }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 8))
+                return false;
+
+            UnpersistSimpleField(reader, ref _columns, persistID);
+            UnpersistSimpleField(reader, ref AllowUserSort, persistID);
+
+            return UnpersistSimpleLabel(reader, 1);
         }
 
         IEnumerator<ViewColumn> IEnumerable<ViewColumn>.GetEnumerator() => Columns.GetEnumerator();

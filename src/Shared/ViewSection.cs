@@ -59,6 +59,20 @@ namespace EldaTro.Shared
 
             PersistSimpleLabel(writer, 6);
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 7))
+                return false;
+
+            UnpersistSimpleField(reader, ref ID, persistID);
+            UnpersistSimpleField(reader, ref ViewSettings, persistID);
+            UnpersistSimpleField(reader, ref StatsOptions, persistID);
+
+            UnpersistSimpleField(reader, ref PreviewSizes, persistID);
+
+            return UnpersistSimpleLabel(reader, 6);
+        }
     }
 
     /// <summary>
@@ -185,6 +199,16 @@ namespace EldaTro.Shared
             PersistSimpleField(writer, ref _sections);
 
             PersistSimpleLabel(writer, 5);
+        }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 6))
+                return false;
+
+            UnpersistSimpleField(reader, ref _sections, persistID);
+
+            return UnpersistSimpleLabel(reader, 5);
         }
 
         IEnumerator<ViewSection> IEnumerable<ViewSection>.GetEnumerator() => Sections.Values.GetEnumerator();

@@ -80,6 +80,21 @@ namespace EldaTro.Shared
 
             PersistSimpleLabel(writer, 3);
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 6))
+                return false;
+
+            UnpersistSimpleField(reader, ref Name, persistID);
+            UnpersistSimpleField(reader, ref ShowTotal, persistID);
+            UnpersistSimpleField(reader, ref ShowGrandTotal, persistID);
+            UnpersistSimpleField(reader, ref ShowPercentage, persistID);
+            UnpersistSimpleField(reader, ref ViewColumns, persistID);
+            UnpersistSimpleField(reader, ref RowHeight, persistID);
+
+            return UnpersistSimpleLabel(reader, 3);
+        }
     }
 
     /// <summary>
@@ -118,6 +133,17 @@ namespace EldaTro.Shared
             PersistSimpleField(writer, ref ActiveIndex);
 
             PersistSimpleLabel(writer, 2);
+        }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 3))
+                return false;
+
+            UnpersistSimpleField(reader, ref Settings, persistID);
+            UnpersistSimpleField(reader, ref ActiveIndex, persistID);
+
+            return UnpersistSimpleLabel(reader, 2);
         }
 
         IEnumerator<ViewSetting> IEnumerable<ViewSetting>.GetEnumerator() => Settings.GetEnumerator();

@@ -35,5 +35,18 @@ namespace EldaTro.Shared
 
             PersistSimpleLabel(writer, 4);
         }
+
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            if (!UnpersistSimpleLabel(reader, 5))
+                return false;
+
+            UnpersistSimpleField(reader, ref X, persistID);
+            UnpersistSimpleField(reader, ref Y, persistID);
+            UnpersistSimpleField(reader, ref Width, persistID);
+            UnpersistSimpleField(reader, ref Height, persistID);
+
+            return UnpersistSimpleLabel(reader, 4);
+        }
     }
 }

@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model of a control that offers a list of items to choose from.
+	/// </summary>
+	public interface IChoiceVM
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model bound to one control of the user interface.
+	/// </summary>
+	public interface IControlVM
+	{
+	}
+}

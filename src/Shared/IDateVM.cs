@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model that edits a date.
+	/// </summary>
+	public interface IDateVM
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model that shows an image.
+	/// </summary>
+	public interface IImageVM
+	{
+	}
+}

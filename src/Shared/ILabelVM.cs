@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model that shows a text.
+	/// </summary>
+	public interface ILabelVM
+	{
+	}
+}

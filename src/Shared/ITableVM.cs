@@ -1,0 +1,9 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model of a table that lists items of type T.
+	/// </summary>
+	public interface ITableVM<T> where T : class
+	{
+	}
+}

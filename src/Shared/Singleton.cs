@@ -1,0 +1,20 @@
+using System;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// Holds the one shared instance of T, created on first use. Callers reach it as
+	/// Singleton&lt;T&gt;.Singleton or, from inside T, as Default.
+	/// </summary>
+	public abstract class SingletonInstance<T> where T : class, new()
+	{
+		static readonly Lazy<T> instance = new Lazy<T>(() => new T(), true);
+
+		public static T Singleton => instance.Value;
+	}
+
+	public abstract class Singleton<T> : SingletonInstance<T> where T : class, new()
+	{
+		public static T Default => Singleton;
+	}
+}

@@ -1,0 +1,574 @@
+// Stand-in for AppKit's controls, cells, tables and outlines, split, tab, scroll and text views, for running the program headless on Linux: values are stored, nothing is drawn.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using CoreGraphics;
+using Foundation;
+using ObjCRuntime;
+
+namespace AppKit
+{
+    public enum NSBezelStyle : ulong { Rounded = 1, RegularSquare = 2, Disclosure = 5, ShadowlessSquare = 6, Circular = 7, TexturedSquare = 8, HelpButton = 9, SmallSquare = 10, TexturedRounded = 11, RoundRect = 12, Recessed = 13, RoundedDisclosure = 14, Inline = 15 }
+    public enum NSBoxType : ulong { NSBoxPrimary = 0, NSBoxSecondary = 1, NSBoxSeparator = 2, NSBoxOldStyle = 3, NSBoxCustom = 4 }
+    public enum NSCellImagePosition : ulong { NoImage = 0, ImageOnly = 1, ImageLeft = 2, ImageRight = 3, ImageBelow = 4, ImageAbove = 5, ImageOverlaps = 6, ImageLeading = 7, ImageTrailing = 8 }
+    public enum NSCellStateValue : long { Mixed = -1, Off = 0, On = 1 }
+    public enum NSControlSize : ulong { Regular = 0, Small = 1, Mini = 2, Large = 3 }
+    public enum NSImageScale : ulong { ProportionallyDown = 0, AxesIndependently = 1, None = 2, ProportionallyUpOrDown = 3 }
+    public enum NSProgressIndicatorStyle : ulong { Bar = 0, Spinning = 1 }
+    public enum NSScrollerStyle : long { Legacy = 0, Overlay = 1 }
+    [Flags] public enum NSTableViewGridStyle : ulong { None = 0, SolidVerticalLine = 1, SolidHorizontalLine = 2, DashedHorizontalGridLine = 8 }
+    public enum NSTitlePosition : ulong { NoTitle = 0, AboveTop = 1, AtTop = 2, BelowTop = 3, AboveBottom = 4, AtBottom = 5, BelowBottom = 6 }
+
+    public class NSCell : NSObject
+    {
+        public NSCell() { } public NSCell(IntPtr handle) : base(handle) { } public NSCell(NSCoder coder) : base(coder) { }
+        public NSCell(NSObjectFlag x) : base(x) { }
+
+        public NSFont Font { get; set; } = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
+        public NSLineBreakMode LineBreakMode { get; set; }
+        public virtual void DrawInteriorWithFrame(CGRect cellFrame, NSView inView) { }
+    }
+
+    public class NSActionCell : NSCell
+    {
+        public NSActionCell() { } public NSActionCell(IntPtr handle) : base(handle) { } public NSActionCell(NSCoder coder) : base(coder) { }
+        public NSActionCell(NSObjectFlag x) : base(x) { }
+    }
+
+    public class NSButtonCell : NSActionCell
+    {
+        public NSColor BackgroundColor { get; set; }
+    }
+
+    public class NSTextFieldCell : NSActionCell
+    {
+        public NSTextFieldCell() { } public NSTextFieldCell(IntPtr handle) : base(handle) { } public NSTextFieldCell(NSCoder coder) : base(coder) { }
+        public NSTextFieldCell(NSObjectFlag x) : base(x) { }
+
+        public NSColor BackgroundColor { get; set; }
+        public NSColor TextColor { get; set; }
+        public string PlaceholderString { get; set; }
+    }
+
+    public class NSComboBoxCell : NSTextFieldCell { }
+
+    public class NSControl : NSView
+    {
+        NSCell cell;
+        string stringValue = "";
+        NSAttributedString attributed;
+
+        public NSControl() { } public NSControl(IntPtr handle) : base(handle) { } public NSControl(NSCoder coder) : base(coder) { }
+        public NSControl(NSObjectFlag x) : base(x) { } public NSControl(CGRect frameRect) : base(frameRect) { }
+
+        internal virtual NSCell MakeCell() => new NSActionCell();
+        public NSCell Cell { get => cell ??= MakeCell(); set => cell = value; }
+
+        public Selector Action { get; set; }
+        public NSObject Target { get; set; }
+        public event EventHandler Activated;
+
+        public bool Enabled { get; set; } = true;
+        public bool Highlighted { get; set; }
+        public NSTextAlignment Alignment { get; set; }
+        public bool RefusesFirstResponder { get; set; }
+        public NSFont Font { get => Cell.Font; set => Cell.Font = value; }
+        public NSLineBreakMode LineBreakMode { get => Cell.LineBreakMode; set => Cell.LineBreakMode = value; }
+
+        public virtual string StringValue { get => stringValue; set { stringValue = value ?? ""; attributed = null; } }
+        public NSAttributedString AttributedStringValue
+        {
+            get => attributed ?? new NSAttributedString(StringValue);
+            set { StringValue = value?.Value; attributed = value; }
+        }
+        public double DoubleValue
+        {
+            get => double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
+            set => StringValue = value.ToString(CultureInfo.InvariantCulture);
+        }
+        public float FloatValue { get => (float)DoubleValue; set => DoubleValue = value; }
+        public int IntValue { get => (int)DoubleValue; set => StringValue = value.ToString(CultureInfo.InvariantCulture); }
+        public nint IntegerValue { get => (nint)(long)DoubleValue; set => StringValue = ((long)value).ToString(CultureInfo.InvariantCulture); }
+
+        public virtual void SizeToFit() { }
+
+        /// <summary>What a click does: raises Activated and sends Action to Target.</summary>
+        public virtual void PerformClick(NSObject sender)
+        {
+            if (!Enabled) return;
+            Activated?.Invoke(this, EventArgs.Empty);
+            if (Action != null) NSApplication.SharedApplication.SendAction(Action, Target, this);
+        }
+    }
+
+    public class NSButton : NSControl
+    {
+        public NSButton() { } public NSButton(IntPtr handle) : base(handle) { } public NSButton(NSCoder coder) : base(coder) { }
+        public NSButton(NSObjectFlag x) : base(x) { } public NSButton(CGRect frameRect) : base(frameRect) { }
+
+        internal override NSCell MakeCell() => new NSButtonCell();
+        public new NSButtonCell Cell => base.Cell as NSButtonCell;
+
+        public string Title { get; set; } = "Button";
+        public NSAttributedString AttributedTitle { get => new NSAttributedString(Title); set => Title = value?.Value; }
+        public bool AllowsMixedState { get; set; }
+        public NSBezelStyle BezelStyle { get; set; } = NSBezelStyle.Rounded;
+        public bool Bordered { get; set; } = true;
+        public NSImage Image { get; set; }
+        public NSImage AlternateImage { get; set; }
+        public bool Transparent { get; set; }
+        public NSCellImagePosition ImagePosition { get; set; }
+        public NSImageScale ImageScaling { get; set; }
+        public NSCellStateValue State { get; set; }
+    }
+
+    public class NSPopUpButton : NSButton
+    {
+        readonly List<NSMenuItem> items = new List<NSMenuItem>();
+
+        public nint IndexOfSelectedItem { get; private set; } = -1;
+        public nint ItemCount => items.Count;
+
+        /// <summary>Adds an item titled title; the first item added becomes the selected one.</summary>
+        public void AddItem(string title)
+        {
+            items.Add(new NSMenuItem(title));
+            if (IndexOfSelectedItem < 0) IndexOfSelectedItem = 0;
+        }
+
+        public void RemoveAllItems() { items.Clear(); IndexOfSelectedItem = -1; }
+        public NSMenuItem ItemAt(nint index) => index >= 0 && index < items.Count ? items[(int)index] : null;
+        public string ItemTitle(nint index) => ItemAt(index)?.Title;
+        public void SelectItem(nint index) => IndexOfSelectedItem = index >= 0 && index < items.Count ? index : -1;
+    }
+
+    public class NSTextField : NSControl
+    {
+        public NSTextField() { } public NSTextField(IntPtr handle) : base(handle) { } public NSTextField(NSCoder coder) : base(coder) { }
+        public NSTextField(NSObjectFlag x) : base(x) { } public NSTextField(CGRect frameRect) : base(frameRect) { }
+
+        internal override NSCell MakeCell() => new NSTextFieldCell();
+        public new NSTextFieldCell Cell => base.Cell as NSTextFieldCell;
+
+        public NSColor BackgroundColor { get; set; }
+        public NSColor TextColor { get; set; }
+        public bool Bordered { get; set; }
+        public bool Editable { get; set; } = true;
+        public bool Selectable { get; set; } = true;
+        public string PlaceholderString { get => Cell?.PlaceholderString; set { if (Cell != null) Cell.PlaceholderString = value; } }
+
+        public event EventHandler Changed;
+        public event EventHandler EditingEnded;
+
+        public void SelectText(NSObject sender) => Window?.MakeFirstResponder(this);
+
+        /// <summary>What typing does: sets the text and raises Changed (test hook).</summary>
+        public void TypeText(string text) { StringValue = text; Changed?.Invoke(this, EventArgs.Empty); }
+        /// <summary>What leaving the field does: raises EditingEnded (test hook).</summary>
+        public void EndEditing() => EditingEnded?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class NSSearchField : NSTextField
+    {
+    }
+
+    public class NSComboBoxDataSource : NSObject { }
+    public class NSComboBoxDelegate : NSObject { }
+
+    public class NSComboBox : NSTextField
+    {
+        readonly List<NSObject> values = new List<NSObject>();
+
+        public NSComboBox() { } public NSComboBox(IntPtr handle) : base(handle) { } public NSComboBox(NSCoder coder) : base(coder) { }
+        public NSComboBox(NSObjectFlag x) : base(x) { } public NSComboBox(CGRect frameRect) : base(frameRect) { }
+
+        internal override NSCell MakeCell() => new NSComboBoxCell();
+        public new NSComboBoxCell Cell => base.Cell as NSComboBoxCell;
+
+        public NSComboBoxDataSource DataSource { get; set; }
+        public NSComboBoxDelegate Delegate { get; set; }
+        public nint SelectedIndex { get; private set; } = -1;
+        public NSObject[] Values => values.ToArray();
+
+        public event EventHandler SelectionChanged;
+
+        public void Add(NSObject obj) { if (obj != null) values.Add(obj); }
+        public void RemoveAll() { values.Clear(); SelectedIndex = -1; }
+
+        /// <summary>Selects the item, shows its text and raises SelectionChanged, as AppKit does.</summary>
+        public void SelectItem(nint index)
+        {
+            if (index < 0 || index >= values.Count || index == SelectedIndex) return;
+            SelectedIndex = index;
+            StringValue = values[(int)index].ToString();
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void DeselectItem(nint index)
+        {
+            if (index != SelectedIndex || index < 0) return;
+            SelectedIndex = -1;
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    public class NSSegmentedControl : NSControl
+    {
+        readonly List<(string Label, bool Selected)> segments = new List<(string, bool)>();
+
+        /// <summary>The segments a nib would define are unknown, so the list grows to any index used.</summary>
+        void Grow(nint index) { while (segments.Count <= index) segments.Add(("", false)); }
+
+        public nint SegmentCount => segments.Count;
+
+        public nint SelectedSegment
+        {
+            get { var i = segments.FindIndex(s => s.Selected); return i; }
+            set
+            {
+                for (int i = 0; i < segments.Count; i++) segments[i] = (segments[i].Label, false);
+                if (value >= 0) { Grow(value); segments[(int)value] = (segments[(int)value].Label, true); }
+            }
+        }
+
+        public void SetLabel(string label, nint segment) { Grow(segment); segments[(int)segment] = (label, segments[(int)segment].Selected); }
+        public string GetLabel(nint segment) => segment >= 0 && segment < segments.Count ? segments[(int)segment].Label : null;
+        public void SetSelected(bool selected, nint segment) { Grow(segment); segments[(int)segment] = (segments[(int)segment].Label, selected); }
+        public bool IsSelectedForSegment(nint segment) => segment >= 0 && segment < segments.Count && segments[(int)segment].Selected;
+    }
+
+    public class NSSlider : NSControl
+    {
+        public double MinValue { get; set; }
+        public double MaxValue { get; set; } = 1;
+    }
+
+    public class NSDatePicker : NSControl
+    {
+        public NSDate DateValue { get; set; } = NSDate.Now;
+        public NSDate MinDate { get; set; }
+        public NSDate MaxDate { get; set; }
+    }
+
+    public class NSImageView : NSControl
+    {
+        public NSImageView() { } public NSImageView(IntPtr handle) : base(handle) { } public NSImageView(NSCoder coder) : base(coder) { }
+        public NSImageView(NSObjectFlag x) : base(x) { } public NSImageView(CGRect frameRect) : base(frameRect) { }
+        public NSImage Image { get; set; }
+    }
+
+    public class NSProgressIndicator : NSView
+    {
+        public double DoubleValue { get; set; }
+        public NSProgressIndicatorStyle Style { get; set; }
+        public bool Animating { get; private set; }
+        public void StartAnimation(NSObject sender) => Animating = true;
+        public void StopAnimation(NSObject sender) => Animating = false;
+    }
+
+    public class NSBox : NSView
+    {
+        public NSBox() { Init(); } public NSBox(IntPtr handle) : base(handle) { Init(); } public NSBox(NSCoder coder) : base(coder) { Init(); }
+        public NSBox(NSObjectFlag x) : base(x) { Init(); } public NSBox(CGRect frameRect) : base(frameRect) { Init(); }
+
+        void Init() { ContentView = new NSView(); AddSubview(ContentView); }
+
+        public NSView ContentView { get; set; }
+        public CGSize ContentViewMargins { get; set; } = new CGSize(5, 5);
+        public NSColor BorderColor { get; set; }
+        public NSBoxType BoxType { get; set; }
+        public string Title { get; set; } = "Title";
+        public NSFont TitleFont { get; set; } = NSFont.SystemFontOfSize(11);
+        public NSTitlePosition TitlePosition { get; set; } = NSTitlePosition.AtTop;
+    }
+
+    public class NSClipView : NSView
+    {
+        public NSView DocumentView { get; set; }
+        public void ScrollToPoint(CGPoint newOrigin) => SetBoundsOrigin(newOrigin);
+    }
+
+    public class NSScrollView : NSView
+    {
+        public NSScrollView() { Init(); } public NSScrollView(IntPtr handle) : base(handle) { Init(); }
+        public NSScrollView(NSCoder coder) : base(coder) { Init(); } public NSScrollView(NSObjectFlag x) : base(x) { Init(); }
+        public NSScrollView(CGRect frameRect) : base(frameRect) { Init(); }
+
+        void Init()
+        {
+            ContentView = new NSClipView();
+            AddSubview(ContentView);
+            DocumentView = new NSView();
+        }
+
+        public NSClipView ContentView { get; set; }
+        /// <summary>The document view a nib gives a scroll view; it sits in the clip view.</summary>
+        public NSView DocumentView
+        {
+            get => ContentView?.DocumentView;
+            set { if (ContentView == null) return; ContentView.DocumentView?.RemoveFromSuperview(); ContentView.DocumentView = value; if (value != null) ContentView.AddSubview(value); }
+        }
+        public NSColor BackgroundColor { get; set; }
+        public void FlashScrollers() { }
+        public void ReflectScrolledClipView(NSClipView cView) { }
+    }
+
+    public class NSScroller : NSControl
+    {
+        /// <summary>The system setting; overlay scrollers (the default with a trackpad) unless a test sets it.</summary>
+        public static NSScrollerStyle PreferredScrollerStyle { get; set; } = NSScrollerStyle.Overlay;
+
+        public static nfloat ScrollerWidth(NSControlSize controlSize, NSScrollerStyle scrollerStyle)
+        {
+            if (scrollerStyle == NSScrollerStyle.Overlay) return 0;
+            return controlSize == NSControlSize.Mini ? 9 : controlSize == NSControlSize.Small ? 11 : 15;
+        }
+    }
+
+    public class NSSplitViewDelegate : NSObject
+    {
+        public virtual nfloat SetMinCoordinateOfSubview(NSSplitView splitView, nfloat proposedMinimumPosition, nint subviewDividerIndex) => proposedMinimumPosition;
+        public virtual nfloat SetMaxCoordinateOfSubview(NSSplitView splitView, nfloat proposedMaximumPosition, nint subviewDividerIndex) => proposedMaximumPosition;
+        public virtual bool CanCollapse(NSSplitView splitView, NSView subview) => false;
+        public virtual bool ShouldCollapseForDoubleClick(NSSplitView splitView, NSView subview, nint doubleClickAtDividerIndex) => false;
+        public virtual bool ShouldHideDivider(NSSplitView splitView, nint dividerIndex) => false;
+    }
+
+    public class NSSplitView : NSView
+    {
+        readonly Dictionary<nint, nfloat> dividers = new Dictionary<nint, nfloat>();
+
+        public NSSplitView() { } public NSSplitView(IntPtr handle) : base(handle) { } public NSSplitView(NSCoder coder) : base(coder) { }
+        public NSSplitView(NSObjectFlag x) : base(x) { }
+
+        public NSSplitViewDelegate Delegate { get; set; }
+
+        /// <summary>A collapsed subview is a hidden one.</summary>
+        public bool IsSubviewCollapsed(NSView subview) => subview != null && subview.Hidden;
+        public void SetPositionOfDivider(nfloat position, nint dividerIndex) => dividers[dividerIndex] = position;
+        /// <summary>The position last set for that divider (test hook).</summary>
+        public nfloat? PositionOfDivider(nint dividerIndex) => dividers.TryGetValue(dividerIndex, out var p) ? p : null;
+    }
+
+    public class NSTabViewItem : NSObject
+    {
+        public NSTabViewItem() { }
+        public NSObject Identifier { get; set; }
+        public string Label { get; set; } = "";
+        public NSView View { get; set; }
+        public NSTabView TabView { get; internal set; }
+    }
+
+    public class NSTabViewItemEventArgs : EventArgs
+    {
+        public NSTabViewItemEventArgs(NSTabViewItem item) { Item = item; }
+        public NSTabViewItem Item { get; }
+    }
+
+    public class NSTabView : NSView
+    {
+        readonly List<NSTabViewItem> items = new List<NSTabViewItem>();
+
+        public NSTabViewItem[] TabViewItems => items.ToArray();
+        public NSTabViewItem Selected { get; private set; }
+        public event EventHandler<NSTabViewItemEventArgs> DidSelect;
+
+        public void Add(NSTabViewItem tabViewItem) { if (tabViewItem == null) return; items.Add(tabViewItem); tabViewItem.TabView = this; }
+
+        /// <summary>Selects the item at index (items a nib would hold are added as needed) and raises DidSelect.</summary>
+        public void SelectAt(nint index)
+        {
+            if (index < 0) return;
+            while (items.Count <= index) Add(new NSTabViewItem());
+            var item = items[(int)index];
+            if (item == Selected) return;
+            Selected = item;
+            DidSelect?.Invoke(this, new NSTabViewItemEventArgs(item));
+        }
+    }
+
+    public class NSTextViewDelegate : NSObject
+    {
+        public virtual void TextDidChange(NSNotification notification) { }
+    }
+
+    public class NSTextView : NSView
+    {
+        string value = "";
+
+        public NSTextViewDelegate Delegate { get; set; }
+        public string Value { get => value; set => this.value = value ?? ""; }
+        public bool Editable { get; set; } = true;
+
+        /// <summary>What typing does: sets the text and tells the delegate (test hook).</summary>
+        public void TypeText(string text)
+        {
+            Value = text;
+            Delegate?.TextDidChange(new NSNotification("NSTextDidChangeNotification", this));
+        }
+    }
+
+    public class NSTableColumn : NSObject
+    {
+        public NSTableColumn() { }
+        public NSTableColumn(string identifier) { Identifier = identifier; }
+        public string Identifier { get; set; }
+        public nfloat Width { get; set; } = 100;
+        public bool Hidden { get; set; }
+        public bool Editable { get; set; } = true;
+        public NSTableView TableView { get; internal set; }
+    }
+
+    public class NSTableHeaderView : NSView
+    {
+        public NSTableHeaderView() { } public NSTableHeaderView(CGRect frameRect) : base(frameRect) { }
+    }
+
+    public interface INSTableViewDataSource { }
+    public interface INSTableViewDelegate { }
+
+    public class NSTableViewDataSource : NSObject, INSTableViewDataSource
+    {
+        [Export("numberOfRowsInTableView:")]
+        public virtual nint GetRowCount(NSTableView tableView) => 0;
+    }
+
+    public class NSTableViewDelegate : NSObject, INSTableViewDelegate
+    {
+        [Export("tableViewSelectionDidChange:")]
+        public virtual void SelectionDidChange(NSNotification notification) { }
+        [Export("tableViewColumnDidResize:")]
+        public virtual void ColumnDidResize(NSNotification notification) { }
+        [Export("tableView:willDisplayCell:forTableColumn:row:")]
+        public virtual void WillDisplayCell(NSTableView tableView, NSObject cell, NSTableColumn tableColumn, nint row) { }
+    }
+
+    public class NSTableView : NSControl
+    {
+        readonly List<NSTableColumn> columns = new List<NSTableColumn>();
+        readonly SortedSet<nint> selected = new SortedSet<nint>();
+
+        public NSTableView() { } public NSTableView(IntPtr handle) : base(handle) { } public NSTableView(NSCoder coder) : base(coder) { }
+
+        public INSTableViewDataSource DataSource { get; set; }
+        public INSTableViewDelegate Delegate { get; set; }
+        public NSTableHeaderView HeaderView { get; set; }
+        public bool AllowsMultipleSelection { get; set; }
+        public bool AutoresizesAllColumnsToFit { get; set; }
+        public nfloat RowHeight { get; set; } = 17;
+        public NSTableViewGridStyle GridStyleMask { get; set; }
+        public NSSortDescriptor[] SortDescriptors { get; set; } = new NSSortDescriptor[0];
+        public event EventHandler DoubleClick;
+
+        /// <summary>The data source's answer to numberOfRowsInTableView:.</summary>
+        public virtual nint RowCount => DataSource != null && Runtime.TrySend(DataSource, "numberOfRowsInTableView:", new object[] { this }, out var n) && n is nint c ? c : 0;
+
+        public nint SelectedRow => selected.Count == 0 ? -1 : selected.Min;
+        public nint SelectedRowCount => selected.Count;
+        public NSIndexSet SelectedRows
+        {
+            get { var s = new NSMutableIndexSet(); foreach (var r in selected) s.Add((nuint)r); return s; }
+        }
+
+        public NSTableColumn[] TableColumns() => columns.ToArray();
+        public void AddColumn(NSTableColumn tableColumn) { if (tableColumn == null) return; columns.Add(tableColumn); tableColumn.TableView = this; }
+        public void RemoveColumn(NSTableColumn tableColumn) { if (columns.Remove(tableColumn)) tableColumn.TableView = null; }
+
+        public virtual void ReloadData() { }
+
+        public void SelectRows(NSIndexSet indexes, bool byExtendingSelection)
+        {
+            var rows = (indexes?.ToArray() ?? new nuint[0]).Select(i => (nint)i).Where(i => i < RowCount).ToList();
+            SetSelection(byExtendingSelection ? selected.Concat(rows) : rows);
+        }
+
+        public void SelectRow(nint row, bool byExtendingSelection)
+        {
+            if (row < 0 || row >= RowCount) return;
+            SetSelection(byExtendingSelection ? selected.Append(row) : new[] { row });
+        }
+
+        public void DeselectAll(NSObject sender) => SetSelection(new nint[0]);
+
+        /// <summary>Changes the selection and, when it changed, tells the delegate.</summary>
+        void SetSelection(IEnumerable<nint> rows)
+        {
+            var next = new SortedSet<nint>(rows);
+            if (!AllowsMultipleSelection && next.Count > 1) next = new SortedSet<nint> { next.Max };
+            if (next.SetEquals(selected)) return;
+            selected.Clear();
+            selected.UnionWith(next);
+            var note = new NSNotification(SelectionDidChangeName, this);
+            if (SelectionTarget != null) Runtime.TrySend(SelectionTarget, SelectionDidChangeSelector, new object[] { note }, out _);
+        }
+
+        internal virtual object SelectionTarget => Delegate;
+        internal virtual string SelectionDidChangeName => "NSTableViewSelectionDidChangeNotification";
+        internal virtual string SelectionDidChangeSelector => "tableViewSelectionDidChange:";
+        /// <summary>Like AppKit, a reload keeps the selected row numbers that still exist.</summary>
+        internal void TrimSelection(nint rowCount) => selected.RemoveWhere(r => r >= rowCount);
+
+        /// <summary>What a double click on a row does: raises DoubleClick (test hook).</summary>
+        public void PerformDoubleClick() => DoubleClick?.Invoke(this, EventArgs.Empty);
+    }
+
+    public class NSOutlineViewDataSource : NSObject { }
+
+    public class NSOutlineViewDelegate : NSObject
+    {
+        [Export("outlineViewSelectionDidChange:")]
+        public virtual void SelectionDidChange(NSNotification notification) { }
+    }
+
+    /// <summary>Rows come from the data source's exported outlineView: methods, with the
+    /// children of expanded items below them.</summary>
+    public class NSOutlineView : NSTableView
+    {
+        readonly List<NSObject> rows = new List<NSObject>();
+        readonly HashSet<NSObject> expanded = new HashSet<NSObject>();
+
+        public NSOutlineView() { } public NSOutlineView(IntPtr handle) : base(handle) { }
+
+        public new NSOutlineViewDataSource DataSource { get; set; }
+        public new NSOutlineViewDelegate Delegate { get; set; }
+        internal override object SelectionTarget => Delegate;
+
+        public override nint RowCount => rows.Count;
+        internal override string SelectionDidChangeName => "NSOutlineViewSelectionDidChangeNotification";
+        internal override string SelectionDidChangeSelector => "outlineViewSelectionDidChange:";
+
+        public override void ReloadData()
+        {
+            rows.Clear();
+            AddChildren(null, 0);
+            TrimSelection(rows.Count);
+        }
+
+        void AddChildren(NSObject parent, int depth)
+        {
+            if (DataSource == null || depth > 64) return;
+            if (!Runtime.TrySend(DataSource, "outlineView:numberOfChildrenOfItem:", new object[] { this, parent }, out var n) || !(n is nint count)) return;
+            for (nint i = 0; i < count; i++)
+            {
+                Runtime.TrySend(DataSource, "outlineView:child:ofItem:", new object[] { this, i, parent }, out var child);
+                var item = child as NSObject;
+                rows.Add(item);
+                if (item != null && expanded.Contains(item)) AddChildren(item, depth + 1);
+            }
+        }
+
+        public NSObject ItemAtRow(nint row) => row >= 0 && row < rows.Count ? rows[(int)row] : null;
+        public nint RowForItem(NSObject item) => item == null ? -1 : rows.IndexOf(item);
+
+        public bool IsExpandable(NSObject item)
+            => DataSource != null && Runtime.TrySend(DataSource, "outlineView:isItemExpandable:", new object[] { this, item }, out var r) && r is bool b && b;
+
+        public void ExpandItem(NSObject item) => ExpandItem(item, false);
+        public void ExpandItem(NSObject item, bool expandChildren)
+        {
+            if (item == null || !IsExpandable(item) || !expanded.Add(item)) return;
+            ReloadData();
+        }
+    }
+}

@@ -1,0 +1,71 @@
+// Stand-in for the maker's startup/licence service (DM). It runs on this machine and always
+// refuses: every request is answered with MustQuit and a startup message. It records the
+// requests it got so a caller can look at them.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace DMServer
+{
+	public sealed class DMStandIn : IDisposable
+	{
+		public const string DefaultPrefix = "http://127.0.0.1:5080/";
+		public const string RefusalMessage = "This copy may not run: the licence service refused it.";
+
+		readonly HttpListener listener = new HttpListener();
+		readonly Task loop;
+
+		/// <summary>Method, path and body of each request, in arrival order.</summary>
+		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
+
+		public DMStandIn(string prefix)
+		{
+			listener.Prefixes.Add(prefix.EndsWith("/") ? prefix : prefix + "/");
+			listener.Start();
+			loop = Task.Run(Serve);
+		}
+
+		async Task Serve()
+		{
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = await listener.GetContextAsync(); }
+				catch (Exception) { return; }
+
+				string body;
+				using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+					body = reader.ReadToEnd();
+				Requests.Enqueue(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath + " " + body);
+
+				string json = "{\"mustQuit\":true,\"messages\":{\"startup\":\"" + RefusalMessage + "\"}}";
+				byte[] bytes = Encoding.UTF8.GetBytes(json);
+				context.Response.StatusCode = 200;
+				context.Response.ContentType = "application/json";
+				context.Response.ContentLength64 = bytes.Length;
+				context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+				context.Response.Close();
+			}
+		}
+
+		public void Dispose()
+		{
+			listener.Stop();
+			listener.Close();
+		}
+
+		public static void Main(string[] args)
+		{
+			string prefix = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("ELDATRO_DM_URL") ?? DefaultPrefix;
+			using (new DMStandIn(prefix))
+			{
+				Console.WriteLine("DM stand-in listening on " + prefix);
+				Thread.Sleep(Timeout.Infinite);
+			}
+		}
+	}
+}
