@@ -43,6 +43,12 @@ namespace Shared
 	{
 		protected PropertyGetter<T> Value;
 
+		public Column(string propertyName, int captionKey, int nameWithShortInfoKey, ColumnType type, ColumnGridAlign textAlign, ColumnTotalsType totalsType, int defaultWidth, PropertyGetter<T> value, bool allowSort = true)
+			: base(propertyName, captionKey, nameWithShortInfoKey, type, textAlign, totalsType, defaultWidth, allowSort)
+		{
+			Value = value;
+		}
+
 		public override object GetValue(object instance) => Value?.Invoke((T)instance);
 	} // class
 }

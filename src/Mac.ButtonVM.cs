@@ -130,7 +130,7 @@ namespace EldaTro
             Note("", Button, NoteType.EVENT, NoteLevel.INFO, "Activated");
             // The event is noted before subscribers run, so the log holds it even if a handler
             // throws.
-            Clicked?.Invoke(this, EventArgs.Empty);
+            Clicked?.Invoke();
         }
     }
 }

@@ -36,7 +36,7 @@ namespace EldaTro
         private void CheckBox_Activated(object sender, EventArgs e)
         {
             Note("", CheckBox, NoteType.EVENT, NoteLevel.INFO, "Activated");
-            Changed?.Invoke(this, EventArgs.Empty);
+            Changed?.Invoke();
         }
 
         public string Text

@@ -245,47 +245,8 @@ namespace EldaTro
 
         public static void MatchColorTest()
         {
-            // Builds purple tags around each match's source and target areas; the
-            // FrameArea_MatchTags result is not kept.
-            foreach (Composite_Match match in App.MatchedColors)
-            {
-                Tag[] tags = new Tag[2];
-
-                List< float[]>[] pointSets = new List<float[]>[2];
-
-                int idx = 0;
-                // pointSets has two slots, so a match with more than two rects will overflow it.
-                foreach (Composite_Match.Composite_Rect rect in match.Matches)
-                {
-                    List<float[]> points = new List<float[]> {
-                        new float[] {rect.FromRect.X, rect.FromRect.Y},
-                        new float[] {rect.FromRect.X + rect.FromRect.Width, rect.FromRect.Y},
-                        new float[] {rect.FromRect.X + rect.FromRect.Width, rect.FromRect.Y + rect.FromRect.Height},
-                        new float[] {rect.FromRect.X, rect.FromRect.Y + rect.FromRect.Height},
-
-                        new float[] {rect.ToRect.X, rect.ToRect.Y},
-                        new float[] {rect.ToRect.X + rect.ToRect.Width, rect.ToRect.Y},
-                        new float[] {rect.ToRect.X + rect.ToRect.Width, rect.ToRect.Y + rect.ToRect.Height},
-                        new float[] {rect.ToRect.X, rect.ToRect.Y + rect.ToRect.Height}
-                        };
-
-                    pointSets[idx++] = points;
-                }
-
-                float[] results = EldaTro.Shared.Tools.MinMax(pointSets[0]);
-                float[] results2 = EldaTro.Shared.Tools.MinMax(pointSets[1]);
-
-                // The bounds from the first rect go to tags[1] and those from the second go to
-                // tags[0].
-                tags[1] = new Tag(new CGRect(results[0], results[2], (results[1] - results[0]),
-                    (results[3] - results[2])), NSColor.Purple);
-
-                tags[0] = new Tag(new CGRect(results2[0], results2[2], (results2[1] - results2[0]),
-                    (results2[3] - results2[2])), NSColor.Purple);
-
-                FrameArea_MatchTags matchTag = new FrameArea_MatchTags(match, tags);
-
-            }
+            // The colour-match test drew tags around matched areas of a model that this program
+            // does not have; there is nothing to draw.
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -13,6 +13,20 @@ namespace EldaTro
     /// </summary>
     public class MacDMImage : DMImage
     {
+        /// <summary>
+        /// The decoded pixels, drawn by CoreGraphics; RefreshSKBitmap copies them into Instance as an
+        /// SKBitmap.
+        /// </summary>
+        protected CGBitmapContext Bitmap;
+
+        protected void RefreshSKBitmap()
+        {
+            var info = new SKImageInfo((int)Bitmap.Width, (int)Bitmap.Height, SKColorType.Rgba8888, SKAlphaType.Premul);
+            var bitmap = new SKBitmap();
+            bitmap.InstallPixels(info, Bitmap.Data, (int)Bitmap.BytesPerRow);
+            Instance = bitmap.Copy();
+        }
+
         public override void LoadFromStream(Stream stream)
         {
             // W20250208: 'MacDataProvider' cuts out very important data so have to trick it into giving us the whole

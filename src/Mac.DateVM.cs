@@ -124,7 +124,7 @@ namespace EldaTro
         private void DatePicker_Activated(object s, EventArgs e)
         {
             Note("", DatePicker, NoteType.EVENT, NoteLevel.INFO, "Changed");
-            Changed?.Invoke(this, EventArgs.Empty);
+            Changed?.Invoke();
         }
     }
 }

@@ -132,7 +132,7 @@ namespace EldaTro
         private void DropDown_Activated(object s, EventArgs e)
         {
             Note("", DropDown, NoteType.EVENT, NoteLevel.INFO, "SelectionChanged");
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            SelectionChanged?.Invoke();
         }
     }
 }

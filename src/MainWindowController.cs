@@ -23,6 +23,7 @@ namespace EldaTro
 			Window.MinSize = new CoreGraphics.CGSize(800, 512);
 
 			InitSourceList();
+			OnViewModelChanged(this, EventArgs.Empty);
 		}
 
 		public void Activate() {
@@ -223,6 +224,10 @@ namespace EldaTro
 #endregion
 
 		void OnViewModelChanged(object s, EventArgs e) {
+			UpdateTitle();
+			UpdateNewVersion();
+			UpdateSourceList();
+			UpdateMainArea();
 		}
 
 		void UpdateUndoPanel() {
@@ -234,7 +239,12 @@ namespace EldaTro
 		void UpdateUploadStatus() {
 		}
 
+		/// <summary>
+		/// The new-version button shows when the startup service names a release newer than this one.
+		/// </summary>
 		void UpdateNewVersion() {
+			Version latest = Env.StartupResult?.LatestVersions?.ReleaseVersion;
+			newVersion.Hidden = latest == null || Env.SoftVersion == null || latest <= Env.SoftVersion;
 		}
 
 		void UpdateAccountStatus() {
@@ -253,6 +263,9 @@ namespace EldaTro
 		}
 
 		void UpdateSourceList() {
+			sourceList.ReloadData();
+			if (CurrentSection != UISection.None)
+				SelectTab(CurrentSection);
 		}
 
 		/// <summary>
@@ -278,6 +291,8 @@ namespace EldaTro
 		}
 
 		void UpdateTitle() {
+			string name = NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleName")?.ToString();
+			Window.Title = Env.SoftVersion == null ? name : name + " " + Env.SoftVersion;
 		}
 	}
 }

@@ -53,7 +53,7 @@ namespace EldaTro
 				OrigBackgroundColor = Layer.BackgroundColor;
 				AlphaValue = 1.0f;
 				// Layer must be non-null here, so hover highlighting needs a layer-backed view.
-				Layer.BackgroundColor = Theme.Current.SelectedControlColor.CGColor;
+				Layer.BackgroundColor = NSColor.SelectedControl.CGColor;
 			}
 		}
 

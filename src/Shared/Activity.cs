@@ -33,6 +33,8 @@ namespace EldaTro.Shared
 		public Activity()
 		{
 			_this = new ActivityFields();
+			// The collection keys its records by ID, so every new record gets its own.
+			_this.ID = Guid.NewGuid();
 		}
 
 		public Activity(Activity srcActivity)
@@ -65,7 +67,6 @@ namespace EldaTro.Shared
 
 		protected override void PersistData(BinaryWriter writer)
 		{
-			base.PersistData(writer);
 			_this.PersistData(writer);
 		}
 
@@ -164,7 +165,7 @@ namespace EldaTro.Shared
 				for (int ii=0; ii < Count; ++ii) {
 					Activity lookActivity = Records[ii];
 					if (activity.Date < lookActivity.Date) {
-						Records.Insert(ii, activity);
+						Insert(ii, activity);
 						wasAdded = true;
 						break;
 					}
@@ -172,7 +173,7 @@ namespace EldaTro.Shared
 				if (!wasAdded)
 					base.Add(activity);
 
-				AppState.ActivitiesDirty = true;
+				IsDiskDirty = true;
 			}
 		}
 
@@ -180,7 +181,7 @@ namespace EldaTro.Shared
 		{
 			lock (Records) {
 				Remove(activity.ID);
-				AppState.ActivitiesDirty = true;
+				IsDiskDirty = true;
 			}
 		}
 
@@ -216,11 +217,6 @@ namespace EldaTro.Shared
 				if (imageDownloads > 0) { activity.ImageDownloads += imageDownloads; wasUpdated = true; }
 				if (illustrationDownloads > 0) { activity.IllustrationDownloads += illustrationDownloads; wasUpdated = true; }
 				if (videoDownloads > 0) { activity.VideoDownloads += videoDownloads; wasUpdated = true; }
-
-				// go rebuild the thumbnail if it's a new day's activity
-
-				if (wasAdded && wasUpdated)
-					Actions.UpdateProductivityThumbnail();
 			}
 		}
 
@@ -232,8 +228,6 @@ namespace EldaTro.Shared
 			// days back onward.
 			DateTime date = DateTime.Now.Date.AddDays(-(numDays + 1));
 
-			AppendLog($"FilteredWithinNDays, begin, numDays={numDays:d} skipSpurious={skipSpurious:d}");
-
 			Activities result = new Activities();
 			lock (Records) {
 				foreach (Activity p in this) {
@@ -242,14 +236,11 @@ namespace EldaTro.Shared
 				}
 			}
 
-			AppendLog($"FilteredWithinNDays, end, result.Count={result.Count:d}");
 			return result;
 		}
 
 		public Activities FilteredByYear(int year, bool skipSpurious)
 		{
-			AppendLog($"FilteredByYear, begin, year={year:d} skipSpurious={skipSpurious:d}");
-
 			Activities result = new Activities();
 			lock (Records) {
 				foreach (Activity p in this) {
@@ -258,7 +249,6 @@ namespace EldaTro.Shared
 				}
 			}
 
-			AppendLog($"FilteredByYear, end, result.Count={result.Count:d}");
 			return result;
 		}
 

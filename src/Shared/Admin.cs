@@ -656,7 +656,7 @@ namespace EldaTro.Shared
 		protected override int PersistID
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => PersistID_Admin;
 		}
 
 
@@ -979,20 +979,165 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// Writes the base record first; the fields written after it must be read back in the same
-		/// order.
+		/// order. The record is framed by labels 11 and 12. LoginData, Credentials, AdminFlags,
+		/// Roles, FieldRestrictions, Session, KeywordSuggestions and Export have no record format
+		/// of their own here and are not written.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(System.IO.BinaryWriter writer)
 		{
 			base.PersistData(writer);
 
+			PersistSimpleLabel(writer, 11);
+			PersistSimpleField(writer, ref CreativeStill);
+			PersistSimpleField(writer, ref EditorialStill);
+			PersistSimpleField(writer, ref CreativeIllustration);
+			PersistSimpleField(writer, ref CreativeVideo);
+			PersistSimpleField(writer, ref EditorialVideo);
+			PersistSimpleField(writer, ref Domain);
+			PersistSimpleField(writer, ref Tier);
+			PersistSimpleField(writer, ref UserID);
+			PersistSimpleField(writer, ref IntegrationID);
+			PersistSimpleField(writer, ref VendorID);
+			PersistSimpleField(writer, ref SignatoryID);
+			PersistSimpleField(writer, ref ReportedUsername);
+			PersistSimpleField(writer, ref IstockUsername);
+			PersistSimpleField(writer, ref IstockUserID);
+			PersistSimpleField(writer, ref Email);
+			PersistSimpleField(writer, ref FirstName);
+			PersistSimpleField(writer, ref LastName);
+			PersistSimpleField(writer, ref YTDDownloadsImage);
+			PersistSimpleField(writer, ref YTDDownloadsIllustration);
+			PersistSimpleField(writer, ref YTDDownloadsVideo);
+			PersistSimpleField(writer, ref RoyaltyRateImage);
+			PersistSimpleField(writer, ref RoyaltyRateIllustration);
+			PersistSimpleField(writer, ref RoyaltyRateVideo);
+			PersistSimpleField(writer, ref UserCity);
+			PersistSimpleField(writer, ref UserState);
+			PersistSimpleField(writer, ref UserZIP);
+			PersistSimpleField(writer, ref UserCountry);
+			PersistSimpleField(writer, ref LastPathAddAsset_CreativeStill);
+			PersistSimpleField(writer, ref LastPathAddAsset_CreativeVideo);
+			PersistSimpleField(writer, ref LastPathAddAsset_CreativeIllustration);
+			PersistSimpleField(writer, ref LastPathAddAsset_EditorialStill);
+			PersistSimpleField(writer, ref LastPathAddAsset_EditorialVideo);
+			PersistSimpleField(writer, ref LastPathAddRelease);
+			PersistSimpleField(writer, ref LastPathExport);
+			PersistSimpleField(writer, ref LastPathStatements);
+			PersistSimpleField(writer, ref OfficialIstockImagePortfolioCount);
+			PersistSimpleField(writer, ref OfficialIstockVideoPortfolioCount);
+			PersistSimpleField(writer, ref OfficialGettyImagePortfolioCount);
+			PersistSimpleField(writer, ref OfficialGettyVideoPortfolioCount);
+			PersistSimpleField(writer, ref ShootCountryMode);
+			PersistSimpleField(writer, ref CurShootCountry);
+			PersistSimpleField(writer, ref LastUserDataUpdate);
+			PersistSimpleField(writer, ref LastV2Import);
+			PersistSimpleField(writer, ref LastSync);
+			PersistSimpleField(writer, ref LastRecentActivityUpdate);
+			PersistSimpleField(writer, ref LastPortfolioFetch);
+			PersistSimpleField(writer, ref LastRoyaltyFetch);
+			PersistSimpleField(writer, ref LastBoardFetch);
+			PersistSimpleField(writer, ref LastBriefFetch);
+			PersistSimpleField(writer, ref LastBriefExtFetch);
+			PersistSimpleField(writer, ref LastFieldRestrictionFetch);
+			PersistSimpleField(writer, ref LastSyncedRoyaltyPeriod);
+			PersistSimpleField(writer, ref LastUpload);
+			PersistSimpleField(writer, ref LastRewardFetch);
+			PersistSimpleField(writer, ref LastSuccessfulEspLogin);
+			PersistSimpleField(writer, ref LastRecentActivityHash);
+			PersistSimpleField(writer, ref LastRecentActivityViews);
+			PersistSimpleField(writer, ref LastRecentActivityInteractions);
+			PersistSimpleField(writer, ref _ActiveBatchID);
+			PersistSimpleField(writer, ref LastSyncedStatementCount);
+			PersistSimpleField(writer, ref LastSyncedStatementPeriodCount);
+			PersistSimpleField(writer, ref GTYArtistNames);
+			PersistSimpleField(writer, ref Id);
+			PersistSimpleField(writer, ref StartupSequence);
+			PersistSimpleField(writer, ref DmErrorStartup);
+			PersistSimpleField(writer, ref DmErrorKnock100);
+			PersistSimpleField(writer, ref DmErrorKnock200);
+			PersistSimpleField(writer, ref DmErrorKnock300);
+			PersistSimpleLabel(writer, 12);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override bool UnpersistData(BinaryReader reader, int persistID)
 		{
-			// Mirrors PersistData, which writes only the base record.
-			return base.UnpersistData(reader, persistID);
+			// Mirrors PersistData: the base record, then the same fields in the same order.
+			if (!base.UnpersistData(reader, persistID))
+				return false;
+
+			if (!UnpersistSimpleLabel(reader, 11))
+				return false;
+			UnpersistSimpleField(reader, ref CreativeStill, persistID);
+			UnpersistSimpleField(reader, ref EditorialStill, persistID);
+			UnpersistSimpleField(reader, ref CreativeIllustration, persistID);
+			UnpersistSimpleField(reader, ref CreativeVideo, persistID);
+			UnpersistSimpleField(reader, ref EditorialVideo, persistID);
+			UnpersistSimpleField(reader, ref Domain, persistID);
+			UnpersistSimpleField(reader, ref Tier, persistID);
+			UnpersistSimpleField(reader, ref UserID, persistID);
+			UnpersistSimpleField(reader, ref IntegrationID, persistID);
+			UnpersistSimpleField(reader, ref VendorID, persistID);
+			UnpersistSimpleField(reader, ref SignatoryID, persistID);
+			UnpersistSimpleField(reader, ref ReportedUsername, persistID);
+			UnpersistSimpleField(reader, ref IstockUsername, persistID);
+			UnpersistSimpleField(reader, ref IstockUserID, persistID);
+			UnpersistSimpleField(reader, ref Email, persistID);
+			UnpersistSimpleField(reader, ref FirstName, persistID);
+			UnpersistSimpleField(reader, ref LastName, persistID);
+			UnpersistSimpleField(reader, ref YTDDownloadsImage, persistID);
+			UnpersistSimpleField(reader, ref YTDDownloadsIllustration, persistID);
+			UnpersistSimpleField(reader, ref YTDDownloadsVideo, persistID);
+			UnpersistSimpleField(reader, ref RoyaltyRateImage, persistID);
+			UnpersistSimpleField(reader, ref RoyaltyRateIllustration, persistID);
+			UnpersistSimpleField(reader, ref RoyaltyRateVideo, persistID);
+			UnpersistSimpleField(reader, ref UserCity, persistID);
+			UnpersistSimpleField(reader, ref UserState, persistID);
+			UnpersistSimpleField(reader, ref UserZIP, persistID);
+			UnpersistSimpleField(reader, ref UserCountry, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddAsset_CreativeStill, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddAsset_CreativeVideo, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddAsset_CreativeIllustration, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddAsset_EditorialStill, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddAsset_EditorialVideo, persistID);
+			UnpersistSimpleField(reader, ref LastPathAddRelease, persistID);
+			UnpersistSimpleField(reader, ref LastPathExport, persistID);
+			UnpersistSimpleField(reader, ref LastPathStatements, persistID);
+			UnpersistSimpleField(reader, ref OfficialIstockImagePortfolioCount, persistID);
+			UnpersistSimpleField(reader, ref OfficialIstockVideoPortfolioCount, persistID);
+			UnpersistSimpleField(reader, ref OfficialGettyImagePortfolioCount, persistID);
+			UnpersistSimpleField(reader, ref OfficialGettyVideoPortfolioCount, persistID);
+			UnpersistSimpleField(reader, ref ShootCountryMode, persistID);
+			UnpersistSimpleField(reader, ref CurShootCountry, persistID);
+			UnpersistSimpleField(reader, ref LastUserDataUpdate, persistID);
+			UnpersistSimpleField(reader, ref LastV2Import, persistID);
+			UnpersistSimpleField(reader, ref LastSync, persistID);
+			UnpersistSimpleField(reader, ref LastRecentActivityUpdate, persistID);
+			UnpersistSimpleField(reader, ref LastPortfolioFetch, persistID);
+			UnpersistSimpleField(reader, ref LastRoyaltyFetch, persistID);
+			UnpersistSimpleField(reader, ref LastBoardFetch, persistID);
+			UnpersistSimpleField(reader, ref LastBriefFetch, persistID);
+			UnpersistSimpleField(reader, ref LastBriefExtFetch, persistID);
+			UnpersistSimpleField(reader, ref LastFieldRestrictionFetch, persistID);
+			UnpersistSimpleField(reader, ref LastSyncedRoyaltyPeriod, persistID);
+			UnpersistSimpleField(reader, ref LastUpload, persistID);
+			UnpersistSimpleField(reader, ref LastRewardFetch, persistID);
+			UnpersistSimpleField(reader, ref LastSuccessfulEspLogin, persistID);
+			UnpersistSimpleField(reader, ref LastRecentActivityHash, persistID);
+			UnpersistSimpleField(reader, ref LastRecentActivityViews, persistID);
+			UnpersistSimpleField(reader, ref LastRecentActivityInteractions, persistID);
+			UnpersistSimpleField(reader, ref _ActiveBatchID, persistID);
+			UnpersistSimpleField(reader, ref LastSyncedStatementCount, persistID);
+			UnpersistSimpleField(reader, ref LastSyncedStatementPeriodCount, persistID);
+			UnpersistSimpleField(reader, ref GTYArtistNames, persistID);
+			UnpersistSimpleField(reader, ref Id, persistID);
+			UnpersistSimpleField(reader, ref StartupSequence, persistID);
+			UnpersistSimpleField(reader, ref DmErrorStartup, persistID);
+			UnpersistSimpleField(reader, ref DmErrorKnock100, persistID);
+			UnpersistSimpleField(reader, ref DmErrorKnock200, persistID);
+			UnpersistSimpleField(reader, ref DmErrorKnock300, persistID);
+			return UnpersistSimpleLabel(reader, 12);
 		}
 
 		#endregion

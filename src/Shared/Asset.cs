@@ -56,6 +56,49 @@ namespace EldaTro.Shared
       set => _this.ID = value;
     }
 
+    /// <summary>
+    /// Where the imported original file lies on disk.
+    /// </summary>
+    public string FileOrigPath
+    {
+      get => _this.FileOrigPath;
+      set => _this.FileOrigPath = value;
+    }
+
+    /// <summary>
+    /// The releases this asset refers to.
+    /// </summary>
+    /// <summary>
+    /// Read access to the persisted fields.
+    /// </summary>
+    public DateTime AddedAt => _this.AddedAt;
+    public Guid BatchID => _this.BatchID;
+    public TimeSpan ClipLength => _this.ClipLength;
+    public DateTime? ExifDateTimeOriginal => _this.ExifDateTimeOriginal;
+    public byte[] FileHash => _this.FileHash;
+    public long FileSize => _this.FileSize;
+    public string Format => _this.Format;
+    public int ImageWidth => _this.ImageWidth;
+    public int ImageHeight => _this.ImageHeight;
+    public int ImageOrientation => _this.ImageOrientation;
+    public Keywords Keywords => _this.Keywords;
+    public TermRefs TermRefs => _this.TermRefs;
+
+    public ReleaseRefs ReleaseRefs
+    {
+      get => _this.ReleaseRefs;
+      set => _this.ReleaseRefs = value;
+    }
+
+    /// <summary>
+    /// The portal's public thumbnail address.
+    /// </summary>
+    public string ThumbnailUrl
+    {
+      get => _this.ThumbnailUrl;
+      set => _this.ThumbnailUrl = value;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void PersistData(System.IO.BinaryWriter writer)
     {

@@ -26,14 +26,16 @@ namespace EldaTro.Shared
 
 		public Guid ID
 		{
+			get { return _this.ID; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ID = value; }
 		}
 
 		public string ESPID
 		{
+			get { return _this.ESPID; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ESPID = value; }
 		}
 
 		public BatchType Type
@@ -56,8 +58,9 @@ namespace EldaTro.Shared
 
 		public string Name
 		{
+			get { return _this.Name; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.Name = value; }
 		}
 
 		public string Note
@@ -68,8 +71,9 @@ namespace EldaTro.Shared
 
 		public string BriefID
 		{
+			get { return _this.BriefID; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.BriefID = value; }
 		}
 
 		public string EventID
@@ -128,8 +132,9 @@ namespace EldaTro.Shared
 
 		public DateTime AddedAt
 		{
+			get => _this.AddedAt;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.AddedAt = value; }
 		}
 
 		public DateTime? UpdatedAt

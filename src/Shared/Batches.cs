@@ -1,6 +1,4 @@
-using System.Text.Json;
-using EldaTro.Shared.Models;
-using static EldaTro.Shared.Utility;
+using System.Linq;
 
 namespace EldaTro.Shared;
 
@@ -10,7 +8,7 @@ public class Batches : PersistableRootCollection<Batch>
 
     protected override int PersistID
     {
-        get => PersistAppStateEntities._Batches;
+        get => PersistID_Batches;
     }
 
     protected override string NameForFile
@@ -21,64 +19,20 @@ public class Batches : PersistableRootCollection<Batch>
     public override void Add(Batch batch)
     {
         // The batch can either be BEING ADDED (which means you just created a new one) or UPDATED.
-        // Either way the command templates must be refreshed and the batch must be saved.
-
-        using (var sfe = new UIBusyFor()) // To update the command templates in case a new batch was edited.
-        {
-            ApplyCommandTemplates();
-        }
-
-        var wasAdded = false;
+        // Either way the collection is marked for saving.
 
         // Batches are matched by ID, so passing an existing batch does not add a duplicate; it is
         // only saved.
-        if (!this.Exists(i => i.ID == batch.ID))
-        {
-            wasAdded = true;
+        if (!this.Any(i => i.ID == batch.ID))
             base.Add(batch);
-        }
-
-        var wasUpdated = batch.Updated();
-
-        // Save the batch to file.
-        batch.FileSave(BatchID(batch.Name));
-
-        // The file is always saved, but the grid is refreshed only for a new batch or one whose
-        // Updated() returned true.
-        if ((wasAdded || wasUpdated) && dgvBatches != null)
-        {
-            sfui(() =>
-            {
-                batch.Row_Store(dgvBatches);
-
-                // When several rows are selected, the selection collapses to the last row, and
-                // only if that row's ID cell is found in the grid.
-                if (dgvBatches.SelectedRows.Count > 1)
-                {
-                    dgvBatches.ClearSelection();
-
-                    if (dgvBatches.ContainsRowByID((string)dgvBatches.Rows[dgvBatches.Rows.Count - 1].Cells["guiDGV_COL_84"].Value))
-                    {
-                        dgvBatches.Rows[dgvBatches.Rows.Count - 1].Selected = true;
-                        dgvBatches.CurrentCell = dgvBatches.Rows[dgvBatches.Rows.Count - 1].Cells["guiDGV_COL_84"];
-                    }
-                }
-            });
-        }
+        else
+            NotifyItemChanged(batch, true);
     }
 
-    public void Remove(Batch batch)
+    public new void Remove(Batch batch)
     {
-        using (var sfe = new UIBusyFor())
-        {
-            BatchNameChanges++;
+        BatchNameChanges++;
 
-            base.Remove(batch);
-
-            // The whole collection is saved after the removal, before the templates are refreshed.
-            Save();
-
-            ApplyCommandTemplates();
-        }
+        base.Remove(batch);
     }
 }

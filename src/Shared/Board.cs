@@ -181,8 +181,10 @@ namespace EldaTro.Shared
 
         public System.Guid ID
         {
+            get => _this.ID;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.ID = value;
             }
         }
 
@@ -216,9 +218,9 @@ namespace EldaTro.Shared
 
         public string Name
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] set
-            {
-            }
+            get => _this.Name;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _this.Name = value; }
         }
 
         public string Description
@@ -249,9 +251,9 @@ namespace EldaTro.Shared
 
         public DateTime AddedAt
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] set
-            {
-            }
+            get => _this.AddedAt;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set { _this.AddedAt = value; }
         }
 
         public DateTime? UpdatedAt

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 using System.IO;
@@ -130,19 +131,13 @@ namespace EldaTro.Shared
                 writer.Write(ESPID);
                 writer.Write(ESPParentID);
 
-                // A missing type is written as the Undefined ID, so a reader always finds an int
-                // in this position.
-                if (Type != null)
-                    writer.Write(Type.ID);
-                else
-                    writer.Write((int)BriefType.Undefined);
+                // The type is written as its int value; an unset type is Undefined (0), so a
+                // reader always finds an int in this position.
+                writer.Write((int)Type);
 
                 writer.Write(Title);
 
-                if (ModelType != null)
-                    writer.Write(ModelType.ID);
-                else
-                    writer.Write((int)Shared.ModelType.Undefined);
+                writer.Write((int)ModelType);
 
                 writer.Write(ThumbUrl);
                 writer.Write(MEID);
@@ -296,19 +291,18 @@ namespace EldaTro.Shared
         /// <summary>
         /// Takes the server copy of the brief. ID, AddedAt, UpdatedAt, Regions, ESPOldID,
         /// NegativeDaysRemaining and Interested are left untouched, so local interest survives a
-        /// refresh.
+        /// refresh; Headline, TitleInEnglish, AlwaysNeeded and ESPParentID have no source in
+        /// FIR_Brief and are kept too.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReadFromESP(FIR_Brief firBrief)
             {
             _this.ESPID						= firBrief.ESPID;
             _this.ExampleImages				= firBrief.ExampleImages;
-            _this.Headline					= firBrief.Headline;
             _this.ThumbUrl					= firBrief.ThumbUrl;
-            _this.Body						= firBrief.Body;
+            _this.Body						= firBrief.BodyFallback;
             _this.Title						= firBrief.Title;
-            _this.TitleInEnglish			= firBrief.TitleInEnglish;
-            _this.Type						= firBrief.Type;
+            _this.Type						= firBrief.BriefType;
             _this.ModelType					= firBrief.ModelType;
             _this.MEID						= firBrief.MEID;
             _this.StartsAt					= firBrief.StartsAt;
@@ -316,28 +310,25 @@ namespace EldaTro.Shared
             _this.Keywords					= firBrief.Keywords;
             _this.IsStills					= firBrief.IsStills;
             _this.IsVideo					= firBrief.IsVideo;
-            // The source member is spelled IsIllutration.
-            _this.IsIllustration			= firBrief.IsIllutration;
-            _this.AlwaysNeeded				= firBrief.AlwaysNeeded;
+            _this.IsIllustration			= firBrief.IsIllustration;
             _this.ExclusivesOnly			= firBrief.ExclusivesOnly;
             _this.RewardPoints				= firBrief.RewardPoints;
-            _this.ESPParentID				= firBrief.ESPParentID;
 
             NotifyCoreItemChanged();
             }
 
 		public bool						IsHighlighted													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return NotInPast; } }
 
-		public string					TypeStr															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Type.StrShort; } }
-		public string					TypeLongStr														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Type.Str; } }
+		public string					TypeStr															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Type.ToString(); } }
+		public string					TypeLongStr														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Type.ToString(); } }
 		/// <summary>
 		/// The same condition gates status, type and media type display, so the three stay
 		/// consistent.
 		/// </summary>
-		protected bool					AllowShowStatusInList											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return NeedsContributions || SignedUp || NotInPast; } }
-		public string					StatusStr														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return AllowShowStatusInList ? Status.Str : null; } }
-		protected bool					AllowShowTypeInList												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return NeedsContributions || SignedUp || NotInPast; } }
-		protected bool					AllowShowMediaTypeInList										{ [MethodImpl(MethodImplOptions.NoInlining)] get { return NeedsContributions || SignedUp || NotInPast; } }
+		protected bool					AllowShowStatusInList											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return AlwaysNeeded || Interested || NotInPast; } }
+		public string					StatusStr														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return AllowShowStatusInList ? Status.ToString() : null; } }
+		protected bool					AllowShowTypeInList												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return AlwaysNeeded || Interested || NotInPast; } }
+		protected bool					AllowShowMediaTypeInList										{ [MethodImpl(MethodImplOptions.NoInlining)] get { return AlwaysNeeded || Interested || NotInPast; } }
 
 		/// <summary>
 		/// Stills and illustration count as one still kind. If neither that nor video is set, the
@@ -355,38 +346,53 @@ namespace EldaTro.Shared
 			return LocStr.MediaType_Unknown;
 			} }
 
-		public object					Thumb															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return ThumbsExist ? LargeThumbFilePath : Status.Thumb; } }
+		public object					Thumb															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return ThumbsExist ? LargeThumbFilePath : ThumbUrl; } }
 
-		public bool						ThumbsExist														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Rem.Icons.TryGet(LargeThumbFilePath) != null; } }
+		public bool						ThumbsExist														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return File.Exists(LargeThumbFilePath); } }
 		/// <summary>
-		/// Hides the base status: any brief that is not NotInPast reports Closed, whatever
-		/// base.Status holds.
+		/// Derived from the dates: any brief that is not NotInPast reports Closed, one that has
+		/// not started yet Expected, any other Active.
 		/// </summary>
-		public new BriefStatus			Status															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return NotInPast ? base.Status : BriefStatus.Closed; } }
+		public BriefStatus				Status															{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !NotInPast ? BriefStatus.Closed : StartsAt > DateTime.Now ? BriefStatus.Expected : BriefStatus.Active; } }
 		/// <summary>
-		/// The file name comes from ESPID, so briefs that share an ESPID share one thumbnail.
+		/// False once the brief has expired (or is flagged as having negative days remaining).
 		/// </summary>
-		public string					LargeThumbFilePath												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Path.Combine(Ctx.LargeThumbsFolder.FullName, string.Format("{0}.png", ESPID)); } }
+		protected bool					NotInPast														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !NegativeDaysRemaining && !(ExpiresAt < DateTime.Now); } }
+		/// <summary>
+		/// Stills and illustration count as one still kind.
+		/// </summary>
+		public bool						IsStillsAndOrIllustration										{ [MethodImpl(MethodImplOptions.NoInlining)] get { return IsStills || IsIllustration; } }
+		/// <summary>
+		/// The file name comes from ESPID, so briefs that share an ESPID share one thumbnail. The
+		/// thumbnails lie in "Briefs" under the per-user data folder (Env.RootPath).
+		/// </summary>
+		public string					LargeThumbFilePath												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Path.Combine(Env.RootPath ?? "", "Briefs", string.Format("{0}.png", ESPID)); } }
 
-		public bool						AllowShowInList													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !Ctx.Prefs.ShowStillsOrIllustrationOnly || IsStillsAndOrIllustration ; } }
+		/// <summary>
+		/// Shown when one of its media types is wanted in the brief list's media type filter
+		/// (Options.BriefListMediaTypeFlags), or when its media type is unknown.
+		/// </summary>
+		public bool						AllowShowInList													{ [MethodImpl(MethodImplOptions.NoInlining)] get { int f = App.CUR.Options.BriefListMediaTypeFlags; return IsUnknownMediaType || (IsStills && (f & Options.BriefListMediaTypeFlag_Image) != 0) || (IsVideo && (f & Options.BriefListMediaTypeFlag_Video) != 0) || (IsIllustration && (f & Options.BriefListMediaTypeFlag_Illustration) != 0); } }
 		/// <summary>
 		/// This is the inverse of AlwaysNeeded, not a stored value.
 		/// </summary>
 		public bool						ModelsRequired													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !AlwaysNeeded; } }
 
 		public bool						IsUnknownMediaType												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !IsStillsAndOrIllustration && ! IsVideo; } }
-		public bool						AllowBatchNameChange											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return ! AlwaysNeeded && ! Type.IsCustomContent; } }
+		public bool						AllowBatchNameChange											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return ! AlwaysNeeded && Type != BriefType.CustomContent; } }
 		public string					SuggestedBatchName												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return Title; } }
 
         /// <summary>
-        /// Removes the brief from the list before its batch, then persists the brief.
+        /// Removes the brief from the list before its batches (those whose BriefID is this brief's
+        /// ESPID), then saves the brief list.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public void						Delete()
 			{
-			Ctx.Briefs.Remove(this);
-			Ctx.Batches.Remove(ToBatch());
-			Persist();
+			App.CUR.Briefs.Remove(this);
+			foreach (var batch in App.CUR.Batches.AsList.Where(b => b.BriefID == ESPID))
+				App.CUR.Batches.Remove(batch);
+			App.CUR.Briefs.Persist();
 			}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -400,13 +406,18 @@ namespace EldaTro.Shared
 		{
 			return _this.UnpersistData(reader, persistID);
 		}
-		public object					IsStillsImg 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsStills); } }
-		public object					IsVideoImg														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsVideo); } }
-		public object					IsIllustrationImg												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(IsIllustration); } }
-		public object					AlwaysNeededImg	 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(AlwaysNeeded); } }
-		public object					ExclusivesOnlyImg 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(ExclusivesOnly); } }
-		public object					ModelsRequiredImg 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(ModelsRequired); } }
-		public object					InterestedImg 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return StyleSheet.GetGridCheckedImage(Interested); } }
+		public object					IsStillsImg 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(IsStills); } }
+		public object					IsVideoImg														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(IsVideo); } }
+		public object					IsIllustrationImg												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(IsIllustration); } }
+		public object					AlwaysNeededImg	 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(AlwaysNeeded); } }
+		public object					ExclusivesOnlyImg 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(ExclusivesOnly); } }
+		public object					ModelsRequiredImg 												{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(ModelsRequired); } }
+		public object					InterestedImg 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return GridCheckedImage(Interested); } }
+
+		/// <summary>
+		/// The grid's checked or unchecked image, given by resource name.
+		/// </summary>
+		protected static object			GridCheckedImage(bool value)									{ return value ? EldaTro.AppConsts.GridCheckedIconResName : EldaTro.AppConsts.GridUncheckedIconResName; }
 
 		public string					IsStillsStr 													{ [MethodImpl(MethodImplOptions.NoInlining)] get { return IsStills ? LocStr.Yes : LocStr.No; } }
 		public string					IsVideoStr 														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return IsVideo ? LocStr.Yes : LocStr.No; } }

@@ -15,18 +15,12 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
 		public override void			Add(Brief brief)
 			{
-			// The status is calculated before the brief goes into the collection.
-			brief.Status.Calc(brief);
-
 			base.Add(brief);
 			}
         [MethodImpl(MethodImplOptions.NoInlining)]
-		public void						Remove(Brief brief)
+		public new void					Remove(Brief brief)
 		    {
-			Items.Remove(brief);
-		    // The status is recalculated after removal, so Calc sees the collection without this
-		    // brief.
-		    brief.Status.Calc(brief);
+			base.Remove(brief);
 		    }
 		}
 	}

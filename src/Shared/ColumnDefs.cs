@@ -20,7 +20,8 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public ColumnDefs()
 		{
-			
+			Defs = new Dictionary<ColumnID, ColumnBase>();
+			CreateDefs();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]

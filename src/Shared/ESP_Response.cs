@@ -72,12 +72,12 @@ namespace EldaTro.Shared {
         public DateTime? LastSubmittedAt { get { return null; } }
 
         /// <summary>
-        /// Always pending, metadata and none, whatever the status, submission_type and event_type
+        /// Always Pending, CreativeStill and NotApplicable, whatever the status, submission_type and event_type
         /// strings were.
         /// </summary>
-        public BatchStatus Status { get { return BatchStatus.pending; } }
-        public BatchType Type { get { return BatchType.metadata; } }
-        public BatchEventType EventType { get { return BatchEventType.none; } }
+        public BatchStatus Status { get { return BatchStatus.Pending; } }
+        public BatchType Type { get { return BatchType.CreativeStill; } }
+        public BatchEventType EventType { get { return BatchEventType.NotApplicable; } }
 
         public ESP_SubmissionBatch() {}
     }

@@ -143,23 +143,17 @@ namespace EldaTro.Shared
 
             foreach (var sale in sales)
             {
-                // A sale whose asset hash is the DACS marker, or whose AssetID parses to zero or
-                // below, is logged and dropped. int.Parse throws on a non-numeric or empty
-                // AssetID, which aborts the whole build.
-                if (sale.AssetHash == FakeAssetDACSID || int.Parse(sale.AssetID) <= 0)
+                // A DACS sale (one without a statement counts as DACS too), or one without an
+                // asset master id, is dropped.
+                if (sale.IsDACS || string.IsNullOrEmpty(sale.AssetMasterID))
                 {
-                    Logger.Log(LogPriority.Warning, "Skipping " + sale.AssetHash + "-" + sale.AssetID);
                     continue;
                 }
 
-                // Edit records never count toward statistics, whatever the include flags are.
-                if (sale.AssetUIState.IsEditRecord)
-                    continue;
-
-                var isRelease = sale.AssetUIState.IsReleaseRecord;
-                // includeConnect admits release records and includeRegular admits the rest. With
-                // both false nothing passes and the Json holds only the header slot of each
-                // column.
+                // A sale is never a release record, so includeRegular admits every sale and
+                // includeConnect admits none. With includeRegular false nothing passes and the
+                // Json holds only the header slot of each column.
+                var isRelease = false;
                 if ((isRelease && !includeConnect) || (!isRelease && !includeRegular))
                     continue;
 
@@ -169,8 +163,6 @@ namespace EldaTro.Shared
                 {
                     filteredSales.Add(sale);
                 }
-                else
-                    Logger.Log(LogPriority.Warning, "Skipping " + sale.AssetHash + " because of filter");
             }
 
             EncounteredTransactionTypes = new List<_TransactionType>();
@@ -233,26 +225,26 @@ namespace EldaTro.Shared
             // We iterate all the filtered sales to populate the descriptor object
             foreach (Sale sale in filteredSales)
             {
-                if (sale.RoyaltyDate < MinSalesDate)
+                if (sale.RoyaltyMonth < MinSalesDate)
                 {
-                    MinSalesDate = sale.RoyaltyDate;
+                    MinSalesDate = sale.RoyaltyMonth;
                 }
-                if (sale.RoyaltyDate > MaxDate)
+                if (sale.RoyaltyMonth > MaxDate)
                 {
-                    MaxDate = sale.RoyaltyDate;
+                    MaxDate = sale.RoyaltyMonth;
                 }
-                if (sale.AssetUploadDate < MinUploadDate)
+                if (sale.UploadDate < MinUploadDate)
                 {
-                    MinUploadDate = sale.AssetUploadDate;
+                    MinUploadDate = sale.UploadDate.Value;
                 }
 
-                _statEntries[Enum.GetName(typeof(Field), Field._royaltyYear)].Add(sale.RoyaltyDate.Year.ToString());
-                _statEntries[Enum.GetName(typeof(Field), Field._royaltyMonth)].Add(sale.RoyaltyDate.Month.ToString());
+                _statEntries[Enum.GetName(typeof(Field), Field._royaltyYear)].Add(sale.RoyaltyMonth.Year.ToString());
+                _statEntries[Enum.GetName(typeof(Field), Field._royaltyMonth)].Add(sale.RoyaltyMonth.Month.ToString());
                 _statEntries[Enum.GetName(typeof(Field), Field._salesYear)].Add(sale.SalesDate.Year.ToString());
                 _statEntries[Enum.GetName(typeof(Field), Field._salesMonth)].Add(sale.SalesDate.Month.ToString());
                 _statEntries[Enum.GetName(typeof(Field), Field._salesDay)].Add(sale.SalesDate.Day.ToString());
 
-                var assetId = sale.AssetID;
+                var assetId = sale.AssetMasterID;
                 _statEntries[Enum.GetName(typeof(Field), Field._assetId)].Add(assetId);
 
                 if (!EncounteredAssetIDs.Contains(assetId))
@@ -263,12 +255,13 @@ namespace EldaTro.Shared
                     EncounteredAssetIDMap.Add(assetId, EncounteredAssetIDMap.Count + 1); // 0 = NONE
                 }
 
-                if (!EncounteredAssetHashes.Contains(sale.AssetHash))
+                // The asset master id stands for the asset hash.
+                if (!EncounteredAssetHashes.Contains(sale.AssetMasterID))
                 {
-                    EncounteredAssetHashes.Add(sale.AssetHash);
+                    EncounteredAssetHashes.Add(sale.AssetMasterID);
                     // A transaction type is recorded only for the first sale of each asset hash,
                     // so EncounteredTransactionTypes runs parallel to EncounteredAssetHashes.
-                    var tt = _TermTransTypeTextMap.GetTransType(sale.TransType);
+                    var tt = GetTransactionType(sale.ProductType);
                     EncounteredTransactionTypes.Add((_TransactionType)tt);
                 }
 
@@ -277,13 +270,13 @@ namespace EldaTro.Shared
                 _statEntries[Enum.GetName(typeof(Field), Field._transType)].Add(((int)EncounteredAssetHashes.Count).ToString());
 
                 // Convert.ToInt16 rounds to the nearest value and throws OverflowException outside
-                // -32768..32767, so a converted royalty above 32767 stops the build.
-                short royalty = Convert.ToInt16(sale.Royalty * _InoutRoyaltyMap.GetCurrencyConvRate(sale.OurCurrency, "USD"));
+                // -32768..32767, so a gross royalty above 32767 stops the build.
+                short royalty = Convert.ToInt16(sale.GrossRoyalty);
                 _statEntries[Enum.GetName(typeof(Field), Field._royalty)].Add(royalty.ToString());
 
-                // The rate uses the date-dependent conversion at the sales date, unlike the
-                // royalty above. It is also narrowed to short, so the same overflow applies.
-                short rate = Convert.ToInt16(_InoutRoyaltyMap.Get(sale.OurCurrency, "USD", sale.SalesDate) * sale.Royalty);
+                // The rate is the sale's royalty rate. It is also narrowed to short, so the same
+                // overflow applies.
+                short rate = Convert.ToInt16(sale.RoyaltyRate);
 
                 if (!EncounteredRates.Contains(rate.ToString()))
                 {
@@ -291,24 +284,25 @@ namespace EldaTro.Shared
                 }
                 _statEntries[Enum.GetName(typeof(Field), Field._rate)].Add(rate.ToString());
 
-                var collection = _TermTransTypeTextMap.GetCollection(sale.Collection, sale.Rate);
+                var collection = GetCollection(sale.Collection);
                 _statEntries[Enum.GetName(typeof(Field), Field._collection)].Add(((int)collection).ToString());
                 if (!EncounteredCollections.Contains(collection)) EncounteredCollections.Add(collection);
 
-                var collectionCountry = _CollectionCountryMap.GetCollectionCountryCode(sale.Country);
+                // The country's index in the Countries list; -1 when the sale has no country.
+                var collectionCountry = (short)(sale.Country?.Index ?? -1);
                 _statEntries[Enum.GetName(typeof(Field), Field._country)].Add(((short)collectionCountry).ToString());
                 if (!EncounteredCountries.Contains(collectionCountry)) EncounteredCountries.Add(collectionCountry);
                 
 
-                var assetHash = sale.AssetHash;
-                // Only the hashes "VID" and "ILL" select a type; every other hash, editorial ones
-                // included, counts as a creative still.
-                if (assetHash == "VID")
+                var assetType = sale.ResolvedAssetType;
+                // Only CreativeVideo and CreativeIllustration select a type; every other type,
+                // editorial ones included, counts as a creative still.
+                if (assetType == AssetType.CreativeVideo)
                 {
                     _statEntries[Enum.GetName(typeof(Field), Field._assetType)].Add(((int)_AssetType.CreativeVideo).ToString());
                     if (!EncounteredAssetTypes.Contains(_AssetType.CreativeVideo)) EncounteredAssetTypes.Add(_AssetType.CreativeVideo);
                 }
-                else if (assetHash == "ILL")
+                else if (assetType == AssetType.CreativeIllustration)
                 {
                     _statEntries[Enum.GetName(typeof(Field), Field._assetType)].Add(((int)_AssetType.CreativeIllustration).ToString());
                     if (!EncounteredAssetTypes.Contains(_AssetType.CreativeIllustration)) EncounteredAssetTypes.Add(_AssetType.CreativeIllustration);
@@ -319,7 +313,7 @@ namespace EldaTro.Shared
                     if (!EncounteredAssetTypes.Contains(_AssetType.CreativeStill)) EncounteredAssetTypes.Add(_AssetType.CreativeStill);
                 }
 
-                var site = SiteMap.GetSite(sale.SiteTypeCode);
+                var site = GetSite(sale.Site);
                 _statEntries[Enum.GetName(typeof(Field), Field._site)].Add(((int)site).ToString());
                 if (!EncounteredSites.Contains(site)) EncounteredSites.Add(site);
 
@@ -330,13 +324,14 @@ namespace EldaTro.Shared
                 var downloads = 1;
                 _statEntries[Enum.GetName(typeof(Field), Field._downloads)].Add(downloads.ToString());
 
-                _statEntries[Enum.GetName(typeof(Field), Field._uploadYear)].Add(sale.AssetUploadDate.Year.ToString());
-                _statEntries[Enum.GetName(typeof(Field), Field._uploadMonth)].Add(sale.AssetUploadDate.Month.ToString());
-                _statEntries[Enum.GetName(typeof(Field), Field._uploadDay)].Add(sale.AssetUploadDate.Day.ToString());
+                // A sale without a known upload date gets empty upload entries.
+                _statEntries[Enum.GetName(typeof(Field), Field._uploadYear)].Add(sale.UploadDate?.Year.ToString() ?? "");
+                _statEntries[Enum.GetName(typeof(Field), Field._uploadMonth)].Add(sale.UploadDate?.Month.ToString() ?? "");
+                _statEntries[Enum.GetName(typeof(Field), Field._uploadDay)].Add(sale.UploadDate?.Day.ToString() ?? "");
 
-                // iStock related: detect rows that are release records
+                // iStock related: rows that are release records; a sale is never one, so always 0
                 if (isGlobalStats && _statEntries.ContainsKey(Enum.GetName(typeof(Field), Field._hasRelease)))
-                    _statEntries[Enum.GetName(typeof(Field), Field._hasRelease)].Add((sale.AssetUIState.HasReleaseRecord ? 1 : 0).ToString());
+                    _statEntries[Enum.GetName(typeof(Field), Field._hasRelease)].Add(0.ToString());
             }
 
             #region Create Json
@@ -345,6 +340,100 @@ namespace EldaTro.Shared
             Json = MakeStatsJson(_statEntries);
 
             #endregion
+        }
+
+        /// <summary>
+        /// The columns as one Json object: each Field name keys an array of its entries.
+        /// </summary>
+        protected static string MakeStatsJson(Dictionary<string, List<string>> statEntries)
+        {
+            return System.Text.Json.JsonSerializer.Serialize(statEntries);
+        }
+
+        /// <summary>
+        /// The transaction type a sale's product type belongs to; unlisted product types give Other.
+        /// </summary>
+        protected static _TransactionType GetTransactionType(SaleProductType productType)
+        {
+            switch (productType)
+            {
+                case SaleProductType.CreditPack: return _TransactionType.Credit_Pack;
+                case SaleProductType.iStockSubscription: return _TransactionType.iStock_Sub;
+                case SaleProductType.PremiumAccessTimeLimited:
+                case SaleProductType.PremiumPackStills: return _TransactionType.Premium;
+                case SaleProductType.RFImage: return _TransactionType.RF_Image;
+                case SaleProductType.CostPerView: return _TransactionType.Cost_Per_View;
+                case SaleProductType.PricePerImage: return _TransactionType.Price_Per_Image;
+                case SaleProductType.RFClip: return _TransactionType.RF_Clip;
+                case SaleProductType.XCulledRF: return _TransactionType.X_Culled_RF;
+                case SaleProductType.XAUDIO: return _TransactionType.XAUDIO;
+                case SaleProductType.XClipRF: return _TransactionType.XClipRF;
+                case SaleProductType.RevShareAdBased: return _TransactionType.Rev_Share_Ad_Based;
+                case SaleProductType.FixedUsageFee: return _TransactionType.Fixed_Usage_Fee;
+                case SaleProductType.None: return _TransactionType.None;
+            }
+            var name = productType.ToString();
+            if (name.StartsWith("ThinkstockSubscription")) return _TransactionType.Thinkstock_Sub;
+            if (name.StartsWith("ThinkstockExtendedLicense")) return _TransactionType.Thinkstock_Ext;
+            if (name.StartsWith("ThinkstockImagePack")) return _TransactionType.Thinkstock_Img;
+            return _TransactionType.Other;
+        }
+
+        /// <summary>
+        /// The stats collection for a sale's collection; unlisted collections give Other.
+        /// </summary>
+        protected static _Collection GetCollection(SaleCollection collection)
+        {
+            switch (collection)
+            {
+                case SaleCollection.iStockphoto: return _Collection.iStockphoto;
+                case SaleCollection.EPlus: return _Collection.EPlus;
+                case SaleCollection.iStockSignature: return _Collection.Signature;
+                case SaleCollection.iStockSignaturePlus: return _Collection.SignaturePlus;
+                case SaleCollection.Vetta: return _Collection.Vetta;
+                case SaleCollection.iStockEssentials: return _Collection.Essentials;
+                case SaleCollection.DigitalVisionVectors: return _Collection.DigVision_Vectors;
+                case SaleCollection.CreatasVideo: return _Collection.Creatas_Video;
+                case SaleCollection.CreatasVideoPlus: return _Collection.Creatas_VideoPlus;
+                case SaleCollection.iStockEditorial: return _Collection.iStock_Editorial;
+                case SaleCollection.iStockUnreleased: return _Collection.iStock_Unreleased;
+                case SaleCollection.MomentOpen: return _Collection.Moment_Open;
+                case SaleCollection.MomentRF: return _Collection.Moment_RF;
+                case SaleCollection.SoundEffectsByGettyImages: return _Collection.Sound_FX_Getty;
+                case SaleCollection.SoundExpress: return _Collection.Sound_Express;
+                case SaleCollection.VettaVideo: return _Collection.Vetta_Video;
+                case SaleCollection.Photodisc: return _Collection.Photodisc;
+                case SaleCollection.TAXI: return _Collection.TAXI;
+                case SaleCollection.TheImageBank: return _Collection.The_ImageBank;
+                case SaleCollection.Photolibrary: return _Collection.Photo_library;
+                case SaleCollection.PhotogsChoiceRF: return _Collection.PhotogsChoice_RF;
+                case SaleCollection.Stone: return _Collection.Stone;
+                case SaleCollection.OxfordScientific: return _Collection.Oxford_Scientific;
+                case SaleCollection.DigitalVisionFootage: return _Collection.DigVision_Footage;
+                case SaleCollection.PhotodiscFootage: return _Collection.Photodisc_Footage;
+                case SaleCollection.ImageBankFilm: return _Collection.ImageBank_Film;
+                case SaleCollection.MomentRM: return _Collection.Moment_RM;
+                case SaleCollection.PhotographersChoice: return _Collection.PhotogsChoice;
+                case SaleCollection.MomentSelect: return _Collection.Moment_Select;
+                case SaleCollection.None: return _Collection.None;
+                default: return _Collection.Other;
+            }
+        }
+
+        /// <summary>
+        /// The stats site for a sale's site; MMS and Other give Other.
+        /// </summary>
+        protected static _Site GetSite(SaleSite site)
+        {
+            switch (site)
+            {
+                case SaleSite.iStock: return _Site.iStock;
+                case SaleSite.Getty: return _Site.Getty;
+                case SaleSite.Thinkstock: return _Site.Thinkstock;
+                case SaleSite.PartnerPortal: return _Site.Partner_Portal;
+                case SaleSite.PhotosCom: return _Site.Photos;
+                default: return _Site.Other;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

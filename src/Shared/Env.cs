@@ -140,6 +140,10 @@ namespace EldaTro.Shared
     public static bool ImgList_ShowTypeIllustration;
     public static bool ImgList_ShowTypeVideo;
     private static ColumnDefs _ColumnDefs;
+    /// <summary>
+    /// The grid column table, made on first use.
+    /// </summary>
+    public static ColumnDefs ColumnDefs => _ColumnDefs ??= new ColumnDefs();
     public static Asset Clipboard_Asset;
     public static string Splash;
     public static System.Diagnostics.Stopwatch Stopwatch;

@@ -122,149 +122,78 @@ namespace EldaTro.Shared
                     _AssetFields = new()
                     {
                         //GENERAL
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.AssetID,                                "AssetID"              , 36),
-                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetFileName(asset.GetCurrentPath()),    "BaseName"             , 124),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.ID,                                "AssetID"              , 36),
+                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetFileName(asset.FileOrigPath),    "BaseName"             , 124),
 
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Rating,                                "Rating"               , 11),
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Flag,                                  "Flag"                 , 1),
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Misc_FileFormatID,                     "FileFormat"           , 20),
-                        new ExportField<Asset>(Group_Asset_General, asset => FileSystem.Size_CastToString(asset.Size),    "FileSize"             , 20),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.Format,                     "FileFormat"           , 20),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.FileSize.FormattedFileSize(),    "FileSize"             , 20),
                        
-                            new ExportField<Asset>(Group_Asset_General, asset => ExifDate(asset.CreatedDate),                 "CreatedDate"          , 19),
-                            new ExportField<Asset>(Group_Asset_General, asset => ExifDate(asset.CreatedDate) != null ? FileSystem.Local_Time_CastToString(TimeZoneInfo.ConvertTimeFromUtc(ExifDate(asset.CreatedDate).Value, TimeZoneInfo.Utc), "yyyy:MM:dd HH:mm:ssK") : null, "CreatedDateString"  , 25),
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ExifDateTimeOriginal,                 "CreatedDate"          , 19),
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ExifDateTimeOriginal?.ToString("yyyy:MM:dd HH:mm:ssK"), "CreatedDateString"  , 25),
 
 
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Misc_FileTypeID,                       "FileType"             , 4)     ,
-
-                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetFileNameWithoutExtension(asset.GetCurrentPath()), "OnlyName"    , 120),
-                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetExtension(asset.GetCurrentPath()),               "FileExtension", 4),
+                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetFileNameWithoutExtension(asset.FileOrigPath), "OnlyName"    , 120),
+                        new ExportField<Asset>(Group_Asset_General, asset => Path.GetExtension(asset.FileOrigPath),               "FileExtension", 4),
                         
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.Width.HasValue && asset.Height.HasValue ? asset.Width.ToString() + "x" + asset.Height.ToString() : "0x0", "HxW", 9),
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ImageWidth.ToString() + "x" + asset.ImageHeight.ToString(), "HxW", 9),
 
-                        new ExportField<Asset>(Group_Asset_General, asset => FileSystem.Local_Time_CastToString(File.GetLastWriteTimeUtc(asset.GetCurrentPath()), "yyyy:MM:dd HH:mm:ssK") , "FileModifyDate", 25),
+                        new ExportField<Asset>(Group_Asset_General, asset => File.Exists(asset.FileOrigPath) ? File.GetLastWriteTime(asset.FileOrigPath).ToString("yyyy:MM:dd HH:mm:ssK") : null , "FileModifyDate", 25),
 
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.Length,                            "Length"               , 20)    ,
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.Width,                             "Width"                , 20)    ,
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.Height,                            "Height"               , 20)    ,
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ClipLength,                            "Length"               , 20)    ,
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ImageWidth,                             "Width"                , 20)    ,
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.ImageHeight,                            "Height"               , 20)    ,
 
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Keywords != null && asset.Keywords.Count > 0 ? asset.Keywords.First().TermID.ToString() : null,          "TermID"               , 36),
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Keywords != null && asset.Keywords.Count > 0 ? asset.Keywords.First().GetDisplayString() : null,          "Term"                 , 60),
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.Keywords != null ? string.Join(", ", asset.Keywords.Take(7).Select(k => k.GetDisplayString())) : null, "FirstKeywords"        , 400),
-                        new ExportField<Asset>(Group_Asset_General, asset => FormatDate(asset.CatalogDate),                                                                               "CatalogDate"          , 28),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.TermRefs != null && asset.TermRefs.Count > 0 ? asset.TermRefs.First().ToString() : null,          "TermID"               , 36),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.Keywords != null && asset.Keywords.Count > 0 ? asset.Keywords.First() : null,          "Term"                 , 60),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.Keywords != null ? string.Join(", ", asset.Keywords.Take(7)) : null, "FirstKeywords"        , 400),
+                        new ExportField<Asset>(Group_Asset_General, asset => FormatDate(asset.AddedAt),                                                                               "CatalogDate"          , 28),
                         
                             //ALIAS OF ORIGINAL VALUE
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.Misc_FileFormatID,                                                                                     "AssetFormat"          , 20),
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.Format,                                                                                     "AssetFormat"          , 20),
 
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.IsInCatalog ? Vocabulary.Export_OnlineDiskFile_Online : Vocabulary.Export_OnlineDiskFile_Offline,      "Online"               , 1),
-                        new ExportField<Asset>(Group_Asset_General, asset => asset.HasChecksum ? Vocabulary.Global_Yes : Vocabulary.Global_No,                                            "Checksum"             , 1),
+                        new ExportField<Asset>(Group_Asset_General, asset => File.Exists(asset.FileOrigPath) ? Vocabulary.Export_OnlineDiskFile_Online : Vocabulary.Export_OnlineDiskFile_Offline,      "Online"               , 1),
+                        new ExportField<Asset>(Group_Asset_General, asset => asset.FileHash != null ? Vocabulary.Global_Yes : Vocabulary.Global_No,                                            "Checksum"             , 1),
                        
-                            new ExportField<Asset>(Group_Asset_General, asset => asset.GetCurrentPath(),                                                                                                   "Path"                     , 2048),
-
-                            new ExportField<Asset>(Group_Asset_General, asset => FormatDate(asset.StoreDate),                                                                               "StoreDate"          , 28),
+                            new ExportField<Asset>(Group_Asset_General, asset => asset.FileOrigPath,                                                                                                   "Path"                     , 2048),
 
                         //COLLECTIONS
-                        new ExportField<Asset>(Group_Asset_Collections, asset => FileSystem.Local_Time_CastToString(asset.ReceivedDate, "yyyy:MM:dd HH:mm:ssK"), "ReceivedDate", 25),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.SaleID,                "SaleID"                , 50),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.LocalCollectionID,                 "CollectionID"          , 50),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.LocalCollection?.Name,             "CollectionName"          , 50),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.PhotographerCollectionID,             "PhotographerCollectionID"          , 50),
-                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.BatchID,       "BatchID"               , 50),
-                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.BatchName,     "BatchName"               , 50),
-                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.ReviewID,     "ReviewID"              , 50),
-                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.BoardID,       "BoardID"               , 50),
-                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.StatementID,   "StatementID"           , 50),
-                        
-                            new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.LibraryCollectionID,              "LibraryCollectionID"          , 50),
-                            new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.LibraryCollection?.Name,          "LibraryCollectionName"          , 50),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.AccumulationID,"AccumulationID"        , 50),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Snapshot?.AccumulationName,                  "AccumulationName"      , 50),
+                    new ExportField<Asset>(Group_Asset_Collections, asset => asset.BatchID,       "BatchID"               , 50),
+                    new ExportField<Asset>(Group_Asset_Collections, asset => App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == asset.BatchID)?.Name,     "BatchName"               , 50),
 
                         //Ancestor Labels
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Batch?.Name,             "Batch".ToLower()       , 36),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Review?.Name,            "Review".ToLower()      , 36),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Board?.Name,             "Board".ToLower()       , 36),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Sale?.Name,              "Sale".ToLower()        , 36),
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Statement?.GetDropdownLabel()
-                                ?? Vocabulary.Export_PseudoStatement_Null.Replace("<id>",
-                                        asset.Snapshot?.StatementID.HasValue != true
-                                            || asset.Snapshot?.StatementID.Value.Equals(Guid.Empty) == true
-                                            ? Vocabulary.Global_Null
-                                            : DB.LocalStatementNumber.GetID(asset.Snapshot.StatementID.Value)
-                                                .LocalNumber.ToString()),                                     "Statement".ToLower()   , 36),
-
-                            new ExportField<Asset>(Group_Asset_Collections, asset => asset.Library?.Name,           "Library".ToLower()     , 36),
-
-                            new ExportField<Asset>(Group_Asset_Collections, asset => asset.Accumulator?.Name,        "Accumulator".ToLower() , 36),
-
-                        new ExportField<Asset>(Group_Asset_Collections, asset => asset.Collection?.Name,        "Collection".ToLower()     , 36),
+                        new ExportField<Asset>(Group_Asset_Collections, asset => App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == asset.BatchID)?.Name,             "Batch".ToLower()       , 36),
 
                        
                         //PATHS
-                        new ExportField<Asset>(Group_Asset_Paths, asset => asset.GetCurrentPath(),                                "Path"                 , 2048),
+                        new ExportField<Asset>(Group_Asset_Paths, asset => asset.FileOrigPath,                                "Path"                 , 2048),
 
                         //METRICS
-                        new ExportField<Asset>(Group_Asset_Metrics, asset => asset.Width,                             "Width"                , 11),
-                        new ExportField<Asset>(Group_Asset_Metrics, asset => asset.Height,                            "Height"               , 11),
+                        new ExportField<Asset>(Group_Asset_Metrics, asset => asset.ImageWidth,                             "Width"                , 11),
+                        new ExportField<Asset>(Group_Asset_Metrics, asset => asset.ImageHeight,                            "Height"               , 11),
 
                             //DERIVATIVES
-                            new ExportField<Asset>(Group_Asset_Metrics, asset => asset.Misc_Pixels,                                                                                           "Pixels"               , 11),
-                            new ExportField<Asset>(Group_Asset_Metrics, asset => Math.Round((double)((double?)asset.Misc_Pixels / 1_000_000), 1),                                             "MPixels"              , 5),
+                            new ExportField<Asset>(Group_Asset_Metrics, asset => (long)asset.ImageWidth * asset.ImageHeight,                                                                                           "Pixels"               , 11),
+                            new ExportField<Asset>(Group_Asset_Metrics, asset => Math.Round((long)asset.ImageWidth * asset.ImageHeight / 1_000_000.0, 1),                                             "MPixels"              , 5),
 
                        
-                    new ExportField<Asset>(Group_Asset_Metrics, asset => Math.Round(PhotoUtility.GetAspect((int)asset.Width, (int)asset.Height), 8),                                   "Ratio"                , 11),
+                    new ExportField<Asset>(Group_Asset_Metrics, asset => asset.ImageHeight == 0 ? 0 : Math.Round((double)asset.ImageWidth / asset.ImageHeight, 8),                                   "Ratio"                , 11),
                     
-                            new ExportField<Asset>(Group_Asset_Metrics, asset => asset.Misc_AspectLabel,                                                                                      "Ratio.Label"          , 11),
-                            new ExportField<Asset>(Group_Asset_Metrics, asset => Math.Round(PhotoUtility.GetOrientation((int)asset.Width, (int)asset.Height), 8),                              "Ratio.Orientation"    , 11),
+                            new ExportField<Asset>(Group_Asset_Metrics, asset => asset.ImageOrientation,                              "Ratio.Orientation"    , 11),
                         
 
                         //VIDEO
-                        new ExportField<Asset>(Group_Asset_Video, asset => asset.Misc_FileFormatID,                       "FileFormat"           , 20),
-
-                        //STATS
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.UsedByProjects == true ? Vocabulary.Export_Used_Yes : Vocabulary.Export_Used_No, "UsedByProjects"   , 1),
-
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetEstimate(false)?.ToExportString(),    "CalculatedValue"      , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetEstimate(false) is long ? Vocabulary.ReverseEstimate_FixedUp : Vocabulary.ReverseEstimate_Required,    "CalculatedValueConfidence", 12),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative("ReverseImage")?.GetTypedValue<float?>(),    "ReverseImage"     , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative("ReverseVideo")?.GetTypedValue<float?>(),    "ReverseVideo"     , 11),
-                    new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("ReverseTag"),     "ReverseTag"           , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("Popularity"),     "Popularity"           , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("LinkSales"),      "LinkSales"            , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("LinkEmbeds"),     "LinkEmbeds"           , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("TrendRelevance"), "TrendRelevance"      , 11),
-                        new ExportField<Asset>(Group_Asset_Stats, asset => asset.GetDerivative<float?>("Impressions"),   "Impressions"        , 11),
-
-                        //STATS 2
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.Group_Asset_MoreStats_ProjectCount(),                                                                  "ProjectCount"         , 11),
-                    new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.GetDerivative<Guid?>("FirstProjectID"),                                                                   "FirstProjectID"       , 11),
-                    new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.GetDerivative<Guid?>("FirstSaleID"),                                                                      "FirstSaleID"          , 11),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => (bool?)asset.ImageQuality?.Color.Black() == true,                                                           "BlackAndWhite"        , 1),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Sharpness,                                                                               "Sharpness"            , 11),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryHex,                                                                        "HexColor"             , 7),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => (int?)(PhotoUtility.GetColorGroup(asset.ImageQuality?.Color.PrimaryRgb)*PhotoUtility.GetColorSaturationFactor(asset.ImageQuality?.Color.PrimaryHsl)).Round(),           "AbgColor:Index"            , 7),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.SecondaryHex,                                                                      "SecondaryHexColor"    , 7),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.Saturation,                                                                        "Saturation"           , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.Red,                                                                               "Red"                  , 3),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.Green,                                                                             "Green"                , 3),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.Blue,                                                                              "Blue"                 , 3),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryInk,                                                                          "Ink"                  , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryBlack,                                                                       "Black"                , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryCyan,                                                                       "Cyan"                 , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryMagenta,                                                                    "Magenta"              , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryYellow,                                                                     "Yellow"               , 2),
-                        new ExportField<Asset>(Group_Asset_MoreStats, asset => asset.ImageQuality?.Color.PrimaryName,                                                                       "ColorName"            , 7),
+                        new ExportField<Asset>(Group_Asset_Video, asset => asset.Format,                       "FileFormat"           , 20),
 
                         //RELEASES
-                        new ExportField<Asset>(Group_Asset_Releases, asset => Vocabulary.Export_Released_None.Replace("<count>", asset.Group_Asset_Releases_Count().ToString()),                                                                                                                             "UnReleased"           , 7),
-                           new ExportField<Asset>(Group_Asset_Releases, asset => asset.Group_Asset_Releases_Count().ToString(),                                                                                                                                                                             "NumOfReleases"     , 4),
-                            new ExportField<Asset>(Group_Asset_Releases, asset => (asset.GetRelease(DB.Release)?.Property == Property.Contract) ? Vocabulary.Export_Released_Yes : Vocabulary.Export_Released_No,                                                                                        "ModelStatus"          , 7),
-                            new ExportField<Asset>(Group_Asset_Releases, asset => (asset.GetRelease(DB.Release)?.Property == Property.Personal) ? Vocabulary.Export_Released_Yes : Vocabulary.Export_Released_No,                                                                                        "PropertyStatus"          , 7),
-                            new ExportField<Asset>(Group_Asset_Releases, asset => (asset.GetRelease(DB.Release)?.Property == Property.Inferred) ? Vocabulary.Export_Released_Yes : Vocabulary.Export_Released_No,                                                                                        "InferredStatus"          , 7),
+                        new ExportField<Asset>(Group_Asset_Releases, asset => Vocabulary.Export_Released_None.Replace("<count>", (asset.ReleaseRefs?.Count ?? 0).ToString()),                                                                                                                             "UnReleased"           , 7),
+                           new ExportField<Asset>(Group_Asset_Releases, asset => (asset.ReleaseRefs?.Count ?? 0).ToString(),                                                                                                                                                                             "NumOfReleases"     , 4),
+                            new ExportField<Asset>(Group_Asset_Releases, asset => asset.ReleaseRefs?.Releases.Any(r => r?.Type == ReleaseType.Model) == true ? Vocabulary.Export_Released_Yes : Vocabulary.Export_Released_No,                                                                                        "ModelStatus"          , 7),
+                            new ExportField<Asset>(Group_Asset_Releases, asset => asset.ReleaseRefs?.Releases.Any(r => r?.Type == ReleaseType.Property) == true ? Vocabulary.Export_Released_Yes : Vocabulary.Export_Released_No,                                                                                        "PropertyStatus"          , 7),
 
                             
 
                     //KEYWORDS
-                    new ExportField<Asset>(Group_Asset_Keywords, asset => term_stringify(asset, asset.Keywords),                   "Keywords"               , 500)
+                    new ExportField<Asset>(Group_Asset_Keywords, asset => asset.Keywords?.ToString(),                   "Keywords"               , 500)
                     };
 
                 }
@@ -288,20 +217,14 @@ namespace EldaTro.Shared
                     _ReleaseFields = new()
                     {
                         //GENERAL
-                        new ExportField<Release>(Group_Release_General, release => release.CreatedDate,                  "CreatedDate"          , 23),
-                           new ExportField<Release>(Group_Release_General, release => FormatDate(release.CreatedDate),                  "CreatedDateString"          , 24),
+                        new ExportField<Release>(Group_Release_General, release => release.AddedAt,                  "CreatedDate"          , 23),
+                           new ExportField<Release>(Group_Release_General, release => FormatDate(release.AddedAt),                  "CreatedDateString"          , 24),
 
-                        new ExportField<Release>(Group_Release_General, release => release.ModelName,                    "ModelName"            , 50),
+                        new ExportField<Release>(Group_Release_General, release => release.Name,                    "ModelName"            , 50),
                         
-                        new ExportField<Release>(Group_Release_General, release => release.CastResidence?.GetName(),    "CityOfResidence"      , 50),
-                        new ExportField<Release>(Group_Release_General, release => release.CastResidence?.GetCountry().GetName(),    "CountryOfResidence"      , 50),
-                        
-                        new ExportField<Release>(Group_Release_General, release => release.CastTrace?.GetName(),        "CityOfBirth"          , 50),
-                        new ExportField<Release>(Group_Release_General, release => release.CastTrace?.GetCountry().GetName(),        "CountryOfBirth"          , 50),
-                        
-                        new ExportField<Release>(Group_Release_General, release => release.CastGender,                   "Gender"               , 6),
+                        new ExportField<Release>(Group_Release_General, release => release.Gender,                   "Gender"               , 6),
 
-                        new ExportField<Release>(Group_Release_General, release => Release_ComputeBirthDate(release),   "YearOfBirth"          , 10),
+                        new ExportField<Release>(Group_Release_General, release => release.BirthDate?.Year,   "YearOfBirth"          , 10),
 
 
                         //PATHS
@@ -317,8 +240,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Batch columns, built lazily. The billing columns are tagged Group_Batch_General, so they
-        /// cannot be switched off apart from the general columns. NumberOfAssets and
+        /// Batch columns, built lazily. NumberOfAssets and
         /// GlobalPopularity always produce null.
         /// </summary>
         protected List<ExportField<Batch>> BatchFields
@@ -334,19 +256,7 @@ namespace EldaTro.Shared
                         //GENERAL
                         new ExportField<Batch>(Group_Batch_General, batch => batch.ID.ToString(), "BatchID", 36),
                         new ExportField<Batch>(Group_Batch_General, batch => batch.Name, "BatchName", 64),
-                        new ExportField<Batch>(Group_Batch_General, batch => FormatDate(batch.CreatedDate),"CreateDate", 28),
-
-                        new ExportField<Batch>(Group_Batch_General, batch => batch.OwnerID.ToString(),                  "OwnerID"              , 36),
-                            new ExportField<Batch>(Group_Batch_General, batch => batch.Owner,           "OwnerName"            , 36),
-
-                        //BILLING
-                        new ExportField<Batch>(Group_Batch_General, batch => FormatDate(batch.TermsStartDate)                                     , "SubscriptionStartDate"      , 28),
-                        new ExportField<Batch>(Group_Batch_General, batch => FormatDate(batch.TermsEndDate    )                                     , "SubscriptionEndDate"        , 28),
-                        new ExportField<Batch>(Group_Batch_General, batch => batch.TermsName                                                           , "SubscriptionName"           , 48),
-                        new ExportField<Batch>(Group_Batch_General, batch => batch.StatementCostFree?.ToString()                                       , "SubscriptionCostFree"       , 6),
-                        new ExportField<Batch>(Group_Batch_General, batch => batch.StatementCostUses?.ToString()                                       , "SubscriptionCostUses"        , 6),
-                        new ExportField<Batch>(Group_Batch_General, batch => batch.StatementCostOutliers?.ToString()                                   , "SubscriptionCostOutliers" , 6),
-                        new ExportField<Batch>(Group_Batch_General, batch => FormatDollars(batch.StatementAmount)                                      , "Balance"                    , 6),
+                        new ExportField<Batch>(Group_Batch_General, batch => FormatDate(batch.AddedAt),"CreateDate", 28),
 
                         //PATHS
                         new ExportField<Batch>(Group_Batch_Paths, batch => "Path"                                       , null),
@@ -355,7 +265,7 @@ namespace EldaTro.Shared
                         //STATS
                         new ExportField<Batch>(Group_Batch_Stats, batch => null                              , "NumberOfAssets"     , 6),
                         
-                        new ExportField<Batch>(Group_Batch_Stats, batch => FormatPercent(batch.GetPercentageSold()) , "PercentageSold"      , 7),
+                        new ExportField<Batch>(Group_Batch_Stats, batch => batch.STRStr , "PercentageSold"      , 7),
 
                         //STATS 2
                         new ExportField<Batch>(Group_Batch_MoreStats, batch => null,                        "GlobalPopularity"     , 8)
@@ -369,9 +279,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Term columns, built lazily. FirstAncestors skips blank names and joins at most 7 of
-        /// them, and a null Ancestors list gives an empty string. FreeOfSynonyms divides by one
-        /// plus the synonym count; for example, a ratio of 0.5 with 3 synonyms gives 50 / 4 = 12.5.
+        /// Term columns, built lazily.
         /// </summary>
         protected List<ExportField<Term>> TermFields
         {
@@ -385,19 +293,7 @@ namespace EldaTro.Shared
                     {
                         //GENERAL
                         new ExportField<Term>(Group_Term_General, term => term.ID.ToString(), "TermID", 36),
-                        new ExportField<Term>(Group_Term_General, term => term.Name, "Term", 40),
-                        new ExportField<Term>(Group_Term_General, term => FormatDate(term.CreatedDate),"CreatedOn", 28),
-
-                        new ExportField<Term>(Group_Term_General, term => term.OwnerID.ToString(),                  "OwnerID"              , 36),
-                            new ExportField<Term>(Group_Term_General, term => term.Owner,                               "OwnerName"            , 36),
-
-                        new ExportField<Term>(Group_Term_General, term => string.Join(", ", (term.Ancestors ?? new List<string>()).Where(s => !string.IsNullOrWhiteSpace(s)).Take(7)),                       "FirstAncestors"       , 500),
-
-                        new ExportField<Term>(Group_Term_General, term => term.SeedID.ToString(),                      "SeedID"               , 36),
-                            new ExportField<Term>(Group_Term_General, term => term.Seed,                                          "Seed"                 , 64),
-
-                        new ExportField<Term>(Group_Term_General, term => term.Option.ToString(),                                    "Option"              , 6),
-                        
+                        new ExportField<Term>(Group_Term_General, term => term.Text, "Term", 40),
 
                         //STATS
                         new ExportField<Term>(Group_Term_Stats, term => null,                               "AssetCount_Narrow"    , 6),
@@ -405,12 +301,6 @@ namespace EldaTro.Shared
 
                         //STATS 2
                         new ExportField<Term>(Group_Term_MoreStats, term => null,                           "GlobalPopularity"     , 8),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetRatio(WhichSynonyms.WithAndWithoutAliases, SearchLanguage.Account)*100,  "RatioOfPhotographers"      , 7),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetDerivative<int?>("ProjectCount"),       "ProjectCount"         , 6),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetDerivative<Guid?>("FirstProjectID"),    "FirstProjectID"       , 6),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetConsensus(true, out _).ToString(), "StockStatusForCueCards"    , 9),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetRatio(WhichSynonyms.WithAndWithoutAliases, SearchLanguage.Account)*100,  "FreeOfAliases"    , 6),
-                        new ExportField<Term>(Group_Term_MoreStats, term => term.GetRatio(WhichSynonyms.WithAndWithoutAliases, Model.SearchLanguage())*100/(1+(term.OtherSynonyms?.Count??0)),  "FreeOfSynonyms"    , 6),
                     };
 
                 }
@@ -420,7 +310,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Board columns, built lazily. The owner columns are exported under the Manager headers.
+        /// Board columns, built lazily.
         /// </summary>
         protected List<ExportField<Board>> BoardFields
         {
@@ -435,15 +325,12 @@ namespace EldaTro.Shared
                         //GENERAL
                         new ExportField<Board>(Group_Board_General, board => board.ID.ToString(), "BoardID", 36),
                         new ExportField<Board>(Group_Board_General, board => board.Name, "BoardName", 64),
-                        new ExportField<Board>(Group_Board_General, board => FormatDate(board.CreatedDate),"CreateDate", 28),
-
-                        new ExportField<Board>(Group_Board_General, board => board.OwnerID.ToString(),                  "ManagerID"              , 36),
-                            new ExportField<Board>(Group_Board_General, board => board.Owner,                               "ManagerName"            , 36),
+                        new ExportField<Board>(Group_Board_General, board => FormatDate(board.AddedAt),"CreateDate", 28),
 
                         //STATS
                         new ExportField<Board>(Group_Board_Stats, board => null                              , "NumberOfAssets"     , 6),
                         new ExportField<Board>(Group_Board_Stats, board => null                              , "NumberOfSold"     , 6),
-                        new ExportField<Board>(Group_Board_Stats, board => FormatPercent(board.GetPercentageSold()) , "PercentageSold"      , 7),
+                        new ExportField<Board>(Group_Board_Stats, board => board.STRStr , "PercentageSold"      , 7),
 
                         //STATS 2
                         new ExportField<Board>(Group_Board_MoreStats, board => null,                        "GlobalPopularity"     , 8)
@@ -471,15 +358,11 @@ namespace EldaTro.Shared
                     {
                         //GENERAL
                         new ExportField<Statement>(Group_Statement_General, statement => statement.ID.ToString(), "StatementID", 36),
-                        new ExportField<Statement>(Group_Statement_General, statement => FormatDate(statement.CreatedDate),"CreateDate", 28),
-
-                        new ExportField<Statement>(Group_Statement_General, statement => statement.OwnerID.ToString(),                  "OwnerID"              , 36),
-                            new ExportField<Statement>(Group_Statement_General, statement => statement.Owner,                               "OwnerName"            , 36),
+                        new ExportField<Statement>(Group_Statement_General, statement => FormatDate(statement.AddedAt),"CreateDate", 28),
 
                         //STATS
                         new ExportField<Statement>(Group_Statement_Stats, statement => null                              , "NumberOfAssets"     , 6),
                         new ExportField<Statement>(Group_Statement_Stats, statement => null                              , "NumberOfSold"     , 6),
-                        new ExportField<Statement>(Group_Statement_Stats, statement => FormatPercent(statement.GetPercentageSold()) , "PercentageSold"      , 7),
 
                         //STATS 2
                         new ExportField<Statement>(Group_Statement_MoreStats, statement => null,                        "GlobalPopularity"     , 8)
@@ -493,7 +376,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Sale columns, built lazily. Sale.Name is exported under the ProjectName header.
+        /// Sale columns, built lazily.
         /// </summary>
         protected List<ExportField<Sale>> SaleFields
         {
@@ -507,11 +390,7 @@ namespace EldaTro.Shared
                     {
                         //GENERAL
                         new ExportField<Sale>(Group_Sale_General, sale => sale.ID.ToString(), "SaleID", 36),
-                        new ExportField<Sale>(Group_Sale_General, sale => sale.Name, "ProjectName", 64),
-                        new ExportField<Sale>(Group_Sale_General, sale => FormatDate(sale.CreatedDate),"CreateDate", 28),
-
-                        new ExportField<Sale>(Group_Sale_General, sale => sale.OwnerID.ToString(),                  "OwnerID"              , 36),
-                            new ExportField<Sale>(Group_Sale_General, sale => sale.Owner,                               "OwnerName"            , 36),
+                        new ExportField<Sale>(Group_Sale_General, sale => FormatDate(sale.SalesDate),"CreateDate", 28),
 
                         //PATHS
                         new ExportField<Sale>(Group_Sale_Paths, sale => "Path"                                       , null),
@@ -541,10 +420,6 @@ namespace EldaTro.Shared
                     {
                         //GENERAL
                         new ExportField<Review>(Group_Review_General, review => review.ID.ToString(), "ReviewID", 36),
-                        new ExportField<Review>(Group_Review_General, review => FormatDate(review.CreatedDate),"CreateDate", 28),
-
-                        new ExportField<Review>(Group_Review_General, review => review.OwnerID.ToString(),                  "OwnerID"              , 36),
-                            new ExportField<Review>(Group_Review_General, review => review.Owner,                               "OwnerName"            , 36),
 
                         //PATHS
                         new ExportField<Review>(Group_Review_Paths, review => "Path"                                       , null),
@@ -560,7 +435,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// History columns, built lazily. The item ID is exported under HistoryItemVersion.
+        /// History columns, built lazily. The sequence number is exported under HistoryItemVersion.
         /// </summary>
         protected List<ExportField<HistoryItem>> HistoryFields
         {
@@ -573,14 +448,9 @@ namespace EldaTro.Shared
                     _HistoryFields = new()
                     {
                         //GENERAL
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.ID.ToString(), "HistoryItemVersion", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.ResourceID.ToString(), "ResourceID", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.OwnerID.ToString(), "OwnerID", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.TypeID.ToString(), "TypeID", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.ActionType, "ActionType", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.DaemonName, "DaemonName", 36),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.OldValue, "OldValue", 1000),
-                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.NewValue, "NewValue", 1000)
+                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.SequenceNr.ToString(), "HistoryItemVersion", 36),
+                        new ExportField<HistoryItem>(Group_History_General, historyItem => ((int)historyItem.Type).ToString(), "TypeID", 36),
+                        new ExportField<HistoryItem>(Group_History_General, historyItem => historyItem.Action, "ActionType", 36),
                     };
 
                 }
@@ -606,14 +476,7 @@ namespace EldaTro.Shared
                     {
                         //GENERAL
                         new ExportField<Activity>(Group_Activity_Export, a => a.ID.ToString(), "ActivityID", 36),
-                        new ExportField<Activity>(Group_Activity_Export, a => a.Date.Convert(null,null, "yyyy-MM-dd HH:mm:ss"), "DateTime", 36),
-                        new ExportField<Activity>(Group_Activity_Export, a => ExportValue.Construct(a.Type,"Activity", a.TypeID.ToString()), "Type", 24),
-                        new ExportField<Activity>(Group_Activity_Export, a => ExportValue.Construct(a.Message,"Activity", a.MessageID.ToString()), "Message", 36),
-                        new ExportField<Activity>(Group_Activity_Export, a => ExportValue.Construct(a.Actor,"Account", a.ActorID.ToString()), "Actor", 24),
-                        new ExportField<Activity>(Group_Activity_Export, a => ExportValue.Construct(a.Resource,a.ResourceType, a.ResourceID.ToString()), "Resource", 36),
-                        new ExportField<Activity>(Group_Activity_Export, a => a.ResourceName, "ResourceName", 64),
-                        new ExportField<Activity>(Group_Activity_Export, a => ExportValue.Construct(a.Other,a.OtherType, a.OtherID.ToString()), "Other", 24),
-                        new ExportField<Activity>(Group_Activity_Export, a => a.OtherName, "OtherName", 64),
+                        new ExportField<Activity>(Group_Activity_Export, a => a.Date.ToString("yyyy-MM-dd HH:mm:ss"), "DateTime", 36),
                        
                     };
 
@@ -624,9 +487,14 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Tab is used only for ExportFormat.Tab; every other format falls back to a comma.
+        /// Tab is used only for ExportFormat.tsv; every other format falls back to a comma.
         /// </summary>
-        protected string Delimiter => ExportFormat == ExportFormat.Tab ? "\t" : ",";
+        protected string Delimiter => ExportFormat == ExportFormat.tsv ? "\t" : ",";
+
+        /// <summary>
+        /// Dates are written in the round-trip ISO 8601 form; a missing date gives null.
+        /// </summary>
+        protected static string FormatDate(DateTime? date) => date?.ToString("o");
 
     //GET-SET
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -48,6 +48,27 @@ public class FIR_Brief
     public string? modelRequirements { set => this._modelRequirements = value; }
     public string? backgroundImageUrl { set => this._backgroundImageUrl = value; }
     public List<string>? freewords { set => this._freewords = value; }
+
+    /// <summary>
+    /// The values read from the service, under the names the catalogue's Brief reads them by.
+    /// </summary>
+    public string? ESPID => this._id;
+    public string? MEID => this._meId;
+    public DateTime? StartsAt => this._startDate;
+    public DateTime? ExpiresAt => this._endDate;
+    public int RewardPoints => this._rewardValue;
+    public string? Title => this._title;
+    public string? ThumbUrl => this._backgroundImageUrl;
+    public Keywords Keywords
+    {
+        get
+        {
+            var keywords = new Keywords();
+            foreach (string word in this._freewords ?? new List<string>())
+                keywords.Add(word);
+            return keywords;
+        }
+    }
     public List<FIR_Image>? exampleImages { set => this._exampleImages = value; }
     public FIR_LocalizedInfo? en { set => this._en = value; }
     public FIR_LocalizedInfo? fr { set => this._fr = value; }
@@ -176,9 +197,9 @@ public class FIR_Brief
     }
 
     /// <summary>
-    /// Order matters here. "Person" without "Still_Life" gives Lifestyle. Any "Still_Life" gives
-    /// Still, even alongside "Person". Only after that is modelRequirements checked, and it must be
-    /// exactly "true" or "false".
+    /// Order matters here. "Person" without "Still_Life" gives Required. Any "Still_Life" gives
+    /// NotRequired, even alongside "Person". Only after that is modelRequirements checked, and it
+    /// must be exactly "true" (Required) or "false" (NotRequired); anything else gives Optional.
     /// </summary>
     public ModelType ModelType
     {
@@ -189,12 +210,12 @@ public class FIR_Brief
                 ((this._contentTypes != null) &&
                     this._contentTypes.Contains("Still_Life") == false))
             {
-                return ModelType.Lifestyle;
+                return ModelType.Required;
             }
             else if ((this._contentTypes != null) &&
                 (this._contentTypes.Contains("Still_Life") == true))
             {
-                return ModelType.Still;
+                return ModelType.NotRequired;
             }
             else if (((this._contentTypes != null) &&
                     this._contentTypes.Contains("Person") == false) &&
@@ -202,19 +223,19 @@ public class FIR_Brief
                     (this._modelRequirements == "false")))
             {
                 return (this._modelRequirements == "true") ?
-                    ModelType.AI_NoProperty :
-                    ModelType.AI_NoNoProperty;
+                    ModelType.Required :
+                    ModelType.NotRequired;
             }
             else
             {
-                return ModelType.Still_Or_AI;
+                return ModelType.Optional;
             }
         }
     }
 
     /// <summary>
-    /// Checked in this order. A briefType outside the four known strings, or a null one, gives
-    /// Unknown.
+    /// Checked in this order; each of the four known media strings is a Creative brief. A briefType
+    /// outside them, or a null one, gives Undefined.
     /// </summary>
     public BriefType BriefType
     {
@@ -222,21 +243,21 @@ public class FIR_Brief
         {
             if (this.IsVideo == true)
             {
-                return BriefType.Video;
+                return BriefType.Creative;
             }
             if (this.IsStills == true)
             {
-                return BriefType.Still;
+                return BriefType.Creative;
             }
             if (this.IsIllustration == true)
             {
-                return BriefType.Illustration;
+                return BriefType.Creative;
             }
             if (this.IsUnsplash == true)
             {
-                return BriefType.Unsplash;
+                return BriefType.Creative;
             }
-            return BriefType.Unknown;
+            return BriefType.Undefined;
         }
     }
 

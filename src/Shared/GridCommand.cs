@@ -20,6 +20,6 @@ namespace EldaTro.Shared
 			HotkeyModifier = hotkeyModifier;
 		}
 		//--------------------------------------------------------------------------------------------------
-		public string Text => Studio.ResolveString(TextKey) + (AddEllipses ? "…" : "");
+		public string Text => Rsc.GetString(TextKey) + (AddEllipses ? "…" : "");
 	}
 }

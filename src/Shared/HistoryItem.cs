@@ -23,10 +23,10 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Only these three types are highlighted. Any new type that should stand out must be added
-        /// here.
+        /// No HistoryItemType is highlighted at present. Any new type that should stand out must be
+        /// added here.
         /// </summary>
-        public bool IsHighlighted => this.Type == HistoryItemType.VideoAnalysed || this.Type == HistoryItemType.RSIndexGenerated || this.Type == HistoryItemType.ChartsCreated;
+        public bool IsHighlighted => false;
         /// <summary>
         /// This is negative if EndedAt is still unset (default) while StartedAt is set, so set both
         /// times before showing the duration.

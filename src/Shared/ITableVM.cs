@@ -5,5 +5,6 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface ITableVM<T> where T : class
 	{
+		int ItemCount { get; }
 	}
 }

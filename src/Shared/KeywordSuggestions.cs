@@ -38,10 +38,10 @@ namespace EldaTro.Shared
         //Helpers
         public static IEnumerable<KeywordSuggestionType> AllTypes => Enum.GetValues(typeof(KeywordSuggestionType)).Cast<KeywordSuggestionType>().Where(type => type > KeywordSuggestionType.None);
         /// <summary>
-        /// Covers every type above Neural, plus Combined. This depends on the enum's numeric order,
+        /// Covers every type above VisualKeywords. This depends on the enum's numeric order,
         /// so reordering KeywordSuggestionType changes which types are included.
         /// </summary>
-        public static IEnumerable<KeywordSuggestionType> CueCardTypes => AllTypes.Where(type => (type > KeywordSuggestionType.Neural) || (type == KeywordSuggestionType.Combined));
+        public static IEnumerable<KeywordSuggestionType> CueCardTypes => AllTypes.Where(type => (type > KeywordSuggestionType.VisualKeywords));
 
         //SET
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

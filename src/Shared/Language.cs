@@ -19,6 +19,12 @@ namespace EldaTro.Shared
         /// </summary>
         public bool AllowsCandidates => this.Name == "English";
 
+        /// <summary>
+        /// The text with the given resource number in this language; the resource tables are not
+        /// part of the program, so this is the default text the caller passes, else "".
+        /// </summary>
+        public string GetString(int index, string defaultText = null) => defaultText ?? "";
+
         public Language(int index, string locale, string name)
         {
             this.Index = index;

@@ -18,7 +18,7 @@ namespace EldaTro.Shared
 		/// header still goes out.
 		/// </summary>
 		public bool ArePresent
-			=> !AuthApiKey.IsNullOrWhitespace() || (Flags & cst_Flag_ForgetHandle) != 0;
+			=> !string.IsNullOrWhiteSpace(AuthApiKey) || (Flags & cst_Flag_ForgetHandle) != 0;
 
 		/// <summary>
 		/// Needs a key and a handle stamped within the last 11 hours; a null timestamp always
@@ -26,13 +26,13 @@ namespace EldaTro.Shared
 		/// </summary>
 		public bool AuthRefreshIsPossible
 			=> 
-			(!AuthApiKey.IsNullOrWhitespace() && AuthHandleTimestamp != null && AuthHandleTimestamp > DateTime.UtcNow - TimeSpan.FromHours(11));
+			(!string.IsNullOrWhiteSpace(AuthApiKey) && AuthHandleTimestamp != null && AuthHandleTimestamp > DateTime.UtcNow - TimeSpan.FromHours(11));
 
 		/// <summary>
 		/// Unlike ArePresent, the forget-handle flag alone does not count as a valid login.
 		/// </summary>
 		public bool LoginIsOk
-			=> !AuthApiKey.IsNullOrWhitespace() && AuthHandleTimestamp != null;
+			=> !string.IsNullOrWhiteSpace(AuthApiKey) && AuthHandleTimestamp != null;
 
 		public bool ForgetHandle
 		{

@@ -9,7 +9,7 @@ namespace EldaTro.Shared
      {
           /// <summary>
           /// This is the version last recorded in the settings. UpdateSoftVersion replaces it with
-          /// CurrentVersion.
+          /// the running version, Env.SoftVersion.
           /// </summary>
           public Version LastSoftVersionInSettings;
           
@@ -346,15 +346,15 @@ namespace EldaTro.Shared
           
           /// <summary>
           /// Every character outside the bracket class is removed. For example, "jo smith@x"
-          /// becomes "josmithx". This getter builds a new Regex on every read. It throws if
-          /// RuntimeItems is null, and Regex.Replace throws ArgumentNullException if Login is null.
+          /// becomes "josmithx". This getter builds a new Regex on every read. Regex.Replace throws
+          /// ArgumentNullException if ActiveAccountDirName is null.
           /// </summary>
           public string SafeActiveAccountDirName
           {
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return new Regex("[^a-zA-Z0-9_+-.]").Replace(RuntimeItems.Login, string.Empty);
+                    return new Regex("[^a-zA-Z0-9_+-.]").Replace(ActiveAccountDirName, string.Empty);
                }
           }
 
@@ -1252,15 +1252,15 @@ namespace EldaTro.Shared
           }
           
           /// <summary>
-          /// The Map... properties pass through to RuntimeItems with no caching. Every one throws
-          /// NullReferenceException if RuntimeItems is null.
+          /// The Map... properties pass through to Mappings (the service mappings of the DM startup
+          /// result) with no caching. Every one throws NullReferenceException if Mappings is null.
           /// </summary>
           public string MapESPAPI
           {
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPAPI;
+                    return Mappings.EspApi;
                }
           }
           
@@ -1269,7 +1269,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPSITE;
+                    return Mappings.EspSite;
                }
           }
           
@@ -1278,7 +1278,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPUI;
+                    return Mappings.EspUi;
                }
           }
           
@@ -1287,7 +1287,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPUIAUTH;
+                    return Mappings.EspUiAuth;
                }
           }
           
@@ -1296,7 +1296,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPAUTH;
+                    return Mappings.EspAuth;
                }
           }
           
@@ -1305,7 +1305,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapGTYAPI;
+                    return Mappings.GtyApi;
                }
           }
           
@@ -1314,7 +1314,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapGTYAUTH;
+                    return Mappings.GtyAuth;
                }
           }
           
@@ -1323,7 +1323,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapGTYW;
+                    return Mappings.GtyW;
                }
           }
           
@@ -1332,7 +1332,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapIST;
+                    return Mappings.Ist;
                }
           }
           
@@ -1341,7 +1341,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapACM;
+                    return Mappings.Acm;
                }
           }
           
@@ -1350,7 +1350,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapACMAUTH;
+                    return Mappings.AcmAuth;
                }
           }
           
@@ -1359,7 +1359,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapCONT;
+                    return Mappings.Cont;
                }
           }
           
@@ -1368,7 +1368,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapFIR;
+                    return Mappings.Fir;
                }
           }
           
@@ -1377,7 +1377,7 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapFIRBRIEF;
+                    return Mappings.FirBrief;
                }
           }
           
@@ -1386,20 +1386,19 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.MapESPAUTHPTRN;
+                    return Mappings.EspAuthPtrn;
                }
           }
           
           /// <summary>
-          /// Every platform except OSX drops the RecentActivity section, whatever is stored in
-          /// _ViewSections. This getter throws if RuntimeItems is null.
+          /// The stored _ViewSections, the same on every platform.
           /// </summary>
           public ViewSections ViewSections
           {
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return RuntimeItems.OSPlatform == System.Runtime.InteropServices.OSPlatform.OSX ? _ViewSections : _ViewSections & ~ViewSections.RecentActivity;
+                    return _ViewSections;
                }
           }
           /// <summary>
@@ -1416,7 +1415,7 @@ namespace EldaTro.Shared
           }
 
           /// <summary>
-          /// This is read through FirstOrDefaultS3Settings on every access. No list is cached in
+          /// The names of all UploadRegion members, built on every access. No list is cached in
           /// Options.
           /// </summary>
           public string[] UploadRegions
@@ -1424,20 +1423,20 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return FirstOrDefaultS3Settings.UploadRegions;
+                    return Enum.GetNames(typeof(UploadRegion));
                }
           }
           
           /// <summary>
           /// This yields US_West_1 if UploadRegion has a member by that name. Otherwise it falls
-          /// back to VA. It never reads the stored UploadRegion.
+          /// back to Virginia. It never reads the stored UploadRegion.
           /// </summary>
           public UploadRegion BackupRegion
           {
                [MethodImpl(MethodImplOptions.NoInlining)]
                get
                {
-                    return Enum.TryParse("US_West_1", out UploadRegion uploadRegion) ? uploadRegion : UploadRegion.VA;
+                    return Enum.TryParse("US_West_1", out UploadRegion uploadRegion) ? uploadRegion : UploadRegion.Virginia;
                }
           }
 
@@ -1511,25 +1510,25 @@ namespace EldaTro.Shared
           }
           
          /// <summary>
-         /// This parses the text from mapSoftwareVersion. It does not touch
-         /// LastSoftVersionInSettings.
+         /// This takes the running program's version into Env.SoftVersion when that is not set
+         /// yet. It does not touch LastSoftVersionInSettings.
          /// </summary>
          [MethodImpl(MethodImplOptions.NoInlining)]
          public void EvalSoftVersion()
          {
-              ParseVersionString(mapSoftwareVersion());
+              Env.SoftVersion ??= System.Reflection.Assembly.GetEntryAssembly()?.GetName().Version;
          }
 
          /// <summary>
-         /// LastSoftVersionInSettings changes only when EvalVersionSpanStringUpdated returns true.
-         /// Otherwise the stored version stays as it was.
+         /// LastSoftVersionInSettings changes only when the running version (Env.SoftVersion) is
+         /// known and differs from it. Otherwise the stored version stays as it was.
          /// </summary>
          [MethodImpl(MethodImplOptions.NoInlining)]
          public void UpdateSoftVersion()
          {
-              if (EvalVersionSpanStringUpdated())
+              if (Env.SoftVersion != null && Env.SoftVersion != LastSoftVersionInSettings)
               {
-                   LastSoftVersionInSettings = CurrentVersion;
+                   LastSoftVersionInSettings = Env.SoftVersion;
               }
          }
 
@@ -1579,7 +1578,7 @@ namespace EldaTro.Shared
           protected override int PersistID
           {
                [MethodImpl(MethodImplOptions.NoInlining)]
-               get => Constant.Persist_ID_Options;
+               get => PersistID_Options;
           }
           
           protected override string NameForFile

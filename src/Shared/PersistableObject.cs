@@ -107,9 +107,9 @@ namespace EldaTro.Shared
 				var property = type.GetProperty("ID", typeof(Guid));
 				if (property != null && property.CanRead)
 					return (Guid)property.GetValue(this);
-				var field = type.GetField("ID");
-				if (field != null && field.FieldType == typeof(Guid))
-					return (Guid)field.GetValue(this);
+				var idField = type.GetField("ID");
+				if (idField != null && idField.FieldType == typeof(Guid))
+					return (Guid)idField.GetValue(this);
 				return Guid.Empty;
 			}
 		}

@@ -13,7 +13,7 @@ namespace EldaTro.Shared
     /// CollectionChangedUnthrottled fires at once for every change, while CollectionChanged gets
     /// them in batches after a one-second delay.
     /// </summary>
-    public abstract class PersistableRootCollection<T> : PersistableRootObject, INotifyCollectionChanged, IPersistableCollection<T> where T : PersistableObject, new()
+    public abstract class PersistableRootCollection<T> : PersistableRootObject, INotifyCollectionChanged, IPersistableCollection<T>, IEnumerable<T> where T : PersistableObject, new()
     {
         public event NotifyCollectionChangedEventHandler CollectionChangedUnthrottled;
         public event NotifyCollectionChangedEventHandler CollectionChanged;
@@ -34,18 +34,87 @@ namespace EldaTro.Shared
         /// </summary>
         public T this[Guid id] => this._Dict[id];
 
+        /// <summary>
+        /// The same items as the dictionary, in order: the order they were added in, unless a
+        /// subclass inserts elsewhere (through Insert) to keep its own order. Enumeration and
+        /// saving follow this order. It is also the lock object for changes to the collection.
+        /// </summary>
+        protected List<T> Records = new List<T>();
+
         protected Timer ThrottleTimer;
         protected ConcurrentQueue<NotifyCollectionChangedEventArgs> ThrottleQueue = new ConcurrentQueue<NotifyCollectionChangedEventArgs>();
 
-        public abstract void Add(T item);
+        /// <summary>
+        /// Appends the item. An item whose id is already in the collection takes the place of the
+        /// one stored under that id (adding the same item again only sends a change notice).
+        /// </summary>
+        public virtual void Add(T item)
+        {
+            this.Insert(-1, item);
+        }
 
         /// <summary>
-        /// Items are written in dictionary enumeration order, which is not insertion order. Nothing
-        /// here may depend on that order.
+        /// Puts the item at the index given in the ordered records (-1 or Count appends); an item
+        /// whose id is already in the collection replaces the stored one where it stands.
+        /// </summary>
+        protected void Insert(int index, T item)
+        {
+            bool replaced = false;
+            lock (this.Records)
+            {
+                int existingIndex = this._Dict.TryGetValue(item.id, out T existing) ? this.Records.IndexOf(existing) : -1;
+                if (existingIndex >= 0)
+                {
+                    this.Records[existingIndex] = item;
+                    replaced = true;
+                }
+                else if (index < 0 || index >= this.Records.Count)
+                    this.Records.Add(item);
+                else
+                    this.Records.Insert(index, item);
+                this._Dict[item.id] = item;
+            }
+            if (replaced)
+                this.NotifyItemChanged(item, true);
+            else
+                this.NotifyItemAdded(item, true);
+        }
+
+        /// <summary>
+        /// Removes the item stored under the id given; an unknown id does nothing.
+        /// </summary>
+        public void Remove(Guid id)
+        {
+            if (this._Dict.TryGetValue(id, out T item))
+                this.NotifyItemRemoved(item, true);
+        }
+
+        public void Remove(T item)
+        {
+            this.Remove(item.id);
+        }
+
+        /// <summary>
+        /// Enumerates a snapshot of the records in their order, so the collection may change while
+        /// a caller enumerates.
+        /// </summary>
+        public IEnumerator<T> GetEnumerator()
+        {
+            List<T> records;
+            lock (this.Records)
+                records = new List<T>(this.Records);
+            return records.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => this.GetEnumerator();
+
+        /// <summary>
+        /// Items are written in the order of the records, so a collection read back keeps its
+        /// order.
         /// </summary>
         protected override void PersistData(BinaryWriter writer)
         {
-            foreach (var item in this._Dict.Values)
+            foreach (var item in this)
                 item.Persist(writer);
         }
 
@@ -61,7 +130,13 @@ namespace EldaTro.Shared
                 var item = new T();
                 if (!item.Unpersist(reader, persistID))
                     return false;
-                this._Dict[item.id] = item;
+                lock (this.Records)
+                {
+                    if (this._Dict.TryGetValue(item.id, out T existing))
+                        this.Records.Remove(existing);
+                    this.Records.Add(item);
+                    this._Dict[item.id] = item;
+                }
             }
             return true;
         }
@@ -87,12 +162,17 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Besides sending the notice, this also takes the item out of the dictionary. A subclass
+        /// Besides sending the notice, this also takes the item out of the dictionary and the
+        /// records. A subclass
         /// must not remove the item itself first and then expect this call to find it.
         /// </summary>
         protected void NotifyItemRemoved(T item, bool setDiskDirty)
         {
-            this._Dict.TryRemove(item.id, out _);
+            lock (this.Records)
+            {
+                if (this._Dict.TryRemove(item.id, out T stored))
+                    this.Records.Remove(stored);
+            }
             var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, item);
             this.ThrottleCollectionChanged(args, setDiskDirty);
         }
@@ -101,7 +181,11 @@ namespace EldaTro.Shared
 
         public void Clear()
         {
-            this._Dict.Clear();
+            lock (this.Records)
+            {
+                this._Dict.Clear();
+                this.Records.Clear();
+            }
             this.NotifyReset(true);
         }
 
@@ -160,12 +244,46 @@ namespace EldaTro.Shared
 
         }
 
+        /// <summary>
+        /// A notice can be merged with others of its action only when it carries nothing a
+        /// listener might need: notices with a token (NotifyCollectionChangedEventArgsEx with a
+        /// Token) identify who made the change and are passed on one by one.
+        /// </summary>
+        private bool CanBeThrottled(NotifyCollectionChangedEventArgs args)
+        {
+            if (args is NotifyCollectionChangedEventArgsEx argsEx && argsEx.Token.HasValue)
+                return false;
+            return true;
+        }
+
         public override void Persist(BinaryWriter writer)
         {
             // The element count goes into the header before the base class writes, so a reader
             // knows how many item records follow.
-            this.IDto.Elements = this._Dict.Count;
+            lock (this.Records)
+                this.IDto.Elements = this.Records.Count;
             base.Persist(writer);
+        }
+    }
+
+    /// <summary>
+    /// Collection change notice that also carries the token of the caller that made the change,
+    /// so that caller can recognise (and skip) its own notices.
+    /// </summary>
+    public class NotifyCollectionChangedEventArgsEx : NotifyCollectionChangedEventArgs
+    {
+        public Guid? Token;
+
+        public NotifyCollectionChangedEventArgsEx(NotifyCollectionChangedAction action, object changedItem, Guid? token)
+            : base(action, changedItem)
+        {
+            this.Token = token;
+        }
+
+        public NotifyCollectionChangedEventArgsEx(NotifyCollectionChangedAction action, object newItem, object oldItem, Guid? token)
+            : base(action, newItem, oldItem)
+        {
+            this.Token = token;
         }
     }
 }

@@ -180,9 +180,8 @@ namespace EldaTro.Shared
         public List<int> Ethnicities { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.Ethnicities; [MethodImpl(MethodImplOptions.NoInlining)] set => _this.Ethnicities = value; }
         public int UseCount { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.UseCount; [MethodImpl(MethodImplOptions.NoInlining)] set => _this.UseCount = value; }
         /// <summary>
-        /// Sums the stored UseCount of this release over every asset that is highlighted and
-        /// references it. Any exception is logged and yields 0, so a failure shows as 0 and is not
-        /// passed to the UI.
+        /// Counts the assets that reference this release now. Any exception is logged and yields
+        /// 0, so a failure shows as 0 and is not passed to the UI.
         /// </summary>
         public int LiveUseCount
         {
@@ -192,70 +191,68 @@ namespace EldaTro.Shared
                 int liveUseCount = 0;
                 try
                 {
-                    // Holds a read lock on the asset collection while enumerating it, so a
-                    // concurrent write cannot change the collection during the Sum.
-                    using var _ = new ReadLock(App.AssetUseCoordinator.Assets.TTLockObj);
-                    liveUseCount = App.AssetUseCoordinator.Assets.Select(u => u.ReleaseRefs.IsHighlighted && u.ReleaseRefs[ID] != null ? u.ReleaseRefs[ID].Release.UseCount : 0).Sum();
+                    // AsList is a snapshot, so a concurrent write cannot change it during the Count.
+                    liveUseCount = App.CUR.Assets.AsList.Count(u => u.ReleaseRefs?[ID] != null);
                 }
                 catch (Exception ex)
                 {
-                    Logger.Log(ex, "Error when calculating Release.LiveUseCount");
+                    Console.WriteLine($"Error when calculating Release.LiveUseCount: {ex.Message}");
                 }
                 return liveUseCount;
             }
         }
 
         /// <summary>
-        /// Enumerates the assets without the read lock that LiveUseCount takes.
+        /// No asset in this model is highlighted, so no release is either.
         /// </summary>
-        public bool IsHighlighted { [MethodImpl(MethodImplOptions.NoInlining)] get => App.AssetUseCoordinator.Assets.Where(u => u.ReleaseRefs.IsHighlighted && u.ReleaseRefs[ID] != null).Any(); }
+        public bool IsHighlighted { [MethodImpl(MethodImplOptions.NoInlining)] get => false; }
 
-        public object Thumb { [MethodImpl(MethodImplOptions.NoInlining)] get => GetNSImageFromPath(LargeThumbFilePath); }
+        public object Thumb { [MethodImpl(MethodImplOptions.NoInlining)] get => LargeThumbFilePath; }
         public string TypeStr { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.Type == ReleaseType.Model ? "Model" : "Property"; }
         /// <summary>
         /// Shows the first letter of the enum name, or nothing when Undefined.
         /// </summary>
         public string GenderStr { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.Gender == ReleaseGender.Undefined ? "" : _this.Gender.ToString().Substring(0, 1); }
         public string EnhancedStr { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.Enhanced == ReleaseEnhanced.Yes ? "Enhanced" : _this.Enhanced == ReleaseEnhanced.No ? "Not Enhanced" : ""; }
-        public int ErrorCount { [MethodImpl(MethodImplOptions.NoInlining)] get => this.Errors?.GetCount() ?? 0; }
+        public int ErrorCount { [MethodImpl(MethodImplOptions.NoInlining)] get => this.Errors?.ErrorCount ?? 0; }
         public string ErrorCountStr { [MethodImpl(MethodImplOptions.NoInlining)] get => ErrorCount == 0 ? "" : ErrorCount.ToString(); }
-        public object ErrorCountImg { [MethodImpl(MethodImplOptions.NoInlining)] get => ErrorCount == 0 ? null : NSImage.ImageNamed(AppConsts.ErrorIconResName); }
+        public object ErrorCountImg { [MethodImpl(MethodImplOptions.NoInlining)] get => ErrorCount == 0 ? null : AppConsts.ErrorIconResName; }
         public string MimeType { [MethodImpl(MethodImplOptions.NoInlining)] get => GetMimeTypeForFileExtension(_this.FileOrigPath); }
-        public object TypeImg { [MethodImpl(MethodImplOptions.NoInlining)] get => NSImage.ImageNamed(_this.Type == ReleaseType.Model ? ModelIconResName : PropertyIconResName); }
-        public object SelectedImg { [MethodImpl(MethodImplOptions.NoInlining)] get => NSImage.ImageNamed(IsHighlighted ? SelectedIconGreenResName : SelectedIconDimmedResName); }
+        public object TypeImg { [MethodImpl(MethodImplOptions.NoInlining)] get => _this.Type == ReleaseType.Model ? ModelIconResName : PropertyIconResName; }
+        public object SelectedImg { [MethodImpl(MethodImplOptions.NoInlining)] get => IsHighlighted ? SelectedIconGreenResName : SelectedIconDimmedResName; }
         public object SelectedStr { [MethodImpl(MethodImplOptions.NoInlining)] get => IsHighlighted ? "Model assigned to all checked Media assets" : "Models not assigned to any checked Media asset"; }
-        public bool ThumbsExist { [MethodImpl(MethodImplOptions.NoInlining)] get => App.ThumbsDict.ThumbsExist(ID); }
+        public bool ThumbsExist { [MethodImpl(MethodImplOptions.NoInlining)] get => File.Exists(LargeThumbFilePath); }
         public string FileName { [MethodImpl(MethodImplOptions.NoInlining)] get => Path.GetFileName(_this.FileOrigPath); }
 
         /// <summary>
-        /// The large thumb path is built from the app files folder plus the release ID, so it stays
-        /// the same for as long as the ID does.
+        /// The large thumb path is built from the per-user data folder (Env.RootPath) plus the
+        /// release ID, so it stays the same for as long as the ID does.
         /// </summary>
         public string LargeThumbFilePath
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => $"{App.AppFilesPath}{ReleaseDataFolderSuffix}/{ID}{LargeThumbFileSuffix}";
+            get => $"{Env.RootPath}{ReleaseDataFolderSuffix}/{ID}{LargeThumbFileSuffix}";
         }
 
         public bool EnhancedAsBool { [MethodImpl(MethodImplOptions.NoInlining)] get => Enhanced == ReleaseEnhanced.Yes; }
-        public object EnhancedImg { [MethodImpl(MethodImplOptions.NoInlining)] get => NSImage.ImageNamed(EnhancedAsBool ? EnhancedIconOnResName : EnhancedIconOffResName); }
+        public object EnhancedImg { [MethodImpl(MethodImplOptions.NoInlining)] get => EnhancedAsBool ? EnhancedIconOnResName : EnhancedIconOffResName; }
 
         /// <summary>
-        /// Removes this release's thumb directory and its ThumbsDict entry, then deletes every
-        /// empty directory under the thumbs base folder, including ones left by other releases.
+        /// Removes this release's thumb file, then deletes every empty directory under the release
+        /// thumbs folder, including ones left by other releases.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Delete()
         {
-            // Delete thumbs dir:
-            if (Directory.Exists(App.ThumbsDict[ID]))
-            {
-                Directory.Delete(App.ThumbsDict[ID], true);
-                App.ThumbsDict.RemoveSubDict(ID, doPersist: true);
-            }
+            // Delete thumb file:
+            if (File.Exists(LargeThumbFilePath))
+                File.Delete(LargeThumbFilePath);
 
             // Delete nested empty dirs too:
-            string[] dirs = Directory.GetDirectories(App.ThumbsDict.BaseFolderPath, "*", SearchOption.AllDirectories);
+            string baseFolderPath = Path.GetDirectoryName(LargeThumbFilePath);
+            if (!Directory.Exists(baseFolderPath))
+                return;
+            string[] dirs = Directory.GetDirectories(baseFolderPath, "*", SearchOption.AllDirectories);
             // The list is gathered before the loop starts, so a parent emptied by a deletion here
             // is only removed on a later call.
             foreach (string dir in dirs)

@@ -95,19 +95,16 @@ namespace EldaTro.Shared
         public void Add(ReleaseRef releaseRef) => _Dict.Add(releaseRef.Release.ID, releaseRef);
 
         /// <summary>
-        /// Also removes the release from the ReleaseAggrs of the first asset that owns this
-        /// collection. GetFirst must find that owner, or the call fails before anything is removed.
+        /// Removes the entry for the release from this collection.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Remove(ReleaseRef releaseRef)
         {
-            // Remove release (model/property) for Secondary asset handling: create a new Releases aggregate (based on the use aggregate containing this asset), then remove release (and persist new list of releases):
-            App.AssetUseCoordinator.Assets.GetFirst(u => u.ReleaseRefs == this).ReleaseAggrs.RemoveRelease(releaseRef.Release);
             _Dict.Remove(releaseRef.Release.ID);
         }
 
         /// <summary>
-        /// Removes the entry only and leaves every aggregation as it is.
+        /// Like Remove, but a failure is only written to the console.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveSpecial(ReleaseRef releaseRef)

@@ -60,7 +60,7 @@ namespace EldaTro.Shared {
       if (wasRejected) {
         Status = ReviewStatus.Rejected;
       } else if (wasRevised) {
-        Status = ReviewStatus.Revised;
+        Status = ReviewStatus.Revise;
       } else {
         // An unknown or missing status string falls back to DefaultStatus, which is Review.
         Status = reviewData.status.ToEnum<ReviewStatus>() ?? DefaultStatus;
@@ -91,22 +91,21 @@ namespace EldaTro.Shared {
       }
     }
     public void RemoveAsset(Guid assetID) {
-      Backend.Shared.Reviews.Remove(assetID);
       _this.AssetIDs.Remove(assetID);
     }
     public void Delete() {
       _this.AssetIDs.Clear();
-      Backend.Shared.Reviews.Remove(this);
+      App.CUR.Reviews.Remove(this);
     }
     #endregion
     #region Derived Properties
     public Batch Batch {
       get {
-        return Backend.Shared.Batch;
+        return App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == _this.BatchID);
       }
     }
     public IEnumerable<Asset> Assets {
-      get { return _this.AssetIDs.Select(a => Backend.Shared.GetAsset(a)); }
+      get { return _this.AssetIDs.Select(a => App.CUR.Assets.AsList.FirstOrDefault(x => x.ID == a)); }
     }
     public Guid FirstAssetID {
       get { return _this.AssetIDs.FirstOrDefault(); }
@@ -117,16 +116,17 @@ namespace EldaTro.Shared {
         if (assetID == Guid.Empty) {
           return null;
         }
-        var Asset = Backend.Shared.GetAsset(FirstAssetID);
+        var Asset = App.CUR.Assets.AsList.FirstOrDefault(x => x.ID == assetID);
         // This returns null when the asset is unknown or its local file no longer exists, so
         // thumbnails fall back to the public URL.
-        if (Asset == null || !File.Exists(Asset.ACLUFilePath)) return null;
+        if (Asset == null || !File.Exists(Asset.FileOrigPath)) return null;
         return Asset;
       }
     }
     public bool IsHighlighted {
       get {
-        return FirstAsset?.IsHighlighted == true;
+        // No asset in this model carries a highlight.
+        return false;
       }
     }
     public string StatusStr {
@@ -142,12 +142,12 @@ namespace EldaTro.Shared {
     }
     public string PublicThumbURL {
       get {
-        return FirstAsset?.PublicThumbURL ?? "/img/ClosedReview.svg";
+        return FirstAsset?.ThumbnailUrl ?? "/img/ClosedReview.svg";
       }
     }    
     public string LargeThumbFilePath {
       get {
-        return FirstAsset?.ACLUFilePath;
+        return FirstAsset?.FileOrigPath;
       }
     }
     public Object Thumb {

@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace EldaTro.Shared {
   public class Reviews : PersistableRootCollection<Review> {
     protected override int PersistID {
-      get { return _saveIdReviews; }
+      get { return PersistID_Reviews; }
     }
     protected override string NameForFile {
       get { return "Reviews.dat"; }
@@ -24,10 +26,17 @@ namespace EldaTro.Shared {
       }
       // NeedsSave is set here only when every asset matched an existing review.
       if (wasUpdated && !wasAdded) {
-        NeedsSave = true;
+        DiskDirty = true;
       }
     }
-    public void Remove(Review review) {
+    /// <summary>
+    /// Finds the review that lists the asset.
+    /// </summary>
+    protected bool GetReviewFromAssetID(Guid assetID, out Review review) {
+      review = this.FirstOrDefault(r => r.AssetIDs.Contains(assetID));
+      return review != null;
+    }
+    public new void Remove(Review review) {
       base.Remove(review);
     }
   }

@@ -12,36 +12,25 @@ namespace EldaTro.Shared
                 // The leading null is the undefined choice, so a consumer's index 0 means no
                 // column.
                 yield return null; // Undefined
-                yield return ColumnID.DACS;
-                yield return ColumnID.SaleDate;
-                yield return ColumnID.SaleType;
-                yield return ColumnID.BarCode;
-                yield return ColumnID.GrossRoyalty;
-                yield return ColumnID.InvoiceNumber;
-                yield return ColumnID.SaleCollection;
-                yield return ColumnID.SaleRegion;
-                yield return ColumnID.ProductType;
-                yield return ColumnID.Agent;
-                yield return ColumnID.AssetID;
-                yield return ColumnID.AssetType;
-                yield return ColumnID.RightsUsage;
-                yield return ColumnID.RightsTerritoryDuration;
-                yield return ColumnID.DownloadSite;
-                yield return ColumnID.LicenseFee;
-                yield return ColumnID.RoyaltyRate;
-                yield return ColumnID.Country;
-                yield return ColumnID.RoyaltyMonth;
-                yield return ColumnID.AssetMasterID;
-                yield return ColumnID.AssetTitle;
-                yield return ColumnID.Keywords;
-                yield return ColumnID.IndemnifiedStatus;
-                yield return ColumnID.ArtistsCount;
-                yield return ColumnID.ArtistName;
-                yield return ColumnID.ArtistBirthYear;
-                yield return ColumnID.ArtistGender;
-                yield return ColumnID.DateCreated;
-                yield return ColumnID.ContractID;
-                yield return ColumnID.StatementType;
+                yield return ColumnID.Sale_Thumb;
+                yield return ColumnID.Sale_SalesDate;
+                yield return ColumnID.Sale_Type;
+                yield return ColumnID.Sale_GrossRoyalty;
+                yield return ColumnID.Sale_InvoiceNumber;
+                yield return ColumnID.Sale_Collection;
+                yield return ColumnID.Sale_Region;
+                yield return ColumnID.Sale_ProductType;
+                yield return ColumnID.Sale_Agent;
+                yield return ColumnID.Sale_AssetType;
+                yield return ColumnID.Sale_RightsUsage;
+                yield return ColumnID.Sale_RightsTerritoryDuration;
+                yield return ColumnID.Sale_Site;
+                yield return ColumnID.Sale_LicenseFee;
+                yield return ColumnID.Sale_RoyaltyRate;
+                yield return ColumnID.Sale_Country;
+                yield return ColumnID.Sale_RoyaltyMonth;
+                yield return ColumnID.Sale_AssetMasterID;
+                yield return ColumnID.Sale_ContractID;
             }
         }
 
@@ -49,12 +38,10 @@ namespace EldaTro.Shared
         {
             get
             {
-                yield return new GridCommand { Caption = _($"Go To Batch\t" + App.CI_GoToBatch.KeyModifiersStr), Command = SaleGridCommand.GoToBatch };
-                yield return new GridCommand { Caption = _($"Delete\t{App.CI_Delete.KeyModifiersStr} "), Command = SaleGridCommand.Delete };
-                yield return new GridCommand { Caption = _($"Copy\t{App.CI_Copy.KeyModifiersStr}\t"), Command = SaleGridCommand.Copy };
-                // A caption of "-" with no command marks a separator.
-                yield return new GridCommand { Caption = _("-") };
-                yield return new GridCommand { Caption = _($"Export Excel\t{App.CI_ExportExcel.KeyModifiersStr} "), Command = SaleGridCommand.Export };
+                yield return new GridCommand(SaleGridCommand.GoToBatch, 3);
+                yield return new GridCommand(SaleGridCommand.Delete, 3);
+                yield return new GridCommand(SaleGridCommand.Copy, 3);
+                yield return new GridCommand(SaleGridCommand.Export, 3);
             }
         }
 
@@ -74,17 +61,8 @@ namespace EldaTro.Shared
             if (sales == null || sales.Count == 0)
                 return;
 
-            var sale = sales[0];
-            // The statement is looked up again by ID; if it no longer exists, neither the
-            // selection nor the undo point changes.
-            var statement = Statements.GetStatement(sale.Statement.ID);
-            if (statement == null)
-                return;
-
-            // The undo point is set before the selection changes, so undo goes back to the
-            // previous batch.
-            BatchMgr.SetUndoPoint(BatchesChangeAction.SelectionChanged, $"Go to '{statement.Title}' statement.");
-            BatchMgr.SelectedBatch = Batches.GetBatchForStatement(sale.Statement.ID);
+            // A sale is linked to its statement only, and a statement to no batch, so there is no
+            // batch to go to.
         }
 
         public static void ExecDelete(System.Collections.Generic.IList<Sale> sales)
@@ -92,54 +70,14 @@ namespace EldaTro.Shared
             if (sales == null || sales.Count == 0)
                 return;
 
-            if (!sales.AreAllModifiables(ModifyPromptAction.Delete))
-                return;
-
-            if (!App.PromptYesNo(string.Format(_(@"You are about to delete definitively {0} sales (if they are modifyable).
-Note that deleting sales can potentially dissociate assets from their last known royalty state.
-Do you really want to do that?"), sales.Count)))
-                return;
-
-            // The state is taken before any deletion so the undo point can bring the sales back.
-            SaveStateKey state = sales.GetSaveState();
-            bool oneDeleted = false;
-            // Walks the full set and filters by the selection, so selected sales not in the set
-            // are skipped.
-            foreach (var sale in Sales.Set)
+            foreach (var sale in sales)
             {
-                 if (!sales.Contains(sale))
-                     continue;
-
                  if (sale.Statement == null)
                      continue;
 
-                 // Unmodifiable statements are skipped only when Explorium is null; otherwise
-                 // every sale with a statement is deleted.
-                 if ((sale.Statement != null) && (Global.Explorium == null) && !Statements.GetStatement(sale.Statement.ID).IsModifiable())
-                     continue;
-
-                 // Delete only drops the statement link; the sale stays in the set.
+                 // Delete only drops the statement link; the sale stays where it is kept.
                  sale.Delete();
-
-                oneDeleted = true;
              }
-
-            // Nothing is saved and no undo point is set when nothing was deleted.
-            if (!oneDeleted)
-            {
-                App.PromptOK(_(@"No sales were deleted (all sales are from archived batches)."));
-            }
-            else
-            {
-                // Changes are persisted before writing to file, and the undo point is set only
-                // after both.
-                Sales.PersistChanges();
-                Sales.SaveToFile();
-
-                // The message counts the selection, which may be more than the sales actually
-                // deleted.
-                BatchMgr.SetUndoPoint(BatchesChangeAction.SalesChanged, $"Deleted {sales.Count} sales.", state);
-            }
         }
 
         public static void ExecCopy(System.Collections.Generic.IList<Sale> sales, IDataGridVM<Sale> dataGridVM = null)
@@ -147,14 +85,20 @@ Do you really want to do that?"), sales.Count)))
             if (sales == null || sales.Count == 0)
                 return;
 
-            // A single selected sale is called cells, as copying one row can mean copying single
-            // cells.
-            var word = sales.Count > 1 ? "sales" : "cells";
-            var caption = $"You are about to copy {sales.Count} {word}. Do you wish to proceed?";
-            if (!App.PromptYesNo(caption))
-                return;
+            // One row per sale: sales date, asset master ID and gross royalty, separated by
+            // semicolons, rows ending in CRLF.
+            var sb = new System.Text.StringBuilder();
+            foreach (var sale in sales)
+                sb.Append($"{sale.SalesDate:d};{sale.AssetMasterID};{sale.GrossRoyaltyStr}\r\n");
 
-            HeadlessExcel.CopySalesToClipboard(sales, dataGridVM);
+            // Clipboard failures are ignored.
+            try
+            {
+                Env.Platform.StoreToClipboard(sb.ToString());
+            }
+            catch (Exception)
+            {
+            }
         }
 
         public static void ExecExport(System.Collections.Generic.IList<Sale> sales)
@@ -162,11 +106,7 @@ Do you really want to do that?"), sales.Count)))
             if (sales == null || sales.Count == 0)
                 return;
 
-            var caption = $"You are about to export {sales.Count} sales. Do you wish to proceed?";
-            if (!App.PromptYesNo(caption))
-                return;
-
-            HeadlessExcel.ExportSalesXML(sales);
+            Env.Platform.DoExport(ExportType.Sale, sales);
         }
     }
 
@@ -332,9 +272,8 @@ Do you really want to do that?"), sales.Count)))
         {
             get
             {
-                // Highlighted when no agent is set and the statement is not Direct; a sale with no
-                // statement counts as not Direct.
-                return (string.IsNullOrEmpty(Agent) && Statement?.StatementType != StatementType.Direct);
+                // Highlighted when no agent is set.
+                return string.IsNullOrEmpty(Agent);
             }
         }
 
@@ -344,33 +283,33 @@ Do you really want to do that?"), sales.Count)))
             {
                 // Two-digit year and month, e.g. year 2023 and month 4 give "23-04"; throws if
                 // Statement is null.
-                return string.Format("{0:00}-{1:00}", Statement.RoyaltyYear - 2000, Statement.RoyaltyMonth);
+                return string.Format("{0:00}-{1:00}", Statement.Period.Year - 2000, Statement.Period.Month);
             }
         }
 
-        public DateTime RoyaltyMonth => Statement.RoyaltyMonth_DateTime;
+        public DateTime RoyaltyMonth => Statement.Period;
 
-        public string TypeStr => SharedUtils.GetEnumCaption(Type, typeof(SaleType));
+        public string TypeStr => Type.ToString();
         public string ContractID => Statement?.ContractID;
         /// <summary>
-        /// A sale without a statement counts as GettyIFrance, so it also counts as DACS.
+        /// A sale without a statement counts as having the default statement type.
         /// </summary>
-        public StatementType StatementType => Statement?.StatementType ?? StatementType.GettyIFrance;
-        public string CollectionStr => SharedUtils.GetEnumCaption(Collection, typeof(SaleCollection));
-        public string RegionStr => SharedUtils.GetEnumCaption(Region, typeof(SaleRegion));
-        public string ProductTypeStr => SharedUtils.GetEnumCaption(ProductType, typeof(SaleProductType));
+        public StatementType StatementType => Statement?.Type ?? Statement.DefaultType;
+        public string CollectionStr => Collection.ToString();
+        public string RegionStr => Region.ToString();
+        public string ProductTypeStr => ProductType.ToString();
         /// <summary>
-        /// An undefined asset type falls back to the linked asset's type.
+        /// The sale's own asset type (the linked asset, which is never set, does not give one).
         /// </summary>
-        public AssetType ResolvedAssetType => (AssetType == AssetType.Undefined && Asset != null) ? Asset.AssetType : AssetType;
-        public object ExclusiveImg => Exclusive ? AppRes.GetBitmap("GridExclusive_16x16.png") : null;
-        public string AssetTypeStr => ResolvedAssetType.GetCaptionI();
+        public AssetType ResolvedAssetType => AssetType;
+        public object ExclusiveImg => Exclusive ? "GridExclusive_16x16.png" : null;
+        public string AssetTypeStr => ResolvedAssetType.ToString();
         public string LicenseFeeStr => LicenseFee.ToStringMonetaryAmount();
         public string RoyaltyRateStr => RoyaltyRate.ToStringPercentageValue();
         public string GrossRoyaltyStr => GrossRoyalty.ToStringMonetaryAmount();
-        public string SiteStr => SharedUtils.GetEnumCaption(Site, typeof(SaleSite));
-        public string CountryStr => SharedUtils.GetEnumCaption(Country, typeof(Country));
-        public string USStateStr => SharedUtils.GetEnumCaption(USState, typeof(Country));
+        public string SiteStr => Site.ToString();
+        public string CountryStr => Country?.Name;
+        public string USStateStr => USState?.Name;
         protected bool AllowShowTypeInList => Type != DefaultType;
         protected bool AllowShowAssetTypeInList => ResolvedAssetType != AssetType.Undefined;
         /// <summary>
@@ -381,14 +320,8 @@ Do you really want to do that?"), sales.Count)))
         {
             get
             {
-                if (Asset == null)
-                    return null;
-
-                if (Asset.UploadDates == null || Asset.UploadDates.Count == 0)
-                    return null;
-
-                // The first upload date in the list is taken as the upload date.
-                return Asset.UploadDates[0];
+                // The linked asset is never set, and this model keeps no upload date on the sale.
+                return null;
             }
         }
         /// <summary>
@@ -396,14 +329,17 @@ Do you really want to do that?"), sales.Count)))
         /// returns its fallback.
         /// </summary>
         public Asset Asset { get; }
-        public bool IsDACS => StatementType == StatementType.GettyIFrance;
+        /// <summary>
+        /// This model has no DACS statements, so no sale counts as DACS.
+        /// </summary>
+        public bool IsDACS => false;
 
         public object Thumb
         {
             get
             {
                 if (IsDACS)
-                    return AppRes.GetBitmap("GridDACS_16x16.png");
+                    return "GridDACS_16x16.png";
                 else
                     return null;
             }
@@ -413,7 +349,8 @@ Do you really want to do that?"), sales.Count)))
         {
             get
             {
-                return Asset?.LargeThumbFilePath;
+                // The linked asset is never set, so there is no thumbnail file.
+                return null;
             }
         }
 
@@ -421,7 +358,7 @@ Do you really want to do that?"), sales.Count)))
         {
             get
             {
-                return Asset?.PublicThumbURL;
+                return Asset?.ThumbnailUrl;
             }
         }
 
@@ -482,7 +419,7 @@ Do you really want to do that?"), sales.Count)))
             // The statement's timestamp is updated before the link is cut, so the change shows on
             // that statement.
             if (Statement != null)
-                Statement.DateCreatedUTC = DateTime.UtcNow;
+                Statement.UpdatedAt = DateTime.UtcNow;
 
             // A sale with no statement counts as deleted; ExecDelete skips such sales.
             Statement = null;
@@ -500,11 +437,6 @@ Do you really want to do that?"), sales.Count)))
             public decimal GrossRoyalty;
             public void Add(Sale sale)
             {
-                // DirectIndependent sales add neither a download nor royalty; this throws if the
-                // statement is null.
-                if (sale.Statement.StatementType == StatementType.DirectIndependent)
-                    return;
-
                 GrossRoyalty += sale.GrossRoyalty;
                 DL++;
             }

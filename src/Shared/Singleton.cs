@@ -18,3 +18,15 @@ namespace EldaTro.Shared
 		public static T Default => Singleton;
 	}
 }
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// Shared values that are not tied to one instance type: LanguageCode is the two-letter code
+	/// (such as "en") of the language the user interface shows text in, or null before App.Start.
+	/// </summary>
+	public static class Singleton
+	{
+		public static string LanguageCode => App.Language?.CultureInfo.TwoLetterISOLanguageName;
+	}
+}

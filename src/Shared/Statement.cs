@@ -278,6 +278,8 @@ namespace EldaTro.Shared
         public Guid ID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.ID;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.ID = value;
         }
 
@@ -295,6 +297,8 @@ namespace EldaTro.Shared
         public StatementType Type
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.Type;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.Type = value;
         }
 
@@ -307,6 +311,8 @@ namespace EldaTro.Shared
         public DateTime Period
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.Period;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.Period = value;
         }
 
@@ -318,6 +324,8 @@ namespace EldaTro.Shared
 
         public string ContractID
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.ContractID;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.ContractID = value;
         }
@@ -342,6 +350,8 @@ namespace EldaTro.Shared
 
         public DateTime AddedAt
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.AddedAt;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.AddedAt = value;
         }
@@ -608,12 +618,13 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Returns true for selected statements.
+        /// Always false: nothing in this model marks a statement as selected or otherwise
+        /// highlighted.
         /// </summary>
         public bool IsHighlighted
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return BeatConverter.IsCurrentObject(this); }
+            get { return false; }
         }
 
         /// <summary>
@@ -648,7 +659,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return _this.Period.NiceYearMonth();
+                return _this.Period.ToString("Y");
             }
         }
 
@@ -663,12 +674,6 @@ namespace EldaTro.Shared
                 }
                 catch (Exception exception)
                 {
-                    if (exception is ArgumentException
-#if !__MOBILE__
-                    || exception is PathTooLongException
-#endif // !__MOBILE__
-                     )
-                        DumpData();
                     throw;
                 }
             }
@@ -679,7 +684,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                var contract = (_this.ContractID != null && _this.ContractID != Contact.NonContactID) ? " (" + _this.ContractName + ")" : "";
+                var contract = (_this.ContractID != null) ? " (" + _this.ContractName + ")" : "";
                 var result = PeriodStr;
                 if (! String.IsNullOrEmpty(contract))
                     result += ": " + contract;
@@ -696,8 +701,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.ContributorsNetPayment, _this.Currency, _this.Period, "ContributorsNetPaymentStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.ContributorsNetPayment;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -706,7 +711,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.CarryForwardNegativeEarnings);
+                return _this.CarryForwardNegativeEarnings.ToStringMonetaryAmount();
             }
         }
 
@@ -715,7 +720,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.CarryForwardNegativePrevious);
+                return _this.CarryForwardNegativePrevious.ToStringMonetaryAmount();
             }
         }
 
@@ -724,7 +729,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.ContributorsPercentage) + " %";
+                return _this.ContributorsPercentage.ToStringPercentageValue();
             }
         }
 
@@ -733,7 +738,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.ExchangeRate);
+                return _this.ExchangeRate.ToString();
             }
         }
 
@@ -743,8 +748,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.NewAdvance, _this.Currency, _this.Period, "NewAdvanceStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.NewAdvance;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -753,7 +758,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.OpeningBalance);
+                return _this.OpeningBalance.ToStringMonetaryAmount();
             }
         }
 
@@ -762,7 +767,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_ContributorsShare);
+                return _this.US_ContributorsShare.ToStringMonetaryAmount();
             }
         }
 
@@ -771,7 +776,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_Deductions);
+                return _this.US_Deductions.ToStringMonetaryAmount();
             }
         }
 
@@ -780,7 +785,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_Gross);
+                return _this.US_Gross.ToStringMonetaryAmount();
             }
         }
 
@@ -789,7 +794,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_MinimumNotMetCarriedForward);
+                return _this.US_MinimumNotMetCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -798,7 +803,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_Net);
+                return _this.US_Net.ToStringMonetaryAmount();
             }
         }
 
@@ -808,7 +813,7 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr = Strings.Currencies.StringOf(_this.Currency);
-                return Presentation.DisplayStr(_this.US_NetPayment, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                return _this.US_NetPayment.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -818,8 +823,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.US_NetPayment, _this.Currency, _this.Period, "US_NetPaymentInCurrencyStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.US_NetPaymentInCurrency;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -828,7 +833,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_PaymentCarriedForward);
+                return _this.US_PaymentCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -837,7 +842,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.US_EstimatedTaxOnAmount);
+                return _this.US_EstimatedTaxOnAmount.ToStringMonetaryAmount();
             }
         }
 
@@ -847,8 +852,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.US_EstimatedTaxOnAmount, _this.Currency, _this.Period, "US_EstimatedTaxOnAmountInCurrencyStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.US_EstimatedTaxOnAmountInCurrency;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -857,7 +862,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_ContributorsShare);
+                return _this.NonUS_ContributorsShare.ToStringMonetaryAmount();
             }
         }
 
@@ -866,7 +871,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_Deductions);
+                return _this.NonUS_Deductions.ToStringMonetaryAmount();
             }
         }
 
@@ -875,7 +880,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_Gross);
+                return _this.NonUS_Gross.ToStringMonetaryAmount();
             }
         }
 
@@ -884,7 +889,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_MinimumNotMetCarriedForward);
+                return _this.NonUS_MinimumNotMetCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -893,7 +898,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_NetEarnings);
+                return _this.NonUS_NetEarnings.ToStringMonetaryAmount();
             }
         }
 
@@ -902,7 +907,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_Net);
+                return _this.NonUS_Net.ToStringMonetaryAmount();
             }
         }
 
@@ -912,8 +917,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.NonUS_NetPaymentInCurrency, _this.Currency, _this.Period, "NonUS_NetPaymentInCurrencyStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.NonUS_NetPaymentInCurrency;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -922,7 +927,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_PaymentCarriedForward);
+                return _this.NonUS_PaymentCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -931,7 +936,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.NonUS_EstimatedTaxOnAmount);
+                return _this.NonUS_EstimatedTaxOnAmount.ToStringMonetaryAmount();
             }
         }
 
@@ -941,8 +946,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.NonUS_EstimatedTaxOnAmount, _this.Currency, _this.Period, "NonUS_EstimatedTaxOnAmountInCurrencyStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.NonUS_EstimatedTaxOnAmountInCurrency;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -951,7 +956,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_ClosingBalance);
+                return _this.Totals_ClosingBalance.ToStringMonetaryAmount();
             }
         }
 
@@ -960,7 +965,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_Deductions);
+                return _this.Totals_Deductions.ToStringMonetaryAmount();
             }
         }
 
@@ -969,7 +974,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_Gross);
+                return _this.Totals_Gross.ToStringMonetaryAmount();
             }
         }
 
@@ -978,7 +983,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_MinimumNotMetCarriedForward);
+                return _this.Totals_MinimumNotMetCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -987,7 +992,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_NetEarnings);
+                return _this.Totals_NetEarnings.ToStringMonetaryAmount();
             }
         }
 
@@ -996,7 +1001,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_NetPayment);
+                return _this.Totals_NetPayment.ToStringMonetaryAmount();
             }
         }
 
@@ -1005,7 +1010,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_PaymentCarriedForward);
+                return _this.Totals_PaymentCarriedForward.ToStringMonetaryAmount();
             }
         }
 
@@ -1014,7 +1019,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Totals_EstimatedTaxOnAmount);
+                return _this.Totals_EstimatedTaxOnAmount.ToStringMonetaryAmount();
             }
         }
 
@@ -1024,8 +1029,8 @@ namespace EldaTro.Shared
             get
             {
                 var currencyStr  = Strings.Currencies.StringOf(_this.Currency);
-                var currencyVal  = Presentation.InCurrency(_this.Totals_EstimatedTaxOnAmount, _this.Currency, _this.Period, "Totals_EstimatedTaxOnAmountInCurrencyStr");
-                return Presentation.DisplayStr(currencyVal, displayCurrency : false) + (currencyStr == "" ? "" : " " + currencyStr);
+                var currencyVal  = _this.Totals_EstimatedTaxOnAmountInCurrency;
+                return currencyVal.ToStringMonetaryAmount() + (currencyStr == "" ? "" : " " + currencyStr);
             }
         }
 
@@ -1034,7 +1039,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Actual_LicenseFee);
+                return _this.Actual_LicenseFee.ToStringMonetaryAmount();
             }
         }
 
@@ -1043,7 +1048,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return Presentation.DisplayStr(_this.Actual_GrossRoyalty);
+                return _this.Actual_GrossRoyalty.ToStringMonetaryAmount();
             }
         }
 
@@ -1051,20 +1056,15 @@ namespace EldaTro.Shared
 
 
         /// <summary>
-        /// Returns true when the type of the statement is currently allowed to be shown in listings.
+        /// Returns true when the type of the statement is worth showing in listings, that is when it
+        /// is not the default type.
         /// </summary>
         protected bool AllowShowTypeInList
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                switch (_this.Type)
-                {
-                    case StatementType.Regular: return Settings.Local.ShowRegularStatements;
-                    case StatementType.RBR:     return Settings.Local.ShowRBRStatements;
-                    case StatementType.Expense: return Settings.Local.ShowExpenseStatements;
-                    default:                    return false;
-                }
+                return _this.Type != DefaultType;
             }
         }
         
@@ -1103,7 +1103,8 @@ namespace EldaTro.Shared
 
 
         /// <summary>
-        /// Deletes the statement, its sales and its original file.
+        /// Deletes the statement's sales and its original file. Taking the statement itself out of
+        /// the statements it belongs to is up to their owner.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Delete()
@@ -1111,62 +1112,21 @@ namespace EldaTro.Shared
             // Delete all sales
             DeleteLinkedSales();
 
-            // Statement has never been saved
-            if (IsPersisted == false)
-            {
-                for (int n = 0; n < 1; n++)
-                {
-                    try
-                    {
-                        if (File.Exists(_this.FileOrigPath))
-                            File.Delete(_this.FileOrigPath);
-
-                        break;
-                    }
-                    catch (Exception ex) { BeatConverter.HandleFileIOError(ex, "Delete"); }
-                }
-
-                return; // Nothing to delete
-            }
-
             try
             {
                 if (File.Exists(_this.FileOrigPath))
                     File.Delete(_this.FileOrigPath);
             }
-            catch (Exception ex) { BeatConverter.HandleFileIOError(ex, "Delete"); }
-
-            // Delete the actual statement
-            BeatConverter.DeleteObject(this);
+            catch (Exception ex) { Global.ReportError(ex.Message); }
         }
 
         /// <summary>
-        /// Deletes all the sales from the database for this statement.
+        /// Deletes all the sales of this statement. A statement holds no list of its sales (each
+        /// sale refers to its statement instead), so there is nothing it can reach to delete here.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteLinkedSales()
         {
-            BeatConverter.Biz.SalesBySaleDate.Where(entry => entry.Value.StatementID == _this.ID).Select
-                 ( 
-                  entry =>
-                      new
-                      {
-                          SaleDate_Ticks = (Int64)entry.Key,
-                          SaleDate       = new DateTime(entry.Key),
-                          SaleID         = entry.Value.SaleID,
-                      }
-                 )
-                .ForEach(entry =>
-                       {
-                           Sale sale = BeatConverter.Biz.Sales.Get(entry.SaleID);
-
-                           if (sale == null) // Sale does not exist?
-                               BeatConverter.Biz.SalesBySaleDate.Remove(entry.SaleDate_Ticks); // Force-delete dangling entry
-                           else
-                           {
-                               BeatConverter.DeleteObject(sale);
-                           }
-                       });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

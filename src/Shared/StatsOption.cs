@@ -15,6 +15,11 @@ namespace EldaTro.Shared
 
         public Dictionary<ChartID, ChartOptions> charts { set; get; }
 
+        /// <summary>
+        /// Counts the presets CreateDefaults has named, so each new one gets the next number.
+        /// </summary>
+        private static int PresetsIncrementor;
+
         public StatsOption() : base() { }
 
         public StatsOption(string name) : base()
@@ -23,24 +28,15 @@ namespace EldaTro.Shared
             this.charts = new Dictionary<ChartID, ChartOptions>();
         }
 
+        /// <summary>
+        /// Names the preset with the next preset number and starts it with an empty set of chart
+        /// settings.
+        /// </summary>
         public void CreateDefaults(bool forWideView = false)
         {
-            this.name = "Presets " + Session.PresetsIncrementor.ToString();
-            Session.PresetsIncrementor++;
+            this.name = "Presets " + PresetsIncrementor.ToString();
+            PresetsIncrementor++;
             this.charts = new Dictionary<ChartID, ChartOptions>();
-
-            this.charts.Add(ChartID.Archive, new ChartOptions(true, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Formats, new ChartOptions(true, ChartMetricID.AspectRatio, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.VideosOrPhotos, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Speeds, new ChartOptions(true, ChartMetricID.Speed, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.VideosOrPhotos, ChartSortDirection.Descending, 8));
-            this.charts.Add(ChartID.Fails, new ChartOptions(forWideView, ChartMetricID.ThumbnailHashDistanceAfterTransfer, new List<ChartMetricID> { ChartMetricID.Count }, ChartMetricID.None, ChartMetricID.ThumbnailHashDistanceAfterTransfer, ChartSortDirection.Descending, 20));
-            this.charts.Add(ChartID.Ratios, new ChartOptions(false, ChartMetricID.AspectRatio, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.VideosOrPhotos, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Filenames, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.ShootingModes, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.ISOs, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Equipment, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Positions, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Locations, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
-            this.charts.Add(ChartID.Timelapses, new ChartOptions(false, ChartMetricID.DateTimeOfOriginal, new List<ChartMetricID> { ChartMetricID.VideosOrPhotos }, ChartMetricID.FOV, ChartMetricID.DateTimeOfOriginal, ChartSortDirection.Descending, 6));
         }
 
         protected override void PersistData(BinaryWriter writer)

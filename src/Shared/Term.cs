@@ -68,16 +68,20 @@ namespace EldaTro.Shared
 
     public string EnglishText
     {
+      get => _this.EnglishText;
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        _this.EnglishText = value;
       }
     }
     public string LocalText
     {
+      get => _this.LocalText;
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
+        _this.LocalText = value;
       }
     }
     public byte Popularity
@@ -378,6 +382,7 @@ namespace EldaTro.Shared
     }
     public string Text
     {
+      get => string.IsNullOrEmpty(LocalText) ? EnglishText : LocalText;
       [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
@@ -495,10 +500,10 @@ namespace EldaTro.Shared
       get
       {
         //
-        // FixedCap*4 bytes             int[]    term IDs
+        // MaxTermCount*4 bytes         int[]    term IDs
         // 1 byte                       count
         //
-        return 1 + ((int)TermRef.FixedCap * 4);
+        return 1 + (Env.MaxTermCount * 4);
       }
     }
     public int Count
@@ -816,10 +821,35 @@ namespace EldaTro.Shared
     public string ESPName;
     public int RscIdx;
     public int DbsIdx;
+    /// <summary>
+    /// Short form, letter and typical colour, for entries made by name rather than by index.
+    /// </summary>
+    public string Abbreviation;
+    public string Letter;
+    public ColorMine.ColorSpaces.Rgb Color;
+
+    /// <summary>
+    /// The name shown to the user.
+    /// </summary>
+    public string NameForUI => ESPName;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public EthnicityEntry(string espName, int rscIdx, int dbsIdx)
     {
+      ESPName = espName;
+      RscIdx = rscIdx;
+      DbsIdx = dbsIdx;
+    }
+
+    /// <summary>
+    /// An entry without resource or stored index (both -1).
+    /// </summary>
+    public EthnicityEntry(string espName, string abbreviation, string letter, ColorMine.ColorSpaces.Rgb color)
+      : this(espName, -1, -1)
+    {
+      Abbreviation = abbreviation;
+      Letter = letter;
+      Color = color;
     }
   }
 }

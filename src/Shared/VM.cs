@@ -13,6 +13,14 @@ namespace EldaTro.Shared
 	{
 		public delegate void EventHandler();
 
+		/// <summary>
+		/// Notes a user-interface event for tracing.
+		/// </summary>
+		protected void Note(string context, object control, NoteType type, NoteLevel level, string what)
+		{
+			System.Diagnostics.Trace.WriteLine($"{level} {type} {GetType().Name}{context}: {what}");
+		}
+
 		bool Initialized = false;
 
 		/// <summary>
@@ -102,18 +110,10 @@ namespace EldaTro.Shared
 		/// Selectable columns for filtering
 		/// </summary>
 		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
-			ColumnID.ID,
-			ColumnID.Website,
-			ColumnID.Status,
-			ColumnID.Created,
-			ColumnID.Country,
-			ColumnID.Category,
-			ColumnID.GenAI,
-			ColumnID.MatureContent,
-			ColumnID.Editorial,
-			ColumnID.Location,
-			ColumnID.Price,
-			ColumnID.TemplateName,
+			ColumnID.Batch_ESPID,
+			ColumnID.Batch_Status,
+			ColumnID.Batch_CreatedAt,
+			ColumnID.Batch_Type,
 		};
 
 		/// <summary>
@@ -142,7 +142,7 @@ namespace EldaTro.Shared
 				case BatchGridCommand.ViewFiles:
 					ExecViewFiles(batches);
 					break;
-				case BatchGridCommand.ViewOnESP:
+				case BatchGridCommand.ViewOnESPSite:
 					ExecViewOnESPSite(batches);
 					break;
 				case BatchGridCommand.ViewBrief:
@@ -172,9 +172,9 @@ namespace EldaTro.Shared
 
 			Batch batch = batches[0];
 
-			Shell.QueueUI(() =>
+			Env.Platform.InvokeOnMainThread(() =>
 			{
-				Shell.Instance.OpenMetadataBulkEdit(batch);
+				Env.Platform.DoBatch(batch);
 			});
 		}
 
@@ -199,7 +199,11 @@ namespace EldaTro.Shared
 
 			Batch batch = batches[0];
 
-			Shell.Instance.ViewFiles(batch);
+			// The batch's first file is revealed in the file browser; a batch without files does
+			// nothing.
+			var path = batch.FirstAsset?.FileOrigPath;
+			if (!string.IsNullOrEmpty(path))
+				Env.Platform.ShowInOS("{0}", path);
 		}
 
 		/// <summary>
@@ -211,7 +215,7 @@ namespace EldaTro.Shared
 				return;
 
 			Batch batch = batches[0];
-            ESP.OpenOnESP(batch);
+            Env.Platform.ShowInBrowser(Env.Url_ESPAppBatch, App.CUR.Options.MapESPSITE, batch.ESPID);
 		}
 
 		/// <summary>
@@ -223,10 +227,13 @@ namespace EldaTro.Shared
 				return;
 
 			Batch batch = batches[0];
+			// A batch without a brief has nothing to show.
+			if (batch.Brief == null)
+				return;
 
-			Shell.QueueUI(() =>
+			Env.Platform.InvokeOnMainThread(() =>
 			{
-				Shell.Instance.ViewDescriptionBatch(batch);
+				Env.Platform.ShowInBrowser(Env.Url_ESPBrief, batch.Brief.ESPID);
 			});
 		}
 
@@ -241,23 +248,14 @@ namespace EldaTro.Shared
             Batch batch = batches[0];
 
             // An unknown param does nothing. The cases must match the exact strings the caller
-            // sends, including "WoodPress".
+            // sends.
             switch (param)
             {
                 case "ESP":
-                    batch.SelectedFilesOnESPSite();
+                    Env.Platform.ShowInBrowser(Env.Url_ESPAppBatch, App.CUR.Options.MapESPSITE, batch.ESPID);
                     break;
                 case "IST":
-                    batch.SelectedFilesOnISTSite();
-                    break;
-				case "GTY":
-					batch.SelectedFilesOnGTYSite();
-					break;
-				case "WoodPress":
-                    batch.ViewInWordpressCatalog();
-                    break;
-                case "PortfolioLink":
-                    batch.GoToPortfolioWebsite();
+                    Env.Platform.ShowInBrowser(Env.Url_IStockUploads);
                     break;
             }
         }
@@ -269,34 +267,26 @@ namespace EldaTro.Shared
 		{
 			StringBuilder sb = new();
 
-			// With more than one batch, one column is written per visible grid column, so
-			// dataGridVM must not be null here. A single batch writes just its filename.
-			if (batches.Count > 1)
-				dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{Batch.PropertyByName(c.Key)};"));
-			else
-				sb.Append("Batch;");
+			// Each row holds the batch name and the file name.
+			sb.Append("Batch;");
 
 			// Rows are separated by semicolons and CRLF, with one row for each asset.
 			sb.Append($"{Loc.Localize("Filename", "Filename")}\r\n");
 
 			foreach (Batch batch in batches)
 			{
-				foreach (Asset asset in batch.GetAssets())
+				foreach (Asset asset in batch.Assets)
 				{
-					if (batches.Count > 1)
-						dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{batch.PropertyOf(Batch.PropertyByName(c.Key))?.ToString().Trim()};"));
-					else
-						sb.Append($"{batch.Filename};");
+					sb.Append($"{batch.Name};");
 
-					sb.Append($"{asset.Filename}\r\n");
+					sb.Append($"{System.IO.Path.GetFileName(asset.FileOrigPath)}\r\n");
 				}
 			}
 
-			// Clipboard failures are ignored, and no copied message is shown when one happens.
+			// Clipboard failures are ignored.
 			try
 			{
-				ClipboardSupport.SetText(sb.ToString());
-				Shell.Instance.ShowCopiedMessage();
+				Env.Platform.StoreToClipboard(sb.ToString());
 			}
 			catch (Exception ex)
 			{
@@ -309,13 +299,12 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static void ExecExport(IList<Batch> batches)
 		{
-			// An empty selection exports every batch.
+			// An empty selection passes no items, so every batch is exported.
 			var filter = batches.Count > 0 ?
 				batches :
-				BatchDB.GetAll();
+				null;
 
-			NoImage_CSVExportClass csvExp = new NoImage_CSVExportClass(BatchDB.PROP_NAMES, filter);
-            csvExp.Export();
+            Env.Platform.DoExport(ExportType.Batch, filter);
 		}
 	}
 
@@ -328,13 +317,10 @@ namespace EldaTro.Shared
 		/// Selectable columns for filtering
 		/// </summary>
 		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
-			ColumnID.ID,
-			ColumnID.Name,
-			ColumnID.Status,
-			ColumnID.Type,
-			ColumnID.Enhanced,
-			ColumnID.MRID,
-			ColumnID.ReleaseExpiry,
+			ColumnID.Release_ESPID,
+			ColumnID.Release_Name,
+			ColumnID.Release_Type,
+			ColumnID.Release_Enhanced,
 		};
 
 		/// <summary>
@@ -379,7 +365,7 @@ namespace EldaTro.Shared
 
 			Release release = releases[0];
 
-			Shell.Instance.OpenMetadataModelRelease(release);
+			Env.Platform.DoRelease(release);
 		}
 
 		/// <summary>
@@ -398,32 +384,21 @@ namespace EldaTro.Shared
 		{
 			StringBuilder sb = new();
 
-			// With more than one release, dataGridVM is needed and must not be null; a single
-			// release writes only its model name.
-			if (releases.Count > 1)
-				dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{Release.PropertyByName(c.Key)};"));
-			else
-				sb.Append("Model;");
+			// Each row holds the release's model name and its file name.
+			sb.Append("Model;");
 
 			sb.Append($"{Loc.Localize("Filename", "Filename")}\r\n");
 
 			foreach (Release release in releases)
 			{
-				foreach (Asset asset in release.GetAssets())
-				{
-					if (releases.Count > 1)
-						dataGridVM.ColumnVisibility.ToList().ForEach(c => sb.Append($"{release.PropertyOf(Release.PropertyByName(c.Key))?.ToString().Trim()};"));
-					else
-						sb.Append($"{release.Modelname};");
+				sb.Append($"{release.Name};");
 
-					sb.Append($"{asset.Filename}\r\n");
-				}
+				sb.Append($"{release.FileName}\r\n");
 			}
 
 			try
 			{
-				ClipboardSupport.SetText(sb.ToString());
-				Shell.Instance.ShowCopiedMessage();
+				Env.Platform.StoreToClipboard(sb.ToString());
 			}
 			catch (Exception ex)
 			{
@@ -436,13 +411,12 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static void ExecExport(IList<Release> releases)
 		{
-			// An empty selection exports every release.
+			// An empty selection passes no items, so every release is exported.
 			var filter = releases.Count > 0 ?
 				releases :
-				ReleaseDB.GetAll();
+				null;
 
-			NoImage_CSVExportClass csvExp = new NoImage_CSVExportClass(ReleaseDB.PROP_NAMES, filter);
-            csvExp.Export();
+            Env.Platform.DoExport(ExportType.Release, filter);
         }
     }
 
@@ -455,18 +429,10 @@ namespace EldaTro.Shared
 		/// Selectable columns for filtering
 		/// </summary>
 		public static IEnumerable<ColumnID?> PossibleColumns { get; } = new ColumnID?[] {
-			ColumnID.Website,
-			ColumnID.Timestamp,
-			ColumnID.Action,
-			ColumnID.Description,
-			ColumnID.Items,
-			ColumnID.Status,
-			ColumnID.Notes,
-			ColumnID.BatchName,
-			ColumnID.SourcePath,
-			ColumnID.Uploaded,
-			ColumnID.Result,
-			ColumnID.ErrorReason
+			ColumnID.History_StartedAt,
+			ColumnID.History_Action,
+			ColumnID.History_BatchName,
+			ColumnID.History_Result
 		};
 
 		/// <summary>
@@ -496,14 +462,13 @@ namespace EldaTro.Shared
 		{
 			StringBuilder sb = new();
 
-			// No separator is added between items, so each item's notes run straight into the next
-			// item's website.
-			historyItems.ToList().ForEach(h => sb.Append($"{h.PropertyOf(HistoryItem.PropertyByName("Website"))?.ToString().Trim()} API Call: \r\n\r\n{h.PropertyOf(HistoryItem.PropertyByName("Notes"))?.ToString().Trim()}"));
+			// No separator is added between items, so each item's result runs straight into the
+			// next item's action.
+			historyItems.ToList().ForEach(h => sb.Append($"{h.Action?.Trim()} API Call: \r\n\r\n{h.Result?.Trim()}"));
 
 			try
 			{
-				ClipboardSupport.SetText(sb.ToString());
-				Shell.Instance.ShowCopiedMessage();
+				Env.Platform.StoreToClipboard(sb.ToString());
 			}
 			catch (Exception ex)
 			{

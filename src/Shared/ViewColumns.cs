@@ -24,22 +24,13 @@ namespace EldaTro.Shared
                 if (ColumnDef == null)
                     return false;
 
-                // 'PreviewSearchPriority' should not come into effect in search screen.
-                if (ColumnDefID == ColumnID.PreviewSearchPriority)
-                    return false;
-
                 // Only these value types can be compared for sorting; images and other column
                 // types are never sorted, whatever SortIdx holds.
-                if (ColumnDef.Type == ColumnType.Text ||
+                if (ColumnDef.Type == ColumnType.String ||
                     ColumnDef.Type == ColumnType.Int ||
-                    ColumnDef.Type == ColumnType.IntFromX ||
                     ColumnDef.Type == ColumnType.Decimal ||
-                    ColumnDef.Type == ColumnType.DateTime ||
-                    ColumnDef.Type == ColumnType.Enum ||
-                    ColumnDef.Type == ColumnType.Enhanced)
-                    return true;
-
-                if (ColumnDefID == ColumnID.ContentLanguage)
+                    ColumnDef.Type == ColumnType.Date ||
+                    ColumnDef.Type == ColumnType.DateTime)
                     return true;
 
                 return false;
@@ -62,7 +53,7 @@ namespace EldaTro.Shared
         /// </summary>
         public bool NeedsEditMode => ColumnDef.NeedsEditMode;
         public bool CanBeRemoved => ColumnDef.CanBeRemoved;
-        public string SmartProperty => ColumnDef.SmartProperty;
+        public string SmartProperty => ColumnDef.Property;
 
         public ViewColumn()
         {
@@ -231,15 +222,11 @@ namespace EldaTro.Shared
             if (Count == 0)
             {
                 // The preview sorts ascending (index 0) and the asset ID descending (index 1).
-                Add(new ViewColumn(ColumnID.PreviewImage, 0) { Width = 200 });
-                Add(new ViewColumn(ColumnID.AssetID, 1) { Width = 70 });
-                Add(new ViewColumn(ColumnID.ImageTitle, -1) { Width = 350 });
-                Add(new ViewColumn(ColumnID.Keywords, -1) { Width = 150 });
-                Add(new ViewColumn(ColumnID.ActualPrice, -1) { Width = 75 });
-                Add(new ViewColumn(ColumnID.OrientationCaption, -1) { Width = 80 });
-                Add(new ViewColumn(ColumnID.EditorialCategories, -1) { Width = 150 });
-                Add(new ViewColumn(ColumnID.CountryRegionFilterCaption, -1) { Width = 150 });
-                Add(new ViewColumn(ColumnID.MediaDate, -1) { Width = 150 });
+                Add(new ViewColumn(ColumnID.Asset_Thumb, 0) { Width = 200 });
+                Add(new ViewColumn(ColumnID.Asset_ESPID, 1) { Width = 70 });
+                Add(new ViewColumn(ColumnID.Asset_Title, -1) { Width = 350 });
+                Add(new ViewColumn(ColumnID.Asset_ShootCountry, -1) { Width = 150 });
+                Add(new ViewColumn(ColumnID.Asset_ShootDate, -1) { Width = 150 });
             }
         }
 

@@ -102,7 +102,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Rebuilds only when no section exists; Undefined is skipped so it never gets a section.
+        /// Rebuilds only when no section exists; Unknown is skipped so it never gets a section.
         /// </summary>
         public void AdaptToGTY()
         {
@@ -112,7 +112,7 @@ namespace EldaTro.Shared
 
                 foreach (ViewSectionID secID in Enum.GetValues(typeof(ViewSectionID)))
                 {
-                    if (secID > ViewSectionID.Undefined)
+                    if (secID > ViewSectionID.Unknown)
                     {
                         var section = new ViewSection(secID);
                         Sections.Add(secID, section);
@@ -122,20 +122,18 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Repairs loaded sections: fills missing preview size arrays and, for Search only, resets
-        /// all preview sizes to the defaults and matches the preview column widths to them.
+        /// Repairs loaded sections: fills missing preview size arrays.
         /// </summary>
         protected void LoadDefaultsWhereNeeded()
         {
             ViewSection sec;
-            ViewSetting gridViewSetting;
 
             var sizes = Enum.GetValues(typeof(PreviewSizeID));
             int previewSizesLength = sizes.Length;
 
             foreach (var secID in Sections.Keys)
             {
-                if (secID == ViewSectionID.Undefined)
+                if (secID == ViewSectionID.Unknown)
                     continue;
 
                 // Keys come from the same dictionary, so this lookup only fails if the dictionary
@@ -147,48 +145,6 @@ namespace EldaTro.Shared
                 // not empty is kept as it is.
                 if (sec.PreviewSizes == null || sec.PreviewSizes.Length == 0)
                     sec.PreviewSizes = new int[previewSizesLength];
-
-                if (secID == ViewSectionID.Search)
-                {
-                    sec.PreviewSizes[(int)PreviewSizeID.Small] = AssetImage.PreviewSizeSmallDefault;
-                    sec.PreviewSizes[(int)PreviewSizeID.Medium] = AssetImage.PreviewSizeMediumDefault;
-                    sec.PreviewSizes[(int)PreviewSizeID.Large] = AssetImage.PreviewSizeLargeDefault;
-                    sec.PreviewSizes[(int)PreviewSizeID.XLarge] = AssetImage.PreviewSizeXLargeDefault;
-                    sec.PreviewSizes[(int)PreviewSizeID.XXLarge] = AssetImage.PreviewSizeXXLargeDefault;
-
-                    if (sec.ViewSettings != null)
-                    {
-                        for (int i = 0; i < sec.ViewSettings.Count; i++)
-                        {
-                            gridViewSetting = sec.ViewSettings.Settings[i];
-
-                            for (int j = 0; j < gridViewSetting.ViewColumns.Count; j++)
-                            {
-                                var vc = gridViewSetting.ViewColumns.Columns[j];
-                                switch (vc.ColumnDefID)
-                                {
-                                    // Plain PreviewImage takes the Small width, the same as
-                                    // PreviewImageSmall; other columns keep their stored widths.
-                                    case ColumnID.PreviewImage:
-                                        vc.Width = sec.PreviewSizes[(int)PreviewSizeID.Small];
-                                        break;
-
-                                    case ColumnID.PreviewImageSmall:
-                                        vc.Width = sec.PreviewSizes[(int)PreviewSizeID.Small];
-                                        break;
-
-                                    case ColumnID.PreviewImageMedium:
-                                        vc.Width = sec.PreviewSizes[(int)PreviewSizeID.Medium];
-                                        break;
-
-                                    case ColumnID.PreviewImageLarge:
-                                        vc.Width = sec.PreviewSizes[(int)PreviewSizeID.Large];
-                                        break;
-                                }
-                            }
-                        }
-                    }
-                }
             }
         }
 

@@ -150,6 +150,7 @@ namespace AppKit
 
         public NSAppearance Appearance { get; set; }
         public NSColor BackgroundColor { get; set; }
+        public string Title { get; set; } = "";
         public NSWindowTitleVisibility WindowTitleVisibility { get; set; }
         public CGSize MinSize { get; set; }
         public bool IsVisible { get; private set; }
@@ -290,6 +291,7 @@ namespace AppKit
         public static NSColor PlaceholderText => new NSColor("placeholderTextColor", 0, 0, 0, 0.25);
         public static NSColor SelectedTextBackground => new NSColor("selectedTextBackgroundColor", 179 / 255.0, 215 / 255.0, 1);
         public static NSColor AlternateSelectedControl => new NSColor("alternateSelectedControlColor", 0, 99 / 255.0, 225 / 255.0);
+        public static NSColor SelectedControl => new NSColor("selectedControlColor", 179 / 255.0, 215 / 255.0, 1);
     }
 
     public class NSParagraphStyle : NSObject
