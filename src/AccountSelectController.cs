@@ -1,11 +1,18 @@
+using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
+using EldaTro.Shared;
 
 namespace EldaTro
 {
 	public partial class AccountSelectController : NSWindowController
 	{
+		/// <summary>
+		/// The dialog's view model; at startup unless the caller says otherwise.
+		/// </summary>
+		public readonly AccountSelectVM VM = new AccountSelectVM { Mode = AccountSelectMode.SelectAtStartup };
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void ShowWindow(NSObject sender)
 		{
@@ -16,13 +23,24 @@ namespace EldaTro
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void WindowDidLoad()
 		{
-			// Load adds nothing yet; the eight account buttons are left as the designer set them.
+			// The eight account buttons and the dialog's controls are bound to the view model.
 			base.WindowDidLoad();
+			VM.accountButtons = new List<IButtonVM> {
+				new ButtonVM(account0), new ButtonVM(account1), new ButtonVM(account2), new ButtonVM(account3),
+				new ButtonVM(account4), new ButtonVM(account5), new ButtonVM(account6), new ButtonVM(account7),
+			};
+			VM.addAccount = new ButtonVM(addAccount);
+			VM.restart = new ButtonVM(restart);
+			VM.showAtStartup = new CheckBoxVM(showAtStartup);
+			VM.accountsBox = new BoxVM(accountsBox);
+			VM.Done += Close;
+			VM.Load();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void RefreshAccounts()
 		{
+			VM.ModelToView();
 		}
 	}
 }

@@ -971,7 +971,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAccountSelect()
         {
+            AccountSelectController = new AccountSelectController();
+            AccountSelectController.ShowWindow(AccountSelectController);
         }
+
+        /// <summary>
+        /// The account dialog's controller, once DoAccountSelect made it.
+        /// </summary>
+        public AccountSelectController AccountSelectController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoPaste(Asset sourceAsset, IList<Asset> targetAssets)

@@ -328,6 +328,7 @@ namespace EldaTro
 			Env.Platform = MacPlatform.Default;
 			App.Start();
 			InitRuntime();
+			Macros.Init();
 		}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
@@ -335,6 +336,11 @@ namespace EldaTro
 		{
 			MacPlatform.Default.DoMainWindow();
 			LocalizeMenu();
+			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
+			// Periodic work hops to the main thread: the backup check.
+			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
+			if (App.CUR.Options.ShowAccountSelectAtStartup)
+				MacPlatform.Default.DoAccountSelect();
 			System.Threading.Tasks.Task.Run(RegStartup);
 		}
 
@@ -361,6 +367,7 @@ namespace EldaTro
         public override void WillTerminate (NSNotification notification)
         {
 			Timer?.Dispose();
+			Macros.CancelAll();
 			MacPlatform.Default.MainWindowController?.Close();
 			App.Stop();
         }

@@ -666,7 +666,7 @@ namespace EldaTro.Shared
 		protected override string NameForFile
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => "Admin";
 		}
 
 

@@ -1,29 +1,67 @@
+using System.Collections.Generic;
+using System.IO;
+
 namespace EldaTro.Shared
 {
 	/// <summary>
-	/// The running program's data: the root objects the core and the user interface share.
-	/// App.CUR is the current one; App.VM names the same object.
+	/// The running program's data: the root objects the core and the user interface share, loaded
+	/// from the active account's "dbs" folder at start and saved at quit. App.CUR is the current
+	/// one; App.VM names the same object.
 	/// </summary>
 	public class App
 	{
 		public static App CUR;
 		public static App VM => CUR;
 
+		/// <summary>
+		/// The name of the account folder a new installation starts with.
+		/// </summary>
+		public static readonly string FirstAccountDirName = AccountSelectVM.AccountDirName(0);
+
 		public Options Options;
+		public Terms Terms;
 		public Admin Admin;
-		public Assets Assets;
+		public Refs Refs;
+		public Tags Tags;
 		public Batches Batches;
-		public Briefs Briefs;
+		public Releases Releases;
 		public Reviews Reviews;
+		public Reasons Reasons;
+		public Boards Boards;
+		public Briefs Briefs;
+		public Sales Sales;
+		public Rewards Rewards;
+		public Activities Activities;
+		public Assets Assets;
 		public Statements Statements;
+
+		public readonly Backup Backup = new Backup();
 
 		/// <summary>
 		/// The language the user interface shows text in: the user's own.
 		/// </summary>
 		public static Language Language;
 
+		public System.DateTime NowUTC => System.DateTime.UtcNow;
+
 		/// <summary>
-		/// Called once at start, before the main window is shown.
+		/// The folder of the account with the given folder name.
+		/// </summary>
+		public static string AccountPath(string accountDirName) => Path.Combine(Env.RootPath, accountDirName);
+
+		/// <summary>
+		/// The active account's database folder.
+		/// </summary>
+		public string DbsPath => Path.Combine(AccountPath(Env.AccountDirName), "dbs");
+
+		/// <summary>
+		/// Every root object kept in the account's database folder, in load order.
+		/// </summary>
+		public IEnumerable<PersistableRootObject> Roots => new PersistableRootObject[] { Admin, Refs, Terms, Tags, Batches, Releases, Reviews, Reasons, Boards, Briefs, Sales, Rewards, Activities, Assets, Statements };
+
+		/// <summary>
+		/// Called once at start, before the main window is shown: reads the settings, then the
+		/// active account's catalogue.
 		/// </summary>
 		public static void Start()
 		{
@@ -31,12 +69,91 @@ namespace EldaTro.Shared
 			Language = new Language(0, culture.Name, culture.EnglishName);
 			CUR = new App();
 			CUR.Options = new Options();
-			CUR.Admin = new Admin();
-			CUR.Assets = new Assets();
-			CUR.Batches = new Batches();
-			CUR.Briefs = new Briefs();
-			CUR.Reviews = new Reviews();
-			CUR.Statements = new Statements();
+			CUR.Options.UnpersistFromFile();
+			if (string.IsNullOrEmpty(CUR.Options.ActiveAccountDirName))
+			{
+				CUR.Options.ActiveAccountDirName = FirstAccountDirName;
+				CUR.Options.Persist();
+			}
+			CUR.LoadAccount();
+		}
+
+		/// <summary>
+		/// Reads the active account's root objects from its database folder; on the account's
+		/// first run the folder and its files are created.
+		/// </summary>
+		public void LoadAccount()
+		{
+			Env.AccountDirName = Options.SafeActiveAccountDirName;
+			PersistableRootObject.DatabaseFolder = DbsPath;
+			bool firstRun = !Directory.Exists(DbsPath);
+			Directory.CreateDirectory(DbsPath);
+
+			Admin = new Admin();
+			Refs = new Refs();
+			Terms = new Terms();
+			Tags = new Tags();
+			Batches = new Batches();
+			Releases = new Releases();
+			Reviews = new Reviews();
+			Reasons = new Reasons();
+			Boards = new Boards();
+			Briefs = new Briefs();
+			Sales = new Sales();
+			Rewards = new Rewards();
+			Activities = new Activities();
+			Assets = new Assets();
+			Statements = new Statements();
+			foreach (var root in Roots)
+			{
+				root.UnpersistFromFile();
+				if (firstRun)
+					root.Persist();
+			}
+		}
+
+		/// <summary>
+		/// Saves the settings and every root object with changes not yet on disk.
+		/// </summary>
+		public void Save()
+		{
+			Options.Persist();
+			foreach (var root in Roots)
+				root.PersistIfDirty();
+		}
+
+		/// <summary>
+		/// Saves the current account, makes the account with the given folder name the active one
+		/// and loads its catalogue.
+		/// </summary>
+		public void SwitchAccount(string accountDirName)
+		{
+			Save();
+			Options.ActiveAccountDirName = accountDirName;
+			Options.Persist();
+			LoadAccount();
+		}
+
+		/// <summary>
+		/// Reads the Admin of another account without making that account the active one.
+		/// </summary>
+		public static Admin ReadAdmin(string accountDirName)
+		{
+			lock (typeof(PersistableRootObject))
+			{
+				string active = PersistableRootObject.DatabaseFolder;
+				try
+				{
+					PersistableRootObject.DatabaseFolder = Path.Combine(AccountPath(accountDirName), "dbs");
+					var admin = new Admin();
+					admin.UnpersistFromFile();
+					return admin;
+				}
+				finally
+				{
+					PersistableRootObject.DatabaseFolder = active;
+				}
+			}
 		}
 
 		/// <summary>
@@ -44,6 +161,7 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static void Stop()
 		{
+			CUR?.Save();
 		}
 	}
 }

@@ -1,5 +1,9 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Globalization;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 using System.Net.Http;
 
 namespace EldaTro.Shared
@@ -13,6 +17,10 @@ namespace EldaTro.Shared
 		private const string BackupDirFormat = "yyyyMMdd-HHmm";
 		private const int MaxBackupCount = 7;
 		private const int MaxBackupAgeInDays = 30;
+		/// <summary>
+		/// After an attempt, the next one waits this long.
+		/// </summary>
+		private static readonly TimeSpan AttemptInterval = TimeSpan.FromHours(1);
 
 		/// <summary>
 		/// Next attempt to make a backup.
@@ -29,16 +37,19 @@ namespace EldaTro.Shared
 	    {
 	    }
 
+	    /// <summary>
+	    /// The active account's backups folder, beside its dbs folder.
+	    /// </summary>
 	    private string BackupPath
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get => Path.Combine(App.AccountPath(Env.AccountDirName), "backups");
 	    }
 
 	    private string DbsPath
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get => App.CUR.DbsPath;
 	    }
 
 	    /// <summary>
@@ -54,13 +65,64 @@ namespace EldaTro.Shared
 		    // UTC clock.
 		    if (NextAttemptAt < now)
 		    {
-				ExecBackup(now);
+				NextAttemptAt = now + AttemptInterval;
+				App.CUR.Save();
+				// Unchanged dbs files need no new backup.
+				if (DbsFilesHash() != LastDbsFilesHash)
+					ExecBackup(now);
 			}
 	    }
 
+	    /// <summary>
+	    /// Copies the dbs folder into a backup folder named after the time, then keeps at most
+	    /// MaxBackupCount backups, none older than MaxBackupAgeInDays.
+	    /// </summary>
 	    [MethodImpl(MethodImplOptions.NoInlining)]
-	    private void ExecBackup (DateTime now)
+	    public void ExecBackup (DateTime now)
 	    {
+			App.CUR.Save();
+			string target = Path.Combine(BackupPath, now.ToString(BackupDirFormat, CultureInfo.InvariantCulture));
+			CopyFolder(DbsPath, target);
+			LastDbsFilesHash = DbsFilesHash();
+
+			var backups = Directory.GetDirectories(BackupPath)
+				.Select(dir => (dir, at: DateTime.TryParseExact(Path.GetFileName(dir), BackupDirFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime at) ? at : (DateTime?)null))
+				.Where(b => b.at.HasValue)
+				.OrderByDescending(b => b.at.Value)
+				.ToList();
+			for (int i = 0; i < backups.Count; i++)
+			{
+				if (i >= MaxBackupCount || backups[i].at.Value < now.AddDays(-MaxBackupAgeInDays))
+					Directory.Delete(backups[i].dir, true);
+			}
+	    }
+
+	    private static void CopyFolder (string source, string target)
+	    {
+			Directory.CreateDirectory(target);
+			foreach (string file in Directory.GetFiles(source))
+				File.Copy(file, Path.Combine(target, Path.GetFileName(file)), true);
+			foreach (string dir in Directory.GetDirectories(source))
+				CopyFolder(dir, Path.Combine(target, Path.GetFileName(dir)));
+	    }
+
+	    /// <summary>
+	    /// The md5 hashes of the dbs files, with their names, folded into one number.
+	    /// </summary>
+	    private decimal DbsFilesHash ()
+	    {
+			var combined = new byte[16];
+			using (var md5 = MD5.Create())
+			{
+				foreach (string file in Directory.GetFiles(DbsPath, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+				{
+					byte[] name = md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(Path.GetRelativePath(DbsPath, file)));
+					byte[] content = md5.ComputeHash(File.ReadAllBytes(file));
+					for (int i = 0; i < 16; i++)
+						combined[i] = (byte)((combined[i] * 31) ^ name[i] ^ content[i]);
+				}
+			}
+			return new decimal(BitConverter.ToInt32(combined, 0), BitConverter.ToInt32(combined, 4), BitConverter.ToInt32(combined, 8), false, 0);
 	    }
 	}
 }

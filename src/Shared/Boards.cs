@@ -12,11 +12,13 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Add(Board board)
         {
+            base.Add(board);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Remove(Board board)
         {
+            base.Remove(board);
         }
 
         /// <summary>
@@ -27,7 +29,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 4004;
+                return PersistID_Boards;
             }
         }
 

@@ -91,5 +91,24 @@ namespace EldaTro.Shared
         {
             writer.Write(country.Index);
         }
+
+        /// <summary>
+        /// Reads what PersistData wrote into a table already rebuilt in the same order: each
+        /// stored position must name an entry of this table at that same position, so a table
+        /// saved with entries this one lacks fails the read. Entries added since are kept.
+        /// </summary>
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            int count = reader.ReadInt32();
+            if (count < 0)
+                return false;
+            for (int ii = 0; ii < count; ++ii)
+            {
+                int index = reader.ReadInt32();
+                if (index != ii || index >= this.Count)
+                    return false;
+            }
+            return true;
+        }
     }
 }

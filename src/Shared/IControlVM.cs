@@ -5,5 +5,7 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IControlVM
 	{
+		bool Visible { set; }
+		bool Enabled { set; }
 	}
 }

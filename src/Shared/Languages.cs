@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 
 namespace EldaTro.Shared
 {
@@ -19,5 +20,34 @@ namespace EldaTro.Shared
         public Dictionary<string, Language> Index;
 
         public Languages() : base() { }
+
+        /// <summary>
+        /// Like Countries, only each language's Index is written (an int count, then one int per
+        /// language), so a reader rebuilds the list and must fill it in the same order.
+        /// </summary>
+        public void Persist(BinaryWriter writer)
+        {
+            writer.Write(this.Count);
+            foreach (var language in this)
+                writer.Write(language.Index);
+        }
+
+        /// <summary>
+        /// Reads what Persist wrote into a list already rebuilt in the same order; a stored Index
+        /// that is not an entry of this list at that same position fails the read.
+        /// </summary>
+        public bool Unpersist(BinaryReader reader, int persistID)
+        {
+            int count = reader.ReadInt32();
+            if (count < 0)
+                return false;
+            for (int ii = 0; ii < count; ++ii)
+            {
+                int index = reader.ReadInt32();
+                if (index != ii || index >= this.Count)
+                    return false;
+            }
+            return true;
+        }
     }
 }

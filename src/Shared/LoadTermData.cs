@@ -1,4 +1,3 @@
-using EldaTro.Backend;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,14 +25,20 @@ namespace EldaTro.Shared
 
     public class Macro_LoadTermData : Macro
     {
+        /// <summary>
+        /// Per language, the ids of the terms whose data is missing here.
+        /// </summary>
+        protected Dictionary<string, List<int>> MissingTerms = new Dictionary<string, List<int>>();
+
         public async void Load()
         {
-            await this.WaitForStartup();
             this.DoAsync(async () => {
-                // Everything below is nonblocking
-                await TermColorCache.RestoreAsync().ConfigureAwait(false);
-                await BlacklistCache.RestoreAsync().ConfigureAwait(false);
-                await TagCache.RestoreAsync().ConfigureAwait(false);
+                // Restores the terms and their data from file; a failed read leaves them empty.
+                if (App.CUR == null)
+                    return;
+                var terms = App.CUR.Terms ?? new Terms();
+                terms.UnpersistFromFile();
+                App.CUR.Terms = terms;
             });
         }
 
@@ -42,12 +47,12 @@ namespace EldaTro.Shared
             this.DoAsync(async () =>
             {
                 try {
-                    var missingTermLanguages = (string[])TermCache.MissingTerms.Keys.ToArray().Clone();
+                    var missingTermLanguages = (string[])this.MissingTerms.Keys.ToArray().Clone();
                     var keywords = new MissingTerms();
                     foreach (string language in missingTermLanguages)
                     {
-                        var missingTerms = TermCache.MissingTerms[language];
-                        IEnumerable<int> missingTermIDs = (IEnumerable<int>)missingTerms.Clone();
+                        var missingTerms = this.MissingTerms[language];
+                        IEnumerable<int> missingTermIDs = missingTerms.ToList();
                         keywords.TagLanguage = language;
                         keywords.TotalTermCount = missingTerms.Count;
                         for (int i = 0; i < missingTerms.Count; i += 1000)
@@ -55,25 +60,19 @@ namespace EldaTro.Shared
                             var remainingTermIDs = missingTermIDs.Take(1000);
                             missingTermIDs = missingTermIDs.Skip(1000);
                             keywords.IDs = remainingTermIDs.Select(id => new MissingTerm() { id = id }).ToList();
-                            await RemoteRequestPool.Instance.ReqRequestPost<ESP_TagsResponse>(keywords).ConfigureAwait(false);
+                            // Sending the chunk to the portal's term service is not wired yet.
 
                         }
-                        lock (TermCache.MissingTerms)
+                        lock (this.MissingTerms)
                         {
-                            TermCache.MissingTerms.Remove(language);
+                            this.MissingTerms.Remove(language);
                         }
                     }
-
-                    // These will have been obsoleted by new tags
-                    this.BeginDoAfter(500, () =>
-                    {
-                        Shared.OnAssetSelectionChanged();
-                    });
                 } catch (Exception ex) {
-                    Log.WriteError("SendMissingTermData", $"Exception: {ex.ToString ()}");
+                    Global.ReportError($"SendMissingTermData: Exception: {ex.ToString ()}");
                     return;
                 }
-            }, "SendMissingTermData");
+            });
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 
 namespace EldaTro.Shared
@@ -31,18 +32,100 @@ namespace EldaTro.Shared
 		/// must be escaped.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	public void ReportAction (string format, params object[] args) { }
+	public void ReportAction (string format, params object[] args) { ActionChanged?.Invoke(args == null || args.Length == 0 ? format : string.Format(format, args)); }
 
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	public void Cancel () { }
+	public void Cancel () { Cancellation?.Cancel(); }
 
-		public bool Running { [MethodImpl (MethodImplOptions.NoInlining)] 
-	set { } }
+		public bool Running { get => _Running; [MethodImpl (MethodImplOptions.NoInlining)] 
+	set { if (_Running == value) return; _Running = value; StatusChanged?.Invoke(value); } }
 		public int Progress
-		{ [MethodImpl (MethodImplOptions.NoInlining)] 
-	set { } }
+		{ get => _Progress; [MethodImpl (MethodImplOptions.NoInlining)] 
+	set { _Progress = value; Progressed?.Invoke(value); } }
+
+		/// <summary>
+		/// The job's name, as its subclass passes it.
+		/// </summary>
+		public string Name { get; }
+
+		/// <summary>
+		/// Set while one run holds the job; see Lock.
+		/// </summary>
+		int _Locked;
+
+		/// <summary>
+		/// True while the job runs or holds its lock.
+		/// </summary>
+		public bool IsBusy => _Running || _Locked != 0;
+
+		/// <summary>
+		/// Takes the job for one run: false when another run holds it. A run that got the lock must
+		/// call Unlock when it ends.
+		/// </summary>
+		protected bool Lock ()
+		{
+			if (Interlocked.CompareExchange(ref _Locked, 1, 0) != 0)
+				return false;
+			Cancellation = new CancellationTokenSource();
+			Running = true;
+			return true;
+		}
+
+		protected void Unlock ()
+		{
+			Running = false;
+			Interlocked.Exchange(ref _Locked, 0);
+		}
+
+		/// <summary>
+		/// Runs the work in the background as one run of the job: locked, reported as running, and
+		/// with its failure reported rather than thrown. Returns at once; nothing runs when the job
+		/// is busy.
+		/// </summary>
+		protected void DoAsync (Func<Task> work)
+		{
+			if (!Lock())
+				return;
+			Task.Run(async () =>
+			{
+				try
+				{
+					await work();
+				}
+				catch (Exception e)
+				{
+					Global.ReportError(Name + ": " + e.Message);
+				}
+				finally
+				{
+					Unlock();
+				}
+			});
+		}
+
+		/// <summary>
+		/// Runs the action on the main thread, after the caller returns.
+		/// </summary>
+		protected void BeginDo (Action action)
+		{
+			if (Env.Platform != null)
+				Env.Platform.InvokeOnMainThread(action);
+			else
+				action();
+		}
+
+		protected void ReportProgress (string action) => ReportAction(action);
+
+		protected void ReportProgress (int value) => Progress = value;
+
+		/// <summary>
+		/// True once Cancel was called for the current run.
+		/// </summary>
+		protected bool IsCancelled => Cancellation?.IsCancellationRequested ?? false;
 
 		[MethodImpl (MethodImplOptions.NoInlining)] 
 	protected Macro () { }
+
+		protected Macro (string name) { Name = name; }
 	}
 }

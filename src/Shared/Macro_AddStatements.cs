@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
+using System.Security.Cryptography;
 
 namespace EldaTro.Shared
 	{
@@ -32,97 +33,41 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private async Task<bool> ImportSingle( string path )
 			{
-			DataManager dm = Session.Data;
-			HistoryItem batchItem = dm.History.Recall(path);
-			// Supplies the output column order used when the batch file is rewritten.
-			TSV_SaleHeader header = new TSV_SaleHeader(Session.FileSettings.ColumnCount);
-
-			//First we need to build a new Statement record out of this TSV file.  We may also encounter additional
-			//Statement and Sale records we need to add, if this TSV has additional dates or keywords or suppliers
+			//First we need to build new Statement records out of this TSV file.  A TSV may hold more than one
+			//Statement (one per contract and royalty month), each with the Sale records of its rows
 			StatementInfo statementInfo = null;
 
-			statementInfo = await this.ParseTSV_1(path);
+			byte[] fileHash;
 
-			// The upload starts before the progress message so both run together; PurchaseID is
-			// only known after it returns.
-			ConfiguredTaskAwaitable<bool> awaiter = Session.DataSource.UploadStatements(statementInfo.Entries).ConfigureAwait(false);
+			// A file that can't be read or parsed is a failure, which stops the import.
+			try
+				{
+				statementInfo = await this.ParseTSV_1(path);
 
-			this.ReportProgress("Uploading Statements...");
-
-			bool success = await awaiter;
-			if (!success)
+				using ( FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read) )
+					fileHash = MD5.HashData(stream);
+				}
+			catch (Exception ex)
+				{
+				Global.ReportError("Failed to import statement file " + path + ": " + ex.Message);
 				return false;
+				}
+
+			this.ReportProgress("Importing Statements...");
 
 
-			//Then, we need to consolidate the Statment IDs and Sales from the responses of the statement uploads, writing the equivalent new Statement and Sale records to the Batch for this import, marking it as SavedToServer
-			using ( MemoryStream outputStream = new MemoryStream(10000) )
-				using ( StreamWriter writer = new StreamWriter(outputStream) )
-					{
-					// The original header is written first so the rewritten batch keeps its column
-					// layout.
-					writer.Write(statementInfo.HeaderLine); writer.Write('\n');
-
-					foreach ( StatementEntry entry in statementInfo.Entries.Values )
-						{
-						Statement statement = entry.Statement;
-						foreach ( Sale sale in entry.Sales )
-							{
-							// Sales are linked to the server-assigned PurchaseID, which does not
-							// exist before the upload.
-							sale.StatementID = statement.PurchaseID;
-
-							int[] saleColumnOrder = header.SaleColumns;
-							for (int i = 0; i < saleColumnOrder.Length; i++)
-								{
-								if (i > 0)
-									writer.Write('\t');
-
-								int column = saleColumnOrder[i];
-								// Columns that match no case are written as empty cells, so the
-								// column count stays aligned.
-								string cell = "";
-
-								switch ( column )
-									{
-									case TSV_SaleHeader.C_ASSETID :
-										cell = sale.AssetID.ToString();
-										break;
-									case TSV_SaleHeader.C_STATEMENTID :
-										cell = statement.PurchaseID.ToString();
-										break;
-									case TSV_SaleHeader.C_SALESIZE :
-										cell = sale.SalesSize.ToString();
-										break;
-									case TSV_SaleHeader.C_SUPPLIERFEE :
-										cell = FormatUtils.NumberString(sale.SupplierFee, FormatUtils.FORMAT_NUMBER_4_TO_4_FIXED);
-										break;
-									case TSV_SaleHeader.C_SUPPLIERCOST :
-										cell = FormatUtils.NumberString(sale.SupplierCost, FormatUtils.FORMAT_NUMBER_4_TO_4_FIXED);
-										break;
-									case TSV_SaleHeader.C_DMREVENUE :
-										cell = FormatUtils.NumberString(sale.EldaTroRevenue, FormatUtils.FORMAT_NUMBER_4_TO_4_FIXED);
-										break;
-									case TSV_SaleHeader.C_DMCOST :
-										cell = FormatUtils.NumberString(sale.EldaTroCost, FormatUtils.FORMAT_NUMBER_4_TO_4_FIXED);
-										break;
-									}
-
-								writer.Write(cell);
-								}
-
-							//Always close line with \n
-							writer.Write('\n');
-							}
-
-						}
-
-					writer.Flush();
-					// The batch contents are replaced with the rewritten lines before it is marked
-					// saved and historized.
-					batchItem.Contents = outputStream.ToArray();
-					batchItem.SavedToServer = true;
-					dm.Historize(true);
-					}
+			//Then, we need to complete each Statement from its Sales and add it to the statements
+			foreach ( StatementEntry entry in statementInfo.Entries.Values )
+				{
+				Statement statement = entry.Statement;
+				statement.FileOrigPath = path;
+				statement.FileHash = fileHash;
+				statement.AddedAt = DateTime.Now;
+				statement.ItemCount = entry.Sales.Count;
+				statement.Actual_GrossRoyalty = entry.Sales.Sum(sale => sale.GrossRoyalty);
+				statement.Actual_LicenseFee = entry.Sales.Sum(sale => sale.LicenseFee);
+				App.CUR.Statements.Add(statement);
+				}
 
 
 			return true;
@@ -134,9 +79,7 @@ namespace EldaTro.Shared
 		private async Task<StatementInfo> ParseTSV_1( string path )
 			{
 			StatementInfo statementInfo = new StatementInfo();
-
-			string mostRecentAssetHash = "";
-			Asset mostRecentAsset = null;
+			TSV_SaleHeader header = null;
 
 
 			using ( FileStream stream = new FileStream(path, FileMode.Open) )
@@ -147,7 +90,11 @@ namespace EldaTro.Shared
 					string line = await reader.ReadLineAsync().ConfigureAwait(false);
 
 					if ( line != null )
+						{
 						statementInfo.HeaderLine = line;
+						// Gives the column of each field name, for the rows below.
+						header = new TSV_SaleHeader(line);
+						}
 
 					while (line != null)
 						{
@@ -158,97 +105,103 @@ namespace EldaTro.Shared
 						if (String.IsNullOrWhiteSpace(line))
 							continue;
 
-						TSV_SaleHeader header = new TSV_SaleHeader(Session.FileSettings.ColumnCount);
-						TSVSale tsvSale = new TSVSale(line, header);
-						if (tsvSale.AssetRef == null || tsvSale.AssetRef.Trim() == "")
+						TSV_Sale tsvSale = new TSV_Sale(header, line);
+						if (tsvSale.AssetNumber == null || tsvSale.AssetNumber.Trim() == "")
 							{
-							// The exception is only constructed, not thrown, so the row is skipped
-							// and the import continues.
-							new MacroException("Asset Reference is missing.");
+							// The row is reported and skipped, and the import continues.
+							Global.ReportError("Asset Reference is missing.");
 							continue;
 							}
 
-						//Because assets are ordered, it is likely that this asset is the same as the one from the last sale, so
-						//we'll hang on to it and save the lookup
-						if ( mostRecentAssetHash != tsvSale.AssetHash )
+						//Now we need to get the statement entry.  Rows of the same contract and royalty month belong to the
+						//same Statement, wherever they are in the TSV
+						string statementKey = tsvSale.ContractID + "|" + tsvSale.RoyaltyMonth.ToString("yyyy-MM");
+						if ( !statementInfo.Entries.TryGetValue(statementKey, out StatementEntry statementEntry) )
 							{
-							mostRecentAssetHash = tsvSale.AssetHash;
-							// The cached lookup only refreshes when the hash changes, so unsorted
-							// input causes more lookups.
-							mostRecentAsset = Session.Data.Assets.FindByParentHash(mostRecentAssetHash);
-							if ( mostRecentAsset == null )
-								{
-								new MacroException("Asset doesn't exist for the supplied reference.");
-								// The hash was already updated, so later rows for the same missing
-								// asset bypass this check and reach the null asset.
-								continue;
-								}
+							statementEntry = new StatementEntry();
+							statementInfo.Entries[statementKey] = statementEntry;
 							}
-
-						//Go ahead and check the portfolio to make sure that the client actually OWNS this asset
-						if ( !Session.Data.Portfolio.Contains(mostRecentAssetHash) )
-							{
-							new MacroException($"Asset {tsvSale.AssetRef} not found in your portfolio.");
-							continue;
-							}
-
-						//Are we counting downloads?
-						int downloadCount = tsvSale.Downloads;
-						// A zero download count is counted as one sale, so every row contributes
-						// at least once.
-						if (downloadCount == 0)
-							downloadCount = 1;
-
-						//Now we need to get the statement entry.  This entry tells us what the "current" statement is if we are doing a grouping like
-						//"Daily", and what the current period is.  (Ex.  If we are importing May 1st "statements", we need to keep track of the statement
-						//ref that encompasses May 1st--in case we see another Sale for the Daily statement from May 1st in the same TSV import)
-						StatementEntry statementEntry = statementInfo.Entries.GetCreate(tsvSale.StatementHash);
 						if ( statementEntry.Statement == null )
 							{
-							statementEntry.Statement = new Statement();
-							statementEntry.Statement.StartDate = tsvSale.StartDate;
-							if ( tsvSale.EndDate == tsvSale.StartDate )
-								statementEntry.Statement.Snapshot = StatementSnapshot.Daily;
-
-							//End date will track the last statement we know, it will set the "cap" for the grouping (say Monthly)
-							statementEntry.Statement.EndDate = tsvSale.StartDate;
-
-							statementEntry.Statement.Reference = tsvSale.StatementRef;
+							// The statement-level columns hold the same values on every row, so the
+							// first row of a statement gives them.
+							Statement statement = new Statement();
+							statement.Period = tsvSale.RoyaltyMonth;
+							statement.ContactID = tsvSale.ContactID;
+							statement.ContractID = tsvSale.ContractID;
+							statement.ContractName = tsvSale.ContractName;
+							statement.RoyaltyPayDate = tsvSale.RoyaltyPayDate;
+							statement.ContributorsNetPayment = tsvSale.ContributorsNetPayment;
+							statement.Currency = tsvSale.Currency;
+							statement.CarryForwardNegativeEarnings = tsvSale.CarryForwardNegativeEarnings;
+							statement.CarryForwardNegativePrevious = tsvSale.CarryForwardNegativePrevious;
+							statement.ContributorsPercentage = tsvSale.ContributorsPercentage;
+							statement.ExchangeRate = tsvSale.ExchangeRate;
+							statement.NewAdvance = tsvSale.NewAdvance;
+							statement.OpeningBalance = tsvSale.OpeningBalance;
+							statement.US_ContributorsShare = tsvSale.US_ContributorsShare;
+							statement.US_Deductions = tsvSale.US_Deductions;
+							statement.US_Gross = tsvSale.US_Gross;
+							statement.US_MinimumNotMetCarriedForward = tsvSale.US_MinimumNotMetCarriedForward;
+							statement.US_Net = tsvSale.US_Net;
+							statement.US_NetPayment = tsvSale.US_NetPayment;
+							statement.US_NetPaymentInCurrency = tsvSale.US_NetPaymentInCurrency;
+							statement.US_PaymentCarriedForward = tsvSale.US_PaymentCarriedForward;
+							statement.US_EstimatedTaxOnAmount = tsvSale.US_EstimatedTaxOnAmount;
+							statement.US_EstimatedTaxOnAmountInCurrency = tsvSale.US_EstimatedTaxOnAmountInCurrency;
+							statement.NonUS_ContributorsShare = tsvSale.NonUS_ContributorsShare;
+							statement.NonUS_Deductions = tsvSale.NonUS_Deductions;
+							statement.NonUS_Gross = tsvSale.NonUS_Gross;
+							statement.NonUS_MinimumNotMetCarriedForward = tsvSale.NonUS_MinimumNotMetCarriedForward;
+							statement.NonUS_NetEarnings = tsvSale.NonUS_NetEarnings;
+							statement.NonUS_Net = tsvSale.NonUS_Net;
+							statement.NonUS_NetPaymentInCurrency = tsvSale.NonUS_NetPaymentInCurrency;
+							statement.NonUS_PaymentCarriedForward = tsvSale.NonUS_PaymentCarriedForward;
+							statement.NonUS_EstimatedTaxOnAmount = tsvSale.NonUS_EstimatedTaxOnAmount;
+							statement.NonUS_EstimatedTaxOnAmountInCurrency = tsvSale.NonUS_EstimatedTaxOnAmountInCurrency;
+							statement.Totals_ClosingBalance = tsvSale.Totals_ClosingBalance;
+							statement.Totals_Deductions = tsvSale.Totals_Deductions;
+							statement.Totals_Gross = tsvSale.Totals_Gross;
+							statement.Totals_MinimumNotMetCarriedForward = tsvSale.Totals_MinimumNotMetCarriedForward;
+							statement.Totals_NetEarnings = tsvSale.Totals_NetEarnings;
+							statement.Totals_NetPayment = tsvSale.Totals_NetPayment;
+							statement.Totals_PaymentCarriedForward = tsvSale.Totals_PaymentCarriedForward;
+							statement.Totals_EstimatedTaxOnAmount = tsvSale.Totals_EstimatedTaxOnAmount;
+							statement.Totals_EstimatedTaxOnAmountInCurrency = tsvSale.Totals_EstimatedTaxOnAmountInCurrency;
+							statementEntry.Statement = statement;
 							}
 
 
-						Sale sale = (Session.Data.Sales.SalesSet(tsvSale.AssetHash)).Bitmap((uint)tsvSale.StatementRef, Settings.BITS_PER_LEVEL_STATEMENT).To((uint)tsvSale.StatementRef);
-						sale.AssetID = mostRecentAsset.ID;
-						mostRecentAsset.AddSale(sale);
+						// A statement holds no list of its sales; each sale refers to its statement.
+						Sale sale = new Sale();
+						sale.Statement = statementEntry.Statement;
+						sale.SalesDate = tsvSale.SalesDate;
+						sale.GrossRoyalty = tsvSale.GrossRoyalty;
+						sale.InvoiceNumber = tsvSale.InvoiceNumber;
+						sale.Collection = tsvSale.Collection;
+						sale.Exclusive = tsvSale.Exclusive;
+						sale.Region = tsvSale.Region;
+						sale.ProductType = tsvSale.ProductType;
+						sale.Agent = tsvSale.Agent;
+						sale.AssetMasterID = tsvSale.AssetNumber;
+						sale.AssetType = tsvSale.AssetType;
+						sale.RightsUsage = tsvSale.RightsUsage;
+						sale.RightsTerritoryDuration = tsvSale.RightsTerritoryDuration;
+						sale.Site = tsvSale.Site;
+						sale.LicenseFee = tsvSale.LicenseFee;
+						sale.RoyaltyRate = tsvSale.RoyaltyRate;
+						sale.Country = tsvSale.Country;
+						sale.USState = tsvSale.USState;
 
 						if (statementEntry.Sales == null)
 							statementEntry.Sales = new List<Sale>();
 
 						statementEntry.Sales.Add(sale);
 
-						// The statement receives the same sale once per download; for example, 3
-						// downloads add it 3 times.
-						for (int i = 0; i < downloadCount; i++)
-							statementEntry.Statement.AddSale(sale);
+						if (statementEntry.Lines == null)
+							statementEntry.Lines = new List<string>();
 
-						sale.SupplierFee += tsvSale.SupplierFee;
-						sale.SupplierCost += tsvSale.SupplierCost;
-						sale.EldaTroRevenue += tsvSale.EldaTroRevenue;
-						sale.EldaTroCost += tsvSale.EldaTroCost;
-						// Only SalesSize is multiplied by downloads; the fee, cost and revenue
-						// amounts are added once per row.
-						sale.SalesSize += (tsvSale.SalesSize * downloadCount);
-
-
-						//Now that we've added the Sale, check the StatementInfo object to see if there was a prior Statement passed to us--if the statement was added to a new date, say Daily, we need to update it later with our grouping info
-						if ( !String.IsNullOrWhiteSpace(statementEntry.Statement.CurrentStatement) && !String.IsNullOrWhiteSpace(statementEntry.Statement.PriorCurrentStatement) && (statementEntry.Statement.CurrentStatement != statementEntry.Statement.PriorCurrentStatement) )
-							{
-							// Rolls this statement's totals into the prior grouping, then records
-							// the new current statement so the rollover happens once.
-							StatementEntry rolloverEntry = statementInfo.Entries.GetCreate(statementEntry.Statement.PriorCurrentStatement);
-							rolloverEntry.Statement.AddChild(statementEntry.Statement.SnapshotCode, sale.SalesSize, sale.SupplierCost + sale.EldaTroRevenue, downloadCount, statementEntry.Statement.EndDate);
-							statementEntry.Statement.PriorCurrentStatement = statementEntry.Statement.CurrentStatement;
-							}
+						statementEntry.Lines.Add(line);
 						}
 					}
 

@@ -6,16 +6,14 @@ namespace EldaTro.Shared
 {
     public class Macro_AfterLogin : Macro
     {
+        /// <summary>
+        /// When the last request after a login ran.
+        /// </summary>
+        protected DateTime lastRefreshUserData;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Request(bool refreshUserData)
         {
-            // An empty downloads table triggers BreakpointAI.BreakOnce(); this call waits
-            // synchronously for the count.
-            if (DB.Count("downloads").GetAwaiter().GetResult() == 0)
-            {
-                BreakpointAI.BreakOnce();
-            }
-
             // Records the time even when refreshUserData is false.
             lastRefreshUserData = DateTime.Now;
         }

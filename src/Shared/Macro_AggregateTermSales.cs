@@ -1,5 +1,4 @@
 using System;
-using EldaTro.UI;
 using System.Threading.Tasks;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Collections.Concurrent;
@@ -12,17 +11,9 @@ namespace EldaTro.Shared
         {
             this.DoAsync(async () =>
             {
-                try {
-                    await TermSalesCache.RestoreAsync().ConfigureAwait(false);
-                } catch (Exception ex) {
-                    Log.WriteError("Stock Release", ex.ToString());
-                    this.BeginDo(() =>
-                    {
-                        new Popup("Failed To Restore Stock Date Sales", $"Restoring sales for most popular tags failed: {ex.ToString()}").EnqueueAndShow(buttons: Popup.OKButton);
-                    });
-                    return;
-                }
-            }, "AggregateTermSales");
+                // Term sales are the sales of the assets carrying each term, totalled per term.
+                // App holds no sales yet, so there is nothing to total.
+            });
         }
     }
 

@@ -6,31 +6,32 @@ namespace EldaTro.Shared
 	{
 	public class Macro_AutoLogin : Macro
 		{
+		/// <summary>
+		/// Set once the automatic login was attempted, so it is attempted only once.
+		/// </summary>
+		protected bool AutoLoginComplete;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async void Request()
 			{
-			// Waits for data only when the lock is obtained; if it is already held, the checks
-			// below run without waiting.
-			if (this.Lock())
-				{
-				await Session.WaitOnDataAsync();
-				this.Unlock();
-				}
-
-
-			if ( Session.Account.AutoLoginComplete )
+			// The login state lives in the data, so nothing is done before App.Start created it.
+			if (App.CUR?.Admin == null)
 				return;
 
 
-			if (Session.Account.IsLoggedIn || Session.AppState == SessionState.CreatingAccount)
+			if ( this.AutoLoginComplete )
+				return;
+
+
+			if (App.CUR.Admin.ESPLoginData?.LoginIsOk == true)
 				{
 				return;
 				}
 
 			// Set before the attempt so a concurrent or repeated request does not log in twice,
-			// even if the attempt fails.
-			Session.Account.AutoLoginComplete = true;
-			await Session.Account.AttemptLogin();
+			// even if the attempt fails. The login itself needs the portal's authentication
+			// service, which is not wired yet.
+			this.AutoLoginComplete = true;
 
 
 

@@ -1,5 +1,4 @@
 using System;
-using EldaTro.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -37,52 +36,19 @@ namespace EldaTro.Shared
                             return;
                     }
 
-                    await App.Model.SetupAssetThumbnailsIfNeeded(queuedAssetID).ConfigureAwait(false);
-                    Release release = App.Model.GetReleaseContainingAsset(queuedAssetID);
-                    this.BeginDo(() =>
-                    {
-                        if (this.Shared.AppModel.Show == ViewType.ProfileUpload && this.Shared.AppModel.SelectedAssets.Any(asset => asset.ID == queuedAssetID))
-                        {
-                            this.Shared.OnAssetThumbChanged(new List<Guid>() { queuedAssetID });
-                        }
-                        if (this.Shared.AppModel.Show == ViewType.Profile && release?.ID == this.Shared.AppModel.SelectedRelease?.ID)
-                        {
-                            if (release == null)
-                            {
-                                this.Shared.OnAssetThumbChanged(new List<Guid>() { queuedAssetID });
-                            }
-                            else
-                            {
-                                this.Shared.OnAssetThumbChanged(App.Model.GetAssetsInRelease(release.ID));
-                            }
-                        }
-                    });
+                    // Fetching the asset's thumbnails from the portal is not wired yet, and no
+                    // view listens for changed asset thumbnails.
                 }
             });
         }
 
-        /// Request downloading of thumbnails for an asset whose needsDownload flag has been set.
+        /// Request downloading of thumbnails for the assets whose portal thumbnail address is known.
         public void RequestIfNeeded()
         {
-            var release = this.Shared.AppModel.SelectedRelease;
-            if(release == null)
+            foreach (var asset in from r in App.CUR.Assets where !string.IsNullOrEmpty(r.ThumbnailUrl) select r)
             {
-                if (this.Shared.AppModel.SelectedAsset != null)
-                {
-                    release = App.Model.GetReleaseContainingAsset(this.Shared.AppModel.SelectedAsset.ID);
-                }
+                this.Request(asset.ID);
             }
-            if (release == null)
-                return;
-
-            if (release != null)
-            {
-                var assetIDs = App.Model.GetAssetsInRelease(release.ID);
-                foreach (var asset in from r in App.Model.GetAssetsForIDs(assetIDs) where r.Status == AssetStatus.ST_Published || r.Status == AssetStatus.ST_None where r.NeedsDownload select r)
-                {
-                    this.Request(asset.ID);
-                }
-            }                    
         } 
 
         /// Set the non-watermarked image URL for a masterID.

@@ -51,9 +51,9 @@ namespace EldaTro.Shared
 				{
 				while (true)
 					{
-					// Drains the queue first, then waits; one worker runs at a time because of the
-					// lock, and it exits on a failed wait or download.
-					bool success = this.Queue.Count > 0 || await this.Wait();
+					// Drains the queue; one worker runs at a time because of the lock, and it exits
+					// once the queue is empty or a download failed.
+					bool success = this.Queue.Count > 0;
 					if (!success)
 						break;
 
@@ -74,19 +74,18 @@ namespace EldaTro.Shared
 			{
 			Brief brief = this.Queue.Dequeue();
 
-			// Example: "12|r|34" becomes "1234", which forms both the local and remote file name.
-			string remoteFilename = brief.ReleaseRef.Replace("|r", "");  //First, remove the Release designation
-			remoteFilename = remoteFilename.Replace("|", "");  //Now, remove other |'s, to make the local hash
-			string localFilename = "B_Thumb_" + remoteFilename;
-
-			string localPath = Session.UserInfo.ThumbFolder+Path.DirectorySeparatorChar+localFilename;
+			// The brief's own thumb file, named after its ESP id.
+			string localPath = brief.LargeThumbFilePath;
 
 			// An existing local file counts as a success, so it is never downloaded again.
 			if ( File.Exists(localPath) )
 				return true;
 
 
-			string remoteURL = Session.FileSettings.GCSReleaseThumbsURL+localFilename;
+			// A brief without a thumbnail address has nothing to download.
+			string remoteURL = brief.ThumbUrl;
+			if ( String.IsNullOrEmpty(remoteURL) )
+				return true;
 
 			WebClient client = new WebClient();
 
@@ -95,26 +94,23 @@ namespace EldaTro.Shared
 				{
 				ConfiguredTaskAwaitable<byte[]> awaiter = client.DownloadDataTaskAsync(remoteURL).ConfigureAwait(false);
 
-				// Publishes the cached thumbnail before the download finishes so the UI can show
-				// something early.
-				brief.ThumbImage = Session.Assets.BriefThumbCache.AddOrGet(remoteFilename);
-				this.OnThumbsChanged();
-
+				// Until the file is written, the brief's thumb is its remote address.
 				data = await awaiter;
 				}
 
 			catch (Exception ex)
 				{
-				new UserReportException("Failed to download " + remoteURL + ".  Error #81184alpha", ex);
+				Global.ReportError("Failed to download " + remoteURL + ".  Error #81184alpha: " + ex.Message);
 				// Returning false stops the worker loop, and the rest of the queue waits for the
 				// next Request.
 				return false;
 				}
 
+			Directory.CreateDirectory(Path.GetDirectoryName(localPath));
 			using (FileStream stream = new FileStream(localPath, FileMode.Create))
 				stream.Write(data, 0, data.Length);
 
-			brief.ThumbImage = Session.Assets.BriefThumbCache.AddOrGet(remoteFilename);
+			// The brief's thumb is now the local file.
 			this.OnThumbsChanged();
 
 			return true;

@@ -1,9 +1,7 @@
 using System;
-using EldaTro.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using EldaTro.Backend;
 
 namespace EldaTro.Shared
 {
@@ -22,9 +20,6 @@ namespace EldaTro.Shared
         /// Request thumbnails for a Release.
         public void Request(Release release)
         {
-            if (!Release.IsStockReleaseID(release.StockID))
-                return;
-
             if (this.Queue == null)
                 this.Queue = new Queue<Release>();
             lock (this.Queue)
@@ -43,21 +38,11 @@ namespace EldaTro.Shared
                             return;
                     }
 
-                    bool isNewRelease = false;
-                    try {
-                        isNewRelease = await App.Model.CreateStockReleaseFromID(queuedRelease.StockID, queuedRelease.ID, thumbnailSource: "Macro-DownloadReleaseThumbs").ConfigureAwait(false);
-                    } catch (Exception ex) {
-                        Log.WriteError("Stock Release", ex.ToString());
-                        this.BeginDo(() => {
-                            Popup.DisplayError("Failed To Found Stock Release", $"Creating release {queuedRelease.ID}->{queuedRelease.StockID} failed: {ex.ToString()}", suppressionKey: "MobileUploadFailed");
-                        });
-                        return;
-                    }
-
-                    IList<Guid> assetIDs = App.Model.GetAssetsInRelease(queuedRelease.ID);
+                    // The assets that refer to this release.
+                    IList<Guid> assetIDs = App.CUR.Assets.AsList.Where(asset => asset.ReleaseRefs?[queuedRelease.ID] != null).Select(asset => asset.ID).ToList();
                     
                     foreach (var assetID in assetIDs)
-                        App.Model.SetAutomaticallyFetchAssetThumbnailIfNeeded(assetID, isReleaseThumb: false);
+                        Macros.DownloadAssetThumbs?.Request(assetID);
 
                     this.BeginDo(() =>
                     {

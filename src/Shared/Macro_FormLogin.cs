@@ -22,19 +22,16 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async void Request()
 			{
-			string url = Session.DataSource.GetResource(DataResourceType.FormLogin);
 			this.TimerTicks = 0;
 
 			// The busy flag covers the whole remote login, including time spent waiting for the
 			// user.
 			RequestIsBusy = true;
 
-			Session.login.LoginStatus = LoginStatus.Waiting;
+			this.ReportAction("Enter credentials in Login Window");
 
-			Session.DebugMessage = "Enter credentials in Login Window";
-			Session.ApplicationWindow?.StatusUpdate?.Invoke();
-
-			bool remoteSuccess = await Session.DataSource.RemoteLogin().ConfigureAwait(false);
+			// The remote login itself needs the portal's authentication service, which is not
+			// wired yet.
 
 			RequestIsBusy = false;
 			}

@@ -1,5 +1,4 @@
 using System;
-using EldaTro.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -32,15 +31,7 @@ namespace EldaTro.Shared
                         else
                             return;
                     }
-                    try {
-                        await App.Model.CreateThumbnailFromAssetUsingLocalIfNeeded(App.Model.GetAsset(assetID)).ConfigureAwait(false);
-                    } catch (Exception ex) {
-                        Log.WriteError($"Asset {assetID}", ex.ToString());
-                        this.BeginDo(() =>
-                        {
-                            new Popup("Preview Failed", $"Generating a preview failed, you'll need to manually upload a thumbnail: {ex.ToString()}").EnqueueAndShow(buttons: Popup.OKButton);
-                        });
-                    }
+                    // Generating the thumbnail from the asset's local file is not wired yet.
                 }
             });
         }

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using System.Drawing;
-using System.Drawing.Imaging;
-
 using System.IO;
 
 using ColorMine;
@@ -19,6 +16,7 @@ namespace EldaTro.Shared
 	{
 	public class Macro_GetColorSuggestions : Macro_GetKeywordSuggestions
 		{
+#if CVCOLOR // CVColor.cs is not in the build: it needs ColorMine's Lab, which the ColorMine stand-in lacks.
 		public List<CVColor> CVColors;
 
 
@@ -86,6 +84,7 @@ namespace EldaTro.Shared
 			// Pixels not assigned a term keep Distance 0, so they sort ahead of the matched ones.
 			this.CVColors.Sort((c1, c2) => c1.Distance.CompareTo(c2.Distance));
 			}
+#endif
 
 
 		#region Main
@@ -96,7 +95,19 @@ namespace EldaTro.Shared
 			}
 
 
+		/// <summary>
+		/// The visual suggestion service is not wired, so no request goes out and there are no
+		/// suggestions.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
+			{
+			return Task.FromResult<ESP_KeywordSuggestions>(null);
+			}
 
+
+
+#if CVCOLOR // Also needs term colours (Session.Data.TermRefs/TermData), which the core terms do not have.
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private async void Complete()
 			{
@@ -130,6 +141,7 @@ namespace EldaTro.Shared
 			//Convert the suggestion response into native objects the UI can use
 			this.ProcessSuggestions();
 			}
+#endif
 			#endregion
 		}
 	}

@@ -1,7 +1,5 @@
-using EldaTro.Backend;
-using EldaTro.UI;
 using System;
-using System.Runtime.Remoting;
+using System.Diagnostics;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -38,7 +36,7 @@ namespace EldaTro.Shared
                     if (this.Result == MacroResult.OK) {
                         return this.SuggestedTermRefs != null;
                     } else if (this.Result != MacroResult.Failed || this.ShowPopupIfError) {
-                        Popup.DisplayError ("Couldn't Get Tag Suggestions", Lang.SuggestionTagErrors [(int)this.Result]);
+                        Global.ReportError ("Couldn't Get Tag Suggestions: " + Lang.SuggestionTagErrors [(int)this.Result]);
                         this.SuggestedTermRefs = new TermRefs ();
                         this.Result = MacroResult.OK;
                         return true;
@@ -59,6 +57,7 @@ namespace EldaTro.Shared
         public Macro_GetKeywordSuggestions()
         {
             this.Lock = new object();
+            this.NextPhrase = ""; // "" marks that no request is under way.
         }
 
         /// Request suggestions only when the phrase isn't already being requested or ready.
@@ -68,6 +67,10 @@ namespace EldaTro.Shared
                 return;
             if (this.Phrase != null && this.Phrase == phrase) // We have suggestions for this phrase.
                 return;
+            lock (this.Lock) { // Request starts from the pending phrase, which it takes from FailedPhrase.
+                this.FailedPhrase = phrase;
+                this.FailedAssetTermRefs = assetTermRefs;
+            }
             this.Request(assetTermRefs);
         }
 
@@ -87,10 +90,17 @@ namespace EldaTro.Shared
                             ESP_KeywordSuggestions response;
                             try {
                                 response = await this.GetSuggestionsAsync().ConfigureAwait(false) ?? new ESP_KeywordSuggestions ();
-                                Log.WriteLine ($"Got {response.KeywordSuggestions.Count} suggestions for \"{this.Phrase}\"");
+                                var termRefs = new TermRefs ();
+                                foreach (var suggestion in response)
+                                    termRefs.Add (suggestion.TermID);
+                                this.SuggestedTermRefs = termRefs;
+                                this.Result = MacroResult.OK;
+                                Trace.WriteLine ($"Got {response.Count} suggestions for \"{this.NextPhrase}\"");
                             } catch (Exception ex) {
                                 this.Result = MacroResult.Failed;
-                                Log.WriteError ($"Request failed", ex.ToString ());
+                                this.FailedPhrase = this.NextPhrase; // Kept for RequestRetry.
+                                this.FailedAssetTermRefs = this.NextAssetTermRefs;
+                                Global.ReportError ($"Request failed: {ex}");
                             } finally {
                                 this.Phrase = this.NextPhrase;
                                 this.NextPhrase = "";
@@ -106,12 +116,9 @@ namespace EldaTro.Shared
         public void RequestRetry()
         {
             lock (this.Lock) {
-                this.NextPhrase = this.FailedPhrase;
-                this.NextAssetTermRefs = this.FailedAssetTermRefs;
-                this.FailedPhrase = null;
-                this.FailedAssetTermRefs = null;
                 this.ShowPopupIfError = true;
             }
+            this.Request(this.FailedAssetTermRefs); // Request takes the failed phrase back up.
         }
     }
 }

@@ -1,4 +1,3 @@
-using EldaTro.Backend;
 using ICSharpCode.SharpZipLib.Zip;
 using SkiaSharp;
 using System;
@@ -8,130 +7,65 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
-using static EldaTro.Shared.ES_ImageData;
 
 namespace EldaTro.Shared
 {
     public class Macro_GetRecentActivity : Macro
     {
+#if ESPUI_API // ESPUI_asset and ESPUI_RecentActivity live in ESPUI.cs, which is not in the build.
         protected Dictionary<string, ESPUI_asset> Stats = new Dictionary<string, ESPUI_asset>();
+#endif
         protected Dictionary<long, string> IStockToMasterID = new Dictionary<long, string>();
         protected int DetectedViews = 0;
         protected int DetectedInteractions = 0;
 
+#if ESPUI_API
         private void UpdateStats(ESPUI_RecentActivity recentActivity)
         {
-            foreach (var item in recentActivity.RecentActivity)
+            // Each reported asset is kept by its master ID, and its iStock number is mapped to it.
+            foreach (var asset in recentActivity.assets ?? new List<ESPUI_asset>())
             {
-                var keywords = (from kw in item.Keywords select TermCache.GetTerm(kw)).Where(k => k != null).ToList();
-                item.ParsedKeywords = TermRefs.FromTermList(0, keywords);
-                item.ParsedViewType = GetViewTypeFromString(item.ViewType);
-                item.ParsedInteractionType = GetInteractionTypeFromString(item.InteractionType);
-                if(item.ParsedViewType == ViewType.Landing)
-                {
-                    ++this.DetectedViews;
-                }
-                if(item.ParsedInteractionType != ESP_RecentActivityItem.InteractionType.None)
-                {
-                    ++this.DetectedInteractions;
-                }
+                if (asset.master_id == null)
+                    continue;
+                this.Stats[asset.master_id] = asset;
+                if (long.TryParse(asset.istock_file_id, out long istockID))
+                    this.IStockToMasterID[istockID] = asset.master_id;
             }
 
-            this.Stats["mine"] = recentActivity.MyStats;
-            this.Stats["eldatro"] = recentActivity.EldaTro;
-            foreach(var kvp in recentActivity.Competitors)
-            {
-                this.Stats[kvp.Key] = kvp.Value;
-            }
-
-            foreach(var asset in recentActivity.MyAssets)
-            {
-                if(asset.DMG_ID != null)
-                    this.IStockToMasterID[(long)asset.DMG_ID] = asset.ESP_ID; 
-            }
+            this.DetectedViews += recentActivity.total_views;
+            this.DetectedInteractions += recentActivity.total_interactions;
         }
 
         private void UpdateAssets(DateTime now)
         {
-            foreach(var kvp in this.Stats)
-            {
-                var asset = kvp.Value;
-                if(asset.Releases == null)
-                {
-                    continue;
-                }
-
-                foreach(var release in asset.Releases)
-                {
-                    string assetType = release.Key;
-                    foreach(var sale in release.Value.Sales)
-                    {
-                        switch(assetType)
-                        {
-                            case "images":
-                                sale.ParsedDMGID = long.Parse(sale.ID);
-                                if(this.IStockToMasterID.ContainsKey(sale.ParsedDMGID))
-                                {
-                                    sale.ParsedMasterID = App.Model.GetAssets().FirstOrDefault(a => a.MasterID == this.IStockToMasterID[sale.ParsedDMGID])?.ID;
-                                }
-                                else
-                                {
-                                    sale.ParsedMasterID = null;
-                                }
-                                break;
-                            case "audioclips":
-                                sale.ParsedMasterID = App.Model.GetAssets().FirstOrDefault(a => a.MasterID == sale.ID)?.ID;
-                                break;
-                        }
-                        sale.ParsedDate = DateTime.Parse(sale.Date).ToUniversalTime();
-                    }
-                }
-            }
+            // The totals go to the admin record; Asset has no public recent-activity fields.
+            var admin = App.CUR?.Admin;
+            if (admin == null)
+                return;
+            admin.LastRecentActivityUpdate = now;
+            admin.LastRecentActivityViews = this.DetectedViews;
+            admin.LastRecentActivityInteractions = this.DetectedInteractions;
         }
 
         public async Task Gather(IMacro macro, CancellationToken cancellationToken)
         {
             while(this.DetectedViews < 1 || this.DetectedInteractions < 1)
             {
-                ESPUI_RecentActivity recentActivity;
-                try
-                {
-                    recentActivity = await RemoteRequestPool.Instance.ReqRecentActivityGet<ESPUI_RecentActivity>().ConfigureAwait(false);
-                }
-                catch (Exception ex)
-                {
-                    Log.WriteError("Recent Activity", ex.ToString());
+                // The recent-activity service (ESPUI) is not wired, so no activity arrives.
+                ESPUI_RecentActivity recentActivity = null;
+                if (recentActivity == null)
                     return;
-                }
 
                 DateTime now = DateTime.Now.ToUniversalTime();
                 this.UpdateStats(recentActivity);
                 this.UpdateAssets(now);
+                if (this.DetectedViews >= 1 && this.DetectedInteractions >= 1)
+                    break;
 
-                try
-                {
-                    await Shared.YieldToMacroIfNeeded(macro, cancellationToken).ConfigureAwait(false);
-                    bool hasEntryForHistoryToday = GetHistoryForDate(now) != null;
-                    // don't overwrite the BEGIN_DAY_HISTORY maks if that history from today already exists
-                    var mask = hasEntryForHistoryToday ? BlockMask.PUT_BLOCK : BlockMask.BEGIN_DAY_HISTORY;
-                    HistoryItem historyItem = new HistoryItem()
-                    {
-                        Timestamp = now,
-                        MetricsStats = Shared.Stats,
-                        Stats = this.Stats
-                    };
-                    await Shared.YieldToMacroIfNeeded(macro, cancellationToken).ConfigureAwait(false);
-                    StateServer.Request(StateServer.PutTreeBlock(BlockType.HISTORY, HistoryItem.GetKey(now), historyItem.GetData(true), blockMask: mask));
-                    await Shared.YieldToMacroIfNeeded(macro, cancellationToken).ConfigureAwait(false);
-                    break; // Don't really need to update later (yet?)
-                }
-                catch (Exception ex)
-                {
-                    Log.WriteError("Failed", $"Exception while processing ES data: {ex.ToString()}");
-                }
-                await Task.Delay(5 * 60 * 1000); // Check again every 5 minutes (but are there updates after we check?)
+                await Task.Delay(5 * 60 * 1000, cancellationToken); // Check again every 5 minutes (but are there updates after we check?)
             }
             return;
         }
+#endif
     }
 }

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace EldaTro.Shared
 {
@@ -20,11 +22,28 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddToCache(ESP_KeywordSuggestions suggestions)
         {
+            // The suggested term IDs are kept under the phrase they were requested for.
+            if (suggestions == null || this.NextPhrase == null || this.Cache.Count >= MaxCacheItems)
+                return;
+            this.Cache[this.NextPhrase] = suggestions.Select(suggestion => suggestion.TermID).ToList();
+        }
+
+        /// <summary>
+        /// The textual suggestion service (ESP SuggestKeywords, POST {phrase}) is not wired, so no
+        /// request goes out and there are no suggestions to cache.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
+        {
+            ESP_KeywordSuggestions suggestions = null;
+            this.AddToCache(suggestions);
+            return Task.FromResult(suggestions);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Macro_GetTextualSuggestions()
         {
+            this.Cache = new ConcurrentDictionary<String, List<int>>();
         }
     }
 }

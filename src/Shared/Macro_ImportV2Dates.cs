@@ -15,6 +15,12 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Import()
 		{
+			// A server-side switch can skip the import.
+			if (App.CUR?.Options?.SkipImportV2Dates == true)
+				return;
+
+			// The legacy dates are read through V2AssetDates (V2AssetDate), which is not in the
+			// build, so there is nothing to import yet.
 		}
 	}
 }

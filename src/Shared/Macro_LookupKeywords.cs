@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace EldaTro.Shared
 {
@@ -38,7 +39,7 @@ namespace EldaTro.Shared
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Request(IEnumerable<string> keywords, IEnumerable<Asset>? assets = null) => MainThread.WorkerIO.Enqueue(() =>
+        public void Request(IEnumerable<string> keywords, IEnumerable<Asset>? assets = null) => Task.Run(() =>
         {
             // Only the queue update is under the lock; the Assets set is changed outside it.
             lock (Queue)
@@ -58,9 +59,44 @@ namespace EldaTro.Shared
 
             ProcessQueue().ContinueWith(task =>
             {
-                TaskException.Check(task);
+                if (task.IsFaulted)
+                    Global.ReportError("LookupKeywords: " + task.Exception.GetBaseException().Message);
             });
         });
+
+        /// <summary>
+        /// Works through the queue in lookups of at most MaxKeywordsPerLookup keywords; one pass
+        /// at a time, and a running pass also takes keywords queued meanwhile. The keyword lookup
+        /// service (ESP SearchKeywords, POST) is not wired, so no lookup goes out: each lookup only
+        /// reports its keywords' status change.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected async Task ProcessQueue()
+        {
+            if (!base.Lock())
+                return;
+            try
+            {
+                while (!IsCancelled)
+                {
+                    List<string> keywords = [];
+                    lock (Queue)
+                        while (Queue.Count > 0 && keywords.Count < MaxKeywordsPerLookup)
+                            keywords.Add(Queue.Dequeue());
+                    if (keywords.Count == 0)
+                        break;
+
+                    BeingProcessed = [.. keywords];
+                    Result = MacroResult.OK;
+                    KeywordStatusChanged?.Invoke(keywords);
+                    BeingProcessed = null;
+                }
+            }
+            finally
+            {
+                base.Unlock();
+            }
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestRetry()

@@ -10,8 +10,9 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RequestIfNeeded()
 			{
-			// Does nothing unless a recalculation is flagged.
-			if (!Session.Data.IsRecalcNeeded)
+			// Does nothing unless a recalculation is flagged (the admin flag RecalcStatements, bit
+			// 2048 of AdminFlags.Flags, which has no getter).
+			if (App.CUR?.Admin?.Flags == null || (App.CUR.Admin.Flags.Flags & 2048) == 0)
 				return;
 
 
@@ -27,23 +28,21 @@ namespace EldaTro.Shared
 				{
 				while (true)
 					{
-					// Recalc works in slices and returns true once finished; each unfinished pass
-					// yields for 100 ms so progress can appear.
-					bool completed = Session.Data.Statements.Recalc();
+					// A recalculation would work in slices and return true once finished; each
+					// unfinished pass yields for 100 ms so progress can appear. The statements
+					// (App.CUR.Statements) have no recalculation step, so the first pass finishes.
+					bool completed = true;
 					if (completed)
 						break;
 
-					this.ReportProgress(message: "Recalculating statement...", percent: 0.0);
+					this.ReportProgress("Recalculating statement...");
 					await Task.Delay(100).ConfigureAwait(false);    //Hand off the thread, let the progress message appear
 					}
 
 
-				Session.Data.IsRecalcNeeded = false;
-				decimal netProfit = Session.Data.Statements.Sum(s => s.Value.NetProfit);
-				// Max throws InvalidOperationException when there are no statements.
-				decimal bestSeller = Session.Data.Statements.Max(s => s.Value.NetProfit);
-
-				Session.DataSource.UpdatePortfolioPreferences(Session.Data.Portfolio.Count, netProfit, bestSeller);
+				App.CUR.Admin.Flags.RecalcStatements = false;
+				// The totals (statement count, net profit, best seller) would then be pushed to the
+				// portfolio preferences service, which is not wired; Statement has no net-profit getter.
 
 				this.Unlock();
 				}

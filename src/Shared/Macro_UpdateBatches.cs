@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace EldaTro.Shared
 {
@@ -30,7 +31,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Request(Guid batchID)
         {
-            MainThread.WorkerIO.Enqueue(() =>
+            Task.Run(() =>
             {
                 lock (Queue)
                     if (!Queue.Contains(batchID))
@@ -38,7 +39,8 @@ namespace EldaTro.Shared
 
                 ProcessQueue().ContinueWith(task =>
                 {
-                    TaskException.Check(task);
+                    if (task.IsFaulted)
+                        Global.ReportError("UpdateBatches: " + task.Exception.GetBaseException().Message);
                 });
             });
         }
@@ -53,29 +55,28 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RequestIfNeeded()
         {
-            // Unreleased batches without a number still need updating, so all of them are
-            // requested.
-            if (DB.Any("SELECT 1 FROM batches WHERE pending_release = false AND number IS NULL"))
-                Request([.. DB.Values<Guid>("SELECT id FROM batches WHERE pending_release = false AND number IS NULL", null)]);
+            // Batches without an ESP number still need updating, so all of them are requested.
+            if (App.CUR?.Batches?.Any(batch => batch.ESPID == null) == true)
+                Request([.. App.CUR.Batches.Where(batch => batch.ESPID == null).Select(batch => batch.ID)]);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Request(IEnumerable<Guid> batchIDs, bool isRetry = false)
         {
             Batch[] currentBatch;
-            lock (DB.DataSource.rows_batches)
-                currentBatch = DB.DataSource.rows_batches.Values.Where(row => row.pending_release == false && row.number == null).ToArray();
+            currentBatch = App.CUR?.Batches?.Where(batch => batch.ESPID == null).ToArray();
 
-            MainThread.WorkerIO.Enqueue(() =>
+            Task.Run(() =>
             {
-                // Rebuilds the queue from the unnumbered batches plus any already queued IDs that
-                // were requested. Queued IDs that were not requested are dropped.
+                // Rebuilds the queue from the batches without an ESP number plus any already queued
+                // IDs that were requested. Queued IDs that were not requested are dropped.
                 lock (Queue)
-                    Queue = new(currentBatch == null || currentBatch.Length == 0 ? [.. Queue.Where(id => batchIDs.Contains(id))] : [.. currentBatch.Select(b => b.id).Union(Queue.Where(id => batchIDs.Contains(id)))]);
+                    Queue = new(currentBatch == null || currentBatch.Length == 0 ? [.. Queue.Where(id => batchIDs.Contains(id))] : [.. currentBatch.Select(b => b.ID).Union(Queue.Where(id => batchIDs.Contains(id)))]);
 
                 ProcessQueue().ContinueWith(task =>
                 {
-                    TaskException.Check(task);
+                    if (task.IsFaulted)
+                        Global.ReportError("UpdateBatches: " + task.Exception.GetBaseException().Message);
                 });
             });
         }
@@ -84,8 +85,7 @@ namespace EldaTro.Shared
         public void RequestRetry()
         {
             Batch[] currentBatch;
-            lock (DB.DataSource.rows_batches)
-                currentBatch = DB.DataSource.rows_batches.Values.Where(row => row.pending_release == false && row.number == null).ToArray();
+            currentBatch = App.CUR?.Batches?.Where(batch => batch.ESPID == null).ToArray();
 
             lock (Queue)
             {
@@ -97,12 +97,46 @@ namespace EldaTro.Shared
                             return;
 
                     // The failed IDs are queued again before being merged with the current
-                    // unnumbered batches.
+                    // batches without an ESP number.
                     if (currentBatch == null || currentBatch.Length == 0 ? true : Queue.Count == 0)
                         Queue = new(Failed?.ToArray() ?? Enumerable.Empty<Guid>());
 
-                    Request(currentBatch == null || currentBatch.Length == 0 ? Queue : currentBatch.Select(b => b.id).Union(Queue), true);
+                    Request(currentBatch == null || currentBatch.Length == 0 ? Queue : currentBatch.Select(b => b.ID).Union(Queue), true);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Takes the queued batches one by one; one pass at a time, and a running pass also takes
+        /// batches queued meanwhile. The batch service (ESP GetSubmissionBatch) is not wired, so
+        /// no batch is fetched: batches that are no longer in the catalogue are skipped, and the
+        /// others only leave the queue.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected async Task ProcessQueue()
+        {
+            if (!base.Lock())
+                return;
+            try
+            {
+                while (!IsCancelled)
+                {
+                    Guid batchID;
+                    lock (Queue)
+                    {
+                        if (Queue.Count == 0)
+                            break;
+                        batchID = Queue.Dequeue();
+                    }
+                    if (App.CUR?.Batches?.Any(batch => batch.ID == batchID) != true)
+                        continue;
+                    Failed?.Remove(batchID);
+                }
+                Result = MacroResult.OK;
+            }
+            finally
+            {
+                base.Unlock();
             }
         }
 

@@ -16,10 +16,19 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private async void Complete()
 			{
-			// The lock is taken and released right away; no other work happens in between.
+			// Under the lock, the runtime items (ffmpeg, ffprobe ...) are looked up again in the
+			// runtime folder. Fetching the AZU index of newer versions needs an index address the
+			// program does not have, so no download happens.
 			if (this.Lock())
 				{
-				this.Unlock();
+				try
+					{
+					App.CUR?.Options?.RuntimeItems?.ScanFolder();
+					}
+				finally
+					{
+					this.Unlock();
+					}
 				}
 			}
 		}

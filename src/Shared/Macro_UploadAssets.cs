@@ -19,6 +19,11 @@ namespace EldaTro.Shared
 		protected int Errors;
 		protected bool IsVideo;
 
+		/// <summary>
+		/// The assets this run uploads.
+		/// </summary>
+		protected List<Asset> Assets;
+
 		protected HashSet<Task<bool>> Tasks;
 		protected const int MaxParallel = 10;
 		protected int Parallel;
@@ -36,18 +41,13 @@ namespace EldaTro.Shared
 			IsVideo=false;
 			int TotalCount=Assets.Count;
 
-			var NewAssets=new Assets();
-			var UploadedAssets=new Assets();
-			var ExistingAssets=new Assets();
+			var NewAssets=new List<Asset>();
+			var UploadedAssets=new List<Asset>();
+			var ExistingAssets=new List<Asset>();
 
-			NewAssets.Copy(Assets.Select(x=>x.MediaInfo.IsNew));
-
-			UploadedAssets.Copy(Assets.Select(x=>x.MediaInfo.IsUpload));
-			// Uploaded and existing assets leave Assets; new assets stay in it.
-			Assets.RemoveMatching(x=>x.MediaInfo.IsUpload);
-
-			ExistingAssets.Copy(Assets.Select(x=>x.MediaInfo.IsSha1File));
-			Assets.RemoveMatching(x=>x.MediaInfo.IsSha1File);
+			// Asset has no public upload state (new, already uploaded, file already on the
+			// server), so every asset counts as new and the other two groups stay empty.
+			NewAssets.AddRange(Assets);
 
 			// Debug check that the three group counts add up to the starting total.
 			Debug.Assert(NewAssets.Count+UploadedAssets.Count+ExistingAssets.Count==TotalCount);
@@ -61,20 +61,11 @@ namespace EldaTro.Shared
 				var progress = new Progress<int>(p => {
 					// Percentage is taken over all assets, skipped ones included: 30 of 120 gives
 					// 25.
-					Progress=100.0f*(float)p/TotalCount;
-					OnProgress();
+					Progress=(int)(100.0f*(float)p/TotalCount);
 				});
 
-				Ratings.Persist();
-				Tags.Persist();
-				Terms.Persist();
-				Releases.Persist();
-
-				if(NewAssets.Count!=0)
-					await Server.AddAssets(NewAssets,cancellationToken,progress);
-
-				if(ExistingAssets.Count!=0)
-					await Server.SetExistingAssets(ExistingAssets,cancellationToken,progress);
+				// Adding the new assets and setting the existing ones on the server (the ESP
+				// contribution flow) is not wired, so no server call is made.
 
 				Tasks=new HashSet<Task<bool>>();
 				Parallel=0;
@@ -99,20 +90,10 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected async Task<bool> UploadAsset(Asset asset,CancellationToken cancellationToken,IProgress<int> progress)
 		{
-			HttpTask<AssetStatus> UploadHttpTask=asset.MediaType==MediaType.Image?
-				await Server.UploadImage(asset,cancellationToken):
-				await Server.UploadVideo(asset,cancellationToken);
-
-			// Asset data is saved whether or not the upload failed.
-			asset.PersistData();
-
-			if(UploadHttpTask.Status==HttpTaskStatus.Error)
-			{
-				HttpErrorReporter.ReportError(Index,UploadHttpTask);
-				return false;
-			}
-
-			return true;
+			// The image and video upload service is not wired, so the upload cannot take place and
+			// counts as failed.
+			Global.ReportError($"UploadAssets: no upload service for asset {asset.ID}");
+			return false;
 		}
 	}
 }

@@ -983,6 +983,7 @@ namespace EldaTro.Shared
           
           public bool ShowAccountSelectAtStartup
           {
+               get => (MiscFlags & MiscFlag_ShowAccountSelectAtStartup) != 0;
                [MethodImpl(MethodImplOptions.NoInlining)]
                set
                {
@@ -1444,6 +1445,30 @@ namespace EldaTro.Shared
           [MethodImpl(MethodImplOptions.NoInlining)]
           public Options()
           {
+               // A new installation starts from the defaults.
+               MiscFlags = MiscFlags_Default;
+               BatchListStatusFlags = BatchListStatusFlags_Default;
+               BatchListTypeFlags = BatchListTypeFlags_Default;
+               BoardListTypeFlags = BoardListTypeFlags_Default;
+               AssetListStatusFlags = AssetListStatusFlags_Default;
+               AssetListTypeFlags = AssetListTypeFlags_Default;
+               ReleaseListTypeFlags = ReleaseListTypeFlags_Default;
+               ReviewListTypeFlags = ReviewListTypeFlags_Default;
+               BriefListStatusFlags = BriefListStatusFlags_Default;
+               BriefListTypeFlags = BriefListTypeFlags_Default;
+               BriefListMediaTypeFlags = BriefListMediaTypeFlags_Default;
+               StatementListTypeFlags = StatementListTypeFlags_Default;
+               SaleListTypeFlags = SaleListTypeFlags_Default;
+               SaleListFileTypeFlags = SaleListFileTypeFlags_Default;
+               HistoryListTypeFlags = HistoryListTypeFlags_Default;
+               TermListTypeFlags = TermListTypeFlags_Default;
+               SaleListAssetTypeFlags = SaleListAssetTypeFlags_Default;
+               TargetedFlags0 = TargetedFlags0_Default;
+               TargetedFlags1 = TargetedFlags1_Default;
+               PasteFlags = PasteFlags_Default;
+               ImportFlags = ImportFlags_Default;
+               UploadRegion = DefaultUploadRegion;
+               Id = Guid.NewGuid();
           }
 
           /// <summary>
@@ -1545,21 +1570,153 @@ namespace EldaTro.Shared
           
 
           /// <summary>
-          /// Nothing is written to writer here. Saving is handed to the StoringUponExit
-          /// subscribers, so with no subscribers nothing is stored.
+          /// The StoringUponExit subscribers are told first, then the settings are written between
+          /// labels 1 and 2; UnpersistData reads them back in the same order.
           /// </summary>
           [MethodImpl(MethodImplOptions.NoInlining)]
           protected override void PersistData(BinaryWriter writer)
           {
               RequestStoringUponExit();
+              PersistSimpleLabel(writer, 1);
+              writer.Write(LastSoftVersionInSettings?.ToString() ?? "");
+              PersistSimpleField(writer, ref LicenseAgreeRequired);
+              PersistSimpleField(writer, ref TargetedFlags0);
+              PersistSimpleField(writer, ref TargetedFlags1);
+              PersistSimpleField(writer, ref MiscFlags);
+              PersistSimpleField(writer, ref BatchListStatusFlags);
+              PersistSimpleField(writer, ref BatchListTypeFlags);
+              PersistSimpleField(writer, ref BoardListTypeFlags);
+              PersistSimpleField(writer, ref AssetListStatusFlags);
+              PersistSimpleField(writer, ref AssetListTypeFlags);
+              PersistSimpleField(writer, ref ReleaseListTypeFlags);
+              PersistSimpleField(writer, ref ReviewListTypeFlags);
+              PersistSimpleField(writer, ref BriefListStatusFlags);
+              PersistSimpleField(writer, ref BriefListTypeFlags);
+              PersistSimpleField(writer, ref BriefListMediaTypeFlags);
+              PersistSimpleField(writer, ref StatementListTypeFlags);
+              PersistSimpleField(writer, ref SaleListTypeFlags);
+              PersistSimpleField(writer, ref SaleListFileTypeFlags);
+              PersistSimpleField(writer, ref HistoryListTypeFlags);
+              PersistSimpleField(writer, ref TermListTypeFlags);
+              PersistSimpleField(writer, ref SaleListAssetTypeFlags);
+              PersistSimpleField(writer, ref PasteFlags);
+              PersistSimpleField(writer, ref ImportFlags);
+              PersistSimpleField(writer, ref UploadRegion);
+              PersistSimpleField(writer, ref SplitterDistance_Batch);
+              PersistSimpleField(writer, ref SplitterDistance_Asset);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowThumb);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowRight);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowKeywordField);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowDescription);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowLeft);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsWindowReleaseThumb);
+              PersistSimpleField(writer, ref SplitterDistance_Release);
+              PersistSimpleField(writer, ref SplitterDistance_ReleaseForm);
+              PersistSimpleField(writer, ref SplitterDistance_StatusDetail);
+              PersistSimpleField(writer, ref SplitterDistance_History);
+              PersistSimpleField(writer, ref SplitterDistance_Sync);
+              PersistSimpleField(writer, ref SplitterDistance_UploadHistory);
+              PersistSimpleField(writer, ref SplitterDistance_Review);
+              PersistSimpleField(writer, ref SplitterDistance_Main);
+              PersistSimpleField(writer, ref SplitterDistance_Statement);
+              PersistSimpleField(writer, ref SplitterDistance_Sale);
+              PersistSimpleField(writer, ref SplitterDistance_Term);
+              PersistSimpleField(writer, ref SplitterDistance_Board);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsFormThumb);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsFormKeywordField);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsFormTermsTags);
+              PersistSimpleField(writer, ref SplitterDistance_AssetsFormReleaseThumb);
+              PersistSimpleField(writer, ref SplitterDistance_Brief);
+              PersistSimpleField(writer, ref StartupSequence);
+              PersistSimpleField(writer, ref UILanguage);
+              PersistSimpleField(writer, ref ActiveAccountDirName);
+              PersistSimpleField(writer, ref Id);
+              PersistSimpleField(writer, ref WindowMetrics_MainWindow);
+              PersistSimpleField(writer, ref WindowMetrics_Preferences);
+              PersistSimpleField(writer, ref WindowMetrics_BatchForm);
+              PersistSimpleField(writer, ref WindowMetrics_AssetsWindow);
+              PersistSimpleField(writer, ref WindowMetrics_ReleaseForm);
+              PersistSimpleField(writer, ref WindowMetrics_Paste);
+              PersistSimpleField(writer, ref WindowMetrics_Move);
+              PersistSimpleField(writer, ref WindowMetrics_Export);
+              PersistSimpleField(writer, ref ShowAllReleasesInAssetPane);
+              PersistSimpleField(writer, ref ShowAllReleasesInAssetWindow);
+              PersistSimpleField(writer, ref CheckForBetaDownloads);
+              PersistSimpleField(writer, ref FilterWholeWordsOnly);
+              PersistSimpleLabel(writer, 2);
           }
 
           [MethodImpl(MethodImplOptions.NoInlining)]
           protected override bool UnpersistData(BinaryReader reader, int persistID)
           {
-              // PersistData writes nothing (saving goes through the StoringUponExit subscribers), so there is
-              // nothing to read back here.
-              return true;
+              if (reader.ReadInt32() != 1)
+                  return false;
+              Version.TryParse(reader.ReadString(), out LastSoftVersionInSettings);
+              UnpersistSimpleField(reader, ref LicenseAgreeRequired, persistID);
+              UnpersistSimpleField(reader, ref TargetedFlags0, persistID);
+              UnpersistSimpleField(reader, ref TargetedFlags1, persistID);
+              UnpersistSimpleField(reader, ref MiscFlags, persistID);
+              UnpersistSimpleField(reader, ref BatchListStatusFlags, persistID);
+              UnpersistSimpleField(reader, ref BatchListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref BoardListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref AssetListStatusFlags, persistID);
+              UnpersistSimpleField(reader, ref AssetListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref ReleaseListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref ReviewListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref BriefListStatusFlags, persistID);
+              UnpersistSimpleField(reader, ref BriefListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref BriefListMediaTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref StatementListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref SaleListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref SaleListFileTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref HistoryListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref TermListTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref SaleListAssetTypeFlags, persistID);
+              UnpersistSimpleField(reader, ref PasteFlags, persistID);
+              UnpersistSimpleField(reader, ref ImportFlags, persistID);
+              UnpersistSimpleField(reader, ref UploadRegion, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Batch, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Asset, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowThumb, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowRight, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowKeywordField, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowDescription, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowLeft, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsWindowReleaseThumb, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Release, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_ReleaseForm, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_StatusDetail, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_History, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Sync, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_UploadHistory, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Review, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Main, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Statement, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Sale, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Term, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Board, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsFormThumb, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsFormKeywordField, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsFormTermsTags, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_AssetsFormReleaseThumb, persistID);
+              UnpersistSimpleField(reader, ref SplitterDistance_Brief, persistID);
+              UnpersistSimpleField(reader, ref StartupSequence, persistID);
+              UnpersistSimpleField(reader, ref UILanguage, persistID);
+              UnpersistSimpleField(reader, ref ActiveAccountDirName, persistID);
+              UnpersistSimpleField(reader, ref Id, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_MainWindow, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_Preferences, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_BatchForm, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_AssetsWindow, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_ReleaseForm, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_Paste, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_Move, persistID);
+              UnpersistSimpleField(reader, ref WindowMetrics_Export, persistID);
+              UnpersistSimpleField(reader, ref ShowAllReleasesInAssetPane, persistID);
+              UnpersistSimpleField(reader, ref ShowAllReleasesInAssetWindow, persistID);
+              UnpersistSimpleField(reader, ref CheckForBetaDownloads, persistID);
+              UnpersistSimpleField(reader, ref FilterWholeWordsOnly, persistID);
+              return reader.ReadInt32() == 2;
           }
           
           protected override int SuggestedRecordBufferSize

@@ -157,7 +157,8 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// The folder of this root's file set: PathForFile when it is absolute, PathForFile under
-        /// DatabaseFolder when it is relative, else DatabaseFolder itself.
+        /// the program's data folder (Env.RootPath) when it is relative, so such roots (Options)
+        /// are shared by all accounts, else DatabaseFolder itself, the active account's one.
         /// </summary>
         protected string FolderForFile
         {
@@ -170,7 +171,7 @@ namespace EldaTro.Shared
                     return baseFolder;
                 if (Path.IsPathRooted(pathForFile))
                     return pathForFile;
-                return Path.Combine(baseFolder, pathForFile);
+                return Path.Combine(Env.RootPath ?? baseFolder, pathForFile);
             }
         }
 

@@ -7,6 +7,7 @@ namespace EldaTro.Shared {
   public class Reason : PersistableObject {
     protected ReasonFields _this;
     public Guid ID {
+      get { return _this.ID; }
       set { _this.ID = value; }
     }
     public Review Review {

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 
 namespace EldaTro.Shared {
   public class Reasons : PersistableRootCollection<Reason> {
     protected override int PersistID {
-      get { return _saveIdReasons; }
+      get { return PersistID_Reasons; }
     }
     protected override string NameForFile {
       get { return "Reasons.dat"; }
@@ -25,8 +26,15 @@ namespace EldaTro.Shared {
       }
       // A save is flagged for in-place updates; new items are left to the base Add.
       if (wasUpdated && !wasAdded) {
-        NeedsSave = true;
+        DiskDirty = true;
       }
+    }
+    /// <summary>
+    /// Finds the reason with the ESPID given.
+    /// </summary>
+    protected bool GetReasonFromESPID(string espid, out Reason reason) {
+      reason = this.FirstOrDefault(r => r.ESPID == espid);
+      return reason != null;
     }
     public void Remove(Reason reason) {
       base.Remove(reason);

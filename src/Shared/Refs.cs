@@ -22,9 +22,9 @@ namespace EldaTro.Shared
         public Countries Aliases { get => this._Aliases; protected set => this._Aliases = value; }
         public Phrases Phrases { get => this._Phrases; protected set => this._Phrases = value; }
         public ControlledValues ControlledValues { get => this._ControlledValues; protected set => this._ControlledValues = value; }
-        protected override int PersistID => (int)FixedRecordID.ReferenceData;
+        protected override int PersistID => PersistID_Refs;
         protected override string NameForFile => "Ref.dat";
-        protected override string PathForFile => Session.DatabaseFolder;
+        protected override string PathForFile => DatabaseFolder;
 
         /// <summary>
         /// Each language's Index argument must match its position in the list, because other code
@@ -48,9 +48,9 @@ namespace EldaTro.Shared
             this._Languages.Add(new Language(11, "pt-BR", Localisation.PortugueseBR));
             this._Languages.Add(new Language(12, "ru-RU", Localisation.Russian));
 
-            // At this point DefaultLanguage is still unset. If Session.LanguageIndex is past the
-            // end, the fallback returns null and the default stays null.
-            this.Languages.DefaultLanguage = this.Languages[Session.LanguageIndex];
+            // At this point DefaultLanguage is still unset. If the tag language's Index in Options
+            // is past the end, the fallback returns null and the default stays null.
+            this.Languages.DefaultLanguage = this.Languages[App.CUR?.Options?.TagLanguage?.Index ?? 0];
 
             // Index.Add throws on a repeated locale, so every locale above must be unique.
             this.Languages.Index = new Dictionary<string, Language>();
@@ -475,8 +475,8 @@ namespace EldaTro.Shared
         /// </summary>
         protected override void PersistData(BinaryWriter writer)
         {
-            // Languages are filled first, and FillLanguages reads Session.LanguageIndex, which
-            // must already be set.
+            // Languages are filled first, and FillLanguages reads the tag language in Options,
+            // which must already be set.
             this.FillLanguages();
             this.FillCountries();
             this.FillUSStates();
@@ -490,6 +490,32 @@ namespace EldaTro.Shared
             this.Aliases.Persist(writer);
             this.Phrases.Persist(writer);
             this.ControlledValues.Persist(writer);
+        }
+
+        /// <summary>
+        /// The tables are rebuilt from code, as when saving, and the stored lists are then read
+        /// back in the order PersistData wrote them; a stored entry that does not match the
+        /// rebuilt table fails the read.
+        /// </summary>
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            this.FillLanguages();
+            this.FillCountries();
+            this.FillUSStates();
+            this.FillAliases();
+
+            var phrases = new Phrases();
+            var controlledValues = new ControlledValues();
+            if (!this.Languages.Unpersist(reader, persistID)
+                || !this.Countries.Unpersist(reader, persistID)
+                || !this.USStates.Unpersist(reader, persistID)
+                || !this.Aliases.Unpersist(reader, persistID)
+                || !phrases.Unpersist(reader, persistID)
+                || !controlledValues.Unpersist(reader, persistID))
+                return false;
+            this.Phrases = phrases;
+            this.ControlledValues = controlledValues;
+            return true;
         }
     }
 }

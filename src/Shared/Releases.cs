@@ -10,99 +10,77 @@ using static EldaTro.MiscUtils;
 namespace EldaTro.Shared
 {
     /// <summary>
-    /// Root collection of all releases, stored in ReleasesFileName.
+    /// Root collection of all releases, stored in the file set "Releases".
     /// </summary>
     public class Releases : PersistableRootCollection<Release>  // Extended with Release importer
     {
-        protected override int PersistID { [MethodImpl(MethodImplOptions.NoInlining)] get => 1035768327; }  // Do NOT change. Warning: Used for serialization!
-        protected override string NameForFile { [MethodImpl(MethodImplOptions.NoInlining)] get => ReleasesFileName; }
+        protected override int PersistID { [MethodImpl(MethodImplOptions.NoInlining)] get => PersistID_Releases; }  // Do NOT change. Warning: Used for serialization!
+        protected override string NameForFile { [MethodImpl(MethodImplOptions.NoInlining)] get => "Releases"; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Add(Release release)
         {
-            // Create the thumb sub-folder of the release for our 2 thumb sizes (first create a parent dir (App.ThumbsPath) if necessary):
-            if (!Directory.Exists(App.ThumbsDict.BaseFolderPath))
-                Directory.CreateDirectory(App.ThumbsDict.BaseFolderPath);
-            string releaseBasePath = $"{App.ThumbsDict.BaseFolderPath}{release.ID}/";
-            Directory.CreateDirectory(releaseBasePath);
-            Directory.CreateDirectory($"{releaseBasePath}{LargeThumbsSubFolder}");
-            Directory.CreateDirectory($"{releaseBasePath}{SmallThumbsSubFolder}");
+            // Create the releases thumb folder under the data folder if necessary (only once the
+            // data folder is known):
+            if (!string.IsNullOrEmpty(Env.RootPath))
+                Directory.CreateDirectory(Path.GetDirectoryName(release.LargeThumbFilePath));
 
-            // Secondarily create a ThumbsDict entry for the framework to access the new release's dirs:
-            App.ThumbsDict.AddSubDict(release.ID, dict => {
-                dict[LargeThumbsSubFolder] = $"{releaseBasePath}{LargeThumbsSubFolder}";
-                dict[SmallThumbsSubFolder] = $"{releaseBasePath}{SmallThumbsSubFolder}";
-            }, doPersist: true);
+            // Hash the release file so the same file can be recognised later:
+            if (release.FileHash == null && File.Exists(release.FilePath))
+                release.FileHash = HashFile(release.FilePath);
 
-            // Generate image thumbs before starting to enable thumbnailed list display in list UI (and generate small thumbs because we want to show small versions of what we import):
-            IEnumerable<string> tooSmalls = null;
-            AppDelegate.MainThreadInvoke(() => {
-                var imageResult = FlurryImageRep.ImageRepsWithContentsOfFile(release.FilePath);
-                bool isTooSmall = !imageResult.Item1;
-                if (isTooSmall)
-                {
-                    FileInfo fileInfo = new(release.FilePath);
-                    tooSmalls = new string[] { fileInfo.FullName };
-                    Error($"This release image (size {imageResult.Item2.Width}x{imageResult.Item2.Height}) is smaller than the minimum size {MinAssetWidth}x{MinAssetHeight}, so can't be used:\n\n{fileInfo.FullName}\n\n" +
-                       ImportBroadcastErrorStrExtraLine, "Import Model/Property Error");
-                }
-                else
-                {
-                    byte[] hash = RenderTask.GenerateHashFromNSData(imageResult.Item2 as NSData);
-                    release.FileHash = hash;
-                }
-            });
-            // A too-small image leaves the thumb folders and the ThumbsDict entry in place, but
-            // the release is not added to the collection.
-            if (tooSmalls != null && tooSmalls.Any())
-                return; // We now bail if input file is smaller than FlurryImageRep.MinImageWidth and FlurryImageRep.MinImageHeight
-
-            // Throws on a duplicate ID after the folders and the dictionary entry have already
-            // been created.
-            _Dict.Add(release.ID, release);
-
-            // Update UI & persist it:
-            OnChanged(NotificationType.AddRelease, new AggrItemEventArgs(release));
-            DeeplyPersist(this);
+            // A release whose ID is already in the collection replaces the stored one.
+            base.Add(release);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Remove(Release release)
         {
-            // The thumb folders are deleted before the dictionary entry and the asset references
+            // The thumb file is deleted before the collection entry and the asset references
             // are removed.
             release.Delete();
 
-            _Dict.Remove(release.ID);
+            base.Remove(release);
 
             // Remove the release from all asset's release-lists:
-            foreach (var assetUse in App.AssetUseCoordinator.Assets)
+            if (App.CUR?.Assets != null)
             {
-                ReleaseRef releaseRef = assetUse.ReleaseRefs[release.ID];
-                if (releaseRef != null)
-                    assetUse.ReleaseRefs.Remove(releaseRef);
+                foreach (var asset in App.CUR.Assets)
+                {
+                    ReleaseRef releaseRef = asset.ReleaseRefs?[release.ID];
+                    if (releaseRef != null)
+                    {
+                        asset.ReleaseRefs.Remove(releaseRef);
+                        App.CUR.Assets.NotifyItemChanged(asset, true);
+                    }
+                }
             }
-
-            // Update UI & persist it:
-            OnChanged(NotificationType.RemoveRelease, new AggrItemEventArgs(release));
-            DeeplyPersist(this);
         }
 
+        /// <summary>
+        /// Hashes the file of every release that has none yet and whose file is still there.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CalcMissingHashes()
         {
-            var missings = _Dict.Values.Where(r => r.FileHash == null).ToList();
+            var missings = this.Where(r => r.FileHash == null).ToList();
             for (int i = 0; i < missings.Count; i++)
             {
-                // The lambda captures the loop variable i. If MainThreadInvoke runs it later
-                // instead of right away, i may already equal Count when it runs.
-                AppDelegate.MainThreadInvoke(() =>
-                {
-                    var imageResult = FlurryImageRep.ImageRepsWithContentsOfFile(missings[i].FilePath);
-                    byte[] hash = RenderTask.GenerateHashFromNSData(imageResult.Item2 as NSData);
-                    missings[i].FileHash = hash;
-                });
+                if (!File.Exists(missings[i].FilePath))
+                    continue;
+                missings[i].FileHash = HashFile(missings[i].FilePath);
+                NotifyItemChanged(missings[i], true);
             }
+        }
+
+        /// <summary>
+        /// The MD5 hash of a file's contents, the checksum the legacy data keeps per file.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static byte[] HashFile(string path)
+        {
+            using (var stream = File.OpenRead(path))
+                return System.Security.Cryptography.MD5.HashData(stream);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public Releases() { }

@@ -50,11 +50,27 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReadFromESP(CONT_Member member)
 		{
+			// A new reward gets its own ID; the reward is dated when it is read.
+			if (ID == Guid.Empty)
+				ID = Guid.NewGuid();
+			Date = DateTime.UtcNow;
+			RewardLevel = member.RewardLevel;
+			FutureLevel = member.FutureLevel;
+			CreativeBriefPoints = member.CreativeSubmissions;
+			CustomBriefPoints = member.CustomSubmissions;
+			ExtraPoints = member.ExtraPoints;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(System.IO.BinaryWriter writer)
 		{
+			_this.PersistData(writer);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		protected override bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+		{
+			return _this.UnpersistData(reader, persistID);
 		}
 
 		/// <summary>
@@ -94,6 +110,29 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public void PersistData(System.IO.BinaryWriter writer)
 			{
+				writer.Write(ID);
+				writer.Write(Date);
+				writer.Write(RewardLevel);
+				writer.Write(FutureLevel);
+				writer.Write(CreativeBriefPoints);
+				writer.Write(CustomBriefPoints);
+				writer.Write(ExtraPoints);
+			}
+
+			/// <summary>
+			/// Reads what PersistData wrote, in the same order.
+			/// </summary>
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public bool UnpersistData(System.IO.BinaryReader reader, int persistID)
+			{
+				ID = reader.ReadGuid();
+				Date = reader.ReadDateTime();
+				RewardLevel = reader.ReadInt32();
+				FutureLevel = reader.ReadInt32();
+				CreativeBriefPoints = reader.ReadInt32();
+				CustomBriefPoints = reader.ReadInt32();
+				ExtraPoints = reader.ReadInt32();
+				return true;
 			}
 		}
 	}

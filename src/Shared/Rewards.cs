@@ -7,7 +7,7 @@ namespace EldaTro.Shared
 	public class Rewards : PersistableRootCollection<Reward>
 	{
 		protected override int PersistID
-			=> cst_PersistTypeID__Rewards;
+			=> PersistID_Rewards;
 
 		protected override string NameForFile
 			=> "Rewards";
@@ -17,7 +17,7 @@ namespace EldaTro.Shared
 		/// one in enumeration wins.
 		/// </summary>
 		public Reward LastReward
-			=> Values.Any() ? Values.Aggregate((r1, r2) => r1.Date >= r2.Date ? r1 : r2) : null;
+			=> this.Any() ? this.Aggregate((r1, r2) => r1.Date >= r2.Date ? r1 : r2) : null;
 
 		/// <summary>
 		/// Adds a reward to the persisted root collection.
@@ -25,11 +25,13 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Add(Reward reward)
 		{
+			base.Add(reward);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Remove(Reward reward)
 		{
+			base.Remove(reward);
 		}
 	}
 }

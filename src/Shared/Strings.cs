@@ -27,7 +27,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Lookup by key.
 	/// </summary>
-	public static class Phrases
+	public partial class Phrases
 	{
 		public static string Lookup(string key) => "";
 		public static string Ref(string key) => "";
@@ -64,6 +64,14 @@ namespace EldaTro.Shared
 		public static string NoBatchType => "";
 		public static string OK => "";
 		public static string Yes => "";
+	}
+
+	/// <summary>
+	/// Lookup by number: SuggestionTagErrors is indexed by Macro_GetKeywordSuggestions.MacroResult.
+	/// </summary>
+	public static class Lang
+	{
+		public static string[] SuggestionTagErrors => new string[] { "", "", "" };
 	}
 
 	public static class Vocabulary

@@ -54,8 +54,21 @@ namespace EldaTro.Shared
                 writer.Write(Text);
                 // English references are written before local ones; this order is part of the
                 // stored format.
-                EnglishTermRefs.PersistData(writer);
-                LocalTermRefs.PersistData(writer);
+                EnglishTermRefs.PersistFields(writer);
+                LocalTermRefs.PersistFields(writer);
+            }
+
+            /// <summary>
+            /// Reads what PersistData wrote, in the same order.
+            /// </summary>
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            public bool UnpersistData(BinaryReader reader, int persistID)
+            {
+                Text = reader.ReadString();
+                EnglishTermRefs = new TermRefs();
+                LocalTermRefs = new TermRefs();
+                return EnglishTermRefs.UnpersistFields(reader, persistID)
+                    && LocalTermRefs.UnpersistFields(reader, persistID);
             }
         }
 
@@ -102,6 +115,12 @@ namespace EldaTro.Shared
         protected override void PersistData(BinaryWriter writer)
         {
             _this.PersistData(writer);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            return _this.UnpersistData(reader, persistID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -155,17 +174,17 @@ namespace EldaTro.Shared
                          ;
                 termRefs = TermRefs;
 
-                // Chooses the term with the most matches. Ties go to the first key enumerated,
+                // Chooses the term referenced most often. Ties go to the first term referenced,
                 // because only a strictly greater count replaces the pick. With counts A=2, B=3,
                 // C=3 the result is B.
-                foreach (var pair in termRefs.AsDictionary)
+                foreach (var pair in termRefs.GroupBy(termID => termID))
                 {
-                    if (pair.Value.Count > maxTermMatches)
+                    if (pair.Count() > maxTermMatches)
                     {
-                        maxTermMatches = pair.Value.Count;
+                        maxTermMatches = pair.Count();
                         // When the lookup returns null, that null is kept and maxTermMatches still
                         // rises, so a later term with the same count cannot replace it.
-                        autoTerm = Country.Terms.Get(pair.Key);
+                        autoTerm = App.CUR?.Terms?[pair.Key];
                     }
                 }
 
@@ -194,7 +213,7 @@ namespace EldaTro.Shared
         protected override int PersistID
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return Shared.PersistID.Tags; }
+            get { return PersistID_Tags; }
         }
 
         protected override string NameForFile
@@ -252,8 +271,8 @@ namespace EldaTro.Shared
         {
             _Dict.Clear();
 
-            // Back up the database on the next operation.
-            BackupOnNextOperation();
+            // Flag the emptied set for saving.
+            DiskDirty = true;
         }
 
         
@@ -301,12 +320,22 @@ namespace EldaTro.Shared
 
 
         /// <summary>
-        /// Nothing is written here; the tags themselves are written through the collection
-        /// persistence in the base class.
+        /// The tags are written as a collection: a count, then one record per tag.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer)
         {
+            PersistCollection<Tag>(writer);
+        }
+
+        /// <summary>
+        /// Reads what PersistData wrote; each tag goes in through Add.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID)
+        {
+            _Dict.Clear();
+            return UnpersistCollection<Tag>(reader, persistID);
         }
 
 

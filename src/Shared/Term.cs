@@ -509,7 +509,7 @@ namespace EldaTro.Shared
     public int Count
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => _List.Count;
     }
     /// <summary>
     /// Can differ from Count, since the list may hold IDs that do not count as valid.
@@ -517,7 +517,7 @@ namespace EldaTro.Shared
     public int ValidCount
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => _List.Count(id => id > 0);
     }
     /// <summary>
     /// A property that returns an array. Each read may hand back a new array, so cache the result
@@ -526,7 +526,7 @@ namespace EldaTro.Shared
     public int[] ToArray
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => _List.ToArray();
     }
 
     //
@@ -535,21 +535,23 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Clear()
     {
+      _List.Clear();
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Remove(int termID)
     {
+      _List.Remove(termID);
     }
 
     public string AsCSV
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => string.Join(",", _List);
     }
     public IEnumerable<int> AsSortedList
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => _List.OrderBy(id => id).ToList();
     }
     [MethodImpl(MethodImplOptions.NoInlining)]
     public TermRefs()
@@ -569,12 +571,13 @@ namespace EldaTro.Shared
     public string AsLogStr
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => "[" + AsCSV + "]";
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Add(int id)
     {
+      _List.Add(id);
     }
     /// <summary>
     /// With the default clearFirst = false, the given terms are appended after the existing IDs.
