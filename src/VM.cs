@@ -22,39 +22,43 @@ namespace EldaTro
 		public string Color { set { } }
 
 
-		public string SilentText { set { } }
-		public string Placeholder { set { } }
+		public string SilentText { set { DoSilent(() => TextField.StringValue = value ?? ""); } }
+		public string Placeholder { set { TextField.PlaceholderString = value; } }
 
 		/// <summary>
 		/// Breite des Textfeldes in px zurück.
 		/// </summary>
-		public double Width { get; }
+		public double Width => TextField.Frame.Width;
 
 		/// <summary>
 		/// Höhe des Textfeldes in px zurück.
 		/// </summary>
-		public double Height { get; }
+		public double Height => TextField.Frame.Height;
 
 		/// <summary>
 		/// Binds to an NSTextField that already exists. The view model does not create the control.
 		/// </summary>
 		public TextFieldVM(NSTextField textField)
 		{
-
+			TextField = textField;
+			TextField.Changed += TextField_Changed;
+			TextField.EditingEnded += TextField_Entered;
 		}
 
-		public string Text { set { } }
+		public string Text { get => TextField.StringValue ?? ""; set => TextField.StringValue = value ?? ""; }
 
-		public bool Visible { set { } }
+		public bool Visible { set => TextField.Hidden = !value; }
 
-		public bool Enabled { set { } }
+		public bool Enabled { set => TextField.Enabled = value; }
 
 		private void TextField_Changed(object s, EventArgs e)
 		{
+			DoEvent(() => Changed?.Invoke());
 		}
 
 		private void TextField_Entered(object s, EventArgs e)
 		{
+			DoEvent(() => Entered?.Invoke());
 		}
 	}
 
@@ -81,7 +85,7 @@ namespace EldaTro
 
 		public bool Enabled { set { } }
 
-		public string Text { set { } }
+		public string Text { get; set; }
 
 		public string SilentText { set { } }
 		public string Placeholder { set { } }
@@ -194,7 +198,7 @@ namespace EldaTro
 
 		protected NSTabViewItem TabViewItem;
 
-		public string Text { set { } }
+		public string Text { set => TabViewItem.Label = value ?? ""; }
 
 		public bool Enabled { set { } }
 
@@ -211,7 +215,7 @@ namespace EldaTro
 		/// </summary>
 		public TabViewItemVM(NSTabViewItem tabViewItem)
 		{
-
+			TabViewItem = tabViewItem;
 		}
 	}
 
@@ -224,7 +228,7 @@ namespace EldaTro
 
 		protected NSWindow Window;
 
-		public string Text { set { } }
+		public string Text { set => Window.Title = value ?? ""; }
 
 		public bool Enabled { set { } }
 
@@ -248,7 +252,7 @@ namespace EldaTro
 		/// </summary>
 		public WindowVM(NSWindow window)
 		{
-
+			Window = window;
 		}
 	}
 }

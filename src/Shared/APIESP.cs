@@ -13,7 +13,6 @@ using System.Runtime.CompilerServices;
 using AppKit;
 using Foundation;
 #endif
-using ksescapi;
 
 namespace EldaTro.Shared {
 	public class APIESPException : Exception {
@@ -151,7 +150,7 @@ namespace EldaTro.Shared {
 
 		public string BaseUrl {
 			[MethodImpl(MethodImplOptions.NoInlining)] // do not inline to keep caller information!
-			 get{ return ESP.BaseURLSetings; }
+			 get{ return App.CUR.Options.MapESPUIAUTH; }
 		}
 
 		public bool LoggedIn {
@@ -176,12 +175,7 @@ namespace EldaTro.Shared {
 		{
             var httpClientHandler = new HttpClientHandler();
 #if !SERVER
-			if(Preferences.ProxyEnabled){
-				httpClientHandler.UseProxy = true;
-				httpClientHandler.Proxy = new WebProxy(Preferences.ProxyUrl);
-			}else{
-				httpClientHandler.UseProxy = false;
-			}
+			httpClientHandler.UseProxy = false;
 #endif
 			this.Client = new HttpClient(httpClientHandler);
 			this.Client.MaxResponseContentBufferSize = ESPUIAuth.MaxContentBufferSize;
@@ -229,12 +223,7 @@ namespace EldaTro.Shared {
 		public async Task<string> GetAuthCookie(string username, string password, string returnPath, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			var handler = new HttpClientHandler();
-			if(Preferences.ProxyEnabled){
-				handler.UseProxy = true;
-				handler.Proxy = new WebProxy(Preferences.ProxyUrl);
-			}else{
-				handler.UseProxy = false;
-			}
+			handler.UseProxy = false;
 			this.Client = new HttpClient(handler);
 			this.Client.MaxResponseContentBufferSize = ESPUIAuth.MaxContentBufferSize;
 
@@ -334,7 +323,7 @@ namespace EldaTro.Shared {
 			var fields = "fields=keyword";
 			var phrase = "top=10&word=" + word + "&sort=" + sort;
 
-			return await GTY.Instance.Execute(action + "?" + phrase + "&" + fields, key, language, cancellationToken).ConfigureAwait(false);
+			return await GTY.Default.Execute(action + "?" + phrase + "&" + fields, key, language, cancellationToken).ConfigureAwait(false);
 		}
 		public static async Task<string> RelatedkeywordFetch(IEnumerable<string> masterIDs, string type, GTYKey key, CancellationToken cancellationToken = default(CancellationToken))
 		{
@@ -342,7 +331,7 @@ namespace EldaTro.Shared {
 			var groupedMasterIDs=masterIDs.Select(t=>t=type+"_id="+t);
             var phrase = string.Join("&", groupedMasterIDs)+"&phrase=";
 
-			return await GTY.Instance.Execute(action + "?" + phrase, key, Language.EN, cancellationToken).ConfigureAwait(false);
+			return await GTY.Default.Execute(action + "?" + phrase, key, App.CUR.Refs.Languages[0], cancellationToken).ConfigureAwait(false);
 		}
 
 		public static async Task<GTY_Assets> AssetsSearch(string type, string artists, string phrase, int page, int pageSize, string sort, GTYKey key, CancellationToken cancellationToken = default(CancellationToken))
@@ -352,9 +341,9 @@ namespace EldaTro.Shared {
 			if(string.IsNullOrEmpty(artists) == false) {artistIDs = "&artist_ids=" + artists;}
 			string query = "type=" + type + "&page_number=" + page + "&page_size=" + pageSize + "&order_by=" + sort + "&phrase=" + phrase + artistIDs + "&top="+pageSize;
 
-			string json_result = await GTY.Instance.Execute(action + "?" + query, key, Language.EN, cancellationToken).ConfigureAwait(false);
+			string json_result = await GTY.Default.Execute(action + "?" + query, key, App.CUR.Refs.Languages[0], cancellationToken).ConfigureAwait(false);
 
-			return new GTY_Assets().ParseJSON(key, json_result);
+			return JsonSerializer.Deserialize<GTY_Assets>(json_result);
 		}
 
 		public static async Task<string> AssetsFetch(bool isVideo, string ids, GTYKey key, Language language, CancellationToken cancellationToken = default(CancellationToken))
@@ -362,7 +351,7 @@ namespace EldaTro.Shared {
 			string action = isVideo == false ? "images/" : "videos/";
 			var query = "action=fetch&ids=" + ids;
 
-			return await GTY.Instance.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
+			return await GTY.Default.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
 		}
 
 		public static async Task<string> AssetsFetch(bool isVideo, string ids, string fields, GTYKey key, Language language, CancellationToken cancellationToken = default(CancellationToken))
@@ -370,7 +359,7 @@ namespace EldaTro.Shared {
 			string action = isVideo == false ? "images/" : "videos/";
 			var query = "action=fetch&ids=" + ids + "&"+fields;
 
-			return await GTY.Instance.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
+			return await GTY.Default.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
 		}
 
 		public static async Task<GTY_Assets> AssetsPrivateAllFetch(bool isVideo, string ids, string fields, GTYKey key, Language language, CancellationToken cancellationToken = default(CancellationToken))
@@ -378,15 +367,15 @@ namespace EldaTro.Shared {
 			string action = isVideo == false ? "images/" : "videos/";
 			var query = "action=fetch&ids=" + ids + "&"+fields;
 
-			string json_result =  await GTY.Instance.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
+			string json_result =  await GTY.Default.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
 
-			return new GTY_Assets().ParseJSON(key, json_result);
+			return JsonSerializer.Deserialize<GTY_Assets>(json_result);
 		}
 
 		public static async Task<string> AssetGlobalFetch(string id, GTYKey key, Language language, GTYAuthenticate auth, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			string action = "assets/";
-			string json_result = await GTY.Instance.Execute(action + "?id=" + id, key, language, auth, cancellationToken).ConfigureAwait(false);
+			string json_result = await GTY.Default.Execute(action + "?id=" + id, key, language, auth, cancellationToken).ConfigureAwait(false);
 
 			json_result = json_result.Replace(": null", ": \"\"");
 
@@ -398,7 +387,7 @@ namespace EldaTro.Shared {
 			string action = "copyrightstatus/";
 			var query = "image_url=" + imageUrl;
 
-			return await GTY.Instance.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
+			return await GTY.Default.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
 		}
 	}
 	public class GTY : Singleton<GTY>
@@ -409,7 +398,7 @@ namespace EldaTro.Shared {
 		string BaseAPIUrl {
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get{
-				return GTYKey.BaseURL;
+				return App.CUR.Options.MapGTYAPI;
 			}
 		}
 
@@ -423,7 +412,7 @@ namespace EldaTro.Shared {
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async Task<string> Execute(string uri, GTYKey key,Language language, CancellationToken cancellationToken = default(CancellationToken))
 		{
-			using (var response = await this.SendRequest(HttpMethod.Get, uri, null, null, key, language, cancellationToken).ConfigureAwait(false))
+			using (var response = await this.SendRequest(HttpMethod.Get, uri, null, GTYAuthenticate.No, key, language, cancellationToken).ConfigureAwait(false))
 			{
 				var contentString = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 				return contentString;
@@ -466,21 +455,20 @@ namespace EldaTro.Shared {
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async Task<HttpRequestMessage> CreateRequestMessage(HttpMethod method, string uri, string content, GTYAuthenticate authenticate, GTYKey key ,Language language ,CancellationToken cancellationToken = default(CancellationToken)){
-			var standardUri = new Uri(this.BaseAPIUrl + language.Folder + "/"+ uri);
+			var standardUri = new Uri(this.BaseAPIUrl + language.CultureInfo.TwoLetterISOLanguageName + "/"+ uri);
 
 			var httpRequest = new HttpRequestMessage(method, standardUri);
 			httpRequest.Version = System.Net.HttpVersion.Version11;
 
 			if (content != null){ httpRequest.Content = new StringContent(content); }
 
-			if (key != null){ await key.Authenticate(httpRequest).ConfigureAwait(false); }
 			return httpRequest;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public async Task<string> GetImageByID(Guid assetID, CancellationToken cancellationToken = default(CancellationToken))
 		{
-			var imageUri = "http://media.gettyimages.com/photos/!-" + assetID + ".jpg?s=594x594";
+			var imageUri = App.CUR.Options.MapGTYW + "/photos/!-" + assetID + ".jpg?s=594x594";
 
 			var webClient = new WebClient ();
 			byte[] result = await webClient.DownloadDataTaskAsync(new Uri(imageUri)).ConfigureAwait(false);

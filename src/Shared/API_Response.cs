@@ -377,6 +377,7 @@ namespace EldaTro.Shared
 	/// </summary>
 	public class APIVoid : IAPI_Response
     {
+		public string ErrorStr { get { return null; } }
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public APIVoid()

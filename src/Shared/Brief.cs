@@ -77,6 +77,17 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             public BriefFields()
                 {
+                // Strings start empty and Keywords exists, since PersistData writes them as they are.
+                ESPID = string.Empty;
+                MEID = string.Empty;
+                Title = string.Empty;
+                TitleInEnglish = string.Empty;
+                Headline = string.Empty;
+                Body = string.Empty;
+                ExampleImages = string.Empty;
+                Regions = string.Empty;
+                ThumbUrl = string.Empty;
+                Keywords = new Keywords();
                 }
             /// <summary>
             /// Copies field by field. Keywords is a reference type, so the copy shares the same

@@ -97,7 +97,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return AssetIstockCollection.Unknown;
+				return AssetIstockCollection.None;
 			}
 		}
 

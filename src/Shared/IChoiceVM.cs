@@ -5,5 +5,8 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IChoiceVM
 	{
+		int SelectedIndex { get; set; }
+		void AddItem(string txt);
+		void Clear();
 	}
 }

@@ -5,5 +5,7 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface ILabelVM
 	{
+		string Text { set; }
+		bool Visible { set; }
 	}
 }

@@ -5,5 +5,6 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IPanelVM
 	{
+		string Text { set; }
 	}
 }

@@ -7,9 +7,7 @@ namespace EldaTro.Shared
 {
     public class Macro_GetPortfolio : Macro
     {
-#if GTY_API // The GTY_* asset types live in API_Response.cs, which is not in the build.
         public GTY_AssetMasterIDToGTYMap ResultMap;
-#endif
         public DateTime? LastPortfolioFetchDate;
         public List<Asset> DuplicatesInPortfolioSearch;
         public List<string> NotInSearchIndex;
@@ -23,7 +21,6 @@ namespace EldaTro.Shared
         public bool ImportNeeded
         { [MethodImpl(MethodImplOptions.NoInlining)] get => DuplicatesInPortfolioSearch != null || NotInSearchIndex != null || NotInPortfolio != null; }
 
-#if GTY_API
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void CreateOrUpdateAsset(GTY_Asset gtyAsset, string? gettyCollection)
         {
@@ -61,6 +58,5 @@ namespace EldaTro.Shared
 
             CreateOrUpdateAsset(gtyAsset, null);
         }
-#endif
     }
 }

@@ -12,14 +12,11 @@ namespace EldaTro.Shared
 {
     public class Macro_GetRecentActivity : Macro
     {
-#if ESPUI_API // ESPUI_asset and ESPUI_RecentActivity live in ESPUI.cs, which is not in the build.
         protected Dictionary<string, ESPUI_asset> Stats = new Dictionary<string, ESPUI_asset>();
-#endif
         protected Dictionary<long, string> IStockToMasterID = new Dictionary<long, string>();
         protected int DetectedViews = 0;
         protected int DetectedInteractions = 0;
 
-#if ESPUI_API
         private void UpdateStats(ESPUI_RecentActivity recentActivity)
         {
             // Each reported asset is kept by its master ID, and its iStock number is mapped to it.
@@ -66,6 +63,5 @@ namespace EldaTro.Shared
             }
             return;
         }
-#endif
     }
 }

@@ -22,19 +22,18 @@ namespace EldaTro.Shared
 		/// Imported releases keyed by their integer identifier.
 		/// </summary>
 		public Dictionary<int, Release> ImportedReleases;
-#if V2_READERS // The legacy term and tag sets need V2Terms.cs and V2Tags.cs, which are not in the build.
 		public V2Terms V2Terms;
 		public V2Tags V2Tags;
-#endif
 
 		/// <summary>
-		/// True when the legacy v2 release hierarchy can be read. Its readers (V2Terms, V2Tags and
-		/// the other V2* classes) are not in the build, so it cannot be yet.
+		/// True when the legacy v2 release hierarchy can be read: the term and tag sets that
+		/// resolve it (the V2Terms and V2Tags files) are both in the legacy data folder
+		/// (V2PersistableRootObject.DataFilesPath).
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static bool Has_V2Hierarchy()
 		{
-			return false;
+			return new V2Terms().FileExists && new V2Tags().FileExists;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -145,17 +145,42 @@ namespace EldaTro.Shared
         public event EventHandler Done = () => { };
 
         /// <summary>
+        /// Result text of the last ESP login, empty while none is known
+        /// </summary>
+        protected string LoginResultESP = "";
+
+        /// <summary>
         /// View has been loaded
         /// </summary>
         protected override void OnLoad()
 		{
             // Init general tab
 
-            Prefs.OnCopyImagesChanged += () => copyImages.Checked = Prefs.CopyImages;
-			// Each lambda here is a new delegate, so the matching removals in OnUnload do not
-			// detach these handlers; they stay on Prefs after the view unloads.
-			Prefs.OnCopyIllustrationsChanged += () => copyIllustrations.Checked = Prefs.CopyIllustrations;
-			Prefs.OnCopyVideoChanged += () => copyVideo.Checked = Prefs.CopyVideo;
+            loginButtonESP.Clicked += LoginButtonESP_Clicked;
+            cancelButtonESP.Clicked += CancelButtonESP_Clicked;
+            helpESP.Clicked += Help_Clicked;
+            verifyCredentialsIST.Clicked += VerifyCredentialsIST_Clicked;
+            helpIST.Clicked += Help_Clicked;
+            verifyCredentialsGTY.Clicked += VerifyCredentialsGTY_Clicked;
+            helpGTY.Clicked += Help_Clicked;
+            ok.Clicked += Ok_Clicked;
+            if (Macros.FormLogin != null)
+            {
+                Macros.FormLogin.Progressed += LoginESP_Progressed;
+                Macros.FormLogin.StatusChanged += LoginESP_StatusChanged;
+            }
+
+            // The choices are the languages and countries of the reference data and the upload
+            // regions.
+            foreach (Language language in App.CUR.Refs?.Languages ?? new Languages())
+            {
+                keywordLanguage.AddItem(language.Name);
+                uiLanguage.AddItem(language.Name);
+            }
+            foreach (Country country in App.CUR.Refs?.Countries?.List ?? new System.Collections.Generic.List<Country>())
+                defaultCountry.AddItem(country.Name);
+            foreach (string region in App.CUR.Options.UploadRegions)
+                uploadRegion.AddItem(region);
 
 			// Localize runs before ModelToView so labels and checked states are both set before
 			// Silent is cleared.
@@ -166,31 +191,27 @@ namespace EldaTro.Shared
 			// afterwards, so this line has no lasting effect there.
 			Silent = false;
 
-            Task.Run(() =>
-            {
-                // Accounts load off the main thread so opening the window does not wait on them.
-                LoadAccounts();
-            });
+            // The accounts load with the window, so its account buttons work as soon as it shows.
+            accountSelectVM.Load();
 
             // Init advanced tab
 
             netVersion.Text = ".NET " + Environment.Version;
-            localDbsDir.Text = Config.LocalDbsPath;
-            openLocalDbsDir.Clicked = OpenLocalDbsDir_Clicked;
-            clearPreferences.Clicked = ClearPreferences_Clicked;
-            clearLocalDbs.Clicked = ClearLocalDbs_Clicked;
-            importPortfolio.Clicked = ImportPortfolio_Clicked;
-
-            darkTheme.Checked = Theming.WantDarkTheme;
+            localDbsDir.Text = App.CUR.DbsPath;
+            openLocalDbsDir.Clicked += OpenLocalDbsDir_Clicked;
+            clearPreferences.Clicked += ClearPreferences_Clicked;
+            clearLocalDbs.Clicked += ClearLocalDbs_Clicked;
+            importPortfolio.Clicked += ImportPortfolio_Clicked;
 
             // Init keywords tab
 
-            textualSuggestions.Checked = Prefs.KeywordsFromFilenames;
-            visualSuggestions.Checked = Prefs.KeywordsFromImageAnalysis;
+            textualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.TextualKeywords);
+            visualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.VisualKeywords);
 
             // Init updates tab
 
-            Updates.UpdatingImminent += LaunchSoftUpdateAndExit;
+            updateCheckBeta.Changed += UpdateCheckBeta_Changed;
+            installNow.Clicked += LaunchSoftUpdateAndExit;
         }
 
         /// <summary>
@@ -198,13 +219,26 @@ namespace EldaTro.Shared
         /// </summary>
         protected override void OnUnload()
 		{
-            // These remove new lambda instances, not the ones added in OnLoad, so nothing is
-            // actually detached.
-            Prefs.OnCopyImagesChanged -= () => copyImages.Checked = Prefs.CopyImages;
-			Prefs.OnCopyIllustrationsChanged -= () => copyIllustrations.Checked = Prefs.CopyIllustrations;
-			Prefs.OnCopyVideoChanged -= () => copyVideo.Checked = Prefs.CopyVideo;
-
-			Updates.UpdatingImminent -= LaunchSoftUpdateAndExit;
+            // The handlers added in OnLoad are detached again.
+            loginButtonESP.Clicked -= LoginButtonESP_Clicked;
+            cancelButtonESP.Clicked -= CancelButtonESP_Clicked;
+            helpESP.Clicked -= Help_Clicked;
+            verifyCredentialsIST.Clicked -= VerifyCredentialsIST_Clicked;
+            helpIST.Clicked -= Help_Clicked;
+            verifyCredentialsGTY.Clicked -= VerifyCredentialsGTY_Clicked;
+            helpGTY.Clicked -= Help_Clicked;
+            ok.Clicked -= Ok_Clicked;
+            if (Macros.FormLogin != null)
+            {
+                Macros.FormLogin.Progressed -= LoginESP_Progressed;
+                Macros.FormLogin.StatusChanged -= LoginESP_StatusChanged;
+            }
+            openLocalDbsDir.Clicked -= OpenLocalDbsDir_Clicked;
+            clearPreferences.Clicked -= ClearPreferences_Clicked;
+            clearLocalDbs.Clicked -= ClearLocalDbs_Clicked;
+            importPortfolio.Clicked -= ImportPortfolio_Clicked;
+			updateCheckBeta.Changed -= UpdateCheckBeta_Changed;
+			installNow.Clicked -= LaunchSoftUpdateAndExit;
 
 			accountSelectVM.Unload();
         }
@@ -216,7 +250,7 @@ namespace EldaTro.Shared
         /// </summary>
         public void Localize()
         {
-            panel.Title = Loc.Localize("ProgramSettings", "Program Settings");
+            panel.Text = Loc.Localize("ProgramSettings", "Program Settings");
             
             tabGeneral.Text = Loc.Localize("GeneralTabTitle", "General");
             tabAdvanced.Text = Loc.Localize("TabAdvancedTitle", "Advanced");
@@ -317,16 +351,30 @@ namespace EldaTro.Shared
         public void ModelToView()
         {
             // Runs silently so setting the checkboxes does not fire their change handlers and
-            // write the same values back to Prefs.
+            // write the same values back to the settings.
             DoSilent(() =>
             {
-                copyImages.Checked = Prefs.CopyImages;
-                copyIllustrations.Checked = Prefs.CopyIllustrations;
-                copyVideo.Checked = Prefs.CopyVideo;
-                submit.Checked = Prefs.Submit;
-                textualSuggestions.Checked = Prefs.KeywordsFromFilenames;
-                visualSuggestions.Checked = Prefs.KeywordsFromImageAnalysis;
+                copyImages.Checked = App.CUR.Admin.CreativeStill.HasFlag(AdminTypeFlags.CopyFileOnImport);
+                copyIllustrations.Checked = App.CUR.Admin.CreativeIllustration.HasFlag(AdminTypeFlags.CopyFileOnImport);
+                copyVideo.Checked = App.CUR.Admin.CreativeVideo.HasFlag(AdminTypeFlags.CopyFileOnImport);
+                textualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.TextualKeywords);
+                visualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.VisualKeywords);
+                updateCheckBeta.Checked = App.CUR.Options.CheckForBetaDownloads;
+
+                // An unknown saved language or region leaves the selection empty.
+                var languages = App.CUR.Refs?.Languages ?? new Languages();
+                keywordLanguage.SelectedIndex = App.CUR.Options.TagLanguage == null ? -1 : languages.FindIndex(l => l.Index == App.CUR.Options.TagLanguage.Index);
+                uiLanguage.SelectedIndex = languages.FindIndex(l => l.Name == App.CUR.Options.UILanguage);
+                uploadRegion.SelectedIndex = Array.IndexOf(App.CUR.Options.UploadRegions, App.CUR.Options.UploadRegion.ToString());
             });
+        }
+
+        /// <summary>
+        /// Whether the account's keyword suggestions include the given type
+        /// </summary>
+        private bool IsKeywordSuggestionOn(KeywordSuggestionType type)
+        {
+            return ((App.CUR.Admin.KeywordSuggestions?.Types ?? 0) & (int)type) != 0;
         }
 
         // Update
@@ -336,23 +384,13 @@ namespace EldaTro.Shared
         /// </summary>
         protected void SetUpdateStatusAndDetailsField()
         {
-            updateStatus.Text = Updates.StatusText;
-            updateStatus.CustomColor = Updates.IsWarningText ? Theming.Color("SettingsUpdateWarning") : Theming.Color("Settings.Text");
-            // An empty status hides the label; DetailsText is tested against null instead, so an
-            // empty details string still shows.
-            updateStatus.Visible = Updates.StatusText != ""; // Don't show "No updates available" to avoid flicker
+            // No update status or details are known here, so both stay hidden and the tab keeps
+            // its plain title.
+            updateStatus.Visible = false; // Don't show "No updates available" to avoid flicker
 
-			updateDetails.Text = Updates.DetailsText;
-			updateDetails.Visible = Updates.DetailsText != null;
-			// The height is refit after the text is set because the details text can span several
-			// lines.
-			updateDetails.Bounds = updateDetails.Bounds.SetHeight(updateDetails.GetSizeToFit().Height);
+			updateDetails.Visible = false;
 
-            tabUpdates.Text = Updates.StatusText != "" ? Loc.Localize("Updates!", "Updates!") : Loc.Localize("Updates", "Updates");
-
-            tabUpdates.CustomColor = Updates.IsWarningText ?
-				Theming.Color("SettingsUpdateWarning") :  // Highlight in colour on the Updates tab so user sees that new updates are ready!
-				Theming.Color("Settings.Text");            // Standard colour
+            tabUpdates.Text = Loc.Localize("Updates", "Updates");
         }
 
 		/// <summary>
@@ -360,20 +398,14 @@ namespace EldaTro.Shared
 		/// </summary>
         protected void UpdateCheckBeta_Changed()
         {
-            Prefs.UpdateCheckBeta = updateCheckBeta.Checked;
+            App.CUR.Options.CheckForBetaDownloads = updateCheckBeta.Checked;
 
-            // Both branches restart the check, so the new beta setting takes effect either way.
-            if (updateCheckBeta.Checked)
-                Updates.DoCheckForUpdates(); // Restart the check since we're now checking for the beta versions too
-            else
-                Updates.DoCheckForUpdates();
-
-            Prefs.Save();
+            App.CUR.Options.Persist();
         }
 
         private void Help_Clicked()
         {
-            Utils.launchLinkInBrowser("http://www.eldatro.example/manual/settings/updates.html");
+            Env.Platform.ShowInBrowser("http://www.eldatro.example/manual/settings/updates.html");
         }
 
 		/// <summary>
@@ -403,23 +435,24 @@ namespace EldaTro.Shared
             // Runs silently so clearing persistent data does not set off UI change handlers.
             DoSilent(() =>
             {
-                Config.ClearAllPersistentData();
+                App.CUR.Options.Reset();
+                App.CUR.Options.Persist();
             });
 
-            InfoBox alert = new InfoBox();
+            NSAlert alert = new NSAlert();
 
-            alert.Message = Loc.Localize("PreferencesCleared", "Preferences Cleared");
-            alert.Explanation = Loc.Localize("PreferencesHaveBeenCleared", "The Preferences file has been cleared, returning all settings to their defaults.\n\nEldaTro will now exit. Please restart the program for the changes to take effect.");
+            alert.MessageText = Loc.Localize("PreferencesCleared", "Preferences Cleared");
+            alert.InformativeText = Loc.Localize("PreferencesHaveBeenCleared", "The Preferences file has been cleared, returning all settings to their defaults.\n\nEldaTro will now exit. Please restart the program for the changes to take effect.");
 
             alert.AddButton(Loc.Localize("Quit", "Quit"));
 
             // 1000 is the return value for the first button added, here Quit.
-            int result = alert.RunModal();
+            int result = (int)alert.RunModal();
 
-            // Quit program so Prefs.Save() doesn't overwrite changes
+            // Quit program so Save() doesn't overwrite changes
             if (result == 1000)
             {
-                // Quitting at once keeps a later Prefs.Save from writing the old in-memory
+                // Quitting at once keeps a later Save from writing the old in-memory
                 // settings back over the cleared file.
                 NSApplication.SharedApplication.Terminate(new NSObject());
             }
@@ -430,7 +463,7 @@ namespace EldaTro.Shared
         /// </summary>
         private void OpenLocalDbsDir_Clicked()
         {
-            System.Diagnostics.Process.Start(Config.LocalDbsPath);
+            Env.Platform.ShowInOS("{0}", App.CUR.DbsPath);
         }
 
         /// <summary>
@@ -440,7 +473,7 @@ namespace EldaTro.Shared
         {
             // The confirmation appears only when batches exist; with no batches the reset runs at
             // once without asking.
-            if (BatchDB.BatchCount() > 0)
+            if (App.CUR.Batches.Count > 0)
             {
                 // We have a dirty db - ask user if s/he really wants to trash all work
 
@@ -452,35 +485,29 @@ namespace EldaTro.Shared
 
                 msg = msg + "\n\n" + Loc.Localize("CompleteBatchDBResetNotice", "This will do a complete reset equivalent to when the tool is first installed.");
 
-                InfoBox alert = new InfoBox();
+                NSAlert alert = new NSAlert();
 
-                alert.Message = Loc.Localize("IrreversibleDataLoss", "Doing this will cause IRREVERSIBLE DATA LOSS");
-                alert.Explanation = msg;
+                alert.MessageText = Loc.Localize("IrreversibleDataLoss", "Doing this will cause IRREVERSIBLE DATA LOSS");
+                alert.InformativeText = msg;
 
                 alert.AddButton(Loc.Localize("OK", "OK"));
                 alert.AddButton(Loc.Localize("Cancel", "Cancel"));
 
-                int result = alert.RunModal();
+                int result = (int)alert.RunModal();
 
                 // 1000 means the first button, OK; Cancel leaves all data untouched.
                 if (result == 1000)
                 {
-                    // Every local store is reset together, and the SR catalog is replaced with an
-                    // empty one and saved, so no store is left pointing at cleared data.
-                    BatchDB.Reset();
-                    ReleaseDB.Reset();
-                    ImageDB.Reset();
-                    VideoDB.Reset();
-                    KeywordDB.Reset();
-                    SuppDB.Reset();
-                    WordPressDB.Reset();
-                    SR.Catalog = new();
-                    SR.Save();
+                    // Every root file of the account is reset together: the dbs folder is removed
+                    // and made again as on the account's first run, so no file is left pointing at
+                    // cleared data.
+                    Directory.Delete(App.CUR.DbsPath, true);
+                    App.CUR.LoadAccount();
 
-                    InfoBox alert2 = new InfoBox();
+                    NSAlert alert2 = new NSAlert();
 
-                    alert2.Message = Loc.Localize("DataCleared", "Local files cleared");
-                    alert2.Explanation = Loc.Localize("LocalDataCleared", "Local files have been cleared.\n\nEldaTro will now exit. Please restart the program.");
+                    alert2.MessageText = Loc.Localize("DataCleared", "Local files cleared");
+                    alert2.InformativeText = Loc.Localize("LocalDataCleared", "Local files have been cleared.\n\nEldaTro will now exit. Please restart the program.");
 
                     alert2.AddButton(Loc.Localize("Quit", "Quit"));
 
@@ -497,20 +524,13 @@ namespace EldaTro.Shared
             }
             else
             {
-                BatchDB.Reset();
-                ReleaseDB.Reset();
-                ImageDB.Reset();
-                VideoDB.Reset();
-                KeywordDB.Reset();
-                SuppDB.Reset();
-                WordPressDB.Reset();
-                SR.Catalog = new();
-                SR.Save();
+                Directory.Delete(App.CUR.DbsPath, true);
+                App.CUR.LoadAccount();
 
-                InfoBox alert = new InfoBox();
+                NSAlert alert = new NSAlert();
 
-                alert.Message = Loc.Localize("DataCleared", "Local files cleared");
-                alert.Explanation = Loc.Localize("LocalDataCleared", "Local files have been cleared.\n\nEldaTro will now exit. Please restart the program.");
+                alert.MessageText = Loc.Localize("DataCleared", "Local files cleared");
+                alert.InformativeText = Loc.Localize("LocalDataCleared", "Local files have been cleared.\n\nEldaTro will now exit. Please restart the program.");
 
                 alert.AddButton(Loc.Localize("Quit", "Quit"));
 
@@ -520,19 +540,18 @@ namespace EldaTro.Shared
             }
         }
 
+        // The legacy (v2) data and the import of other programs' metadata have no entry point in
+        // this program yet, so these handlers do nothing.
         private void DeleteV2Data_Clicked()
         {
-            V2DB.Reset();
         }
 
         private void ImportV2DataNow_Clicked()
         {
-            V2DB.DoImport();
         }
 
         private void ImportPortfolio_Clicked()
         {
-            Portfolios.Instance.DoImport();
         }
 
         // ESP
@@ -543,48 +562,21 @@ namespace EldaTro.Shared
         protected void LoginButtonESP_Clicked()
         {
             // A second click while a login is running is ignored, so two logins never run at once.
-            if (ESP.LoginProgress.IsRunning)
+            if (Macros.FormLogin == null || Macros.FormLogin.IsBusy)
                 return;
 
             loginResultESP.Text = "";
+            LoginResultESP = "";
 
-            Credentials creds = accountSelectVM.Credentials;
-
-            // An empty username stops here with a message and no login is attempted.
-            if (string.IsNullOrEmpty(creds.Username))
-            {
-                loginResultESP.Text = Loc.Localize("EnterCredentials", "Please enter your credentials");
-
-                return;
-            }
-
-            // Stop if trying the same username that has just failed login
-            if ((creds.Username == ESP.Credentials.Username) && (!string.IsNullOrEmpty(ESP.LoginResult.Trim())))
-            {
-                InfoBox alert = new InfoBox();
-
-                alert.Message = Loc.Localize("DuplicateLogin", "Duplicate login attempt");
-                alert.Explanation = Loc.Localize("AttemptingLoginWithSameCreds", "You are attempting to log in with the same credentials just used but that failed. Please check your username and password.");
-
-                alert.AddButton(Loc.Localize("OK", "OK"));
-
-                alert.RunModal();
-
-                return;
-            }
-
-            // The credentials are copied into ESP and saved before the login starts, so the login
-            // uses what the user entered.
-            ESP.Credentials.Assign(accountSelectVM.Credentials);
+            // The credentials are entered in the login window the login opens, so none are
+            // checked here.
 
             // The button turns into Cancel while the login runs; LoginESP_Progressed restores it
             // once a result is shown.
             loginButtonESP.Text = Loc.Localize("Cancel", "Cancel");
 
-            ESP.Credentials.Save();
-
             // Wait for the login/permit to happen
-            ESP.LoginProgress.ExecAsync(ESP.GetAuthToken);
+            Macros.FormLogin.Request();
         }
 
         /// <summary>
@@ -603,18 +595,18 @@ namespace EldaTro.Shared
         {
             loginProgressESP.Value = value;
 
-            // At 100 the result becomes "OK_User=" plus the credential file name without its
-            // extension; for example, a file named "anna.json" gives "OK_User=anna".
+            // At 100 the result becomes "OK_User=" plus the user name the portal reported for the
+            // account.
             if (value == 100)
             {
-                ESP.LoginResult = "OK_User=" + Path.GetFileNameWithoutExtension(ESP.Credentials.FilenameUNSECURE);
+                LoginResultESP = "OK_User=" + App.CUR.Admin.ReportedUsername;
             }
 
-            loginResultESP.Text = ESP.LoginResult.Trim();
+            loginResultESP.Text = LoginResultESP.Trim();
 
             // Any non-empty result, success or failure, ends the attempt and brings back the Log
             // In label.
-            if (!string.IsNullOrEmpty(loginResultESP.Text))
+            if (!string.IsNullOrEmpty(LoginResultESP.Trim()))
             {
                 loginButtonESP.Text = Loc.Localize("LogIn", "Log In");
             }
@@ -628,13 +620,11 @@ namespace EldaTro.Shared
         { 
             helpESP.Enabled = !running;
 
-            // The status image shows only whether an auth token exists, not whether a login is
-            // running.
-            loginStatusImgESP.Path = ESP.SoftAuthToken == null ?
-                Theming.Path("Status_AuthError") : 
-                Theming.Path("Status_AuthOK");
-
-            loginStatusTextESP.Text = ESP.StatusMessage;
+            // The status text shows only whether the account holds a valid login, not whether a
+            // login is running.
+            loginStatusTextESP.Text = App.CUR.Admin.ESPLoginData?.LoginIsOk != true ?
+                Loc.Localize("PleaseLogin", "Please Log In") :
+                App.CUR.Admin.ReportedUsername ?? "";
 
             cancelButtonESP.Visible = running;
         }
@@ -646,14 +636,12 @@ namespace EldaTro.Shared
         /// </summary>
         protected void VerifyCredentialsIST_Clicked()
         {
-            Credentials newCreds = new Credentials(usernameIST.Text, passwordIST.Text, GetUnsecureIST(), GetSecureIST(), rememberPasswordIST.Checked);
+            Credentials newCreds = App.CUR.Admin.ISTOCKCredentials;
 
-            // The typed values are copied into IST.Credentials before the check, so DoCheckCreds
-            // tests what the user entered.
-            Credentials.Assign(IST.Credentials, newCreds);
-
-            IST.Credentials.femail = usernameIST.Text;
-            IST.Credentials.password = passwordIST.Text;
+            // The typed values are copied into the account's iStock credentials before the check,
+            // so the check tests what the user entered.
+            newCreds.SetAndReportChange(usernameIST.Text, passwordIST.Text);
+            newCreds.ForgetPassword = !rememberPasswordIST.Checked;
 
             // The check runs off the main thread; every UI change is dispatched back to the main
             // queue.
@@ -667,7 +655,9 @@ namespace EldaTro.Shared
                     verificationProgressIST.Visible = true;
                 });
 
-                bool ok = await IST.DoCheckCreds();
+                // No remote check of these credentials exists yet; the check is whether the
+                // account holds them.
+                bool ok = newCreds.ArePresent;
 
                 DispatchQueue.MainQueue.DispatchAsync(() =>
                 {
@@ -687,13 +677,11 @@ namespace EldaTro.Shared
 		/// </summary>
 		protected void VerifyCredentialsGTY_Clicked()
 		{
-			Credentials newCreds = new Credentials(usernameGTY.Text, passwordGTY.Text, GetUnsecureGTY(), GetSecureGTY(), rememberPasswordGTY.Checked);
+			Credentials newCreds = App.CUR.Admin.GETTYCredentials;
 
             // Same flow as the IST check, using the GTY fields.
-            Credentials.Assign(GTY.Credentials, newCreds);
-
-            GTY.Credentials.femail = usernameGTY.Text;
-            GTY.Credentials.password = passwordGTY.Text;
+            newCreds.SetAndReportChange(usernameGTY.Text, passwordGTY.Text);
+            newCreds.ForgetPassword = !rememberPasswordGTY.Checked;
 
             Task.Run(async () =>
             {
@@ -705,7 +693,7 @@ namespace EldaTro.Shared
                     verificationProgressGTY.Visible = true;
                 });
 
-                bool ok = await GTY.DoCheckCreds();
+                bool ok = newCreds.ArePresent;
 
                 DispatchQueue.MainQueue.DispatchAsync(() =>
                 {
@@ -731,17 +719,9 @@ namespace EldaTro.Shared
 		/// </summary>
 		public void Save() // Called by MainMenu
         {
-            Credentials creds = accountSelectVM.Credentials;
-
-            // ESP credentials are saved only when both username and password are filled in, so a
-            // half-filled form never overwrites stored ones.
-            if ((!string.IsNullOrEmpty(creds.Username)) && (!string.IsNullOrEmpty(creds.Password)))
-            {
-                ESP.Credentials.Assign(accountSelectVM.Credentials);
-                ESP.Credentials.Save();
-            }
-
-            creds = IST.Credentials;
+            // The ESP login keeps its own credentials (see LoginButtonESP_Clicked); iStock and
+            // Getty credentials are saved only when both username and password are filled in.
+            Credentials creds = App.CUR.Admin.ISTOCKCredentials;
 
             if ((!string.IsNullOrEmpty(creds.Username)) && (!string.IsNullOrEmpty(creds.Password)))
             {
@@ -749,31 +729,23 @@ namespace EldaTro.Shared
                 // null value.
                 if (creds != null)
                 {
-                    creds.rememberPW = rememberPasswordIST.Checked;
+                    creds.ForgetPassword = !rememberPasswordIST.Checked;
 
-                    creds.femail = usernameIST.Text;
-                    creds.password = passwordIST.Text;
-
-                    // creds is IST.Credentials itself, so this assigns the object to itself; the
-                    // checkbox and text field values were already written into it above.
-                    Credentials.Assign(IST.Credentials, creds);
-                    IST.Credentials.Save();
+                    // creds is the account's iStock credentials itself, so the checkbox and text
+                    // field values are written straight into it; Admin is saved below.
+                    creds.SetAndReportChange(usernameIST.Text, passwordIST.Text);
                 }
             }
 
-            creds = GTY.Credentials;
+            creds = App.CUR.Admin.GETTYCredentials;
 
             if ((!string.IsNullOrEmpty(creds.Username)) && (!string.IsNullOrEmpty(creds.Password)))
             {
                 if (creds != null)
                 {
-                    creds.rememberPW = rememberPasswordGTY.Checked;
+                    creds.ForgetPassword = !rememberPasswordGTY.Checked;
 
-                    creds.femail = usernameGTY.Text;
-                    creds.password = passwordGTY.Text;
-
-                    Credentials.Assign(GTY.Credentials, creds);
-                    GTY.Credentials.Save();
+                    creds.SetAndReportChange(usernameGTY.Text, passwordGTY.Text);
                 }
             }
 
@@ -782,168 +754,44 @@ namespace EldaTro.Shared
 
             // general tab
 
-            Prefs.UILanguage = LocalizationSupport.LanguageNames[uiLanguage.SelectedIndex];
+            // An empty selection leaves the stored language, region or country as it was.
+            var languages = App.CUR.Refs?.Languages ?? new Languages();
+            if (uiLanguage.SelectedIndex >= 0)
+                App.CUR.Options.UILanguage = languages[uiLanguage.SelectedIndex].Name;
 
-            // Keyword language is stored as a three-letter code, converted from the two-letter
-            // code at the same index, for example "en" to "eng".
-            Prefs.KeywordLanguage = ISO639.Code1To3(LocalizationSupport.LanguageCodes[keywordLanguage.SelectedIndex]);
+            // Keyword language is stored as the language itself, taken at the same index.
+            if (keywordLanguage.SelectedIndex >= 0)
+                App.CUR.Options.TagLanguage = languages[keywordLanguage.SelectedIndex];
 
-            Prefs.CopyImages = copyImages.Checked;
-            Prefs.CopyIllustrations = copyIllustrations.Checked;
-            Prefs.CopyVideo = copyVideo.Checked;
-            Prefs.Submit = submit.Checked;
+            // Photos and videos cover both the creative and the editorial types.
+            App.CUR.Admin.SetCopyFileOnImport(BatchType.CreativeStill, copyImages.Checked);
+            App.CUR.Admin.SetCopyFileOnImport(BatchType.EditorialStill, copyImages.Checked);
+            App.CUR.Admin.SetCopyFileOnImport(BatchType.CreativeIllustration, copyIllustrations.Checked);
+            App.CUR.Admin.SetCopyFileOnImport(BatchType.CreativeVideo, copyVideo.Checked);
+            App.CUR.Admin.SetCopyFileOnImport(BatchType.EditorialVideo, copyVideo.Checked);
             
-			ESP.RegionCode = uploadRegion.SelectedValue;
+			if (uploadRegion.SelectedIndex >= 0)
+				App.CUR.Options.UploadRegion = Enum.Parse<UploadRegion>(App.CUR.Options.UploadRegions[uploadRegion.SelectedIndex]);
 
-            ESP.DefaultCountry = defaultCountry.SelectedValue;
-            // IST and GTY take the same country as ESP; they have no picker of their own here.
-            IST.Country = ESP.DefaultCountry;
-			GTY.Country = ESP.DefaultCountry;
+            // The chosen country becomes the account's fixed shoot country.
+            if (defaultCountry.SelectedIndex >= 0 && App.CUR.Refs?.Countries != null)
+                App.CUR.Admin.SetFixedShootCountry(App.CUR.Refs.Countries[defaultCountry.SelectedIndex]);
 
             DoSilent(() =>
             {
-                Prefs.KeywordsFromFilenames = textualSuggestions.Checked;
-                Prefs.KeywordsFromImageAnalysis = visualSuggestions.Checked;
+                App.CUR.Admin.KeywordSuggestions?.SetType(KeywordSuggestionType.TextualKeywords, textualSuggestions.Checked);
+                App.CUR.Admin.KeywordSuggestions?.SetType(KeywordSuggestionType.VisualKeywords, visualSuggestions.Checked);
             });
 
-            Prefs.Save();
+            App.CUR.Options.Persist();
+            App.CUR.Admin.Persist();
         }
 
         public PreferencesVM()
 		{
-            panel = new GenericPanelVM();
-
-            tabGeneral = new GenericLabelVM();
-            _credentialsESP = new GenericLabelVM();
-            _descriptionESP = new GenericLabelVM(); // rich text
-            loginButtonESP = new GenericButtonVM(LoginButtonESP_Clicked);
-            cancelButtonESP = new GenericButtonVM(CancelButtonESP_Clicked);
-            helpESP = new GenericButtonVM(Help_Clicked);
-            loginStatusImgESP = new GenericImageVM();
-            loginStatusTextESP = new GenericLabelVM();
-            loginProgressESP = new GenericProgressBarVM();
-            loginResultESP = new GenericLabelVM();
-            rememberPasswordESP = new GenericCheckBoxVM(); // Legacy only; not used
-
-            _attentionIST = new GenericLabelVM("Attention");
-            _onlyForBoardsIST = new GenericLabelVM("Only find boards sites");
-            _credentialsIST = new GenericLabelVM();
-            _usernameIST = new GenericLabelVM();
-            usernameIST = new GenericTextBoxVM();
-            _passwordIST = new GenericLabelVM();
-            passwordIST = new GenericTextBoxVM();
-            rememberPasswordIST = new GenericCheckBoxVM();
-            verificationProgressIST = new GenericProgressBarVM();
-            verificationResultIST = new GenericLabelVM();
-            verifyCredentialsIST = new GenericButtonVM(VerifyCredentialsIST_Clicked);
-            helpIST = new GenericButtonVM(Help_Clicked);
-
-			_attentionGTY = new GenericLabelVM("Attention");
-			_onlyForBoardsGTY = new GenericLabelVM("Only find boards sites");
-            _credentialsGTY = new GenericLabelVM();
-            _usernameGTY = new GenericLabelVM();
-			usernameGTY = new GenericTextBoxVM();
-            _passwordGTY = new GenericLabelVM();
-			passwordGTY = new GenericTextBoxVM();
-			rememberPasswordGTY = new GenericCheckBoxVM();
-            verificationProgressGTY = new GenericProgressBarVM();
-            verificationResultGTY = new GenericLabelVM();
-			verifyCredentialsGTY = new GenericButtonVM(VerifyCredentialsGTY_Clicked);
-            helpGTY = new GenericButtonVM(Help_Clicked);
-
-            _language = new GenericLabelVM();
-            _keywordLanguage = new GenericLabelVM();
-            keywordLanguage = new GenericChoiceVM(LocalizationSupport.LanguageNames);
-            _uiLanguage = new GenericLabelVM();
-            uiLanguage = new GenericChoiceVM(LocalizationSupport.LanguageNames);
-
-            // IndexOf gives -1 for an unknown saved code, which leaves the selection empty.
-            if (keywordLanguage.SelectedIndex == -1)
-                keywordLanguage.SelectedIndex = Prefs.KeywordLanguage.NullIfEmpty() == null ? LocalizationSupport.LanguageNames.IndexOf("English") : LocalizationSupport.LanguageCodes.IndexOf(ISO639.Code3To1(Prefs.KeywordLanguage));
-
-            if (uiLanguage.SelectedIndex == -1)
-                uiLanguage.SelectedIndex = Prefs.UILanguage.NullIfEmpty() == null ? LocalizationSupport.LanguageNames.IndexOf("English") : LocalizationSupport.LanguageNames.IndexOf(Prefs.UILanguage);
-
-            _country = new GenericLabelVM();
-            _defaultCountry = new GenericLabelVM();
-            defaultCountry = new GenericChoiceVM(CountriesAndRegions.WebsiteNames());
-            _uploadRegion = new GenericLabelVM();
-            uploadRegion = new GenericChoiceVM(CountriesAndRegions.RegionNames());
-
-            // An empty saved country picks the first website entry; an unknown one gives -1.
-            if (defaultCountry.SelectedIndex == -1)
-                defaultCountry.SelectedIndex = string.IsNullOrEmpty(ESP.DefaultCountry) ? 0 : CountriesAndRegions.WebsiteCodes().IndexOfString(ESP.DefaultCountry);
-            if (uploadRegion.SelectedIndex == -1)
-                uploadRegion.SelectedIndex = CountriesAndRegions.RegionCodes().IndexOfString(ESP.RegionCode);
-
-            _fileHandling = new GenericLabelVM();
-            copyImages = new GenericCheckBoxVM();
-            copyIllustrations = new GenericCheckBoxVM();
-            copyVideo = new GenericCheckBoxVM();
-            _upload = new GenericLabelVM();
-            submit = new GenericCheckBoxVM();
-
-            tabAdvanced = new GenericLabelVM();
-            _system = new GenericLabelVM();
-            _netVersion = new GenericLabelVM();
-            netVersion = new GenericLabelVM();
-            _localDbsDir = new GenericLabelVM();
-            localDbsDir = new GenericLabelVM();
-            openLocalDbsDir = new GenericButtonVM(OpenLocalDbsDir_Clicked);
-            clearPreferences = new GenericButtonVM(ClearPreferences_Clicked);
-            clearLocalDbs = new GenericButtonVM(ClearLocalDbs_Clicked);
-            _portfolioImport = new GenericLabelVM();
-            _portfolioImported = new GenericLabelVM();
-            portfolioImported = new GenericLabelVM();
-            importPortfolio = new GenericButtonVM(ImportPortfolio_Clicked);
-
-            darkTheme = new GenericCheckBoxVM();
-
-            tabKeywords = new GenericLabelVM();
-            _suggestionTypes = new GenericLabelVM();
-            _textualSuggestions = new GenericLabelVM();
-            textualSuggestions = new GenericCheckBoxVM();
-            _visualSuggestions = new GenericLabelVM();
-            visualSuggestions = new GenericCheckBoxVM();
-            _colorSuggestions = new GenericLabelVM();
-            colorSuggestions = new GenericCheckBoxVM();
-
-            _suggestionCueCards = new GenericLabelVM();
-            _cueCardIntro = new GenericLabelVM();
-            _age = new GenericLabelVM();
-
-            age = new GenericCheckBoxVM();
-            femaleGender = new GenericCheckBoxVM();
-            maleGender = new GenericCheckBoxVM();
-            numberOfPeople = new GenericCheckBoxVM();
-            composition = new GenericCheckBoxVM();
-            viewpoint = new GenericCheckBoxVM();
-            imageTechnique = new GenericCheckBoxVM();
-            videoImageTechnique = new GenericCheckBoxVM();
-            positiveEmotions = new GenericCheckBoxVM();
-            negativeEmotions = new GenericCheckBoxVM();
-            corona = new GenericCheckBoxVM();
-
-            _suggestionOptions = new GenericLabelVM();
-            _showPopularity = new GenericLabelVM();
-            showPopularity = new GenericCheckBoxVM();
-            _useShowMoreButtons = new GenericLabelVM();
-            useShowMoreButtons = new GenericCheckBoxVM();
-
-            tabUpdates = new GenericLabelVM();
-            _softwareUpdates = new GenericLabelVM();
-            updateStatus = new GenericLabelVM();
-            updateDetails = new GenericLabelVM();
-            updateCheckBeta = new GenericCheckBoxVM(UpdateCheckBeta_Changed);
-            installNow = new GenericButtonVM(LaunchSoftUpdateAndExit);
-
-            // Also set in OnLoad and ModelToView, so the latest Prefs values are applied when the
-            // view loads.
-            textualSuggestions.Checked = Prefs.KeywordsFromFilenames;
-            visualSuggestions.Checked = Prefs.KeywordsFromImageAnalysis;
-
-            accountSelectVM = new AccountSelectVM();
-            ok = new GenericButtonVM(Ok_Clicked);
+            // The controls are made and bound by the platform's window before Load, which also
+            // fills the choices and attaches the handlers; only the account part is made here.
+            accountSelectVM = new AccountSelectVM { Mode = AccountSelectMode.Preferences };
         }
     }
 }

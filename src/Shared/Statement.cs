@@ -76,6 +76,11 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             public StatementFields()
             {
+                // Strings start empty, since PersistData writes them as they are.
+                ContactID = string.Empty;
+                ContractID = string.Empty;
+                ContractName = string.Empty;
+                FileOrigPath = string.Empty;
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]

@@ -461,6 +461,14 @@ namespace EldaTro.Shared
 		public static string ZAF => "";
 	}
 
+	public static class Other
+	{
+		public static class Strings
+		{
+			public static string format_user_agent => "";
+		}
+	}
+
 	public static class Strings
 	{
 		/// <summary>

@@ -32,6 +32,13 @@ namespace EldaTro.Shared
 		protected int Flags;
 
 		/// <summary>
+		/// The asset's ID, which names its files; taken from the name of the file it is read from.
+		/// </summary>
+		public int ID;
+		public string FileName;
+		public string MD5;
+
+		/// <summary>
 		/// Group 1 runs from the earliest "OR" plus four capitals and "_" to the end:
 		/// "beach_ORABCD_12" gives "ORABCD_12".
 		/// </summary>
@@ -64,7 +71,7 @@ namespace EldaTro.Shared
 		protected override int PersistID => Defs.ObjID_Asset;
 		protected override string NameForFile => ID.ToString();
 
-		public override string PathForFile => Path.Combine(Program.DataFilesPath,"Assets");
+		public override string PathForFile => Path.Combine(DataFilesPath,"Assets");
 		/// <summary>
 		/// Files are named by asset ID, e.g. 42.jpeg, 42.eps and 42_t.jpg.
 		/// </summary>
@@ -82,6 +89,9 @@ namespace EldaTro.Shared
 		protected override void UnpersistData(BinaryReader reader,int persistID)
 		{
 			base.UnpersistData(reader,persistID);
+			Flags=reader.ReadInt32();
+			FileName=reader.ReadString();
+			MD5=reader.ReadString();
 		}
 
 		#endregion

@@ -7,6 +7,22 @@ namespace EldaTro.Shared {
     /// Loads one record from the older binary format. The base fields come first.
     /// </summary>
     public class V2AssetDate : V2Asset {
+        /// <summary>
+        /// One sale of the asset, as the 2.x statements gave it.
+        /// </summary>
+        public string vNumber;
+        public string invoiceID;
+        public DateTime salesDate;
+        public DateTime invoiceDate;
+        public DateTime royaltyMonth;
+        public string agent;
+        public string assetNumber;
+        public string rightsUsage;
+        public string rightsTerritory;
+        public bool failed;
+        public bool exclusive;
+        public int newAdvancePersistID;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void UnpersistData(BinaryReader reader, int persistID) {
             // The base record is read first because the stream holds its fields ahead of these.

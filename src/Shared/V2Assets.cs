@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
-using EldaTro.Shared.Macros;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -25,69 +24,38 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public virtual void UnpersistFromFiles(CancellationToken cancellationToken)
 		{
-			var MacroFiles=new Macro_Files(Program.DataFilesPath,cancellationToken);
+			// Every asset record file in the legacy Assets folder (named by asset ID, e.g. 42.dat) is
+			// read, with at most one per processor running at a time.
+			var Prototype=(V2Asset)NewElement();
+			string Folder=Path.GetDirectoryName(Prototype.FilePath);
 
-			MacroFiles.Execute();
+			if(!Directory.Exists(Folder))
+				return;
 
-			// One status request per asset, with at most one per processor running at a time.
-			Parallel.ForEach(this,new ParallelOptions()
+			Parallel.ForEach(Directory.EnumerateFiles(Folder,"*"+Path.GetExtension(Prototype.FilePath)),new ParallelOptions()
 			{
 				CancellationToken=cancellationToken,
 				MaxDegreeOfParallelism=Environment.ProcessorCount,
-			},asset=>
+			},path=>
 			{
+				// Files not named by an asset ID are skipped.
+				if(!int.TryParse(Path.GetFileNameWithoutExtension(path),out int ID))
+					return;
+
 				try
 				{
-					Asset TrueAsset=asset;
+					var asset=(V2Asset)NewElement();
 
-					// Only assets that are not client assets are queried.
-					if(!asset.MediaInfo.IsClient)
-					{
-						var MacroAssetStatus=new Macro_GetAssetStatus(1,asset.ID,cancellationToken);
-
-						MacroAssetStatus.ExecuteSynchronously();
-
-						switch(MacroAssetStatus.ResponseCode)
-						{
-							case 0:
-								break;
-
-							// The status error alone does not stop the loop; this throws only if
-							// the token was already canceled.
-							case 3:
-							{
-								(ServerData.Status as StatusObj).SetConnectionError("Unrecoverable authentication error. Please try logging in again.");
-								cancellationToken.ThrowIfCancellationRequested();
-								break;
-							}
-
-							// Code 4 skips the asset and leaves its client asset unset.
-							case 4:
-							{
-								return;
-							}
-
-							default:
-							{
-								(ServerData.Status as StatusObj).SetServerError(DM.Localize("_Server error {0}: {1} {2}_","EldaTro-2023-09-30-9161"),MacroAssetStatus.ResponseCode,MacroAssetStatus.ResponseString,MacroAssetStatus.ResponseBody);
-								cancellationToken.ThrowIfCancellationRequested();
-								break;
-							}
-						}
-
-						// Debug check that the returned asset is a client asset before it is
-						// attached.
-						Debug.Assert(MacroAssetStatus.Asset.IsClient);
-
-						TrueAsset.ClientAsset=MacroAssetStatus.Asset;
-					}
+					asset.ID=ID;
+					if(asset.UnpersistFromFile())
+						AddChild(asset);
 				}
 				catch(Exception e)
 				{
-					// Other errors go to the status line and the other assets go on, unless the
+					// A file that cannot be read is traced and the other assets go on, unless the
 					// token was canceled.
 					if(!(e is OperationCanceledException))
-						(ServerData.Status as StatusObj).Push("{0}",e.Message);
+						Trace.WriteLine($"{path}: {e.Message}");
 
 					cancellationToken.ThrowIfCancellationRequested();
 				}

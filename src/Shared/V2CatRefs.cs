@@ -9,16 +9,6 @@ using MetadataExtractor.Formats.Exif;
 using MetadataExtractor.Formats.Xmp;
 using MetadataExtractor.Formats.Iptc;
 
-#if __MAC__
-
-#else
-
-using FfmpegProcess;
-using NReco.VideoConverter;
-using NReco.VideoInfo;
-
-#endif
-
 namespace EldaTro.Shared
 {
 	public class V2CatRefs : V2PersistableObject

@@ -7,14 +7,19 @@ namespace EldaTro.Shared
 	{
 		#region DATA
 
+		/// <summary>
+		/// The release's ID, which names its file; taken from the name of the file it is read from.
+		/// </summary>
+		public int ID;
+
 		protected override int PersistID => Defs.ObjID_Release;
 		protected override string NameForFile => ID.ToString();
 
-		public override string PathForFile => Path.Combine(Program.DataFilesPath,"Releases");
+		public override string PathForFile => Path.Combine(DataFilesPath,"Releases");
 		/// <summary>
 		/// Release file is the ID plus ".dmp" in the Releases folder, e.g. 42.dmp.
 		/// </summary>
-		public string FilePath => Path.Combine(PathForFile,NameForFile+".dmp");
+		public override string FilePath => Path.Combine(PathForFile,NameForFile+".dmp");
 
 		#endregion
 

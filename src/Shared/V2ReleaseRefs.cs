@@ -28,7 +28,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnChildUnpersist<T>(T item)
 		{
-			LogTraceArgMethodDef(DM.FmtNone);
+			LogTraceArgMethodDef(Dbg.FmtNone);
 			LogTraceArgMethodEnd(false,"This method was called!");
 		}
 

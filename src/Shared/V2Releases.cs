@@ -26,21 +26,36 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void UnpersistFromFiles(CancellationToken cancellationToken)
 		{
-			// Scans the data folder before the loop reads its file infos.
-			var MacroFiles=new Macro_Files(Program.DataFilesPath,cancellationToken);
+			// Every release file in the legacy Releases folder (named by release ID, e.g. 42.dmp) is
+			// read. Up to one worker per processor runs, so elements are added from several threads
+			// at once.
+			var Prototype=(V2Release)NewElement();
+			string Folder=Path.GetDirectoryName(Prototype.FilePath);
 
-			MacroFiles.Execute();
+			if(!Directory.Exists(Folder))
+				return;
 
-			// Each file info is stored under its UniqueID and marked pending. Up to one worker per
-			// processor runs, so the indexer is called from several threads at once.
-			Parallel.ForEach(MacroFiles.FileInfos(),new ParallelOptions()
+			Parallel.ForEach(Directory.EnumerateFiles(Folder,"*"+Path.GetExtension(Prototype.FilePath)),new ParallelOptions()
 			{
 				CancellationToken=cancellationToken,
 				MaxDegreeOfParallelism=Environment.ProcessorCount,
-			},mrf=>
+			},path=>
 			{
-				this[mrf.UniqueID]=mrf;
-				mrf.FileResult=DM.File_Pending;
+				if(!int.TryParse(Path.GetFileNameWithoutExtension(path),out int ID))
+					return;
+
+				try
+				{
+					var release=(V2Release)NewElement();
+
+					release.ID=ID;
+					if(release.UnpersistFromFile())
+						AddChild(release);
+				}
+				catch(Exception e) when (!(e is OperationCanceledException))
+				{
+					Trace.WriteLine($"{path}: {e.Message}");
+				}
 			});
 		}
 

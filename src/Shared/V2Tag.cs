@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace EldaTro.Shared
@@ -39,9 +40,17 @@ namespace EldaTro.Shared
 		public V2TermRefs TermRefs;
 
 		/// <summary>
-		/// Plain numeric cast, so both enums must keep the same values in the same order.
+		/// The program's language with the same locale (from Refs), or null when it has none
+		/// (EN_GB, EL, PL, PT_PT, the reserved codes) or Refs is not loaded.
 		/// </summary>
-		public Language ConvertedLanguage => (Language)Language;
+		public Language ConvertedLanguage => Locale == null ? null : App.CUR?.Refs?.Languages?.FirstOrDefault(language => language.Locale == Locale);
+
+		/// <summary>
+		/// Locale of each LanguageCode, Unknown first.
+		/// </summary>
+		private static readonly string[] Locales = { null, "en-US", "en-GB", "fr-FR", "de-DE", "es-ES", "pt-BR", "ja-JP", "el-GR", "it-IT", "pl-PL", "pt-PT", "zh-CN", "ru-RU", null, null, null, null, null };
+
+		private string Locale => (int)Language + 1 >= 0 && (int)Language + 1 < Locales.Length ? Locales[(int)Language + 1] : null;
 
 		#endregion
 

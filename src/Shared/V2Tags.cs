@@ -31,7 +31,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnChildUnpersist<T>(T item)
 		{
-			// Only V2Tag children are expected; any other type hits DM.Break. The V2Tag case takes
+			// Only V2Tag children are expected; any other type hits Dbg.Break. The V2Tag case takes
 			// no further action.
 			switch(item)
 			{
@@ -39,7 +39,7 @@ namespace EldaTro.Shared
 				break;
 
 				default:
-				DM.Break();
+				Dbg.Break();
 				break;
 			}
 		}

@@ -17,7 +17,7 @@ namespace EldaTro.Shared
 		protected override void UnpersistData(BinaryReader reader,int persistID)
 		{
 			// Logs entry only; no data is read and base is not called.
-			LogTraceArgMethodDef(DM.FmtNone);
+			LogTraceArgMethodDef(Dbg.FmtNone);
 			Dbg.Nop();
 		}
 

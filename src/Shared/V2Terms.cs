@@ -30,7 +30,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnChildUnpersist<T>(T item)
 		{
-			// Only V2Term children are expected; any other type hits DM.Break. The V2Term case
+			// Only V2Term children are expected; any other type hits Dbg.Break. The V2Term case
 			// takes no further action.
 			switch(item)
 			{
@@ -38,7 +38,7 @@ namespace EldaTro.Shared
 				break;
 
 				default:
-				DM.Break();
+				Dbg.Break();
 				break;
 			}
 		}

@@ -9,19 +9,35 @@ namespace EldaTro.Shared {
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) {
         }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID) {
+            return true;
+        }
     }
 
     public class V36TermRefs : PersistableObject, IPersistableCollection< V36TermRef> {
-        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        protected List<V36TermRef> Items = new List<V36TermRef>();
+
+        public int Count { [MethodImpl(MethodImplOptions.NoInlining)] get => Items.Count; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Add(V36TermRef item) {
-            base.Add(item);
+            Items.Add(item);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) {
-            base.PersistData(writer);
+            // A count, then one record per item.
+            writer.Write(Items.Count);
+            foreach (var item in Items)
+                item.Persist(writer);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID) {
+            Items = new List<V36TermRef>();
+            return UnpersistCollection<V36TermRef>(reader, persistID);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -49,28 +65,36 @@ namespace EldaTro.Shared {
             // is resolved.
             TagDict.Add(id, txt);
             Term t;
-            // Tags with the same text share one Term, and each later id is added to the first
-            // one's term.
-            if (TermDict.TryGetValue(txt, out t)) {
-                t.Add(id);
-            } else {
-                // A term for new text is resolved from a matching keyword first, then from an
-                // existing term reference. If neither matches, the factory returns null.
-                t = Term.GetOrAdd(txt, term => {
-                    var kw = Keywords.OfType<Keyword>().FirstOrDefault(k => k.Text == txt);
-                    if (kw != null) {
-                        return kw.Term;
-                    }
-                    var r = TermRefs.OfType<TermRef>().FirstOrDefault(x => x.Term.Text == txt);
-                    if (r != null) {
-                        return r.Term;
-                    }
-                    return null;
-                });
+            // Tags with the same text share one Term; TryGetTag finds it for each of their ids.
+            if (!TermDict.TryGetValue(txt, out t)) {
+                // A term for new text is resolved from a matching keyword first (the loaded term
+                // with that keyword's text), then from an existing term reference (a term ID in
+                // TermRefs whose term has that text). If neither matches, it stays null.
+                var terms = App.CUR?.Terms;
+                var kw = Keywords?[txt];
+                if (kw != null) {
+                    t = terms?.FirstOrDefault(term => term.Text == kw);
+                }
+                if (t == null) {
+                    t = TermRefs?.Select(termID => terms?[termID]).FirstOrDefault(term => term != null && term.Text == txt);
+                }
                 // The text is cached only on the first sighting, so the Keywords and TermRefs
                 // scans run once per distinct text.
                 TermDict.Add(txt, t);
             }
+        }
+
+        /// <summary>
+        /// The text of the tag added with this id and the term it maps onto (null when none
+        /// matched); false when no such tag was added.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool TryGetTag(Guid id, out string txt, out Term term) {
+            term = null;
+            if (!TagDict.TryGetValue(id, out txt))
+                return false;
+            TermDict.TryGetValue(txt, out term);
+            return true;
         }
 
         public static TermRefs TermRefs;
@@ -78,8 +102,33 @@ namespace EldaTro.Shared {
     }
 
     public class V36TagRef : PersistableObject {
+        public long TagID;
+        public long TermID;
+        public bool IsParent;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public V36TagRef() { }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public V36TagRef(long tagID, long termID, bool isParent) {
+            TagID = tagID;
+            TermID = termID;
+            IsParent = isParent;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void PersistData(BinaryWriter writer) {
+            writer.Write(TagID);
+            writer.Write(TermID);
+            writer.Write(IsParent);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected override bool UnpersistData(BinaryReader reader, int persistID) {
+            TagID = reader.ReadInt64();
+            TermID = reader.ReadInt64();
+            IsParent = reader.ReadBoolean();
+            return true;
         }
     }
 }

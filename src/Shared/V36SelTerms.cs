@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 
 namespace EldaTro.Shared
@@ -15,6 +16,17 @@ namespace EldaTro.Shared
 		public V36SelTerms( Guid id )
 			{
 			this.ID = id;
+			}
+
+
+		protected override void PersistData( BinaryWriter writer )
+			{
+			}
+
+
+		protected override bool UnpersistData( BinaryReader reader, int persistID )
+			{
+			return true;
 			}
 		}
 	}

@@ -42,6 +42,23 @@ namespace EldaTro.Shared
 			}
 
 
+		protected override bool UnpersistData( BinaryReader reader, int persistID )
+			{
+			// Reads what PersistData wrote.
+			this.Refs = new Dictionary<long,V36TagRef>();
+			this.MarkedForAddition = null;
+			int count = reader.ReadInt32();
+			for (int i = 0; i < count; i++)
+				{
+				var tag = new V36TagRef();
+				if ( !tag.Unpersist(reader, persistID) )
+					return false;
+				this.Refs[tag.TermID] = tag;
+				}
+			return true;
+			}
+
+
 		public static void Unpersist( BinaryReader reader, TermRefs termRefs, Keywords keywords )
 			{
 			//This doesn't return anything.  It populates the TermRefs and Keywords lists passed in
@@ -54,16 +71,20 @@ namespace EldaTro.Shared
 
 				Guid guid = new Guid(reader.ReadBytes(16));
 
-				TermRef termRef = new TermRef(guid);
-				// When the guid is already present, the existing TermRef is reused so its TermID
-				// stays consistent.
-				if ( !termRefs.TryAdd(termRef) )
-					termRef = termRefs.FindByPurchaseID(guid);
-
 				bool isParent = reader.ReadBoolean() == true ? true : false;
 
-				V36TagRef tagRef = new V36TagRef(tagID, termRef.TermID, isParent);
-				keywords.Add(tagRef);
+				// The tag is looked up among those V36Tags.AddTag registered: a tag that maps onto
+				// a term adds that term's ID (once) to termRefs, any other its text to keywords.
+				// Tags that were never registered are skipped.
+				if ( !V36Tags.TryGetTag(guid, out string txt, out Term term) )
+					continue;
+				if ( term != null )
+					{
+					if ( !termRefs.Contains(term.ID) )
+						termRefs.Add(term.ID);
+					}
+				else
+					keywords.Add(txt);
 				}
 			}
 		}

@@ -1,0 +1,16 @@
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A view model that shows a field's state (enabled, obliged, copy, error) next to the field.
+	/// </summary>
+	public interface IFieldStatusVM : IControlVM
+	{
+		bool HasError { get; }
+		bool Obliged { set; }
+		bool Copy { set; }
+		bool RevealError { set; }
+		string Error { set; }
+
+		event VM.EventHandler Clicked;
+	}
+}
