@@ -961,7 +961,17 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoPreferences(PreferencesTab initialTab)
         {
+            // One Preferences window at a time: a window still open is brought forward.
+            if (PreferencesController == null || !PreferencesController.IsWindowLoaded || !PreferencesController.Window.IsVisible)
+                PreferencesController = new PreferencesController();
+            PreferencesController.ShowWindow(PreferencesController);
+            PreferencesController.SelectTab(initialTab);
         }
+
+        /// <summary>
+        /// The Preferences window's controller, once DoPreferences made it.
+        /// </summary>
+        public PreferencesController PreferencesController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAbout()

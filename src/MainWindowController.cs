@@ -102,6 +102,7 @@ namespace EldaTro
 
 		[Export("showPreferences:")]
 		public void ShowPreferences(NSObject sender = null) {
+			MacPlatform.Default.DoPreferences(PreferencesTab.General);
 		}
 
 		[Outlet]

@@ -336,6 +336,9 @@ namespace EldaTro
 		{
 			MacPlatform.Default.DoMainWindow();
 			LocalizeMenu();
+			// The main menu's connections: items send their actions along the responder chain.
+			menuPreferences.Action = new Selector("showPreferences:");
+			menuQuit.Action = new Selector("terminate:");
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));

@@ -1,4 +1,4 @@
-using VM;
+using static EldaTro.Shared.VM;
 
 namespace EldaTro.Shared {
 	public interface ITextBoxVM : IControlVM {

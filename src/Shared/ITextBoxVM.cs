@@ -1,7 +1,9 @@
 namespace EldaTro.Shared
 {
 	/// <summary>
-	/// A view model of an editable text field.
+	/// A view model of an editable text field. Shared/IInterfaces.cs holds the same interface; that
+	/// file stays out of the build until SliderHandlerVM, which its IUISizeHandler needs, comes in,
+	/// and then this copy goes.
 	/// </summary>
 	public interface ITextBoxVM : IControlVM
 	{

@@ -65,6 +65,25 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AccountsCanBeAddedAndSwitchedFromPreferences()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"));
+			var menuPreferences = (NSMenuItem)typeof(AppDelegate).GetProperty("menuPreferences", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+				.GetValue(NSApplication.SharedApplication.Delegate);
+			program.OnMainThread(() => menuPreferences.PerformClick());
+			Assert.True(program.Printed("window shown: Preferences"), program.Output.ToString());
+
+			var preferences = MacPlatform.Default.PreferencesController;
+			NSButton button(string name) => (NSButton)typeof(PreferencesController).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(preferences);
+			program.OnMainThread(() => button("addAccount").PerformClick(null));
+			program.OnMainThread(() => button("restart").PerformClick(null));
+			Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
+			Assert.True(program.Quit());
+		}
+
+		[Fact]
 		public void BackupCopiesTheDbsFolderAndKeepsSevenRecentOnes()
 		{
 			ProgramRunner.NewDataFolder();
