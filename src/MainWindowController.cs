@@ -23,6 +23,16 @@ namespace EldaTro
 			Window.MinSize = new CoreGraphics.CGSize(800, 512);
 
 			InitSourceList();
+			// The status strips follow the import and upload jobs, the batch list the catalogue.
+			foreach (Macro job in new Macro[] { Macros.AddAssets, Macros.UploadAssets }) {
+				if (job == null)
+					continue;
+				job.StatusChanged += running => BeginInvokeOnMainThread(() => OnViewModelChanged(job, EventArgs.Empty));
+				job.Progressed += value => BeginInvokeOnMainThread(() => OnViewModelChanged(job, EventArgs.Empty));
+				job.ActionChanged += action => BeginInvokeOnMainThread(() => {
+					(job == Macros.AddAssets ? importAction : uploadAction).StringValue = action ?? "";
+				});
+			}
 			OnViewModelChanged(this, EventArgs.Empty);
 		}
 
@@ -226,6 +236,11 @@ namespace EldaTro
 
 		void OnViewModelChanged(object s, EventArgs e) {
 			UpdateTitle();
+			UpdateImportStatus();
+			UpdateUploadStatus();
+			UpdateAccountStatus();
+			UpdateBatches();
+			UpdateSplitter();
 			UpdateNewVersion();
 			UpdateSourceList();
 			UpdateMainArea();
@@ -234,10 +249,20 @@ namespace EldaTro
 		void UpdateUndoPanel() {
 		}
 
+		/// <summary>
+		/// The import strip shows while files are being added, with the job's progress.
+		/// </summary>
 		void UpdateImportStatus() {
+			importStatus.Hidden = !(Macros.AddAssets?.IsBusy ?? false);
+			importProgressBar.DoubleValue = Macros.AddAssets?.Progress ?? 0;
 		}
 
+		/// <summary>
+		/// The upload strip shows while assets are being uploaded, with the job's progress.
+		/// </summary>
 		void UpdateUploadStatus() {
+			uploadStatus.Hidden = !(Macros.UploadAssets?.IsBusy ?? false);
+			uploadProgressBar.DoubleValue = Macros.UploadAssets?.Progress ?? 0;
 		}
 
 		/// <summary>
@@ -248,10 +273,20 @@ namespace EldaTro
 			newVersion.Hidden = latest == null || Env.SoftVersion == null || latest <= Env.SoftVersion;
 		}
 
+		/// <summary>
+		/// The account button names the contributor account in use.
+		/// </summary>
 		void UpdateAccountStatus() {
+			accountStatus.Title = App.CUR?.Admin?.ReportedUsername ?? "";
 		}
 
+		/// <summary>
+		/// The batch pop-up lists the catalogue's batches.
+		/// </summary>
 		void UpdateBatches() {
+			batches.RemoveAllItems();
+			foreach (Batch batch in App.CUR?.Batches?.AsList ?? new System.Collections.Generic.List<Batch>())
+				batches.AddItem(batch.Name ?? "");
 		}
 
 		void UpdateToolbar() {
@@ -288,7 +323,13 @@ namespace EldaTro
 			mainArea.AddSubview(SectionController.View);
 		}
 
+		/// <summary>
+		/// The divider between the source list and the main area sits where the user left it.
+		/// </summary>
 		void UpdateSplitter() {
+			int distance = App.CUR?.Options?.SplitterDistance_Main ?? 0;
+			if (distance > 0)
+				mainSplitter.SetPositionOfDivider(distance, 0);
 		}
 
 		void UpdateTitle() {
