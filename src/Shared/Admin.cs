@@ -600,10 +600,12 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add 
 			{
+				activeBatchChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove 
 			{
+				activeBatchChanged -= value;
 			}
 		}
 
@@ -616,10 +618,12 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add 
 			{
+				credentialsChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove 
 			{
+				credentialsChanged -= value;
 			}
 		}
 
@@ -632,10 +636,12 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			add 
 			{
+				keywordingChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			remove 
 			{
+				keywordingChanged -= value;
 			}
 		}
 
@@ -696,7 +702,7 @@ namespace EldaTro.Shared
 		public string ACMPassword
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => ACMCredentials?.Password;
 		}
 
 
@@ -725,7 +731,7 @@ namespace EldaTro.Shared
 		public Credentials DomainCredentials
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => DomainIsGETTY ? GETTYCredentials : ISTOCKCredentials;
 		}
 
 
@@ -745,7 +751,7 @@ namespace EldaTro.Shared
 		public string ISTOCK_PLen
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => ISTOCKCredentials?.PLen;
 		}
 
 
@@ -755,7 +761,7 @@ namespace EldaTro.Shared
 		public string GETTY_PLen
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => GETTYCredentials?.PLen;
 		}
 
 
@@ -765,7 +771,7 @@ namespace EldaTro.Shared
 		public string ACM_PLen
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => ACMCredentials?.PLen;
 		}
 
 
@@ -791,6 +797,20 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Admin()
 		{
+			// The settings objects exist from the start, so a first run without an Admin file
+			// still has them; UnpersistData replaces them with the stored ones.
+			ESPLoginData = new LoginData();
+			ACMCredentials = new Credentials();
+			ISTOCKCredentials = new Credentials();
+			GETTYCredentials = new Credentials();
+			Flags = new AdminFlags();
+			Roles = new Roles();
+			KeywordSuggestions = new KeywordSuggestions();
+			CreativeStill = CreativeStillDefault;
+			EditorialStill = EditorialStillDefault;
+			CreativeIllustration = CreativeIllustrationDefault;
+			CreativeVideo = CreativeVideoDefault;
+			EditorialVideo = EditorialVideoDefault;
 		}
 		#endregion
 
@@ -847,9 +867,15 @@ namespace EldaTro.Shared
 		/// </summary>
 		public Country ShootCountry
 		{
+			// Mode None gives no country; Fixed and Last give the stored one.
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			get => ShootCountryMode == ShootCountryMode.None ? null : CurShootCountry;
+			// A fixed country is only changed through SetFixedShootCountry.
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set 
 			{
+				if (ShootCountryMode != ShootCountryMode.Fixed)
+					CurShootCountry = value;
 			}
 		}
 
@@ -869,6 +895,15 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetCopyFileOnImport(BatchType type, bool condition)
 		{
+			AdminTypeFlags flag = condition ? AdminTypeFlags.CopyFileOnImport : AdminTypeFlags.None;
+			switch (type)
+			{
+				case BatchType.CreativeStill: CreativeStill = (CreativeStill & ~AdminTypeFlags.CopyFileOnImport) | flag; break;
+				case BatchType.EditorialStill: EditorialStill = (EditorialStill & ~AdminTypeFlags.CopyFileOnImport) | flag; break;
+				case BatchType.CreativeIllustration: CreativeIllustration = (CreativeIllustration & ~AdminTypeFlags.CopyFileOnImport) | flag; break;
+				case BatchType.CreativeVideo: CreativeVideo = (CreativeVideo & ~AdminTypeFlags.CopyFileOnImport) | flag; break;
+				case BatchType.EditorialVideo: EditorialVideo = (EditorialVideo & ~AdminTypeFlags.CopyFileOnImport) | flag; break;
+			}
 		}
 
 
@@ -878,6 +913,9 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetFixedShootCountry(Country country)
 		{
+			// No country means mode None (no question, no country).
+			ShootCountryMode = country == null ? ShootCountryMode.None : ShootCountryMode.Fixed;
+			CurShootCountry = country;
 		}
 
 
@@ -927,6 +965,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void TriggerCredentialsChanged()
 		{
+			credentialsChanged?.Invoke();
 		}
 
 
@@ -936,6 +975,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void TriggerKeywordingChanged()
 		{
+			keywordingChanged?.Invoke();
 		}
 
 
@@ -979,9 +1019,10 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// Writes the base record first; the fields written after it must be read back in the same
-		/// order. The record is framed by labels 11 and 12. LoginData, Credentials, AdminFlags,
-		/// Roles, FieldRestrictions, Session, KeywordSuggestions and Export have no record format
-		/// of their own here and are not written.
+		/// order. The record is framed by labels 11 and 12. LoginData and the ACM, iStock and Getty
+		/// Credentials are written last, each as a presence bool and its own Persist; then the
+		/// AdminFlags and Roles bit sets. FieldRestrictions, Session, KeywordSuggestions and Export
+		/// have no record format of their own here and are not written.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(System.IO.BinaryWriter writer)
@@ -1057,6 +1098,17 @@ namespace EldaTro.Shared
 			PersistSimpleField(writer, ref DmErrorKnock100);
 			PersistSimpleField(writer, ref DmErrorKnock200);
 			PersistSimpleField(writer, ref DmErrorKnock300);
+			writer.Write(ESPLoginData != null);
+			ESPLoginData?.Persist(writer);
+			foreach (Credentials credentials in new[] { ACMCredentials, ISTOCKCredentials, GETTYCredentials })
+			{
+				writer.Write(credentials != null);
+				credentials?.Persist(writer);
+			}
+			int adminFlags = Flags?.Flags ?? 0;
+			PersistSimpleField(writer, ref adminFlags);
+			long roleFlags = Roles?.Flags ?? 0;
+			PersistSimpleField(writer, ref roleFlags);
 			PersistSimpleLabel(writer, 12);
 		}
 
@@ -1137,7 +1189,32 @@ namespace EldaTro.Shared
 			UnpersistSimpleField(reader, ref DmErrorKnock100, persistID);
 			UnpersistSimpleField(reader, ref DmErrorKnock200, persistID);
 			UnpersistSimpleField(reader, ref DmErrorKnock300, persistID);
+			int minorVersion = persistID & 0xFFFF;
+			ESPLoginData = reader.ReadBoolean() ? new LoginData() : null;
+			ESPLoginData?.Unpersist(reader, minorVersion);
+			ACMCredentials = UnpersistCredentials(reader, minorVersion);
+			ISTOCKCredentials = UnpersistCredentials(reader, minorVersion);
+			GETTYCredentials = UnpersistCredentials(reader, minorVersion);
+			int adminFlags = 0;
+			UnpersistSimpleField(reader, ref adminFlags, persistID);
+			(Flags ??= new AdminFlags()).Flags = adminFlags;
+			long roleFlags = 0;
+			UnpersistSimpleField(reader, ref roleFlags, persistID);
+			(Roles ??= new Roles()).Flags = roleFlags;
 			return UnpersistSimpleLabel(reader, 12);
+		}
+
+		/// <summary>
+		/// Reads one Credentials as PersistData wrote it: a presence bool, then its own record.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static Credentials UnpersistCredentials(BinaryReader reader, int minorVersion)
+		{
+			if (!reader.ReadBoolean())
+				return null;
+			var credentials = new Credentials();
+			credentials.Unpersist(reader, minorVersion);
+			return credentials;
 		}
 
 		#endregion

@@ -44,27 +44,39 @@ namespace EldaTro.Shared
         public AdminFlags() { }
 
         /// <summary>
-        /// These setters have empty bodies in the code shown, so assigning them leaves Flags
-        /// unchanged.
+        /// Sets or clears one bit of Flags, leaving the other bits as they are.
         /// </summary>
-        public bool AllowV2Import { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool FullSyncRequested { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool ImportFullPortfolio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool V2DatesImported { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        protected void SetFlag(int flag, bool condition)
+        {
+            if (condition)
+                Flags |= flag;
+            else
+                Flags &= ~flag;
+        }
+
         /// <summary>
-        /// The setter names here differ from the constant names (SyncStatistics, SyncPortfolio), so
-        /// match on the code rather than the name when pairing a property with its bit.
+        /// Each property reads and writes its own bit of Flags.
         /// </summary>
-        public bool SyncStatistics { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool SyncBoards { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool SyncPortfolio { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool SyncToESP { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool ResetNominations { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool ShutdownAfterUpload { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool AutoSync { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool RecalcStatements { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool SyncBriefs { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool NeedsEnrollment { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool Terminated { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool AllowV2Import { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_AllowV2Import) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_AllowV2Import, value); }
+        public bool FullSyncRequested { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_FullSyncRequested) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_FullSyncRequested, value); }
+        public bool ImportFullPortfolio { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_ImportFullPortfolio) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_ImportFullPortfolio, value); }
+        public bool V2DatesImported { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_V2DatesImported) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_V2DatesImported, value); }
+        /// <summary>
+        /// The property names here differ from the constant names: SyncStatistics owns
+        /// Flag_SkipSyncRoyalties and SyncPortfolio owns Flag_SkipSyncPortfolio. These are skip
+        /// bits, so the property is true while its bit is clear (on by default).
+        /// </summary>
+        public bool SyncStatistics { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_SkipSyncRoyalties) == 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_SkipSyncRoyalties, !value); }
+        public bool SyncBoards { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_SyncBoards) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_SyncBoards, value); }
+        public bool SyncPortfolio { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_SkipSyncPortfolio) == 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_SkipSyncPortfolio, !value); }
+        public bool SyncToESP { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_SyncToESP) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_SyncToESP, value); }
+        public bool ResetNominations { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_ResetNominations) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_ResetNominations, value); }
+        public bool ShutdownAfterUpload { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_ShutdownAfterUpload) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_ShutdownAfterUpload, value); }
+        public bool AutoSync { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_AutoSync) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_AutoSync, value); }
+        public bool RecalcStatements { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_RecalcStatements) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_RecalcStatements, value); }
+        public bool SyncBriefs { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_SyncBriefs) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_SyncBriefs, value); }
+        public bool NeedsEnrollment { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_NeedsEnrollment) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_NeedsEnrollment, value); }
+        public bool Terminated { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & Flag_Terminated) != 0; [MethodImpl(MethodImplOptions.NoInlining)] set => SetFlag(Flag_Terminated, value); }
     }
 }

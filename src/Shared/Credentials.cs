@@ -24,7 +24,7 @@ namespace EldaTro.Shared
 	    public bool ArePresent
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get => !string.IsNullOrEmpty(Username) && !string.IsNullOrEmpty(Password);
 	    }
 
 	    public bool ForgetPassword
@@ -32,6 +32,10 @@ namespace EldaTro.Shared
 		    [MethodImpl(MethodImplOptions.NoInlining)]
 		    set 
 		    { 
+			    if (value)
+				    Flags |= cst_Flag_ForgetPassword;
+			    else
+				    Flags &= ~cst_Flag_ForgetPassword;
 		    }
 	    }
 
@@ -49,10 +53,13 @@ namespace EldaTro.Shared
 		    App.CUR.Admin.TriggerCredentialsChanged();
 	    }
 
+	    /// <summary>
+	    /// Length of the password, as text.
+	    /// </summary>
 	    public string PLen
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get => (Password?.Length ?? 0).ToString();
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -63,6 +70,12 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public void Persist(BinaryWriter writer)
 	    {
+		    // CRPKU/CRPKP are placeholders, not keys, so no cipher is applied: the values are
+		    // written as a presence bool and the text. With forget-password set, no password is
+		    // written.
+		    writer.Write(Flags);
+		    WriteString(writer, Username);
+		    WriteString(writer, (Flags & cst_Flag_ForgetPassword) != 0 ? null : Password);
 	    }
 
 	    /// <summary>
@@ -72,6 +85,19 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public void Unpersist(BinaryReader reader, int minorVersion)
 	    {
+		    // One layout so far, so minorVersion is not consulted.
+		    Flags = reader.ReadInt32();
+		    Username = ReadString(reader);
+		    Password = ReadString(reader);
 	    }
+
+	    private static void WriteString(BinaryWriter writer, string value)
+	    {
+		    writer.Write(value != null);
+		    if (value != null)
+			    writer.Write(value);
+	    }
+
+	    private static string ReadString(BinaryReader reader) => reader.ReadBoolean() ? reader.ReadString() : null;
 	}
 }

@@ -45,12 +45,12 @@ namespace EldaTro.Shared
 
         //SET
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void SetType(KeywordSuggestionType type, bool condition) { }
+        public void SetType(KeywordSuggestionType type, bool condition) { if (condition) Types |= (int)type; else Types &= ~(int)type; }
         /// <summary>
         /// Takes a KeywordSuggestionOption, whose bits are kept in Options, separate from the Types
         /// bits.
         /// </summary>
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void SetOption(KeywordSuggestionOption option, bool condition) { }
+        public void SetOption(KeywordSuggestionOption option, bool condition) { if (condition) Options |= (int)option; else Options &= ~(int)option; }
     }
 }

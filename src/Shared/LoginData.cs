@@ -59,21 +59,66 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetAndReportChange(string authApiKey, string authHandle)
 		{
+			// Both values are assigned before listeners are told, as a fresh login stamp.
+			AuthApiKey = authApiKey;
+			AuthHandle = authHandle;
+			AuthHandleTimestamp = DateTime.UtcNow;
+			LastSuccessfulLogin = AuthHandleTimestamp;
+
+			App.CUR?.Admin?.TriggerCredentialsChanged();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Invalidate()
 		{
+			// Drops the key, handle and stamp, so LoginIsOk and AuthRefreshIsPossible turn false;
+			// Username and LastSuccessfulLogin are kept.
+			AuthApiKey = null;
+			AuthHandle = null;
+			AuthHandleTimestamp = null;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Persist(BinaryWriter writer)
 		{
+			// Strings and timestamps go as a presence bool and the value. With the forget-handle
+			// flag set, the handle is not written.
+			writer.Write(Flags);
+			WriteString(writer, Username);
+			WriteString(writer, (Flags & cst_Flag_ForgetHandle) != 0 ? null : AuthHandle);
+			WriteString(writer, AuthApiKey);
+			WriteDate(writer, AuthHandleTimestamp);
+			WriteDate(writer, LastSuccessfulLogin);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Unpersist(BinaryReader reader, int minorVersion)
 		{
+			// One layout so far, so minorVersion is not consulted.
+			Flags = reader.ReadInt32();
+			Username = ReadString(reader);
+			AuthHandle = ReadString(reader);
+			AuthApiKey = ReadString(reader);
+			AuthHandleTimestamp = ReadDate(reader);
+			LastSuccessfulLogin = ReadDate(reader);
 		}
+
+		private static void WriteString(BinaryWriter writer, string value)
+		{
+			writer.Write(value != null);
+			if (value != null)
+				writer.Write(value);
+		}
+
+		private static string ReadString(BinaryReader reader) => reader.ReadBoolean() ? reader.ReadString() : null;
+
+		private static void WriteDate(BinaryWriter writer, DateTime? value)
+		{
+			writer.Write(value != null);
+			if (value != null)
+				writer.Write(value.Value.ToBinary());
+		}
+
+		private static DateTime? ReadDate(BinaryReader reader) => reader.ReadBoolean() ? DateTime.FromBinary(reader.ReadInt64()) : null;
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
 using System.Runtime.CompilerServices;
@@ -88,8 +89,12 @@ namespace EldaTro.Shared
         /// </summary>
         public long Flags;
 
-        public bool CanHaveGTYImages { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public bool CanHaveGTYVideos { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        /// <summary>
+        /// True when any Getty still uploader role (creative or editorial, exclusive or not) is held;
+        /// CanHaveGTYVideos likewise for the Getty video uploader roles.
+        /// </summary>
+        public bool CanHaveGTYImages { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & (Role_getty_creative_still_uploader | Role_getty_editorial_still_uploader | Role_getty_creative_still_exclusive_uploader | Role_getty_editorial_still_exclusive_uploader)) != 0; }
+        public bool CanHaveGTYVideos { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & (Role_getty_creative_video_uploader | Role_getty_editorial_video_uploader | Role_getty_creative_video_exclusive_uploader | Role_getty_editorial_video_exclusive_uploader)) != 0; }
 
         /// <summary>
         /// Maps role names to the bits above when the role list is read in.
@@ -97,13 +102,31 @@ namespace EldaTro.Shared
         protected Dictionary<string, long> RoleDefs;
 
 		/// <summary>
-		/// Has an empty body in the code shown, so calling it leaves Flags unchanged.
+		/// Sets the flag's bits when condition is true, clears them otherwise; other bits are kept.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetRoleFlag(bool condition, long flag) { }
+        public void SetRoleFlag(bool condition, long flag) { if (condition) Flags |= flag; else Flags &= ~flag; }
+        /// <summary>
+        /// Replaces Flags with the roles named in the list. A role name is its constant's name
+        /// without the "Role_" prefix (e.g. "istock_creative_still_uploader"); unknown names are
+        /// ignored.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ReadFromESP(List<string> roles) { }
+        public void ReadFromESP(List<string> roles)
+        {
+            RoleDefs ??= typeof(Roles).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Where(field => field.IsLiteral && field.Name.StartsWith("Role_"))
+                .ToDictionary(field => field.Name.Substring("Role_".Length), field => (long)field.GetRawConstantValue());
 
-		public bool UserIsExclusiveToIStock { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+            Flags = 0;
+            foreach (string role in roles ?? new List<string>())
+                if (role != null && RoleDefs.TryGetValue(role, out long flag))
+                    SetRoleFlag(true, flag);
+        }
+
+		/// <summary>
+		/// True when any iStock exclusive uploader role is held.
+		/// </summary>
+		public bool UserIsExclusiveToIStock { [MethodImpl(MethodImplOptions.NoInlining)] get => (Flags & (Role_istock_creative_still_exclusive_uploader | Role_istock_creative_illustration_exclusive_uploader | Role_istock_creative_video_exclusive_uploader | Role_istock_editorial_still_exclusive_uploader)) != 0; }
 	}
 }

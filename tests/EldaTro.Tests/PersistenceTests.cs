@@ -183,9 +183,20 @@ namespace EldaTro.Tests
 			Assert.Equal(800, readOptions.WindowMetrics_MainWindow.Width);
 
 			var admin = new Admin { ReportedUsername = "jo", DmErrorStartup = 3 };
+			admin.ESPLoginData.Username = "jo@example";
+			admin.ESPLoginData.SetAndReportChange("key", "handle");
+			admin.ISTOCKCredentials.SetAndReportChange("ist", "secret");
+			admin.GETTYCredentials.SetAndReportChange("gty", "hidden");
+			admin.GETTYCredentials.ForgetPassword = true;
 			var readAdmin = ReadBack(Write(admin), new Admin(), PersistableRootObject.PersistID_Admin);
 			Assert.Equal("jo", readAdmin.ReportedUsername);
 			Assert.Equal(3, readAdmin.DmErrorStartup);
+			Assert.Equal("jo@example", readAdmin.ESPLoginData.Username);
+			Assert.True(readAdmin.ESPLoginData.LoginIsOk);
+			Assert.Equal("secret", readAdmin.ISTOCKCredentials.Password);
+			// A password the user asked to forget is not written.
+			Assert.Equal("gty", readAdmin.GETTYCredentials.Username);
+			Assert.Null(readAdmin.GETTYCredentials.Password);
 		}
 
 		[Fact]
