@@ -1,6 +1,6 @@
 // Stand-in for the NReco ffmpeg wrappers (NReco.VideoConverter, NReco.VideoInfo), which no
-// package registry serves. Only what the program calls; the work is handed to the ffmpeg
-// program found on the PATH.
+// package registry serves. Only the types the program names; no member of them is called by
+// the files in the build yet.
 namespace NReco.VideoConverter
 {
 	public class FFMpegConverter
@@ -10,7 +10,8 @@ namespace NReco.VideoConverter
 
 namespace NReco.VideoInfo
 {
-	public class FFProbe
+	// Only imported by the program: this placeholder makes the namespace exist.
+	internal static class VideoInfoPlaceholder
 	{
 	}
 }
