@@ -12,13 +12,18 @@ namespace EldaTro.Shared
     public abstract class AssetError
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public abstract bool HasError(Asset asset, object value);
+        public virtual bool HasError(Asset asset, object value) => ErrorStr(asset, value).Length > 0;
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public abstract bool HasError(Asset asset);
+        public virtual bool HasError(Asset asset) => HasError(asset, CurrentValue(asset, CheckedField));
         [MethodImpl(MethodImplOptions.NoInlining)]
         public abstract string[] ErrorStr(Asset asset, object value);
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public abstract string[] ErrorStr(Asset asset);
+        public virtual string[] ErrorStr(Asset asset) => ErrorStr(asset, CurrentValue(asset, CheckedField));
+
+        /// <summary>
+        /// The field whose current value the one-argument checks read.
+        /// </summary>
+        protected virtual FieldDef CheckedField => FieldDef.undefined;
 
         /// <summary>
         /// Reads the asset's current value for the field through Asset.Fields; null when the field
@@ -119,17 +124,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetTitleError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.headline));
-        }
+        protected override FieldDef CheckedField => FieldDef.headline;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -142,12 +137,6 @@ namespace EldaTro.Shared
                 errors.Add($"Title is longer than {Env.MaxTitleChars} characters");
             return errors.ToArray();
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.headline));
-        }
     }
 
     public class AssetDescriptionError : AssetError
@@ -155,17 +144,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetDescriptionError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.caption));
-        }
+        protected override FieldDef CheckedField => FieldDef.caption;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -178,12 +157,6 @@ namespace EldaTro.Shared
                 errors.Add($"Description is longer than {Env.MaxDescriptionChars} characters");
             return errors.ToArray();
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.caption));
-        }
     }
 
     public class AssetShootDateError : AssetError
@@ -191,17 +164,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetShootDateError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.camera_shot_date));
-        }
+        protected override FieldDef CheckedField => FieldDef.camera_shot_date;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -216,12 +179,6 @@ namespace EldaTro.Shared
                 errors.Add("Shoot date is in the future");
             return errors.ToArray();
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.camera_shot_date));
-        }
     }
 
     public class AssetShootCountryError : AssetError
@@ -229,17 +186,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetShootCountryError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.country_of_shoot));
-        }
+        protected override FieldDef CheckedField => FieldDef.country_of_shoot;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -249,12 +196,6 @@ namespace EldaTro.Shared
                 return new string[] { "Shoot country is missing" };
             return new string[0];
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.country_of_shoot));
-        }
     }
 
     public class AssetEventIDError : AssetError
@@ -262,17 +203,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetEventIDError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.event_id));
-        }
+        protected override FieldDef CheckedField => FieldDef.event_id;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -283,12 +214,6 @@ namespace EldaTro.Shared
                 return new string[] { "Event ID is not valid" };
             return new string[0];
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.event_id));
-        }
     }
 
     public class AssetKeywordError : AssetError
@@ -296,17 +221,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetKeywordError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.keywords));
-        }
+        protected override FieldDef CheckedField => FieldDef.keywords;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -323,12 +238,6 @@ namespace EldaTro.Shared
                 errors.Add($"No more than {Env.MaxTermCount} keywords are allowed");
             return errors.ToArray();
         }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.keywords));
-        }
     }
 
     public class AssetReleaseError : AssetError
@@ -336,17 +245,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AssetReleaseError() { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset, object value)
-        {
-            return ErrorStr(asset, value).Length > 0;
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override bool HasError(Asset asset)
-        {
-            return HasError(asset, CurrentValue(asset, FieldDef.releases));
-        }
+        protected override FieldDef CheckedField => FieldDef.releases;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override string[] ErrorStr(Asset asset, object value)
@@ -360,12 +259,6 @@ namespace EldaTro.Shared
                 if (releaseRef.Release != null && releaseRef.Release.ErrorCount > 0)
                     errors.Add($"Release {releaseRef.Release.Name} has {releaseRef.Release.ErrorCount} error(s)");
             return errors.ToArray();
-        }
-
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        public override string[] ErrorStr(Asset asset)
-        {
-            return ErrorStr(asset, CurrentValue(asset, FieldDef.releases));
         }
     }
 }
