@@ -99,16 +99,7 @@ namespace EldaTro.Shared
         /// </summary>
         protected override bool UnpersistData(BinaryReader reader, int persistID)
         {
-            int count = reader.ReadInt32();
-            if (count < 0)
-                return false;
-            for (int ii = 0; ii < count; ++ii)
-            {
-                int index = reader.ReadInt32();
-                if (index != ii || index >= this.Count)
-                    return false;
-            }
-            return true;
+            return reader.ReadTablePositions(this.Count);
         }
     }
 }

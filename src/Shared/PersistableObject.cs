@@ -533,6 +533,26 @@ namespace EldaTro.Shared
 			return list;
 		}
 
+		/// <summary>
+		/// Reads an int count, then one int position per entry, as a table that writes only its
+		/// entries' positions stores them; each must name the entry of a table of tableCount
+		/// entries at that same position.
+		/// </summary>
+		[MethodImpl (MethodImplOptions.NoInlining)] 
+		public static bool ReadTablePositions(this BinaryReader reader, int tableCount)
+		{
+			int count = reader.ReadInt32();
+			if (count < 0)
+				return false;
+			for (int ii = 0; ii < count; ++ii)
+			{
+				int index = reader.ReadInt32();
+				if (index != ii || index >= tableCount)
+					return false;
+			}
+			return true;
+		}
+
 		[MethodImpl (MethodImplOptions.NoInlining)] 
 		public static System.Collections.Generic.HashSet<string> ReadStringHashSet(this BinaryReader reader)
 		{
