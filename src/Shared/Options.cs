@@ -1446,25 +1446,7 @@ namespace EldaTro.Shared
           public Options()
           {
                // A new installation starts from the defaults.
-               MiscFlags = MiscFlags_Default;
-               BatchListStatusFlags = BatchListStatusFlags_Default;
-               BatchListTypeFlags = BatchListTypeFlags_Default;
-               BoardListTypeFlags = BoardListTypeFlags_Default;
-               AssetListStatusFlags = AssetListStatusFlags_Default;
-               AssetListTypeFlags = AssetListTypeFlags_Default;
-               ReleaseListTypeFlags = ReleaseListTypeFlags_Default;
-               ReviewListTypeFlags = ReviewListTypeFlags_Default;
-               BriefListStatusFlags = BriefListStatusFlags_Default;
-               BriefListTypeFlags = BriefListTypeFlags_Default;
-               BriefListMediaTypeFlags = BriefListMediaTypeFlags_Default;
-               StatementListTypeFlags = StatementListTypeFlags_Default;
-               SaleListTypeFlags = SaleListTypeFlags_Default;
-               SaleListFileTypeFlags = SaleListFileTypeFlags_Default;
-               HistoryListTypeFlags = HistoryListTypeFlags_Default;
-               TermListTypeFlags = TermListTypeFlags_Default;
-               SaleListAssetTypeFlags = SaleListAssetTypeFlags_Default;
-               TargetedFlags0 = TargetedFlags0_Default;
-               TargetedFlags1 = TargetedFlags1_Default;
+               Reset();
                PasteFlags = PasteFlags_Default;
                ImportFlags = ImportFlags_Default;
                UploadRegion = DefaultUploadRegion;
