@@ -68,8 +68,9 @@ namespace EldaTro.Shared
 				NextAttemptAt = now + AttemptInterval;
 				App.CUR.Save();
 				// Unchanged dbs files need no new backup.
-				if (DbsFilesHash() != LastDbsFilesHash)
-					ExecBackup(now);
+				decimal hash = DbsFilesHash();
+				if (hash != LastDbsFilesHash)
+					Store(now, hash);
 			}
 	    }
 
@@ -81,9 +82,17 @@ namespace EldaTro.Shared
 	    public void ExecBackup (DateTime now)
 	    {
 			App.CUR.Save();
+			Store(now, DbsFilesHash());
+	    }
+
+	    /// <summary>
+	    /// Copies the saved dbs files, whose hash is given, and prunes the old backups.
+	    /// </summary>
+	    private void Store (DateTime now, decimal hash)
+	    {
 			string target = Path.Combine(BackupPath, now.ToString(BackupDirFormat, CultureInfo.InvariantCulture));
 			CopyFolder(DbsPath, target);
-			LastDbsFilesHash = DbsFilesHash();
+			LastDbsFilesHash = hash;
 
 			var backups = Directory.GetDirectories(BackupPath)
 				.Select(dir => (dir, at: DateTime.TryParseExact(Path.GetFileName(dir), BackupDirFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime at) ? at : (DateTime?)null))
