@@ -12,9 +12,6 @@ namespace EldaTro.Tests
 	/// </summary>
 	public class AccountAndBackupTests
 	{
-		static NSButton Outlet(AccountSelectController controller, string name) =>
-			(NSButton)typeof(AccountSelectController).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(controller);
-
 		[Fact]
 		public void CatalogueIsSavedAtQuitAndReadBackAtNextStart()
 		{
@@ -49,9 +46,9 @@ namespace EldaTro.Tests
 			program = ProgramRunner.Start();
 			Assert.True(program.Printed("window shown: AccountSelect"), program.Output.ToString());
 			var dialog = MacPlatform.Default.AccountSelectController;
-			program.OnMainThread(() => Outlet(dialog, "addAccount").PerformClick(null));
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(dialog, "addAccount").PerformClick(null));
 			Assert.True(Directory.Exists(Path.Combine(App.AccountPath("Account2"), "dbs")));
-			program.OnMainThread(() => Outlet(dialog, "restart").PerformClick(null));
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(dialog, "restart").PerformClick(null));
 			Assert.True(program.Printed("window closed: AccountSelect"));
 
 			Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
@@ -70,15 +67,13 @@ namespace EldaTro.Tests
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
 			Assert.True(program.Printed("window shown: MainWindow"));
-			var menuPreferences = (NSMenuItem)typeof(AppDelegate).GetProperty("menuPreferences", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.GetValue(NSApplication.SharedApplication.Delegate);
+			var menuPreferences = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuPreferences");
 			program.OnMainThread(() => menuPreferences.PerformClick());
 			Assert.True(program.Printed("window shown: Preferences"), program.Output.ToString());
 
 			var preferences = MacPlatform.Default.PreferencesController;
-			NSButton button(string name) => (NSButton)typeof(PreferencesController).GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(preferences);
-			program.OnMainThread(() => button("addAccount").PerformClick(null));
-			program.OnMainThread(() => button("restart").PerformClick(null));
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(preferences, "addAccount").PerformClick(null));
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(preferences, "restart").PerformClick(null));
 			Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
 			Assert.True(program.Quit());
 		}
@@ -110,8 +105,7 @@ namespace EldaTro.Tests
 			var program = ProgramRunner.Start();
 			Assert.True(program.Printed("window shown: MainWindow"));
 			string backups = Path.Combine(App.AccountPath(Env.AccountDirName), "backups");
-			var menuBackup = (NSMenuItem)typeof(AppDelegate).GetProperty("menuBackup", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-				.GetValue(NSApplication.SharedApplication.Delegate);
+			var menuBackup = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuBackup");
 
 			program.OnMainThread(() => menuBackup.PerformClick());
 			Assert.Single(Directory.GetDirectories(backups));

@@ -62,6 +62,12 @@ namespace EldaTro.Tests
 			return runner;
 		}
 
+		/// <summary>
+		/// The outlet (a property the "nib" fills) of the given name on a controller or delegate.
+		/// </summary>
+		public static T Outlet<T>(object owner, string name) =>
+			(T)owner.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).GetValue(owner);
+
 		public bool Printed(string line) => WaitFor(() => Output.ToString().Contains(line));
 
 		/// <summary>
