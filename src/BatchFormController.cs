@@ -110,6 +110,16 @@ namespace EldaTro
 		public Batch Batch { get; set; } = null;
 
 		/// <summary>
+		/// The form's view model, once the window is loaded.
+		/// </summary>
+		public BatchFormVM VM { get; private set; }
+
+		/// <summary>
+		/// The batch types of the type segments, in segment order.
+		/// </summary>
+		static readonly BatchType[] TypeChoices = { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.CreaIlluOrEdiVid };
+
+		/// <summary>
 		/// Shows the window.
 		/// </summary>
 		public override void ShowWindow(NSObject sender)
@@ -126,6 +136,67 @@ namespace EldaTro
 			// Call the parent
 			base.WindowDidLoad();
 
+			var typeChoice = new SegmentsSingleVM<object>(type);
+			foreach (BatchType batchType in TypeChoices)
+				typeChoice.AddItem("", batchType);
+			var eventTypeChoice = new DropDownVM<object>(eventType);
+			VM = new BatchFormVM {
+				_type = new LabelVM(_type),
+				_name = new LabelVM(_name),
+				_fixedName = new LabelVM(_fixedName),
+				_note = new LabelVM(_note),
+				_noteOptional = new LabelVM(_noteOptional),
+				_briefOrEventID = new LabelVM(_briefOrEventID),
+				_briefOrEventIDOptional = new LabelVM(_briefOrEventIDOptional),
+				_briefOrEventIDError = new LabelVM(_briefOrEventIDError),
+				_briefLabel = new LabelVM(_briefLabel),
+				_briefLabelBox = new ViewVM(_briefLabel),
+				_eventType = new LabelVM(_eventType),
+				typeStatus = new FieldStatusVM(typeStatus),
+				nameStatus = new FieldStatusVM(nameStatus),
+				eventIDStatus = new FieldStatusVM(eventIDStatus),
+				type = new BatchTypeVM {
+					type = typeChoice,
+					selectedType = new LabelVM(selectedType),
+					selectedRights = new LabelVM(selectedRights),
+					exclusive = new ImageViewVM(exclusive),
+				},
+				name = new TextFieldVM(name),
+				note = new TextViewVM(note),
+				briefOrEventID = new TextFieldVM(briefOrEventID),
+				eventType = eventTypeChoice,
+			};
+			VM.errors.Target = new LabelVM(errors);
+			VM.type.Load();
+			VM.Load();
+			VM.Localize();
+			// The pop-up's first item is its placeholder, before the event types Localize added.
+			eventType.InsertItem("", 0);
+			if (Batch != null)
+			{
+				VM.ModelToView(Batch);
+				VM.type.ModelToView(Batch.Type);
+			}
+			else
+				VM.eventType.SelectedValue = new Batch().BatchType;
+			VM.Initialized = true;
+
+			ok.Activated += OnOkClicked;
+			cancel.Activated += OnCloseClicked;
+		}
+
+		/// <summary>
+		/// OK checks the fields: with an error the form stays open and shows it; else a new batch is
+		/// added to the catalogue, or the edited one saved, and the form closes.
+		/// </summary>
+		void OnOkClicked(object s, EventArgs e)
+		{
+			if (!VM.FieldsAreValid())
+				return;
+			Batch batch = Batch ?? new Batch();
+			VM.ViewToModel(batch);
+			App.CUR.Batches.Add(batch);
+			CloseForm();
 		}
 		#endregion
 		#region Hidden methods

@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Specialized;
 using Foundation;
 using AppKit;
 using WebKit;
+using EldaTro.Shared;
 
 namespace EldaTro
 {
@@ -11,16 +14,41 @@ namespace EldaTro
     [Register("BatchListController")]
     public class BatchListController : NSDMViewController
     {
+        BatchGridVM GridVM;
+        BatchListTypeVM TypeVM;
+        BatchListStatusVM StatusVM;
+        BatchPreviewVM PreviewVM;
+
+        /// <summary>
+        /// The grid that lists the catalogue's batches.
+        /// </summary>
+        public BatchGridVM Grid => GridVM;
+
         //--- Grid
 
         #region -= grid =-
 
         void Grid_Changed()
         {
+            itemCount.StringValue = GridVM.ItemCount.ToString();
         }
 
         void Grid_SelectionChanged()
         {
+            PreviewVM.SelectionChanged(GridVM.SelectedItemList);
+        }
+
+        void Batches_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            BeginInvokeOnMainThread(Refresh);
+        }
+
+        /// <summary>
+        /// Runs a grid command on the selected batches.
+        /// </summary>
+        public void Exec(BatchGridCommand command)
+        {
+            BatchGrid.CommandExec(command, GridVM.SelectedItemList, "", GridVM);
         }
 
         #endregion
@@ -31,18 +59,54 @@ namespace EldaTro
 
         protected override void OnAwakeFromNib()
         {
+            GridVM = new BatchGridVM(grid, GetFilterData);
+            GridVM.SelectionChanged += Grid_SelectionChanged;
+            grid.Menu = CommandMenu(BatchGrid.ContextMenu, command => Exec((BatchGridCommand)command));
+
+            TypeVM = new BatchListTypeVM { type = new SegmentsMultiVM(type) };
+            StatusVM = new BatchListStatusVM { status = new SegmentsMultiVM(status) };
+            PreviewVM = new BatchPreviewVM {
+                webBrowser_Info = new WebBrowserVM(webViewInfo),
+                webBrowser_Charts = new WebBrowserVM(webViewStats),
+                previewSelector = new TabContainerVM(previewSelector),
+                slider = new SliderVM(previewSlider),
+            };
+            Preview = new PreviewPane<Batch>(PreviewVM);
+            Phrases_LanguageChanged();
         }
 
         protected override void OnLoad()
         {
+            TypeVM.Load();
+            StatusVM.Load();
+            PreviewVM.Load();
+            PreviewVM.OnActivate();
+            TypeVM.ModelToView();
+            StatusVM.ModelToView();
+            TypeVM.type.SelectionChanged += Refresh;
+            StatusVM.status.SelectionChanged += Refresh;
+            App.CUR.Batches.CollectionChangedUnthrottled += Batches_CollectionChanged;
+            if (App.CUR.Options.SplitterDistance_Batch > 0)
+                mainSplitter.SetPositionOfDivider(App.CUR.Options.SplitterDistance_Batch, 0);
+            Refresh();
         }
 
         protected override void OnUnload()
         {
+            App.CUR.Batches.CollectionChangedUnthrottled -= Batches_CollectionChanged;
+            TypeVM.type.SelectionChanged -= Refresh;
+            StatusVM.status.SelectionChanged -= Refresh;
+            TypeVM.Unload();
+            StatusVM.Unload();
+            PreviewVM.OnDeactivate();
+            PreviewVM.Unload();
+            GridVM.Unload();
         }
 
         public override void Refresh()
         {
+            GridVM.Reload();
+            Grid_Changed();
         }
 
         void RepositionFilterButtons()
@@ -55,6 +119,9 @@ namespace EldaTro
 
         void Phrases_LanguageChanged()
         {
+            TypeVM.Localize();
+            StatusVM.Localize();
+            GridVM.LocalizeColumns();
         }
 
         /// <summary>
@@ -65,16 +132,32 @@ namespace EldaTro
         [Export("event:")]
         public void event_(NSString message)
         {
+            if (Enum.TryParse(message?.ToString(), out BatchGridCommand command))
+                Exec(command);
         }
 
         [Export("copy:")]
         public void copy(NSObject sender)
         {
+            Exec(BatchGridCommand.Copy);
         }
 
+        /// <summary>
+        /// Delete or backspace deletes the selected batches, Return edits the selected one.
+        /// </summary>
         [Export("keyDown:")]
         public void keyDown(NSEvent theEvent)
         {
+            switch (theEvent.Characters)
+            {
+                case "\u007f":
+                case "\uf728":
+                    Exec(BatchGridCommand.Delete);
+                    break;
+                case "\r":
+                    Exec(BatchGridCommand.Edit);
+                    break;
+            }
         }
 
         void ReleaseDesignerOutlets()

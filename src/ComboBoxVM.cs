@@ -79,6 +79,7 @@ namespace EldaTro
 
 		public override int SelectedIndex
 		{
+			get { return (int)this.ComboBox.SelectedIndex; }
 			set {
 				// Runs on the main thread because selection can be set from background work.
 				this.ComboBox.InvokeOnMainThread(() => {
@@ -105,17 +106,17 @@ namespace EldaTro
 
 		void ComboBox_ObjectValueSelected (object s, EventArgs e)
 		{
-			this.SelectionChanged(s, e);
+			this.SelectionChanged();
 		}
 
 		void ComboBox_Changed(object s, EventArgs e)
 		{
-			this.Changed(s, e);
+			this.Changed();
 		}
 
 		void ComboBox_Entered(object s, EventArgs e)
 		{
-			this.Entered(s, e);
+			this.Entered();
 		}
     }
 }

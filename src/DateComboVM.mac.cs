@@ -88,6 +88,34 @@ namespace EldaTro
 	#endregion Public methods
 
 
+	#region Protected properties
+
+		/// <summary>
+		/// The text in the combo box.
+		/// </summary>
+		protected string Text
+		{
+			get => ComboBox.StringValue ?? "";
+			set => ComboBox.StringValue = value ?? "";
+		}
+
+		/// <summary>
+		/// Whether the combo box can take the keyboard focus.
+		/// </summary>
+		protected bool IsFocusable
+		{
+			get => !ComboBox.RefusesFirstResponder;
+			set => ComboBox.RefusesFirstResponder = !value;
+		}
+
+		/// <summary>
+		/// Whether the combo box is in the Tab order, as the nib set it up.
+		/// </summary>
+		protected bool IsTabStop { get; set; }
+
+	#endregion Protected properties
+
+
 	#region Protected methods
 
 		protected override void ShowDate(string date) => ComboBox.StringValue = date;
@@ -123,7 +151,7 @@ namespace EldaTro
 
 			ComboBox.Delegate = new DateComboDelegate()
 			{
-				Entered = delegate (object sender, EventArgs e) { Entered?.Invoke(this, new EventArgs()); }
+				Entered = delegate (object sender, EventArgs e) { Entered?.Invoke(); }
 			};
 
 			ComboBox.SelectionChanged += comboBox_SelectionChanged;
@@ -152,17 +180,17 @@ namespace EldaTro
 		private void comboBox_SelectionChanged(object sender, EventArgs e)
 		{
 			// Listeners run before Update, so they see the state from before the shared refresh.
-			SelectionChanged?.Invoke(this, new EventArgs());
+			SelectionChanged?.Invoke();
 			Update();
 		}
 		private void comboBox_Changed(object sender, EventArgs e)
 		{
-			Changed?.Invoke(this, new EventArgs());
+			Changed?.Invoke();
 			Update();
 		}
 		private void comboBox_Activated(object sender, EventArgs e)
 		{
-			Entered?.Invoke(this, new EventArgs());
+			Entered?.Invoke();
 			Update();
 		}
 

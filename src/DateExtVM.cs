@@ -79,7 +79,7 @@ namespace EldaTro
 
 		void Date_EditingEnded(object s, EventArgs e)
 		{
-			this.LostFocus(s, e);
+			this.LostFocus();
 		}
 	}
 }

@@ -90,6 +90,35 @@ namespace EldaTro
             }
         }
 
+        object IGridItems.SelectedObject => SelectedItem;
+
+        /// <summary>
+        /// The items the grid shows, in display order.
+        /// </summary>
+        public IList<T> Items => BoundList;
+
+        /// <summary>
+        /// The selected items, in display order.
+        /// </summary>
+        public IList<T> SelectedItemList => TableView.SelectedRows.ToArray().Select(row => (int)row).Where(row => row < BoundList.Count).Select(row => BoundList[row]).ToList();
+
+        [Export("numberOfRowsInTableView:")]
+        public nint GetRowCount(NSTableView tableView) => BoundList?.Count ?? 0;
+
+        /// <summary>
+        /// A cell shows the value of the property its column names.
+        /// </summary>
+        [Export("tableView:objectValueForTableColumn:row:")]
+        public NSObject GetObjectValue(NSTableView tableView, NSTableColumn tableColumn, nint row)
+        {
+            if (BoundList == null || row < 0 || row >= BoundList.Count)
+                return null;
+            string property = tableColumn.Identifier.GetEnumValue<ColumnID>().GetPropertyName();
+            var member = (System.Reflection.MemberInfo)typeof(T).GetProperty(property) ?? typeof(T).GetField(property);
+            object value = member is System.Reflection.PropertyInfo p ? p.GetValue(BoundList[(int)row]) : (member as System.Reflection.FieldInfo)?.GetValue(BoundList[(int)row]);
+            return new NSString(Convert.ToString(value) ?? "");
+        }
+
         public int ItemCount
         {
             get

@@ -21,14 +21,24 @@ namespace EldaTro
 		/// The grid is selection-only with no context menu. Its actions go through the info panel
 		/// instead.
 		/// </summary>
+		HistoryGridVM GridVM;
+
+		/// <summary>
+		/// The grid that lists the processing history.
+		/// </summary>
+		public HistoryGridVM Grid => GridVM;
+
 		protected override void OnAwakeFromNib()
 		{
+			GridVM = new HistoryGridVM(grid, GetFilterData);
+			GridVM.SelectionChanged += Grid_SelectionChanged;
 			grid.SelectionOnly = true;
 			grid.Menu = null;																									// Non RMC needed by HistoryGrid as all functions are supported in tandem with Info panel
 
 			Grid_SelectionChanged();
 
 			Phrases_LanguageChanged();
+			App.CUR.History.CollectionChanged += History_CollectionChanged;
 		}
 
 		/// <summary>
@@ -37,9 +47,23 @@ namespace EldaTro
 		/// </summary>
 		protected override void OnLoad() => this.AddNotificationObserver(Phrases_LanguageChanged, Phrases.LanguageChangedNotification);
 
-		protected override void OnUnload() =>this.RemoveObservers();
+		protected override void OnUnload()
+		{
+			this.RemoveObservers();
+			App.CUR.History.CollectionChanged -= History_CollectionChanged;
+			GridVM.Unload();
+		}
 
-		public override void Refresh() => mainSplitter.SetPositionOfDivider(60, 0);   // hardcoded initially
+		public override void Refresh()
+		{
+			mainSplitter.SetPositionOfDivider(60, 0);   // hardcoded initially
+			GridVM.Reload();
+		}
+
+		void History_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			BeginInvokeOnMainThread(Refresh);
+		}
 
 		/// <summary>
 		/// With no HistoryItem selected, the title falls back to the localized None caption and the

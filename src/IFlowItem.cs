@@ -23,5 +23,19 @@ public interface IFlowItem<T> where T : IComparable<T>
 	object Control{get;}
 	bool UIUpdateNeeded{get;}
 	bool AllowPaging{get;}
+
+	bool Enabled{set;}
+	/// <summary>
+	/// Height of one line of the box's label.
+	/// </summary>
+	float LabelHeight{get;}
+	/// <summary>
+	/// Position and width the panel gives the box, and the gap above it.
+	/// </summary>
+	nfloat X{get;set;}
+	nfloat Y{get;set;}
+	float Width{get;set;}
+	float PreGap{set;}
+	EldaTro.Shared.IMultiPanelItemVM.Place BringPosition{get;}
 } // interface
 } // ns

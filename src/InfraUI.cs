@@ -85,6 +85,42 @@ public interface IButtonVM : IControlVM
 
 	string Text{set;}
 	string ToolTip{set;}
+
+	/// <summary>
+	/// Same as Text.
+	/// </summary>
+	string Caption{set => Text = value;}
+
+	/// <summary>
+	/// Same as Clicked.
+	/// </summary>
+	event VM.EventHandler WhenClicked { add => Clicked += value; remove => Clicked -= value; }
+
+	/// <summary>
+	/// Whether the button can be clicked: same as Enabled.
+	/// </summary>
+	bool ClickOn { set => Enabled = value; }
+
+	/// <summary>
+	/// The named part of the button (a public field of that name), else the button itself.
+	/// </summary>
+	T Widget<T>(string name) where T : class => Widgets.Find<T>(this, name) ?? this as T;
+
+	/// <summary>
+	/// The named label of the button (a public field of that name), else a label of its own that
+	/// only keeps its text.
+	/// </summary>
+	ILabelVM Label(string name) => Widgets.Find<ILabelVM>(this, name) ?? new FormLabel();
+
+	/// <summary>
+	/// Runs action when the mouse enters the button; buttons that do not track the mouse ignore it.
+	/// </summary>
+	void Enter(Action action) { }
+
+	/// <summary>
+	/// Runs action when the mouse leaves the button; buttons that do not track the mouse ignore it.
+	/// </summary>
+	void Leave(Action action) { }
 } // interface
 
 
@@ -100,6 +136,16 @@ public interface ICheckBoxVM : IControlVM
 	bool? SilentCheckedState { set; }
 
 	event VM.EventHandler Changed;
+
+	/// <summary>
+	/// Same as Checked.
+	/// </summary>
+	bool value => Checked;
+
+	/// <summary>
+	/// Same as Text.
+	/// </summary>
+	string title { set => Text = value; }
 } // interface
 } // ns
 }

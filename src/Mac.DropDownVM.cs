@@ -99,6 +99,7 @@ namespace EldaTro
             // This removes every item including the placeholder, so the caller must add it back
             // before indexed calls are valid again.
             DropDown.RemoveAllItems();
+            base.Clear();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -668,6 +668,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void FocusSearchField()
         {
+            MainWindowController?.FocusSearchField();
 		}
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -948,7 +949,8 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoMainWindow()
         {
-            if (MainWindowController == null)
+            // A main window closed at quit is not shown again: a new start makes a new one.
+            if (MainWindowController == null || !MainWindowController.Window.IsVisible)
                 MainWindowController = new MainWindowController();
             MainWindowController.ShowWindow(MainWindowController);
         }
@@ -1003,7 +1005,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoBatch(Batch batch = null, Brief brief = null, MediaType mediaType = MediaType.Undefined)
         {
+            BatchFormController = new BatchFormController { Batch = batch };
+            BatchFormController.ShowWindow(BatchFormController);
         }
+
+        /// <summary>
+        /// The batch form's controller, once DoBatch made it.
+        /// </summary>
+        public BatchFormController BatchFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAssets(IDataGridVM<Asset> dataGridVM, IList<Asset> assets)

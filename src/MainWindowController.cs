@@ -10,6 +10,7 @@ namespace EldaTro
 	public class MainWindowController: NSWindowController
 	{
 		public void FocusSearchField() {
+			Window.MakeFirstResponder(searchField);
 		}
 
 		public override void AwakeFromNib() {
@@ -23,6 +24,7 @@ namespace EldaTro
 			Window.MinSize = new CoreGraphics.CGSize(800, 512);
 
 			InitSourceList();
+			searchField.Activated += SearchField_Activated;
 			// The status strips follow the import and upload jobs, the batch list the catalogue.
 			foreach (Macro job in new Macro[] { Macros.AddAssets, Macros.UploadAssets }) {
 				if (job == null)
@@ -85,6 +87,7 @@ namespace EldaTro
 		/// </summary>
 		public NSViewController SectionController { get; private set; }
 		UISection sectionControllerSection = UISection.None;
+		Admin sectionControllerCatalogue;
 		bool selectingTab;
 
 		/// <summary>
@@ -230,7 +233,11 @@ namespace EldaTro
         protected void LocalizeSearchField() {
         }
 
+		/// <summary>
+		/// The search text filters the grid of the section shown.
+		/// </summary>
 		protected void SearchField_Activated(object sender, EventArgs e) {
+			(SectionController as NSDMViewController)?.Search(searchField.StringValue);
 		}
 #endregion
 
@@ -284,10 +291,20 @@ namespace EldaTro
 		/// The batch pop-up lists the catalogue's batches.
 		/// </summary>
 		void UpdateBatches() {
-			batches.RemoveAllItems();
-			foreach (Batch batch in App.CUR?.Batches?.AsList ?? new System.Collections.Generic.List<Batch>())
-				batches.AddItem(batch.Name ?? "");
+			ToolbarVM?.Unload();
+			ToolbarVM = new MainToolbarVM {
+				CreateBatch = new ToolbarItemVM(toolCreateBatch),
+				ShowAllBatches = new ToolbarItemVM(toolShowAllBatches),
+				Batches = new DropDownVM<Batch>(batches),
+			};
+			ToolbarVM.Load();
+			ToolbarVM.Localize();
 		}
+
+		/// <summary>
+		/// The main toolbar: Create batch, the active batch pop-up and Show all batches.
+		/// </summary>
+		public MainToolbarVM ToolbarVM { get; private set; }
 
 		void UpdateToolbar() {
 		}
@@ -309,8 +326,11 @@ namespace EldaTro
 		/// part of the program leaves the main area empty.
 		/// </summary>
 		void UpdateMainArea() {
-			if (sectionControllerSection == CurrentSection)
+			// A pane shows one catalogue: after another account's catalogue is loaded it is made anew.
+			if (sectionControllerSection == CurrentSection && sectionControllerCatalogue == App.CUR?.Admin)
 				return;
+			sectionControllerCatalogue = App.CUR?.Admin;
+			(SectionController as NSDMViewController)?.Unload();
 			SectionController?.View.RemoveFromSuperview();
 			SectionController = null;
 			sectionControllerSection = CurrentSection;
@@ -321,6 +341,7 @@ namespace EldaTro
 				return;
 			SectionController = (NSViewController)Activator.CreateInstance(type);
 			mainArea.AddSubview(SectionController.View);
+			(SectionController as NSDMViewController)?.Search(searchField.StringValue);
 		}
 
 		/// <summary>

@@ -14,6 +14,11 @@ namespace EldaTro{
 		[MethodImpl(MethodImplOptions.AggressiveInlining)] public NSDMScrollView(NSObjectFlag t) : base(t) { }
 		[MethodImpl(MethodImplOptions.AggressiveInlining)] public NSDMScrollView(CGRect rect) : base(rect) { }
 
+		/// <summary>
+		/// Whether the panel in this scroll view takes input.
+		/// </summary>
+		public bool Enabled { get; set; } = true;
+
 		public delegate void EventHandler();
 		private EventHandler _resized;
 		public event EventHandler Resized { [MethodImpl(MethodImplOptions.AggressiveInlining)] add { _resized -= value; _resized += value; } [MethodImpl(MethodImplOptions.AggressiveInlining)] remove { _resized -= value; } }

@@ -14,6 +14,11 @@ namespace EldaTro{
 		[MethodImpl(MethodImplOptions.AggressiveInlining)] public NSDMTextFieldCell(NSObjectFlag t) : base(t) { }
 
 		/// <summary>
+		/// Whether the cell shows its full text as a tooltip.
+		/// </summary>
+		public bool ToolTipOn { get; set; }
+
+		/// <summary>
 		/// Inflate grows the frame 5pt above and below, 10pt taller in all, before the base cell
 		/// draws.
 		/// </summary>

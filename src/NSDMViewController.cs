@@ -1,4 +1,6 @@
 #nullable disable warnings
+using System;
+using System.Collections.Generic;
 using Foundation;
 using AppKit;
 
@@ -47,7 +49,47 @@ namespace EldaTro
 				item.URL.AsURL().RevealInFinder();
 	  }
 
+	  /// <summary>
+	  /// The pane's preview, once the pane has made it.
+	  /// </summary>
+	  protected IPreviewPane Preview;
+
 	  public virtual void SetPreviewMode(PreviewMode mode) => Preview.Show(mode);
+
+	  /// <summary>
+	  /// The main window's search text, which filters the pane's grid.
+	  /// </summary>
+	  public string SearchText { get; private set; }
+
+	  /// <summary>
+	  /// Filters the grid by the words of the text.
+	  /// </summary>
+	  public void Search(string text)
+	  {
+			SearchText = text;
+			Refresh();
+	  }
+
+	  protected FilterData GetFilterData()
+	  {
+			return new FilterData { RawText = SearchText, FindWholeWordsOnly = App.CUR?.Options?.FilterWholeWordsOnly ?? false };
+	  }
+
+	  /// <summary>
+	  /// The grid's context menu: one item per command, which runs it on the selection.
+	  /// </summary>
+	  protected static NSMenu CommandMenu(IEnumerable<GridCommand> commands, Action<Enum> exec)
+	  {
+			var menu = new NSMenu();
+			foreach (GridCommand command in commands)
+			{
+				var item = new NSMenuItem(command.Text) { Tag = Convert.ToInt32(command.Command) };
+				Enum value = command.Command;
+				item.Activated += (s, e) => exec(value);
+				menu.AddItem(item);
+			}
+			return menu;
+	  }
 
 	  public override void AwakeFromNib()
 	  {

@@ -340,6 +340,8 @@ namespace EldaTro
 			menuPreferences.Action = new Selector("showPreferences:");
 			menuQuit.Action = new Selector("terminate:");
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
+			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
+			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
 			if (App.CUR.Options.ShowAccountSelectAtStartup)
@@ -374,6 +376,11 @@ namespace EldaTro
 			MacPlatform.Default.MainWindowController?.Close();
 			App.Stop();
         }
+
+        /// <summary>
+        /// A list filter with every bit set: everything shows.
+        /// </summary>
+        public const int KEY_Any = 0x7fffffff;
 
         // Runtime
         [MethodImpl (MethodImplOptions.NoInlining)]

@@ -51,6 +51,7 @@ namespace EldaTro
 
         public override int SelectedIndex 
         { 
+            get { return (int)Radio.SelectedSegment; }
             set 
             {
                 InvokeInMainThread(delegate

@@ -22,6 +22,8 @@ namespace EldaTro
 		public SegmentsMultiVM (NSSegmentedControl segmentedControl)
 		{
 			this.SegmentedControl = segmentedControl;
+			// Several segments can be on at once.
+			this.SegmentedControl.TrackingMode = NSSegmentSwitchTracking.SelectAny;
 
             // Activated fires on user clicks, not when SetState changes selection in code.
             this.SegmentedControl.Activated += SegmentedControl_Activated;
@@ -29,7 +31,7 @@ namespace EldaTro
 
         void SegmentedControl_Activated(object s, EventArgs e)
         {
-            this.SelectionChanged(s, e);
+            this.SelectionChanged();
         }
 
         public bool Enabled
@@ -65,6 +67,23 @@ namespace EldaTro
         /// <summary>
         /// Sets one segment's selection without raising SelectionChanged.
         /// </summary>
+        public int SelectedIndex
+        {
+            get { return (int)this.SegmentedControl.SelectedSegment; }
+            set { this.SegmentedControl.SelectedSegment = value; }
+        }
+
+        public string[] Labels
+        {
+            set
+            {
+                for (int i = 0; i < value.Length; i++)
+                    SetText(i, value[i]);
+            }
+        }
+
+        public void SetItemText(int idx, string txt) => SetText(idx, txt);
+
         public void SetState(int idx, bool selected)
         {
             this.SegmentedControl.SetSelected(selected, idx);

@@ -58,6 +58,7 @@ namespace EldaTro
 
         public override int SelectedIndex
         {
+            get { int button = (int)SegmentedControl.SelectedSegment; return button >= 0 && button < MapButtonToIdx.Count ? MapButtonToIdx[button] : -1; }
             set
             {
                 InvokeInMainThread(delegate

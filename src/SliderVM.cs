@@ -28,7 +28,7 @@ namespace EldaTro
 
 		void Slider_Changed(object s, EventArgs e)
 		{
-			this.Changed(s, e);
+			this.Changed();
 		}
 
 		public bool Enabled { set{
@@ -64,6 +64,33 @@ namespace EldaTro
 
 		public string Placeholder { set {
 			} 
+		}
+
+		/// <summary>
+		/// The slider's position, rounded to a whole number.
+		/// </summary>
+		int ISliderVM.Value
+		{
+			get => (int)Math.Round(this.Slider.DoubleValue);
+			set => this.Value = value;
+		}
+
+		/// <summary>
+		/// The lowest position, rounded to a whole number.
+		/// </summary>
+		public int MinValue
+		{
+			get => (int)Math.Round(this.Slider.MinValue);
+			set => this.Minimum = value;
+		}
+
+		/// <summary>
+		/// The highest position, rounded to a whole number.
+		/// </summary>
+		public int MaxValue
+		{
+			get => (int)Math.Round(this.Slider.MaxValue);
+			set => this.Maximum = value;
 		}
 	}
 }

@@ -63,8 +63,27 @@ namespace EldaTro
             }
         }
 
+        /// <summary>
+        /// Index of the tab shown, or -1 when none is.
+        /// </summary>
+        int ITabContainerVM.SelectedIndex
+        {
+            get { return TabView.Selected == null ? -1 : System.Array.IndexOf(TabView.TabViewItems, TabView.Selected); }
+            set { SelectedIndex = value; }
+        }
+
+        /// <summary>
+        /// Shows the tab at idx without raising SelectionChanged.
+        /// </summary>
+        public void Select(int idx)
+        {
+            SelectedIndex = idx;
+        }
+
         private void ActivatedEventHandler(object s, NSTabViewItemEventArgs e)
         {
+            // Tab switches made in code run paused, so only the user's are reported.
+            DoEvent(() => SelectionChangedEventHandler?.Invoke());
         }
     }
 }

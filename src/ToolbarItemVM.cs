@@ -78,7 +78,7 @@ namespace EldaTro
 		/// </summary>
 		private void HandleClick(object s, EventArgs e)
 		{
-			this.Clicked(s, e);
+			this.Clicked();
 		}
 
 	}

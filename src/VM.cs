@@ -83,14 +83,14 @@ namespace EldaTro
 		public event VM.EventHandler Entered;
 		public event VM.EventHandler LostFocus;
 
-		public bool Enabled { set { } }
+		public bool Enabled { set { TextView.Editable = value; } }
 
-		public string Text { get; set; }
+		public string Text { get => TextView.Value; set => TextView.Value = value ?? ""; }
 
-		public string SilentText { set { } }
+		public string SilentText { set { DoSilent(() => TextView.Value = value ?? ""); } }
 		public string Placeholder { set { } }
 		public string BackgroundColor { set { } }
-		public bool Visible { set { } }
+		public bool Visible { set { TextView.Hidden = !value; } }
 		public string Color { set { } }
 
 		/// <summary>
@@ -98,7 +98,7 @@ namespace EldaTro
 		/// </summary>
 		public override void TextDidChange(Foundation.NSNotification notification)
 		{
-
+			DoEvent(() => Changed?.Invoke());
 		}
 
 		/// <summary>
@@ -106,7 +106,8 @@ namespace EldaTro
 		/// </summary>
 		public TextViewVM(NSTextView textView, NSTextAlignment alignment = NSTextAlignment.Left, float fontSize = 12)
 		{
-
+			TextView = textView;
+			TextView.Delegate = this;
 		}
 
 		/// <summary>
@@ -114,6 +115,16 @@ namespace EldaTro
 		/// </summary>
 		protected void DoSilent(Action action)
 		{
+			bool wasSilent = Silent;
+			Silent = true;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Silent = wasSilent;
+			}
 		}
 
 		/// <summary>
@@ -121,6 +132,8 @@ namespace EldaTro
 		/// </summary>
 		protected void DoEvent(VM.EventHandler handler)
 		{
+			if (!Silent)
+				handler();
 		}
 	}
 
@@ -134,26 +147,26 @@ namespace EldaTro
 
 		protected NSDMImageView ImageView;
 
-		public bool Visible { set { } }
+		public bool Visible { set { ImageView.Hidden = !value; } }
 
-		public bool HasError { get; }
+		public bool HasError => _RevealError;
 
 		protected bool _Enabled;
-		public bool Enabled { set { } }
+		public bool Enabled { set { _Enabled = value; UpdateImage(); } }
 
 		protected bool _Obliged;
-		public bool Obliged { set { } }
+		public bool Obliged { set { _Obliged = value; UpdateImage(); } }
 
 		protected bool _Copy;
-		public bool Copy { set { } }
+		public bool Copy { set { _Copy = value; UpdateImage(); } }
 
 
 		protected bool _RevealError;
-		public bool RevealError { set { } }
+		public bool RevealError { set { _RevealError = value; UpdateImage(); } }
 
 
 		protected string _Error;
-		public string Error { set { } }
+		public string Error { set { _Error = value; UpdateImage(); } }
 
 		public string BackgroundColor { set { } }
 
@@ -166,7 +179,8 @@ namespace EldaTro
 		/// </summary>
 		public FieldStatusVM(NSDMImageView imageView)
 		{
-
+			ImageView = imageView;
+			_Enabled = true;
 		}
 
 		/// <summary>
@@ -175,7 +189,10 @@ namespace EldaTro
 		/// </summary>
 		protected void UpdateImage()
 		{
-
+			// The images are the bundle's, which this build does not hold; the error shows as the
+			// status's tooltip.
+			ImageView.Enabled = _Enabled;
+			ImageView.ToolTip = _RevealError ? _Error : null;
 		}
 
 		protected void ImageView_Clicked()

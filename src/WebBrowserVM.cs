@@ -27,10 +27,18 @@ namespace EldaTro
 			this.Loaded(sender, e);
 		}
 
+		/// <summary>
+		/// The page finished loading: marks it ready and sends any script call held back meanwhile.
+		/// </summary>
+		private void Loaded(object sender, System.EventArgs e)
+		{
+			OnLoadCompleted();
+		}
+
 		private void WebPolicyDelegate_ActionClicked(string action)
 		{
 			// Reports the current main-frame URL together with the action the page triggered.
-			this.Navigating(this.WebView.MainFrameUrl, action);
+			this.Navigating(action);
 		}
 
 		public WebBrowserVM(WebView webView)
@@ -39,6 +47,7 @@ namespace EldaTro
 			this.WebPolicyDelegate = new NSDMWebPolicyDelegate();
 			// The delegate must be kept in a field so it stays alive while the WebView uses it.
 			this.WebView.PolicyDelegate = this.WebPolicyDelegate;
+			this.WebPolicyDelegate.ActionClicked += this.WebPolicyDelegate_ActionClicked;
 			this.WebView.FinishedLoad += this.WebView_FinishedLoad;
 		}
 

@@ -12,6 +12,24 @@ namespace EldaTro.Shared
 	/// </summary>
 	public class Admin : PersistableRootObject
 	{
+		/// <summary>
+		/// The preview colour mode picked in the preview mode selector (Default, Light or Dark).
+		/// </summary>
+		public static PreviewMode PreviewMode = PreviewMode.Default;
+
+		/// <summary>
+		/// Saves the settings after a section's preview mode changed: the dark theme setting
+		/// follows the mode, then the settings file is written.
+		/// </summary>
+		public static void Save(ViewSectionID viewSectionID)
+		{
+			var options = App.CUR?.Options;
+			if (options == null)
+				return;
+			options.DarkTheme = PreviewMode == PreviewMode.Dark;
+			options.Persist();
+		}
+
 		#region delegates
 
 		/// <summary>
@@ -843,9 +861,9 @@ namespace EldaTro.Shared
 		/// </summary>
 		public Batch ActiveBatch
 		{
-			get;
+			get { return _ActiveBatchID == Guid.Empty ? null : App.CUR?.Batches?.AsList.Find(batch => batch.ID == _ActiveBatchID); }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			protected set;
+			protected set { ActiveBatchID = value?.ID ?? Guid.Empty; }
 		}
 
 
@@ -854,9 +872,15 @@ namespace EldaTro.Shared
 		/// </summary>
 		public Guid ActiveBatchID
 		{
+			get { return _ActiveBatchID; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set 
 			{
+				if (_ActiveBatchID == value)
+					return;
+				_ActiveBatchID = value;
+				DiskDirty = true;
+				activeBatchChanged?.Invoke();
 			}
 		}
 
@@ -934,6 +958,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetActiveBatch (Batch batch)
 		{
+			ActiveBatch = batch;
 		}
 
 
@@ -1216,6 +1241,94 @@ namespace EldaTro.Shared
 			credentials.Unpersist(reader, minorVersion);
 			return credentials;
 		}
+
+		#endregion
+			#region list filters and batch selection of the running program
+
+		/// <summary>
+		/// The asset list's type choice, kept in Options.AssetListTypeFlags (one bit per type
+		/// segment).
+		/// </summary>
+		public static AssetListType AssetListType
+		{
+			get
+			{
+				int flags = App.CUR?.Options?.AssetListTypeFlags ?? 1;
+				for (int idx = 0; idx <= (int)AssetListType.CreaIlluOrEdiVid; idx++)
+					if ((flags & (1 << idx)) != 0)
+						return (AssetListType)idx;
+				return AssetListType.CreativeImage;
+			}
+			set { if (App.CUR?.Options != null) App.CUR.Options.AssetListTypeFlags = 1 << (int)value; }
+		}
+
+		/// <summary>
+		/// The asset list's status filter, kept in Options.AssetListStatusFlags.
+		/// </summary>
+		public static AssetListFilter AssetListFilters
+		{
+			get => (AssetListFilter)(App.CUR?.Options?.AssetListStatusFlags ?? Options.AssetListStatusFlags_Default);
+			set { if (App.CUR?.Options != null) App.CUR.Options.AssetListStatusFlags = (int)value; }
+		}
+
+		/// <summary>
+		/// The batch list's status filter, kept in Options.BatchListStatusFlags.
+		/// </summary>
+		public static BatchListFilter BatchListFilters
+		{
+			get => (BatchListFilter)(App.CUR?.Options?.BatchListStatusFlags ?? Options.BatchListStatusFlags_Default);
+			set { if (App.CUR?.Options != null) App.CUR.Options.BatchListStatusFlags = (int)value; }
+		}
+
+		/// <summary>
+		/// The active batch of the running program; null shows all batches.
+		/// </summary>
+		public static Batch SelectedBatch
+		{
+			get => App.CUR?.Admin?.ActiveBatch;
+			set => App.CUR?.Admin?.SetActiveBatch(value);
+		}
+
+		/// <summary>
+		/// The IDs of the catalogue's batches.
+		/// </summary>
+		public static IEnumerable<Guid> IDs => App.CUR?.Batches?.AsList.Select(b => b.ID).ToList() ?? new List<Guid>();
+
+		/// <summary>
+		/// The batch that was active before Show All, for Back to Last Selection.
+		/// </summary>
+		static Batch LastShownBatch;
+
+		/// <summary>
+		/// Show All: clears the active batch, remembering it; with none active, goes back to the
+		/// remembered one.
+		/// </summary>
+		public static void BatchShowAll()
+		{
+			Batch active = SelectedBatch;
+			if (active != null)
+			{
+				LastShownBatch = active;
+				SelectedBatch = null;
+			}
+			else if (LastShownBatch != null && App.CUR?.Batches?.AsList.Contains(LastShownBatch) == true)
+				SelectedBatch = LastShownBatch;
+		}
+
+		/// <summary>
+		/// Leaves the edit of one batch for all batches.
+		/// </summary>
+		public static void BatchEditExitToAllBatchEditing() => SelectedBatch = null;
+
+		/// <summary>
+		/// Opens the batch form for a new batch.
+		/// </summary>
+		public static void BatchEditCreateNew() => Env.Platform?.DoBatch(null);
+
+		/// <summary>
+		/// Raised with true when a bandwidth-heavy job (import) starts and false when it stops.
+		/// </summary>
+		public static event Action<bool> ReadyForHighBandwidthStateChanged;
 
 		#endregion
 	}

@@ -11,7 +11,36 @@ namespace EldaTro.Shared
 	public class App
 	{
 		public static App CUR;
+
+		/// <summary>
+		/// The maker's service client.
+		/// </summary>
+		public static System.Net.Http.HttpClient m_Client => DM.Default.Client;
 		public static App VM => CUR;
+
+		/// <summary>
+		/// The running program, for work handed to its main thread: App.CUR, or before Start an
+		/// App holding no data.
+		/// </summary>
+		public static App CurrentApp => CUR ?? Detached;
+		static readonly App Detached = new App();
+
+		/// <summary>
+		/// Runs the action on the main (user-interface) thread: queued there when onMainThread,
+		/// else run at once on the caller's thread. wait runs it now: inline when already on the
+		/// main thread, else queued there and waited for.
+		/// </summary>
+		public void Invoke(System.Action action, bool onMainThread, bool wait)
+		{
+			if (action == null)
+				return;
+			if (!onMainThread)
+				action();
+			else if (wait)
+				AppKit.NSApplication.SharedApplication.InvokeOnMainThread(action);
+			else
+				CoreFoundation.DispatchQueue.MainQueue.DispatchAsync(action);
+		}
 
 		/// <summary>
 		/// The name of the account folder a new installation starts with.
@@ -19,6 +48,11 @@ namespace EldaTro.Shared
 		public static readonly string FirstAccountDirName = AccountSelectVM.AccountDirName(0);
 
 		public Options Options;
+
+		/// <summary>
+		/// The settings the user interface reads its layout from.
+		/// </summary>
+		public Options CurrentConfig => Options;
 		public Terms Terms;
 		public Admin Admin;
 		public Refs Refs;
@@ -34,6 +68,11 @@ namespace EldaTro.Shared
 		public Activities Activities;
 		public Assets Assets;
 		public Statements Statements;
+
+		/// <summary>
+		/// The processing history of this run: what the jobs did, numbered in order.
+		/// </summary>
+		public readonly History History = new History();
 
 		public readonly Backup Backup = new Backup();
 

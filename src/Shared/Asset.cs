@@ -84,6 +84,22 @@ namespace EldaTro.Shared
     public Keywords Keywords => _this.Keywords;
     public TermRefs TermRefs => _this.TermRefs;
 
+    /// <summary>
+    /// The asset's type (creative or editorial still, illustration or video).
+    /// </summary>
+    public AssetType AssetType => _this.Type;
+
+    /// <summary>
+    /// How many frame thumbnails a video asset has: one per whole second of its clip, none for
+    /// other assets. No frame is hidden, so includeHidden changes nothing.
+    /// </summary>
+    public int GetFrameThumbCount(bool includeHidden)
+    {
+      if (_this.Type != AssetType.CreativeVideo && _this.Type != AssetType.EditorialVideo)
+        return 0;
+      return System.Math.Max(0, (int)_this.ClipLength.TotalSeconds);
+    }
+
     public ReleaseRefs ReleaseRefs
     {
       get => _this.ReleaseRefs;

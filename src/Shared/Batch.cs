@@ -40,20 +40,23 @@ namespace EldaTro.Shared
 
 		public BatchType Type
 		{
+			get { return _this.Type; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.Type = value; }
 		}
 
 		public BatchEventType EventType
 		{
+			get { return _this.EventType; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.EventType = value; }
 		}
 
 		public BatchStatus Status
 		{
+			get { return _this.Status; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.Status = value; }
 		}
 
 		public string Name
@@ -65,8 +68,9 @@ namespace EldaTro.Shared
 
 		public string Note
 		{
+			get { return _this.Note; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.Note = value; }
 		}
 
 		public string BriefID
@@ -78,9 +82,15 @@ namespace EldaTro.Shared
 
 		public string EventID
 		{
+			get { return _this.EventID; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.EventID = value; }
 		}
+
+		/// <summary>
+		/// The code of the brief the batch is for: its BriefID.
+		/// </summary>
+		public string BriefCode => BriefID;
 
 		public bool StockDirty
 		{
@@ -96,38 +106,44 @@ namespace EldaTro.Shared
 
 		public int AssetCount
 		{
+			get { return _this.AssetCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.AssetCount = value; }
 		}
 
 		public int PendingCount
 		{
+			get { return _this.PendingCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.PendingCount = value; }
 		}
 
 		public int ReviewedCount
 		{
+			get { return _this.ReviewedCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ReviewedCount = value; }
 		}
 
 		public int RevisableCount
 		{
+			get { return _this.RevisableCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.RevisableCount = value; }
 		}
 
 		public int SubmittedCount
 		{
+			get { return _this.SubmittedCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.SubmittedCount = value; }
 		}
 
 		public int UpdateFailCount
 		{
+			get { return _this.UpdateFailCount; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.UpdateFailCount = value; }
 		}
 
 		public DateTime AddedAt
@@ -139,32 +155,37 @@ namespace EldaTro.Shared
 
 		public DateTime? UpdatedAt
 		{
+			get { return _this.UpdatedAt; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.UpdatedAt = value; }
 		}
 
 		public DateTime? ESPCreatedAt
 		{
+			get { return _this.ESPCreatedAt; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ESPCreatedAt = value; }
 		}
 
 		public DateTime? ESPUpdatedAt
 		{
+			get { return _this.ESPUpdatedAt; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ESPUpdatedAt = value; }
 		}
 
 		public DateTime? ESPLastSubmittedAt
 		{
+			get { return _this.ESPLastSubmittedAt; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ESPLastSubmittedAt = value; }
 		}
 
 		public DateTime? ESPLastContributionSubmittedAt
 		{
+			get { return _this.ESPLastContributionSubmittedAt; }
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { _this.ESPLastContributionSubmittedAt = value; }
 		}
 
 		public DateTime? LastDownloadedAt
@@ -373,6 +394,10 @@ namespace EldaTro.Shared
 		public Batch()
 		{
 			_this = new BatchFields();
+			// A new batch starts with the defaults; a stored one is read over them.
+			Type = DefaultType;
+			Status = DefaultStatus;
+			EventType = DefaultEventType;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -388,7 +413,7 @@ namespace EldaTro.Shared
 		public IEnumerable<Asset> Assets
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => App.CUR?.Assets?.AsList.Where(asset => asset.BatchID == ID) ?? Enumerable.Empty<Asset>();
 		}
 
 		public bool IsHighlighted
@@ -568,8 +593,13 @@ namespace EldaTro.Shared
 		public Asset FirstAsset
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => Assets.FirstOrDefault();
 		}
+
+		/// <summary>
+		/// The batch's files are where its first asset's file is.
+		/// </summary>
+		public override string URL => FirstAsset?.FileOrigPath;
 
 		public Brief Brief
 		{
@@ -788,6 +818,12 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Delete()
 		{
+			// The batch leaves the catalogue with its assets; the files on disk stay.
+			foreach (Asset asset in Assets.ToList())
+				App.CUR.Assets.Remove(asset);
+			if (App.CUR.Admin.ActiveBatchID == ID)
+				App.CUR.Admin.SetActiveBatch(null);
+			App.CUR.Batches.Remove(this);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -799,6 +835,36 @@ namespace EldaTro.Shared
 		public void RemoveAsset(Guid assetID)
 		{
 		}
+
+		/// <summary>
+		/// What the batch window last changed on the batch; kept while the program runs.
+		/// </summary>
+		public BatchLastChangeType LastChangeType { get; set; }
+
+		/// <summary>
+		/// The type the batch had before the batch window last changed it.
+		/// </summary>
+		public BatchType PreviousBatchType { get; set; }
+
+		/// <summary>
+		/// The text the last change replaced (the former name, or the batch briefs moved from).
+		/// </summary>
+		public string DescriptionOld { get; set; }
+
+		/// <summary>
+		/// What the last change made (for a move, the briefs moved in).
+		/// </summary>
+		public string Description { get; set; }
+
+		/// <summary>
+		/// When the batch window last changed the batch.
+		/// </summary>
+		public DateTime? LastChangeDate { get; set; }
+
+		/// <summary>
+		/// Marks the batch changed in its collection, so the collection is saved and its lists update.
+		/// </summary>
+		public void Persist(Batches batches) => batches?.NotifyItemChanged(this, true);
 		#endregion
 
 		protected class BatchFields

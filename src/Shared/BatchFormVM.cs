@@ -128,7 +128,7 @@ namespace EldaTro.Shared
 			batch.Name = name.Text;
 			batch.Note = note.Text;
 			batch.Type = type.Text;
-			batch.BatchType = eventType.SelectedValue;
+			batch.BatchType = (BatchType)(eventType.SelectedValue ?? BatchType.Brief);
 			batch.EventID = briefOrEventID.Text;
 		}
 		//--------------------------------------------------------------------------------------------------

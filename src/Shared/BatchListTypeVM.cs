@@ -39,14 +39,34 @@ namespace EldaTro.Shared
     }
 
     /// <summary>
-    /// Selection changes are subscribed but have no effect yet.
+    /// Each segment turns its type's flag on or off.
     /// </summary>
     void TypeSelect_SelectionChanged()
     {
+      int idx = type.SelectedIndex;
+      if (idx >= idxCreativeImage && idx <= idxCreaIlluOrEdiVid)
+        App.CUR.Options.BatchListTypeFlags ^= 1 << idx;
     }
 
     public void ModelToView()
     {
+      for (int idx = idxCreativeImage; idx <= idxCreaIlluOrEdiVid; idx++)
+        type.SetState(idx, (App.CUR.Options.BatchListTypeFlags & (1 << idx)) != 0);
+    }
+
+    /// <summary>
+    /// Whether a batch of this type shows while the list's type segments hold these flags.
+    /// </summary>
+    public static bool Passes(BatchType batchType, int flags)
+    {
+      int idx = batchType switch
+      {
+        BatchType.CreativeStill => idxCreativeImage,
+        BatchType.EditorialStill => idxEditorialImage,
+        BatchType.CreativeVideo => idxCreativeVideo,
+        _ => idxCreaIlluOrEdiVid,
+      };
+      return (flags & (1 << idx)) != 0;
     }
 
     public BatchListTypeVM()

@@ -14,12 +14,68 @@ namespace EldaTro.Shared
 
 		public event EventHandler		SelectionChanged;
 
+		/// <summary>
+		/// The selection events of this VM carry their sender.
+		/// </summary>
+		public new delegate void		EventHandler(object sender, EventArgs e);
+
+		/// <summary>
+		/// Raised when the type is set.
+		/// </summary>
+		public event VM.EventHandler	Changed;
+
+		BatchType?						chosen;
+		IFieldStatusVM					status;
+		Func<BatchTypeVM, bool>			isValid;
+
+		/// <summary>
+		/// The batch type; 0 (no type) until one is set or chosen.
+		/// </summary>
+		public BatchType				Text
+			{
+			get { return chosen ?? (type != null ? SelectedBatchType : null) ?? default; }
+			set { chosen = value; type?.SetSelectedValue(value); Check(); DoEvent(() => Changed?.Invoke()); }
+			}
+
+		/// <summary>
+		/// The type's name, "" with no type.
+		/// </summary>
+		public string					Type										=> Enum.IsDefined(Text) ? Text.ToString() : "";
+
+		/// <summary>
+		/// The field the form checks: this VM.
+		/// </summary>
+		public BatchTypeVM				Field										=> this;
+
+		/// <summary>
+		/// Sets the type from its name without raising Changed; "" clears it.
+		/// </summary>
+		public string					SilentValue									{ set { chosen = Enum.TryParse(value, out BatchType t) ? t : (BatchType?)null; Check(); } }
+
+		/// <summary>
+		/// Checks the type with valid now and on each change, and shows the result on status.
+		/// </summary>
+		public void						AddField(IFieldStatusVM status, Func<BatchTypeVM, bool> valid)
+			{
+			this.status = status;
+			isValid = valid;
+			Check();
+			}
+
+		void							Check()
+			{
+			if (status != null && isValid != null)
+				status.RevealError = !isValid(this);
+			}
+
+		protected T						widget<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
+
 		private const int				idxCreativeImage = 0;
 		private const int				idxEditorialImage = 1;
 		private const int				idxCreativeVideo = 2;
 		private const int				idxCreaIlluOrEdiVid = 3;
 
-		public BatchType				SelectedBatchType											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return type.SelectedChoices.FirstOrDefault() as BatchType; } }
+		public BatchType?				SelectedBatchType											{ [MethodImpl(MethodImplOptions.NoInlining)] get { return type.SelectedChoices.FirstOrDefault() as BatchType?; } }
 
 		public bool						Enabled														{ [MethodImpl(MethodImplOptions.NoInlining)] set {
 																																			selectedType.Parent.Enabled				= value;

@@ -11,6 +11,11 @@ namespace EldaTro.Shared
 		{
 		public event EventHandler		Done;
 
+		/// <summary>
+		/// Done carries its sender.
+		/// </summary>
+		public new delegate void		EventHandler(object sender, EventArgs e);
+
 		protected Batch					Batch;
 
 		/// <summary>
@@ -40,6 +45,10 @@ namespace EldaTro.Shared
 			move							= widget<IButtonVM>				("move");
 			}
 
+		protected T						widget<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
+
+		protected T						view<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void			OnUnload()
 			{
@@ -59,10 +68,10 @@ namespace EldaTro.Shared
 			Batch							= batch;
 
 			// A cast with as leaves the snapshot null when the value is not a BatchType.
-			OrigType						= Batch.Type as BatchType;
+			OrigType						= Batch.Type as BatchType? ?? default;
 			OrigName						= Batch.Name;
 			OrigNote						= Batch.Note;
-			OrigEventType					= Batch.EventType.AddEventType as BatchEventType;
+			OrigEventType					= Batch.EventType.AddEventType as BatchEventType? ?? default;
 
 			// Done has no null check, so a subscriber must exist before the window can close.
 			cancel.Widget<IButtonVM>("top_close").Clicked	+= () => {
@@ -90,9 +99,9 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void					Ok_Clicked()
 			{
-			Batch.BatchType					= batchFormVM.type.SelectedBatchType;
+			Batch.BatchType					= batchFormVM.type.SelectedBatchType.GetValueOrDefault();
 			Batch.Name						= batchFormVM.nameForm.Field<IFieldVM>("name").Text;
-			Batch.EventType.AddEventType	= batchFormVM.eventType.type.SelectedChoices.FirstOrDefault() as BatchEventType;
+			Batch.EventType					= batchFormVM.eventType.type.SelectedChoices.FirstOrDefault() as BatchEventType? ?? Batch.EventType;
 			Batch.Note						= batchFormVM.note.Field<IFieldVM>("note").Text;
 
 			// When several fields change, the last match wins: event type beats note, note beats

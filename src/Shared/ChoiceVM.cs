@@ -45,6 +45,50 @@ namespace EldaTro.Shared
 		{
 		}
 		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// Item texts given through SetItemAt, by index, so an item can be selected by its text.
+		/// </summary>
+		protected Dictionary<int, string> ItemTexts = new Dictionary<int, string>();
+		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// Sets the item at idx: its text, its tooltip (when not null), whether it is hidden, and
+		/// selects it when selected. The glyph has no image on this platform.
+		/// </summary>
+		public virtual void SetItemAt(int idx, Glyphs glyph, string text, bool selected, string tooltip, bool hidden)
+		{
+			ItemTexts[idx] = text;
+			SetText(idx, text);
+			if (tooltip != null)
+				SetTooltip(idx, tooltip);
+			SetVisible(idx, !hidden);
+			if (selected)
+				SelectedIndex = idx;
+		}
+		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// Selects the item whose SetItemAt text equals the value; null clears the selection. A text
+		/// no item has leaves the selection as it is.
+		/// </summary>
+		public string SelectedItem
+		{
+			set
+			{
+				if (value == null)
+				{
+					SelectedIndex = -1;
+					return;
+				}
+				foreach (var item in ItemTexts)
+				{
+					if (item.Value == value)
+					{
+						SelectedIndex = item.Key;
+						return;
+					}
+				}
+			}
+		}
+		//--------------------------------------------------------------------------------------------------
 		public virtual void AddItem(string txt, T value)
 		{
 			// The value is added before the text so it is already in List when the platform item
@@ -76,5 +120,18 @@ namespace EldaTro.Shared
 				}
 			}
 		}
+		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// The value of the selected item, default when nothing is selected.
+		/// </summary>
+		public T Selected => SelectedIndex >= 0 && SelectedIndex < List.Count ? List[SelectedIndex] : default;
+		//--------------------------------------------------------------------------------------------------
+		object IChoiceVM.SelectedValue
+		{
+			get => Selected;
+			set => SelectedValue = value is T t ? t : default;
+		}
+		//--------------------------------------------------------------------------------------------------
+		void IChoiceVM.AddItem(string txt, object value) => AddItem(txt, value is T t ? t : default);
 	}
 }

@@ -40,6 +40,10 @@ namespace EldaTro.Shared {
 		public DM_Mappings             Mappings       {get=>this.mappings;[MethodImpl(MethodImplOptions.NoInlining)]set{this.mappings=value;}}
 		public DM_Params               Params         {get=>this.parameters;[MethodImpl(MethodImplOptions.NoInlining)]set{this.parameters=value;}}
 		public string                  Key            {get=>this.key;[MethodImpl(MethodImplOptions.NoInlining)]set{this.key=value;}}  //  Key: pass EncryptionKey
+		/// <summary>
+		/// An add-on setting sent with the answer.
+		/// </summary>
+		public string                  AddonValue1    {get;set;}
 		public string                  Cookie         {get=>this.cookie;[MethodImpl(MethodImplOptions.NoInlining)]set{this.cookie=value;}}  // Kake: pass Cookie
 		#endregion
 

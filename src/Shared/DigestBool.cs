@@ -22,6 +22,11 @@ namespace EldaTro.Shared
 		/// Null both when values are mixed and when nothing was added; use Indeterminate to tell
 		/// the two apart.
 		/// </summary>
+		/// <summary>
+		/// Same as Indeterminate.
+		/// </summary>
+		public bool Multiple => Indeterminate;
+
 		public bool? State
 			=> TrueCount > 0 && FalseCount > 0
 				? (bool?)null

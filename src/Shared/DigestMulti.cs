@@ -41,6 +41,16 @@ namespace EldaTro.Shared
 		public DateTime? DateValue
 			=> (DateTime?)((object)Value);
 
+		/// <summary>
+		/// How many different values were added.
+		/// </summary>
+		public int Count => Dict?.Count ?? 0;
+
+		/// <summary>
+		/// The values with their counts, most frequent first; empty when nothing was added.
+		/// </summary>
+		public List<KeyValuePair<T, int>> ValuesAndCounts => Values ?? new List<KeyValuePair<T, int>>();
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public DigestMulti()
 		{

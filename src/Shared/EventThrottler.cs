@@ -34,6 +34,28 @@ namespace EldaTro.Shared {
             }
         }
 
+        /// <summary>
+        /// Quiet period, in milliseconds, of a throttler made without one.
+        /// </summary>
+        public const int DefaultWaitTime = 250;
+
+        public EventThrottler(EventAction eventAction) : this(eventAction, DefaultWaitTime) {
+        }
+
+        /// <summary>
+        /// A throttler with the given quiet period.
+        /// </summary>
+        public static EventThrottler Factory(int waitTime, EventAction eventAction) => new EventThrottler(eventAction, waitTime);
+
+        /// <summary>
+        /// Queues an event whose flush runs the given action (it replaces the one the throttler
+        /// was made with).
+        /// </summary>
+        public void Enqueue(EventAction eventAction, ThrottleReason reason, Guid? token = null) {
+            ThrottledEventAction = eventAction;
+            EventOccurred(reason, token);
+        }
+
         public void EventOccurred(ThrottleReason reason, Guid? token = null) {
             App.CurrentApp.Invoke(delegate {
                 // Stopping before starting restarts the countdown, so a steady stream of events
@@ -79,6 +101,29 @@ namespace EldaTro.Shared {
 
     public abstract class ItemThrottler<T> {
         public abstract void ItemsChanged(ThrottleReason reason, IList<T> items = null, Guid? token = null);
+
+        /// <summary>
+        /// The reason the next Invoke passes on when it is given none.
+        /// </summary>
+        public ThrottleReason Reason;
+
+        /// <summary>
+        /// Set when the items changed, so their prepared data must be made anew rather than
+        /// reused; the preparing side clears it.
+        /// </summary>
+        public bool ModelChanged;
+
+        /// <summary>
+        /// Runs the throttled prepare and action for the items (null: the owner's current ones).
+        /// A modelChanged or reason given is stored first; the stored reason is passed on.
+        /// </summary>
+        public void Invoke(IList<T> items = null, object sender = null, bool? modelChanged = null, ThrottleReason? reason = null, Guid? token = null) {
+            if(modelChanged.HasValue)
+                ModelChanged = modelChanged.Value;
+            if(reason.HasValue)
+                Reason = reason.Value;
+            ItemsChanged(Reason, items, token);
+        }
     }
 
     public class ItemThrottler<T, V> : ItemThrottler<T> {

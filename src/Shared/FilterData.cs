@@ -35,6 +35,30 @@ namespace EldaTro.Shared {
 
         public bool IsEmpty { get { return m_Words == null || m_Words.Count == 0; } }
 
+        /// <summary>
+        /// True when every search word is found in one of the texts: as a whole word when
+        /// FindWholeWordsOnly is set, as the whole text when MatchFullString is set, else as part of
+        /// it. Case is ignored; no words match everything.
+        /// </summary>
+        public bool Matches(params string[] texts) {
+            if (IsEmpty) return true;
+            foreach (string word in m_Words) {
+                bool found = false;
+                foreach (string text in texts) {
+                    if (string.IsNullOrEmpty(text)) continue;
+                    if (m_MatchFullString)
+                        found = string.Equals(text.Trim(), m_RawText?.Trim(), StringComparison.CurrentCultureIgnoreCase);
+                    else if (m_FindWholeWordsOnly)
+                        found = System.Text.RegularExpressions.Regex.IsMatch(text, @"(?<!\w)" + System.Text.RegularExpressions.Regex.Escape(word) + @"(?!\w)", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                    else
+                        found = text.IndexOf(word, StringComparison.CurrentCultureIgnoreCase) >= 0;
+                    if (found) break;
+                }
+                if (!found) return false;
+            }
+            return true;
+        }
+
         protected void ProcessRawText(string rawText) {
             m_Words = new List<string>();
             if(string.IsNullOrWhiteSpace(rawText)) return;

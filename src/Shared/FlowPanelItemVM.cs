@@ -25,5 +25,23 @@ namespace EldaTro.Shared
 		private readonly object Lock_ = new object();
 		//--------------------------------------------------------------------------------------------------
 		public virtual void Refresh(int? changedTermID = null) {}
+		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// The panel showing this item; null when it shows in none.
+		/// </summary>
+		public IFlowPanelVM<T> ScrollPanel { get; set; }
+		/// <summary>
+		/// Where the panel placed this item's box, and where it took it from when removed.
+		/// </summary>
+		public IMultiPanelItemVM.Place BringPosition { get; set; }
+		public IMultiPanelItemVM.Place TerminatePosition { get; set; }
+		/// <summary>
+		/// The view or panel this item's box sits in.
+		/// </summary>
+		public object Parent { get; set; }
+		/// <summary>
+		/// Length of the item's text (its key's, unless a subclass says otherwise); 0 for an empty item.
+		/// </summary>
+		public virtual int Length => Key?.ToString()?.Length ?? 0;
 	}
 }

@@ -37,6 +37,11 @@ namespace EldaTro.Shared
 		//--------------------------------------------------------------------------------------------------
 		public virtual void Update(KeywordAction action, bool scrollToTop = false) {}
 		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// The items' keys, in display order.
+		/// </summary>
+		public List<T> AllItems => Items.ConvertAll(i => i.Key);
+		//--------------------------------------------------------------------------------------------------
 		public void Clear()
 		{
 			DoClear();

@@ -130,7 +130,15 @@ namespace EldaTro.Shared {
 		/// </summary>
 		Unknown = -1,
         Batches,
+		/// <summary>
+		/// The batch view, the same section as Batches.
+		/// </summary>
+		Batch = Batches,
 		Assets,
+		/// <summary>
+		/// The asset view, the same section as Assets.
+		/// </summary>
+		Asset = Assets,
 		Releases,
         UploadsNew,
         UploadsQueue,
@@ -147,6 +155,11 @@ namespace EldaTro.Shared {
 		AssetsForm,
 		MoveForm,
         Briefs,
+		/// <summary>
+		/// The batches' preview pane and the batch view selector.
+		/// </summary>
+		PreviewBatches,
+		BatchesSelector,
     }
 
 	public delegate void WebBrowserNavigation(string action);

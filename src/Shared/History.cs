@@ -12,18 +12,26 @@ namespace EldaTro.Shared
 	    public int NextSequence
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get { lock (this) return Count == 0 ? 1 : ((List<HistoryItem>)this)[Count - 1].SequenceNr + 1; }
 	    }
 
 	    public List<HistoryItem> AsList
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get { lock (this) return new List<HistoryItem>(this); }
 	    }
 
+	    /// <summary>
+	    /// Numbers the item with the next sequence and appends it.
+	    /// </summary>
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public void Add (HistoryItem item)
 	    {
+		    lock (this)
+		    {
+			    item.SequenceNr = NextSequence;
+			    base.Add(item);
+		    }
 	    }
 
 	    /// <summary>
@@ -32,6 +40,8 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public void Add (HistoryItem item, string result)
 	    {
+		    item.Result = result;
+		    Add(item);
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

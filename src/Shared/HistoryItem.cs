@@ -10,6 +10,7 @@ namespace EldaTro.Shared
     {
         public HistoryItemType Type { set; get; }
         public int SequenceNr { set; get; }
+        public int Sequence => SequenceNr;
         public DateTime StartedAt { set; get; }
         public DateTime EndedAt { set; get; }
         public string Action { set; get; }

@@ -7,5 +7,10 @@ namespace EldaTro.Shared
 	{
 		bool Visible { set; }
 		bool Enabled { set; }
+
+		/// <summary>
+		/// Whether setting the same value again is skipped; controls that do not keep it ignore it.
+		/// </summary>
+		bool KeepLastValue { set { } }
 	}
 }

@@ -12,5 +12,10 @@ namespace EldaTro.Shared
 		string Error { set; }
 
 		event VM.EventHandler Clicked;
+
+		/// <summary>
+		/// A short text shown with the status; statuses without text ignore it.
+		/// </summary>
+		string StatusStr { set { } }
 	}
 }

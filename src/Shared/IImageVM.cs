@@ -5,5 +5,12 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IImageVM
 	{
+		bool Visible { set; }
+		bool Enabled { set; }
+
+		/// <summary>
+		/// The image's view, to hide or show it.
+		/// </summary>
+		ImageVMView View => new ImageVMView(this);
 	}
 }

@@ -7,5 +7,31 @@ namespace EldaTro.Shared
 	{
 		string Text { set; }
 		bool Visible { set; }
+
+		/// <summary>
+		/// Same as Visible.
+		/// </summary>
+		bool IsVisible { set => Visible = value; }
+
+		/// <summary>
+		/// The control that holds the label; the label itself when it is a control.
+		/// </summary>
+		IControlVM Parent => this as IControlVM ?? new LabelControl(this);
+
+		/// <summary>
+		/// Sets a display attribute; labels without attributes ignore it.
+		/// </summary>
+		void Attr(string name, string value) { }
+	}
+
+	/// <summary>
+	/// A label seen as a control: Visible shows or hides it, Enabled is ignored.
+	/// </summary>
+	public class LabelControl : IControlVM
+	{
+		readonly ILabelVM Label;
+		public LabelControl(ILabelVM label) { Label = label; }
+		public bool Visible { set => Label.Visible = value; }
+		public bool Enabled { set { } }
 	}
 }

@@ -6,5 +6,19 @@ namespace EldaTro.Shared
 	public interface IPanelVM
 	{
 		string Text { set; }
+
+		/// <summary>
+		/// How many of the panel's item views have been made; a panel that makes none gives 0.
+		/// </summary>
+		int NrRealized => 0;
+
+		/// <summary>
+		/// Hides or shows the panel, where the panel is a control.
+		/// </summary>
+		bool Hidden { set { if (this is IControlVM control) control.Visible = !value; } }
+
+		void Appear() => Hidden = false;
+
+		void Disappear() => Hidden = true;
 	}
 }

@@ -42,5 +42,11 @@ namespace EldaTro.Shared
 		/// Runs the action later on the main (user-interface) thread.
 		/// </summary>
 		void InvokeOnMainThread(Action action);
+
+		/// <summary>
+		/// The main window, as the thumbnail sizing code sees it; by default one without a
+		/// thumbnail list.
+		/// </summary>
+		IMainWindowView MainWindow => NoThumbListView.Instance;
 	}
 }

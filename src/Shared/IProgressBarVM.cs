@@ -7,5 +7,10 @@ namespace EldaTro.Shared
 	{
 		int Value { set; }
 		bool Indeterminate { set; }
+
+		/// <summary>
+		/// Same as Value.
+		/// </summary>
+		int Progress { set => Value = value; }
 	}
 }

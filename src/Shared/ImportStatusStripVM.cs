@@ -13,12 +13,30 @@ namespace EldaTro.Shared
         public ILabelVM action;
 
         /// <summary>
+        /// The action text last shown.
+        /// </summary>
+        string actionText = string.Empty;
+
+        /// <summary>
+        /// Tells the strip about session changes.
+        /// </summary>
+        VM.EventHandler CompanyBound => CompanyBound_StatusChanged;
+
+        /// <summary>
+        /// Shows the strip while an import runs.
+        /// </summary>
+        void CompanyBound_StatusChanged()
+        {
+            StatusChanged(Macros.AddAssets?.IsBusy ?? false);
+        }
+
+        /// <summary>
         /// The strip appears while running only when there is action text to show; when stopped it
         /// hides and clears the action.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)] void StatusChanged(bool running)
         {
-            if (running && action.Text?.Length > 0)
+            if (running && actionText?.Length > 0)
                 panel.Appear(); 
             else if (!running)
             {
@@ -32,6 +50,7 @@ namespace EldaTro.Shared
             // Marshalled to the UI thread because Loc raises ActionChanged from other threads. A
             // null or empty action also hides the panel.
             UIThread.Invoke(() => {
+                actionText = newAction ?? string.Empty;
                 action.Text = newAction ?? string.Empty;
                 panel.Hidden = string.IsNullOrEmpty(newAction); });
         }

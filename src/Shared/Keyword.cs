@@ -46,6 +46,10 @@ namespace EldaTro.Shared
         RemoveItem,
         RemoveAll,
         AddItem,
+        /// <summary>
+        /// The user asked for more of the panel (e.g. a show-more button).
+        /// </summary>
+        OnActivated,
     }
 
     public enum KeywordSuggestBoxType {

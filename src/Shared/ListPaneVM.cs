@@ -212,6 +212,22 @@ namespace EldaTro.Shared
         /// ToRevise is tested before Closed and Open, so a filter that has ToRevise together with
         /// another flag shows as To Revise.
         /// </summary>
+        /// <summary>
+        /// Whether a batch of this status shows while the list's status flags are these.
+        /// </summary>
+        public static bool Passes(BatchStatus batchStatus, int flags)
+        {
+            int flag = batchStatus switch
+            {
+                BatchStatus.ToEdit => Options.BatchListStatusFlag_ToEdit,
+                BatchStatus.ToUpload => Options.BatchListStatusFlag_ToUpload,
+                BatchStatus.Pending => Options.BatchListStatusFlag_Pending,
+                BatchStatus.Closed => Options.BatchListStatusFlag_Closed,
+                _ => Options.BatchListStatusFlag_NeedsRevision,
+            };
+            return (flags & flag) != 0;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)] public void ModelToView()
         {
             if (Admin.BatchListFilters.IsFlagSet(BatchListFilter.ToRevise))

@@ -3,6 +3,14 @@ namespace EldaTro.Shared {
         SelectionChanged,
         DataChanged,
         ViewChanged,
+        /// <summary>
+        /// The model is shown anew in the view (activation, selection or mode change).
+        /// </summary>
+        ModelToView,
+        /// <summary>
+        /// The mouse went over the stats and the hover frames are shown.
+        /// </summary>
+        HoverModelMouseOver,
     }
 
 	/// <summary>

@@ -290,6 +290,16 @@ namespace EldaTro.Shared
           public UploadRegion UploadRegion;
 
 
+          /// <summary>
+          /// The grids' column widths, order and sort, and whether cells show tooltips.
+          /// </summary>
+          public ViewSetting CurrentViewSetting = new ViewSetting("Grids");
+
+          /// <summary>
+          /// What double-clicking a grid item does: 0 asks, 1 opens the item, 2 reveals its folder.
+          /// </summary>
+          public int OpenItemOrFolderDefault;
+
           public int SplitterDistance_Batch;
           public int SplitterDistance_Asset;
           public int SplitterDistance_AssetsWindowThumb;
@@ -343,6 +353,15 @@ namespace EldaTro.Shared
           public bool                      ShowAllReleasesInAssetWindow;
           public bool                      CheckForBetaDownloads;
           public bool                      FilterWholeWordsOnly;
+
+          /// <summary>
+          /// Preview pane settings kept for the session (not written to the settings file): the
+          /// size the preview last showed in, the stats page's scroll position and whether hidden
+          /// video frames count for the frame slider.
+          /// </summary>
+          public PreviewSizeID             PreviewSizeID;
+          public double                    StatsScroll;
+          public bool                      ShowHiddenPreviewFrames;
           
           /// <summary>
           /// Every character outside the bracket class is removed. For example, "jo smith@x"
@@ -1625,6 +1644,8 @@ namespace EldaTro.Shared
               PersistSimpleField(writer, ref ShowAllReleasesInAssetWindow);
               PersistSimpleField(writer, ref CheckForBetaDownloads);
               PersistSimpleField(writer, ref FilterWholeWordsOnly);
+              PersistSimpleField(writer, ref CurrentViewSetting);
+              PersistSimpleField(writer, ref OpenItemOrFolderDefault);
               PersistSimpleLabel(writer, 2);
           }
 
@@ -1698,6 +1719,8 @@ namespace EldaTro.Shared
               UnpersistSimpleField(reader, ref ShowAllReleasesInAssetWindow, persistID);
               UnpersistSimpleField(reader, ref CheckForBetaDownloads, persistID);
               UnpersistSimpleField(reader, ref FilterWholeWordsOnly, persistID);
+              UnpersistSimpleField(reader, ref CurrentViewSetting, persistID);
+              UnpersistSimpleField(reader, ref OpenItemOrFolderDefault, persistID);
               return reader.ReadInt32() == 2;
           }
           

@@ -98,6 +98,16 @@ namespace EldaTro.Shared
 		/// Key used by keyed collections: the public Guid ID field or property of the subclass, or
 		/// Guid.Empty when it has none. PersistableIndexedObject answers from its ID directly.
 		/// </summary>
+		/// <summary>
+		/// The file or folder the item stands for, or null when it has none.
+		/// </summary>
+		public virtual string URL => null;
+
+		/// <summary>
+		/// The item's name as the user sees it: its public Name property, or null.
+		/// </summary>
+		public string Name => System.Linq.Enumerable.FirstOrDefault(GetType().GetProperties(), p => p.Name == "Name" && p.DeclaringType != typeof(PersistableObject))?.GetValue(this) as string;
+
 		public virtual Guid id
 		{
 			[MethodImpl (MethodImplOptions.NoInlining)] 

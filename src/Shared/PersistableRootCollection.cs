@@ -19,6 +19,15 @@ namespace EldaTro.Shared
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 
         /// <summary>
+        /// The same as CollectionChanged: the throttled change notices.
+        /// </summary>
+        public event NotifyCollectionChangedEventHandler ObjectsChanged
+        {
+            add { CollectionChanged += value; }
+            remove { CollectionChanged -= value; }
+        }
+
+        /// <summary>
         /// The dictionary is concurrent because the throttle timer's Elapsed handler runs on a
         /// thread-pool thread, not on the caller's thread.
         /// </summary>

@@ -19,6 +19,11 @@ namespace EldaTro.Shared
         public Phrases() { }
 
         /// <summary>
+        /// Posted when the user interface's language changes.
+        /// </summary>
+        public const string LanguageChangedNotification = "PhrasesLanguageChanged";
+
+        /// <summary>
         /// Adds or replaces the phrase stored under the key.
         /// </summary>
         public void Add(string key, string text)

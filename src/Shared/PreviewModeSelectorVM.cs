@@ -62,6 +62,14 @@ namespace EldaTro.Shared
             Admin.PreviewMode = Mode == Admin.PreviewMode ? PreviewMode.Default : Mode;
         }
 
+        /// <summary>
+        /// Tells the listeners the mode changed when it was changed in code.
+        /// </summary>
+        public void NotifyModeChanged()
+        {
+            Changed?.Invoke();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)] public void Localize()
         {
             Choice.SetItemAt(0, Glyphs.Resource_R, Loc.GetString("Light Mode"), false, null, false);
@@ -72,7 +80,7 @@ namespace EldaTro.Shared
         {
             // WillChange fires before the mode changes and the section is saved, and Changed fires
             // after both.
-            WillChange?.Invoke(this, EventArgs.Empty);
+            WillChange?.Invoke();
 
             switch (Choice.SelectedIndex)
             {
@@ -90,7 +98,7 @@ namespace EldaTro.Shared
             }
             Admin.Save(ViewSectionID);
 
-            Changed?.Invoke(this, EventArgs.Empty);
+            Changed?.Invoke();
         }
     }
 

@@ -55,6 +55,11 @@ namespace EldaTro.Shared
     protected virtual void OnSliderChanged(int value) { }
     protected virtual void OnModeChanged(PreviewMode mode) { }
 
+    /// <summary>
+    /// The info pane's HTML body for the items (none, one or several); empty by default.
+    /// </summary>
+    protected virtual string GetInfoString(IList<T> items) { return ""; }
+
     #endregion
 
     #region Object Specific Elements
@@ -97,11 +102,13 @@ namespace EldaTro.Shared
 
     void ItemsInfoStatsShow(ThrottleReason reason, string html, Guid? token)
     {
+      if (webBrowser_Info == null) return;
       webBrowser_Info.Url = AppSettings.GetResourcePath(html);
     }
 
     void ItemsChartsShow(ThrottleReason reason, string json, Guid? token = null)
     {
+      if (webBrowser_Charts == null) return;
       webBrowser_Charts.Url = AppSettings.GetResourcePath(json);
     }
 
@@ -115,10 +122,33 @@ namespace EldaTro.Shared
 
     protected override void OnLoad()
     {
+      // Page actions and script events come back from the browsers; the mode and the slider
+      // redraw the preview.
+      if (webBrowser_Info != null)
+      {
+        webBrowser_Info.Navigating += WebBrowser_ActionClicked;
+        webBrowser_Info.ScriptEvent += WebBrowserVM_Stats_ScriptEvent;
+      }
+      if (webBrowser_Charts != null)
+        webBrowser_Charts.Navigating += WebBrowser_ActionClicked;
+      if (slider != null)
+        slider.Changed += SliderVM_Changed;
+      ModeSelector.Changed += ModeSelectorVM_Changed;
     }
 
     protected override void OnUnload()
     {
+      if (webBrowser_Info != null)
+      {
+        webBrowser_Info.Navigating -= WebBrowser_ActionClicked;
+        webBrowser_Info.ScriptEvent -= WebBrowserVM_Stats_ScriptEvent;
+      }
+      if (webBrowser_Charts != null)
+        webBrowser_Charts.Navigating -= WebBrowser_ActionClicked;
+      if (slider != null)
+        slider.Changed -= SliderVM_Changed;
+      ModeSelector.Changed -= ModeSelectorVM_Changed;
+      Loop(null, 0);
     }
 
     /// <summary>
@@ -296,6 +326,44 @@ namespace EldaTro.Shared
 
     protected PreviewVM()
     {
+      ModeSelector = new PreviewModeSelectorVM(ViewSectionID);
+      ItemsInfoStatsThrottler = new ItemThrottler<T, string>(ItemsInfoStatsPrepare, ItemsInfoStatsShow);
+      ItemsChartsThrottler = new ItemThrottler<T, string>((reason, items) => GetChartsString(items ?? SelectedItems), ItemsChartsShow);
+      ItemsEditThrottler = new ItemThrottler<T, IList<T>>((reason, items) => items ?? SelectedItems, (reason, items, token) => OnEditSelectionChanged(items));
+    }
+
+    /// <summary>
+    /// The info page for the items (null: the selected ones): the one made before while the model
+    /// has not changed, else a new one.
+    /// </summary>
+    string ItemsInfoStatsPrepare(ThrottleReason reason, IList<T> items)
+    {
+      if (!ItemsInfoStatsThrottler.ModelChanged && webBrowser_Info_Cache != null)
+        return webBrowser_Info_Cache;
+
+      ItemsInfoStatsThrottler.ModelChanged = false;
+      webBrowser_Info_Cache = PreviewPage.Wrap(GetInfoString(items ?? SelectedItems));
+      return webBrowser_Info_Cache;
+    }
+
+    /// <summary>
+    /// The preview throttler's action; the throttler has already brought it to the UI thread.
+    /// </summary>
+    void UIInvoke(ThrottleReason reason, Guid? token)
+    {
+      UpdatePreview(reason, token);
+    }
+
+    System.Threading.Timer LoopTimer;
+
+    /// <summary>
+    /// Runs the action every intervalMs milliseconds until the next Loop call or the unload; a
+    /// null action only stops the running loop.
+    /// </summary>
+    void Loop(Action action, int intervalMs)
+    {
+      LoopTimer?.Dispose();
+      LoopTimer = action == null ? null : new System.Threading.Timer(_ => action(), null, 0, intervalMs);
     }
 
     #endregion

@@ -55,6 +55,26 @@ public class Session
     [MethodImpl(MethodImplOptions.NoInlining)]
     get;
   }
+  /// <summary>
+  /// The session of the open account.
+  /// </summary>
+  public static Session Active => App.CUR?.Admin?.Session ?? new Session();
+
+  /// <summary>
+  /// Raised when the session's state changes.
+  /// </summary>
+  public event VM.EventHandler StatusChanged;
+
+  /// <summary>
+  /// Tells handler about the session's state changes from now on.
+  /// </summary>
+  public void OnLoad(VM.EventHandler handler) => StatusChanged += handler;
+
+  /// <summary>
+  /// Stops telling handler.
+  /// </summary>
+  public void OnUnload(VM.EventHandler handler) => StatusChanged -= handler;
+
   [MethodImpl(MethodImplOptions.NoInlining)]
   public Session()
   {

@@ -13,6 +13,46 @@ namespace EldaTro.Shared
 	{
 		public static string GetString(int id) => "";
 		public static string GetString(string key, string defaultText) => defaultText ?? "";
+
+		/// <summary>
+		/// The text as the inside of a JavaScript string literal: backslashes, quotes and line breaks
+		/// escaped. inHtmlAttribute also escapes the characters HTML gives meaning to (' &lt; &gt; &amp;),
+		/// for a script written inside an attribute. Null gives "".
+		/// </summary>
+		public static string EscapeJsString(string text, bool inHtmlAttribute)
+		{
+			if (string.IsNullOrEmpty(text))
+				return "";
+			var sb = new System.Text.StringBuilder(text.Length + 8);
+			foreach (char c in text)
+			{
+				switch (c)
+				{
+					case '\\': sb.Append("\\\\"); break;
+					case '"': sb.Append("\\\""); break;
+					case '\n': sb.Append("\\n"); break;
+					case '\r': sb.Append("\\r"); break;
+					case '\'':
+					case '<':
+					case '>':
+					case '&':
+						if (inHtmlAttribute)
+							sb.Append("\\u").Append(((int)c).ToString("x4"));
+						else if (c == '\'')
+							sb.Append("\\'");
+						else
+							sb.Append(c);
+						break;
+					default:
+						if (c < ' ')
+							sb.Append("\\u").Append(((int)c).ToString("x4"));
+						else
+							sb.Append(c);
+						break;
+				}
+			}
+			return sb.ToString();
+		}
 	}
 
 	/// <summary>
@@ -22,6 +62,16 @@ namespace EldaTro.Shared
 	{
 		public static string Localize(string key, string defaultText, params object[] args) => Strings.Fill(defaultText, args);
 		public static string GetString(string defaultText, params object[] args) => defaultText ?? "";
+
+		/// <summary>
+		/// Raised with the text of the running job's current step.
+		/// </summary>
+		public static event Action<string> ActionChanged;
+
+		/// <summary>
+		/// Raised with the running job's progress, 0 to 100.
+		/// </summary>
+		public static event Action<int> ProgressChanged;
 	}
 
 	/// <summary>
@@ -471,6 +521,17 @@ namespace EldaTro.Shared
 
 	public static class Strings
 	{
+		/// <summary>
+		/// Writes a text the user copied to the trace, as the panes log what they put on the
+		/// pasteboard.
+		/// </summary>
+		public static void Out(string text) => System.Diagnostics.Trace.WriteLine(text);
+
+		/// <summary>
+		/// Drops the entries that hold no text.
+		/// </summary>
+		public static void RemoveNoMatchStrings(System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, int>> values) => values?.RemoveAll(x => string.IsNullOrEmpty(x.Key));
+
 		/// <summary>
 		/// The text with its {0}, {1} ... slots filled from args; with no args, or a text that does not
 		/// fit them, the text as given. A null text gives "".

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using static EldaTro.AppDelegate;
 
@@ -9,11 +10,21 @@ namespace EldaTro.Shared
     {
         AssetDigest Digest;
         public MultiTermBoxCompare(AssetDigest digest) { Digest = digest; }
+
+        /// <summary>
+        /// Boxes follow the order of their terms.
+        /// </summary>
+        public int Compare(FlowPanelItemVM<Term> x, FlowPanelItemVM<Term> y) => Comparer<Term>.Default.Compare(x?.Key, y?.Key);
     }
 
     public abstract class MultiTermBoxVM : FlowPanelItemVM<Term>
     {
         int maxCount;
+
+        /// <summary>
+        /// True while the box shows a mixed state, whose selection changes are not the user's.
+        /// </summary>
+        protected bool InIntermediate;
 
         public abstract string Text { get; set; }
         public int MaxCount { set { maxCount = value; } }
@@ -74,6 +85,9 @@ namespace EldaTro.Shared
             // Constants.BatchListRefreshThrottleInterval, so bursts of change events cause a
             // single Refresh.
             BatchListEventThrottler = EventThrottler.Factory(Constants.BatchListRefreshThrottleInterval, RefreshBatches);
+            Batches.SelectionChanged += Batches_SelectionChanged;
+            App.CUR.Batches.CollectionChangedUnthrottled += BatchList_Changed;
+            App.CUR.Admin.ActiveBatchChanged += Admin_ActiveBatchChanged;
             CompanyBound_StatusChanged();
         }
 
@@ -81,6 +95,18 @@ namespace EldaTro.Shared
         {
             ShowAllBatches.Clicked -= ShowAllBatches_Clicked;
             CreateBatch.Clicked -= CreateBatch_Clicked;
+            Batches.SelectionChanged -= Batches_SelectionChanged;
+            App.CUR.Batches.CollectionChangedUnthrottled -= BatchList_Changed;
+            App.CUR.Admin.ActiveBatchChanged -= Admin_ActiveBatchChanged;
+        }
+
+        /// <summary>
+        /// A batch added, renamed or removed lists the batches again, once per burst of changes.
+        /// </summary>
+        void BatchList_Changed(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            Batches_CollectionChanged(sender, e);
+            BatchListEventThrottler.EventOccurred(ThrottleReason.ModelToView);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] void ShowAllBatches_Clicked()
@@ -161,6 +187,78 @@ namespace EldaTro.Shared
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] void RefreshBatches(ThrottleReason reason, Guid? token = default)
+        {
+            Refresh();
+            UpdateShowAllBatchesButton();
+        }
+
+        /// <summary>
+        /// The "[multiple batches]" choice has no batch.
+        /// </summary>
+        static readonly Batch ManyBatches = null;
+
+        /// <summary>
+        /// The batches the list shows; null until listed again.
+        /// </summary>
+        protected List<Batch> ListedBatches;
+
+        /// <summary>
+        /// The active batch.
+        /// </summary>
+        protected Batch SelectedBatch => Admin.SelectedBatch;
+
+        /// <summary>
+        /// True when no batch is active, so all batches show.
+        /// </summary>
+        protected bool IsAllBatchSelected => SelectedBatch == null;
+
+        /// <summary>
+        /// Batch IDs in name order.
+        /// </summary>
+        static class Order
+        {
+            public static IEnumerable<Guid> Select(IEnumerable<Guid> ids) => ids.Select(id => Table.Batch(id)).Where(b => b != null).OrderBy(b => b.Name, StringComparer.CurrentCultureIgnoreCase).Select(b => b.ID).ToList();
+        }
+
+        /// <summary>
+        /// Catalogue lookups by ID.
+        /// </summary>
+        static class Table
+        {
+            public static Batch Batch(Guid id) => App.CUR?.Batches?.AsList.Find(b => b.ID == id);
+        }
+
+        /// <summary>
+        /// Lists the catalogue's batches and selects the active one, without writing the selection
+        /// back.
+        /// </summary>
+        protected void Refresh()
+        {
+            if (Batches == null)
+                return;
+            SuspendSelectionChangedEvent = true;
+            try
+            {
+                Batches.Clear();
+                // The pop-up's first item is its placeholder; the first choice stands for all batches.
+                Batches.AddItem("");
+                Batches.AddItem("", null);
+                Batches.Populate(Order.Select(Admin.IDs), Table.Batch);
+                ListedBatches = Admin.IDs.Select(Table.Batch).Where(b => b != null).ToList();
+                Batches.SelectedValue = SelectedBatch;
+                if (SelectedBatch == null)
+                    Batches.SelectedIndex = -1;
+            }
+            finally
+            {
+                SuspendSelectionChangedEvent = false;
+            }
+        }
+
+        /// <summary>
+        /// The account or its catalogue changed: lists the batches again.
+        /// </summary>
+        void CompanyBound_StatusChanged()
         {
             Refresh();
             UpdateShowAllBatchesButton();

@@ -8,6 +8,27 @@ namespace EldaTro.Shared
 	public static class Tools
 	{
 		/// <summary>
+		/// A whole preview page: the title, then the item's details, or the empty text when there
+		/// is no item.
+		/// </summary>
+		public static string ToPreviewHTML(string title, HistoryItem item, string emptyHtml)
+		{
+			var html = new System.Text.StringBuilder();
+			html.Append("<html><body><h3>" + System.Net.WebUtility.HtmlEncode(title ?? "") + "</h3>");
+			if (item == null)
+				html.Append(emptyHtml);
+			else
+				HistoryPreview.AppendSingleInfo(html, item);
+			html.Append("</body></html>");
+			return html.ToString();
+		}
+
+		/// <summary>
+		/// IComparable-style comparison of two numbers.
+		/// </summary>
+		public static int Compare(this int a, int b) => a.CompareTo(b);
+
+		/// <summary>
 		/// Returns { min, max } of the values; an empty list gives { 0, -1 }, a negative max.
 		/// </summary>
 		public static float[] MinMax(List<float> values)

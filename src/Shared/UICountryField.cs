@@ -21,6 +21,18 @@ namespace EldaTro.Shared
       get { return _DigestField; }
     }
 
+    /// <summary>
+    /// The field's digest.
+    /// </summary>
+    protected DigestMulti<Country> _DigestField => Digest as DigestMulti<Country> ?? new DigestMulti<Country>();
+
+    /// <summary>
+    /// The countries offered in the drop-down.
+    /// </summary>
+    protected DigestMulti<Country> dropMenu => DigestField;
+
+    void Editor_SelectedIndexChanged() => Changed();
+
     protected override bool Multiple
     {
       [MethodImpl(MethodImplOptions.NoInlining)]

@@ -38,6 +38,18 @@ namespace EldaTro.Shared
       get { return _DigestField; }
     }
 
+    /// <summary>
+    /// The field's digest.
+    /// </summary>
+    protected DigestMulti<DateTime> _DigestField => Digest as DigestMulti<DateTime>;
+
+    /// <summary>
+    /// The dates offered in the drop-down.
+    /// </summary>
+    protected DigestMulti<DateTime> dropMenu => DigestField ?? new DigestMulti<DateTime>();
+
+    void Editor_SelectedIndexChanged() => Changed();
+
     protected override bool Multiple
     {
       [MethodImpl(MethodImplOptions.NoInlining)]

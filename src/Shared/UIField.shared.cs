@@ -25,7 +25,7 @@ namespace EldaTro.Shared
 		
 		public ILabelVM Info;     // grey info text after or below the [field name]
 		
-		protected AssetDigest Digest;
+		protected object Digest;
 
 		protected SmartDelay Delay;
 
@@ -39,9 +39,9 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// True when the selected assets hold differing values for this field.
 		/// </summary>
-		protected abstract bool Multiple { get; }
+		protected virtual bool Multiple { get { return (Digest as DigestBool)?.Multiple ?? false; } }
 
-		protected abstract void Init(ThrottleReason reason);
+		protected virtual void Init(ThrottleReason reason) { }
 
 		protected virtual void SetLabelText()
 		{
@@ -112,6 +112,46 @@ namespace EldaTro.Shared
 
 		private void Status_Clicked()
 		{
+		}
+
+		/// <summary>
+		/// The field's control.
+		/// </summary>
+		protected IControlVM C => Field;
+
+		/// <summary>
+		/// The asset field this control edits.
+		/// </summary>
+		protected FieldDef field => FieldDef;
+
+		/// <summary>
+		/// This field, as the info text helpers name it.
+		/// </summary>
+		protected UIField AssetField => this;
+
+		/// <summary>
+		/// True when no asset gave a value for this field.
+		/// </summary>
+		public bool IsEmpty => Digest == null || (Digest is DigestBool b && b.TrueCount + b.FalseCount == 0);
+
+		/// <summary>
+		/// The info text of a field whose values are properties of the assets: the multiple-values
+		/// label when they differ.
+		/// </summary>
+		protected void SetInfoTextForProps()
+		{
+			if (Info != null)
+				Info.Text = Multiple ? MultipleValuesLabel ?? "" : "";
+		}
+
+		/// <summary>
+		/// The info text of a field whose values can be unset: the multiple-values label when they
+		/// differ and some are set.
+		/// </summary>
+		protected void SetInfoTextForValues(bool isEmpty, System.Func<object, bool> hasValue)
+		{
+			if (Info != null)
+				Info.Text = !isEmpty && Multiple ? MultipleValuesLabel ?? "" : "";
 		}
 	}
 }

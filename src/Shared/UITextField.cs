@@ -45,6 +45,18 @@ namespace EldaTro.Shared
       SetInfoTextForProps();
     }
 
+    /// <summary>
+    /// The field's digest.
+    /// </summary>
+    protected DigestMulti<string> _DigestField => Digest as DigestMulti<string>;
+
+    /// <summary>
+    /// The values offered in the drop-down.
+    /// </summary>
+    protected DigestMulti<string> dropMenu => DigestField ?? new DigestMulti<string>();
+
+    void Editor_TextChanged() => Changed();
+
     protected override bool Multiple
     {
       [MethodImpl(MethodImplOptions.NoInlining)]

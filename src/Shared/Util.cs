@@ -52,6 +52,11 @@ using EldaTro;
 namespace EldaTro.Shared {
     public static class Util {
         public static bool WindowLag = false;
+
+        /// <summary>
+        /// The larger of the two values.
+        /// </summary>
+        public static float MaxOf(float a, float b) => a > b ? a : b;
         private static int WindowIdx = 1;
 
         static Util() {

@@ -99,6 +99,38 @@ namespace EldaTro.Shared
 
 			handler(); // Call the event
 		}
+
+		/// <summary>
+		/// Runs the action on the main thread, where the platform's controls must be changed.
+		/// </summary>
+		protected static void InvokeInMainThread(Action action)
+		{
+			Env.Platform.InvokeOnMainThread(action);
+		}
+
+		/// <summary>
+		/// Silent values saved by Pause, put back by the matching Resume.
+		/// </summary>
+		readonly Stack<bool> Paused = new Stack<bool>();
+
+		/// <summary>
+		/// Holds back this view model's events until the matching Resume, so changes made in code
+		/// in between are not reported. With events true, events still pass. Pairs may nest.
+		/// </summary>
+		protected void Pause(bool events)
+		{
+			Paused.Push(Silent);
+			Silent = Silent || !events;
+		}
+
+		/// <summary>
+		/// Ends the latest Pause and puts back the event state from before it.
+		/// </summary>
+		protected void Resume()
+		{
+			if (Paused.Count > 0)
+				Silent = Paused.Pop();
+		}
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Settings = EldaTro.Properties.Settings;
 
 namespace EldaTro.Shared
 {
@@ -41,7 +42,17 @@ namespace EldaTro.Shared
 			Choice.SilentSelectedIndex = visible ? 0 : 1;
 		}
 		//--------------------------------------------------------------------------------------------------
-		public abstract void Localize();
+		public virtual void Localize()
+		{
+			// The prompt shows while nothing is chosen.
+			if (Choice != null && SelectText != null)
+				Choice.Placeholder = SelectText;
+		}
+		//--------------------------------------------------------------------------------------------------
+		/// <summary>
+		/// The prompt a subclass sets before Localize.
+		/// </summary>
+		protected string SelectText;
 		//--------------------------------------------------------------------------------------------------
 		private void Choice_SelectionChanged()
 		{

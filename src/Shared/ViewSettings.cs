@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace EldaTro.Shared
 {
@@ -55,6 +56,70 @@ namespace EldaTro.Shared
             }
         }
 
+        /// <summary>
+        /// Whether grid cells show their full text as a tooltip.
+        /// </summary>
+        public bool ShowTooltips;
+
+        /// <summary>
+        /// The saved width of a section's column; a column never sized gets its definition's
+        /// width, 0 hides it.
+        /// </summary>
+        public int GetSectionColumnWidth(ViewSectionID section, ColumnID column)
+        {
+            ViewColumn viewColumn = ViewColumns.Columns.Find(c => c.ColumnDefID == column);
+            if (viewColumn != null)
+                return viewColumn.Width;
+            return 100;
+        }
+
+        public void SetSectionColumnWidth(ViewSectionID section, ColumnID column, int width)
+        {
+            SectionColumn(column).Width = width;
+        }
+
+        /// <summary>
+        /// Keeps the columns in the order given as dot-joined ColumnID numbers.
+        /// </summary>
+        public void SetSectionColumnOrder(ViewSectionID section, string order)
+        {
+            int index = 0;
+            foreach (string part in order.Split('.', System.StringSplitOptions.RemoveEmptyEntries))
+            {
+                ViewColumn viewColumn = SectionColumn((ColumnID)int.Parse(part));
+                ViewColumns.Columns.Remove(viewColumn);
+                ViewColumns.Columns.Insert(System.Math.Min(index++, ViewColumns.Count), viewColumn);
+            }
+        }
+
+        /// <summary>
+        /// The section's sort column, or null when it is unsorted; returns whether the sort is
+        /// ascending.
+        /// </summary>
+        public bool GetSectionSort(ViewSectionID section, out ColumnID? sortColumn)
+        {
+            ViewColumn viewColumn = ViewColumns.Columns.Find(c => c.SortIdx >= 0 && section.Columns().Contains(c.ColumnDefID));
+            sortColumn = viewColumn?.ColumnDefID;
+            return viewColumn == null || viewColumn.SortIdx % 2 == 0;
+        }
+
+        public void SetSectionSort(ViewSectionID section, string propertyName, bool ascending)
+        {
+            foreach (ColumnID column in section.Columns())
+                SectionColumn(column).SortIdx = column.GetPropertyName() == propertyName && !string.IsNullOrEmpty(propertyName) ? (ascending ? 0 : 1) : -1;
+        }
+
+        ViewColumn SectionColumn(ColumnID column)
+        {
+            ViewColumn viewColumn = ViewColumns.Columns.Find(c => c.ColumnDefID == column);
+            if (viewColumn == null)
+            {
+                viewColumn = new ViewColumn(column) { Width = 100 };
+                ViewColumns.Add(viewColumn);
+            }
+            return viewColumn;
+        }
+
         public ViewSetting()
         {
             ViewColumns = new ViewColumns();
@@ -77,6 +142,7 @@ namespace EldaTro.Shared
             PersistSimpleField(writer, ref ShowPercentage);
             PersistSimpleField(writer, ref ViewColumns);
             PersistSimpleField(writer, ref RowHeight);
+            PersistSimpleField(writer, ref ShowTooltips);
 
             PersistSimpleLabel(writer, 3);
         }
@@ -92,6 +158,7 @@ namespace EldaTro.Shared
             UnpersistSimpleField(reader, ref ShowPercentage, persistID);
             UnpersistSimpleField(reader, ref ViewColumns, persistID);
             UnpersistSimpleField(reader, ref RowHeight, persistID);
+            UnpersistSimpleField(reader, ref ShowTooltips, persistID);
 
             return UnpersistSimpleLabel(reader, 3);
         }

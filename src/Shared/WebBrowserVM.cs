@@ -19,6 +19,23 @@ namespace EldaTro.Shared
 		//--------------------------------------------------------------------------------------------------
 		public abstract void NavigateToString(string html);
 		//--------------------------------------------------------------------------------------------------
+		private string url;
+
+		/// <summary>
+		/// The address of the page shown. A local file's page is shown through NavigateToString;
+		/// other addresses are only kept here.
+		/// </summary>
+		public virtual string Url
+		{
+			get => url;
+			set
+			{
+				url = value;
+				if (!string.IsNullOrEmpty(value) && System.IO.File.Exists(value))
+					NavigateToString(System.IO.File.ReadAllText(value));
+			}
+		}
+		//--------------------------------------------------------------------------------------------------
 		protected class ScriptData
 		{
 			public string Fn;
@@ -53,7 +70,7 @@ namespace EldaTro.Shared
 			}
 		}
 		//--------------------------------------------------------------------------------------------------
-		public void OnBrowserScriptEvent(string message) => scriptEvent?.Invoke(message);
+		public void OnBrowserScriptEvent(string message) => scriptEvent?.Invoke(message, null);
 		//--------------------------------------------------------------------------------------------------
 		public event WebBrowserScriptEvent ScriptEvent { add => scriptEvent += value; remove => scriptEvent -= value; }
 		//--------------------------------------------------------------------------------------------------

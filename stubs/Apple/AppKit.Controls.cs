@@ -138,6 +138,12 @@ namespace AppKit
         }
 
         public void RemoveAllItems() { items.Clear(); IndexOfSelectedItem = -1; }
+        public void InsertItem(string title, nint index)
+        {
+            items.Insert((int)Math.Max(0, Math.Min(index, items.Count)), new NSMenuItem(title));
+            if (IndexOfSelectedItem >= index) IndexOfSelectedItem++;
+            else if (IndexOfSelectedItem < 0) IndexOfSelectedItem = 0;
+        }
         public NSMenuItem ItemAt(nint index) => index >= 0 && index < items.Count ? items[(int)index] : null;
         public string ItemTitle(nint index) => ItemAt(index)?.Title;
         public void SelectItem(nint index) => IndexOfSelectedItem = index >= 0 && index < items.Count ? index : -1;
@@ -173,8 +179,19 @@ namespace AppKit
     {
     }
 
-    public class NSComboBoxDataSource : NSObject { }
-    public class NSComboBoxDelegate : NSObject { }
+    public class NSComboBoxDataSource : NSObject
+    {
+        public virtual nint ItemCount(NSComboBox comboBox) => 0;
+        public virtual NSObject ObjectValueForItem(NSComboBox comboBox, nint index) => null;
+        public virtual nint IndexOfItem(NSComboBox comboBox, string value) => -1;
+        public virtual string CompletedString(NSComboBox comboBox, string uncompletedString) => null;
+    }
+
+    public class NSComboBoxDelegate : NSObject
+    {
+        /// <summary>Asked before the field editor runs a command (Return, Tab, ...); true means handled.</summary>
+        public virtual bool DoCommandBySelector(NSControl control, NSTextView textView, Selector commandSelector) => false;
+    }
 
     public class NSComboBox : NSTextField
     {
@@ -220,11 +237,16 @@ namespace AppKit
         /// <summary>The segments a nib would define are unknown, so the list grows to any index used.</summary>
         void Grow(nint index) { while (segments.Count <= index) segments.Add(("", false)); }
 
-        public nint SegmentCount => segments.Count;
+        /// <summary>Setting it adds empty segments or drops the last ones.</summary>
+        public nint SegmentCount
+        {
+            get => segments.Count;
+            set { if (value < 0) value = 0; if (value < segments.Count) segments.RemoveRange((int)value, segments.Count - (int)value); else Grow(value - 1); }
+        }
 
         public nint SelectedSegment
         {
-            get { var i = segments.FindIndex(s => s.Selected); return i; }
+            get { if (TrackingMode == NSSegmentSwitchTracking.SelectAny) return lastClicked; var i = segments.FindIndex(s => s.Selected); return i; }
             set
             {
                 for (int i = 0; i < segments.Count; i++) segments[i] = (segments[i].Label, false);
@@ -236,7 +258,27 @@ namespace AppKit
         public string GetLabel(nint segment) => segment >= 0 && segment < segments.Count ? segments[(int)segment].Label : null;
         public void SetSelected(bool selected, nint segment) { Grow(segment); segments[(int)segment] = (segments[(int)segment].Label, selected); }
         public bool IsSelectedForSegment(nint segment) => segment >= 0 && segment < segments.Count && segments[(int)segment].Selected;
+
+        public NSSegmentSwitchTracking TrackingMode { get; set; }
+        nint lastClicked = -1;
+
+        /// <summary>What a click on a segment does: with SelectAny it turns that segment on or off
+        /// and SelectedSegment names it; otherwise it selects only that segment. Then Activated.</summary>
+        public void ClickSegment(nint segment)
+        {
+            Grow(segment);
+            if (TrackingMode == NSSegmentSwitchTracking.SelectAny)
+            {
+                SetSelected(!IsSelectedForSegment(segment), segment);
+                lastClicked = segment;
+            }
+            else
+                SelectedSegment = segment;
+            PerformClick(this);
+        }
     }
+
+    public enum NSSegmentSwitchTracking : ulong { SelectOne = 0, SelectAny = 1, Momentary = 2 }
 
     public class NSSlider : NSControl
     {
@@ -418,6 +460,8 @@ namespace AppKit
         public bool Hidden { get; set; }
         public bool Editable { get; set; } = true;
         public NSTableView TableView { get; internal set; }
+        public string Title { get; set; } = "";
+        public NSSortDescriptor SortDescriptorPrototype { get; set; }
     }
 
     public class NSTableHeaderView : NSView

@@ -81,6 +81,8 @@ namespace AppKit
         public bool NeedsLayout { get; set; }
         public virtual nint Tag { get; set; }
         public string ToolTip { get; set; }
+        /// <summary>The view's identifier (NSUserInterfaceItemIdentification).</summary>
+        public string Identifier { get; set; }
         public bool WantsLayer { get; set; }
         /// <summary>Views are layer-backed (as on macOS 10.14 and later), so a layer is always there.</summary>
         public CALayer Layer { get => layer ??= new CALayer(); set => layer = value; }
@@ -325,12 +327,15 @@ namespace AppKit
         public NSMenu() { }
         public NSMenu(string aTitle) { Title = aTitle; }
         public string Title { get; set; } = "";
+        public List<NSMenuItem> Items { get; } = new List<NSMenuItem>();
+        public void AddItem(NSMenuItem newItem) { if (newItem != null) Items.Add(newItem); }
     }
 
     public class NSMenuItem : NSObject
     {
         public NSMenuItem() { }
         public NSMenuItem(string title) { Title = title; }
+        public nint Tag { get; set; }
 
         public string Title { get; set; } = "";
         public string ToolTip { get; set; }

@@ -87,6 +87,12 @@ namespace Foundation
 
     public class NSCoder : NSObject { }
 
+    public class NSThread : NSObject
+    {
+        /// <summary>True on the thread NSApplication.Init marked as the main thread (or when none is marked yet).</summary>
+        public static bool IsMain => MainLoop.IsMainThread;
+    }
+
     public class NSObject : IDisposable
     {
         static long lastHandle;

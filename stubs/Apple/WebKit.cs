@@ -48,6 +48,7 @@ namespace WebKit
         public WebView() { MainFrame = new WebFrame(this); }
 
         public WebFrame MainFrame { get; }
+        public void LoadHtmlString(string htmlString, NSUrl baseUrl) => MainFrame.LoadHtmlString(htmlString, baseUrl);
         public string MainFrameUrl { get; private set; }
         public WebPolicyDelegate PolicyDelegate { get; set; }
         public bool CanGoBack => back.Count > 0;

@@ -1,5 +1,5 @@
 // Stand-ins for small third-party libraries that no package registry serves (UtilityPack,
-// AzureRequests, CSharp2Json, ksescapi). The program imports their namespaces; only the types
+// AzureRequests, CSharp2Json, ksescapi, Material). The program imports their namespaces; only the types
 // it uses are here.
 namespace UtilityPack
 {
@@ -25,6 +25,13 @@ namespace CSharp2Json
 namespace ksescapi
 {
 	public static class KsescapiInfo
+	{
+	}
+}
+
+namespace Material
+{
+	public static class MaterialInfo
 	{
 	}
 }

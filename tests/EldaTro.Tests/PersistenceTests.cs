@@ -182,6 +182,9 @@ namespace EldaTro.Tests
 			Assert.Equal(options.Id, readOptions.Id);
 			Assert.Equal(800, readOptions.WindowMetrics_MainWindow.Width);
 
+			// Credentials tell the running program's Admin of a change.
+			ProgramRunner.NewDataFolder();
+			App.Start();
 			var admin = new Admin { ReportedUsername = "jo", DmErrorStartup = 3 };
 			admin.ESPLoginData.Username = "jo@example";
 			admin.ESPLoginData.SetAndReportChange("key", "handle");

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// What a grid needs to know of a column: the item property it shows and sorts by, and which
+	/// columns each section's grid has.
+	/// </summary>
+	public static class ColumnIDExtensions
+	{
+		/// <summary>
+		/// A column's property is its definition's, else the part of its name after the section
+		/// prefix ("Batch_Name" shows Name).
+		/// </summary>
+		public static string GetPropertyName(this ColumnID? column)
+		{
+			return column == null ? "" : column.Value.GetPropertyName();
+		}
+
+		public static string GetPropertyName(this ColumnID column)
+		{
+			return ColumnBase.GetColumnByID(column)?.Property ?? PropertyNameOf(column.ToString());
+		}
+
+		public static string PropertyNameOf(string columnName)
+		{
+			if (string.IsNullOrEmpty(columnName))
+				return "";
+			int prefix = columnName.IndexOf('_');
+			return prefix < 0 ? columnName : columnName.Substring(prefix + 1);
+		}
+
+		/// <summary>
+		/// The columns a section's grid shows, in their default order.
+		/// </summary>
+		public static IEnumerable<ColumnID> Columns(this ViewSectionID section)
+		{
+			IEnumerable<ColumnID?> columns = section switch
+			{
+				ViewSectionID.Batches => BatchGrid.PossibleColumns,
+				ViewSectionID.History => HistoryGrid.PossibleColumns,
+				_ => Enumerable.Empty<ColumnID?>(),
+			};
+			return columns.Where(c => c != null).Select(c => c.Value);
+		}
+	}
+}

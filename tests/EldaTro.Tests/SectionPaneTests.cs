@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppKit;
+using Foundation;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The section panes through the running program: the source list shows a section's pane,
+	/// whose grid lists the catalogue, filters, sorts and runs its commands; the toolbar and the
+	/// batch form.
+	/// </summary>
+	public class SectionPaneTests
+	{
+		static ProgramRunner StartWithBatches(params string[] names)
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+			program.OnMainThread(() =>
+			{
+				foreach (string name in names)
+					App.CUR.Batches.Add(new Batch { ID = Guid.NewGuid(), Name = name });
+			});
+			return program;
+		}
+
+		static MainWindowController Main => MacPlatform.Default.MainWindowController;
+
+		/// <summary>
+		/// Clicks the section's row in the source list.
+		/// </summary>
+		static void Select(ProgramRunner program, UISection section)
+		{
+			program.OnMainThread(() =>
+			{
+				var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+				sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == section), false);
+			});
+		}
+
+		static List<string> BatchNames(BatchListController pane) => pane.Grid.Items.Select(b => b.Name).ToList();
+
+		[Fact]
+		public void SelectingASectionShowsItsPaneWithTheCatalogueAndComingBackWorks()
+		{
+			var program = StartWithBatches("Alps", "Beach");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = Assert.IsType<BatchListController>(Main.SectionController);
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Assert.Equal(2, (int)table.RowCount);
+				Assert.Equal(BatchGrid.PossibleColumns.Select(c => c.ToString()), table.TableColumns().Select(c => c.Identifier));
+				Assert.Equal("2", ProgramRunner.Outlet<NSTextField>(pane, "itemCount").StringValue);
+
+				Select(program, UISection.History);
+				Assert.IsType<HistoryListController>(Main.SectionController);
+				Select(program, UISection.Batches);
+				pane = Assert.IsType<BatchListController>(Main.SectionController);
+				Assert.Equal(new[] { "Alps", "Beach" }, BatchNames(pane).OrderBy(n => n));
+
+				// "Go to batch" from elsewhere reaches the section the same way.
+				program.OnMainThread(() => MacPlatform.Default.GotoUISection(UISection.History));
+				Assert.IsType<HistoryListController>(Main.SectionController);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void BatchesGridCopiesAndDeletesTheSelectedBatch()
+		{
+			var program = StartWithBatches("Alps", "Beach");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				int alps = BatchNames(pane).IndexOf("Alps");
+
+				program.OnMainThread(() =>
+				{
+					table.SelectRow(alps, false);
+					pane.copy(null);
+				});
+				Assert.StartsWith("Batch;", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
+
+				// The context menu's Delete item runs BatchGrid.CommandExec on the selection.
+				program.OnMainThread(() => table.Menu.Items.Single(i => i.Tag == (int)BatchGridCommand.Delete).PerformClick());
+				Assert.True(ProgramRunner.WaitFor(() => BatchNames(pane).SequenceEqual(new[] { "Beach" })));
+				Assert.Equal(new[] { "Beach" }, App.CUR.Batches.Select(b => b.Name));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void SearchTextAndTypeSegmentsFilterTheBatches()
+		{
+			var program = StartWithBatches("Alpine lake", "Beach", "Alpine hut");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				program.OnMainThread(() =>
+				{
+					var search = ProgramRunner.Outlet<NSSearchField>(Main, "searchField");
+					search.StringValue = "alpine";
+					search.PerformClick(null);
+				});
+				Assert.Equal(new[] { "Alpine hut", "Alpine lake" }, BatchNames(pane).OrderBy(n => n));
+
+				// Turning the creative images segment off hides creative still batches, and the
+				// flag is kept in the options.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(0));
+				Assert.Empty(BatchNames(pane));
+				Assert.Equal(0, App.CUR.Options.BatchListTypeFlags & 1);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ClickingAColumnHeaderSortsTheBatches()
+		{
+			var program = StartWithBatches("b", "c", "a");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				foreach (bool ascending in new[] { true, false })
+				{
+					program.OnMainThread(() =>
+					{
+						table.SortDescriptors = new[] { new NSSortDescriptor(ColumnID.Batch_Name.ToString(), ascending) };
+						pane.Grid.SortDescriptorsChanged(table, new NSSortDescriptor[0]);
+						pane.Refresh();
+					});
+					var expected = ascending ? new[] { "a", "b", "c" } : new[] { "c", "b", "a" };
+					Assert.Equal(expected, BatchNames(pane));
+				}
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ThePreviewShowsTheSelectedBatch()
+		{
+			var program = StartWithBatches("Alps");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				var webView = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
+				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(pane, "grid").SelectRow(0, false));
+				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null
+					&& System.IO.File.ReadAllText(webView.LastRequestUrl.Path).Contains("Alps")), program.Output.ToString());
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void CreateBatchFromTheToolbarChecksTheFormAndAddsTheBatch()
+		{
+			var program = StartWithBatches();
+			try
+			{
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolCreateBatch").PerformClick());
+				Assert.True(program.Printed("window shown: BatchForm"), program.Output.ToString());
+				var form = MacPlatform.Default.BatchFormController;
+
+				// OK without a name shows the error; the form stays open and nothing is added.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null));
+				Assert.False(ProgramRunner.Outlet<NSTextField>(form, "errors").Hidden);
+				Assert.True(form.VM.nameStatus.HasError);
+				Assert.Empty(App.CUR.Batches);
+
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTextField>(form, "name").StringValue = "Lake";
+					ProgramRunner.Outlet<NSSegmentedControl>(form, "type").ClickSegment(0);
+				});
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null));
+				Assert.True(program.Printed("window closed: BatchForm"), program.Output.ToString());
+				var batch = Assert.Single(App.CUR.Batches);
+				Assert.Equal("Lake", batch.Name);
+				Assert.Equal(BatchType.CreativeStill, batch.Type);
+
+				// The menu's Create Batch opens the form too; Cancel adds nothing.
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuCreateBatch").PerformClick();
+					ProgramRunner.Outlet<NSTextField>(MacPlatform.Default.BatchFormController, "name").StringValue = "Sea";
+					ProgramRunner.Outlet<NSButton>(MacPlatform.Default.BatchFormController, "cancel").PerformClick(null);
+				});
+				Assert.Single(App.CUR.Batches);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheToolbarsBatchPopupSetsTheActiveBatchAndShowAllClearsIt()
+		{
+			var program = StartWithBatches("Alps", "Beach");
+			try
+			{
+				var popup = ProgramRunner.Outlet<NSPopUpButton>(Main, "batches");
+				// The placeholder, all batches, then the batches by name.
+				Assert.True(ProgramRunner.WaitFor(() => popup.ItemCount == 4 && popup.ItemTitle(3) == "Beach"));
+				program.OnMainThread(() =>
+				{
+					popup.SelectItem(3);
+					popup.PerformClick(null);
+				});
+				Assert.Equal("Beach", App.CUR.Admin.ActiveBatch?.Name);
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolShowAllBatches").PerformClick());
+				Assert.Null(App.CUR.Admin.ActiveBatch);
+
+				// The choice is kept in the catalogue.
+				program.OnMainThread(() =>
+				{
+					popup.SelectItem(2);
+					popup.PerformClick(null);
+				});
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.Equal("Alps", App.CUR.Admin.ActiveBatch?.Name);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void HistoryListsTheItemsAddedToItInSequence()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				Select(program, UISection.History);
+				var pane = Assert.IsType<HistoryListController>(Main.SectionController);
+				program.OnMainThread(() =>
+				{
+					App.CUR.History.Add(new HistoryItem(HistoryItemType.AddAssets) { Action = "first" });
+					App.CUR.History.Add(new HistoryItem(HistoryItemType.Upload) { Action = "second" }, "done");
+				});
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.ItemCount == 2));
+				Assert.Equal(new[] { "first", "second" }, pane.Grid.Items.Select(i => i.Action));
+				Assert.Equal(new[] { 1, 2 }, pane.Grid.Items.Select(i => i.SequenceNr));
+
+				// Copy puts the selected item's fields on the pasteboard.
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				program.OnMainThread(() =>
+				{
+					table.SelectRow(1, false);
+					pane.copy(null);
+				});
+				Assert.Contains("second", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The rules the grids and the batch form rest on: search matching, sorting and field checks.
+	/// </summary>
+	public class GridRuleTests
+	{
+		[Theory]
+		[InlineData("", "Alpine lake", false, true)]
+		[InlineData("alp LAKE", "Alpine lake", false, true)]
+		[InlineData("alp sea", "Alpine lake", false, false)]
+		[InlineData("alp", "Alpine lake", true, false)]
+		[InlineData("lake", "Alpine lake", true, true)]
+		public void SearchWordsMustAllBeFound(string search, string text, bool wholeWords, bool matches)
+		{
+			var filter = new FilterData { RawText = search, FindWholeWordsOnly = wholeWords };
+			Assert.Equal(matches, filter.Matches(text, null));
+		}
+
+		[Fact]
+		public void HistorySortsBySequenceWhateverTheColumn()
+		{
+			var items = new List<HistoryItem> {
+				new HistoryItem(HistoryItemType.Sync) { SequenceNr = 2, Action = "a" },
+				new HistoryItem(HistoryItemType.Sync) { SequenceNr = 1, Action = "b" },
+			};
+			new HistorySort(-1, "Action").Sort(false, "Action", items);
+			Assert.Equal(new[] { 2, 1 }, items.Select(i => i.SequenceNr));
+			new HistorySort(1, "Action").Sort(true, "Action", items);
+			Assert.Equal(new[] { 1, 2 }, items.Select(i => i.SequenceNr));
+		}
+
+		[Theory]
+		[InlineData(BatchType.CreativeStill, 0b0001, true)]
+		[InlineData(BatchType.CreativeStill, 0b1110, false)]
+		[InlineData(BatchType.EditorialVideo, 0b1000, true)]
+		[InlineData(BatchType.CreativeIllustration, 0b0111, false)]
+		public void TypeSegmentsFlagsChooseTheBatchesShown(BatchType type, int flags, bool shown)
+		{
+			Assert.Equal(shown, BatchListTypeVM.Passes(type, flags));
+		}
+
+		[Theory]
+		[InlineData(BatchStatus.ToEdit, Options.BatchListStatusFlag_ToEdit, true)]
+		[InlineData(BatchStatus.Closed, Options.BatchListStatusFlag_Pending, false)]
+		[InlineData(BatchStatus.NeedsRevision, Options.BatchListStatusFlag_NeedsRevision, true)]
+		public void StatusSegmentsFlagsChooseTheBatchesShown(BatchStatus status, int flags, bool shown)
+		{
+			Assert.Equal(shown, BatchListStatusVM.Passes(status, flags));
+		}
+	}
+}
