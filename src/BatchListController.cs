@@ -70,6 +70,7 @@ namespace EldaTro
                 webBrowser_Charts = new WebBrowserVM(webViewStats),
                 previewSelector = new TabContainerVM(previewSelector),
                 slider = new SliderVM(previewSlider),
+                modeSegments = new SegmentsSingleVM<object>(mode),
             };
             Preview = new PreviewPane<Batch>(PreviewVM);
             Phrases_LanguageChanged();

@@ -191,6 +191,42 @@ namespace EldaTro
             AddTableViewColumns();
 
             TableView.DoubleClick += TableView_DoubleClick;
+            CustomTableHeaderView.Menu = HeaderMenu();
+        }
+
+        /// <summary>
+        /// The header's menu: fit the columns to their contents, show cell tooltips. Each item
+        /// names its action by the tag of the view it was opened on.
+        /// </summary>
+        NSMenu HeaderMenu()
+        {
+            var menu = new NSMenu();
+            foreach (EnumContextMenu_Header action in new[] { EnumContextMenu_Header.AutoFit, EnumContextMenu_Header.ShowTooltips })
+            {
+                menu.AddItem(new NSDMHeaderMenuItem(Rsc.GetString("GridHeader" + action, null))
+                {
+                    Owner = new NSView(new CGRect(0, 0, 1, 1)) { Tag = (int)action },
+                    OwnerLocation = new CGPoint(0, 0),
+                    Action = new ObjCRuntime.Selector("onContextMenuAction:"),
+                    Target = this,
+                });
+            }
+            return menu;
+        }
+
+        /// <summary>
+        /// Each column as wide as its widest text, header included.
+        /// </summary>
+        void AutoFitColumns()
+        {
+            NSFont font = NSFont.SystemFontOfSize(NSFont.SystemFontSize);
+            foreach (var column in TableView.TableColumns())
+            {
+                float width = column.Title.WidthWithImage(font);
+                for (int row = 0; row < BoundList.Count; row++)
+                    width = Math.Max(width, (GetObjectValue(TableView, column, row)?.ToString() ?? "").WidthWithImage(font));
+                column.Width = (nfloat)Math.Ceiling(width + 10);
+            }
         }
 
         /// <summary>
@@ -476,6 +512,7 @@ namespace EldaTro
             {
                 case EnumContextMenu_Header.AutoFit:
                     {
+                        AutoFitColumns();
                         break;
                     }
                 case EnumContextMenu_Header.InsertMoveColumn:
@@ -490,6 +527,7 @@ namespace EldaTro
                     }
                 case EnumContextMenu_Header.ShowTooltips:
                     {
+                        ViewSetting.ShowTooltips = !ViewSetting.ShowTooltips;
                         break;
                     }
                 case EnumContextMenu_Header.RowHeight:

@@ -104,6 +104,8 @@ namespace EldaTro
                 Pause(false);
                 SelectedIndex = value;
                 Resume();
+                // The user's choice is then told to the listeners.
+                DoEvent(() => SelectionChangedEventHandler?.Invoke());
             });
         }
     }

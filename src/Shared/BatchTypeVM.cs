@@ -134,7 +134,7 @@ namespace EldaTro.Shared
 			{
 			UpdateSelectedLabels();
 
-			SelectionChanged(this, EventArgs.Empty);
+			SelectionChanged?.Invoke(this, EventArgs.Empty);
 			}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -42,7 +42,10 @@ namespace EldaTro.Shared
 				ViewSectionID.History => HistoryGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
-			return columns.Where(c => c != null).Select(c => c.Value);
+			// Columns the user moved keep the order kept in the view settings.
+			List<ViewColumn> saved = App.CUR?.Options?.CurrentViewSetting?.ViewColumns?.Columns ?? new List<ViewColumn>();
+			return columns.Where(c => c != null).Select(c => c.Value)
+				.OrderBy(c => saved.FindIndex(v => v.ColumnDefID == c) is int i && i >= 0 ? i : int.MaxValue).ToList();
 		}
 	}
 }

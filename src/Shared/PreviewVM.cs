@@ -134,6 +134,12 @@ namespace EldaTro.Shared
       if (slider != null)
         slider.Changed += SliderVM_Changed;
       ModeSelector.Changed += ModeSelectorVM_Changed;
+      // The pane's mode segments choose the preview's mode.
+      if (modeSegments != null)
+      {
+        ModeSelector.Choice = modeSegments;
+        ModeSelector.Load();
+      }
     }
 
     protected override void OnUnload()
@@ -148,6 +154,8 @@ namespace EldaTro.Shared
       if (slider != null)
         slider.Changed -= SliderVM_Changed;
       ModeSelector.Changed -= ModeSelectorVM_Changed;
+      if (modeSegments != null)
+        ModeSelector.Unload();
       Loop(null, 0);
     }
 

@@ -326,9 +326,17 @@ namespace AppKit
             return true;
         }
 
+        /// <summary>Headless: records and writes "reveal: path" for each file.</summary>
         public void ActivateFileViewer(NSUrl[] fileUrls)
         {
-            lock (RevealedFiles) foreach (var u in fileUrls ?? new NSUrl[0]) if (u != null) RevealedFiles.Add(u.IsFileUrl ? u.Path : u.AbsoluteString);
+            foreach (var u in fileUrls ?? new NSUrl[0])
+            {
+                if (u == null) continue;
+                string path = u.IsFileUrl ? u.Path : u.AbsoluteString;
+                lock (RevealedFiles) RevealedFiles.Add(path);
+                Console.Out.WriteLine($"reveal: {path}");
+            }
+            Console.Out.Flush();
         }
     }
 

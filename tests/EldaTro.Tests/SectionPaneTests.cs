@@ -91,6 +91,11 @@ namespace EldaTro.Tests
 				});
 				Assert.StartsWith("Batch;", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
 
+				// Edit opens the batch form on the selected batch.
+				program.OnMainThread(() => pane.event_(new NSString("Edit")));
+				Assert.True(program.Printed("window shown: BatchForm"));
+				Assert.Equal("Alps", MacPlatform.Default.BatchFormController.Batch.Name);
+
 				// The context menu's Delete item runs BatchGrid.CommandExec on the selection.
 				program.OnMainThread(() => table.Menu.Items.Single(i => i.Tag == (int)BatchGridCommand.Delete).PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => BatchNames(pane).SequenceEqual(new[] { "Beach" })));
@@ -246,6 +251,41 @@ namespace EldaTro.Tests
 				program = ProgramRunner.Start();
 				Assert.True(program.Printed("window shown: MainWindow"));
 				Assert.Equal("Alps", App.CUR.Admin.ActiveBatch?.Name);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ColumnWidthsHeaderMenuAndPreviewModeAreKept()
+		{
+			var program = StartWithBatches("Alps");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				program.OnMainThread(() =>
+				{
+					table.TableColumns()[0].Width = 123;
+					// The header menu's items: fit the columns, then tooltips on.
+					foreach (var item in table.HeaderView.Menu.Items)
+						item.PerformClick();
+					table.TableColumns()[1].Width = 77;
+					// The mode segments' second choice is the dark preview.
+					ProgramRunner.Outlet<NSSegmentedControl>(pane, "mode").ClickSegment(1);
+				});
+				Assert.True(App.CUR.Options.CurrentViewSetting.ShowTooltips);
+				Assert.NotEqual(123, (int)table.TableColumns()[0].Width);
+				Assert.Equal(PreviewMode.Dark, Admin.PreviewMode);
+
+				// Leaving the section keeps the widths; coming back shows them again.
+				Select(program, UISection.History);
+				Select(program, UISection.Batches);
+				table = ProgramRunner.Outlet<NSDMTableView>((BatchListController)Main.SectionController, "grid");
+				Assert.Equal(77, (int)table.TableColumns()[1].Width);
 			}
 			finally
 			{
