@@ -32,6 +32,9 @@ namespace EldaTro
 		NSButton goToDMSite { get; set; }
 
 		[Outlet]
+		NSButton goToPrivacy { get; set; }
+
+		[Outlet]
 		NSTextView iStockLegal { get; set; }
 
 		[Outlet]
@@ -39,6 +42,11 @@ namespace EldaTro
 
 		#endregion
 		#region Public methods
+
+		/// <summary>
+		/// The window's view model, once the window is loaded.
+		/// </summary>
+		public AboutVM VM { get; private set; }
 
 		/// <summary>
 		/// Shows the window.
@@ -58,6 +66,29 @@ namespace EldaTro
 		{
 			// Call the parent
 			base.WindowDidLoad();
+
+			VM = new AboutVM {
+				panel = new WindowVM(Window),
+				version = new LabelVM(version),
+				companyName = new LabelVM(companyName),
+				copyright = new LabelVM(copyright),
+				_iStockLegal = new TextViewLabelVM(iStockLegal),
+				iStockLegal = new TextViewLabelVM(iStockLegal),
+				_dmLegal = new TextViewLabelVM(dmLegal),
+				dmLegal = new TextViewLabelVM(dmLegal),
+				goToDMSite = new ButtonVM(goToDMSite),
+				goToPrivacy = new ButtonVM(goToPrivacy),
+				close = new ButtonVM(close),
+			};
+			VM.Load();
+			VM.Localize();
+			VM.ModelToView();
+			AppDelegate.CompanyStatusChanged += VM.ModelToView;
+			VM.Done += (s, e) => {
+				AppDelegate.CompanyStatusChanged -= VM.ModelToView;
+				VM.Unload();
+				CloseWindow();
+			};
 		}
 
 		#endregion

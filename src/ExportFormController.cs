@@ -51,7 +51,81 @@ namespace EldaTro
             {
                 ok.Enabled = true;
             }
+
+            // The form's controls are bound to its view model, which fills them for the export asked for.
+            var whatChoice = new SegmentsSingleVM<object>(what);
+            whatChoice.AddItem("", 0);
+            whatChoice.AddItem("", 1);
+            VM = new EldaTro.Shared.ExportFormVM {
+                panel = new WindowVM(Window),
+                _whatToExport = new BoxVM(_whatToExport),
+                filesWritten = new LabelVM(filesWritten),
+                cancel = new ButtonVM(cancel),
+                ok = new ButtonVM(ok),
+                assetExport = new CheckBoxVM(assetExport),
+                releaseExport = new CheckBoxVM(releaseExport),
+                batchExport = new CheckBoxVM(batchExport),
+                termExport = new CheckBoxVM(termExport),
+                boardExport = new CheckBoxVM(boardExport),
+                statementExport = new CheckBoxVM(statementExport),
+                saleExport = new CheckBoxVM(saleExport),
+                activityExport = new CheckBoxVM(activityExport),
+                assetGeneral = new CheckBoxVM(assetGeneral),
+                assetCollections = new CheckBoxVM(assetCollections),
+                assetPaths = new CheckBoxVM(assetPaths),
+                assetMetrics = new CheckBoxVM(assetMetrics),
+                assetVideo = new CheckBoxVM(assetVideo),
+                assetIptc = new CheckBoxVM(assetIptc),
+                assetStats = new CheckBoxVM(assetStats),
+                assetMoreStats = new CheckBoxVM(assetMoreStats),
+                assetReleases = new CheckBoxVM(assetReleases),
+                assetKeywords = new CheckBoxVM(assetKeywords),
+                releaseGeneral = new CheckBoxVM(releaseGeneral),
+                releasePaths = new CheckBoxVM(releasePaths),
+                batchGeneral = new CheckBoxVM(batchGeneral),
+                batchPaths = new CheckBoxVM(batchPaths),
+                batchStats = new CheckBoxVM(batchStats),
+                batchMoreStats = new CheckBoxVM(batchMoreStats),
+                termGeneral = new CheckBoxVM(termGeneral),
+                termStats = new CheckBoxVM(termStats),
+                termMoreStats = new CheckBoxVM(termMoreStats),
+                boardGeneral = new CheckBoxVM(boardGeneral),
+                boardStats = new CheckBoxVM(boardStats),
+                boardMoreStats = new CheckBoxVM(boardMoreStats),
+                statementGeneral = new CheckBoxVM(statementGeneral),
+                statementStats = new CheckBoxVM(statementStats),
+                statementMoreStats = new CheckBoxVM(statementMoreStats),
+                saleGeneral = new CheckBoxVM(saleGeneral),
+                salePaths = new CheckBoxVM(salePaths),
+                assetIcon = new ImageViewVM(assetIcon),
+                releaseIcon = new ImageViewVM(releaseIcon),
+                batchIcon = new ImageViewVM(batchIcon),
+                termIcon = new ImageViewVM(termIcon),
+                boardIcon = new ImageViewVM(boardIcon),
+                statementIcon = new ImageViewVM(statementIcon),
+                saleIcon = new ImageViewVM(saleIcon),
+                what = whatChoice,
+                format = new DropDownVM<object>(format),
+            };
+            VM.Load();
+            VM.ModelToView(Type, Items);
+            VM.Done += () => Close();
         }
+
+        /// <summary>
+        /// What the form exports: set before the window shows.
+        /// </summary>
+        public EldaTro.Shared.ExportType Type { get; set; }
+
+        /// <summary>
+        /// The items to export, null for all of them.
+        /// </summary>
+        public System.Collections.Generic.IEnumerable<EldaTro.Shared.PersistableObject> Items { get; set; }
+
+        /// <summary>
+        /// The form's view model, once the window is loaded.
+        /// </summary>
+        public EldaTro.Shared.ExportFormVM VM { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void UpdateExportOptions()

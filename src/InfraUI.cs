@@ -69,7 +69,7 @@ namespace Shared { public enum FlowPanelItemType { MultiTermBox, TagsBox, Sugges
 namespace Shared { public enum GTYAuthenticate { No = 0, Yes = 1, YesAllowBlanket=2} }
 namespace Shared { public enum GTYKey { Auto=0, ISTOCK=1, GETTY = 2 } }
 namespace Shared { public enum GridHotkeyModifier { None=0, CtrlCtrl=1, CmdCtrl=2, ShiftCtrlCtrl=3, ShiftCmdCtrl=4, AltCmdCtrl=5} }
-namespace Shared { public enum HistoryGridCommand { Copy, } }
+namespace Shared { public enum HistoryGridCommand { Copy, Export, } }
 namespace Shared { public enum HistoryItemType { AddAssets, AddReleases, Upload, Sync, AddStatements, } }
 
 namespace Shared

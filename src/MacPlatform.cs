@@ -978,7 +978,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAbout()
         {
+            // One About box at a time: a box still open is brought forward.
+            if (AboutController == null || !AboutController.Window.IsVisible)
+                AboutController = new AboutController();
+            AboutController.ShowWindow(AboutController);
         }
+
+        /// <summary>
+        /// The About box's controller, once DoAbout made it.
+        /// </summary>
+        public AboutController AboutController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAccountSelect()
@@ -1027,7 +1036,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoExport(ExportType type = ExportType.Any, IEnumerable<PersistableObject> items = null)
         {
+            ExportFormController = new ExportFormController { Type = type, Items = items };
+            ExportFormController.ShowWindow(ExportFormController);
         }
+
+        /// <summary>
+        /// The export form's controller, once DoExport made it.
+        /// </summary>
+        public ExportFormController ExportFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAddAssets(Batch batch = null)

@@ -111,6 +111,7 @@ namespace EldaTro
 
 		[Export("showAbout:")]
 		public void ShowAbout(NSObject sender) {
+			MacPlatform.Default.DoAbout();
 		}
 
 		[Export("showPreferences:")]

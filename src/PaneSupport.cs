@@ -117,6 +117,22 @@ namespace EldaTro
 	}
 
 	/// <summary>
+	/// A text view used as a label.
+	/// </summary>
+	public class TextViewLabelVM : ILabelVM
+	{
+		protected NSTextView TextView;
+
+		public TextViewLabelVM(NSTextView textView)
+		{
+			TextView = textView;
+		}
+
+		public string Text { set { TextView.Value = value ?? ""; } }
+		public bool Visible { set { TextView.Hidden = !value; } }
+	}
+
+	/// <summary>
 	/// The table view of every section's grid.
 	/// </summary>
 	[Register("NSDMTableView")]

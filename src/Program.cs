@@ -342,6 +342,24 @@ namespace EldaTro
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
 			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
+			menuAbout.Action = new Selector("showAbout:");
+			menuExport.Activated += (s, e) => MacPlatform.Default.DoExport();
+			menuCheckSoftUpdate.Activated += (s, e) => Macros.DownloadSoftUpdate.Request();
+			menuGettingStarted.Activated += (s, e) => MacPlatform.Default.ShowInBrowser(Env.Url_EldaTroGettingStartedMac);
+			menuGoToESP.Activated += (s, e) => {
+				// The contributor site is known once the maker's startup service mapped it.
+				if (!string.IsNullOrEmpty(App.CUR.Options.Mappings?.EspSite))
+					MacPlatform.Default.ShowInBrowser(Env.Url_ESPApp, App.CUR.Options.MapESPSITE);
+			};
+			// The standard items, as the main menu nib connects them.
+			menuHideEldaTro.Action = new Selector("hide:");
+			menuHideOthers.Action = new Selector("hideOtherApplications:");
+			menuShowAll.Action = new Selector("unhideAllApplications:");
+			menuMinimize.Action = new Selector("performMiniaturize:");
+			menuZoom.Action = new Selector("performZoom:");
+			menuBringAllToFront.Action = new Selector("arrangeInFront:");
+			menuCut.Action = new Selector("cut:");
+			menuSelectAll.Action = new Selector("selectAll:");
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
 			if (App.CUR.Options.ShowAccountSelectAtStartup)
@@ -381,6 +399,56 @@ namespace EldaTro
         /// A list filter with every bit set: everything shows.
         /// </summary>
         public const int KEY_Any = 0x7fffffff;
+
+		#region The account and company the About box names
+
+		/// <summary>
+		/// The signed-in state and name of the contributor account in use.
+		/// </summary>
+		public sealed class AccountInfo
+		{
+			public bool LoggedIn => App.CUR?.Admin?.ESPLoginData?.LoginIsOk == true;
+			public string Username => App.CUR?.Admin?.ReportedUsername ?? "";
+		}
+
+		/// <summary>
+		/// The company the program's data folder is kept under, which holds its copyright.
+		/// </summary>
+		public sealed class CompanyInfo
+		{
+			public string Name => Env.DataPathCompanyName;
+			public string CopyrightHolder => Env.DataPathCompanyName;
+		}
+
+		public static readonly AccountInfo Account = new AccountInfo();
+		public static readonly CompanyInfo Company = new CompanyInfo();
+
+		/// <summary>
+		/// The iStock username of the account, "" when it has none.
+		/// </summary>
+		public static string IStockID => App.CUR?.Admin?.IstockUsername ?? "";
+
+		/// <summary>
+		/// The contributor site the maker's startup service maps, null until it does.
+		/// </summary>
+		public static string UploadSite => App.CUR?.Options?.Mappings?.EspSite;
+
+		/// <summary>
+		/// Raised when the account the company data comes from changes.
+		/// </summary>
+		public static event Shared.VM.EventHandler CompanyStatusChanged;
+
+		/// <summary>
+		/// Handler for the session's status: the company data may have changed.
+		/// </summary>
+		public static void CompanyBound() => CompanyBound_StatusChanged();
+
+		/// <summary>
+		/// Tells the views that show company data to show it again.
+		/// </summary>
+		public static void CompanyBound_StatusChanged() => CompanyStatusChanged?.Invoke();
+
+		#endregion
 
         // Runtime
         [MethodImpl (MethodImplOptions.NoInlining)]

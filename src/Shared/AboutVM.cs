@@ -24,7 +24,7 @@ namespace EldaTro.Shared
         public IButtonVM goToPrivacy;
         public IButtonVM close;
 
-        public event EventHandler Done;
+        public event System.EventHandler Done;
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected override void OnLoad()
         {
@@ -38,7 +38,7 @@ namespace EldaTro.Shared
             // Returns an empty string when start is past the end and clips length to the end. For
             // "1.2.3-rc1.45": part(0,5)="1.2.3", part(6,3)="rc1", part(9,max)=".45".
             string part(int start, int length) => versionNum.Length > start ? versionNum.Substring(start, Math.Min(length, versionNum.Length - start)) : string.Empty;
-            version.Text = string.Format(Loc.GetString("version[releaseBase, releasePrerelease, releaseBuildMetadata]"), part(0, 5), part(6, 3), part(9, int.MaxValue));
+            version.Text = Loc.GetString("version[releaseBase, releasePrerelease, releaseBuildMetadata]", part(0, 5), part(6, 3), part(9, int.MaxValue));
 
             // Binds first and then runs the status handler once, so the panel shows current
             // company data before it appears.

@@ -824,6 +824,7 @@ namespace EldaTro.Shared
 			Flags = new AdminFlags();
 			Roles = new Roles();
 			KeywordSuggestions = new KeywordSuggestions();
+			Export = new Export();
 			CreativeStill = CreativeStillDefault;
 			EditorialStill = EditorialStillDefault;
 			CreativeIllustration = CreativeIllustrationDefault;
@@ -1046,8 +1047,8 @@ namespace EldaTro.Shared
 		/// Writes the base record first; the fields written after it must be read back in the same
 		/// order. The record is framed by labels 11 and 12. LoginData and the ACM, iStock and Getty
 		/// Credentials are written last, each as a presence bool and its own Persist; then the
-		/// AdminFlags and Roles bit sets. FieldRestrictions, Session, KeywordSuggestions and Export
-		/// have no record format of their own here and are not written.
+		/// AdminFlags and Roles bit sets and Export's groups and format. FieldRestrictions, Session
+		/// and KeywordSuggestions have no record format of their own here and are not written.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(System.IO.BinaryWriter writer)
@@ -1134,6 +1135,11 @@ namespace EldaTro.Shared
 			PersistSimpleField(writer, ref adminFlags);
 			long roleFlags = Roles?.Flags ?? 0;
 			PersistSimpleField(writer, ref roleFlags);
+			// The export form's choices: the column groups and the file format.
+			long exportGroups = Export?.Groups ?? Export.Groups_default;
+			PersistSimpleField(writer, ref exportGroups);
+			int exportFormat = (int)(Export?.ExportFormat ?? ExportFormat.csv);
+			PersistSimpleField(writer, ref exportFormat);
 			PersistSimpleLabel(writer, 12);
 		}
 
@@ -1226,6 +1232,13 @@ namespace EldaTro.Shared
 			long roleFlags = 0;
 			UnpersistSimpleField(reader, ref roleFlags, persistID);
 			(Roles ??= new Roles()).Flags = roleFlags;
+			long exportGroups = Export.Groups_default;
+			UnpersistSimpleField(reader, ref exportGroups, persistID);
+			int exportFormat = 0;
+			UnpersistSimpleField(reader, ref exportFormat, persistID);
+			Export ??= new Export();
+			Export.Groups = exportGroups;
+			Export.ExportFormat = (ExportFormat)exportFormat;
 			return UnpersistSimpleLabel(reader, 12);
 		}
 

@@ -498,10 +498,90 @@ namespace EldaTro.Shared
 
     //GET-SET
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void SetGroupWanted(long group, bool value) { }
+        public void SetGroupWanted(long group, bool value)
+        {
+            Groups = value ? Groups | group : Groups & ~group;
+        }
+
+        /// <summary>
+        /// Whether any of the group's bits is set in Groups.
+        /// </summary>
+        public bool IsGroupWanted(long group) => (Groups & group) != 0;
+
+        /// <summary>
+        /// A new export with every column group on, written as CSV.
+        /// </summary>
+        public Export()
+        {
+            Groups = Groups_default;
+            ExportFormat = ExportFormat.csv;
+        }
 
     //FILE
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void WriteExportFile(string path, ExportType type, IEnumerable<PersistableObject> items) { }
+        public void WriteExportFile(string path, ExportType type, IEnumerable<PersistableObject> items)
+        {
+            // Null items stand for every item of the type in the catalogue.
+            App app = App.CUR;
+            switch (type)
+            {
+                case ExportType.Asset: WriteRows(path, AssetFields, Rows(items, app?.Assets)); break;
+                case ExportType.Release: WriteRows(path, ReleaseFields, Rows(items, app?.Releases)); break;
+                case ExportType.Batch: WriteRows(path, BatchFields, Rows(items, app?.Batches)); break;
+                case ExportType.Term: WriteRows(path, TermFields, Rows(items, app?.Terms)); break;
+                case ExportType.Board: WriteRows(path, BoardFields, Rows(items, app?.Boards)); break;
+                case ExportType.Statement: WriteRows(path, StatementFields, Rows(items, app?.Statements)); break;
+                case ExportType.Sale: WriteRows(path, SaleFields, Rows(items, app?.Sales)); break;
+                case ExportType.Review: WriteRows(path, ReviewFields, Rows(items, app?.Reviews)); break;
+                case ExportType.Activity: WriteRows(path, ActivityFields, Rows(items, app?.Activities)); break;
+                // History items are not catalogue objects: the whole history is written.
+                case ExportType.History: WriteRows(path, HistoryFields, (IEnumerable<HistoryItem>)app?.History ?? new List<HistoryItem>()); break;
+            }
+        }
+
+        /// <summary>
+        /// The given items of type T, or all of the catalogue's when none are given.
+        /// </summary>
+        static IEnumerable<T> Rows<T>(IEnumerable<PersistableObject> items, IEnumerable<T> all) where T : class
+            => items != null ? items.OfType<T>() : all ?? Enumerable.Empty<T>();
+
+        /// <summary>
+        /// Writes a header line of the wanted columns, then one line per row. Columns without a
+        /// header name no catalogue field and are left out.
+        /// </summary>
+        void WriteRows<T>(string path, List<ExportField<T>> fields, IEnumerable<T> rows) where T : class
+        {
+            var columns = fields.Where(f => f.Header != null && IsGroupWanted(f.Group)).ToList();
+            using var writer = new StreamWriter(path, false, new System.Text.UTF8Encoding(false));
+            writer.Write(string.Join(Delimiter, columns.Select(c => Escape(c.Header, ExportFormat))) + "\r\n");
+            foreach (T row in rows)
+                writer.Write(string.Join(Delimiter, columns.Select(c => Escape(FormatValue(c.Value(row)), ExportFormat))) + "\r\n");
+        }
+
+        /// <summary>
+        /// A value as text: dates in the round-trip form, numbers in the invariant culture.
+        /// </summary>
+        static string FormatValue(object value) => value switch
+        {
+            null => "",
+            DateTime date => date.ToString("o"),
+            IFormattable formattable => formattable.ToString(null, System.Globalization.CultureInfo.InvariantCulture),
+            _ => value.ToString(),
+        };
+
+        /// <summary>
+        /// One field as the format writes it. CSV quotes a field that holds a comma, a quote or a
+        /// line break, doubling its quotes; TSV has no quoting, so tabs and line breaks become
+        /// spaces.
+        /// </summary>
+        public static string Escape(string text, ExportFormat format)
+        {
+            text ??= "";
+            if (format == ExportFormat.tsv)
+                return text.Replace("\r\n", " ").Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ');
+            if (text.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+                return text;
+            return "\"" + text.Replace("\"", "\"\"") + "\"";
+        }
     }
 }

@@ -8,6 +8,16 @@ namespace EldaTro.Shared
 		string Text { set; }
 
 		/// <summary>
+		/// The panel's title, where it shows one: its text.
+		/// </summary>
+		string Caption { set => Text = value; }
+
+		/// <summary>
+		/// Opens a panel that can be collapsed; one that cannot is always open.
+		/// </summary>
+		void Expand() { }
+
+		/// <summary>
 		/// How many of the panel's item views have been made; a panel that makes none gives 0.
 		/// </summary>
 		int NrRealized => 0;

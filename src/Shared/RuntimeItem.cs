@@ -60,6 +60,13 @@ namespace EldaTro.Shared
 
 		}
 
+		/// <summary>
+		/// An item whose file name its subclass or caller sets.
+		/// </summary>
+		protected RuntimeItem()
+		{
+		}
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RuntimeItem(string filename)
 		{

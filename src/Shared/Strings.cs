@@ -61,7 +61,29 @@ namespace EldaTro.Shared
 	public static class Loc
 	{
 		public static string Localize(string key, string defaultText, params object[] args) => Strings.Fill(defaultText, args);
-		public static string GetString(string defaultText, params object[] args) => defaultText ?? "";
+		/// <summary>
+		/// The default text with its bracketed slots filled from the arguments in order: "[name]"
+		/// takes one argument, "[a, b, c]" one for each name. Slots past the last argument stay as
+		/// they are.
+		/// </summary>
+		public static string GetString(string defaultText, params object[] args)
+		{
+			if (defaultText == null)
+				return "";
+			if (args == null || args.Length == 0)
+				return defaultText;
+			int next = 0;
+			return System.Text.RegularExpressions.Regex.Replace(defaultText, @"\[([^\[\]]+)\]", slot =>
+			{
+				int names = slot.Groups[1].Value.Split(',').Length;
+				if (next + names > args.Length)
+					return slot.Value;
+				var filled = new System.Text.StringBuilder();
+				for (int i = 0; i < names; i++)
+					filled.Append(args[next++]);
+				return filled.ToString();
+			});
+		}
 
 		/// <summary>
 		/// Raised with the text of the running job's current step.

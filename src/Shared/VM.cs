@@ -472,6 +472,7 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static IEnumerable<GridCommand> ContextMenu { get; } = new[] {
 			new GridCommand(HistoryGridCommand.Copy, 3),
+			new GridCommand(HistoryGridCommand.Export, 3),
 		};
 
 		/// <summary>
@@ -484,7 +485,18 @@ namespace EldaTro.Shared
 				case HistoryGridCommand.Copy:
 					ExecCopy(historyItems, dataGridVM);
 					break;
+				case HistoryGridCommand.Export:
+					ExecExport(historyItems);
+					break;
 			}
+		}
+
+		/// <summary>
+		/// Export: history items are not catalogue objects, so the whole history is written.
+		/// </summary>
+		public static void ExecExport(IList<HistoryItem> historyItems)
+		{
+			Env.Platform.DoExport(ExportType.History, null);
 		}
 
 		/// <summary>

@@ -155,6 +155,24 @@ namespace AppKit
         public NSTextField(NSObjectFlag x) : base(x) { } public NSTextField(CGRect frameRect) : base(frameRect) { }
 
         internal override NSCell MakeCell() => new NSTextFieldCell();
+
+        // The standard Edit actions on a text field being edited; its whole text is the selection.
+        [Export("cut:")]
+        public void Cut(NSObject sender)
+        {
+            NSPasteboard.GeneralPasteboard.ClearContents();
+            NSPasteboard.GeneralPasteboard.SetStringForType(StringValue, NSPasteboard.NSPasteboardTypeString);
+            Console.Out.WriteLine($"cut: {StringValue}");
+            Console.Out.Flush();
+            StringValue = "";
+        }
+
+        [Export("selectAll:")]
+        public void SelectAll(NSObject sender)
+        {
+            Console.Out.WriteLine($"selected all: {StringValue}");
+            Console.Out.Flush();
+        }
         public new NSTextFieldCell Cell => base.Cell as NSTextFieldCell;
 
         public NSColor BackgroundColor { get; set; }

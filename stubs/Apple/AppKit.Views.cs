@@ -229,6 +229,27 @@ namespace AppKit
         }
 
         public void PerformClose(NSObject sender) => Close();
+
+        /// <summary>Whether the window is minimized to the Dock / zoomed to fill the screen.</summary>
+        public bool IsMiniaturized { get; internal set; }
+        public bool IsZoomed { get; private set; }
+
+        // The standard actions of the Window menu.
+        [Export("performMiniaturize:")]
+        public void PerformMiniaturize(NSObject sender)
+        {
+            IsMiniaturized = true;
+            Console.Out.WriteLine($"window minimized: {Name}");
+            Console.Out.Flush();
+        }
+
+        [Export("performZoom:")]
+        public void PerformZoom(NSObject sender)
+        {
+            IsZoomed = !IsZoomed;
+            Console.Out.WriteLine($"window zoomed: {Name} {(IsZoomed ? "in" : "out")}");
+            Console.Out.Flush();
+        }
     }
 
     public enum NSTextAlignment : ulong { Left = 0, Right = 1, Center = 2, Justified = 3, Natural = 4 }

@@ -81,11 +81,34 @@ namespace AppKit
             var chain = new List<NSObject>();
             var key = KeyWindow;
             if (key != null) chain.AddRange(new NSObject[] { key.FirstResponder, key, key.WindowController });
+            chain.Add(this);
             chain.Add(Delegate);
             foreach (var responder in chain.Where(r => r != null).Distinct())
                 if (Runtime.TrySend(responder, action.Name, args, out _)) return true;
             if (action.Name == "terminate:") { Terminate(sender); return true; }
             return false;
+        }
+
+        /// <summary>Whether the application's windows are hidden (Hide).</summary>
+        public bool IsHidden { get; private set; }
+
+        static void Print(string line) { Console.Out.WriteLine(line); Console.Out.Flush(); }
+
+        // The standard actions of the application menu and the Window menu.
+        [Export("hide:")]
+        public void Hide(NSObject sender) { IsHidden = true; Print("application hidden"); }
+
+        [Export("hideOtherApplications:")]
+        public void HideOtherApplications(NSObject sender) => Print("other applications hidden");
+
+        [Export("unhideAllApplications:")]
+        public void UnhideAllApplications(NSObject sender) { IsHidden = false; Print("all applications shown"); }
+
+        [Export("arrangeInFront:")]
+        public void ArrangeInFront(NSObject sender)
+        {
+            foreach (var w in windows.Where(x => x.IsVisible)) w.IsMiniaturized = false;
+            Print("windows brought to front: " + windows.Count(x => x.IsVisible));
         }
 
         internal void WindowShown(NSWindow w) { if (!windows.Contains(w)) windows.Add(w); }
@@ -305,6 +328,39 @@ namespace AppKit
             Console.Out.WriteLine($"alert: {MessageText} | {InformativeText}");
             Console.Out.Flush();
             lock (Answers) return Answers.Count > 0 ? Answers.Dequeue() : (nint)(long)NSAlertButtonReturn.First;
+        }
+    }
+
+    public enum NSModalResponse : long { Cancel = 0, OK = 1 }
+
+    /// <summary>The save panel: the user names the file to write.</summary>
+    public class NSSavePanel : NSObject
+    {
+        /// <summary>Answers RunModal gives next (test hook): a path to save to, or null for Cancel;
+        /// when empty it answers OK with the folder and name it shows.</summary>
+        public static Queue<string> Answers { get; } = new Queue<string>();
+
+        public static NSSavePanel SavePanel => new NSSavePanel();
+
+        public string Title { get; set; } = "";
+        public string NameFieldStringValue { get; set; } = "";
+        public NSUrl DirectoryUrl { get; set; }
+        public string[] AllowedFileTypes { get; set; }
+        public bool CanCreateDirectories { get; set; }
+        /// <summary>The chosen file, once RunModal answered OK.</summary>
+        public NSUrl Url { get; private set; }
+
+        /// <summary>Headless: writes "save panel: path" (or "save panel: cancelled") and answers
+        /// without blocking.</summary>
+        public nint RunModal()
+        {
+            string path;
+            lock (Answers)
+                path = Answers.Count > 0 ? Answers.Dequeue() : System.IO.Path.Combine(DirectoryUrl?.Path ?? Environment.CurrentDirectory, NameFieldStringValue);
+            Url = path == null ? null : NSUrl.FromFilename(path);
+            Console.Out.WriteLine("save panel: " + (path ?? "cancelled"));
+            Console.Out.Flush();
+            return (nint)(long)(path == null ? NSModalResponse.Cancel : NSModalResponse.OK);
         }
     }
 
