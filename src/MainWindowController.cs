@@ -35,8 +35,18 @@ namespace EldaTro
 					(job == Macros.AddAssets ? importAction : uploadAction).StringValue = action ?? "";
 				});
 			}
+			// The new-version strip, and what the update download tells the user when it is done.
+			NewVersionStrip = new NewVersionStripVM { Button = new ButtonVM(newVersion), Panel = new ButtonVM(newVersion) };
+			NewVersionStrip.Load();
+			Macros.DownloadSoftUpdate.ActionChanged += action => BeginInvokeOnMainThread(() =>
+				MacPlatform.Default.ShowAlertDialog(action ?? "", AlertStyle.Informational, "OK"));
 			OnViewModelChanged(this, EventArgs.Empty);
 		}
+
+		/// <summary>
+		/// The strip that offers a newer version of the program.
+		/// </summary>
+		public NewVersionStripVM NewVersionStrip { get; private set; }
 
 		public void Activate() {
 		}
@@ -78,6 +88,10 @@ namespace EldaTro
 			}
 			if (!string.IsNullOrEmpty(message))
 				MacPlatform.Default.ShowAlertDialog(message, AlertStyle.Informational, "OK");
+			// A result that passed the gate names the latest versions.
+			Env.StartupResult = startupResult;
+			if (startupResult.LatestVersions != null)
+				DM.Default.NotifyLatestSoftVersionChanged();
 		}
 
 		public UISection CurrentSection { get; private set; } = UISection.None;
@@ -277,8 +291,7 @@ namespace EldaTro
 		/// The new-version button shows when the startup service names a release newer than this one.
 		/// </summary>
 		void UpdateNewVersion() {
-			Version latest = Env.StartupResult?.LatestVersions?.ReleaseVersion;
-			newVersion.Hidden = latest == null || Env.SoftVersion == null || latest <= Env.SoftVersion;
+			newVersion.Hidden = !DM.NewerVersionAvailable;
 		}
 
 		/// <summary>

@@ -72,6 +72,45 @@ namespace EldaTro.Shared
 		//-------------------------------------------------------------
 		public void NotifyLatestSoftVersionChanged()
 		{
+			LatestSoftVersionChanged?.Invoke();
+		}
+
+		/// <summary>
+		/// The newest version the startup result names on the chosen channel: the beta channel
+		/// also takes a beta newer than the release. Null when it names none.
+		/// </summary>
+		public static Version LatestSoftVersion(DM_LatestVersions latest, bool beta)
+		{
+			Version release = latest?.ReleaseVersion;
+			Version betaVersion = beta ? latest?.BetaVersion : null;
+			return betaVersion != null && (release == null || betaVersion > release) ? betaVersion : release;
+		}
+
+		/// <summary>
+		/// Whether the latest version is newer than the running one; an unknown version is never newer.
+		/// </summary>
+		public static bool IsNewer(Version latest, Version running) => latest != null && running != null && latest > running;
+
+		/// <summary>
+		/// Whether the last startup result names a version newer than the running one on the
+		/// channel Options.CheckForBetaDownloads chooses.
+		/// </summary>
+		public static bool NewerVersionAvailable =>
+			IsNewer(LatestSoftVersion(Env.StartupResult?.LatestVersions, App.CUR?.Options?.CheckForBetaDownloads ?? false), Env.SoftVersion);
+
+		/// <summary>
+		/// The maker's redirect and download service, a setting (ELDATRO_DOWNLOADS_URL) pointing at
+		/// this machine; by default the startup service's address.
+		/// </summary>
+		public static string DownloadsAddress => Environment.GetEnvironmentVariable("ELDATRO_DOWNLOADS_URL") ?? ServiceAddress;
+
+		/// <summary>
+		/// One of Env's links to the maker's redirect service, on the service the settings give.
+		/// </summary>
+		public static string MakerUrl(string url)
+		{
+			var uri = new Uri(url);
+			return new Uri(new Uri(DownloadsAddress), uri.PathAndQuery.TrimStart('/')).ToString();
 		}
 
 		//-------------------------------------------------------------

@@ -20,12 +20,15 @@ namespace EldaTro.Shared
             this.DoAsync(async () =>
             {
                 var webClient = new WebClient();
-                string url = Env.Url_EldaTroDownloadsMac;
+                // The maker's download service is the one the settings give; the beta channel as
+                // Options.CheckForBetaDownloads says.
+                string url = DM.MakerUrl(Env.Url_EldaTroDownloadsMac) + (App.CUR?.Options?.CheckForBetaDownloads == true ? "&Channel=beta" : "");
                 if (string.IsNullOrEmpty (url)) {
                     Global.ReportError("Macro_DownloadSoftUpdate: No URL for download.");
                     return;
                 }
 
+                Directory.CreateDirectory(DownloadsPath);
                 var fz = new FastZip();
                 fz.CreateEmptyDirectories = true;
 

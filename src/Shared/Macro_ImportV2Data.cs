@@ -40,5 +40,43 @@ namespace EldaTro.Shared
 		public Macro_ImportV2Data()
 		{
 		}
+
+		/// <summary>
+		/// Reads the legacy v2 term and tag sets, when they are there, and notes the import.
+		/// </summary>
+		public void Request()
+		{
+			if (!CanBeImported)
+				return;
+			DoAsync(async () =>
+			{
+				var terms = new V2Terms();
+				var tags = new V2Tags();
+				if (!terms.UnpersistFromFile() || !tags.UnpersistFromFile())
+					return;
+				V2Terms = terms;
+				V2Tags = tags;
+				BeginDo(() =>
+				{
+					App.CUR.Admin.LastV2Import = App.CUR.NowUTC;
+					App.CUR.Admin.Persist();
+				});
+				await System.Threading.Tasks.Task.CompletedTask;
+			});
+		}
+
+		/// <summary>
+		/// Deletes the legacy v2 data files and forgets their import.
+		/// </summary>
+		public void DeleteV2Data()
+		{
+			foreach (var file in new V2PersistableRootObject[] { new V2Terms(), new V2Tags() })
+				if (file.FileExists)
+					System.IO.File.Delete(file.FilePath);
+			V2Terms = null;
+			V2Tags = null;
+			App.CUR.Admin.LastV2Import = null;
+			App.CUR.Admin.Persist();
+		}
 	}
 }

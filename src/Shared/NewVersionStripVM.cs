@@ -15,10 +15,19 @@ namespace EldaTro.Shared
 		public IPanelVM Panel;
 
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	protected override void OnLoad () { }
+	protected override void OnLoad ()
+		{
+			DM.Default.LatestSoftVersionChanged += DM_LatestSoftVersionChanged;
+			Button.Clicked += Button_Clicked;
+			DM_LatestSoftVersionChanged();
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	protected override void OnUnload () { }
+	protected override void OnUnload ()
+		{
+			DM.Default.LatestSoftVersionChanged -= DM_LatestSoftVersionChanged;
+			Button.Clicked -= Button_Clicked;
+		}
 
 		/// <summary>
 		/// Public so that the button and panel text can be refreshed when the UI language changes.
@@ -29,9 +38,16 @@ namespace EldaTro.Shared
 		/// Handler for changes to DM_LatestSoftVersion, the value added in persist version 2.
 		/// </summary>
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	protected void DM_LatestSoftVersionChanged () { }
+	protected void DM_LatestSoftVersionChanged ()
+		{
+			// The strip shows while a newer version than this one is known.
+			Panel.Hidden = !DM.NewerVersionAvailable;
+		}
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	protected void Button_Clicked () { }
+	protected void Button_Clicked ()
+		{
+			Macros.DownloadSoftUpdate.Request();
+		}
 
 		[MethodImpl (MethodImplOptions.NoInlining)] 
 	public NewVersionStripVM () { }

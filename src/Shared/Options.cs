@@ -931,8 +931,8 @@ namespace EldaTro.Shared
           // UI Pane Display Options
           public bool SubmitAfterUpload
           {
-               // There is only a setter, so this value is read back by testing MiscFlags against
-               // MiscFlag_SubmitAfterUpload.
+               // Read back by testing MiscFlags against MiscFlag_SubmitAfterUpload.
+               get => (MiscFlags & MiscFlag_SubmitAfterUpload) != 0;
                [MethodImpl(MethodImplOptions.NoInlining)]
                set
                {

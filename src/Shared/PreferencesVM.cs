@@ -211,7 +211,7 @@ namespace EldaTro.Shared
             // Init updates tab
 
             updateCheckBeta.Changed += UpdateCheckBeta_Changed;
-            installNow.Clicked += LaunchSoftUpdateAndExit;
+            installNow.Clicked += InstallNow_Clicked;
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace EldaTro.Shared
             clearLocalDbs.Clicked -= ClearLocalDbs_Clicked;
             importPortfolio.Clicked -= ImportPortfolio_Clicked;
 			updateCheckBeta.Changed -= UpdateCheckBeta_Changed;
-			installNow.Clicked -= LaunchSoftUpdateAndExit;
+			installNow.Clicked -= InstallNow_Clicked;
 
 			accountSelectVM.Unload();
         }
@@ -360,6 +360,7 @@ namespace EldaTro.Shared
                 textualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.TextualKeywords);
                 visualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.VisualKeywords);
                 updateCheckBeta.Checked = App.CUR.Options.CheckForBetaDownloads;
+                submit.Checked = App.CUR.Options.SubmitAfterUpload;
 
                 // An unknown saved language or region leaves the selection empty.
                 var languages = App.CUR.Refs?.Languages ?? new Languages();
@@ -407,6 +408,14 @@ namespace EldaTro.Shared
         {
             Env.Platform.ShowInBrowser("http://www.eldatro.example/manual/settings/updates.html");
         }
+
+		/// <summary>
+		/// Install now: the update is downloaded and unpacked, and the user told to quit and install.
+		/// </summary>
+		protected void InstallNow_Clicked()
+		{
+			Macros.DownloadSoftUpdate.Request();
+		}
 
 		/// <summary>
 		/// Exit the app and launch the self-updater
@@ -544,10 +553,12 @@ namespace EldaTro.Shared
         // this program yet, so these handlers do nothing.
         private void DeleteV2Data_Clicked()
         {
+            Macros.ImportV2Data.DeleteV2Data();
         }
 
         private void ImportV2DataNow_Clicked()
         {
+            Macros.ImportV2Data.Request();
         }
 
         private void ImportPortfolio_Clicked()
@@ -770,6 +781,8 @@ namespace EldaTro.Shared
             App.CUR.Admin.SetCopyFileOnImport(BatchType.CreativeVideo, copyVideo.Checked);
             App.CUR.Admin.SetCopyFileOnImport(BatchType.EditorialVideo, copyVideo.Checked);
             
+            App.CUR.Options.SubmitAfterUpload = submit.Checked;
+
 			if (uploadRegion.SelectedIndex >= 0)
 				App.CUR.Options.UploadRegion = Enum.Parse<UploadRegion>(App.CUR.Options.UploadRegions[uploadRegion.SelectedIndex]);
 
