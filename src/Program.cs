@@ -327,8 +327,8 @@ namespace EldaTro
 		{
 			Env.Platform = MacPlatform.Default;
 			App.Start();
-			InitRuntime();
 			Macros.Init();
+			InitRuntime();
 		}
 
         [MethodImpl (MethodImplOptions.NoInlining)]
@@ -454,7 +454,11 @@ namespace EldaTro
         [MethodImpl (MethodImplOptions.NoInlining)]
 		protected void InitRuntime ()
 		{
-
+			// The maker's runtime index is served where the settings say (ELDATRO_AZU_URL), by
+			// default by the maker's download service.
+			string address = Environment.GetEnvironmentVariable("ELDATRO_AZU_URL") ?? DM.DownloadsAddress;
+			AZU.Default.BaseUrl = address.EndsWith("/") ? address : address + "/";
+			Macros.UpdateRuntime.Request();
 		}
 
 			

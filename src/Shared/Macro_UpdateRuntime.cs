@@ -17,13 +17,20 @@ namespace EldaTro.Shared
 		private async void Complete()
 			{
 			// Under the lock, the runtime items (ffmpeg, ffprobe ...) are looked up again in the
-			// runtime folder. Fetching the AZU index of newer versions needs an index address the
-			// program does not have, so no download happens.
+			// runtime folder, then newer versions the maker's runtime index (AZU) lists are
+			// downloaded and unpacked.
 			if (this.Lock())
 				{
 				try
 					{
-					App.CUR?.Options?.RuntimeItems?.ScanFolder();
+					RuntimeItems items = App.CUR?.Options == null ? null : App.CUR.Options.RuntimeItems ??= new RuntimeItems();
+					items?.ScanFolder();
+					if (items != null)
+						await items.UpdateFromIndexAsync();
+					}
+				catch (System.Exception e)
+					{
+					Global.ReportError("Macro_UpdateRuntime: " + e.Message);
 					}
 				finally
 					{

@@ -13,27 +13,37 @@ namespace EldaTro.Shared
         /// </summary>
         public String BitDepthSuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Environment.Is64BitProcess ? "64" : "32";
         }
 
         public override String FilenameWithoutSuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Filename;
         }
 
+        /// <summary>
+        /// Executables here have no extension.
+        /// </summary>
         public override String Extension
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => "";
         }
 
         public override String KeySuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => BitDepthSuffix;
         }
 
         public override bool IsWanted
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => true;
+        }
+
+        /// <summary>
+        /// An item for one of the runtime executables.
+        /// </summary>
+        public RuntimeExeItem(RuntimeExe exe) : base(exe.ToString())
+        {
         }
 
         /// <summary>
@@ -42,6 +52,9 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnUnzipped(int version)
         {
+            // An unpacked executable may run.
+            if (!OperatingSystem.IsWindows() && System.IO.File.Exists(FullActivePath))
+                System.IO.File.SetUnixFileMode(FullActivePath, System.IO.File.GetUnixFileMode(FullActivePath) | System.IO.UnixFileMode.UserExecute);
         }
     }
 }

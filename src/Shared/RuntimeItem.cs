@@ -21,34 +21,52 @@ namespace EldaTro.Shared
 		public virtual string Extension
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => "";
 		}
 
 		public virtual string KeySuffix
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => "";
 		}
 
 		public virtual string FilenameWithoutSuffix
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => Filename;
 		}
+
+		/// <summary>
+		/// The item's key in the runtime index: its name and suffix.
+		/// </summary>
+		public string Key => FilenameWithoutSuffix + KeySuffix;
 
 		public bool IsActive
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)] get;
+			[MethodImpl(MethodImplOptions.NoInlining)] get => ActiveVersion > 0 && System.IO.File.Exists(FullActivePath);
 		}
 
+		/// <summary>
+		/// The file of the active version in the runtime folder: key, version and extension.
+		/// </summary>
 		public string FullActiveFilename
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)] get;
+			[MethodImpl(MethodImplOptions.NoInlining)] get => Key + "." + ActiveVersion + Extension;
 		}
 
 		public string FullActivePath
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)] get;
+			[MethodImpl(MethodImplOptions.NoInlining)] get => System.IO.Path.Combine(RuntimeItems.Folder, FullActiveFilename);
+		}
+
+		/// <summary>
+		/// Unpacks a downloaded archive of the version into the runtime folder and makes it active.
+		/// </summary>
+		public void Unzip(string zipPath, int version)
+		{
+			new FastZip().ExtractZip(zipPath, RuntimeItems.Folder, FastZip.Overwrite.Always, null, null, null, true);
+			ActiveVersion = version;
+			OnUnzipped(version);
 		}
 
 		/// <summary>
@@ -70,6 +88,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RuntimeItem(string filename)
 		{
+			Filename = filename;
 
 		}
 	}

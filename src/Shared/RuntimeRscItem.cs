@@ -16,7 +16,7 @@ namespace EldaTro.Shared
     /// </summary>
     public class RuntimeRscItem : RuntimeItem
     {
-        public override string Extension { [MethodImpl(MethodImplOptions.NoInlining)] get; }
-        public override bool IsWanted { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public override string Extension { [MethodImpl(MethodImplOptions.NoInlining)] get => ".rsc"; }
+        public override bool IsWanted { [MethodImpl(MethodImplOptions.NoInlining)] get => true; }
     }
 }

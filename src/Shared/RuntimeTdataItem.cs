@@ -8,14 +8,8 @@ namespace EldaTro.Shared
     /// </summary>
     public class RuntimeTdataItem : RuntimeItem
     {
-        public override String Extension
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
-        }
+        public override string Extension { [MethodImpl(MethodImplOptions.NoInlining)] get => ".tdata"; }
 
-        public override bool IsWanted
-        {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
-        }
+        public override bool IsWanted { [MethodImpl(MethodImplOptions.NoInlining)] get => true; }
     }
 }
