@@ -53,6 +53,10 @@ namespace EldaTro
             }
 
             // The form's controls are bound to its view model, which fills them for the export asked for.
+            // The format choice holds the view model's formats after the placeholder item the
+            // dropdown expects.
+            format.RemoveAllItems();
+            format.AddItem("");
             var whatChoice = new SegmentsSingleVM<object>(what);
             whatChoice.AddItem("", 0);
             whatChoice.AddItem("", 1);

@@ -92,8 +92,8 @@ namespace EldaTro.Shared
 
 		protected override void OnLoad()
 		{
-			// The formats in Format_CSV, Format_TSV order, named by the format itself.
-			format.Clear();
+			// The formats in Format_CSV, Format_TSV order, named by the format itself, after the
+			// choice's placeholder the platform's window put in.
 			format.AddItem(nameof(ExportFormat.csv).ToUpperInvariant(), ExportFormat.csv);
 			format.AddItem(nameof(ExportFormat.tsv).ToUpperInvariant(), ExportFormat.tsv);
 			ok.Clicked += Ok_Clicked;

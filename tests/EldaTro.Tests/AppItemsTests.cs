@@ -1,0 +1,246 @@
+using System;
+using System.IO;
+using System.Linq;
+using AppKit;
+using EldaTro.Shared;
+using ICSharpCode.SharpZipLib.Zip;
+using ObjCRuntime;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// About, help links, software update, export, Preferences and runtime items through the
+	/// running program.
+	/// </summary>
+	public class AppItemsTests
+	{
+		static ProgramRunner StartProgram(string dmAddress = null)
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start(dmAddress);
+			Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+			return program;
+		}
+
+		static void Click(ProgramRunner program, object owner, string outlet) =>
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(owner, outlet).PerformClick(null));
+
+		static void Menu(ProgramRunner program, string outlet) =>
+			program.OnMainThread(() => ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, outlet).PerformClick());
+
+		[Fact]
+		public void AboutShowsTheVersionAndItsPrivacyLinkOpensAndCloseCloses()
+		{
+			var program = StartProgram();
+			try
+			{
+				Menu(program, "menuAbout");
+				Assert.True(program.Printed("window shown: About"));
+				var about = MacPlatform.Default.AboutController;
+				// AboutVM shows the short version's release part (its first five characters).
+				string shortVersion = Foundation.NSBundle.MainBundle.ObjectForInfoDictionary("CFBundleShortVersionString").ToString();
+				Assert.StartsWith("version" + shortVersion.Substring(0, Math.Min(5, shortVersion.Length)), ProgramRunner.Outlet<NSTextField>(about, "version").StringValue);
+				Click(program, about, "goToPrivacy");
+				Assert.Contains("https://vendor.example/privacy-policy.pdf", NSWorkspace.OpenedUrls);
+				Click(program, about, "close");
+				Assert.True(program.Printed("window closed: About"));
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
+		public void HelpLinksAndStandardMenuItemsWork()
+		{
+			var program = StartProgram();
+			try
+			{
+				Menu(program, "menuGettingStarted");
+				Assert.Contains(Env.Url_EldaTroGettingStartedMac, NSWorkspace.OpenedUrls);
+				program.OnMainThread(() => App.CUR.Options.Mappings = new DM_Mappings { EspSite = "http://127.0.0.1:9" });
+				Menu(program, "menuGoToESP");
+				Assert.Contains("http://127.0.0.1:9/app", NSWorkspace.OpenedUrls);
+				program.OnMainThread(() => MacPlatform.Default.DoPreferences(PreferencesTab.General));
+				Click(program, MacPlatform.Default.PreferencesController, "helpIST");
+				Assert.Contains("http://www.eldatro.example/manual/settings/updates.html", NSWorkspace.OpenedUrls);
+				program.OnMainThread(() => MacPlatform.Default.PreferencesController.Close());
+
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.Window.MakeKeyAndOrderFront(null));
+				Menu(program, "menuMinimize");
+				Assert.True(program.Printed("window minimized: MainWindow"));
+				Menu(program, "menuBringAllToFront");
+				Assert.True(program.Printed("windows brought to front"));
+				Menu(program, "menuHideEldaTro");
+				Assert.True(program.Printed("application hidden"));
+				program.OnMainThread(() =>
+				{
+					var search = ProgramRunner.Outlet<NSSearchField>(MacPlatform.Default.MainWindowController, "searchField");
+					search.StringValue = "alps";
+					MacPlatform.Default.MainWindowController.Window.MakeFirstResponder(search);
+				});
+				Menu(program, "menuCut");
+				Assert.True(program.Printed("cut: alps"));
+				Assert.Equal("alps", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
+		public void ANewerVersionShowsTheStripAndItsButtonUnpacksTheDownload()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "eldatro-downloads-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(folder, "served"));
+			using (var zip = new ZipOutputStream(File.Create(Path.Combine(folder, "served", "dm_DownloadsMac.zip"))))
+			{
+				zip.PutNextEntry(new ZipEntry("EldaTro.app/Contents/Info.plist"));
+				byte[] bytes = System.Text.Encoding.UTF8.GetBytes("<plist/>");
+				zip.Write(bytes, 0, bytes.Length);
+			}
+			string address = "http://127.0.0.1:" + ProgramRunner.FreePort() + "/";
+			string home = Environment.GetEnvironmentVariable("HOME");
+			Environment.SetEnvironmentVariable("HOME", folder);
+			Environment.SetEnvironmentVariable("ELDATRO_DOWNLOADS_URL", address);
+			using var server = new DMServer.DMStandIn(address, Path.Combine(folder, "served"));
+			// The startup service is not reached; a result that passed the gate is evaluated as a
+			// successful startup would.
+			var program = StartProgram();
+			try
+			{
+				var newVersion = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "newVersion");
+				Assert.True(newVersion.Hidden);
+				var result = new DM_StartupResult { LatestVersions = new DM_LatestVersions { ReleaseVersion = new Version(Env.SoftVersion.Major + 1, 0, 0) } };
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.EvaluateStartupResult(result));
+				Assert.False(newVersion.Hidden);
+				program.OnMainThread(() => newVersion.PerformClick(null));
+				Assert.True(program.Printed("Please quit and install"), program.Output.ToString());
+				Assert.True(File.Exists(Path.Combine(folder, "Downloads", "EldaTro", "EldaTro.app", "Contents", "Info.plist")));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("HOME", home);
+				Environment.SetEnvironmentVariable("ELDATRO_DOWNLOADS_URL", null);
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ExportOfTwoBatchesWritesTheChosenFieldsAsTsvAndCancelWritesNothing()
+		{
+			var program = StartProgram();
+			string folder = Path.Combine(Path.GetTempPath(), "eldatro-export-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				var batches = new[] { new Batch { ID = Guid.NewGuid(), Name = "Alps, high" }, new Batch { ID = Guid.NewGuid(), Name = "Beach" } };
+				program.OnMainThread(() =>
+				{
+					foreach (var b in batches)
+						App.CUR.Batches.Add(b);
+					BatchGrid.CommandExec(BatchGridCommand.Export, batches);
+				});
+				Assert.True(program.Printed("window shown: ExportForm"));
+				var form = MacPlatform.Default.ExportFormController;
+				program.OnMainThread(() =>
+				{
+					var format = ProgramRunner.Outlet<NSPopUpButton>(form, "format");
+					format.SelectItem(Enumerable.Range(0, (int)format.ItemCount).First(i => format.ItemTitle(i) == "TSV"));
+					ProgramRunner.Outlet<NSButton>(form, "batchStats").State = NSCellStateValue.Off;
+					ProgramRunner.Outlet<NSButton>(form, "batchPaths").State = NSCellStateValue.Off;
+					ProgramRunner.Outlet<NSButton>(form, "batchMoreStats").State = NSCellStateValue.Off;
+				});
+				NSSavePanel.Answers.Enqueue(null);
+				Click(program, form, "ok");
+				Assert.Empty(Directory.GetFiles(folder));
+				string path = Path.Combine(folder, "Batch.tsv");
+				NSSavePanel.Answers.Enqueue(path);
+				Click(program, form, "ok");
+				var lines = File.ReadAllLines(path);
+				Assert.Equal("BatchID\tBatchName\tCreateDate", lines[0]);
+				Assert.Equal(new[] { "Alps, high", "Beach" }, lines.Skip(1).Select(l => l.Split('\t')[1]));
+				Assert.Equal(path, ProgramRunner.Outlet<NSTextField>(form, "filesWritten").StringValue);
+				Assert.Equal(folder, App.CUR.Admin.LastPathExport);
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
+		public void APreferenceSavedWithOkIsReadBackAfterARestart()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"));
+			try
+			{
+				program.OnMainThread(() => MacPlatform.Default.DoPreferences(PreferencesTab.General));
+				var prefs = MacPlatform.Default.PreferencesController;
+				program.OnMainThread(() =>
+				{
+					// A click on a check box turns it over.
+					foreach (string box in new[] { "submit", "updateCheckBeta" })
+					{
+						var button = ProgramRunner.Outlet<NSButton>(prefs, box);
+						button.State = button.State == NSCellStateValue.On ? NSCellStateValue.Off : NSCellStateValue.On;
+						button.PerformClick(null);
+					}
+				});
+				Click(program, prefs, "ok");
+			}
+			finally { Assert.True(program.Quit()); }
+
+			program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.False(App.CUR.Options.SubmitAfterUpload);
+				Assert.True(App.CUR.Options.CheckForBetaDownloads);
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
+		public void ARuntimeItemInTheRuntimeFolderIsFoundAndOlderVersionsGo()
+		{
+			ProgramRunner.NewDataFolder();
+			Env.Init();
+			Directory.CreateDirectory(RuntimeItems.Folder);
+			string key = "ffmpeg" + (Environment.Is64BitProcess ? "64" : "32");
+			File.WriteAllText(Path.Combine(RuntimeItems.Folder, key + ".3"), "");
+			File.WriteAllText(Path.Combine(RuntimeItems.Folder, key + ".2"), "");
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Options.RuntimeItems?[RuntimeExe.ffmpeg]?.ActiveVersion == 3));
+				Assert.True(App.CUR.Options.RuntimeItems[RuntimeExe.ffmpeg].IsActive);
+				Assert.True(ProgramRunner.WaitFor(() => !File.Exists(Path.Combine(RuntimeItems.Folder, key + ".2"))));
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Theory]
+		[InlineData("2.0.0", null, "1.9.9", false, true)]
+		[InlineData("1.10.0", null, "1.9.0", false, true)]
+		[InlineData("1.0.0", null, "1.0.0", false, false)]
+		[InlineData("1.0.0", "1.1.0", "1.0.0", false, false)]
+		[InlineData("1.0.0", "1.1.0", "1.0.0", true, true)]
+		[InlineData(null, null, "1.0.0", true, false)]
+		public void VersionComparison(string release, string beta, string running, bool betaChannel, bool newer)
+		{
+			var latest = new DM_LatestVersions { ReleaseVersion = release == null ? null : new Version(release), BetaVersion = beta == null ? null : new Version(beta) };
+			Assert.Equal(newer, DM.IsNewer(DM.LatestSoftVersion(latest, betaChannel), new Version(running)));
+		}
+
+		[Theory]
+		[InlineData("plain", ExportFormat.csv, "plain")]
+		[InlineData("a,b", ExportFormat.csv, "\"a,b\"")]
+		[InlineData("say \"hi\"", ExportFormat.csv, "\"say \"\"hi\"\"\"")]
+		[InlineData("two\nlines", ExportFormat.csv, "\"two\nlines\"")]
+		[InlineData("a,b", ExportFormat.tsv, "a,b")]
+		[InlineData("a\tb\r\nc", ExportFormat.tsv, "a b c")]
+		[InlineData(null, ExportFormat.tsv, "")]
+		public void ExportFieldEscaping(string text, ExportFormat format, string written)
+		{
+			Assert.Equal(written, Export.Escape(text, format));
+		}
+	}
+}
