@@ -17,6 +17,37 @@ namespace EldaTro
 	[Register("ReleaseListController")]
 	public partial class ReleaseListController : NSDMViewController
 	{
+		ReleaseGridVM GridVM;
+		ReleasePreviewVM PreviewVM;
+
+		/// <summary>
+		/// The grid that lists the catalogue's releases.
+		/// </summary>
+		public ReleaseGridVM Grid => GridVM;
+
+		/// <summary>
+		/// Runs a grid command on the selected releases.
+		/// </summary>
+		public void Exec(ReleaseGridCommand command)
+		{
+			ReleaseGrid.CommandExec(command, GridVM.SelectedItemList, GridVM);
+		}
+
+		void Releases_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+		{
+			BeginInvokeOnMainThread(() => { GridVM.Reload(); Refresh(); });
+		}
+
+		/// <summary>
+		/// A command of the preview's buttons or of the menu, by its name.
+		/// </summary>
+		[Export("event:")]
+		public void event_(NSString message)
+		{
+			if (Enum.TryParse(message?.ToString(), out ReleaseGridCommand command))
+				Exec(command);
+		}
+
 		/// <summary>
 		/// Re-raises content changes posted for GridVM&lt;Release&gt; on the table so the grid
 		/// redraws.
@@ -32,6 +63,8 @@ namespace EldaTro
 			grid.RaiseSelectionChanged();
 
 			webViewInfo.LoadHtmlString(Properties.Server.Default.CarouselHtml, Application.SettingsFolderURI);
+
+			PreviewVM?.SelectionChanged(GridVM.SelectedItemList);
 		}
 
 		/// <summary>
@@ -40,15 +73,29 @@ namespace EldaTro
 		/// </summary>
 		protected override void OnAwakeFromNib()
 		{
+			GridVM = new ReleaseGridVM(grid, GetFilterData);
+			grid.Menu = CommandMenu(ReleaseGrid.ContextMenu, command => Exec((ReleaseGridCommand)command));
 			grid.SelectionOnly = false;
 
 			Grid_SelectionChanged();
 
 			Phrases_LanguageChanged();
+
+			PreviewVM = new ReleasePreviewVM {
+				webBrowser_Info = new WebBrowserVM(webViewInfo),
+				previewSelector = new TabContainerVM(previewSelector),
+				slider = new SliderVM(previewSlider),
+			};
+			Preview = new PreviewPane<Release>(PreviewVM);
 		}
 
 		protected override void OnLoad()
 		{
+			PreviewVM.Load();
+			PreviewVM.OnActivate();
+			App.CUR.Releases.CollectionChangedUnthrottled += Releases_CollectionChanged;
+			Refresh();
+
 			this.AddNotificationObserver(Grid_Changed, GridVM<Release>.ContentChangedNotification);
 			this.AddNotificationObserver(Grid_SelectionChanged, GridVM<Release>.SelectionChangedNotification);
 
@@ -57,6 +104,10 @@ namespace EldaTro
 
 		protected override void OnUnload()
 		{
+			App.CUR.Releases.CollectionChangedUnthrottled -= Releases_CollectionChanged;
+			PreviewVM.OnDeactivate();
+			PreviewVM.Unload();
+			GridVM.Unload();
 			this.RemoveObservers();
 		}
 
@@ -82,7 +133,9 @@ namespace EldaTro
 		}
 
 		void Phrases_LanguageChanged()
-		{}
+		{
+			GridVM.LocalizeColumns();
+		}
 
 		[Export("copy:")]
     public void copy(NSObject sender)

@@ -74,6 +74,11 @@ namespace EldaTro.Shared
 		/// </summary>
 		public readonly History History = new History();
 
+		/// <summary>
+		/// Groups the changes of asset uses into undo steps.
+		/// </summary>
+		public static readonly AssetUseCoordinator AssetUseCoordinator = new AssetUseCoordinator();
+
 		public readonly Backup Backup = new Backup();
 
 		/// <summary>

@@ -10,7 +10,7 @@ namespace EldaTro.Shared {
     /// One row of a metadata spreadsheet, split against a parsed header. Column positions are
     /// fixed, not looked up by header name.
     /// </summary>
-    public class CSV_Metadata {
+    public partial class CSV_Metadata {
         private const string _FileName = "file name";
         private const string _CreatedDate = "created date";
         private const string _Description = "description";

@@ -9,7 +9,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Collects rows from several files into one list, tagged with the batch type.
 	/// </summary>
-	public class CSV_MetadataGroup
+	public partial class CSV_MetadataGroup
 	{
 		protected BatchType Type;
 		protected List<CSV_Metadata> MetadataItems;

@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 
 namespace EldaTro.Shared {
-    public class CSV_MetadataHeader {
+    public partial class CSV_MetadataHeader {
         public readonly string Line;
         protected Dictionary<string, int> FieldNames;
 

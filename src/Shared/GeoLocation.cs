@@ -20,9 +20,19 @@ namespace EldaTro.Shared
 	public GeoLocation () { }
 
         [MethodImpl (MethodImplOptions.NoInlining)] 
-	public GeoLocation (decimal latitude, decimal longitude) { }
+	public GeoLocation (decimal latitude, decimal longitude) { Latitude = latitude; Longitude = longitude; }
 		
 		[MethodImpl (MethodImplOptions.NoInlining)] 
-	protected override void PersistData (BinaryWriter writer) { }
+	protected override void PersistData (BinaryWriter writer) { writer.Write(Latitude); writer.Write(Longitude); }
+
+		/// <summary>
+		/// Reads the pair in PersistData's order.
+		/// </summary>
+		protected override bool UnpersistData (BinaryReader reader, int persistID)
+		{
+			Latitude = reader.ReadDecimal();
+			Longitude = reader.ReadDecimal();
+			return true;
+		}
     }
 }

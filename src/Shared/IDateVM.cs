@@ -5,5 +5,14 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IDateVM
 	{
+		/// <summary>
+		/// The date entered, or null.
+		/// </summary>
+		System.DateTime? BirthDate { get => null; set { } }
+
+		/// <summary>
+		/// Whether the date entered is a valid one.
+		/// </summary>
+		bool ValidDate => BirthDate != null;
 	}
 }

@@ -17,5 +17,12 @@ namespace EldaTro.Shared
 		/// A short text shown with the status; statuses without text ignore it.
 		/// </summary>
 		string StatusStr { set { } }
+
+		/// <summary>
+		/// The status's text and the message it shows on an error; statuses without text ignore
+		/// them.
+		/// </summary>
+		string Text { get => null; set { } }
+		string Message { get => null; set { } }
 	}
 }

@@ -8,6 +8,11 @@ namespace EldaTro.Shared
 		string Text { set; }
 
 		/// <summary>
+		/// The panel's title: its text.
+		/// </summary>
+		string Title { set => Text = value; }
+
+		/// <summary>
 		/// How many of the panel's item views have been made; a panel that makes none gives 0.
 		/// </summary>
 		int NrRealized => 0;

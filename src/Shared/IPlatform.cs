@@ -39,6 +39,11 @@ namespace EldaTro.Shared
 		void StoreToClipboard(string str);
 
 		/// <summary>
+		/// Shows an alert with one button, on the main thread, without waiting for it.
+		/// </summary>
+		void ShowAlertDialog(string message, AlertStyle style, string okText) { }
+
+		/// <summary>
 		/// Runs the action later on the main (user-interface) thread.
 		/// </summary>
 		void InvokeOnMainThread(Action action);

@@ -70,6 +70,10 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface ISelectionHandler<T> where T : class
 	{
+		/// <summary>
+		/// Whether the item is checked in the list; none is by default.
+		/// </summary>
+		bool Selected(T item) => false;
 	}
 
 	/// <summary>

@@ -225,6 +225,11 @@ namespace EldaTro.Shared
         public string FileName { [MethodImpl(MethodImplOptions.NoInlining)] get => Path.GetFileName(_this.FileOrigPath); }
 
         /// <summary>
+        /// A release's place is its file.
+        /// </summary>
+        public override string URL => FilePath;
+
+        /// <summary>
         /// The large thumb path is built from the per-user data folder (Env.RootPath) plus the
         /// release ID, so it stays the same for as long as the ID does.
         /// </summary>
@@ -314,6 +319,25 @@ namespace EldaTro.Shared
             return count;
         }
         #endregion IReleaseErrors
+
+        /// <summary>
+        /// The values the release form offers for each choice; an ethnicity is its index in
+        /// EthnicityEntries.
+        /// </summary>
+        public static System.Collections.IList TypeValues => Enum.GetValues<ReleaseType>();
+        public static System.Collections.IList EnhancedValues => Enum.GetValues<ReleaseEnhanced>();
+        public static System.Collections.IList GenderValues => Enum.GetValues<ReleaseGender>();
+        public static System.Collections.IList EthnicityValues => Enumerable.Range(0, EthnicityEntries.Count).ToList();
+
+        /// <summary>
+        /// The release's first ethnicity (an index in EthnicityEntries), or null; setting makes it
+        /// the only one.
+        /// </summary>
+        public int? Ethnicity
+        {
+            get => Ethnicities != null && Ethnicities.Count > 0 ? Ethnicities[0] : null;
+            set => Ethnicities = value == null ? new List<int>() : new List<int> { value.Value };
+        }
 
         public static IEnumerable<string> EthnicityUINames { [MethodImpl(MethodImplOptions.NoInlining)] get => EthnicityEntries.Select(e => e.NameForUI); }
         /// <summary>

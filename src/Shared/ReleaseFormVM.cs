@@ -105,7 +105,7 @@ namespace EldaTro.Shared
             {
                 // A birth date counts as an error here only when it is null; BirthDate_Changed
                 // checks ValidDate instead.
-                birthDateStatus.Error = birthDate.BirthDate == null;
+                birthDateStatus.RevealError = birthDate.BirthDate == null;
             });
         }
 
@@ -116,7 +116,7 @@ namespace EldaTro.Shared
         {
             BirthDateToModel();
 
-            birthDateStatus.Error = !birthDate.ValidDate;
+            birthDateStatus.RevealError = !birthDate.ValidDate;
             birthDateStatus.Message = Loc.Localize("ValidBirthDateRequired", "A valid birth date is required");
         }
 
@@ -149,7 +149,7 @@ namespace EldaTro.Shared
         {
             DoSilent(() =>
             {
-                Release.Type = type.SelectedValue;
+                Release.Type = (ReleaseType)type.SelectedValue;
             });
         }
 
@@ -170,7 +170,7 @@ namespace EldaTro.Shared
         {
             DoSilent(() =>
             {
-                Release.Enhanced = enhanced.SelectedValue;
+                Release.Enhanced = (ReleaseEnhanced)enhanced.SelectedValue;
             });
         }
 
@@ -190,17 +190,17 @@ namespace EldaTro.Shared
             Release.Name = name.Text;
             // A missing type, enhanced flag, gender or ethnicity gets a default before saving, so
             // no saved release is left with one of these unset.
-            Release.Type ??= "standard";
-            Release.Enhanced ??= "false";
-            Release.Gender ??= Gender.Male;
+            Release.Enhanced = Release.Enhanced == ReleaseEnhanced.Undefined ? ReleaseEnhanced.No : Release.Enhanced;
+            Release.Gender = Release.Gender == ReleaseGender.Undefined ? ReleaseGender.Male : Release.Gender;
             Release.Ethnicity ??= Ethnicity.White;
 
             // Saves the whole release store, not only this release.
-            ReleaseDB.Save();
+            App.CUR.Releases.Add(Release);
+            App.CUR.Releases.PersistIfDirty();
 
             InfoBox alert = new InfoBox();
 
-            alert.Message = "Release updated/saved:\n" + Release.Modelname;
+            alert.Message = "Release updated/saved:\n" + Release.Name;
             alert.Explanation = Loc.Localize("RetryUploadAfterChanges", "Please retry upload after making any changes to image/video.");
 
             alert.AddButton("OK");
@@ -214,12 +214,12 @@ namespace EldaTro.Shared
         {
             panel = new GenericPanelVM();
 
-            _name = new GenericLabelVM();
-            _type = new GenericLabelVM();
-            _enhanced = new GenericLabelVM();
-            _birthDate = new GenericLabelVM();
-            _gender = new GenericLabelVM();
-            _ethnicities = new GenericLabelVM();
+            _name = new FormLabel();
+            _type = new FormLabel();
+            _enhanced = new FormLabel();
+            _birthDate = new FormLabel();
+            _gender = new FormLabel();
+            _ethnicities = new FormLabel();
             name = new GenericTextBoxVM();
             // Only type, enhanced and birth date push changes to the model as they happen; name,
             // gender and ethnicity are not written by this form.

@@ -9,31 +9,73 @@ namespace EldaTro.Shared
     public class RuntimeExeItem : RuntimeItem
     {
         /// <summary>
+        /// The runtime item of one of the video tools.
+        /// </summary>
+        public RuntimeExeItem(RuntimeExe exe) : base(exe.ToString())
+        {
+        }
+
+        /// <summary>
+        /// The ffmpeg and ffprobe the video jobs run.
+        /// </summary>
+        public static readonly RuntimeExeItem FFMpeg = new RuntimeExeItem(RuntimeExe.ffmpeg);
+        public static readonly RuntimeExeItem FFProbe = new RuntimeExeItem(RuntimeExe.ffprobe);
+
+        /// <summary>
+        /// The folder of the program to run: the data folder's Runtime folder when it holds a
+        /// copy, else the one of the system's program on the PATH (empty: found by name).
+        /// </summary>
+        public string ToolFolder
+        {
+            get
+            {
+                string folder = System.IO.Path.Combine(Env.RootPath ?? "", "Runtime");
+                if (System.IO.File.Exists(System.IO.Path.Combine(folder, ExeName)))
+                    return folder;
+                foreach (string dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(System.IO.Path.PathSeparator))
+                    if (dir.Length > 0 && System.IO.File.Exists(System.IO.Path.Combine(dir, ExeName)))
+                        return dir;
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// The program's file name.
+        /// </summary>
+        public string ExeName => FilenameWithoutSuffix + Extension;
+
+        /// <summary>
         /// Suffix distinguishing builds by bit depth.
         /// </summary>
         public String BitDepthSuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Environment.Is64BitProcess ? "64" : "32";
         }
 
         public override String FilenameWithoutSuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => Filename;
         }
 
+        /// <summary>
+        /// Programs on the Mac have no extension.
+        /// </summary>
         public override String Extension
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => OperatingSystem.IsWindows() ? ".exe" : "";
         }
 
         public override String KeySuffix
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => BitDepthSuffix;
         }
 
+        /// <summary>
+        /// The video tools are always wanted: video assets need them.
+        /// </summary>
         public override bool IsWanted
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => true;
         }
 
         /// <summary>
@@ -42,6 +84,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnUnzipped(int version)
         {
+            ActiveVersion = version;
         }
     }
 }

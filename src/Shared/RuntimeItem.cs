@@ -63,7 +63,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public RuntimeItem(string filename)
 		{
-
+			Filename = filename;
 		}
 	}
 }
