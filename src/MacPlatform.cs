@@ -760,7 +760,67 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void CreateScaledDownThumbs(Guid id, ImgType imgType)
         {
+            Asset asset = App.CUR?.Assets?.AsList.Find(a => a.ID == id);
+            if (asset == null || !File.Exists(asset.SourceFilePath))
+                return;
+            string picture = asset.SourceFilePath;
+            try
+            {
+                // A video's poster frame and a PDF's first page are pictures first.
+                if (imgType == ImgType.mov)
+                {
+                    picture = Img.GetPath(ImgSize.Temp, id, ImgType.jpg);
+                    new NReco.VideoConverter.FFMpegConverter { FFMpegToolPath = RuntimeExeItem.FFMpeg.ToolFolder }.GetVideoThumbnail(asset.SourceFilePath, picture);
+                }
+                else if (imgType == ImgType.pdf)
+                {
+                    picture = Img.GetPath(ImgSize.Temp, id, ImgType.jpg);
+                    ExtractPdfThumb(asset.SourceFilePath, picture);
+                }
+                using (SKImage image = SKImage.FromEncodedData(picture))
+                {
+                    if (image == null)
+                        return;
+                    ScaleImageToFile(image, LargeThumbPixels, Img.GetPath(ImgSize.LargeThumb, id, imgType));
+                    ScaleImageToFile(image, SmallThumbPixels, Img.GetPath(ImgSize.SmallThumb, id, imgType));
+                }
+                InvalidateForAssetID(id);
+            }
+            catch (Exception e) when (e is IOException || e is NReco.VideoConverter.FFMpegException || e is System.ComponentModel.Win32Exception)
+            {
+                Log(e.Message);
+            }
+            finally
+            {
+                if (picture != asset.SourceFilePath)
+                    Img.DeleteIfExists(picture);
+            }
+        }
 
+        /// <summary>
+        /// The longer side of the large and the small thumbnails, in pixels.
+        /// </summary>
+        public const int LargeThumbPixels = 1000;
+        public const int SmallThumbPixels = 200;
+
+        /// <summary>
+        /// Runs an open panel for files, starting in the folder given; the chosen paths, or none
+        /// when it was cancelled.
+        /// </summary>
+        static List<string> ChooseFiles(string title, string folder, bool multiple)
+        {
+            var panel = NSOpenPanel.OpenPanel;
+            panel.Title = title;
+            panel.CanChooseFiles = true;
+            panel.CanChooseDirectories = false;
+            panel.AllowsMultipleSelection = multiple;
+            if (!string.IsNullOrEmpty(folder) && Directory.Exists(folder))
+                panel.DirectoryUrl = NSUrl.FromFilename(folder);
+            var paths = new List<string>();
+            if (panel.RunModal() == (nint)(long)NSModalResponse.OK)
+                foreach (NSUrl url in panel.Urls)
+                    paths.Add(url.Path);
+            return paths;
         }
 
         /// <summary>
@@ -1022,7 +1082,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoRelease(Release release, bool noCopy = false)
         {
+            // The form edits a copy unless told otherwise; OK puts it in the catalogue in the
+            // release's place.
+            ReleaseFormController = new ReleaseFormController { Release = noCopy ? release : new Release(release) };
+            ReleaseFormController.ShowWindow(ReleaseFormController);
         }
+
+        /// <summary>
+        /// The release form's controller, once DoRelease made it.
+        /// </summary>
+        public ReleaseFormController ReleaseFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoExport(ExportType type = ExportType.Any, IEnumerable<PersistableObject> items = null)
@@ -1032,16 +1101,36 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAddAssets(Batch batch = null)
         {
+            // Files go into the active batch; without one there is nothing to add them to.
+            batch ??= App.CUR.Admin.ActiveBatch;
+            if (batch == null)
+            {
+                ShowAlertDialog(Rsc.GetString("NoActiveBatch", ""), AlertStyle.Warning, "OK");
+                return;
+            }
+            AssetType type = (AssetType)batch.Type;
+            List<string> paths = ChooseFiles(Rsc.GetString("AddFiles", ""), App.CUR.Admin.LastPathAsset(type), true);
+            if (paths.Count == 0)
+                return;
+            App.CUR.Admin.SetLastPathAsset(type, Path.GetDirectoryName(paths[0]));
+            Macros.AddAssets.Request(batch, paths);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAddReleases(ReleaseType releaseType, Guid? token = null)
         {
+            List<string> paths = ChooseFiles(Rsc.GetString(releaseType == ReleaseType.Model ? "AddModelReleases" : "AddPropertyReleases", ""), App.CUR.Admin.LastPathAddRelease, true);
+            if (paths.Count == 0)
+                return;
+            App.CUR.Admin.LastPathAddRelease = Path.GetDirectoryName(paths[0]);
+            App.CUR.Admin.NotifyChanged();
+            Macros.AddReleases.Request(releaseType, paths, token);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoReImport(Asset asset)
         {
+            Macros.ReImportAsset.Request(asset);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -24,10 +24,52 @@ namespace EldaTro
 			HideDropZone();
 		}
 
+		/// <summary>
+		/// Files dragged over the window can be dropped: the drop zone shows.
+		/// </summary>
+		[Export("draggingEntered:")]
+		public NSDragOperation DraggingEntered(NSDraggingInfo sender) {
+			if (DroppedPaths(sender).Count == 0)
+				return NSDragOperation.None;
+			ShowDropZone();
+			return NSDragOperation.Copy;
+		}
+
+		/// <summary>
+		/// Dropped files are added to the active batch.
+		/// </summary>
+		[Export("performDragOperation:")]
+		public bool PerformDragOperation(NSDraggingInfo sender) {
+			HideDropZone();
+			var paths = DroppedPaths(sender);
+			if (paths.Count == 0)
+				return false;
+			Util.HandleDroppedAssets(paths);
+			return true;
+		}
+
+		/// <summary>
+		/// The file names a drag carries.
+		/// </summary>
+		static System.Collections.Generic.List<string> DroppedPaths(NSDraggingInfo sender) {
+			var paths = new System.Collections.Generic.List<string>();
+			if (sender?.DraggingPasteboard.GetPropertyListForType(NSPasteboard.NSFilenamesType) is NSArray names)
+				for (nuint i = 0; i < names.Count; i++)
+					paths.Add(names.GetItem<NSString>(i).ToString());
+			return paths;
+		}
+
+		/// <summary>
+		/// Whether the drop zone shows over the window.
+		/// </summary>
+		public bool DropZoneShown { get; private set; }
+
 		protected void ShowDropZone() {
+			DropZoneShown = true;
 		}
 
 		protected void HideDropZone() {
+			DropZoneShown = false;
 		}
 	}
 }

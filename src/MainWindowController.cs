@@ -195,6 +195,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddAssets();
 		}
 
 		[Action ("addModelReleases:")]
@@ -202,6 +203,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddReleases(ReleaseType.Model);
 		}
 
 		[Action ("addPropertyReleases:")]
@@ -209,6 +211,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddReleases(ReleaseType.Property);
 		}
 
 		private void ReleaseDesignerOutlets() {

@@ -341,6 +341,7 @@ namespace EldaTro
 			menuQuit.Action = new Selector("terminate:");
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
+			menuAddFiles.Activated += (s, e) => MacPlatform.Default.DoAddAssets();
 			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));

@@ -97,6 +97,11 @@ namespace EldaTro
 		public Release Release { get; set; } = null;
 
 		/// <summary>
+		/// The form's view model, once the window is loaded.
+		/// </summary>
+		public ReleaseFormVM VM { get; private set; }
+
+		/// <summary>
 		/// Shows the window.
 		/// </summary>
 		public override void ShowWindow(NSObject sender)
@@ -112,6 +117,56 @@ namespace EldaTro
 		{
 			// Call the parent
 			base.WindowDidLoad();
+
+			VM = new ReleaseFormVM();
+			VM.Load();
+			VM.ModelToView(Release ??= new Release());
+			ShowModel();
+			VM.Done += CloseForm;
+			ok.Activated += OnOkClicked;
+			cancel.Activated += OnCancelClicked;
+			enhancedHelp.Activated += (s, e) => ((GenericButtonVM)VM.enhancedHelp).Click();
+		}
+
+		/// <summary>
+		/// The controls show the view model's values: one segment per type and enhanced value, one
+		/// pop-up item per gender and ethnicity.
+		/// </summary>
+		void ShowModel()
+		{
+			name.StringValue = VM.name.Text ?? "";
+			birthDate.StringValue = ((GenericDateVM)VM.birthDate).Text ?? "";
+			type.SegmentCount = VM.type.ItemCount;
+			type.SelectedSegment = VM.type.SelectedIndex;
+			enhanced.SegmentCount = VM.enhanced.ItemCount;
+			enhanced.SelectedSegment = VM.enhanced.SelectedIndex;
+			foreach (object value in ((GenericChoiceVM)VM.gender).Values)
+				gender.AddItem(value.ToString());
+			gender.SelectItem(VM.gender.SelectedIndex);
+			foreach (string ethnicity in Release.EthnicityUINames)
+				ethnicities.AddItem(ethnicity);
+			ethnicities.SelectItem(VM.ethnicities.SelectedIndex);
+		}
+
+		/// <summary>
+		/// OK takes the controls' values into the view model. A model release needs a valid birth
+		/// date: without one the form shows the check's message and stays open; else the view
+		/// model saves the release and the form closes.
+		/// </summary>
+		void OnOkClicked(object s, EventArgs e)
+		{
+			VM.name.Text = name.StringValue;
+			VM.type.SelectedIndex = (int)type.SelectedSegment;
+			VM.enhanced.SelectedIndex = (int)enhanced.SelectedSegment;
+			VM.gender.SelectedIndex = (int)gender.IndexOfSelectedItem;
+			VM.ethnicities.SelectedIndex = (int)ethnicities.IndexOfSelectedItem;
+			((GenericDateVM)VM.birthDate).Text = birthDate.StringValue;
+			bool birthDateError = Release.Type == ReleaseType.Model && VM.birthDateStatus.HasError;
+			birthDateInfo.StringValue = birthDateError ? VM.birthDateStatus.Message ?? "" : "";
+			birthDateStatus.Hidden = !birthDateError;
+			if (birthDateError)
+				return;
+			((GenericButtonVM)VM.ok).Click();
 		}
 
 		#endregion

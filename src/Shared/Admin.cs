@@ -910,6 +910,49 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetLastPathAsset (AssetType assetType, string path)
 		{
+			switch (assetType)
+			{
+				case AssetType.CreativeStill: LastPathAddAsset_CreativeStill = path; break;
+				case AssetType.CreativeVideo: LastPathAddAsset_CreativeVideo = path; break;
+				case AssetType.CreativeIllustration: LastPathAddAsset_CreativeIllustration = path; break;
+				case AssetType.EditorialStill: LastPathAddAsset_EditorialStill = path; break;
+				case AssetType.EditorialVideo: LastPathAddAsset_EditorialVideo = path; break;
+			}
+			NotifyChanged();
+		}
+
+
+		/// <summary>
+		/// The folder files of the type were last added from, or null.
+		/// </summary>
+		public string LastPathAsset (AssetType assetType)
+		{
+			switch (assetType)
+			{
+				case AssetType.CreativeStill: return LastPathAddAsset_CreativeStill;
+				case AssetType.CreativeVideo: return LastPathAddAsset_CreativeVideo;
+				case AssetType.CreativeIllustration: return LastPathAddAsset_CreativeIllustration;
+				case AssetType.EditorialStill: return LastPathAddAsset_EditorialStill;
+				case AssetType.EditorialVideo: return LastPathAddAsset_EditorialVideo;
+				default: return null;
+			}
+		}
+
+
+		/// <summary>
+		/// Whether files of a batch of the type are copied into the catalogue when added.
+		/// </summary>
+		public bool CopyFileOnImport (BatchType type)
+		{
+			AdminTypeFlags flags = type switch
+			{
+				BatchType.CreativeStill => CreativeStill,
+				BatchType.EditorialStill => EditorialStill,
+				BatchType.CreativeIllustration => CreativeIllustration,
+				BatchType.CreativeVideo => CreativeVideo,
+				_ => EditorialVideo,
+			};
+			return (flags & AdminTypeFlags.CopyFileOnImport) != 0;
 		}
 
 

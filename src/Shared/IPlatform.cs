@@ -44,6 +44,11 @@ namespace EldaTro.Shared
 		void ShowAlertDialog(string message, AlertStyle style, string okText) { }
 
 		/// <summary>
+		/// Writes the large and small thumbnails of an asset's picture.
+		/// </summary>
+		void CreateScaledDownThumbs(System.Guid id, ImgType imgType) { }
+
+		/// <summary>
 		/// Runs the action later on the main (user-interface) thread.
 		/// </summary>
 		void InvokeOnMainThread(Action action);

@@ -8,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
 using System.Globalization;
 using System.Linq;
+using System.Collections.Generic;
 using ColorMineStandard.Colors;
 using ColorMineStandard.Comparisons;
 using ColorMineStandard.Models;
@@ -62,14 +63,74 @@ namespace EldaTro.Shared {
 
 
         public static void Delete(ImgSize enumImgSize, Guid id, ImgType imgType) {
+            DeleteIfExists(GetPath(enumImgSize, id, imgType));
         }
 
 
         public static void DeleteAll(Guid id, ImgType imgType) {
+            foreach(ImgSize size in Enum.GetValues<ImgSize>()) Delete(size, id, imgType);
         }
 
 
         public static void CopyAll(Guid sourceID, Guid targetID, ImgType imgType) {
+            foreach(ImgSize size in Enum.GetValues<ImgSize>()) {
+                var source = GetPath(size, sourceID, imgType);
+                if(File.Exists(source)) File.Copy(source, GetPath(size, targetID, imgType), true);
+            }
+        }
+
+        /// <summary>
+        /// Where the catalogue keeps an item's picture of the given size: the account's Images
+        /// folder, one folder per size. Thumbnails are always JPEGs; the full-resolution copy
+        /// keeps the file's own type. The folder is made when missing.
+        /// </summary>
+        public static string GetPath(ImgSize size, Guid id, ImgType imgType) {
+            var folder = Path.Combine(App.AccountPath(Env.AccountDirName ?? ""), "Images", size.ToString());
+            Directory.CreateDirectory(folder);
+            var type = size == ImgSize.FullRes || size == ImgSize.Temp ? imgType : ImgType.jpg;
+            return Path.Combine(folder, id + "." + type.ToString().Replace('_', '.'));
+        }
+
+        /// <summary>
+        /// The picture type of a media file by its extension: videos are mov, jpeg and jpg are jpg;
+        /// an unknown extension counts as jpg.
+        /// </summary>
+        public static ImgType TypeOfFile(string path) {
+            var ext = (Path.GetExtension(path) ?? "").TrimStart('.').ToLowerInvariant();
+            if(IsVideoFile(path)) return ImgType.mov;
+            return ext switch { "png" => ImgType.png, "eps" or "ai" => ImgType.eps, "pdf" => ImgType.pdf, _ => ImgType.jpg };
+        }
+
+        /// <summary>
+        /// Video files by extension.
+        /// </summary>
+        public static bool IsVideoFile(string path) {
+            var ext = (Path.GetExtension(path) ?? "").TrimStart('.').ToLowerInvariant();
+            return ext is "mov" or "mp4" or "m4v" or "avi" or "mxf" or "mpg" or "mpeg" or "webm" or "mkv";
+        }
+
+        /// <summary>
+        /// Media files the import takes (images, illustrations, videos) by extension.
+        /// </summary>
+        public static bool IsMediaFile(string path) {
+            var ext = (Path.GetExtension(path) ?? "").TrimStart('.').ToLowerInvariant();
+            return IsVideoFile(path) || ext is "jpg" or "jpeg" or "png" or "tif" or "tiff" or "eps" or "ai" or "pdf";
+        }
+
+        /// <summary>
+        /// Reads the IPTC fields of an image: object name (title), caption, keywords (joined by
+        /// commas), country, city and province/state. Fields the file lacks stay as they are.
+        /// </summary>
+        public static void ExtractIPTC(IEnumerable<MetadataExtractor.Directory> directories, ref string title, ref string description, ref string keywords, ref string country, ref string city, ref string provinceState) {
+            foreach(var iptc in directories.OfType<MetadataExtractor.Formats.Iptc.IptcDirectory>()) {
+                title = iptc.GetString(MetadataExtractor.Formats.Iptc.IptcDirectory.TagObjectName) ?? title;
+                description = iptc.GetString(MetadataExtractor.Formats.Iptc.IptcDirectory.TagCaption) ?? description;
+                var words = iptc.GetStringArray(MetadataExtractor.Formats.Iptc.IptcDirectory.TagKeywords);
+                if(words != null && words.Length > 0) keywords = string.Join(", ", words);
+                country = iptc.GetString(MetadataExtractor.Formats.Iptc.IptcDirectory.TagCountryOrPrimaryLocationName) ?? country;
+                city = iptc.GetString(MetadataExtractor.Formats.Iptc.IptcDirectory.TagCity) ?? city;
+                provinceState = iptc.GetString(MetadataExtractor.Formats.Iptc.IptcDirectory.TagProvinceOrState) ?? provinceState;
+            }
         }
 
         public static void ExtractMetaData(string path, out DateTime? exifDateTimeOriginal, out string title, out string description, out string keywords, out string country, out TimeSpan posterTime, out string city, out string provinceState) {
@@ -78,6 +139,7 @@ namespace EldaTro.Shared {
 
             try {
                 var directories = MetadataExtractor.ImageMetadataReader.ReadMetadata(path);
+                ExtractIPTC(directories, ref title, ref description, ref keywords, ref country, ref city, ref provinceState);
                 var found = false;
                 foreach(var directory in directories) {
                     foreach(var tag in directory.Tags) {

@@ -31,7 +31,9 @@ namespace EldaTro.Shared
                         else
                             return;
                     }
-                    // Generating the thumbnail from the asset's local file is not wired yet.
+                    // The platform makes the thumbnails from the asset's local file.
+                    if (App.CUR.Assets.AsList.Find(a => a.ID == assetID) is Asset queued)
+                        Env.Platform.CreateScaledDownThumbs(assetID, queued.ImgType);
                 }
             });
         }

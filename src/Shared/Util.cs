@@ -109,7 +109,7 @@ namespace EldaTro.Shared {
         }
 
         public static void HandleDroppedAssets(IList<string> paths) {
-            return;
+            Macros.AddAssets.Request(App.CUR.Admin.ActiveBatch, paths);
         }
 
         public static void ClearCookiesForDomain(CookieContainer container, string domain) {

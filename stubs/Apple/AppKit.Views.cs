@@ -370,5 +370,9 @@ namespace AppKit
     }
 
     public interface INSDraggingInfo { }
-    public class NSDraggingInfo : NSObject, INSDraggingInfo { }
+    /// <summary>A drag in progress: what it carries is on its own pasteboard.</summary>
+    public class NSDraggingInfo : NSObject, INSDraggingInfo
+    {
+        public NSPasteboard DraggingPasteboard { get; } = new NSPasteboard();
+    }
 }

@@ -357,6 +357,13 @@ namespace AppKit
 
         public string GetStringForType(string dataType) { lock (contents) return contents.TryGetValue(dataType, out var s) ? s : null; }
 
+        readonly Dictionary<string, NSObject> propertyLists = new Dictionary<string, NSObject>();
+
+        /// <summary>Keeps a property list (such as the array of file names of a drag) for the type.</summary>
+        public bool SetPropertyListForType(NSObject propertyList, string dataType) { lock (contents) { propertyLists[dataType] = propertyList; changeCount++; } return true; }
+
+        public NSObject GetPropertyListForType(string dataType) { lock (contents) return propertyLists.TryGetValue(dataType, out var p) ? p : null; }
+
         public bool WriteObjects(INSPasteboardWriting[] objects)
         {
             foreach (var o in objects ?? new INSPasteboardWriting[0])
