@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using System.Linq;
+using AppKit;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// Model and property releases through the running program: the toolbar adds release files,
+	/// the Releases section lists them, the release form edits one with its birth-date check; then
+	/// the rules these rest on.
+	/// </summary>
+	public class ReleaseTests
+	{
+		static MainWindowController Main => MacPlatform.Default.MainWindowController;
+
+		[Fact]
+		public void AddAModelReleaseSeeItInTheSectionAndEditItInTheFormWithTheBirthDateCheck()
+		{
+			string folder = MediaFiles.NewFolder();
+			string anna = MediaFiles.Png(folder, "anna.png", 300, 400);
+			string tiny = MediaFiles.Png(folder, "tiny.png", 50, 50);
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				NSOpenPanel.Choices.Enqueue(new[] { anna, tiny });
+				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addModelReleases:", Main, null));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddReleases)));
+				Release release = App.CUR.Releases.AsList.Single();
+				Assert.Equal((ReleaseType.Model, "anna", anna), (release.Type, release.Name, release.FilePath));
+				Assert.True(release.ThumbsExist);
+				Assert.True(program.Printed("alert: EldaTro | tiny.png"), program.Output.ToString());
+				Assert.Equal(folder, App.CUR.Admin.LastPathAddRelease);
+
+				// The Releases section lists it, with its preview.
+				program.OnMainThread(() => MacPlatform.Default.GotoUISection(UISection.Releases));
+				var pane = Assert.IsType<ReleaseListController>(Main.SectionController);
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Assert.Equal(1, (int)table.RowCount);
+				program.OnMainThread(() => table.SelectRow(0, false));
+				var info = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
+				Assert.True(ProgramRunner.WaitFor(() => info.LastRequestUrl?.Path is string page && File.Exists(page) && File.ReadAllText(page).Contains("anna.png")));
+
+				// Edit opens the form; a birth date in the future is refused and the form stays.
+				program.OnMainThread(() => pane.Exec(ReleaseGridCommand.Edit));
+				Assert.True(program.Printed("window shown: ReleaseForm"));
+				ReleaseFormController form = MacPlatform.Default.ReleaseFormController;
+				var birthDate = ProgramRunner.Outlet<NSTextField>(form, "birthDate");
+				var name = ProgramRunner.Outlet<NSTextField>(form, "name");
+				var ok = ProgramRunner.Outlet<NSButton>(form, "ok");
+				program.OnMainThread(() =>
+				{
+					name.StringValue = "Anna B";
+					birthDate.StringValue = DateTime.Today.AddYears(1).ToString("yyyy-MM-dd");
+					ok.PerformClick(null);
+				});
+				Assert.NotEqual("", ProgramRunner.Outlet<NSTextField>(form, "birthDateInfo").StringValue);
+				Assert.Null(App.CUR.Releases.AsList.Single().BirthDate);
+
+				program.OnMainThread(() =>
+				{
+					birthDate.StringValue = "1990-02-03";
+					ok.PerformClick(null);
+				});
+				Assert.True(program.Printed("window closed: ReleaseForm"));
+				release = App.CUR.Releases.AsList.Single();
+				Assert.Equal(("Anna B", new DateTime(1990, 2, 3), ReleaseEnhanced.No), (release.Name, release.BirthDate, release.Enhanced));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Theory]
+		[InlineData(300, 400, true)]
+		[InlineData(100, 100, true)]
+		[InlineData(99, 100, false)]
+		public void ReleaseFilesMustHaveEnoughPixels(int width, int height, bool within)
+		{
+			Assert.Equal(within, Macro_AddReleases.WithinLimits(MediaFiles.Png(MediaFiles.NewFolder(), "r.png", width, height)));
+		}
+
+		[Theory]
+		[InlineData("1990-02-03", true)]
+		[InlineData("2999-01-01", false)]
+		[InlineData("03.02.1990", false)]
+		[InlineData("", false)]
+		public void ABirthDateMustBeADateInThePast(string text, bool valid)
+		{
+			var date = new GenericDateVM { Text = text };
+			Assert.Equal(valid, date.ValidDate);
+		}
+
+		[Fact]
+		public void ReleasesSortByTheirColumnInBothDirections()
+		{
+			var list = new[] { "Carla", "anna", "Bert" }.Select(n => new Release { Name = n }).ToList();
+			new ReleaseSort(1, nameof(Release.Name)).Sort(true, nameof(Release.Name), list);
+			Assert.Equal(new[] { "anna", "Bert", "Carla" }, list.Select(r => r.Name));
+			new ReleaseSort(-1, nameof(Release.Name)).Sort(false, nameof(Release.Name), list);
+			Assert.Equal(new[] { "Carla", "Bert", "anna" }, list.Select(r => r.Name));
+		}
+	}
+}
