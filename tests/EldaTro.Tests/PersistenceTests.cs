@@ -184,6 +184,9 @@ namespace EldaTro.Tests
 
 			// Credentials tell the running program's Admin of a change.
 			ProgramRunner.NewDataFolder();
+			// The data folder is known once Env starts, as Main does first; the test does not
+			// depend on another test having started the program.
+			Env.Init();
 			App.Start();
 			var admin = new Admin { ReportedUsername = "jo", DmErrorStartup = 3 };
 			admin.ESPLoginData.Username = "jo@example";
