@@ -406,7 +406,7 @@ namespace EldaTro.Shared
 		public static void ExecDelete(IList<Release> releases)
 		{
 			foreach (Release release in releases)
-				release.Delete();
+				App.CUR.Releases.Remove(release);
 		}
 
 		/// <summary>

@@ -69,6 +69,11 @@ namespace EldaTro.Tests
 				Assert.True(program.Printed("window closed: ReleaseForm"));
 				release = App.CUR.Releases.AsList.Single();
 				Assert.Equal(("Anna B", new DateTime(1990, 2, 3), ReleaseEnhanced.No), (release.Name, release.BirthDate, release.Enhanced));
+
+				// Delete removes the selected release and its thumbnail.
+				program.OnMainThread(() => pane.Exec(ReleaseGridCommand.Delete));
+				Assert.Empty(App.CUR.Releases.AsList);
+				Assert.False(release.ThumbsExist);
 			}
 			finally
 			{
