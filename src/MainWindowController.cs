@@ -210,6 +210,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddAssets();
 		}
 
 		[Action ("addModelReleases:")]
@@ -217,6 +218,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddReleases(ReleaseType.Model);
 		}
 
 		[Action ("addPropertyReleases:")]
@@ -224,6 +226,7 @@ namespace EldaTro
 			#if ELDATRO_LITE
 			return;
 			#endif
+			MacPlatform.Default.DoAddReleases(ReleaseType.Property);
 		}
 
 		private void ReleaseDesignerOutlets() {

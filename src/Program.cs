@@ -341,6 +341,7 @@ namespace EldaTro
 			menuQuit.Action = new Selector("terminate:");
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
+			menuAddFiles.Activated += (s, e) => MacPlatform.Default.DoAddAssets();
 			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
 			menuAbout.Action = new Selector("showAbout:");
 			menuExport.Activated += (s, e) => MacPlatform.Default.DoExport();

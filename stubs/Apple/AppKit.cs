@@ -337,7 +337,7 @@ namespace AppKit
     public class NSSavePanel : NSObject
     {
         /// <summary>Answers RunModal gives next (test hook): a path to save to, or null for Cancel;
-        /// when empty it answers OK with the folder and name it shows.</summary>
+        /// when empty it answers Cancel.</summary>
         public static Queue<string> Answers { get; } = new Queue<string>();
 
         public static NSSavePanel SavePanel => new NSSavePanel();
@@ -356,7 +356,7 @@ namespace AppKit
         {
             string path;
             lock (Answers)
-                path = Answers.Count > 0 ? Answers.Dequeue() : System.IO.Path.Combine(DirectoryUrl?.Path ?? Environment.CurrentDirectory, NameFieldStringValue);
+                path = Answers.Count > 0 ? Answers.Dequeue() : null;
             Url = path == null ? null : NSUrl.FromFilename(path);
             Console.Out.WriteLine("save panel: " + (path ?? "cancelled"));
             Console.Out.Flush();
@@ -420,6 +420,13 @@ namespace AppKit
         }
 
         public string GetStringForType(string dataType) { lock (contents) return contents.TryGetValue(dataType, out var s) ? s : null; }
+
+        readonly Dictionary<string, NSObject> propertyLists = new Dictionary<string, NSObject>();
+
+        /// <summary>Keeps a property list (such as the array of file names of a drag) for the type.</summary>
+        public bool SetPropertyListForType(NSObject propertyList, string dataType) { lock (contents) { propertyLists[dataType] = propertyList; changeCount++; } return true; }
+
+        public NSObject GetPropertyListForType(string dataType) { lock (contents) return propertyLists.TryGetValue(dataType, out var p) ? p : null; }
 
         public bool WriteObjects(INSPasteboardWriting[] objects)
         {

@@ -279,7 +279,7 @@ namespace EldaTro.Tests
 				});
 				Assert.True(App.CUR.Options.CurrentViewSetting.ShowTooltips);
 				Assert.NotEqual(123, (int)table.TableColumns()[0].Width);
-				Assert.Equal(PreviewMode.Dark, Admin.PreviewMode);
+				Assert.True(ProgramRunner.WaitFor(() => Admin.PreviewMode == PreviewMode.Dark));
 
 				// Leaving the section keeps the widths; coming back shows them again.
 				Select(program, UISection.History);
@@ -308,9 +308,13 @@ namespace EldaTro.Tests
 					App.CUR.History.Add(new HistoryItem(HistoryItemType.AddAssets) { Action = "first" });
 					App.CUR.History.Add(new HistoryItem(HistoryItemType.Upload) { Action = "second" }, "done");
 				});
+				// The grid follows the history on the main thread: read it there.
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.ItemCount == 2));
-				Assert.Equal(new[] { "first", "second" }, pane.Grid.Items.Select(i => i.Action));
-				Assert.Equal(new[] { 1, 2 }, pane.Grid.Items.Select(i => i.SequenceNr));
+				program.OnMainThread(() =>
+				{
+					Assert.Equal(new[] { "first", "second" }, pane.Grid.Items.Select(i => i.Action));
+					Assert.Equal(new[] { 1, 2 }, pane.Grid.Items.Select(i => i.SequenceNr));
+				});
 
 				// Copy puts the selected item's fields on the pasteboard.
 				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
