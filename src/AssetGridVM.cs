@@ -4,6 +4,31 @@ namespace EldaTro
 {
 	public class AssetGridVM : GridVM<Asset>
   {
+		/// <summary>
+		/// The grid of the catalogue's assets: those of the active batch, or of every batch when
+		/// none is active, filtered by the search words.
+		/// </summary>
+		public AssetGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
+			: base(tableView, ViewSectionID.Assets, getFilterData)
+		{
+			AllowMultiSelect = true;
+			Reload();
+			UpdateContent();
+		}
+
+		protected override FastSort<Asset> Sorter => new FastSort<Asset>(SortAscending ? 1 : -1, SortPropertyName);
+
+		protected override System.Collections.Generic.IEnumerable<ColumnID?> HeaderContextMenuItems() => AssetGrid.PossibleColumns;
+
+		protected override bool PassesFilter(Asset asset)
+		{
+			Batch active = App.CUR.Admin.ActiveBatch;
+			if (active != null && asset.BatchID != active.ID)
+				return false;
+			FilterData filter = FilterData;
+			return filter == null || filter.Matches(asset.Title, asset.Description, asset.ESPID, asset.EventID, asset.FileOrigPath);
+		}
+
     protected override void OnContextMenuRowAction(int tag)
 		{}
 
@@ -13,10 +38,21 @@ namespace EldaTro
     protected override void DoubleAction(Asset selectedItem) => selectedItem.URL.AsURL().Perform();
 
     protected void Admin_ActiveBatchChanged()
-		{}
+		{
+			UpdateContent();
+		}
 
+		/// <summary>
+		/// Rebuilds the list from the catalogue's assets, sorted as the grid is.
+		/// </summary>
 		public override void UpdateContent()
-		{}
+		{
+			BoundList = new System.Collections.Generic.List<Asset>();
+			foreach (Asset asset in App.CUR.Assets.AsList)
+				AddToBoundList(asset);
+			Sort(SortAscending, SortPropertyName);
+			Rebind();
+		}
 
 		/// <summary>
 		/// Unload and Reload must stay paired so the handler is attached at most once.

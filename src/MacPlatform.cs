@@ -899,6 +899,32 @@ namespace EldaTro
         }
 
         /// <summary>
+        /// Runs a modal alert with the title, the message and the buttons (none: an OK button of
+        /// the system's) and returns the index of the button pressed.
+        /// </summary>
+        public int AskDialog(string title, string message, string[] buttons)
+        {
+            int chosen = -1;
+            Action ask = () =>
+            {
+                var alert = new NSAlert { MessageText = title ?? "", InformativeText = message ?? "" };
+                foreach (string button in buttons)
+                    alert.AddButton(button);
+                chosen = (int)alert.RunModal() - (int)NSAlertButtonReturn.First;
+            };
+            if (NSThread.IsMain)
+                ask();
+            else
+                NSApplication.SharedApplication.InvokeOnMainThread(ask);
+            return buttons.Length == 0 ? -1 : chosen;
+        }
+
+        /// <summary>
+        /// The section the main window shows; None before it is made.
+        /// </summary>
+        public UISection CurrentSection => MainWindowController?.CurrentSection ?? UISection.None;
+
+        /// <summary>
         /// The path is built with string.Format, so literal braces in a path must be written as {{
         /// and }} or formatting throws. The file is revealed and selected in Finder, not opened.
         /// </summary>

@@ -12,7 +12,7 @@ namespace EldaTro.Shared
   using NReco.VideoConverter;
   using SkiaSharp;
 
-  public class Asset : PersistableIndexedObject
+  public partial class Asset : PersistableIndexedObject
   {
     /// <summary>
     /// All persisted state lives in this nested field block rather than on Asset itself, so a new
@@ -161,6 +161,22 @@ namespace EldaTro.Shared
       /// existing one.
       /// </summary>
       private const int Flag_SubmittedWithDM = 65536;
+      /// <summary>
+      /// Whether the asset is deleted from the catalogue (kept, so it can be undeleted).
+      /// </summary>
+      public bool IsDeleted
+      {
+        get => (Flags & Flag_IsDeleted) != 0;
+        set => Flags = value ? Flags | Flag_IsDeleted : Flags & ~Flag_IsDeleted;
+      }
+      /// <summary>
+      /// Whether the asset has changes not yet sent to the contributor service.
+      /// </summary>
+      public bool StockDirty
+      {
+        get => (Flags & Flag_StockDirty) != 0;
+        set => Flags = value ? Flags | Flag_StockDirty : Flags & ~Flag_StockDirty;
+      }
       /// <summary>
       /// The status is stored as a raw int, while DefaultStatus is typed as AssetStatus. Any value
       /// written here needs a cast to stay within that enum's range.

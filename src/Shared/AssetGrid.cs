@@ -139,6 +139,12 @@ namespace EldaTro.Shared
 		    }
 	    }
 
+	    /// <summary>
+	    /// The columns the asset grid offers for the account's domain, leaving out those the
+	    /// catalogue keeps no data for.
+	    /// </summary>
+	    public static IEnumerable<ColumnID?> PossibleColumns => (App.CUR.Admin.DomainIsGETTY ? PossibleColumns_GTY : PossibleColumns_IST).Where(c => c != ColumnID.Unknown).Distinct();
+
 	    public static IEnumerable<GridCommand> ContextMenu
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
@@ -324,6 +330,24 @@ namespace EldaTro.Shared
 		    {
 				new LagoDialog_VM("Error", "Cannot show asset website. You can only view one asset at once.", new LagoDialog_BtnVM("OK", Buttons.OK)).Show();
 		    }
+	    }
+
+	    /// <summary>
+	    /// A contribution as the Google search builds it: only its keyword set, read into single
+	    /// keywords. The contributor service's own ESP_Contribution comes with that service's issue.
+	    /// </summary>
+	    private class ESP_Contribution
+	    {
+		    public string Keywordset;
+
+		    /// <summary>The keywords of Keywordset, one entry each.</summary>
+		    public IEnumerable<KeywordEntry> Keywords => (Keywordset ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).Select(k => new KeywordEntry(k));
+
+		    /// <summary>
+		    /// Works out the fields computed from others; Keywords is read from Keywordset when
+		    /// asked for, so nothing is left to do.
+		    /// </summary>
+		    public void EvaluateComputedFields(bool domainIsGetty) { }
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

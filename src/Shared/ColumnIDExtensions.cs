@@ -40,6 +40,7 @@ namespace EldaTro.Shared
 			{
 				ViewSectionID.Batches => BatchGrid.PossibleColumns,
 				ViewSectionID.History => HistoryGrid.PossibleColumns,
+				ViewSectionID.Assets => AssetGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
 			return columns.Where(c => c != null).Select(c => c.Value);

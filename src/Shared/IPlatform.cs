@@ -48,5 +48,36 @@ namespace EldaTro.Shared
 		/// thumbnail list.
 		/// </summary>
 		IMainWindowView MainWindow => NoThumbListView.Instance;
+
+		/// <summary>
+		/// Asks the question with those buttons and returns the index of the one chosen (-1 when
+		/// none); with no buttons it only shows the message.
+		/// </summary>
+		int AskDialog(string title, string message, string[] buttons);
+
+		/// <summary>
+		/// The section the main window shows.
+		/// </summary>
+		UISection CurrentSection { get; }
+
+		/// <summary>
+		/// Shows the section in the main window, with the item selected.
+		/// </summary>
+		void GotoUISection(UISection section, PersistableObject selectedItem = null);
+
+		/// <summary>
+		/// Opens the Assets window on the assets.
+		/// </summary>
+		void DoAssets(IDataGridVM<Asset> dataGridVM, IList<Asset> assets);
+
+		/// <summary>
+		/// Opens the paste form: fields of the source asset to paste on the targets.
+		/// </summary>
+		void DoPaste(Asset sourceAsset, IList<Asset> targetAssets);
+
+		/// <summary>
+		/// Reads the asset's file again.
+		/// </summary>
+		void DoReImport(Asset asset);
 	}
 }

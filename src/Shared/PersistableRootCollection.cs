@@ -44,6 +44,11 @@ namespace EldaTro.Shared
         public T this[Guid id] => this._Dict[id];
 
         /// <summary>
+        /// Whether an item of that ID is in the collection.
+        /// </summary>
+        public bool Contains(Guid id) => this._Dict.ContainsKey(id);
+
+        /// <summary>
         /// The same items as the dictionary, in order: the order they were added in, unless a
         /// subclass inserts elsewhere (through Insert) to keep its own order. Enumeration and
         /// saving follow this order. It is also the lock object for changes to the collection.

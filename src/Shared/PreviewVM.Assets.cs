@@ -26,6 +26,14 @@ namespace EldaTro.Shared
       }
     }
 
+    /// <summary>
+    /// Assets have no charts of their own.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Asset> items)
+    {
+      return "";
+    }
+
     protected override void OnSliderChanged(int value)
     {
     }

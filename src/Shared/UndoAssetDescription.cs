@@ -8,6 +8,8 @@ namespace EldaTro.Shared
 
 		protected override int FieldNameRscID { get { return 7516; } }
 
+		protected override string GetValue(Asset record) { return record.Description; }
+
 		protected override void SetValue(Asset record, string value) { record.Description = value; }
 
 		/// <summary>

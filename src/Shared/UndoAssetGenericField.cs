@@ -15,9 +15,14 @@ namespace EldaTro.Shared
         protected override int FieldNameRscID { [MethodImpl(MethodImplOptions.NoInlining)] get { return FieldDef.DisplayNameId(); } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override void SetValue(Asset record, T value) { }
+        protected override void SetValue(Asset record, T value) { Asset.Fields[FieldDef].Set(record, value); }
+
+        /// <summary>
+        /// The field's value read through Asset.Fields.
+        /// </summary>
+        protected override T GetValue(Asset record) { return (T)Asset.Fields[FieldDef].Get(record); }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public UndoAssetGenericField(IEnumerable<Asset> records, T value, FieldDef fieldDef) { }
+        public UndoAssetGenericField(IEnumerable<Asset> records, T value, FieldDef fieldDef) { FieldDef = fieldDef; Init(records, value); }
     }
 }

@@ -9,6 +9,8 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// A null value removes the poster frame.
 		/// </summary>
+		protected override TimeSpan? GetValue(Asset record) { return record.PosterFrame; }
+
 		protected override void SetValue(Asset record, TimeSpan? value) { record.PosterFrame = value; }
 	}
 }

@@ -6,6 +6,8 @@ namespace EldaTro.Shared
 
 		protected override int FieldNameRscID { get { return 7519; } }
 
+		protected override Country GetValue(Asset record) { return record.ShootCountry; }
+
 		protected override void SetValue(Asset record, Country value) { record.ShootCountry = value; }
 
 		/// <summary>
