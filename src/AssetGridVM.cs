@@ -13,7 +13,7 @@ namespace EldaTro
 		{
 			AllowMultiSelect = true;
 			Reload();
-			UpdateContent();
+			ReloadAssets();
 		}
 
 		protected override FastSort<Asset> Sorter => new FastSort<Asset>(SortAscending ? 1 : -1, SortPropertyName);
@@ -39,13 +39,16 @@ namespace EldaTro
 
     protected void Admin_ActiveBatchChanged()
 		{
-			UpdateContent();
+			ReloadAssets();
 		}
+
+		public override void UpdateContent()
+		{}
 
 		/// <summary>
 		/// Rebuilds the list from the catalogue's assets, sorted as the grid is.
 		/// </summary>
-		public override void UpdateContent()
+		public void ReloadAssets()
 		{
 			BoundList = new System.Collections.Generic.List<Asset>();
 			foreach (Asset asset in App.CUR.Assets.AsList)

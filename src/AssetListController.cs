@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.CodeDom.Compiler;
 using System.Runtime.Versioning;
 using AppKit;
@@ -23,6 +25,39 @@ namespace EldaTro
     [Register("AssetListController")]
     public class AssetListController : NSDMViewController
     {
+        AssetGridVM GridVM;
+        AssetEditPane EditPane;
+        bool EditMode = true;
+
+        /// <summary>
+        /// The grid that lists the catalogue's assets.
+        /// </summary>
+        public AssetGridVM Grid => GridVM;
+
+        /// <summary>
+        /// The inline editor of the selected assets.
+        /// </summary>
+        public AssetEditPane Editor => EditPane;
+
+        /// <summary>
+        /// Runs a grid command on the selected assets; GoToBatch makes the first one's batch the
+        /// active one and goes to the Batches section.
+        /// </summary>
+        public void Exec(AssetGridCommand command)
+        {
+            IList<Asset> assets = GridVM.SelectedItemList;
+            string param = "";
+            if (command == AssetGridCommand.GoToBatch && assets.Count > 0) {
+                App.CUR.Admin.ActiveBatchID = assets[0].BatchID;
+                param = UISection.Batches.ToString();
+            }
+            AssetGrid.CommandExec(command, assets, param, GridVM);
+        }
+
+        void Assets_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+        {
+            BeginInvokeOnMainThread(Refresh);
+        }
         /// <summary>
         /// NoInlining keeps each method as a separate call target.
         /// </summary>
@@ -46,11 +81,13 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Grid_Changed()
         {
+            itemCount.StringValue = GridVM.ItemCount.ToString();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Grid_SelectionChanged()
         {
+            EditPane.ModelToView(GridVM.SelectedItemList);
         }
 
         /// <summary>
@@ -60,16 +97,44 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnAwakeFromNib()
         {
+            GridVM = new AssetGridVM(grid, GetFilterData);
+            GridVM.SelectionChanged += Grid_SelectionChanged;
+            grid.Menu = CommandMenu(AssetGrid.ContextMenu, command => Exec((AssetGridCommand)command));
+            EditPane = new AssetEditPane {
+                title = title, description = description, city = city, provinceState = provinceState, copyright = copyright,
+                creditLine = creditLine, briefOrEventID = briefOrEventID, shootDate = shootDate, shootCountry = shootCountry,
+                keywordField = keywordField, thumbnailTimecode = thumbnailTimecode, deleteAllTags = deleteAllTags,
+                titleStatus = titleStatus, descriptionStatus = descriptionStatus, shootDateStatus = shootDateStatus,
+                shootCountryStatus = shootCountryStatus, briefOrEventIDStatus = briefOrEventIDStatus, termsStatus = termsStatus,
+                editFormOrEmptySelector = editFormOrEmptySelector,
+            };
+            EditPane.Load();
+            Phrases_LanguageChanged();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnLoad()
         {
+            App.CUR.Assets.CollectionChangedUnthrottled += Assets_CollectionChanged;
+            AssetGrid.EditModeToggled += ToggleEditMode;
+            if (App.CUR.Options.SplitterDistance_Asset > 0)
+                mainSplitter.SetPositionOfDivider(App.CUR.Options.SplitterDistance_Asset, 0);
+            SetEditMode(0);
+            Refresh();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnUnload()
         {
+            App.CUR.Assets.CollectionChangedUnthrottled -= Assets_CollectionChanged;
+            AssetGrid.EditModeToggled -= ToggleEditMode;
+            GridVM.Unload();
+        }
+
+        void ToggleEditMode()
+        {
+            EditMode = !EditMode;
+            SetEditMode(0);
         }
 
         /// <summary>
@@ -79,6 +144,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Refresh()
         {
+            // The selection stays on the same assets when the list is rebuilt.
+            var selected = GridVM.SelectedItemList.ToHashSet();
+            GridVM.ReloadAssets();
+            var rows = new NSMutableIndexSet();
+            for (int row = 0; row < GridVM.Items.Count; row++)
+                if (selected.Contains(GridVM.Items[row]))
+                    rows.Add((nuint)row);
+            grid.SelectRows(rows, false);
+            Grid_Changed();
+            EditPane.ModelToView(GridVM.SelectedItemList);
         }
 
         /// <summary>
@@ -88,6 +163,9 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void SelectItem(PersistableObject item)
         {
+            int row = item is Asset asset ? GridVM.Items.IndexOf(asset) : -1;
+            if (row >= 0)
+                GridVM.SelectRow(row, true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -98,6 +176,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Phrases_LanguageChanged()
         {
+            GridVM.LocalizeColumns();
         }
 
         /// <summary>
@@ -125,6 +204,11 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         void SetEditMode(int tabIdx)
         {
+            // The edit view shows in edit mode, the preview otherwise.
+            editView.Hidden = !EditMode;
+            previewSelector.Hidden = EditMode;
+            if (EditMode && tabPanel.TabViewItems.Length > tabIdx)
+                tabPanel.SelectAt(tabIdx);
         }
 
         /// <summary>
@@ -135,6 +219,8 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void event_(NSString message)
         {
+            if (Enum.TryParse(message?.ToString(), out AssetGridCommand command))
+                Exec(command);
         }
 
         /// <summary>
@@ -145,6 +231,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void copy(NSObject sender)
         {
+            Exec(AssetGridCommand.Copy);
         }
 
         /// <summary>
@@ -155,6 +242,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void paste(NSObject sender)
         {
+            Exec(AssetGridCommand.Paste);
+        }
+
+        /// <summary>
+        /// The menu's Delete deletes the selected assets.
+        /// </summary>
+        [Export("delete:")]
+        public void delete(NSObject sender)
+        {
+            Exec(AssetGridCommand.Delete);
         }
 
         /// <summary>
@@ -165,6 +262,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void keyDown(NSEvent theEvent)
         {
+            switch (theEvent.Characters)
+            {
+                case "\u007f":
+                case "\uf728":
+                    Exec(AssetGridCommand.Delete);
+                    break;
+                case "\r":
+                    Exec(AssetGridCommand.Edit);
+                    break;
+            }
         }
         #endregion
 
@@ -174,460 +281,460 @@ namespace EldaTro
         /// updating the nib leaves that connection unset when the nib loads.
         /// </summary>
         [Outlet]
-        private NSTextField _alternateID { set { } }
+        private NSTextField _alternateID { get; set; }
 
         [Outlet]
-        private NSTextField _briefOrEventID { set { } }
+        private NSTextField _briefOrEventID { get; set; }
 
         [Outlet]
-        private NSTextField _city { set { } }
+        private NSTextField _city { get; set; }
 
         [Outlet]
-        private NSTextField _collection { set { } }
+        private NSTextField _collection { get; set; }
 
         [Outlet]
-        private NSTextField _copyright { set { } }
+        private NSTextField _copyright { get; set; }
 
         [Outlet]
-        private NSTextField _creditLine { set { } }
+        private NSTextField _creditLine { get; set; }
 
         [Outlet]
-        private NSTextField _description { set { } }
+        private NSTextField _description { get; set; }
 
         [Outlet]
-        private NSTextField _descriptionInfo { set { } }
+        private NSTextField _descriptionInfo { get; set; }
 
         [Outlet]
-        private NSTextField _editorialUseOnly { set { } }
+        private NSTextField _editorialUseOnly { get; set; }
 
         [Outlet]
-        private NSTextField _exclusiveToTaldalia { set { } }
+        private NSTextField _exclusiveToTaldalia { get; set; }
 
         /// <summary>
         /// Tab items are outlets too, so the tab view's tab set must keep containing them for these
         /// connections to resolve.
         /// </summary>
         [Outlet]
-        private NSTabViewItem _generalTab { set { } }
+        private NSTabViewItem _generalTab { get; set; }
 
         [Outlet]
-        private NSTextField _iptcCategory { set { } }
+        private NSTextField _iptcCategory { get; set; }
 
         [Outlet]
-        private NSTextField _keywords { set { } }
+        private NSTextField _keywords { get; set; }
 
         [Outlet]
-        private NSTabViewItem _keywordsTab { set { } }
+        private NSTabViewItem _keywordsTab { get; set; }
 
         [Outlet]
-        private NSTextField _noSelectHelpText { set { } }
+        private NSTextField _noSelectHelpText { get; set; }
 
         [Outlet]
-        private NSTextField _parentSource { set { } }
+        private NSTextField _parentSource { get; set; }
 
         [Outlet]
-        private NSTextField _preferredLicense { set { } }
+        private NSTextField _preferredLicense { get; set; }
 
         [Outlet]
-        private NSTextField _providerName { set { } }
+        private NSTextField _providerName { get; set; }
 
         [Outlet]
-        private NSTextField _providerTitle { set { } }
+        private NSTextField _providerTitle { get; set; }
 
         [Outlet]
-        private NSTextField _provinceState { set { } }
+        private NSTextField _provinceState { get; set; }
 
         [Outlet]
-        private NSTextField _pulledReason { set { } }
+        private NSTextField _pulledReason { get; set; }
 
         [Outlet]
-        private NSTextField _rank { set { } }
+        private NSTextField _rank { get; set; }
 
         [Outlet]
-        private NSTextField _readyForSale { set { } }
+        private NSTextField _readyForSale { get; set; }
 
         [Outlet]
-        private NSTabViewItem _releasesTab { set { } }
+        private NSTabViewItem _releasesTab { get; set; }
 
         [Outlet]
-        private NSTextField _riskCategory { set { } }
+        private NSTextField _riskCategory { get; set; }
 
         [Outlet]
-        private NSTextField _selectedFileCount { set { } }
+        private NSTextField _selectedFileCount { get; set; }
 
         [Outlet]
-        private NSTextField _shootCountry { set { } }
+        private NSTextField _shootCountry { get; set; }
 
         [Outlet]
-        private NSTextField _shootDate { set { } }
+        private NSTextField _shootDate { get; set; }
 
         [Outlet]
-        private NSTextField _shootDateReflect { set { } }
+        private NSTextField _shootDateReflect { get; set; }
 
         [Outlet]
-        private NSTextField _shotSpeed { set { } }
+        private NSTextField _shotSpeed { get; set; }
 
         [Outlet]
-        private NSTextField _siteDestination { set { } }
+        private NSTextField _siteDestination { get; set; }
 
         [Outlet]
-        private NSTextField _source { set { } }
+        private NSTextField _source { get; set; }
 
         [Outlet]
-        private NSTextField _tags { set { } }
+        private NSTextField _tags { get; set; }
 
         [Outlet]
-        private NSTextField _terms { set { } }
+        private NSTextField _terms { get; set; }
 
         [Outlet]
-        private NSTextField _title { set { } }
+        private NSTextField _title { get; set; }
 
         [Outlet]
-        private NSTextField _visualColor { set { } }
+        private NSTextField _visualColor { get; set; }
 
         /// <summary>
         /// Outlets from here on are the editable controls; most text fields above act as labels for
         /// a control of the same name without the leading underscore.
         /// </summary>
         [Outlet]
-        private NSButton addKeywords { set { } }
+        private NSButton addKeywords { get; set; }
 
         [Outlet]
-        private NSComboBox alternateID { set { } }
+        private NSComboBox alternateID { get; set; }
 
         /// <summary>
         /// Each "Status" image view sits beside the field of the same base name, one per field.
         /// </summary>
         [Outlet]
-        private NSDMImageView alternateIDStatus { set { } }
+        private NSDMImageView alternateIDStatus { get; set; }
 
         [Outlet]
-        private NSComboBox briefOrEventID { set { } }
+        private NSComboBox briefOrEventID { get; set; }
 
         [Outlet]
-        private NSDMImageView briefOrEventIDStatus { set { } }
+        private NSDMImageView briefOrEventIDStatus { get; set; }
 
         [Outlet]
-        private NSComboBox city { set { } }
+        private NSComboBox city { get; set; }
 
         [Outlet]
-        private NSDMImageView cityStatus { set { } }
+        private NSDMImageView cityStatus { get; set; }
 
         /// <summary>
         /// Fields with a fixed choice list are NSPopUpButtons paired with a "Placeholder" combo box
         /// of the same base name.
         /// </summary>
         [Outlet]
-        private NSPopUpButton collection { set { } }
+        private NSPopUpButton collection { get; set; }
 
         [Outlet]
-        private NSComboBox collectionPlaceholder { set { } }
+        private NSComboBox collectionPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView collectionStatus { set { } }
+        private NSDMImageView collectionStatus { get; set; }
 
         [Outlet]
-        private NSComboBox copyright { set { } }
+        private NSComboBox copyright { get; set; }
 
         [Outlet]
-        private NSDMImageView copyrightStatus { set { } }
+        private NSDMImageView copyrightStatus { get; set; }
 
         [Outlet]
-        private NSButton creativeIllustrationCount { set { } }
+        private NSButton creativeIllustrationCount { get; set; }
 
         [Outlet]
-        private NSButton creativeImageCount { set { } }
+        private NSButton creativeImageCount { get; set; }
 
         [Outlet]
-        private NSButton creativeVideoCount { set { } }
+        private NSButton creativeVideoCount { get; set; }
 
         [Outlet]
-        private NSComboBox creditLine { set { } }
+        private NSComboBox creditLine { get; set; }
 
         [Outlet]
-        private NSDMImageView creditLineStatus { set { } }
+        private NSDMImageView creditLineStatus { get; set; }
 
         [Outlet]
-        private NSButton deleteAllTags { set { } }
+        private NSButton deleteAllTags { get; set; }
 
         [Outlet]
-        private NSButton deleteAllTerms { set { } }
+        private NSButton deleteAllTerms { get; set; }
 
         /// <summary>
         /// The description is an NSTextView rather than a combo box, so it does not share the
         /// combo-box API the other text fields use.
         /// </summary>
         [Outlet]
-        private NSTextView description { set { } }
+        private NSTextView description { get; set; }
 
         [Outlet]
-        private NSDMImageView descriptionStatus { set { } }
+        private NSDMImageView descriptionStatus { get; set; }
 
         /// <summary>
         /// A tab view switching between the edit form and an empty-selection view.
         /// </summary>
         [Outlet]
-        private NSTabView editFormOrEmptySelector { set { } }
+        private NSTabView editFormOrEmptySelector { get; set; }
 
         [Outlet]
-        private NSSplitView editKeywordSplitter { set { } }
+        private NSSplitView editKeywordSplitter { get; set; }
 
         [Outlet]
-        private NSButton editorialImageCount { set { } }
+        private NSButton editorialImageCount { get; set; }
 
         [Outlet]
-        private NSButton editorialUseOnly { set { } }
+        private NSButton editorialUseOnly { get; set; }
 
         [Outlet]
-        private NSButton editorialVideoCount { set { } }
+        private NSButton editorialVideoCount { get; set; }
 
         [Outlet]
-        private NSSplitView editSplitter { set { } }
+        private NSSplitView editSplitter { get; set; }
 
         [Outlet]
-        private NSView editView { set { } }
+        private NSView editView { get; set; }
 
         [Outlet]
-        private NSButton exclusiveToTaldalia { set { } }
+        private NSButton exclusiveToTaldalia { get; set; }
 
         /// <summary>
         /// NSDMTableView is the asset list; grid events feed Grid_Changed and
         /// Grid_SelectionChanged.
         /// </summary>
         [Outlet]
-        private NSDMTableView grid { set { } }
+        private NSDMTableView grid { get; set; }
 
         [Outlet]
-        private NSPopUpButton iptcCategory { set { } }
+        private NSPopUpButton iptcCategory { get; set; }
 
         [Outlet]
-        private NSComboBox iptcCategoryPlaceholder { set { } }
+        private NSComboBox iptcCategoryPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView iptcCategoryStatus { set { } }
+        private NSDMImageView iptcCategoryStatus { get; set; }
 
         [Outlet]
-        private NSTextField itemCount { set { } }
+        private NSTextField itemCount { get; set; }
 
         [Outlet]
-        private NSTextField keywordField { set { } }
+        private NSTextField keywordField { get; set; }
 
         [Outlet]
-        private NSSplitView keywordInputSplitter { set { } }
+        private NSSplitView keywordInputSplitter { get; set; }
 
         [Outlet]
-        private NSSegmentedControl keywordRefineType { set { } }
+        private NSSegmentedControl keywordRefineType { get; set; }
 
         [Outlet]
-        private NSSplitView mainSplitter { set { } }
+        private NSSplitView mainSplitter { get; set; }
 
         [Outlet]
-        private NSSegmentedControl mode { set { } }
+        private NSSegmentedControl mode { get; set; }
 
         [Outlet]
-        private NSButton notShownCount { set { } }
+        private NSButton notShownCount { get; set; }
 
         [Outlet]
-        private NSPopUpButton parentSource { set { } }
+        private NSPopUpButton parentSource { get; set; }
 
         [Outlet]
-        private NSComboBox parentSourcePlaceholder { set { } }
+        private NSComboBox parentSourcePlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView parentSourceStatus { set { } }
+        private NSDMImageView parentSourceStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton preferredLicense { set { } }
+        private NSPopUpButton preferredLicense { get; set; }
 
         [Outlet]
-        private NSComboBox preferredLicensePlaceholder { set { } }
+        private NSComboBox preferredLicensePlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView preferredLicenseStatus { set { } }
+        private NSDMImageView preferredLicenseStatus { get; set; }
 
         [Outlet]
-        private NSTabView previewSelector { set { } }
+        private NSTabView previewSelector { get; set; }
 
         [Outlet]
-        private NSSlider previewSlider { set { } }
+        private NSSlider previewSlider { get; set; }
 
         [Outlet]
-        private NSComboBox providerName { set { } }
+        private NSComboBox providerName { get; set; }
 
         [Outlet]
-        private NSDMImageView providerNameStatus { set { } }
+        private NSDMImageView providerNameStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton providerTitle { set { } }
+        private NSPopUpButton providerTitle { get; set; }
 
         [Outlet]
-        private NSComboBox providerTitlePlaceholder { set { } }
+        private NSComboBox providerTitlePlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView providerTitleStatus { set { } }
+        private NSDMImageView providerTitleStatus { get; set; }
 
         [Outlet]
-        private NSComboBox provinceState { set { } }
+        private NSComboBox provinceState { get; set; }
 
         [Outlet]
-        private NSDMImageView provinceStateStatus { set { } }
+        private NSDMImageView provinceStateStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton pulledReason { set { } }
+        private NSPopUpButton pulledReason { get; set; }
 
         [Outlet]
-        private NSComboBox pulledReasonPlaceholder { set { } }
+        private NSComboBox pulledReasonPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView pulledReasonStatus { set { } }
+        private NSDMImageView pulledReasonStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton rank { set { } }
+        private NSPopUpButton rank { get; set; }
 
         [Outlet]
-        private NSComboBox rankPlaceholder { set { } }
+        private NSComboBox rankPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView rankStatus { set { } }
+        private NSDMImageView rankStatus { get; set; }
 
         [Outlet]
-        private NSButton readyForSale { set { } }
+        private NSButton readyForSale { get; set; }
 
         /// <summary>
         /// The release grid is a plain NSTableView, unlike the main grid.
         /// </summary>
         [Outlet]
-        private NSTableView releaseGrid { set { } }
+        private NSTableView releaseGrid { get; set; }
 
         [Outlet]
-        private NSDMImageView releaseStatus { set { } }
+        private NSDMImageView releaseStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton riskCategory { set { } }
+        private NSPopUpButton riskCategory { get; set; }
 
         [Outlet]
-        private NSComboBox riskCategoryPlaceholder { set { } }
+        private NSComboBox riskCategoryPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView riskCategoryStatus { set { } }
+        private NSDMImageView riskCategoryStatus { get; set; }
 
         [Outlet]
-        private NSSearchField searchRelease { set { } }
+        private NSSearchField searchRelease { get; set; }
 
         [Outlet]
-        private NSPopUpButton shootCountry { set { } }
+        private NSPopUpButton shootCountry { get; set; }
 
         [Outlet]
-        private NSComboBox shootCountryPlaceholder { set { } }
+        private NSComboBox shootCountryPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView shootCountryStatus { set { } }
+        private NSDMImageView shootCountryStatus { get; set; }
 
         [Outlet]
-        private NSComboBox shootDate { set { } }
+        private NSComboBox shootDate { get; set; }
 
         [Outlet]
-        private NSDMImageView shootDateStatus { set { } }
+        private NSDMImageView shootDateStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton shotSpeed { set { } }
+        private NSPopUpButton shotSpeed { get; set; }
 
         [Outlet]
-        private NSComboBox shotSpeedPlaceholder { set { } }
+        private NSComboBox shotSpeedPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView shotSpeedStatus { set { } }
+        private NSDMImageView shotSpeedStatus { get; set; }
 
         [Outlet]
-        private NSButton showAllReleases { set { } }
+        private NSButton showAllReleases { get; set; }
 
         [Outlet]
-        private NSPopUpButton siteDestination { set { } }
+        private NSPopUpButton siteDestination { get; set; }
 
         [Outlet]
-        private NSComboBox siteDestinationPlaceholder { set { } }
+        private NSComboBox siteDestinationPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView siteDestinationStatus { set { } }
+        private NSDMImageView siteDestinationStatus { get; set; }
 
         [Outlet]
-        private NSPopUpButton source { set { } }
+        private NSPopUpButton source { get; set; }
 
         [Outlet]
-        private NSComboBox sourcePlaceholder { set { } }
+        private NSComboBox sourcePlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView sourceStatus { set { } }
+        private NSDMImageView sourceStatus { get; set; }
 
         [Outlet]
-        private NSSegmentedControl status { set { } }
+        private NSSegmentedControl status { get; set; }
 
         [Outlet]
-        private NSButton suggestionPrefs { set { } }
+        private NSButton suggestionPrefs { get; set; }
 
         [Outlet]
-        private NSTabView tabPanel { set { } }
+        private NSTabView tabPanel { get; set; }
 
         [Outlet]
-        private NSDMScrollView tagPanel { set { } }
+        private NSDMScrollView tagPanel { get; set; }
 
         [Outlet]
-        private NSDMScrollView termPanel { set { } }
+        private NSDMScrollView termPanel { get; set; }
 
         [Outlet]
-        private NSDMImageView termsStatus { set { } }
+        private NSDMImageView termsStatus { get; set; }
 
         [Outlet]
-        private NSImageView thumbnail { set { } }
+        private NSImageView thumbnail { get; set; }
 
         [Outlet]
-        private NSSlider thumbnailSlider { set { } }
+        private NSSlider thumbnailSlider { get; set; }
 
         [Outlet]
-        private NSTextField thumbnailTimecode { set { } }
+        private NSTextField thumbnailTimecode { get; set; }
 
         [Outlet]
-        private NSScrollView thumbScrollPanel { set { } }
+        private NSScrollView thumbScrollPanel { get; set; }
 
         [Outlet]
-        private NSTabView thumbSelector { set { } }
+        private NSTabView thumbSelector { get; set; }
 
         /// <summary>
         /// ImageKit browser view used for the wrapped thumbnail layout; the scroll panel above
         /// holds the other layout, and thumbSelector chooses between the two.
         /// </summary>
         [Outlet]
-        private IKImageBrowserView thumbWrapPanel { set { } }
+        private IKImageBrowserView thumbWrapPanel { get; set; }
 
         [Outlet]
-        private NSComboBox title { set { } }
+        private NSComboBox title { get; set; }
 
         [Outlet]
-        private NSDMImageView titleStatus { set { } }
+        private NSDMImageView titleStatus { get; set; }
 
         [Outlet]
-        private NSSegmentedControl type { set { } }
+        private NSSegmentedControl type { get; set; }
 
         [Outlet]
-        private NSSegmentedControl viewSelector { set { } }
+        private NSSegmentedControl viewSelector { get; set; }
 
         [Outlet]
-        private NSPopUpButton visualColor { set { } }
+        private NSPopUpButton visualColor { get; set; }
 
         [Outlet]
-        private NSComboBox visualColorPlaceholder { set { } }
+        private NSComboBox visualColorPlaceholder { get; set; }
 
         [Outlet]
-        private NSDMImageView visualColorStatus { set { } }
+        private NSDMImageView visualColorStatus { get; set; }
 
         /// <summary>
         /// Two WebKit WebViews hold HTML info and stats panels.
         /// </summary>
         [Outlet]
-        private WebView webViewInfo { set { } }
+        private WebView webViewInfo { get; set; }
 
         [Outlet]
-        private WebView webViewStats { set { } }
+        private WebView webViewStats { get; set; }
         #endregion
     }
 }

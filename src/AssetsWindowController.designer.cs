@@ -51,424 +51,424 @@ namespace EldaTro
         }
 
         [Outlet]
-        private AppKit.NSTextField _alternateID { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _alternateID { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _briefOrEventID { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _briefOrEventID { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _city { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _city { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _collection { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _collection { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _copyright { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _copyright { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _creditLine { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _creditLine { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _description { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _description { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _descriptionInfo { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _descriptionInfo { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _editorialUseOnly { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _editorialUseOnly { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _exclusiveToGetty { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _exclusiveToGetty { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _generalTab { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _generalTab { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _iptcCategory { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _iptcCategory { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _keywords { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _keywords { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _keywordsTab { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _keywordsTab { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _noSelectHelpText { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _noSelectHelpText { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _parentSource { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _parentSource { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _preferredLicense { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _preferredLicense { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _providerName { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _providerName { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _providerTitle { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _providerTitle { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _provinceState { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _provinceState { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _pulledReason { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _pulledReason { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _rank { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _rank { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _readyForSale { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _readyForSale { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _releasesTab { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _releasesTab { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _riskCategory { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _riskCategory { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _selectedFileCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _selectedFileCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _shootCountry { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _shootCountry { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _shootDate { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _shootDate { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _shootDateReflect { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _shootDateReflect { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _shotSpeed { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _shotSpeed { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _siteDestination { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _siteDestination { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _source { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _source { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _tags { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _tags { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _terms { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _terms { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _title { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _title { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField _visualColor { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField _visualColor { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton addKeywords { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton addKeywords { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton addModelReleases { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton addModelReleases { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton addPropertyReleases { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton addPropertyReleases { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox alternateID { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox alternateID { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView alternateIDStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView alternateIDStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox briefOrEventID { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox briefOrEventID { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView briefOrEventIDStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView briefOrEventIDStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox city { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox city { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView cityStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView cityStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton close { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton close { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton collection { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton collection { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox collectionPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox collectionPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView collectionStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView collectionStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox copyright { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox copyright { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView copyrightStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView copyrightStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton creativeIllustrationCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton creativeIllustrationCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton creativeImageCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton creativeImageCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton creativeVideoCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton creativeVideoCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox creditLine { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox creditLine { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView creditLineStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView creditLineStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton deleteAllTags { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton deleteAllTags { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton deleteAllTerms { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton deleteAllTerms { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextView description { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextView description { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView descriptionStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView descriptionStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTabView editFormOrEmptySelector { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTabView editFormOrEmptySelector { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSplitView editKeywordSplitter { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSplitView editKeywordSplitter { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton editorialImageCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton editorialImageCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton editorialUseOnly { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton editorialUseOnly { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton editorialVideoCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton editorialVideoCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSplitView editSplitter { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSplitView editSplitter { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton exclusiveToGetty { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton exclusiveToGetty { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton hideReleases { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton hideReleases { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton iptcCategory { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton iptcCategory { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox iptcCategoryPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox iptcCategoryPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView iptcCategoryStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView iptcCategoryStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField keywordField { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField keywordField { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSplitView keywordInputSplitter { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSplitView keywordInputSplitter { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSegmentedControl keywordRefineType { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSegmentedControl keywordRefineType { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField lastAction { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField lastAction { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSplitView mainSplitter { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSplitView mainSplitter { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton notShownCount { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton notShownCount { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton parentSource { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton parentSource { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox parentSourcePlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox parentSourcePlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView parentSourceStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView parentSourceStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton preferredLicense { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton preferredLicense { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox preferredLicensePlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox preferredLicensePlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView preferredLicenseStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView preferredLicenseStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox providerName { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox providerName { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView providerNameStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView providerNameStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton providerTitle { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton providerTitle { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox providerTitlePlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox providerTitlePlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView providerTitleStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView providerTitleStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox provinceState { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox provinceState { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView provinceStateStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView provinceStateStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton pulledReason { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton pulledReason { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox pulledReasonPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox pulledReasonPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView pulledReasonStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView pulledReasonStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton rank { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton rank { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox rankPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox rankPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView rankStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView rankStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton readyForSale { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton readyForSale { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMButton redo { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMButton redo { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTableView releaseGrid { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTableView releaseGrid { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView releaseStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView releaseStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton riskCategory { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton riskCategory { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox riskCategoryPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox riskCategoryPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView riskCategoryStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView riskCategoryStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSearchField searchRelease { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSearchField searchRelease { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton selectNext { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton selectNext { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton selectPrevious { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton selectPrevious { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton shootCountry { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton shootCountry { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox shootCountryPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox shootCountryPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView shootCountryStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView shootCountryStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox shootDate { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox shootDate { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView shootDateStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView shootDateStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton shotSpeed { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton shotSpeed { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox shotSpeedPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox shotSpeedPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView shotSpeedStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView shotSpeedStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton showAllReleases { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton showAllReleases { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton showReleases { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton showReleases { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton siteDestination { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton siteDestination { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox siteDestinationPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox siteDestinationPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView siteDestinationStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView siteDestinationStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSlider sizeSlider { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSlider sizeSlider { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton source { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton source { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox sourcePlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox sourcePlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView sourceStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView sourceStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSButton suggestionPrefs { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSButton suggestionPrefs { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMScrollView tagPanel { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMScrollView tagPanel { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMScrollView termPanel { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMScrollView termPanel { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView termsStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView termsStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSImageView thumbnail { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSImageView thumbnail { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSSlider thumbnailSlider { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSSlider thumbnailSlider { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTextField thumbnailTimecode { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTextField thumbnailTimecode { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSScrollView thumbScrollPanel { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSScrollView thumbScrollPanel { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSTabView thumbSelector { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSTabView thumbSelector { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private ImageKit.IKImageBrowserView thumbWrapPanel { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private ImageKit.IKImageBrowserView thumbWrapPanel { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox title { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox title { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView titleStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView titleStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMButton undo { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMButton undo { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSBox undoPanel { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSBox undoPanel { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSPopUpButton visualColor { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSPopUpButton visualColor { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private AppKit.NSComboBox visualColorPlaceholder { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private AppKit.NSComboBox visualColorPlaceholder { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
         [Outlet]
-        private NSDMImageView visualColorStatus { [MethodImpl(MethodImplOptions.NoInlining)] set { }
+        private NSDMImageView visualColorStatus { get; [MethodImpl(MethodImplOptions.NoInlining)] set;
         }
     }
 }

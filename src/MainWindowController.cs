@@ -35,7 +35,50 @@ namespace EldaTro
 					(job == Macros.AddAssets ? importAction : uploadAction).StringValue = action ?? "";
 				});
 			}
+			undo.Activated += (s, e) => Undo(undo);
+			redo.Activated += (s, e) => Redo(redo);
+			UndoHandler.Default.StatusChanged += (change, undoCount, redoCount) => {
+				UpdateUndoPanel();
+				UpdateLastAction(change);
+			};
 			OnViewModelChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Undoes the last metadata edit, when there is one.
+		/// </summary>
+		[Export("undo:")]
+		public void Undo(NSObject sender) {
+			if (UndoHandler.Default.UndoIsPossible)
+				UndoHandler.Default.Undo();
+		}
+
+		/// <summary>
+		/// Redoes the last undone edit, when there is one.
+		/// </summary>
+		[Export("redo:")]
+		public void Redo(NSObject sender) {
+			if (UndoHandler.Default.RedoIsPossible)
+				UndoHandler.Default.Redo();
+		}
+
+		/// <summary>
+		/// Copy, paste and delete of the menu go to the section shown.
+		/// </summary>
+		[Export("copy:")]
+		public void Copy(NSObject sender) => NSApplication.SharedApplication.SendAction("copy:", SectionController, sender);
+
+		[Export("paste:")]
+		public void Paste(NSObject sender) => NSApplication.SharedApplication.SendAction("paste:", SectionController, sender);
+
+		[Export("delete:")]
+		public void Delete(NSObject sender) => NSApplication.SharedApplication.SendAction("delete:", SectionController, sender);
+
+		/// <summary>
+		/// The last action's line names the change just done, undone or redone.
+		/// </summary>
+		void UpdateLastAction(string change) {
+			lastAction.StringValue = change ?? "";
 		}
 
 		public void Activate() {
@@ -254,6 +297,12 @@ namespace EldaTro
 		}
 
 		void UpdateUndoPanel() {
+			UndoHandler handler = UndoHandler.Default;
+			undo.Enabled = handler.UndoIsPossible;
+			redo.Enabled = handler.RedoIsPossible;
+			undo.ToolTip = handler.TopUndoDescription ?? "";
+			redo.ToolTip = handler.TopRedoDescription ?? "";
+			undoPanel.Hidden = !handler.UndoIsPossible && !handler.RedoIsPossible;
 		}
 
 		/// <summary>

@@ -342,6 +342,13 @@ namespace EldaTro
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
 			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
+			menuUndo.Action = new Selector("undo:");
+			menuRedo.Action = new Selector("redo:");
+			menuCopy.Action = new Selector("copy:");
+			menuPaste.Action = new Selector("paste:");
+			menuDelete.Action = new Selector("delete:");
+			UndoHandler.Default.StatusChanged += UndoHandler_StatusChanged;
+			UndoHandler_StatusChanged("", 0, 0);
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
 			if (App.CUR.Options.ShowAccountSelectAtStartup)
@@ -398,7 +405,21 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         void UndoHandler_StatusChanged(string change, int undoCount, int redoCount)
         {
+			// The items name the edit they undo or redo, and are enabled while there is one.
+			menuUndo.Enabled = undoCount > 0;
+			menuRedo.Enabled = redoCount > 0;
+			menuUndo.ToolTip = UndoHandler.Default.TopUndoDescription ?? "";
+			menuRedo.ToolTip = UndoHandler.Default.TopRedoDescription ?? "";
         }
+
+		/// <summary>
+		/// Undo and redo at the end of the responder chain: the main window's edit history.
+		/// </summary>
+		[Export("undo:")]
+		public void Undo(NSObject sender) => MacPlatform.Default.MainWindowController?.Undo(sender);
+
+		[Export("redo:")]
+		public void Redo(NSObject sender) => MacPlatform.Default.MainWindowController?.Redo(sender);
 
     }
 

@@ -148,55 +148,137 @@ namespace EldaTro.Shared
 	    public static IEnumerable<GridCommand> ContextMenu
 	    {
 		    [MethodImpl(MethodImplOptions.NoInlining)]
-		    get;
+		    get => new[] {
+			    new GridCommand(AssetGridCommand.Edit, 3, true),
+			    new GridCommand(AssetGridCommand.ToggleEditMode, 3),
+			    new GridCommand(AssetGridCommand.Delete, 3, false, "\b"),
+			    new GridCommand(AssetGridCommand.Undelete, 3),
+			    new GridCommand(AssetGridCommand.ReImport, 3),
+			    new GridCommand(AssetGridCommand.QueueUpload, 3),
+			    new GridCommand(AssetGridCommand.Copy, 3, false, "c"),
+			    new GridCommand(AssetGridCommand.CopyKeywords, 3),
+			    new GridCommand(AssetGridCommand.Paste, 3, true, "v"),
+			    new GridCommand(AssetGridCommand.Move, 3, true),
+			    new GridCommand(AssetGridCommand.GoToBatch, 3),
+			    new GridCommand(AssetGridCommand.ViewOnESPSite, 3),
+			    new GridCommand(AssetGridCommand.ViewOnWebsite, 3),
+			    new GridCommand(AssetGridCommand.ViewBrief, 3),
+			    new GridCommand(AssetGridCommand.Download, 3),
+			    new GridCommand(AssetGridCommand.GoogleSearch, 3),
+			    new GridCommand(AssetGridCommand.Export, 3, true),
+		    };
 	    }
+
+	    /// <summary>
+	    /// Raised by ToggleEditMode: the Assets section switches between its inline editor and
+	    /// its preview.
+	    /// </summary>
+	    public static event Action EditModeToggled;
+
+	    /// <summary>
+	    /// Raised by QueueUpload with the assets to upload; the upload pane takes them in.
+	    /// </summary>
+	    public static event Action<IList<Asset>> UploadQueued;
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void CommandExec(AssetGridCommand command, IList<Asset> assets, string param = "", IDataGridVM<Asset> dataGridVM = null)
 	    {
 		    switch (command)
 		    {
+			    case AssetGridCommand.Edit: ExecEdit(assets, dataGridVM); break;
+			    case AssetGridCommand.ToggleEditMode: ExecToggleEditMode(assets); break;
+			    case AssetGridCommand.Delete: ExecDelete(assets); break;
+			    case AssetGridCommand.Undelete: ExecUndelete(assets); break;
+			    case AssetGridCommand.ReImport: ExecReImport(assets); break;
+			    case AssetGridCommand.QueueUpload: UploadQueued?.Invoke(assets); break;
+			    case AssetGridCommand.Copy: ExecCopy(assets, dataGridVM); break;
+			    case AssetGridCommand.CopyKeywords: ExecCopyKeywords(assets); break;
+			    case AssetGridCommand.Paste: ExecPaste(assets); break;
+			    case AssetGridCommand.Move: ExecMove(assets); break;
+			    case AssetGridCommand.GoToBatch: ExecGoToBatch(assets, param); break;
+			    case AssetGridCommand.ViewOnESPSite: ExecViewOnESPSite(assets); break;
+			    case AssetGridCommand.ViewOnWebsite: ExecViewOnWebsite(assets); break;
+			    case AssetGridCommand.ViewBrief: ExecViewBrief(assets); break;
+			    case AssetGridCommand.Download: ExecDownload(assets); break;
+			    case AssetGridCommand.GoogleSearch: ExecGoogleSearch(assets); break;
+			    case AssetGridCommand.Export: ExecExport(assets); break;
 		    }
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecEdit(IList<Asset> assets, IDataGridVM<Asset> datagridVM = null)
 	    {
+		    if (assets.Count == 0)
+			    return;
+		    Env.Platform.InvokeOnMainThread(() => Env.Platform.DoAssets(datagridVM, assets));
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecToggleEditMode(IList<Asset> assets)
 	    {
+		    EditModeToggled?.Invoke();
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecDelete(IList<Asset> assets)
 	    {
+		    SetDeleted(assets, true);
+	    }
+
+	    /// <summary>
+	    /// Marks the assets deleted or not, each change saved and shown.
+	    /// </summary>
+	    static void SetDeleted(IList<Asset> assets, bool deleted)
+	    {
+		    foreach (Asset asset in assets.Where(a => a.IsDeleted != deleted)) {
+			    asset.IsDeleted = deleted;
+			    asset.UpdatedAt = DateTime.Now;
+			    App.CUR.Assets.NotifyItemChanged(asset, true);
+		    }
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecUndelete(IList<Asset> assets)
 	    {
+		    SetDeleted(assets, false);
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecReImport(IList<Asset> assets)
 	    {
+		    foreach (Asset asset in assets)
+			    Env.Platform.DoReImport(asset);
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecCopyKeywords(IList<Asset> assets)
 	    {
+		    // One asset's keywords to a line, comma-separated.
+		    Env.Platform.StoreToClipboard(string.Join("\r\n", assets.Select(a => a.Keywordset)));
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecCopy(IList<Asset> assets, IDataGridVM<Asset> dataGridVM = null)
 	    {
+		    if (assets.Count == 0)
+			    return;
+		    // The first asset is the source of a later paste; the rows go on the pasteboard.
+		    Env.Clipboard_Asset = assets[0];
+		    var sb = new System.Text.StringBuilder();
+		    foreach (Asset asset in assets)
+			    sb.Append($"{System.IO.Path.GetFileName(asset.FileOrigPath)};{asset.Title};{asset.Description};{asset.Keywordset}\r\n");
+		    Env.Platform.StoreToClipboard(sb.ToString());
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecPaste(IList<Asset> assets)
 	    {
+		    // Pastes the copied asset's fields on the others; nothing copied, nothing to paste.
+		    Asset source = Env.Clipboard_Asset;
+		    List<Asset> targets = assets.Where(a => a != source && AssetDigest.IsEditable(a)).ToList();
+		    if (source == null || targets.Count == 0)
+			    return;
+		    Env.Platform.InvokeOnMainThread(() => Env.Platform.DoPaste(source, targets));
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

@@ -10,6 +10,10 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(bool value)
 		{
+			if (value)
+				TrueCount++;
+			else
+				FalseCount++;
 		}
 
 		/// <summary>

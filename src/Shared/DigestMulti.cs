@@ -62,11 +62,16 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Add(T value)
 		{
+			Dict ??= new Dictionary<T, int>();
+			Dict[value] = Dict.TryGetValue(value, out int count) ? count + 1 : 1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddZero(T value)
 		{
+			Dict ??= new Dictionary<T, int>();
+			if (!Dict.ContainsKey(value))
+				Dict[value] = 0;
 		}
 	}
 }

@@ -22,6 +22,18 @@ namespace EldaTro.Shared
 
 		#region Accessors
 
+		/// <summary>
+		/// The program's history of metadata edits.
+		/// </summary>
+		public static UndoHandler Default { get; } = NewHandler();
+
+		static UndoHandler NewHandler()
+		{
+			var handler = new UndoHandler();
+			handler.Clear();
+			return handler;
+		}
+
 		public bool UndoIsPossible { get { return UndoStack.Any(); } }
 		public bool RedoIsPossible { get { return RedoStack.Any(); } }
 		public string TopUndoDescription { get { return UndoStack.Any() ? UndoStack.Peek().Description : null; } }

@@ -341,6 +341,7 @@ namespace AppKit
         public string ToolTip { get; set; }
         public Selector Action { get; set; }
         public NSObject Target { get; set; }
+        public bool Enabled { get; set; } = true;
         public event EventHandler Activated;
 
         /// <summary>What choosing the item does: raises Activated and sends Action to Target.</summary>
