@@ -9,12 +9,79 @@ namespace EldaTro
     [Register ("AssetsWindowController")]
     public class AssetsWindowController : AppKit.NSWindowController
     {
+        AssetEditPane EditPane;
+        int Current;
+
+        /// <summary>
+        /// The grid the window was opened from, and the assets it edits one at a time (all at once
+        /// when the window is opened on one asset).
+        /// </summary>
+        public EldaTro.Shared.IDataGridVM<EldaTro.Shared.Asset> DataGridVM;
+        public System.Collections.Generic.IList<EldaTro.Shared.Asset> Assets;
+
+        /// <summary>
+        /// The window's editor.
+        /// </summary>
+        public AssetEditPane Editor => EditPane;
+
+        /// <summary>
+        /// The asset shown, when the window steps through several.
+        /// </summary>
+        public EldaTro.Shared.Asset CurrentAsset => Assets.Count > 0 ? Assets[Current] : null;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void ShowWindow(NSObject sender) {
+            base.ShowWindow(sender);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WindowDidLoad() {
+            base.WindowDidLoad();
+            EditPane = new AssetEditPane {
+                title = title, description = description, city = city, provinceState = provinceState, copyright = copyright,
+                creditLine = creditLine, briefOrEventID = briefOrEventID, shootDate = shootDate, shootCountry = shootCountry,
+                keywordField = keywordField, thumbnailTimecode = thumbnailTimecode, deleteAllTags = deleteAllTags,
+                titleStatus = titleStatus, descriptionStatus = descriptionStatus, shootDateStatus = shootDateStatus,
+                shootCountryStatus = shootCountryStatus, briefOrEventIDStatus = briefOrEventIDStatus, termsStatus = termsStatus,
+                editFormOrEmptySelector = editFormOrEmptySelector,
+            };
+            EditPane.Load();
+            selectNext.Activated += (s, e) => Step(1);
+            selectPrevious.Activated += (s, e) => Step(-1);
+            close.Activated += (s, e) => Window.Close();
+            undo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Undo(undo);
+            redo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Redo(redo);
+            sizeSlider.Activated += (s, e) => EldaTro.Shared.App.CUR.Options.SplitterDistance_AssetsWindowThumb = (int)sizeSlider.DoubleValue;
+            EldaTro.Shared.UndoHandler.Default.StatusChanged += UndoHandler_StatusChanged;
+            UndoHandler_StatusChanged("", 0, 0);
+            Show();
+        }
+
+        /// <summary>
+        /// Shows the next (1) or previous (-1) asset of the window's list.
+        /// </summary>
+        public void Step(int direction) {
+            if (Assets.Count < 2)
+                return;
+            Current = Math.Clamp(Current + direction, 0, Assets.Count - 1);
+            Show();
+        }
+
+        /// <summary>
+        /// Edits the current asset, or all of them when the window steps through none.
+        /// </summary>
+        void Show() {
+            EditPane.ModelToView(Assets.Count > 1 ? new[] { CurrentAsset } : Assets);
+            selectNext.Enabled = Current < Assets.Count - 1;
+            selectPrevious.Enabled = Current > 0;
+        }
+
+        void UndoHandler_StatusChanged(string change, int undoCount, int redoCount) {
+            undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
+            redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
+            lastAction.StringValue = change ?? "";
+            if (EditPane.Digest != null)
+                Show();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -36,6 +103,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         [Export("copy:")]
         public void copy(Foundation.NSObject sender) {
+            EldaTro.Shared.AssetGrid.CommandExec(EldaTro.Shared.AssetGridCommand.Copy, new[] { CurrentAsset });
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

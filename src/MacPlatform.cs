@@ -1021,7 +1021,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoPaste(Asset sourceAsset, IList<Asset> targetAssets)
         {
+            PasteFormController = new PasteFormController { SourceFile = sourceAsset, TargetFiles = targetAssets };
+            PasteFormController.ShowWindow(PasteFormController);
         }
+
+        /// <summary>
+        /// The paste form's controller, once DoPaste made it.
+        /// </summary>
+        public PasteFormController PasteFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoMove(IList<Asset> assets)
@@ -1043,7 +1050,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAssets(IDataGridVM<Asset> dataGridVM, IList<Asset> assets)
         {
+            AssetsWindowController = new AssetsWindowController { DataGridVM = dataGridVM, Assets = assets };
+            AssetsWindowController.ShowWindow(AssetsWindowController);
         }
+
+        /// <summary>
+        /// The Assets window's controller, once DoAssets made it.
+        /// </summary>
+        public AssetsWindowController AssetsWindowController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoRelease(Release release, bool noCopy = false)

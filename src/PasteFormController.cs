@@ -19,12 +19,22 @@ namespace EldaTro
 	{
 		public Asset SourceFile { 
  			set {
+				sourceFile = value;
 			}
 		}
 		public IList<Asset> TargetFiles  { 
  			set {
+				targetFiles = value;
 			}
 		}
+
+		Asset sourceFile;
+		IList<Asset> targetFiles;
+
+		/// <summary>
+		/// The form's view model, once the window loaded.
+		/// </summary>
+		public PasteFormVM VM { get; private set; }
 
 		/// <summary>
 		/// The JIT never inlines this method, so it always keeps its own stack frame.
@@ -32,6 +42,7 @@ namespace EldaTro
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void ShowWindow (NSObject sender)
 		{
+			base.ShowWindow(sender);
 		}
 		
 		private void OnSelectionChanged(object s, EventArgs e)
@@ -40,6 +51,27 @@ namespace EldaTro
 		
 		public override void WindowDidLoad ()
 		{
+			base.WindowDidLoad();
+			VM = new PasteFormVM {
+				_copyFrom = new LabelVM(_copyFrom), _copyTo = new LabelVM(_copyTo), _whatToCopy = new BoxVM(_whatToCopy),
+				sourceImage = new ImageViewVM(sourceImage), targetImage = new ImageViewVM(targetImage),
+				sourceID = new LabelVM(sourceID), targetID = new LabelVM(targetID),
+				sourceTitle = new LabelVM(sourceTitle), targetTitle = new LabelVM(targetTitle),
+				pasteTitle = new CheckBoxVM(pasteTitle), pasteDescription = new CheckBoxVM(pasteDescription),
+				pasteKeywords = new CheckBoxVM(pasteKeywords), pasteReleases = new CheckBoxVM(pasteReleases),
+				pasteShootCountry = new CheckBoxVM(pasteCountry), pasteShootDate = new CheckBoxVM(pasteShootDate),
+				pasteEventID = new CheckBoxVM(pasteBriefOrEventID), pasteColor = new CheckBoxVM(pasteColor),
+				pasteCopyright = new CheckBoxVM(pasteCopyright), pasteProvinceState = new CheckBoxVM(pasteProvinceState),
+				pasteCity = new CheckBoxVM(pasteCity), pasteCategory = new CheckBoxVM(pasteCategory),
+				pasteShotSpeed = new CheckBoxVM(pasteShotSpeed), clearDescription = new CheckBoxVM(clearDescription),
+				clearKeywords = new CheckBoxVM(clearKeywords), clearReleases = new CheckBoxVM(clearReleases),
+				progress = new ProgressBarVM(progress), ok = new ButtonVM(ok), cancel = new ButtonVM(cancel),
+			};
+			VM.Load();
+			VM.Localize();
+			VM.ModelToView(sourceFile, targetFiles);
+			VM.Done += PasteSelectedFields;
+			cancel.Activated += (s, e) => Window.Close();
 		}
 
 		/// <summary>
@@ -138,6 +170,10 @@ namespace EldaTro
 		/// </summary>
 		async void PasteSelectedFields()
 		{
+			int flags = VM.Flags;
+			App.CUR.Options.PasteFlags = flags;
+			UndoHandler.Default.PushAndDo(VM.PasteEntry(flags));
+			Window.Close();
 		}
 	}
 }

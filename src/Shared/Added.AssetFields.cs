@@ -51,6 +51,8 @@ namespace EldaTro.Shared
 				{ FieldDef.iptc_category, Field(a => a.IptcCategory, (a, v) => a.IptcCategory = (int)v) },
 				{ FieldDef.collection_code, Field(a => a.CollectionCode, (a, v) => a.CollectionCode = (string)v) },
 				{ FieldDef.poster_timecode, Field(a => a.PosterFrame, (a, v) => a.PosterFrame = (TimeSpan?)v) },
+				{ FieldDef.visual_color, Field(a => a.VisualColor, (a, v) => a.VisualColor = (int)v) },
+				{ FieldDef.shot_speed, Field(a => a.ShotSpeed, (a, v) => a.ShotSpeed = (int)v) },
 				{ FieldDef.keywords, Field(a => a.Keywords, null) },
 				{ FieldDef.releases, Field(a => a.ReleaseRefs, null) },
 			};

@@ -35,6 +35,10 @@ namespace EldaTro.Shared
 		public int IptcCategory { get => _this.IptcCategory; set => _this.IptcCategory = value; }
 		/// <summary>The collection code.</summary>
 		public string CollectionCode { get => _this.CollectionCode; set => _this.CollectionCode = value; }
+		/// <summary>The visual colour code.</summary>
+		public int VisualColor { get => _this.VisualColor; set => _this.VisualColor = value; }
+		/// <summary>The video's shot speed code.</summary>
+		public int ShotSpeed { get => _this.ShotSpeed; set => _this.ShotSpeed = value; }
 		/// <summary>When the metadata was last changed; null when never.</summary>
 		public DateTime? UpdatedAt { get => _this.UpdatedAt; set => _this.UpdatedAt = value; }
 		/// <summary>The asset's type.</summary>

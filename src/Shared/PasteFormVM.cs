@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace EldaTro.Shared
 {
@@ -88,6 +89,64 @@ namespace EldaTro.Shared
 		{
 			SourceAsset = sourceAsset;
 			TargetAssets = targetAssets;
+			sourceID.Text = System.IO.Path.GetFileName(sourceAsset.FileOrigPath ?? "");
+			sourceTitle.Text = sourceAsset.Title ?? "";
+			targetID.Text = targetAssets.Count == 1 ? System.IO.Path.GetFileName(targetAssets[0].FileOrigPath ?? "") : targetAssets.Count.ToString();
+			targetTitle.Text = targetAssets.Count == 1 ? targetAssets[0].Title ?? "" : "";
+			// The boxes start as the last paste left them.
+			foreach (var (box, flag) in FlagBoxes)
+				box.Checked = (App.CUR.Options.PasteFlags & flag) != 0;
+			SetClearEnableStates();
+		}
+
+		/// <summary>
+		/// Each box with its Options.PasteFlag_ bit.
+		/// </summary>
+		protected (ICheckBoxVM, int)[] FlagBoxes => new[] {
+			(pasteTitle, Options.PasteFlag_Title), (pasteDescription, Options.PasteFlag_Description), (pasteKeywords, Options.PasteFlag_Keywords),
+			(pasteReleases, Options.PasteFlag_Releases), (pasteShootCountry, Options.PasteFlag_ShootCountry), (pasteShootDate, Options.PasteFlag_ShootDate),
+			(pasteEventID, Options.PasteFlag_EventID), (pasteColor, Options.PasteFlag_Color), (pasteCopyright, Options.PasteFlag_Copyright),
+			(pasteProvinceState, Options.PasteFlag_ProvinceState), (pasteCity, Options.PasteFlag_City), (pasteCategory, Options.PasteFlag_Category),
+			(pasteShotSpeed, Options.PasteFlag_ShotSpeed), (clearDescription, Options.PasteFlag_ClearDescription),
+			(clearKeywords, Options.PasteFlag_ClearKeywords), (clearReleases, Options.PasteFlag_ClearReleases),
+		};
+
+		/// <summary>
+		/// The fields chosen, as Options.PasteFlag_ bits; a clear box counts only while enabled.
+		/// </summary>
+		public int Flags => FlagBoxes.Where(b => b.Item1.Checked).Select(b => b.Item2)
+			.Where(f => !(f == Options.PasteFlag_ClearDescription && pasteDescription.Checked)
+				&& !(f == Options.PasteFlag_ClearKeywords && pasteKeywords.Checked)
+				&& !(f == Options.PasteFlag_ClearReleases && pasteReleases.Checked))
+			.Aggregate(0, (all, f) => all | f);
+
+		/// <summary>
+		/// The undo entry that pastes the chosen fields of the source on the targets: each chosen
+		/// field replaces the targets' value; a chosen clear box empties the field first.
+		/// </summary>
+		public UndoEntry PasteEntry(int flags)
+		{
+			Asset s = SourceAsset;
+			IList<Asset> t = TargetAssets;
+			bool has(int flag) => (flags & flag) != 0;
+			var entries = new List<UndoEntry>();
+			if (has(Options.PasteFlag_Title)) entries.Add(new UndoAssetGenericField<string>(t, s.Title, FieldDef.headline));
+			if (has(Options.PasteFlag_Description)) entries.Add(new UndoAssetDescription(t, s.Description, true));
+			else if (has(Options.PasteFlag_ClearDescription)) entries.Add(new UndoAssetDescription(t, "", true));
+			if (has(Options.PasteFlag_Keywords)) entries.Add(new UndoAssetTagTerms(t, s.KeywordList, null, s.TermIDs, null, true));
+			else if (has(Options.PasteFlag_ClearKeywords)) entries.Add(new UndoAssetTagTerms(t, null, null, null, null, true));
+			if (has(Options.PasteFlag_Releases)) entries.Add(new UndoAssetReleases(t, s.ReleaseIDs, true, true));
+			else if (has(Options.PasteFlag_ClearReleases)) entries.Add(new UndoAssetReleases(t, new Guid[0], true, true));
+			if (has(Options.PasteFlag_ShootCountry)) entries.Add(new UndoAssetShootCountry(t, s.ShootCountry));
+			if (has(Options.PasteFlag_ShootDate)) entries.Add(new UndoAssetGenericField<DateTime?>(t, s.ShootDate, FieldDef.camera_shot_date));
+			if (has(Options.PasteFlag_EventID)) entries.Add(new UndoAssetGenericField<string>(t, s.EventID, FieldDef.event_id));
+			if (has(Options.PasteFlag_Color)) entries.Add(new UndoAssetGenericField<int>(t, s.VisualColor, FieldDef.visual_color));
+			if (has(Options.PasteFlag_Copyright)) entries.Add(new UndoAssetGenericField<string>(t, s.Copyright, FieldDef.copyright));
+			if (has(Options.PasteFlag_ProvinceState)) entries.Add(new UndoAssetGenericField<string>(t, s.ProvinceState, FieldDef.province_state));
+			if (has(Options.PasteFlag_City)) entries.Add(new UndoAssetGenericField<string>(t, s.City, FieldDef.city));
+			if (has(Options.PasteFlag_Category)) entries.Add(new UndoAssetGenericField<int>(t, s.IptcCategory, FieldDef.iptc_category));
+			if (has(Options.PasteFlag_ShotSpeed)) entries.Add(new UndoAssetGenericField<int>(t, s.ShotSpeed, FieldDef.shot_speed));
+			return new UndoAsset(entries);
 		}
 		//--------------------------------------------------------------------------------------------------
 		protected void SetClearEnableStates()

@@ -347,6 +347,7 @@ namespace AppKit
         /// <summary>What choosing the item does: raises Activated and sends Action to Target.</summary>
         public void PerformClick()
         {
+            if (!Enabled) return;
             Activated?.Invoke(this, EventArgs.Empty);
             if (Action != null) NSApplication.SharedApplication.SendAction(Action, Target, this);
         }
