@@ -22,6 +22,11 @@ namespace EldaTro.Shared
         /// </summary>
         protected override T GetValue(Asset record) { return (T)Asset.Fields[FieldDef].Get(record); }
 
+        /// <summary>
+        /// Only a change of the same field joins this entry.
+        /// </summary>
+        public override bool IsEqual(UndoEntry entry) => base.IsEqual(entry) && ((UndoAssetGenericField<T>)entry).FieldDef == FieldDef;
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public UndoAssetGenericField(IEnumerable<Asset> records, T value, FieldDef fieldDef) { FieldDef = fieldDef; Init(records, value); }
     }
