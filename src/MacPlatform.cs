@@ -959,6 +959,32 @@ namespace EldaTro
         }
 
         /// <summary>
+        /// Runs a modal alert with the title, the message and the buttons (none: an OK button of
+        /// the system's) and returns the index of the button pressed.
+        /// </summary>
+        public int AskDialog(string title, string message, string[] buttons)
+        {
+            int chosen = -1;
+            Action ask = () =>
+            {
+                var alert = new NSAlert { MessageText = title ?? "", InformativeText = message ?? "" };
+                foreach (string button in buttons)
+                    alert.AddButton(button);
+                chosen = (int)alert.RunModal() - (int)NSAlertButtonReturn.First;
+            };
+            if (NSThread.IsMain)
+                ask();
+            else
+                NSApplication.SharedApplication.InvokeOnMainThread(ask);
+            return buttons.Length == 0 ? -1 : chosen;
+        }
+
+        /// <summary>
+        /// The section the main window shows; None before it is made.
+        /// </summary>
+        public UISection CurrentSection => MainWindowController?.CurrentSection ?? UISection.None;
+
+        /// <summary>
         /// The path is built with string.Format, so literal braces in a path must be written as {{
         /// and }} or formatting throws. The file is revealed and selected in Finder, not opened.
         /// </summary>
@@ -1064,7 +1090,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoPaste(Asset sourceAsset, IList<Asset> targetAssets)
         {
+            PasteFormController = new PasteFormController { SourceFile = sourceAsset, TargetFiles = targetAssets };
+            PasteFormController.ShowWindow(PasteFormController);
         }
+
+        /// <summary>
+        /// The paste form's controller, once DoPaste made it.
+        /// </summary>
+        public PasteFormController PasteFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoMove(IList<Asset> assets)
@@ -1086,7 +1119,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAssets(IDataGridVM<Asset> dataGridVM, IList<Asset> assets)
         {
+            AssetsWindowController = new AssetsWindowController { DataGridVM = dataGridVM, Assets = assets };
+            AssetsWindowController.ShowWindow(AssetsWindowController);
         }
+
+        /// <summary>
+        /// The Assets window's controller, once DoAssets made it.
+        /// </summary>
+        public AssetsWindowController AssetsWindowController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoRelease(Release release, bool noCopy = false)

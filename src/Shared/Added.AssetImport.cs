@@ -23,10 +23,6 @@ namespace EldaTro.Shared
 		public string VideoCodec => _this.VideoCodec;
 		public double VideoFramerate => _this.VideoFramerate;
 
-		/// <summary>
-		/// When the file was last read again, or null.
-		/// </summary>
-		public DateTime? UpdatedAt => _this.UpdatedAt;
 
 		/// <summary>
 		/// The kind of image file the catalogue keeps for the asset: its copy and thumbnails.

@@ -154,6 +154,8 @@ namespace EldaTro.Shared
 				if (firstRun)
 					root.Persist();
 			}
+			// Undo steps belong to the catalogue they changed.
+			UndoHandler.Default.Clear();
 		}
 
 		/// <summary>

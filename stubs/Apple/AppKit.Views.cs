@@ -362,11 +362,13 @@ namespace AppKit
         public string ToolTip { get; set; }
         public Selector Action { get; set; }
         public NSObject Target { get; set; }
+        public bool Enabled { get; set; } = true;
         public event EventHandler Activated;
 
         /// <summary>What choosing the item does: raises Activated and sends Action to Target.</summary>
         public void PerformClick()
         {
+            if (!Enabled) return;
             Activated?.Invoke(this, EventArgs.Empty);
             if (Action != null) NSApplication.SharedApplication.SendAction(Action, Target, this);
         }
