@@ -217,6 +217,45 @@ namespace EldaTro.Tests
 			finally { Assert.True(program.Quit()); }
 		}
 
+		[Fact]
+		public void ANewerRuntimeItemInTheMakersIndexIsDownloadedAndActive()
+		{
+			string served = Path.Combine(Path.GetTempPath(), "eldatro-runtime-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(Path.Combine(served, "runtime"));
+			string key = "ffmpeg" + (Environment.Is64BitProcess ? "64" : "32");
+			File.WriteAllText(Path.Combine(served, "runtime", "index.json"), "{\"items\":{\"" + key + "\":{\"version\":4}}}");
+			using (var zip = new ZipOutputStream(File.Create(Path.Combine(served, "runtime", key + ".4.zip"))))
+			{
+				zip.PutNextEntry(new ZipEntry(key + ".4"));
+				byte[] bytes = System.Text.Encoding.UTF8.GetBytes("#!/bin/sh\n");
+				zip.Write(bytes, 0, bytes.Length);
+			}
+			string address = "http://127.0.0.1:" + ProgramRunner.FreePort() + "/";
+			Environment.SetEnvironmentVariable("ELDATRO_AZU_URL", address);
+			using var server = new DMServer.DMStandIn(address, served);
+			ProgramRunner.NewDataFolder();
+			Env.Init();
+			Directory.CreateDirectory(RuntimeItems.Folder);
+			File.WriteAllText(Path.Combine(RuntimeItems.Folder, key + ".3"), "");
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Options.RuntimeItems?[RuntimeExe.ffmpeg]?.ActiveVersion == 4));
+				var item = App.CUR.Options.RuntimeItems[RuntimeExe.ffmpeg];
+				Assert.True(item.IsActive);
+				Assert.Equal("#!/bin/sh\n", File.ReadAllText(item.FullActivePath));
+				// OnUnzipped lets the unpacked executable run; the older version goes.
+				Assert.True(File.GetUnixFileMode(item.FullActivePath).HasFlag(UnixFileMode.UserExecute));
+				Assert.True(ProgramRunner.WaitFor(() => !File.Exists(Path.Combine(RuntimeItems.Folder, key + ".3"))));
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("ELDATRO_AZU_URL", null);
+				Assert.True(program.Quit());
+			}
+		}
+
 		[Theory]
 		[InlineData("2.0.0", null, "1.9.9", false, true)]
 		[InlineData("1.10.0", null, "1.9.0", false, true)]
