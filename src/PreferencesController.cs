@@ -149,6 +149,10 @@ namespace EldaTro
 		[Outlet]
 		AppKit.NSButton importPortfolio { get; set; }
 		[Outlet]
+		AppKit.NSButton deleteV2Data { get; set; }
+		[Outlet]
+		AppKit.NSButton importV2DataNow { get; set; }
+		[Outlet]
 		AppKit.NSButton darkTheme { get; set; }
 		[Outlet]
 		AppKit.NSBox _suggestionTypes { get; set; }
@@ -344,6 +348,8 @@ namespace EldaTro
 			VM._portfolioImported = new BoxVM(_portfolioImported);
 			VM.portfolioImported = new BoxVM(portfolioImported);
 			VM.importPortfolio = new ButtonVM(importPortfolio);
+			VM.deleteV2Data = new ButtonVM(deleteV2Data);
+			VM.importV2DataNow = new ButtonVM(importV2DataNow);
 			VM.darkTheme = new CheckBoxVM(darkTheme);
 			VM.tabKeywords = new TabViewItemVM(tabView.TabViewItems[2]);
 			VM._suggestionTypes = new BoxVM(_suggestionTypes);

@@ -1,6 +1,7 @@
 namespace EldaTro.Shared
 {
 	using System.Collections.Generic;
+	using System.Linq;
 	using System.Net.Http.Json;
 	using System.Runtime.CompilerServices;
 	using System.Text.Json;
@@ -42,7 +43,8 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// Reads the legacy v2 term and tag sets, when they are there, and notes the import.
+		/// Reads the legacy v2 term and tag sets, when they are there, brings their terms (by
+		/// numeric ID) and tags (by text) into the catalogue and notes the import.
 		/// </summary>
 		public void Request()
 		{
@@ -58,6 +60,13 @@ namespace EldaTro.Shared
 				V2Tags = tags;
 				BeginDo(() =>
 				{
+					IPersistableCollection<Term> catalogueTerms = App.CUR.Terms;
+					foreach (V2Term v2Term in terms.OfType<V2Term>())
+						if (int.TryParse(v2Term.ID, out int id) && App.CUR.Terms[id] == null)
+							catalogueTerms.Add(new Term { ID = id, EnglishText = v2Term.Text });
+					IPersistableCollection<Tag> catalogueTags = App.CUR.Tags;
+					foreach (V2Tag v2Tag in tags.OfType<V2Tag>())
+						catalogueTags.Add(new Tag { Text = v2Tag.Text });
 					App.CUR.Admin.LastV2Import = App.CUR.NowUTC;
 					App.CUR.Admin.Persist();
 				});

@@ -89,6 +89,11 @@ namespace EldaTro.Shared
         public ILabelVM _portfolioImported;
         public ILabelVM portfolioImported;
         public IButtonVM importPortfolio;
+        /// <summary>
+        /// Advanced: delete the legacy (v2) data, or import it now.
+        /// </summary>
+        public IButtonVM deleteV2Data;
+        public IButtonVM importV2DataNow;
         public ICheckBoxVM darkTheme;
 
         public ILabelVM tabKeywords;
@@ -202,6 +207,8 @@ namespace EldaTro.Shared
             clearPreferences.Clicked += ClearPreferences_Clicked;
             clearLocalDbs.Clicked += ClearLocalDbs_Clicked;
             importPortfolio.Clicked += ImportPortfolio_Clicked;
+            deleteV2Data.Clicked += DeleteV2Data_Clicked;
+            importV2DataNow.Clicked += ImportV2DataNow_Clicked;
 
             // Init keywords tab
 
@@ -237,6 +244,8 @@ namespace EldaTro.Shared
             clearPreferences.Clicked -= ClearPreferences_Clicked;
             clearLocalDbs.Clicked -= ClearLocalDbs_Clicked;
             importPortfolio.Clicked -= ImportPortfolio_Clicked;
+            deleteV2Data.Clicked -= DeleteV2Data_Clicked;
+            importV2DataNow.Clicked -= ImportV2DataNow_Clicked;
 			updateCheckBeta.Changed -= UpdateCheckBeta_Changed;
 			installNow.Clicked -= InstallNow_Clicked;
 
@@ -549,8 +558,8 @@ namespace EldaTro.Shared
             }
         }
 
-        // The legacy (v2) data and the import of other programs' metadata have no entry point in
-        // this program yet, so these handlers do nothing.
+        // The legacy (v2) data is deleted or imported by Macros.ImportV2Data; the import of other
+        // programs' metadata has no entry point in this program yet, so its handler does nothing.
         private void DeleteV2Data_Clicked()
         {
             Macros.ImportV2Data.DeleteV2Data();

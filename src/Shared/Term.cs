@@ -738,6 +738,9 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     void IPersistableCollection<Term>.Add(Term term)
     {
+      // A term with an ID already there replaces it.
+      _Dict[term.ID] = term;
+      DiskDirty = true;
     }
 
     /// <summary>

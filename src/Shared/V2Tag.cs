@@ -61,6 +61,13 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnpersistData(BinaryReader reader,int persistID)
 		{
+			// The fields in their declared order: ID (16 bytes), language (an int), text, then the
+			// term references as a collection record.
+			ID=new Guid(reader.ReadBytes(16));
+			Language=(LanguageCode)reader.ReadInt32();
+			Text=reader.ReadString();
+			TermRefs=new V2TermRefs();
+			TermRefs.Unpersist(reader,persistID);
 		}
 
 		#endregion

@@ -38,6 +38,10 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void UnpersistData(BinaryReader reader,int persistID)
 		{
+			// The fields in their declared order: ID, type (an int) and text.
+			ID=reader.ReadString();
+			Type=(EnumType)reader.ReadInt32();
+			Text=reader.ReadString();
 		}
 
 		#endregion

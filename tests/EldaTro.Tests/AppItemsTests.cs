@@ -163,14 +163,19 @@ namespace EldaTro.Tests
 			finally { Assert.True(program.Quit()); }
 		}
 
-		[Fact]
-		public void APreferenceSavedWithOkIsReadBackAfterARestart()
+		[Theory]
+		[InlineData(null, true, true)]
+		[InlineData("clearPreferences", false, true)]
+		[InlineData("clearLocalDbs", true, false)]
+		public void PreferencesSavedWithOkAndABatchAreReadBackAfterARestartUnlessClearedThenQuit(string clear, bool settingsKept, bool batchKept)
 		{
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
 			Assert.True(program.Printed("window shown: MainWindow"));
+			var batch = new Batch { ID = Guid.NewGuid(), Name = "Alps" };
 			try
 			{
+				program.OnMainThread(() => App.CUR.Batches.Add(batch));
 				program.OnMainThread(() => MacPlatform.Default.DoPreferences(PreferencesTab.General));
 				var prefs = MacPlatform.Default.PreferencesController;
 				program.OnMainThread(() =>
@@ -184,6 +189,13 @@ namespace EldaTro.Tests
 					}
 				});
 				Click(program, prefs, "ok");
+				if (clear != null)
+				{
+					// Clearing asks (the stand-in answers OK), clears, tells and quits.
+					program.OnMainThread(() => MacPlatform.Default.DoPreferences(PreferencesTab.Advanced));
+					Click(program, MacPlatform.Default.PreferencesController, clear);
+					Assert.True(program.Thread.Join(TimeSpan.FromSeconds(20)));
+				}
 			}
 			finally { Assert.True(program.Quit()); }
 
@@ -191,8 +203,60 @@ namespace EldaTro.Tests
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"));
-				Assert.False(App.CUR.Options.SubmitAfterUpload);
-				Assert.True(App.CUR.Options.CheckForBetaDownloads);
+				Assert.Equal(!settingsKept, App.CUR.Options.SubmitAfterUpload);
+				Assert.Equal(settingsKept, App.CUR.Options.CheckForBetaDownloads);
+				Assert.Equal(batchKept, App.CUR.Batches.Any(b => b.ID == batch.ID));
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
+		public void AdvancedOpensTheDataFolderAndImportsAndDeletesV2Data()
+		{
+			ProgramRunner.NewDataFolder();
+			Env.Init();
+			Directory.CreateDirectory(V2PersistableRootObject.DataFilesPath);
+			string termsPath = Path.Combine(V2PersistableRootObject.DataFilesPath, "V2Terms.dat");
+			string tagsPath = Path.Combine(V2PersistableRootObject.DataFilesPath, "V2Tags.dat");
+			// v2 files: the PersistID, then the collection's count and records.
+			using (var writer = new BinaryWriter(File.Create(termsPath)))
+			{
+				writer.Write(Defs.ObjID_Terms);
+				writer.Write(2);
+				foreach (var (id, text) in new[] { ("777001", "mountain"), ("not-a-number", "lake") })
+				{
+					writer.Write(id);
+					writer.Write((int)V2Term.EnumType.CvTerm);
+					writer.Write(text);
+				}
+			}
+			using (var writer = new BinaryWriter(File.Create(tagsPath)))
+			{
+				writer.Write(Defs.ObjID_Tags);
+				writer.Write(1);
+				writer.Write(Guid.NewGuid().ToByteArray());
+				writer.Write((int)V2Tag.LanguageCode.EN_US);
+				writer.Write("alpine peak");
+				writer.Write(0);
+			}
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				program.OnMainThread(() => MacPlatform.Default.DoPreferences(PreferencesTab.Advanced));
+				var prefs = MacPlatform.Default.PreferencesController;
+				Click(program, prefs, "openLocalDbsDir");
+				Assert.Contains(App.CUR.DbsPath, NSWorkspace.RevealedFiles);
+
+				Click(program, prefs, "importV2DataNow");
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastV2Import != null));
+				Assert.Equal("mountain", App.CUR.Terms[777001]?.EnglishText);
+				Assert.Single(App.CUR.Terms);
+				Assert.NotNull(App.CUR.Tags["alpine peak"]);
+
+				Click(program, prefs, "deleteV2Data");
+				Assert.False(File.Exists(termsPath) || File.Exists(tagsPath));
+				Assert.Null(App.CUR.Admin.LastV2Import);
 			}
 			finally { Assert.True(program.Quit()); }
 		}
