@@ -345,6 +345,18 @@ namespace EldaTro
             });
         }
 
+        /// <summary>
+        /// Fills the grid with the items that pass its filter, sorted as the grid is.
+        /// </summary>
+        public void ReloadItems(IEnumerable<T> items)
+        {
+            BoundList = new List<T>();
+            foreach (T item in items)
+                AddToBoundList(item);
+            Sort(SortAscending, SortPropertyName);
+            Rebind();
+        }
+
         protected void AddToBoundList(T item)
         {
             if (PassesFilter(item))

@@ -1000,7 +1000,14 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoMove(IList<Asset> assets)
         {
+            MoveFormController = new MoveFormController { Assets = assets };
+            MoveFormController.ShowWindow(MoveFormController);
         }
+
+        /// <summary>
+        /// The move form's controller, once DoMove made it.
+        /// </summary>
+        public MoveFormController MoveFormController { get; private set; }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoBatch(Batch batch = null, Brief brief = null, MediaType mediaType = MediaType.Undefined)

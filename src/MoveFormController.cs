@@ -16,6 +16,11 @@ namespace EldaTro
 
         public IList<Asset> Assets { get; set; }
 
+        /// <summary>
+        /// The form's view model, once the window loaded.
+        /// </summary>
+        public MoveFormVM VM { get; private set; }
+
         [Outlet]
         private NSTextField _briefOrEventID { get; set; }
 
@@ -130,8 +135,42 @@ namespace EldaTro
             // call base
             base.WindowDidLoad();
 
-            // establish window
-            EldaTroWindow.RestoreWindow(Window, WindowInitialSize.Dialog);
+            // establish view models: the grid of target batches, and the new batch's fields checked
+            // as the batch form checks them
+            var typeChoice = new SegmentsSingleVM<object>(type);
+            foreach (BatchType batchType in new[] { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.CreaIlluOrEdiVid })
+                typeChoice.AddItem("", batchType);
+            VM = new MoveFormVM
+            {
+                batchGrid = batchGrid,
+                Assets = Assets ?? new List<Asset>(),
+                NewBatch = new BatchFormVM
+                {
+                    _type = new LabelVM(_type), _name = new LabelVM(_name), _fixedName = new LabelVM(new NSTextField()),
+                    _note = new LabelVM(_note), _noteOptional = new LabelVM(_noteOptional), _briefOrEventID = new LabelVM(_briefOrEventID),
+                    _briefOrEventIDOptional = new LabelVM(_briefOrEventIDOptional), _briefOrEventIDError = new LabelVM(_briefOrEventIDError),
+                    _briefLabel = new LabelVM(new NSTextField()), _briefLabelBox = new ViewVM(new NSTextField()), _eventType = new LabelVM(_eventType),
+                    typeStatus = new FieldStatusVM(typeStatus), nameStatus = new FieldStatusVM(nameStatus), eventIDStatus = new FieldStatusVM(eventIDStatus),
+                    type = new BatchTypeVM { type = typeChoice, selectedType = new LabelVM(selectedType), selectedRights = new LabelVM(selectedRights), exclusive = new ImageViewVM(exclusive) },
+                    name = new TextFieldVM(name), note = new TextViewVM(note), briefOrEventID = new TextFieldVM(briefOrEventID), eventType = new DropDownVM<object>(eventType),
+                },
+            };
+            VM.NewBatch.errors.Target = new LabelVM(errors);
+            VM.NewBatch.type.Load();
+            VM.NewBatch.Load();
+            VM.NewBatch.Localize();
+            VM.NewBatch.eventType.SelectedValue = new Batch().BatchType;
+            VM.NewBatch.Initialized = true;
+            VM.Load();
+            // the tabs the nib holds: to an existing batch, to a new one
+            if (actionTabs.TabViewItems.Length == 0)
+            {
+                actionTabs.Add(toExisting);
+                actionTabs.Add(toNew);
+                actionTabs.SelectAt(0);
+            }
+            moveCount.StringValue = VM.Assets.Count.ToString();
+            noTargetBatches.Hidden = VM.TargetBatches.Count > 0;
 
             // establish events
             cancel.Activated += delegate
@@ -144,6 +183,12 @@ namespace EldaTro
             };
             ok.Activated += delegate
             {
+                // move: to the new batch when its tab is chosen; a field error keeps the form open
+                VM.ToNew = actionTabs.Selected == toNew;
+                VM.SetBatchActive = setBatchActive.State == NSCellStateValue.On;
+                if (!VM.Move())
+                    return;
+
                 // hide window
                 Window.OrderOut(Window);
 
@@ -156,28 +201,6 @@ namespace EldaTro
                 }
                 catch
                 {
-                }
-            };
-
-            // complete load
-            NSApplication.SharedApplication.KeyWindow.DidResize += delegate
-            {
-                // check if attached window
-                if (NSApplication.SharedApplication.KeyWindow.ChildWindows.Length.Equals(0))
-                {
-                    // reposition this window
-                    List<RectangleF> windows = Roaming.GetStates();
-                    if (windows.Count > 0)
-                    {
-                        RectangleF r = windows.First();
-                        CoreGraphics.CGRect? b = NSApplication.SharedApplication.KeyWindow.Frame;
-                        // The centre of the key window minus half the stored size. For example, a
-                        // frame at x 100 with width 800 and a stored width 400 gives x = 100 + 400
-                        // - 200 = 300.
-                        float x = (float)((b.Value.X + (b.Value.Width / 2)) - (r.Size.Width / 2));
-                        float y = (float)((b.Value.Y + (b.Value.Height / 2)) - (r.Size.Height / 2));
-                        Window.SetFrame(new CoreGraphics.CGRect(x, y, r.Size.Width, r.Size.Height), true);
-                    }
                 }
             };
 
@@ -205,32 +228,11 @@ namespace EldaTro
 
         private void UpdateEventIDStatus()
         {
-            // update button states
-            Controllers.Movefrom_SetButtonStates(
-                briefOrEventID.StringValue,
-                eventType.ItemTitle(eventType.IndexOfSelectedItem),
-                sourceID.StringValue);
-
-            // invoke on success    
+            // show the event id's check on the main thread
             NSApplication.SharedApplication.BeginInvokeOnMainThread(
                 delegate
                 {
-                    // Resolve returning null counts as connected, so the status shows connected
-                    // when the ID and type resolve to nothing. The window must still be visible,
-                    // because the dialog may have closed before this runs.
-                    try
-                    {
-                        // ensure not missing
-                        if (Window.IsVisible && Controllers.MoveForm.Resolve != null)
-                        {
-                            // show event id status
-                            Helpers.SetConnected(null, eventIDStatus, Controllers.MoveForm.Resolve(briefOrEventID.StringValue, eventType.ItemTitle(eventType.IndexOfSelectedItem)) == null);
-                        }
-                    }
-                    catch (Exception ex)
-                    {
-                        Log.Message(MessageKind.Danger, false, ex.Message);
-                    }
+                    VM.NewBatch.FieldsAreValid();
                 });
         }
 
@@ -441,15 +443,30 @@ namespace EldaTro
     [Register("FileDropController")]
     public class FileDropController : NSDMViewController
     {
+        /// <summary>
+        /// The section the files are dropped on.
+        /// </summary>
+        public UISection Section { get; set; } = UISection.Statements;
+
+        /// <summary>
+        /// Hands dropped files to the job of the section: statements to import, else assets to add.
+        /// </summary>
+        public void Drop(string[] paths)
+        {
+            if (paths == null || paths.Length == 0)
+                return;
+            if (Section == UISection.Statements)
+                Macros.AddStatements.Import(paths);
+            else
+                MacPlatform.Default.DoAddAssets();
+        }
+
         protected override void OnAwakeFromNib()
         {
-            base.OnAwakeFromNib();
         }
 
         protected override void OnLoad()
         {
-            // call base
-            base.OnLoad();
         }
 
         protected override void OnUnload()
@@ -458,8 +475,6 @@ namespace EldaTro
         }
         public override void Refresh()
         {
-            // call default
-            base.Refresh();
         }
 
         private void ReleaseDesignerOutlets()
@@ -470,29 +485,17 @@ namespace EldaTro
     [Register("StatsPanelController")]
     public class StatsPanelController : NSDMViewController
     {
+        StatsPreviewVM PreviewVM;
+
+        /// <summary>
+        /// The stats page's view model: the figures of the sales, by the chosen sale types.
+        /// </summary>
+        public StatsPreviewVM Stats => PreviewVM;
+
         public override void Refresh()
         {
-            // remember filter
-            ContentFilter f = Filter;
-
-            // call default to reestablish filter
-            Filter = f;
-
-            // load page
-            if (mode.Selected(0) && type.Selected(0) && Parent.Id > 0 && !string.IsNullOrEmpty(webViewCharts.MainFrameUrl) && webViewCharts.CanGoBack)
-            {
-                // load original (needed to avoid page being misinterpreted)
-                webViewCharts.GoBack();
-            }
-            else
-            {
-                // reference
-                statistics.UpdateCoordinates();
-                statistics.UpdateData();
-
-                // create new
-                webViewCharts.MainFrame.LoadRequest(new NSUrlRequest(new NSUrl(Controllers.Server + "/statistics.aspx?" + NSDMControllers.GetSessionId())));
-            }
+            // the local page of the figures, redrawn for the chosen chart or metric
+            PreviewVM.Redraw();
         }
         public override void SetPreviewMode(PreviewMode mode)
         {
@@ -500,86 +503,25 @@ namespace EldaTro
             base.SetPreviewMode(mode);
         }
 
-        private void Phrases_LanguageChanged()
-        {
-            // Only the currently selected segment is relabelled, and a selection outside 0..3
-            // leaves every label as it is.
-            switch (type.Selected())
-            {
-                case 0: type.SetLabel(T("Book"), 0); break;
-                case 1: type.SetLabel(T("Syndicated"), 1); break;
-                case 2: type.SetLabel(T("Production"), 2); break;
-                case 3: type.SetLabel(T("Other"), 3); break;
-            }
-            switch (mode.Selected())
-            {
-                case 0: mode.SetLabel(T("Analytical"), 0); break;
-                case 1: mode.SetLabel(T("Research"), 1); break;
-            }
-        }
         #region Constructors
 
         protected override void OnAwakeFromNib()
         {
-            // establish view
-            View.WantsLayer = true;
-            View.Layer.BackgroundColor = Helpers.GetCGColor(Settings.BackgroundColor);
-
-            // establish event handlers
-            mode.Activated += delegate
-            {
-                mode.TintSegments();
-                Refresh();
-            };
-            type.Activated += delegate
-            {
-                type.TintSegments();
-                Refresh();
-            };
-
-            // in case language changed
-            Phrases.LanguageChanged += Phrases_LanguageChanged;
-
-            // call base method
-            base.OnAwakeFromNib();
+            PreviewVM = new StatsPreviewVM { webBrowser_Info = new WebBrowserVM(webViewInfo), webBrowser_Charts = new WebBrowserVM(webViewCharts), previewSelector = new TabContainerVM(previewSelector), slider = new SliderVM(previewSlider), modeSegments = new SegmentsSingleVM<object>(mode), typeSegments = new SegmentsMultiVM(type) };
+            Preview = new PreviewPane<Asset>(PreviewVM);
         }
 
         protected override void OnLoad()
         {
-            // call base
-            base.OnLoad();
-
-            // set mode titles
-            Phrases_LanguageChanged();
+            PreviewVM.Load();
+            PreviewVM.OnActivate();
+            Refresh();
         }
 
         protected override void OnUnload()
         {
-            // unregister filter rows
-            if (statistics != null)
-            {
-                statistics.Triangle_FilterRows -= RepositionFilterButtons;
-                statistics.Triangle_FilterText -= RepositionFilterButtons;
-                statistics.Triangle_FilterSelection -= RepositionFilterButtons;
-            }
-            Phrases.LanguageChanged -= Phrases_LanguageChanged;
-        }
-
-        private void RepositionFilterButtons()
-        {
-        }
-
-        [Export("event:")]
-        public void event_(NSString message)
-        {
-            // An empty message throws at [0]. Only 'o' is recognised, and it does nothing.
-            char type = ((string)message)[0];
-
-            switch (type)
-            {
-                case 'o':                // opened cell tooltip
-                    break;
-            }
+            PreviewVM.OnDeactivate();
+            PreviewVM.Unload();
         }
 
         #endregion
@@ -757,232 +699,84 @@ namespace EldaTro
 
         #region Events
 
+        StatementGridVM GridVM;
+        StatementListTypeVM TypeVM;
+        StatementPreviewVM PreviewVM;
+        StatementsVM ButtonsVM;
+
+        /// <summary>
+        /// The grid that lists the imported statements.
+        /// </summary>
+        public StatementGridVM Grid => GridVM;
+
         private void Grid_Changed()
         {
             // reflect count of total rows under grid
-            itemCount.StringValue = Plural(Grid.VM.Content.Count, Phrases.Row);
-
-            // refresh toolbars
-            MainGroup.Refresh();
+            itemCount.StringValue = GridVM.ItemCount.ToString();
         }
 
         private void Grid_SelectionChanged()
         {
-            // reload info window
-            ReloadInfo();
+            PreviewVM.SelectionChanged(GridVM.SelectedItemList);
         }
+
+        /// <summary>
+        /// Runs a grid command on the selected statements.
+        /// </summary>
+        public void Exec(StatementGridCommand command) => StatementGrid.CommandExec(command, GridVM.SelectedItemList, "", GridVM);
         #endregion
 
         #region Constructors
 
         protected override void OnAwakeFromNib()
         {
-            // cold
-            if (WebUtilities.ColdDbAccess)
-            {
-                webViewInfo.Beep();
-                return;
-            }
-
-            // bring to front
-            NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidExposeNotification, delegate
-            {
-                // trap error
-                try
-                {
-                    // lazy
-                    View.RemoveFromSuperview();
-                    Contents.AddSubview(View);
-                    Contents.Frame = new CoreGraphics.CGRect(-1 /* adjust for border */, 0, new NSView(Count == 1 ? SplitA : SplitB).Frame.Width, VisibleRect.Size.Height);
-					Contents.AutoresizingMask = NSViewResizingMask.HeightSizable;
-
-					// set tag
-					Contents.Tag = 0;
-                }
-                catch
-                {
-                }
-            });
-
-            // in case language changed
-            Phrases.LanguageChanged += Phrases_LanguageChanged;
-            Phrases_LanguageChanged();                  // in case not
+            GridVM = new StatementGridVM(grid, GetFilterData);
+            GridVM.SelectionChanged += Grid_SelectionChanged;
+            grid.Menu = CommandMenu(StatementGrid.ContextMenu, command => Exec((StatementGridCommand)command));
+            TypeVM = new StatementListTypeVM { type = new SegmentsMultiVM(type) };
+            ButtonsVM = new StatementsVM { help = new ButtonVM(help), import = new ButtonVM(import) };
+            PreviewVM = new StatementPreviewVM { webBrowser_Info = new WebBrowserVM(webViewInfo), webBrowser_Charts = new WebBrowserVM(webViewStats), previewSelector = new TabContainerVM(previewSelector), slider = new SliderVM(previewSlider), modeSegments = new SegmentsSingleVM<object>(mode) };
+            Preview = new PreviewPane<Statement>(PreviewVM);
         }
 
         protected override void OnLoad()
         {
-            // call base
-            base.OnLoad();
-
-            // establish view
-            View.WantsLayer = true;
-            View.Layer.BackgroundColor = Helpers.GetCGColor(Settings.BackgroundColor);
-
-            // establish vm
-            Grid.VM = new StatementGridVM
-            {
-                Table = Grid
-            };
-
-            // cold
-            if (WebUtilities.ColdDbAccess)
-            {
-                if (System.IO.File.Exists(Application.Path + @"Resources/offline.htm"))
-                {
-                    webViewInfo.MainFrame.LoadRequest(new NSUrlRequest(new NSUrl(Application.Path + @"Resources/offline.htm")));
-                }
-                else
-                {
-                    webViewInfo.MainFrame.LoadRequest(new NSUrlRequest(new NSUrl(Controllers.Server + "/interfaces/apps/offline.htm")));
-                }
-                return;
-            }
-
-            // establish controls
-            mode.Activated += delegate { mode.TintSegments(); Grid.Refresh(); };
-            type.Activated += delegate
-            {
-                // tint segments
-                type.TintSegments();
-
-                // select appropriate column/filters
-                switch (type.Selected())
-                {
-                    // Each segment sets the filter on column 3 of the statements grid, the row
-                    // type and the extra column. Segments 0 and 4 clear the column 3 filter
-                    // instead of setting one.
-                    case 0: window.StatementsGrid.Grid.VM.ClearFilters(3); Grid.SelectType(new[] { "statement" }); Grid.RemoveExtra(3); break;           // non distributed days statement
-                    case 1: window.StatementsGrid.Grid.VM.ApplyFilter(3, "80"); Grid.SelectType(new[] { "syndicated" }); Grid.SetExtra(3, "media", "distributor"); break;            // syndicated sales under another title
-                    case 2: window.StatementsGrid.Grid.VM.ApplyFilter(3, "20"); Grid.SelectType(new[] { "statement" }); Grid.SetExtra(3, "distributors"); break;                    // normal days which are distributed to by third party
-                    case 3: window.StatementsGrid.Grid.VM.ApplyFilter(3, "30,90"); Grid.SelectType(new[] { "statement" }); Grid.SetExtra(3, "distributors"); break;               // normal days which are distributed to by self
-                    case 4: window.StatementsGrid.Grid.VM.ClearFilters(3); Grid.SelectType(new[] { "multiple" }); Grid.SetExtra(3, "statements", "distributor");  break;           // other statements with share of multiple statements
-                }
-                // Runs after every type change, so the column 1 filter always starts empty.
-                window.StatementsGrid.Grid.VM.ClearFilters(1);         // clean slate
-            };
-            Contents.AutoresizingMask = NSViewResizingMask.HeightSizable;
-
-            // complete load
-            NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, delegate
-            {
-                // reestablish rect
-                Helpers.SetPreviewSlider(this, true, webViewInfo);
-            });
-            // Same centring as the move dialog, but using the last stored state instead of the
-            // first.
-            Window.DidResize += delegate
-            {
-                // check if attached window
-                if (NSApplication.SharedApplication.KeyWindow.ChildWindows.Length.Equals(0))
-                {
-                    // reposition this window
-                    List<RectangleF> windows = Roaming.GetStates();
-                    if (windows.Count > 0)
-                    {
-                        // ensure not off screen
-                        RectangleF r = windows.Last();
-                        CoreGraphics.CGRect? b = NSApplication.SharedApplication.KeyWindow.Frame;
-                        float x = (float)((b.Value.X + (b.Value.Width / 2)) - (r.Size.Width / 2));
-                        float y = (float)((b.Value.Y + (b.Value.Height / 2)) - (r.Size.Height / 2));
-                        Window.SetFrame(new CoreGraphics.CGRect(x, y, r.Size.Width, r.Size.Height), true);
-                    }
-                }
-            };
-            mode.Selected(0);
-            // The saved type is read back from user defaults, and StatementGridVM.Unload stores it
-            // under the same key.
-            type.Selected(Helpers.UserDefaults("statement-type").OptInt());
-            grid.Changed += Grid_Changed;
-            grid.SelectionChanged += Grid_SelectionChanged;
-            grid.SegmentChanged += delegate
-            {
-                ReloadInfo();
-            };
-
-            // set mode titles
-            Phrases_LanguageChanged();
-
-            webViewInfo.Layer.CornerRadius = 2;
+            this.LoadSection(TypeVM, PreviewVM, App.CUR.Statements, Refresh);
+            ButtonsVM.Load();
+            TypeVM.type.SelectionChanged += Refresh;
+            Refresh();
         }
 
         protected override void OnUnload()
         {
-            // unregister toolbar group
-            MainGroup = null;
-
-            // unregister events
-            Phrases.LanguageChanged -= Phrases_LanguageChanged;
+            TypeVM.type.SelectionChanged -= Refresh;
+            ButtonsVM.Unload();
+            this.UnloadSection(TypeVM, PreviewVM, App.CUR.Statements, Refresh);
+            GridVM.Unload();
         }
 
         public override void Refresh()
         {
-            // establish user interface
-            Statements_SetButtonStates();
+            GridVM.Reload();
+            Grid_Changed();
         }
 
-        private void RepositionFilterButtons()
-        {
-        }
-        private void Phrases_LanguageChanged()
-        {
-            // language changed
-            switch (type.Selected())
-            {
-                case 0: type.SetLabel(T("Statement"), 0); break;
-                case 1: type.SetLabel(T("Report"), 1); break;
-            }
-            switch (mode.Selected())
-            {
-                case 0: mode.SetLabel(T("Analytical"), 0); break;
-                case 1: mode.SetLabel(T("Research"), 1); break;
-            }
-            webViewInfo.Beep();
-        }
+        /// <summary>
+        /// Files dropped on the section are imported as statements.
+        /// </summary>
+        public void DropFiles(string[] paths) => Macros.AddStatements.Import(paths);
 
         [Export("event:")]
         public void event_(NSString message)
         {
-            char type = ((string)message)[0];
-
-            switch (type)
-            {
-                case 'o':                // opened cell tooltip
-                    break;
-            }
+            if (Enum.TryParse(message?.ToString(), out StatementGridCommand command))
+                Exec(command);
         }
 
         [Export("copy:")]
         public void copy(NSObject sender)
         {
-            // activate
-            Grid.CopySelection(true);
-        }
-
-        [Export("keyDown:")]
-        public new void keyDown(NSEvent theEvent)
-        {
-            try
-            {
-                // ensure correct window is visible (since table responds to keydown)
-                if (window.StatementListController.Parent.NSView.SuperviewTag() == 2)
-                {
-                    // do not cascade
-                    // send event and return
-                    window.StatementListController.View.KeyDown(theEvent);
-                    return;
-                }
-
-                // escape to abort
-                if (theEvent.KeyCode == 53)
-                {
-                    // stop modal
-                    NSApplication.SharedApplication.StopModal();
-
-                    // cancel current request/changes
-                    Grid.Select(null);
-                }
-            }
-            catch { }
+            Exec(StatementGridCommand.Copy);
         }
 
         #endregion
@@ -990,308 +784,75 @@ namespace EldaTro
 
     public class StatementGridVM : GridVM<Statement>
     {
+        /// <summary>
+        /// The imported statements, filtered by the search words and the type segments.
+        /// </summary>
+        public StatementGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
+            : base(tableView, ViewSectionID.Statements, getFilterData)
+        {
+            AllowMultiSelect = true;
+            Reload();
+        }
+
+        protected override FastSort<Statement> Sorter => new FastSort<Statement>(SortAscending ? 1 : -1, SortPropertyName);
+
+        protected override IEnumerable<ColumnID?> HeaderContextMenuItems() => StatementGrid.PossibleColumns;
+
+        protected override bool PassesFilter(Statement statement)
+        {
+            FilterData filter = FilterData;
+            if (filter != null && !filter.Matches(statement.ContractID, statement.ContractName, statement.FileOrigName))
+                return false;
+            return SaleTypeVM.Passes(statement.Type, App.CUR.Options.StatementListTypeFlags);
+        }
+
         public override void UpdateContent()
         {
-            // ensure data
-            if (Rpc.Data == null || Rpc.Data.Length == 0)
-            {
-                return;
-            }
-
-            // track received rows
-            Dictionary<string, NSView> o = new Dictionary<string, NSView>();
-
-            // re-establish rows
-            for (int i = 2; i < Rpc.Data.Length; i += 3)
-            {
-                // track
-                o[Rpc.Data[i]] = null;
-
-                // known row exists?
-                Statement y = Content.Where(t => t.ColumnId.Equals(Rpc.Data[i])).FirstOrDefault();
-                // An existing row only has its label and expanded state refreshed; the other
-                // fields stay as they are.
-                if (y != null)
-                {
-                    // retrieve existing
-                    y.Label = Rpc.Data[i + 1];
-                    y.Expanded = Rpc.Data[i + 2].OptInt();
-                    continue;
-                }
-
-                // create new
-                Content.Add(new Statement { ColumnId = Rpc.Data[i], Label = Rpc.Data[i + 1], Expanded = Rpc.Data[i + 2].OptInt() });
-            }
-
-            // get defaulted
-            int u = 0, l = 0;
-
-            // < 0 because we want range to be selected if exactly at end of container
-            if (Range.End.Value < 0 || Range.End.Value > Content.Count - 1)
-            {
-                // do not do range stats on invalid result rows
-                Range.Begin = 0;
-                Range.End = 0;
-            }
-            // When Begin plus one page reaches past the last row, u is capped at the last index;
-            // otherwise u covers two pages from Begin. For example, with Begin 0, page size 50 and
-            // 200 rows, l is 50 and u is 100. With 30 rows, u is 29.
-            if ((l = Range.Begin.Value + Settings.ColdCachePageSize) > Content.Count - 1)
-            {
-                // set range max size - 1 will be minimum value (thus no need to process the row as they will be cleaned up)
-                u = Content.Count - 1;
-            }
-            else
-            {
-                // exception is already correctly selected and 2u > n
-                u = l + Settings.ColdCachePageSize;
-            }
-
-            // create array for unknown statements
-            List<Statement> p = new List<Statement>();
-            // The i >= 1 condition means row 0 is never gathered, and the loop does not run at all
-            // when Range.Begin is 0. Only rows whose ColumnId did not come in this response go
-            // into p.
-            for (int i = Range.Begin.Value; i < u && i >= 1; i++)
-            {
-                // retrieve existing
-                if (!o.ContainsKey(Content[i].ColumnId))
-                {
-                    // does not exist
-                    p.Add(Content[i]);
-                }
-            }
-
-            // get rows details
-            List<Statement> reportList = instance.StatementsGrid.Grid.VM.Content;
-            Statement s;
-            for (int i = 0; i < p.Count; i++)
-            {
-                // Rows missing from this response copy their descriptive fields from the statement
-                // grid's rows with the same ColumnId. Rows with no match there keep their current
-                // values.
-                if ((s = reportList.Where(t => t.ColumnId.Equals(p[i].ColumnId)).FirstOrDefault()) != null)
-                {
-                    p[i].TitleId = s.TitleId;
-                    p[i].Title = s.Title;
-                    p[i].Year = s.Year;
-                    p[i].Week = s.Week;
-                    p[i].Period = s.Period;
-                    p[i].TerritoryId = s.TerritoryId;
-                    p[i].Territory = s.Territory;
-                    p[i].Distributor = s.Distributor;
-                    p[i].Type = s.Type;
-                }
-            }
-		}
-        protected override void OnContextMenuRowAction(int tag)
-        {
-            // don't call base
         }
 
         public override void Reload()
         {
-            // base method will call data and content update methods
-            base.Reload();
-        }
-        public override void Unload()
-        {
-            // retain last knowledge
-            Helpers.UserDefaults("statement-type", instance.StatementListController.type.Selected());
-
-            // call base
-            base.Unload();
+            this.ReloadFrom(App.CUR.Statements.AsList);
         }
     }
+
 
     public class SaleGridVM : GridVM<Sale>
     {
+        /// <summary>
+        /// The sales of the imported statements, filtered by the search words, the sale type and
+        /// the asset type.
+        /// </summary>
+        public SaleGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
+            : base(tableView, ViewSectionID.Sales, getFilterData)
+        {
+            AllowMultiSelect = true;
+            Reload();
+        }
+
+        protected override FastSort<Sale> Sorter => new SaleSort(SortAscending ? 1 : -1, (SortAscending ? "" : "-") + SortPropertyName);
+
+        protected override IEnumerable<ColumnID?> HeaderContextMenuItems() => SaleGrid.PossibleColumns;
+
+        protected override bool PassesFilter(Sale sale)
+        {
+            FilterData filter = FilterData;
+            if (filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
+                return false;
+            return SaleTypeVM.Passes(sale.StatementType, App.CUR.Options.SaleListTypeFlags)
+                && SaleListAssetTypeVM.Passes(sale.AssetType, App.CUR.Options.SaleListAssetTypeFlags);
+        }
+
         public override void UpdateContent()
         {
-            // ensure data
-            if (Rpc.Data == null || Rpc.Data.Length == 0)
-            {
-                return;
-            }
-
-            // track received rows
-            Dictionary<string, NSView> o = new Dictionary<string, NSView>();
-
-            // do not select sale unless explicitly told
-            if (keyLos.Equals(Key.None))
-            {
-                Table.DeselectAll(null);
-            }
-
-            // re-establish rows
-            for (int i = 2; i < Rpc.Data.Length; i += 19)
-            {
-                // track
-                o[Rpc.Data[i + 0]] = null;
-
-                // known row exists?
-                Sale y = Content.Where(t => t.SaleId.Equals(Rpc.Data[i + 0])).FirstOrDefault();
-                // Rows that already exist are updated in place rather than replaced, which keeps
-                // the same object instances in Content. Rows never leave Content here, even when
-                // they are absent from the response.
-                if (y != null)
-                {
-                    // retrieve existing
-                    y.SaleId = Rpc.Data[i + 0];
-                    y.Title = Rpc.Data[i + 1];
-                    y.TitleId = Rpc.Data[i + 2];
-                    y.Authorised = Rpc.Data[i + 3];
-                    y.Period = Rpc.Data[i + 4].OptInt();
-                    y.Year = Rpc.Data[i + 5].OptInt();
-                    y.Gross = Rpc.Data[i + 6].OptDecimal();
-                    y.Currency = Rpc.Data[i + 7];
-                    y.Territory = Rpc.Data[i + 8];
-                    y.TerritoryId = Rpc.Data[i + 9];
-                    y.Distributor = Rpc.Data[i + 10];
-                    y.Label = Rpc.Data[i + 11];
-                    y.Exchanged = Rpc.Data[i + 12].OptInt();
-                    y.Note = Rpc.Data[i + 13].OptIntNull();
-                    y.EventId = Rpc.Data[i + 14].OptInt();
-                    y.EventName = Rpc.Data[i + 15];
-                    y.Media = Rpc.Data[i + 16];
-                    y.MediaId = Rpc.Data[i + 17];
-                    y.Kind = Rpc.Data[i + 18];
-
-                    // try
-                    try
-                    {
-                        // The share fields sit at offsets 21 to 24, past the 19-field stride. A
-                        // record read here runs into the next record's slots, and at the end of
-                        // Data the index goes out of range. The catch leaves the four share fields
-                        // unchanged for an existing row, but the same reads in the new-row
-                        // initializer below have no catch.
-                        y.ShareUser = Rpc.Data[i + 21];
-                        y.ShareFee = Rpc.Data[i + 22].OptDecimal().ToValue();
-                        y.Feeable = Rpc.Data[i + 23];
-                        y.Shareable = Rpc.Data[i + 24];
-                    }
-                    catch { }
-                    continue;
-                }
-
-                // create new
-                Content.Add(
-                    new Sale
-                    {
-                        SaleId = Rpc.Data[i + 0],
-                        Title = Rpc.Data[i + 1],
-                        TitleId = Rpc.Data[i + 2],
-                        Authorised = Rpc.Data[i + 3],
-                        Period = Rpc.Data[i + 4].OptInt(),
-                        Year = Rpc.Data[i + 5].OptInt(),
-                        Gross = Rpc.Data[i + 6].OptDecimal(),
-                        Currency = Rpc.Data[i + 7],
-                        Territory = Rpc.Data[i + 8],
-                        TerritoryId = Rpc.Data[i + 9],
-                        Distributor = Rpc.Data[i + 10],
-                        Label = Rpc.Data[i + 11],
-                        Exchanged = Rpc.Data[i + 12].OptInt(),
-                        Note = Rpc.Data[i + 13].OptIntNull(),
-                        EventId = Rpc.Data[i + 14].OptInt(),
-                        EventName = Rpc.Data[i + 15],
-                        Media = Rpc.Data[i + 16],
-                        MediaId = Rpc.Data[i + 17],
-                        Kind = Rpc.Data[i + 18],
-                        ShareUser = Rpc.Data[i + 21],
-                        ShareFee = Rpc.Data[i + 22].OptDecimal().ToValue(),
-                        Feeable = Rpc.Data[i + 23],
-                        Shareable = Rpc.Data[i + 24]
-                    });
-            }
-
-            // get defaulted
-            int u = 0, l = 0;
-            // Unlike the statement grid, an End of 0 is also treated as invalid here, so a range
-            // that ends on the first row is reset as well.
-            if (Range.End.Value < 1 || Range.End.Value > Content.Count - 1)
-            {
-                // do not do range stats on invalid result rows
-                Range.Begin = 0;
-                Range.End = 0;
-            }
-            if ((l = Range.Begin.Value + Settings.ColdCachePageSize) > Content.Count - 1)
-            {
-                // set range max size - 1 will be minimum value (thus no need to process the row as they will be cleaned up)
-                u = Content.Count - 1;
-            }
-            else
-            {
-                // exception is already correctly selected and 2u > n
-                u = l + Settings.ColdCachePageSize;
-            }
-        }
-        protected override void OnContextMenuRowAction(int tag)
-        {
-            switch ((AgFlexiContextActions)tag)
-            {
-                case AgFlexiContextActions.Select:
-
-                    // open statement workflow
-                    if (KeyboardState.IsOptAltPressed())
-                    {
-                        // to statements
-                        Controllers.Sales_DirectToStatements(LastContextMenuEventRow);
-                    }
-
-                    // open claim workflow
-                    else if (KeyboardState.IsControlPressed())
-                    {
-                        // add claim
-                        Controllers.Claims_Add(LastContextMenuEventRow);
-                    }
-
-                    // for titles - select the row
-                    else if (Status.Kind.Equals("title"))
-                    {
-                        // call generic handler
-                        base.OnContextMenuRowAction(tag);
-                    }
-                    break;
-            }
         }
 
         public override void Reload()
         {
-            // base method will call data and content update methods
-            base.Reload();
-        }
-        public override void Unload()
-        {
-            // retain last knowledge
-            try
-            {
-                if (instance.SaleListController.assetType != null)
-                {
-                    Helpers.UserDefaults("sale-assetType", instance.SaleListController.assetType.Selected());
-                }
-            }
-            catch { }
-            try
-            {
-                if (instance.SaleListController.mode != null)
-                {
-                    Helpers.UserDefaults("sale-mode", instance.SaleListController.mode.Selected());
-                }
-            }
-            catch { }
-            try
-            {
-                if (instance.SaleListController.type != null)
-                {
-                    Helpers.UserDefaults("sale-type", instance.SaleListController.type.Selected());
-                }
-            }
-            catch { }
-
-            // call base
-            base.Unload();
+            this.ReloadFrom(App.CUR.Sales.AsList);
         }
     }
+
 
     [Register("SaleListController")]
     public class SaleListController : NSDMViewController
@@ -1395,273 +956,116 @@ namespace EldaTro
 
         #region Events
 
+        SaleGridVM GridVM;
+        SaleListTypeVM TypeVM;
+        SaleListAssetTypeVM AssetTypeVM;
+        SalePreviewVM PreviewVM;
+
+        /// <summary>
+        /// The grid that lists the sales.
+        /// </summary>
+        public SaleGridVM Grid => GridVM;
+
         private void Grid_Changed()
         {
-            // reflect count of total rows under grid
-            itemCount.StringValue = Plural(Grid.VM.Content.Count, Phrases.Sale);
-
-            // refresh toolbars
-            MainGroup.Refresh();
+            itemCount.StringValue = GridVM.ItemCount.ToString();
         }
 
         private void Grid_SelectionChanged()
         {
-            // reload info window
-            ReloadInfo();
+            PreviewVM.SelectionChanged(GridVM.SelectedItemList);
         }
+
+        /// <summary>
+        /// Runs a grid command on the selected sales.
+        /// </summary>
+        public void Exec(SaleGridCommand command) => SaleGrid.CommandExec(command, GridVM.SelectedItemList, "", GridVM);
         #endregion
 
         #region Constructors
 
         protected override void OnAwakeFromNib()
         {
-            // cold
-            if (WebUtilities.ColdDbAccess)
-            {
-                webViewInfo.Beep();
-                return;
-            }
-            NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidExposeNotification, delegate
-            {
-                // trap error
-                try
-                {
-                    // lazy
-                    View.RemoveFromSuperview();
-                    Contents.AddSubview(View);
-                    // The frame is set the same way as in the statement list: SplitA when Count is
-                    // 1, otherwise SplitB, with x = -1 to overlap the border and height taken from
-                    // VisibleRect.
-                    Contents.Frame = new CoreGraphics.CGRect(-1 /* adjust for border */, 0, new NSView(Count == 1 ? SplitA : SplitB).Frame.Width, VisibleRect.Size.Height);
-					Contents.AutoresizingMask = NSViewResizingMask.HeightSizable;
-					
-					// set tag
-					Contents.Tag = 1;
-                }
-                catch
-                {
-                }
-            });
-
-            // in case language changed
-            Phrases.LanguageChanged += Phrases_LanguageChanged;
-            Phrases_LanguageChanged();
-            mode.Activated += delegate { mode.TintSegments(); Grid.Refresh(); };
-            type.Activated += delegate { type.TintSegments(); Grid.Refresh(); };
-            assetType.Activated += delegate { assetType.TintSegments(); Grid.Refresh(); };
-
-            // set after phrases (must use phrases)
-            grid.Changed += Grid_Changed;
-            grid.SelectionChanged += Grid_SelectionChanged;
-            grid.SegmentChanged += delegate
-            {
-                ReloadInfo();
-            };
+            GridVM = new SaleGridVM(grid, GetFilterData);
+            GridVM.SelectionChanged += Grid_SelectionChanged;
+            grid.Menu = CommandMenu(SaleGrid.ContextMenu, command => Exec((SaleGridCommand)command));
+            TypeVM = new SaleListTypeVM { type = new SegmentsMultiVM(type) };
+            AssetTypeVM = new SaleListAssetTypeVM { type = new SegmentsMultiVM(assetType) };
+            PreviewVM = new SalePreviewVM { webBrowser_Info = new WebBrowserVM(webViewInfo), webBrowser_Charts = new WebBrowserVM(webViewStats), previewSelector = new TabContainerVM(previewSelector), slider = new SliderVM(previewSlider), modeSegments = new SegmentsSingleVM<object>(mode) };
+            Preview = new PreviewPane<Sale>(PreviewVM);
         }
 
         protected override void OnLoad()
         {
-            // call base
-            base.OnLoad();
-
-            // establish view
-            View.WantsLayer = true;
-            View.Layer.BackgroundColor = Helpers.GetCGColor(Settings.BackgroundColor);
-
-            // establish vm
-            Grid.VM = new SaleGridVM
-            {
-                Table = Grid
-            };
-
-            // cold
-            if (WebUtilities.ColdDbAccess)
-            {
-                return;
-            }
-
-            // rebuilding
-            if (ServerState == ServerState.Rebuilding)
-            {
-                webViewInfo.Beep();
-                return;
-            }
-
-            // complete load
-            mode.Selected(0);
-            // The saved selections come from the keys written in SaleGridVM.Unload.
-            type.Selected(Helpers.UserDefaults("sale-type").OptInt());
-            assetType.Selected(Helpers.UserDefaults("sale-assetType").OptInt());
-            NSNotificationCenter.DefaultCenter.AddObserver(NSWindow.DidResizeNotification, delegate
-            {
-                Helpers.SetPreviewSlider(this, true, webViewInfo);
-            });
-            // Uses the last stored state, as the statement list does.
-            Window.DidResize += delegate
-            {
-                // check if attached window
-                if (NSApplication.SharedApplication.KeyWindow.ChildWindows.Length.Equals(0))
-                {
-                    // reposition this window
-                    List<RectangleF> windows = Roaming.GetStates();
-                    if (windows.Count > 0)
-                    {
-                        // ensure not off screen
-                        RectangleF r = windows.Last();
-                        CoreGraphics.CGRect? b = NSApplication.SharedApplication.KeyWindow.Frame;
-                        float x = (float)((b.Value.X + (b.Value.Width / 2)) - (r.Size.Width / 2));
-                        float y = (float)((b.Value.Y + (b.Value.Height / 2)) - (r.Size.Height / 2));
-                        Window.SetFrame(new CoreGraphics.CGRect(x, y, r.Size.Width, r.Size.Height), true);
-                    }
-                }
-            };
-
-            // round info view
-            webViewInfo.Layer.CornerRadius = 2;
+            this.LoadSection(TypeVM, PreviewVM, App.CUR.Sales, Refresh);
+            AssetTypeVM.Load();
+            AssetTypeVM.Localize();
+            AssetTypeVM.ModelToView();
+            TypeVM.type.SelectionChanged += Refresh;
+            AssetTypeVM.type.SelectionChanged += Refresh;
+            Refresh();
         }
 
         protected override void OnUnload()
         {
-            // unregister toolbar group
-            MainGroup = null;
-
-            // unregister events
-            Phrases.LanguageChanged -= Phrases_LanguageChanged;
+            TypeVM.type.SelectionChanged -= Refresh;
+            AssetTypeVM.type.SelectionChanged -= Refresh;
+            AssetTypeVM.Unload();
+            this.UnloadSection(TypeVM, PreviewVM, App.CUR.Sales, Refresh);
+            GridVM.Unload();
         }
 
         public override void Refresh()
         {
-            // give chance to reload with forced invalidation
-            ReloadPreview();
-        }
-
-        private void RepositionFilterButtons()
-        {
-        }
-
-        private void Phrases_LanguageChanged()
-        {
-            // language changed
-            switch (assetType.Selected())
-            {
-                // Asset type segments get empty labels.
-                case 0: assetType.SetLabel("", 0); break;
-                case 1: assetType.SetLabel("", 1); break;
-            }
-            switch (mode.Selected())
-            {
-                case 0: mode.SetLabel(T("Analytical"), 0); break;
-                case 1: mode.SetLabel(T("Research"), 1); break;
-            }
-            switch (type.Selected())
-            {
-                case 0: type.SetLabel(T("Local"), 0); break;
-                case 1: type.SetLabel(T("Estimated"), 1); break;
-                case 2: type.SetLabel(T("International"), 2); break;
-                case 3: type.SetLabel(T("Date paid"), 3); break;
-            }
-            webViewInfo.Beep();
+            GridVM.Reload();
+            Grid_Changed();
         }
 
         [Export("event:")]
         public void event_(NSString message)
         {
-            char type = ((string)message)[0];
-
-            switch (type)
-            {
-				case 'o':                               // opened cell tooltip
-                    break;
-            }
+            if (Enum.TryParse(message?.ToString(), out SaleGridCommand command))
+                Exec(command);
         }
 
         [Export("copy:")]
         public void copy(NSObject sender)
         {
-            // activate
-            Grid.CopySelection(true);
-        }
-
-        [Export("keyDown:")]
-        public new void keyDown(NSEvent theEvent)
-        {
-            try
-            {
-                // ensure correct window is visible (since table responds to keydown)
-                if (window.SaleListController.Parent.NSView.SuperviewTag() == 2)
-                {
-                    // do not cascade
-                    // send event and return
-                    window.SaleListController.View.KeyDown(theEvent);
-                    return;
-                }
-
-                // escape to abort
-                if (theEvent.KeyCode == 53)
-                {
-                    // stop modal
-                    NSApplication.SharedApplication.StopModal();
-
-                    // cancel current request/changes
-                    Grid.Select(null);
-                }
-            }
-            catch { }
+            Exec(SaleGridCommand.Copy);
         }
 
         #endregion
     }
+
     public class TermGridVM : GridVM<Term>
     {
+        /// <summary>
+        /// The catalogue's terms with their aggregated sales, filtered by the search words.
+        /// </summary>
+        public TermGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
+            : base(tableView, ViewSectionID.Terms, getFilterData)
+        {
+            AllowMultiSelect = true;
+            Reload();
+        }
+
+        protected override FastSort<Term> Sorter => new TermSort(SortAscending ? 1 : -1, SortPropertyName);
+
+        protected override IEnumerable<ColumnID?> HeaderContextMenuItems() => TermGrid.PossibleColumns;
+
+        protected override bool PassesFilter(Term term)
+        {
+            FilterData filter = FilterData;
+            return filter == null || filter.Matches(term.Text);
+        }
+
         public override void UpdateContent()
         {
-		}
-		public override void Reload()
-        {
-            // base method will call data and content update methods
-            base.Reload();
         }
 
-        protected override void OnContextMenuRowAction(int tag)
+        public override void Reload()
         {
-            switch ((AgFlexiContextActions)tag)
-            {
-                case AgFlexiContextActions.Select:
-
-                    // attempt different actions depending on type
-                    switch (Status.Kind)
-                    {
-							// Statement rows also open the claim editor, keyed by the statement
-							// offset and the current row id.
-							case "statements":
-						// call generic handler
-						base.OnContextMenuRowAction(tag);
-
-						// edit statement
-						Controllers.Claims_Open(new string[] { KeyOffset.Statement, Status.Id }, false, null);
-						break;
-
-						case "sales":
-						// call generic handler
-						base.OnContextMenuRowAction(tag);
-						break;
-
-						case "categories":
-
-						// call generic handler
-						base.OnContextMenuRowAction(tag);
-
-						// message user
-						Log.Message(MessageKind.Information, true, Phrases.Notice23);
-						break;
-                    }
-                    break;
-            }
-        }
-
-        public override void Unload()
-        {
-            base.Unload();
+            this.ReloadFrom(App.CUR.Terms.ToList());
         }
     }
 }

@@ -62,6 +62,14 @@ namespace EldaTro.Shared
 		public static Batches BatchStore => App.CUR?.Batches;
 
 		/// <summary>
+		/// The imported statements, their sales and the catalogue's terms of the open account.
+		/// </summary>
+		public static Statements StatementStore => App.CUR?.Statements;
+		public static Sales SaleStore => App.CUR?.Sales;
+		public static Terms TermStore => App.CUR?.Terms;
+
+
+		/// <summary>
 		/// Writes a preview page to the program's preview folder (under the temporary folder) and
 		/// gives the file's path, for a web browser view to load. Each page gets its own file.
 		/// </summary>

@@ -73,6 +73,11 @@ namespace EldaTro.Shared
     /// </summary>
     public DateTime AddedAt => _this.AddedAt;
     public Guid BatchID => _this.BatchID;
+
+    /// <summary>
+    /// Puts the asset in the batch of the id (Batch.AddAsset keeps the batch's side).
+    /// </summary>
+    public void SetBatchID(Guid batchID) => _this.BatchID = batchID;
     public TimeSpan ClipLength => _this.ClipLength;
     public DateTime? ExifDateTimeOriginal => _this.ExifDateTimeOriginal;
     public byte[] FileHash => _this.FileHash;

@@ -383,7 +383,7 @@ namespace EldaTro.Shared
 		public ConcurrentDictionary<Guid, byte> AssetIDs
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => _this.AssetIDs;
 		}
 
 		#endregion
@@ -829,11 +829,22 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddAsset(Guid assetID, bool skipNotification = false)
 		{
+			// The asset's batch id and the batch's asset ids.
+			Asset asset = App.CUR.Assets.AsList.FirstOrDefault(a => a.ID == assetID);
+			asset?.SetBatchID(ID);
+			_this.AssetIDs ??= new ConcurrentDictionary<Guid, byte>();
+			_this.AssetIDs[assetID] = 0;
+			AssetCount = _this.AssetIDs.Count;
+			if (!skipNotification)
+				App.CUR.Batches.NotifyItemChanged(this, true);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveAsset(Guid assetID)
 		{
+			_this.AssetIDs?.TryRemove(assetID, out _);
+			AssetCount = _this.AssetIDs?.Count ?? 0;
+			App.CUR.Batches.NotifyItemChanged(this, true);
 		}
 
 		/// <summary>

@@ -135,6 +135,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SaleStats(ViewSectionID viewSectionID, List<Sale> sales, Dictionary<string, bool> assetMap = null, bool isGlobalStats = false, bool includeRegular = true, bool includeConnect = false)
         {
+            Create(viewSectionID, sales, assetMap, isGlobalStats, includeRegular, includeConnect);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Create(ViewSectionID viewSectionID, List<Sale> sales, Dictionary<string, bool> assetMap, bool isGlobalStats, bool includeRegular, bool includeConnect)

@@ -19,6 +19,11 @@ namespace EldaTro.Shared
     /// </summary>
     protected TwoArgDelegate sortColumnDelegate;
 
+    /// <summary>
+    /// A subclass's comparison, which already holds the direction.
+    /// </summary>
+    protected TwoArgDelegate SortFunction { set => sortColumnDelegate = value; }
+
     protected int Dir;
     protected string SortProperty;
 

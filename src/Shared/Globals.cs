@@ -160,6 +160,13 @@ namespace EldaTro.Shared {
 		/// </summary>
 		PreviewBatches,
 		BatchesSelector,
+		/// <summary>
+		/// The previews of the statements, sales and terms sections, and the stats page.
+		/// </summary>
+		PreviewStatements,
+		PreviewSales,
+		PreviewTerms,
+		stats_preview,
     }
 
 	public delegate void WebBrowserNavigation(string action);

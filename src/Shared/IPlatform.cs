@@ -39,6 +39,11 @@ namespace EldaTro.Shared
 		void StoreToClipboard(string str);
 
 		/// <summary>
+		/// Shows a section of the main window with the item selected.
+		/// </summary>
+		void GotoUISection(UISection section, PersistableObject selectedItem = null) { }
+
+		/// <summary>
 		/// Runs the action later on the main (user-interface) thread.
 		/// </summary>
 		void InvokeOnMainThread(Action action);

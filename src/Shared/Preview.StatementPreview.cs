@@ -13,16 +13,39 @@ public class StatementPreview
   [MethodImpl(MethodImplOptions.NoInlining)]
   protected static void AppendTableLine(StringBuilder html, int labelID, int tooltipID, string value, string suffix = "")
   {
+    BatchPreview.AppendInfoRow(html, Rsc.GetString(labelID), string.IsNullOrEmpty(value) ? value : value + suffix);
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static void AppendSingleInfo(StringBuilder html, Statement statement)
   {
+    if (statement == null)
+      return;
+    html.Append("<table class='info'>");
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementContract", null), statement.ContractAndPeriod);
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementItemCount", null), statement.ItemCount.ToString());
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementGrossRoyalty", null), statement.Actual_GrossRoyalty.ToStringMonetaryAmount());
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementNetPayment", null), statement.Totals_NetPaymentStr);
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementFile", null), statement.FileOrigName);
+    html.Append("</table>");
   }
 
   [MethodImpl(MethodImplOptions.NoInlining)]
   public static void AppendMultiInfo(StringBuilder html, IList<Statement> statements)
   {
+    var payout = new Payout();
+    foreach (Statement statement in statements)
+    {
+      payout.ItemCount += statement.ItemCount;
+      payout.Totals_Gross += statement.Actual_GrossRoyalty;
+      payout.Totals_NetPayment += statement.Totals_NetPayment;
+    }
+    html.Append("<table class='info'>");
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementCount", null), statements.Count.ToString());
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementItemCount", null), payout.ItemCount.ToString());
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementGrossRoyalty", null), payout.Totals_Gross.ToStringMonetaryAmount());
+    BatchPreview.AppendInfoRow(html, Rsc.GetString("StatementNetPayment", null), payout.Totals_NetPayment.ToStringMonetaryAmount());
+    html.Append("</table>");
   }
 
   /// <summary>

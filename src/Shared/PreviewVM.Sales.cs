@@ -10,6 +10,29 @@ namespace EldaTro.Shared
       get { return ViewSectionID.PreviewSales; }
     }
 
+    /// <summary>
+    /// The info of one sale, or the summary of several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Sale> items)
+    {
+      var html = new System.Text.StringBuilder();
+      if (items == null || items.Count == 0)
+        return "";
+      if (items.Count == 1)
+        SalePreview.AppendSingleInfo(html, items[0]);
+      else
+        SalePreview.AppendMultiInfo(html, items);
+      return html.ToString();
+    }
+
+    /// <summary>
+    /// Sales have no charts of their own.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Sale> items)
+    {
+      return "";
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }

@@ -11,6 +11,29 @@ namespace EldaTro.Shared
       get { return ViewSectionID.PreviewStatements; }
     }
 
+    /// <summary>
+    /// The info of one statement, or the summary of several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Statement> items)
+    {
+      var html = new System.Text.StringBuilder();
+      if (items == null || items.Count == 0)
+        return "";
+      if (items.Count == 1)
+        StatementPreview.AppendSingleInfo(html, items[0]);
+      else
+        StatementPreview.AppendMultiInfo(html, items);
+      return html.ToString();
+    }
+
+    /// <summary>
+    /// Statements have no charts of their own.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Statement> items)
+    {
+      return "";
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }

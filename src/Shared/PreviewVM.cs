@@ -204,6 +204,11 @@ namespace EldaTro.Shared
     /// The tab index equals the mode's numeric value, so tab order must follow the PreviewMode
     /// order.
     /// </summary>
+    /// <summary>
+    /// Shows the preview in the mode.
+    /// </summary>
+    protected void SetMode(PreviewMode mode) => SetMode();
+
     void SetMode()
     {
       previewSelector.Select((int)ModeSelector.Mode);

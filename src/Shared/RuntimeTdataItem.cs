@@ -10,12 +10,19 @@ namespace EldaTro.Shared
     {
         public override String Extension
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => ".tdata";
         }
 
         public override bool IsWanted
         {
-            [MethodImpl(MethodImplOptions.NoInlining)] get;
+            [MethodImpl(MethodImplOptions.NoInlining)] get => true;
+        }
+
+        /// <summary>
+        /// A term data file of the runtime folder.
+        /// </summary>
+        public RuntimeTdataItem(string filename) : base(filename)
+        {
         }
     }
 }

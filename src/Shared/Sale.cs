@@ -290,6 +290,11 @@ namespace EldaTro.Shared
         public DateTime RoyaltyMonth => Statement.Period;
 
         public string TypeStr => Type.ToString();
+
+        /// <summary>
+        /// The rank a sale sorts by when no column of its own is chosen: its sales date.
+        /// </summary>
+        public long SortRankFromTTHash => SalesDate.Ticks;
         public string ContractID => Statement?.ContractID;
         /// <summary>
         /// A sale without a statement counts as having the default statement type.

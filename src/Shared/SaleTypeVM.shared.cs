@@ -25,22 +25,43 @@ namespace EldaTro.Shared
 
 		protected override void OnLoad()
 		{
+			type.SelectionChanged += SelectionChanged;
 		}
 		
 		protected override void OnUnload()
 		{
+			type.SelectionChanged -= SelectionChanged;
 		}
 
+		/// <summary>
+		/// The segment the user clicked turns its flag on or off, then the finalize step runs.
+		/// </summary>
 		private void SelectionChanged()
 		{
+			int idx = type.SelectedIndex;
+			if (idx < idxRegular || idx > idxConnect)
+				return;
+			SetValueForIndex(idx, !GetValueForIndex(idx));
+			SetValueFinalize();
 		}
 
 		public void Localize()
 		{
+			type.Labels = new string[] { Phrases.Lookup("Regular"), Phrases.Lookup("Connect") };
 		}
 		
 		public void ModelToView()
 		{
+			for (int idx = idxRegular; idx <= idxConnect; idx++)
+				type.SetState(idx, GetValueForIndex(idx));
+		}
+
+		/// <summary>
+		/// The flag of a statement type in a flags value of the options (bit 1 regular, bit 2 connect).
+		/// </summary>
+		public static bool Passes(StatementType statementType, int flags)
+		{
+			return (flags & (statementType == StatementType.Connect ? Options.SaleListTypeFlag_Connect : Options.SaleListTypeFlag_Regular)) != 0;
 		}
 	}
 }

@@ -338,17 +338,23 @@ namespace EldaTro.Shared
         public string ContractName
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.ContractName;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.ContractName = value;
         }
 
         public int ItemCount
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.ItemCount;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.ItemCount = value;
         }
 
         public string FileOrigPath
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.FileOrigPath;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.FileOrigPath = value;
         }
@@ -580,6 +586,8 @@ namespace EldaTro.Shared
         public Decimal Totals_NetPayment
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.Totals_NetPayment;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.Totals_NetPayment = value;
         }
 
@@ -609,6 +617,8 @@ namespace EldaTro.Shared
 
         public Decimal Actual_GrossRoyalty
         {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.Actual_GrossRoyalty;
             [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.Actual_GrossRoyalty = value;
         }

@@ -10,6 +10,12 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void SetValueForIndex(int idx, bool value)
         {
+            App.CUR.Options.SetStatementListTypeFlag(value, idx == idxConnect ? Options.StatementListTypeFlag_Connect : Options.StatementListTypeFlag_Regular);
+        }
+
+        protected override bool GetValueForIndex(int idx)
+        {
+            return (App.CUR.Options.StatementListTypeFlags & (idx == idxConnect ? Options.StatementListTypeFlag_Connect : Options.StatementListTypeFlag_Regular)) != 0;
         }
 
         /// <summary>

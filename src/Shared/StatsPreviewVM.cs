@@ -29,11 +29,10 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ExecAction(string action,string param)
 		{
-			// Has no actions of its own; every action goes to the base class.
+			// Has no actions of its own (the base has none to hand on to).
 			switch(action)
 			{
 				default:
-					base.ExecAction(action,param);
 					break;
 			}
 		}
@@ -44,27 +43,75 @@ namespace EldaTro.Shared
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Sales_CollectionChanged(object sender,NotifyCollectionChangedEventArgs e)
-		{}
+		{
+			Redraw();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnLoad()
-		{}
+		{
+			TypeSelector = new StatsSaleTypeVM { type = typeSegments };
+			TypeSelector.Load();
+			TypeSelector.Localize();
+			TypeSelector.ModelToView();
+			typeSegments.SelectionChanged += Type_Changed;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnUnload()
-		{}
+		{
+			typeSegments.SelectionChanged -= Type_Changed;
+			TypeSelector.Unload();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnActivate()
-		{}
+		{
+			AppSettings.SaleStore.ObjectsChanged += Sales_CollectionChanged;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void OnDeactivate()
-		{}
+		{
+			AppSettings.SaleStore.ObjectsChanged -= Sales_CollectionChanged;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		void Type_Changed()
-		{}
+		{
+			Redraw();
+		}
+
+		/// <summary>
+		/// The last page drawn: the sales' figures and the stats data of the chosen sale types.
+		/// </summary>
+		public string Page { get; private set; } = "";
+
+		/// <summary>
+		/// Draws the local stats page again.
+		/// </summary>
+		public void Redraw()
+		{
+			Page = GetChartsString(null);
+			if (webBrowser_Charts != null)
+				webBrowser_Charts.Url = AppSettings.GetResourcePath(Page);
+		}
+
+		/// <summary>
+		/// The figures of the sales of the included statement types (count, gross royalty, license
+		/// fees) and the stats data the page's charts draw from.
+		/// </summary>
+		protected override string GetChartsString(System.Collections.Generic.IList<Asset> items)
+		{
+			var sales = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(AppSettings.SaleStore ?? new Sales(), s => TypeSelector == null || TypeSelector.Includes(s.StatementType)));
+			var stats = new SaleStats(ViewSectionID, sales);
+			var html = new System.Text.StringBuilder("<table class='stats'>");
+			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsSaleCount", null), sales.Count.ToString());
+			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsGrossRoyalty", null), System.Linq.Enumerable.Sum(sales, s => s.GrossRoyalty).ToStringMonetaryAmount());
+			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsLicenseFee", null), System.Linq.Enumerable.Sum(sales, s => s.LicenseFee).ToStringMonetaryAmount());
+			html.Append("</table><script>var stats = " + stats.Json + ";</script>");
+			return html.ToString();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnModeChanged(PreviewMode mode)

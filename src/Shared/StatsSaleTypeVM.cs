@@ -17,6 +17,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                Include[idxRegular] = value;
             }
         }
 
@@ -25,6 +26,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
+                Include[idxConnect] = value;
             }
         }
 
@@ -34,11 +36,23 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void SetValueForIndex(int idx, bool value)
         {
+            Include[idx] = value;
         }
+
+        protected override bool GetValueForIndex(int idx)
+        {
+            return Include[idx];
+        }
+
+        /// <summary>
+        /// Whether sales of a statement of this type count in the stats.
+        /// </summary>
+        public bool Includes(StatementType statementType) => Include[statementType == StatementType.Connect ? idxConnect : idxRegular];
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public StatsSaleTypeVM()
         {
+            Include = new bool[] { true, true };
         }
     }
 }

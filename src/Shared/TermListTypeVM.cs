@@ -21,26 +21,33 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnLoad()
         {
+            type.SelectionChanged += TypeSelect_SelectionChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnUnload()
         {
+            type.SelectionChanged -= TypeSelect_SelectionChanged;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void TypeSelect_SelectionChanged()
         {
+            int flag = type.SelectedIndex == idxCT ? Options.TermListTypeFlag_CT : Options.TermListTypeFlag_CV;
+            App.CUR.Options.SetTermListTypeFlag((App.CUR.Options.TermListTypeFlags & flag) == 0, flag);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Localize()
         {
+            type.Labels = new string[] { Phrases.Lookup("CV"), Phrases.Lookup("CT") };
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ModelToView()
         {
+            type.SetState(idxCV, (App.CUR.Options.TermListTypeFlags & Options.TermListTypeFlag_CV) != 0);
+            type.SetState(idxCT, (App.CUR.Options.TermListTypeFlags & Options.TermListTypeFlag_CT) != 0);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
