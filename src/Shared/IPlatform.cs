@@ -39,6 +39,11 @@ namespace EldaTro.Shared
 		void StoreToClipboard(string str);
 
 		/// <summary>
+		/// Asks for statement files and imports them.
+		/// </summary>
+		void DoAddStatements() { }
+
+		/// <summary>
 		/// Shows a section of the main window with the item selected.
 		/// </summary>
 		void GotoUISection(UISection section, PersistableObject selectedItem = null) { }

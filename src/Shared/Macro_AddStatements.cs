@@ -20,12 +20,22 @@ namespace EldaTro.Shared
 			if (paths == null || paths.Count == 0)
 				return;
 
+			var history = new HistoryItem(HistoryItemType.AddStatements) { StartedAt = DateTime.Now };
+			int imported = 0;
 			foreach ( string path in paths )
 				{
 				bool success = await this.ImportSingle(path);
 				if (!success)
 					break;
+				imported++;
 				}
+
+			// Then the statements are recalculated and the sales aggregated, and the import goes
+			// into the history.
+			Macros.RecalcStatements?.RequestIfNeeded();
+			Macros.AggregateAssetSales?.Aggregate();
+			Macros.AggregateTermSales?.Aggregate();
+			App.CUR.History.Add(history, imported + "/" + paths.Count);
 			}
 
 
@@ -67,6 +77,8 @@ namespace EldaTro.Shared
 				statement.Actual_GrossRoyalty = entry.Sales.Sum(sale => sale.GrossRoyalty);
 				statement.Actual_LicenseFee = entry.Sales.Sum(sale => sale.LicenseFee);
 				App.CUR.Statements.Add(statement);
+				foreach ( Sale sale in entry.Sales )
+					App.CUR.Sales.Add(sale);
 				}
 
 
