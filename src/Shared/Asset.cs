@@ -95,6 +95,15 @@ namespace EldaTro.Shared
     public AssetType AssetType => _this.Type;
 
     /// <summary>
+    /// The agency's number of the asset, as royalty statements name it ("Asset Number").
+    /// </summary>
+    public string MasterID
+    {
+      get => _this.MasterID;
+      set => _this.MasterID = value;
+    }
+
+    /// <summary>
     /// How many frame thumbnails a video asset has: one per whole second of its clip, none for
     /// other assets. No frame is hidden, so includeHidden changes nothing.
     /// </summary>

@@ -1,5 +1,7 @@
 namespace EldaTro.Shared
 {
+	using System.Linq;
+
 	/// <summary>
 	/// The catalogue's assets, one root file.
 	/// </summary>
@@ -8,5 +10,11 @@ namespace EldaTro.Shared
 		protected override int PersistID => PersistID_Assets;
 
 		protected override string NameForFile => "Assets";
+
+		/// <summary>
+		/// The asset with the given agency number (a sale's AssetMasterID), else null.
+		/// </summary>
+		public Asset ByMasterID(string masterID) =>
+			string.IsNullOrEmpty(masterID) ? null : this.FirstOrDefault(asset => asset.MasterID == masterID);
 	}
 }

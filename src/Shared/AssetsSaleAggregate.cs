@@ -14,7 +14,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return Assets?.Count ?? 0;
             }
         }
 
@@ -82,6 +82,8 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddAsset(Asset asset)
         {
+            Assets ??= new List<Asset>();
+            Assets.Add(asset);
         }
 
         /// <summary>
@@ -90,6 +92,33 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Aggregate(SaleAggregate aggregate)
         {
+            if (aggregate.LastDownloadedAt > (LastDownloadedAt ?? System.DateTime.MinValue))
+                LastDownloadedAt = aggregate.LastDownloadedAt;
+            Downloads += aggregate.Downloads;
+            ConnectTransactions += aggregate.ConnectTransactions;
+            DownloadsUS += aggregate.DownloadsUS;
+            DownloadsNonUS += aggregate.DownloadsNonUS;
+            DownloadsPremium += aggregate.DownloadsPremium;
+            DownloadsSubscription += aggregate.DownloadsSubscription;
+            DownloadsCredits += aggregate.DownloadsCredits;
+            DownloadsIStock += aggregate.DownloadsIStock;
+            DownloadsGetty += aggregate.DownloadsGetty;
+            DownloadsThinkStock += aggregate.DownloadsThinkStock;
+            DownloadsPhotosCom += aggregate.DownloadsPhotosCom;
+            DownloadsPartnerPortal += aggregate.DownloadsPartnerPortal;
+            GrossRoyalty += aggregate.GrossRoyalty;
+            GrossRoyaltyConnect += aggregate.GrossRoyaltyConnect;
+            GrossRoyaltyUS += aggregate.GrossRoyaltyUS;
+            GrossRoyaltyNonUS += aggregate.GrossRoyaltyNonUS;
+            GrossRoyaltyPremium += aggregate.GrossRoyaltyPremium;
+            GrossRoyaltySubscription += aggregate.GrossRoyaltySubscription;
+            GrossRoyaltyCredits += aggregate.GrossRoyaltyCredits;
+            GrossRoyaltyIStock += aggregate.GrossRoyaltyIStock;
+            GrossRoyaltyGetty += aggregate.GrossRoyaltyGetty;
+            GrossRoyaltyThinkStock += aggregate.GrossRoyaltyThinkStock;
+            GrossRoyaltyPhotosCom += aggregate.GrossRoyaltyPhotosCom;
+            GrossRoyaltyPartnerPortal += aggregate.GrossRoyaltyPartnerPortal;
+            SumRoyaltyRate += aggregate.SumRoyaltyRate;
         }
     }
 }

@@ -306,7 +306,7 @@ namespace EldaTro.Shared
         /// <summary>
         /// The sale's own asset type (the linked asset, which is never set, does not give one).
         /// </summary>
-        public AssetType ResolvedAssetType => AssetType;
+        public AssetType ResolvedAssetType => (AssetType == AssetType.Undefined && Asset != null) ? Asset.AssetType : AssetType;
         public object ExclusiveImg => Exclusive ? "GridExclusive_16x16.png" : null;
         public string AssetTypeStr => ResolvedAssetType.ToString();
         public string LicenseFeeStr => LicenseFee.ToStringMonetaryAmount();
@@ -325,15 +325,15 @@ namespace EldaTro.Shared
         {
             get
             {
-                // The linked asset is never set, and this model keeps no upload date on the sale.
+                // Neither the sale nor its asset keeps an upload date in this model.
                 return null;
             }
         }
         /// <summary>
-        /// Has no setter and is never set here, so it stays null and everything that depends on it
-        /// returns its fallback.
+        /// The catalogue's asset of the sale's asset number, else null (then everything that
+        /// depends on it returns its fallback).
         /// </summary>
-        public Asset Asset { get; }
+        public Asset Asset => App.CUR?.Assets?.ByMasterID(AssetMasterID);
         /// <summary>
         /// This model has no DACS statements, so no sale counts as DACS.
         /// </summary>
@@ -354,7 +354,7 @@ namespace EldaTro.Shared
         {
             get
             {
-                // The linked asset is never set, so there is no thumbnail file.
+                // The asset model keeps no thumbnail file path.
                 return null;
             }
         }

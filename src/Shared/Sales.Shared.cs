@@ -29,6 +29,13 @@ namespace EldaTro.Shared
         }
         protected Dictionary<Guid, AssetsSaleAggregate> _BoardAggregates;
 
+        /// <summary>
+        /// The sales of the assets carrying the term, as Macros.AggregateTermSales last totalled
+        /// them; null before that or for a term without sales.
+        /// </summary>
+        public AssetsSaleAggregate TermSaleAggregate(int termID) =>
+            _TermAggregates != null && _TermAggregates.TryGetValue(termID, out AssetsSaleAggregate aggregate) ? aggregate : null;
+
         protected override int PersistID
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get { return PersistID_Sales; }

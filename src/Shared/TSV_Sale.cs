@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace EldaTro.Shared {
     /// <summary>
-    /// One row of a tab-separated royalty statement. The constructor only splits the row, so the
-    /// typed properties are never assigned here and keep their default values.
+    /// One row of a tab-separated royalty statement. The constructor splits the row and reads each
+    /// typed property from its column; a column the header lacks leaves its default value.
     /// </summary>
     public class TSV_Sale {
         private const string _F1 = "Name";
@@ -100,6 +102,67 @@ namespace EldaTro.Shared {
             // Splitting on tabs keeps quotes and does not handle tabs inside quoted text. Each
             // field keeps its index, so it lines up with the header dictionary.
             Fields = line.Split('\t');
+            // Each typed column is read through the header's position for its name; a cell that
+            // does not parse throws, so the file counts as malformed.
+            SalesDate = Date(_SalesDate);
+            InvoiceDate = Date(_InvoiceDate);
+            RoyaltyMonth = Date(_RoyaltyMonth);
+            GrossRoyalty = Decimal(_GrossRoyalty);
+            InvoiceNumber = Text(_InvoiceNumber);
+            Exclusive = Bool(_Exclusive);
+            Agent = Text(_Agent);
+            AssetNumber = Text(_AssetNumber);
+            RightsUsage = Text(_RightsUsage);
+            RightsTerritoryDuration = Text(_RightsTerritoryDuration);
+            LicenseFee = Decimal(_LicenseFee);
+            RoyaltyRate = Decimal(_RoyaltyRate);
+            ContactID = Text(__ContactID);
+            ContractID = Text(__ContractID);
+            ContractName = Text(__ContractName);
+            RoyaltyPayDate = Date(__RoyaltyPayDate);
+            ContributorsNetPayment = Decimal(__ContributorsNetPayment);
+            Collection = Choice<SaleCollection>(Text(_Collection));
+            Region = Choice<SaleRegion>(Text(_Region));
+            AssetType = Choice<AssetType>(Text(_ContentType));
+            ProductType = Choice<SaleProductType>(Text(_ProductType));
+            Site = Choice<SaleSite>(Text(_Site));
+            Currency = CurrencyOf(Text(__Currency));
+            (Country, USState) = TerritoryOf(Text(_SalesTerritory));
+            CarryForwardNegativeEarnings = Decimal(__CarryForwardNegativeEarnings);
+            CarryForwardNegativePrevious = Decimal(__CarryForwardNegativePrevious);
+            ContributorsPercentage = Decimal(__ContributorsPercentage);
+            ExchangeRate = Decimal(__ExchangeRate);
+            NewAdvance = Decimal(__NewAdvance);
+            OpeningBalance = Decimal(__OpeningBalance);
+            US_ContributorsShare = Decimal(__US_ContributorsShare);
+            US_Deductions = Decimal(__US_Deductions);
+            US_Gross = Decimal(__US_Gross);
+            US_MinimumNotMetCarriedForward = Decimal(__US_MinimumNotMetCarriedForward);
+            US_Net = Decimal(__US_Net);
+            US_NetPayment = Decimal(__US_NetPayment);
+            US_NetPaymentInCurrency = Decimal(__US_NetPaymentInCurrency);
+            US_PaymentCarriedForward = Decimal(__US_PaymentCarriedForward);
+            US_EstimatedTaxOnAmount = Decimal(__US_EstimatedTaxOnAmount);
+            US_EstimatedTaxOnAmountInCurrency = Decimal(__US_EstimatedTaxOnAmountInCurrency);
+            NonUS_ContributorsShare = Decimal(__NonUS_ContributorsShare);
+            NonUS_Deductions = Decimal(__NonUS_Deductions);
+            NonUS_Gross = Decimal(__NonUS_Gross);
+            NonUS_MinimumNotMetCarriedForward = Decimal(__NonUS_MinimumNotMetCarriedForward);
+            NonUS_NetEarnings = Decimal(__NonUS_NetEarnings);
+            NonUS_Net = Decimal(__NonUS_Net);
+            NonUS_NetPaymentInCurrency = Decimal(__NonUS_NetPaymentInCurrency);
+            NonUS_PaymentCarriedForward = Decimal(__NonUS_PaymentCarriedForward);
+            NonUS_EstimatedTaxOnAmount = Decimal(__NonUS_EstimatedTaxOnAmount);
+            NonUS_EstimatedTaxOnAmountInCurrency = Decimal(__NonUS_EstimatedTaxOnAmountInCurrency);
+            Totals_ClosingBalance = Decimal(__Totals_ClosingBalance);
+            Totals_Deductions = Decimal(__Totals_Deductions);
+            Totals_Gross = Decimal(__Totals_Gross);
+            Totals_MinimumNotMetCarriedForward = Decimal(__Totals_MinimumNotMetCarriedForward);
+            Totals_NetEarnings = Decimal(__Totals_NetEarnings);
+            Totals_NetPayment = Decimal(__Totals_NetPayment);
+            Totals_PaymentCarriedForward = Decimal(__Totals_PaymentCarriedForward);
+            Totals_EstimatedTaxOnAmount = Decimal(__Totals_EstimatedTaxOnAmount);
+            Totals_EstimatedTaxOnAmountInCurrency = Decimal(__Totals_EstimatedTaxOnAmountInCurrency);
         }
 
         public DateTime SalesDate { [MethodImpl(MethodImplOptions.NoInlining)] get; }
@@ -196,6 +259,112 @@ namespace EldaTro.Shared {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ReportUnrecognizedField(string fieldName) {
+            Global.ReportError("Unrecognized statement value: " + fieldName);
         }
+
+        /// <summary>
+        /// The cell of the named column, without surrounding blanks and quotes; null where the
+        /// header has no such column or the row is shorter.
+        /// </summary>
+        protected string Text(string fieldName) {
+            int index = Header?.IndexOf(fieldName) ?? -1;
+            if (index < 0 || index >= Fields.Length)
+                return null;
+            return Fields[index].Trim().Trim('"').Trim();
+        }
+
+        /// <summary>
+        /// An amount or rate: "$", "%" and digit grouping are dropped and "(12.50)" is negative;
+        /// an empty cell is 0.
+        /// </summary>
+        protected decimal Decimal(string fieldName) {
+            string text = Text(fieldName);
+            if (string.IsNullOrEmpty(text))
+                return 0;
+            bool negative = text.StartsWith("(") && text.EndsWith(")");
+            string plain = text.Trim('(', ')').Replace("$", "").Replace(",", "").Replace("%", "").Trim();
+            if (!decimal.TryParse(plain, NumberStyles.Number | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out decimal value))
+                throw new FormatException(fieldName + ": " + text);
+            return negative ? -value : value;
+        }
+
+        /// <summary>
+        /// A date as written ("2020-01-15", "1/15/2020") or with a month name ("Jan 2020",
+        /// "15-January-2020"; the day defaults to 1); an empty cell is DateTime.MinValue.
+        /// </summary>
+        protected DateTime Date(string fieldName) {
+            string text = Text(fieldName);
+            if (string.IsNullOrEmpty(text))
+                return default;
+            if (DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime date))
+                return date;
+            int month = 0, year = 0, day = 1;
+            foreach (string part in text.Split(new[] { ' ', '-', '/', '.', ',' }, StringSplitOptions.RemoveEmptyEntries)) {
+                if (Months.TryGetValue(part, out int m))
+                    month = m;
+                else if (part.Length == 4 && int.TryParse(part, out int y))
+                    year = y;
+                else if (!int.TryParse(part, out day))
+                    month = 0;
+            }
+            if (month == 0 || year == 0 || day < 1 || day > DateTime.DaysInMonth(year, month))
+                throw new FormatException(fieldName + ": " + text);
+            return new DateTime(year, month, day);
+        }
+
+        /// <summary>
+        /// "Exclusive", "Yes", "True" or "1" is true; anything else, "Non-Exclusive" included, is false.
+        /// </summary>
+        protected bool Bool(string fieldName) {
+            string text = Letters(Text(fieldName));
+            return text.StartsWith("excl") || text == "yes" || text == "y" || text == "true" || Text(fieldName) == "1";
+        }
+
+        /// <summary>
+        /// The enum member whose name the cell spells, ignoring case, blanks and punctuation
+        /// ("Non-US" is NonUS, "Creative Still" CreativeStill), else the longest member name the
+        /// cell begins with ("Getty Images" is Getty); an empty or unknown cell gives the first member.
+        /// </summary>
+        protected T Choice<T>(string text) where T : struct, Enum {
+            string key = Letters(text);
+            if (key == "")
+                return default;
+            var match = Enum.GetValues<T>().Select(v => (v, name: Letters(v.ToString())))
+                .Where(c => c.name == key || (c.name.Length >= 3 && key.StartsWith(c.name)))
+                .OrderByDescending(c => c.name == key).ThenByDescending(c => c.name.Length).FirstOrDefault();
+            if (match.name == null) {
+                ReportUnrecognizedField(text);
+                return default;
+            }
+            return match.v;
+        }
+
+        /// <summary>
+        /// Statements are in US dollars: "USD" or an empty cell is Currency.USD, a number is taken as
+        /// the currency's number.
+        /// </summary>
+        protected int CurrencyOf(string text) {
+            if (int.TryParse(text, out int number))
+                return number;
+            if (!string.IsNullOrEmpty(text) && !text.Equals("USD", StringComparison.OrdinalIgnoreCase))
+                ReportUnrecognizedField(text);
+            return EldaTro.Shared.Currency.USD;
+        }
+
+        /// <summary>
+        /// The sales territory, "Country" or "Country - State", looked up by name or code in the
+        /// reference countries and US states.
+        /// </summary>
+        protected static (Country, Country) TerritoryOf(string text) {
+            if (string.IsNullOrEmpty(text))
+                return (null, null);
+            string[] parts = text.Split(new[] { " - " }, StringSplitOptions.RemoveEmptyEntries);
+            return (Find(App.CUR?.Refs?.Countries, parts[0].Trim()), parts.Length > 1 ? Find(App.CUR?.Refs?.USStates, parts[1].Trim()) : null);
+        }
+
+        static Country Find(Countries countries, string key) =>
+            countries == null ? null : countries.IndexedByName?.GetValueOrDefault(key) ?? countries.IndexedByIsoCode?.GetValueOrDefault(key) ?? countries.IndexedByGettyCode?.GetValueOrDefault(key);
+
+        static string Letters(string text) => new string((text ?? "").Where(char.IsLetterOrDigit).ToArray()).ToLowerInvariant();
     }
 }

@@ -18,6 +18,13 @@ namespace EldaTro.Shared {
             FieldNames = Line.ToLower().Split('\t').Select((s, i) => (s, i)).ToDictionary(t => t.Item1.Trim('"'), t => t.Item2);
         }
 
+        /// <summary>
+        /// The column of a field name, matched without regard to case; -1 where the header lacks it.
+        /// </summary>
+        public int IndexOf(string fieldName) {
+            return FieldNames.TryGetValue(fieldName.ToLower(), out int index) ? index : -1;
+        }
+
 
     }
 }

@@ -31,6 +31,11 @@ namespace EldaTro.Shared
     /// NoInlining keeps each member as its own frame in stack traces, and it applies the same way
     /// to every member marked with it.
     /// </summary>
+    /// <summary>
+    /// The term's sales, aggregated over the assets carrying it (Macros.AggregateTermSales).
+    /// </summary>
+    protected AssetsSaleAggregate Sales => App.CUR?.Sales?.TermSaleAggregate(ID);
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Term()
     {
@@ -110,7 +115,7 @@ namespace EldaTro.Shared
     public int Downloads
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.Downloads ?? 0;
     }
     public int ConnectTransactions
     {
@@ -174,7 +179,7 @@ namespace EldaTro.Shared
     public decimal Royalty
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.GrossRoyalty ?? 0;
     }
     public decimal RoyaltyConnect
     {
