@@ -1054,6 +1054,20 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoAddStatements()
         {
+            // Royalty statements are chosen in an open panel at the folder used last time.
+            NSOpenPanel panel = NSOpenPanel.OpenPanel;
+            panel.AllowsMultipleSelection = true;
+            panel.CanChooseFiles = true;
+            panel.CanChooseDirectories = false;
+            panel.AllowedFileTypes = new[] { "tsv", "txt" };
+            string lastPath = App.CUR.Admin.LastPathStatements;
+            if (!string.IsNullOrEmpty(lastPath) && System.IO.Directory.Exists(lastPath))
+                panel.DirectoryUrl = NSUrl.FromFilename(lastPath);
+            if (panel.RunModal() != (nint)(long)NSModalResponse.OK || panel.Urls.Length == 0)
+                return;
+            var paths = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(panel.Urls, url => url.Path));
+            App.CUR.Admin.LastPathStatements = System.IO.Path.GetDirectoryName(paths[0]);
+            Macros.AddStatements.Import(paths);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -308,6 +308,37 @@ namespace AppKit
         }
     }
 
+    public enum NSModalResponse : long { Cancel = 0, OK = 1 }
+
+    /// <summary>
+    /// The file open panel. Headless: RunModal writes "open panel: directory" and answers with the
+    /// next paths queued in QueuedAnswers (OK), else Cancel with no paths.
+    /// </summary>
+    public class NSOpenPanel : NSObject
+    {
+        /// <summary>Paths the next RunModal calls choose, one array per call (test hook).</summary>
+        public static Queue<string[]> QueuedAnswers { get; } = new Queue<string[]>();
+
+        public static NSOpenPanel OpenPanel => new NSOpenPanel();
+
+        public bool AllowsMultipleSelection { get; set; }
+        public bool CanChooseFiles { get; set; } = true;
+        public bool CanChooseDirectories { get; set; }
+        public string[] AllowedFileTypes { get; set; }
+        public NSUrl DirectoryUrl { get; set; }
+        public NSUrl[] Urls { get; private set; } = new NSUrl[0];
+
+        public nint RunModal()
+        {
+            Console.Out.WriteLine($"open panel: {DirectoryUrl?.Path}");
+            Console.Out.Flush();
+            string[] answer;
+            lock (QueuedAnswers) answer = QueuedAnswers.Count > 0 ? QueuedAnswers.Dequeue() : null;
+            Urls = (answer ?? new string[0]).Select(NSUrl.FromFilename).ToArray();
+            return (nint)(long)(answer == null ? NSModalResponse.Cancel : NSModalResponse.OK);
+        }
+    }
+
     public class NSWorkspace : NSObject
     {
         public static NSWorkspace SharedWorkspace { get; } = new NSWorkspace();
