@@ -29,7 +29,11 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void ExecAction(string action,string param)
 		{
-			// Has no actions of its own (the base has none to hand on to).
+			// Has no actions of its own (the base has none to hand on to), but the page's choice of
+			// a chart's metric, "chartID:metricID".
+			string[] ids = (action ?? "").Split(':');
+			if (ids.Length == 2 && System.Enum.TryParse(ids[0], out ChartID chart) && System.Enum.TryParse(ids[1], out ChartMetricID metric))
+				ChooseChartMetric(chart, metric);
 			switch(action)
 			{
 				default:
@@ -88,6 +92,42 @@ namespace EldaTro.Shared
 		public string Page { get; private set; } = "";
 
 		/// <summary>
+		/// The section's active stats preset (its StatsOptions in the view sections), made on first use.
+		/// </summary>
+		public StatsOption ActiveOption
+		{
+			get
+			{
+				var sections = App.CUR.Options.ViewSections;
+				if (!sections.Sections.TryGetValue(ViewSectionID, out ViewSection section))
+					sections.Add(section = new ViewSection(ViewSectionID));
+				StatsOptions options = section.StatsOptions ??= new StatsOptions();
+				options.Options ??= new System.Collections.Generic.List<StatsOption>();
+				if (options.Options.Count == 0)
+				{
+					var option = new StatsOption();
+					option.CreateDefaults();
+					options.Add(option);
+					options.Active = option;
+				}
+				return options.Options[System.Math.Clamp(options.ActiveIndex, 0, options.Count - 1)];
+			}
+		}
+
+		/// <summary>
+		/// Shows the chart with the metric on its x axis, in the active preset, and redraws the page.
+		/// </summary>
+		public void ChooseChartMetric(ChartID chart, ChartMetricID metric)
+		{
+			StatsOption option = ActiveOption;
+			if (!option.charts.TryGetValue(chart, out ChartOptions chartOptions))
+				option.charts[chart] = chartOptions = new ChartOptions(true, metric, new System.Collections.Generic.List<ChartMetricID>(), ChartMetricID.none, ChartMetricID.none, ChartSortDirection.down, 0);
+			chartOptions.show = true;
+			chartOptions.xMetricID = metric;
+			Redraw();
+		}
+
+		/// <summary>
 		/// Draws the local stats page again.
 		/// </summary>
 		public void Redraw()
@@ -109,7 +149,8 @@ namespace EldaTro.Shared
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsSaleCount", null), sales.Count.ToString());
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsGrossRoyalty", null), System.Linq.Enumerable.Sum(sales, s => s.GrossRoyalty).ToStringMonetaryAmount());
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsLicenseFee", null), System.Linq.Enumerable.Sum(sales, s => s.LicenseFee).ToStringMonetaryAmount());
-			html.Append("</table><script>var stats = " + stats.Json + ";</script>");
+			var charts = System.Linq.Enumerable.ToDictionary(System.Linq.Enumerable.Where(ActiveOption.charts, c => c.Value.show), c => c.Key.ToString(), c => c.Value.xMetricID.ToString());
+			html.Append("</table><script>var stats = " + stats.Json + "; var charts = " + System.Text.Json.JsonSerializer.Serialize(charts) + ";</script>");
 			return html.ToString();
 		}
 
