@@ -186,6 +186,7 @@ namespace EldaTro.Shared
 
 						// A statement holds no list of its sales; each sale refers to its statement.
 						Sale sale = new Sale();
+						sale.ID = Guid.NewGuid();
 						sale.Statement = statementEntry.Statement;
 						sale.SalesDate = tsvSale.SalesDate;
 						sale.GrossRoyalty = tsvSale.GrossRoyalty;

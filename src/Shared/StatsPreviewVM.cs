@@ -91,17 +91,22 @@ namespace EldaTro.Shared
 		/// </summary>
 		public string Page { get; private set; } = "";
 
+		StatsOptions PageOptions;
+
 		/// <summary>
-		/// The section's active stats preset (its StatsOptions in the view sections), made on first use.
+		/// The section's active stats preset (its StatsOptions in the view sections, else the page's own), made on first use.
 		/// </summary>
 		public StatsOption ActiveOption
 		{
 			get
 			{
+				// Options keep no view sections until the layout settings come in; the page's own
+				// options stand in for them till then.
 				var sections = App.CUR.Options.ViewSections;
-				if (!sections.Sections.TryGetValue(ViewSectionID, out ViewSection section))
+				ViewSection section = null;
+				if (sections != null && !sections.Sections.TryGetValue(ViewSectionID, out section))
 					sections.Add(section = new ViewSection(ViewSectionID));
-				StatsOptions options = section.StatsOptions ??= new StatsOptions();
+				StatsOptions options = section != null ? section.StatsOptions ??= new StatsOptions() : PageOptions ??= new StatsOptions();
 				options.Options ??= new System.Collections.Generic.List<StatsOption>();
 				if (options.Options.Count == 0)
 				{
