@@ -96,6 +96,10 @@ namespace EldaTro.Tests
 				Assert.Equal(3, App.CUR.Sales.Count);
 				Assert.Single(App.CUR.History.AsList, h => h.Type == HistoryItemType.AddStatements);
 				Assert.Equal(Path.GetDirectoryName(path), App.CUR.Admin.LastPathStatements);
+				// each statement's totals are worked out from its sales
+				var c1 = App.CUR.Statements.AsList.Single(s => s.ContractID == "C1");
+				Assert.Equal((2, 27.00m, 110.00m.ToStringMonetaryAmount(), "Alpha"), (c1.ItemCount, c1.Actual_GrossRoyalty, c1.Actual_LicenseFeeStr, c1.ContractName));
+				Assert.Equal(new DateTime(2024, 1, 1), c1.Period);
 				// each sale is matched to the catalogue's asset of its number
 				Assert.All(App.CUR.Sales.AsList, sale => Assert.Equal(sale.AssetMasterID, sale.Asset?.MasterID));
 
@@ -236,6 +240,81 @@ namespace EldaTro.Tests
 			{
 				program.Quit();
 			}
+		}
+	
+		static TSV_Sale Parse(string row) => new TSV_Sale(new TSV_SaleHeader(Header), row);
+
+		[Theory]
+		[InlineData(0, "2024-01-05", "A1", AssetType.CreativeStill, SaleRegion.US, SaleSite.iStock, 10.00, 20, 2.00, true)]
+		[InlineData(1, "2024-01-09", "A2", AssetType.CreativeVideo, SaleRegion.NonUS, SaleSite.Getty, 100.00, 25, 25.00, false)]
+		public void EachColumnOfARowIsReadThroughTheHeader(int row, string salesDate, string asset, AssetType type, SaleRegion region, SaleSite site, double fee, double rate, double royalty, bool exclusive)
+		{
+			TSV_Sale sale = Parse(Rows[row]);
+			Assert.Equal((DateTime.Parse(salesDate), new DateTime(2024, 1, 1)), (sale.SalesDate, sale.RoyaltyMonth));
+			Assert.Equal(("C1", "Alpha", "P9", asset), (sale.ContractID, sale.ContractName, sale.ContactID, sale.AssetNumber));
+			Assert.Equal((type, region, site, exclusive), (sale.AssetType, sale.Region, sale.Site, sale.Exclusive));
+			Assert.Equal(((decimal)fee, (decimal)rate, (decimal)royalty), (sale.LicenseFee, sale.RoyaltyRate, sale.GrossRoyalty));
+			// a column the header lacks keeps its default
+			Assert.Equal((0m, SaleProductType.Other, Currency.USD), (sale.Totals_Gross, sale.ProductType, sale.Currency));
+		}
+
+		[Theory]
+		[InlineData("Royalty Month", "March 2023", "2023-03-01")]
+		[InlineData("Royalty Month", "15-Sep-2023", "2023-09-15")]
+		[InlineData("Sales Date", "2023-12-31", "2023-12-31")]
+		[InlineData("Sales Date", "", "0001-01-01")]
+		public void DatesAreReadWithOrWithoutMonthNames(string column, string cell, string expected)
+		{
+			var sale = new TSV_Sale(new TSV_SaleHeader(column + "\tAsset Number"), cell + "\tA1");
+			Assert.Equal(DateTime.Parse(expected), column == "Sales Date" ? sale.SalesDate : sale.RoyaltyMonth);
+		}
+
+		[Theory]
+		[InlineData("$1,234.50", 1234.50)]
+		[InlineData("(12.25)", -12.25)]
+		[InlineData("20%", 20)]
+		[InlineData("", 0)]
+		public void AmountsDropSignsAndGroupingAndBracketsAreNegative(string cell, double expected)
+		{
+			var sale = new TSV_Sale(new TSV_SaleHeader("StatementSummary_Totals_Gross"), cell);
+			Assert.Equal((decimal)expected, sale.Totals_Gross);
+		}
+
+		[Theory]
+		[InlineData("Sales Date", "32 Foo 2024")]
+		[InlineData("Gross Royalty in USD", "n/a")]
+		[InlineData("Royalty Month", "Jan")]
+		public void ACellThatDoesNotParseMakesTheRowMalformed(string column, string cell)
+		{
+			var error = Assert.Throws<FormatException>(() => new TSV_Sale(new TSV_SaleHeader(column), cell));
+			Assert.Contains(column, error.Message);
+		}
+
+		[Fact]
+		public void AssetAndTermAggregatesSumTheSalesOfTheirAssets()
+		{
+			var regular = new Statement { ContractID = "C1" };
+			var connect = new Statement { ContractID = "C9", Type = StatementType.Connect };
+			var sales = new[]
+			{
+				new Sale { Statement = regular, AssetMasterID = "A1", GrossRoyalty = 2, Region = SaleRegion.US, Site = SaleSite.iStock, SalesDate = new DateTime(2024, 1, 5) },
+				new Sale { Statement = regular, AssetMasterID = "A1", GrossRoyalty = 3, Region = SaleRegion.NonUS, RoyaltyRate = 20, SalesDate = new DateTime(2024, 2, 1) },
+				new Sale { Statement = connect, AssetMasterID = "A2", GrossRoyalty = 7 },
+				new Sale { Statement = null, AssetMasterID = "A2", GrossRoyalty = 100 },
+			};
+			var byAsset = Macro_AggregateAssetSales.ByAsset(sales);
+			var a1 = byAsset["A1"];
+			Assert.Equal((2, 5m, 1, 2m, 1, 3m, 1), (a1.Downloads, a1.GrossRoyalty, a1.DownloadsUS, a1.GrossRoyaltyUS, a1.DownloadsNonUS, a1.GrossRoyaltyNonUS, a1.DownloadsIStock));
+			Assert.Equal(new DateTime(2024, 2, 1), a1.LastDownloadedAt);
+			var a2 = byAsset["A2"];
+			Assert.Equal((0, 1, 7m, 7m), (a2.Downloads, a2.ConnectTransactions, a2.GrossRoyalty, a2.GrossRoyaltyConnect));
+
+			var term = new AssetsSaleAggregate();
+			term.AddAsset(new Asset());
+			term.Aggregate(a1);
+			term.AddAsset(new Asset());
+			term.Aggregate(a2);
+			Assert.Equal((2, 2, 1, 12m, 20m), (term.UseCount, term.Downloads, term.ConnectTransactions, term.GrossRoyalty, term.AverageRoyaltyRate));
 		}
 	}
 }
