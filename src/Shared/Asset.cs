@@ -73,6 +73,11 @@ namespace EldaTro.Shared
     /// </summary>
     public DateTime AddedAt => _this.AddedAt;
     public Guid BatchID => _this.BatchID;
+
+    /// <summary>
+    /// Puts the asset in the batch of the id (Batch.AddAsset keeps the batch's side).
+    /// </summary>
+    public void SetBatchID(Guid batchID) => _this.BatchID = batchID;
     public TimeSpan ClipLength => _this.ClipLength;
     public DateTime? ExifDateTimeOriginal => _this.ExifDateTimeOriginal;
     public byte[] FileHash => _this.FileHash;
@@ -88,6 +93,15 @@ namespace EldaTro.Shared
     /// The asset's type (creative or editorial still, illustration or video).
     /// </summary>
     public AssetType AssetType => _this.Type;
+
+    /// <summary>
+    /// The agency's number of the asset, as royalty statements name it ("Asset Number").
+    /// </summary>
+    public string MasterID
+    {
+      get => _this.MasterID;
+      set => _this.MasterID = value;
+    }
 
     /// <summary>
     /// How many frame thumbnails a video asset has: one per whole second of its clip, none for

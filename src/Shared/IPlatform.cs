@@ -49,6 +49,12 @@ namespace EldaTro.Shared
 		void CreateScaledDownThumbs(System.Guid id, ImgType imgType) { }
 
 		/// <summary>
+		/// Asks for statement files and imports them.
+		/// </summary>
+		void DoAddStatements() { }
+
+
+		/// <summary>
 		/// Runs the action later on the main (user-interface) thread.
 		/// </summary>
 		void InvokeOnMainThread(Action action);

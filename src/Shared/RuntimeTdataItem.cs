@@ -11,5 +11,19 @@ namespace EldaTro.Shared
         public override string Extension { [MethodImpl(MethodImplOptions.NoInlining)] get => ".tdata"; }
 
         public override bool IsWanted { [MethodImpl(MethodImplOptions.NoInlining)] get => true; }
+
+        /// <summary>
+        /// A term data file of the runtime folder.
+        /// </summary>
+        public RuntimeTdataItem(string filename) : base(filename)
+        {
+        }
+
+        /// <summary>
+        /// An item whose file name the caller sets.
+        /// </summary>
+        public RuntimeTdataItem()
+        {
+        }
     }
 }

@@ -76,7 +76,7 @@ namespace EldaTro.Tests
 				Assert.Single(pane.Grid.Items);
 				SelectAssets(program, pane, assets[0]);
 				var title = Field<NSComboBox>(pane, "title");
-				Assert.Equal("Lake", title.StringValue);
+				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == "Lake"));
 
 				Type(program, title, "Mountain lake");
 				// A title over the limit is kept and shown as an error on its status icon.
@@ -95,7 +95,7 @@ namespace EldaTro.Tests
 				Assert.Empty(assets[0].KeywordList);
 				program.OnMainThread(() => undo.PerformClick());
 				Assert.Equal("Lake", assets[0].Title);
-				Assert.Equal("Lake", title.StringValue);
+				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == "Lake"));
 				Assert.True(titleStatus.Hidden);
 				Assert.False(undo.Enabled);
 				program.OnMainThread(() => redo.PerformClick());
@@ -144,11 +144,11 @@ namespace EldaTro.Tests
 				Assert.True(assets[0].IsDeleted);
 				Assert.False(assets[1].IsDeleted);
 				// A deleted asset is not edited.
-				Assert.False(Field<NSComboBox>(pane, "title").Enabled);
+				Assert.True(ProgramRunner.WaitFor(() => !Field<NSComboBox>(pane, "title").Enabled));
 
 				program.OnMainThread(() => pane.event_(new NSString(nameof(AssetGridCommand.Undelete))));
 				Assert.False(assets[0].IsDeleted);
-				Assert.True(Field<NSComboBox>(pane, "title").Enabled);
+				Assert.True(ProgramRunner.WaitFor(() => Field<NSComboBox>(pane, "title").Enabled));
 			}
 			finally
 			{
@@ -216,18 +216,18 @@ namespace EldaTro.Tests
 				var window = MacPlatform.Default.AssetsWindowController;
 				var title = ProgramRunner.Outlet<NSComboBox>(window, "title");
 				Asset first = window.CurrentAsset;
-				Assert.Equal(first.Title, title.StringValue);
+				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == first.Title));
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(window, "selectNext").PerformClick(null));
 				Asset second = window.CurrentAsset;
 				Assert.NotSame(first, second);
-				Assert.Equal(second.Title, title.StringValue);
+				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == second.Title));
 				string before = second.Title;
 				program.OnMainThread(() => { title.StringValue = "High peak"; title.EndEditing(); });
 				Assert.Equal("High peak", second.Title);
 				Assert.Equal(before == "Lake" ? "Peak" : "Lake", first.Title);
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(window, "undo").PerformClick(null));
 				Assert.Equal(before, second.Title);
-				Assert.Equal(before, title.StringValue);
+				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == before));
 			}
 			finally
 			{

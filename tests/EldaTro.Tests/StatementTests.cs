@@ -1,0 +1,320 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using AppKit;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// Statements, sales, stats, terms and the move form through the running program, on a royalty
+	/// TSV the test writes (two contracts, three sales of two catalogue assets); then the rules the
+	/// import and the aggregations rest on.
+	/// </summary>
+	public class StatementTests
+	{
+		const string Header = "Contract ID\tContract Name\tContact ID\tRoyalty Month\tSales Date\tAsset Number\tContent Type\tSale Region\tPurchase from Site\tLicense Fee in USD\tRoyalty Rate\tGross Royalty in USD\tExclusivity";
+		static readonly string[] Rows =
+		{
+			"C1\t\"Alpha\"\tP9\tJan 2024\t2024-01-05\tA1\tCreative Still\tUS\tiStock\t10.00\t20%\t2.00\tExclusive",
+			"C1\t\"Alpha\"\tP9\tJan 2024\t2024-01-09\tA2\tCreative Video\tNon-US\tGetty Images\t100.00\t25\t25.00\tNon-Exclusive",
+			"C2\t\"Beta\"\tP9\tJan 2024\t2024-01-12\tA1\tCreative Still\tNon-US\tiStock\t5.00\t20\t1.00\tExclusive",
+		};
+
+		static string WriteTsv(params string[] lines)
+		{
+			string path = Path.Combine(Path.GetTempPath(), "royalty-" + Guid.NewGuid().ToString("N") + ".tsv");
+			File.WriteAllLines(path, lines);
+			return path;
+		}
+
+		static MainWindowController Main => MacPlatform.Default.MainWindowController;
+
+		static void Select(ProgramRunner program, UISection section) => program.OnMainThread(() =>
+		{
+			var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+			sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == section), false);
+		});
+
+		/// <summary>
+		/// Puts a term in the catalogue and on the asset, as the keywords jobs would.
+		/// </summary>
+		static void Tag(Asset asset, Term term)
+		{
+			var dict = (ConcurrentDictionary<int, Term>)typeof(Terms).GetField("_Dict", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(App.CUR.Terms);
+			dict[term.ID] = term;
+			object fields = typeof(Asset).GetField("_this", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(asset);
+			var refsField = fields.GetType().GetField("TermRefs");
+			var refs = (TermRefs)refsField.GetValue(fields) ?? new TermRefs();
+			refs.Add(term.ID);
+			refsField.SetValue(fields, refs);
+		}
+
+		/// <summary>
+		/// Starts the program with assets A1 (term 7) and A2 (terms 7, 8) in batch "Alps", then
+		/// imports the royalty TSV through the Statements section's import button and open panel.
+		/// </summary>
+		static ProgramRunner StartAndImport(out string path)
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+			path = WriteTsv(new[] { Header }.Concat(Rows).ToArray());
+			string chosen = path;
+			program.OnMainThread(() =>
+			{
+				var batch = new Batch { ID = Guid.NewGuid(), Name = "Alps" };
+				App.CUR.Batches.Add(batch);
+				var alps = new Term { ID = 7, EnglishText = "alps" };
+				var snow = new Term { ID = 8, EnglishText = "snow" };
+				foreach (var (master, terms) in new[] { ("A1", new[] { alps }), ("A2", new[] { alps, snow }) })
+				{
+					var asset = new Asset { ID = Guid.NewGuid(), MasterID = master };
+					foreach (Term term in terms)
+						Tag(asset, term);
+					App.CUR.Assets.Add(asset);
+					batch.AddAsset(asset.ID);
+				}
+				NSOpenPanel.Choices.Enqueue(new[] { chosen });
+			});
+			Select(program, UISection.Statements);
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(Assert.IsType<StatementListController>(Main.SectionController), "import").PerformClick(null));
+			Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)), program.Output.ToString());
+			return program;
+		}
+
+		[Fact]
+		public void ImportingARoyaltyTsvGivesStatementsSalesAndOneHistoryItem()
+		{
+			var program = StartAndImport(out string path);
+			try
+			{
+				Assert.True(program.Printed("open panel shown:"));
+				Assert.Equal(new[] { "C1", "C2" }, App.CUR.Statements.AsList.Select(s => s.ContractID).OrderBy(c => c));
+				Assert.Equal(3, App.CUR.Sales.Count);
+				Assert.Single(App.CUR.History.AsList, h => h.Type == HistoryItemType.AddStatements);
+				Assert.Equal(Path.GetDirectoryName(path), App.CUR.Admin.LastPathStatements);
+				// each statement's totals are worked out from its sales
+				var c1 = App.CUR.Statements.AsList.Single(s => s.ContractID == "C1");
+				Assert.Equal((2, 27.00m, 110.00m.ToStringMonetaryAmount(), "Alpha"), (c1.ItemCount, c1.Actual_GrossRoyalty, c1.Actual_LicenseFeeStr, c1.ContractName));
+				Assert.Equal(new DateTime(2024, 1, 1), c1.Period);
+				// each sale is matched to the catalogue's asset of its number
+				Assert.All(App.CUR.Sales.AsList, sale => Assert.Equal(sale.AssetMasterID, sale.Asset?.MasterID));
+
+				var pane = Assert.IsType<StatementListController>(Main.SectionController);
+				program.OnMainThread(() => pane.Grid.Reload());
+				Assert.Equal(2, pane.Grid.Items.Count);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void AMalformedFileIsReportedAndStopsTheImport()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			var report = new StringWriter();
+			var listener = new System.Diagnostics.TextWriterTraceListener(report);
+			System.Diagnostics.Trace.Listeners.Add(listener);
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "ten dollars"));
+				string good = WriteTsv(Header, Rows[2]);
+				program.OnMainThread(() => Macros.AddStatements.Import(new[] { bad, good }));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)));
+				listener.Flush();
+				Assert.Contains("Failed to import statement file " + bad, report.ToString());
+				Assert.Contains("License Fee in USD", report.ToString());
+				// the file after the malformed one is not imported
+				Assert.Equal(0, App.CUR.Statements.Count);
+				Assert.Equal(0, App.CUR.Sales.Count);
+			}
+			finally
+			{
+				System.Diagnostics.Trace.Listeners.Remove(listener);
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheSalesGridIsFilteredByAssetType()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				Select(program, UISection.Sales);
+				var pane = Assert.IsType<SaleListController>(Main.SectionController);
+				program.OnMainThread(() => pane.Grid.Reload());
+				Assert.Equal(3, pane.Grid.Items.Count);
+				// clicking "creative videos" off hides the video sale
+				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "assetType").ClickSegment(2));
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 2));
+				Assert.All(pane.Grid.Items, sale => Assert.Equal(AssetType.CreativeStill, sale.AssetType));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheStatsPageShowsTheFiguresAndRedrawsForAChosenChartMetric()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				Select(program, UISection.Stats);
+				var pane = Assert.IsType<StatsPanelController>(Main.SectionController);
+				program.OnMainThread(() => pane.Refresh());
+				string page = pane.Stats.Page;
+				Assert.Contains(">3<", page);
+				Assert.Contains(28.00m.ToStringMonetaryAmount(), page);
+				Assert.Contains(115.00m.ToStringMonetaryAmount(), page);
+
+				program.OnMainThread(() => pane.Stats.ChooseChartMetric(ChartID.pie1, ChartMetricID.royaltyMonth));
+				Assert.Contains("\"pie1\":\"royaltyMonth\"", pane.Stats.Page);
+				Assert.Equal(ChartMetricID.royaltyMonth, pane.Stats.ActiveOption.charts[ChartID.pie1].xMetricID);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheTermsGridShowsTheSalesAggregatedOverTheAssetsOfEachTerm()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[7].Downloads == 3));
+				Select(program, UISection.Terms);
+				var pane = Assert.IsType<TermListController>(Main.SectionController);
+				program.OnMainThread(() => pane.Grid.Reload());
+				var alps = pane.Grid.Items.Single(t => t.ID == 7);
+				var snow = pane.Grid.Items.Single(t => t.ID == 8);
+				Assert.Equal((3, 28.00m), (alps.Downloads, alps.Royalty));
+				Assert.Equal((1, 25.00m), (snow.Downloads, snow.Royalty));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void MovingTwoAssetsToANewBatchNeedsAName()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				var assets = App.CUR.Assets.AsList;
+				program.OnMainThread(() => MacPlatform.Default.DoMove(assets));
+				Assert.True(program.Printed("window shown: MoveForm"), program.Output.ToString());
+				var form = MacPlatform.Default.MoveFormController;
+				program.OnMainThread(() =>
+				{
+					var tabs = ProgramRunner.Outlet<NSTabView>(form, "actionTabs");
+					tabs.SelectAt(1);
+					ProgramRunner.Outlet<NSSegmentedControl>(form, "type").ClickSegment(0);
+					ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null);
+				});
+				Assert.False(ProgramRunner.Outlet<NSTextField>(form, "errors").Hidden);
+				Assert.Single(App.CUR.Batches.AsList);
+
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTextField>(form, "name").StringValue = "Glacier";
+					ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null);
+				});
+				var glacier = App.CUR.Batches.AsList.Single(b => b.Name == "Glacier");
+				Assert.All(assets, asset => Assert.Equal(glacier.ID, asset.BatchID));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+	
+		static TSV_Sale Parse(string row) => new TSV_Sale(new TSV_SaleHeader(Header), row);
+
+		[Theory]
+		[InlineData(0, "2024-01-05", "A1", AssetType.CreativeStill, SaleRegion.US, SaleSite.iStock, 10.00, 20, 2.00, true)]
+		[InlineData(1, "2024-01-09", "A2", AssetType.CreativeVideo, SaleRegion.NonUS, SaleSite.Getty, 100.00, 25, 25.00, false)]
+		public void EachColumnOfARowIsReadThroughTheHeader(int row, string salesDate, string asset, AssetType type, SaleRegion region, SaleSite site, double fee, double rate, double royalty, bool exclusive)
+		{
+			TSV_Sale sale = Parse(Rows[row]);
+			Assert.Equal((DateTime.Parse(salesDate), new DateTime(2024, 1, 1)), (sale.SalesDate, sale.RoyaltyMonth));
+			Assert.Equal(("C1", "Alpha", "P9", asset), (sale.ContractID, sale.ContractName, sale.ContactID, sale.AssetNumber));
+			Assert.Equal((type, region, site, exclusive), (sale.AssetType, sale.Region, sale.Site, sale.Exclusive));
+			Assert.Equal(((decimal)fee, (decimal)rate, (decimal)royalty), (sale.LicenseFee, sale.RoyaltyRate, sale.GrossRoyalty));
+			// a column the header lacks keeps its default
+			Assert.Equal((0m, SaleProductType.Other, Currency.USD), (sale.Totals_Gross, sale.ProductType, sale.Currency));
+		}
+
+		[Theory]
+		[InlineData("Royalty Month", "March 2023", "2023-03-01")]
+		[InlineData("Royalty Month", "15-Sep-2023", "2023-09-15")]
+		[InlineData("Sales Date", "2023-12-31", "2023-12-31")]
+		[InlineData("Sales Date", "", "0001-01-01")]
+		public void DatesAreReadWithOrWithoutMonthNames(string column, string cell, string expected)
+		{
+			var sale = new TSV_Sale(new TSV_SaleHeader(column + "\tAsset Number"), cell + "\tA1");
+			Assert.Equal(DateTime.Parse(expected), column == "Sales Date" ? sale.SalesDate : sale.RoyaltyMonth);
+		}
+
+		[Theory]
+		[InlineData("$1,234.50", 1234.50)]
+		[InlineData("(12.25)", -12.25)]
+		[InlineData("20%", 20)]
+		[InlineData("", 0)]
+		public void AmountsDropSignsAndGroupingAndBracketsAreNegative(string cell, double expected)
+		{
+			var sale = new TSV_Sale(new TSV_SaleHeader("StatementSummary_Totals_Gross"), cell);
+			Assert.Equal((decimal)expected, sale.Totals_Gross);
+		}
+
+		[Theory]
+		[InlineData("Sales Date", "32 Foo 2024")]
+		[InlineData("Gross Royalty in USD", "n/a")]
+		[InlineData("Royalty Month", "Jan")]
+		public void ACellThatDoesNotParseMakesTheRowMalformed(string column, string cell)
+		{
+			var error = Assert.Throws<FormatException>(() => new TSV_Sale(new TSV_SaleHeader(column), cell));
+			Assert.Contains(column, error.Message);
+		}
+
+		[Fact]
+		public void AssetAndTermAggregatesSumTheSalesOfTheirAssets()
+		{
+			var regular = new Statement { ContractID = "C1" };
+			var connect = new Statement { ContractID = "C9", Type = StatementType.Connect };
+			var sales = new[]
+			{
+				new Sale { Statement = regular, AssetMasterID = "A1", GrossRoyalty = 2, Region = SaleRegion.US, Site = SaleSite.iStock, SalesDate = new DateTime(2024, 1, 5) },
+				new Sale { Statement = regular, AssetMasterID = "A1", GrossRoyalty = 3, Region = SaleRegion.NonUS, RoyaltyRate = 20, SalesDate = new DateTime(2024, 2, 1) },
+				new Sale { Statement = connect, AssetMasterID = "A2", GrossRoyalty = 7 },
+				new Sale { Statement = null, AssetMasterID = "A2", GrossRoyalty = 100 },
+			};
+			var byAsset = Macro_AggregateAssetSales.ByAsset(sales);
+			var a1 = byAsset["A1"];
+			Assert.Equal((2, 5m, 1, 2m, 1, 3m, 1), (a1.Downloads, a1.GrossRoyalty, a1.DownloadsUS, a1.GrossRoyaltyUS, a1.DownloadsNonUS, a1.GrossRoyaltyNonUS, a1.DownloadsIStock));
+			Assert.Equal(new DateTime(2024, 2, 1), a1.LastDownloadedAt);
+			var a2 = byAsset["A2"];
+			Assert.Equal((0, 1, 7m, 7m), (a2.Downloads, a2.ConnectTransactions, a2.GrossRoyalty, a2.GrossRoyaltyConnect));
+
+			var term = new AssetsSaleAggregate();
+			term.AddAsset(new Asset());
+			term.Aggregate(a1);
+			term.AddAsset(new Asset());
+			term.Aggregate(a2);
+			Assert.Equal((2, 2, 1, 12m, 20m), (term.UseCount, term.Downloads, term.ConnectTransactions, term.GrossRoyalty, term.AverageRoyaltyRate));
+		}
+	}
+}
