@@ -34,6 +34,12 @@ namespace EldaTro
         /// </summary>
         public string Path { set { InvokeInMainThread(delegate { ImageView.Image = new NSImage(value); }); } }
 
+        /// <summary>
+        /// Shows the image file at this path; the image's encoded bytes.
+        /// </summary>
+        public string BitmapFile { set => Path = value; }
+        public byte[] BitmapBytes { set { InvokeInMainThread(delegate { ImageView.Image = new NSImage(Foundation.NSData.FromArray(value)); }); } }
+
         public void SetImage(object image)
         {
             // The caller must pass an NSImage, because any other type throws an exception on the

@@ -84,7 +84,11 @@ namespace EldaTro.Shared
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ModelToView(ThrottleReason reason,AssetDigest assetDigest)
-		{}
+		{
+			Digest=assetDigest;
+			AssetSelection.Digest=assetDigest;
+			RefreshList();
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void ShowAll_Changed()

@@ -159,6 +159,10 @@ namespace EldaTro.Shared {
 		/// The batches' preview pane and the batch view selector.
 		/// </summary>
 		PreviewBatches,
+		/// <summary>
+		/// The assets' preview pane.
+		/// </summary>
+		PreviewAssets,
 		BatchesSelector,
 		/// <summary>
 		/// The previews of the statements, sales and terms sections, and the stats page.

@@ -12,5 +12,11 @@ namespace EldaTro.Shared
 		/// The image's view, to hide or show it.
 		/// </summary>
 		ImageVMView View => new ImageVMView(this);
+
+		/// <summary>
+		/// Shows the image file at this path; the image's encoded bytes.
+		/// </summary>
+		string BitmapFile { set { } }
+		byte[] BitmapBytes { set { } }
 	}
 }

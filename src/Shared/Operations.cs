@@ -8,6 +8,10 @@ namespace EldaTro.Shared {
         /// </summary>
         ModelToView,
         /// <summary>
+        /// The user chose another tab of the asset editor.
+        /// </summary>
+        TabContainerClicked,
+        /// <summary>
         /// The mouse went over the stats and the hover frames are shown.
         /// </summary>
         HoverModelMouseOver,

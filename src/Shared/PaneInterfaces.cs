@@ -81,6 +81,15 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IListVM<T> where T : class
 	{
+		/// <summary>
+		/// The shown item at index; an item the list does not show takes what is set and drops it.
+		/// </summary>
+		ListItemVM this[int index] => new ListItemVM();
+		/// <summary>
+		/// Empties the list; shows the items after those it shows.
+		/// </summary>
+		void Clear() { }
+		void Add(IEnumerable<T> items) { }
 	}
 
 	/// <summary>
@@ -110,6 +119,16 @@ namespace EldaTro.Shared
 		int Value { get; set; }
 		int MinValue { get; set; }
 		int MaxValue { get; set; }
+
+		/// <summary>
+		/// Sets the range and the value (whole units).
+		/// </summary>
+		void Init(double min, double max, double value)
+		{
+			MinValue = (int)min;
+			MaxValue = (int)max;
+			Value = (int)value;
+		}
 	}
 
 	/// <summary>

@@ -15,6 +15,11 @@ namespace EldaTro.Shared
     public class Release : PersistableObject, IReleaseErrors  // Class with pure release info which will be persisted (in memory and file)
     {
         /// <summary>
+        /// Whether every asset the editor edits refers to the release.
+        /// </summary>
+        public bool IsSelected => AssetSelection.Assets.Count > 0 && AssetSelection.Assets.All(a => a.ReleaseIDs.Contains(ID));
+
+        /// <summary>
         /// Plain field holder; PersistData writes these fields in a fixed order, so any reader of
         /// the file depends on that order and on each field's width.
         /// </summary>

@@ -20,26 +20,61 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SmartDelay(long timeToWait, Action action)
 		{
+			TimeToWait = timeToWait;
+			Action = action;
 		}
+
+		/// <summary>
+		/// The same delay with the action first.
+		/// </summary>
+		public SmartDelay(Action action, int timeToWait) : this(timeToWait, action)
+		{
+		}
+
+		/// <summary>
+		/// Starts the wait again: the action runs once the wait passes without another call.
+		/// </summary>
+		public void Invoke() => Start();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void DelayHasPassed(object state = null)
 		{
+			lock (this)
+			{
+				if (!Running)
+					return;
+				Running = false;
+			}
+			Action?.Invoke();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Start()
 		{
+			lock (this)
+			{
+				Running = true;
+				if (Timer == null)
+					Timer = new Timer(DelayHasPassed, null, TimeToWait, Timeout.Infinite);
+				else
+					Timer.Change(TimeToWait, Timeout.Infinite);
+			}
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Cancel() 
 		{ 
+			Stop();
 		}
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Stop() 
 		{ 
+			lock (this)
+			{
+				Running = false;
+				Timer?.Change(Timeout.Infinite, Timeout.Infinite);
+			}
 		}
 	}
 }

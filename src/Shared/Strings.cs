@@ -170,7 +170,10 @@ namespace EldaTro.Shared
 			public static string Cancel => "";
 			public static string DatePattern => "";
 			public static string Description => "";
-			public static string DisplayTimecode => "";
+			/// <summary>
+			/// A clip position as hours, minutes and seconds.
+			/// </summary>
+			public static string DisplayTimecode(TimeSpan timecode) => timecode.ToString(@"hh\:mm\:ss");
 			public static string Headline => "";
 			public static string Name => "";
 			public static string Ok => "";

@@ -38,6 +38,10 @@ namespace NReco.VideoConverter
 			if (!File.Exists(outputJpegFile))
 				throw new FFMpegException(1, "no frame at " + frameTime);
 		}
+
+		/// <summary>The file's length and streams, as ffprobe (beside ffmpeg) reads them.</summary>
+		public NReco.VideoInfo.MediaInfo GetMetadata(string inputFile) =>
+			new NReco.VideoInfo.FFProbe { ToolPath = FFMpegToolPath }.GetMediaInfo(inputFile);
 	}
 
 	/// <summary>Starts a tool and waits for it, as the wrappers do.</summary>
