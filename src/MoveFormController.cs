@@ -840,7 +840,7 @@ namespace EldaTro
             if (filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
                 return false;
             return SaleTypeVM.Passes(sale.StatementType, App.CUR.Options.SaleListTypeFlags)
-                && SaleListAssetTypeVM.Passes(sale.AssetType, App.CUR.Options.SaleListAssetTypeFlags);
+                && SaleListAssetTypeVM.Passes(sale.ResolvedAssetType, App.CUR.Options.SaleListAssetTypeFlags);
         }
 
         public override void UpdateContent()

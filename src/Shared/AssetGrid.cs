@@ -284,6 +284,10 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecMove(IList<Asset> assets)
 	    {
+		    // The move form takes the assets to an existing or a new batch.
+		    if (assets.Count == 0)
+			    return;
+		    Env.Platform.InvokeOnMainThread(() => Env.Platform.DoMove(assets));
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

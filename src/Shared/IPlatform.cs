@@ -92,6 +92,11 @@ namespace EldaTro.Shared
 		void DoPaste(Asset sourceAsset, IList<Asset> targetAssets);
 
 		/// <summary>
+		/// Opens the move form: the assets go to an existing or a new batch.
+		/// </summary>
+		void DoMove(IList<Asset> assets);
+
+		/// <summary>
 		/// Reads the asset's file again.
 		/// </summary>
 		void DoReImport(Asset asset);

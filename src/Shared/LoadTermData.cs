@@ -33,12 +33,16 @@ namespace EldaTro.Shared
         public async void Load()
         {
             this.DoAsync(async () => {
-                // Restores the terms and their data from file; a failed read leaves them empty.
-                if (App.CUR == null)
+                // The term data file of the runtime folder, where one is present, becomes the
+                // terms' default data; a catalogue term without text takes the data's text.
+                RuntimeTdataItem item = App.CUR?.Options?.RuntimeItems?.ItemIndex.Values.OfType<RuntimeTdataItem>().FirstOrDefault();
+                if (item == null || !item.IsActive || App.CUR.Terms == null)
                     return;
-                var terms = App.CUR.Terms ?? new Terms();
-                terms.UnpersistFromFile();
-                App.CUR.Terms = terms;
+                var data = item.Read();
+                App.CUR.Terms.DefaultTermData = data;
+                foreach (Term term in App.CUR.Terms)
+                    if (string.IsNullOrEmpty(term.EnglishText) && data.TryGetValue(term.ID, out Terms.TermData termData))
+                        term.EnglishText = termData.Text;
             });
         }
 

@@ -32,6 +32,9 @@ namespace EldaTro.Shared
 
 			// Then the statements are recalculated and the sales aggregated, and the import goes
 			// into the history.
+			// The statements' totals are worked out from their sales by the recalculation.
+			if (imported > 0)
+				App.CUR.Admin.Flags.RecalcStatements = true;
 			Macros.RecalcStatements?.RequestIfNeeded();
 			Macros.AggregateAssetSales?.Aggregate();
 			Macros.AggregateTermSales?.Aggregate();
@@ -73,9 +76,6 @@ namespace EldaTro.Shared
 				statement.FileOrigPath = path;
 				statement.FileHash = fileHash;
 				statement.AddedAt = DateTime.Now;
-				statement.ItemCount = entry.Sales.Count;
-				statement.Actual_GrossRoyalty = entry.Sales.Sum(sale => sale.GrossRoyalty);
-				statement.Actual_LicenseFee = entry.Sales.Sum(sale => sale.LicenseFee);
 				App.CUR.Statements.Add(statement);
 				foreach ( Sale sale in entry.Sales )
 					App.CUR.Sales.Add(sale);
@@ -138,6 +138,7 @@ namespace EldaTro.Shared
 							// The statement-level columns hold the same values on every row, so the
 							// first row of a statement gives them.
 							Statement statement = new Statement();
+							statement.Type = header.Type;
 							statement.Period = tsvSale.RoyaltyMonth;
 							statement.ContactID = tsvSale.ContactID;
 							statement.ContractID = tsvSale.ContractID;

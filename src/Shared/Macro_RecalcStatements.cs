@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
@@ -11,12 +13,38 @@ namespace EldaTro.Shared
 		public void RequestIfNeeded()
 			{
 			// Does nothing unless a recalculation is flagged (the admin flag RecalcStatements, bit
-			// 2048 of AdminFlags.Flags, which has no getter).
+			// 2048 of AdminFlags.Flags).
 			if (App.CUR?.Admin?.Flags == null || (App.CUR.Admin.Flags.Flags & 2048) == 0)
 				return;
 
 
 			this.Complete();
+			}
+
+
+
+		/// <summary>
+		/// Works out each statement's totals from the sales that refer to it; true once all are done.
+		/// </summary>
+		private static bool RecalcAll()
+			{
+			var salesByStatement = App.CUR.Sales.AsList.Where(sale => sale.Statement != null).ToLookup(sale => sale.Statement.ID);
+			foreach (Statement statement in App.CUR.Statements.AsList)
+				{
+				Recalc(statement, salesByStatement[statement.ID]);
+				App.CUR.Statements.NotifyItemChanged(statement, true);
+				}
+			return true;
+			}
+
+		/// <summary>
+		/// A statement's totals, from its sales: their count, gross royalty and license fees.
+		/// </summary>
+		public static void Recalc(Statement statement, IEnumerable<Sale> sales)
+			{
+			statement.ItemCount = sales.Count();
+			statement.Actual_GrossRoyalty = sales.Sum(sale => sale.GrossRoyalty);
+			statement.Actual_LicenseFee = sales.Sum(sale => sale.LicenseFee);
 			}
 
 
@@ -29,9 +57,9 @@ namespace EldaTro.Shared
 				while (true)
 					{
 					// A recalculation would work in slices and return true once finished; each
-					// unfinished pass yields for 100 ms so progress can appear. The statements
-					// (App.CUR.Statements) have no recalculation step, so the first pass finishes.
-					bool completed = true;
+					// unfinished pass yields for 100 ms so progress can appear. One pass works out
+					// every statement from its sales.
+					bool completed = RecalcAll();
 					if (completed)
 						break;
 

@@ -36,6 +36,8 @@ namespace EldaTro.Shared
 					{
 					this.Unlock();
 					}
+				// Then the term data of the runtime folder is loaded.
+				Macros.LoadTermData?.Load();
 				}
 			}
 		}

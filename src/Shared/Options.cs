@@ -1470,6 +1470,9 @@ namespace EldaTro.Shared
                ImportFlags = ImportFlags_Default;
                UploadRegion = DefaultUploadRegion;
                Id = Guid.NewGuid();
+               // Every section gets its view settings and stats presets.
+               _ViewSections = new ViewSections();
+               _ViewSections.AdaptToGTY();
           }
 
           /// <summary>
@@ -1646,6 +1649,7 @@ namespace EldaTro.Shared
               PersistSimpleField(writer, ref FilterWholeWordsOnly);
               PersistSimpleField(writer, ref CurrentViewSetting);
               PersistSimpleField(writer, ref OpenItemOrFolderDefault);
+              PersistSimpleField(writer, ref _ViewSections);
               PersistSimpleLabel(writer, 2);
           }
 
@@ -1721,6 +1725,8 @@ namespace EldaTro.Shared
               UnpersistSimpleField(reader, ref FilterWholeWordsOnly, persistID);
               UnpersistSimpleField(reader, ref CurrentViewSetting, persistID);
               UnpersistSimpleField(reader, ref OpenItemOrFolderDefault, persistID);
+              UnpersistSimpleField(reader, ref _ViewSections, persistID);
+              (_ViewSections ??= new ViewSections()).AdaptToGTY();
               return reader.ReadInt32() == 2;
           }
           

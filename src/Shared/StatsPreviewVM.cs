@@ -100,8 +100,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				// Options keep no view sections until the layout settings come in; the page's own
-				// options stand in for them till then.
+				// Without view sections in the options the page's own options stand in for them.
 				var sections = App.CUR.Options.ViewSections;
 				ViewSection section = null;
 				if (sections != null && !sections.Sections.TryGetValue(ViewSectionID, out section))

@@ -16,6 +16,9 @@ namespace EldaTro.Shared {
             // The whole line is lowercased before splitting, and each name is trimmed of quotes
             // only. Duplicate column names throw.
             FieldNames = Line.ToLower().Split('\t').Select((s, i) => (s, i)).ToDictionary(t => t.Item1.Trim('"'), t => t.Item2);
+            // A Connect statement (the agency's API licensing) names its Connect columns in the
+            // header; any other header is a regular statement's.
+            Type = FieldNames.Keys.Any(name => name.Contains("connect")) ? StatementType.Connect : Statement.DefaultType;
         }
 
         /// <summary>
