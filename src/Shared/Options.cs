@@ -1470,9 +1470,18 @@ namespace EldaTro.Shared
                ImportFlags = ImportFlags_Default;
                UploadRegion = DefaultUploadRegion;
                Id = Guid.NewGuid();
-               // Every section gets its view settings and stats presets.
-               _ViewSections = new ViewSections();
-               _ViewSections.AdaptToGTY();
+               CreateViewSections();
+          }
+
+          /// <summary>
+          /// Every section without one gets its view settings and a list for its stats presets.
+          /// </summary>
+          void CreateViewSections()
+          {
+               (_ViewSections ??= new ViewSections()).AdaptToGTY();
+               foreach (ViewSection section in _ViewSections.Sections.Values)
+                    if (section.StatsOptions != null)
+                         section.StatsOptions.Options ??= new System.Collections.Generic.List<StatsOption>();
           }
 
           /// <summary>
@@ -1726,7 +1735,7 @@ namespace EldaTro.Shared
               UnpersistSimpleField(reader, ref CurrentViewSetting, persistID);
               UnpersistSimpleField(reader, ref OpenItemOrFolderDefault, persistID);
               UnpersistSimpleField(reader, ref _ViewSections, persistID);
-              (_ViewSections ??= new ViewSections()).AdaptToGTY();
+              CreateViewSections();
               return reader.ReadInt32() == 2;
           }
           

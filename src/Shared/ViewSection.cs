@@ -102,7 +102,8 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Rebuilds only when no section exists; Unknown is skipped so it never gets a section.
+        /// Rebuilds only when no section exists; Unknown is skipped so it never gets a section, and
+        /// an ID that names another (Batch for Batches) gets none of its own.
         /// </summary>
         public void AdaptToGTY()
         {
@@ -112,7 +113,7 @@ namespace EldaTro.Shared
 
                 foreach (ViewSectionID secID in Enum.GetValues(typeof(ViewSectionID)))
                 {
-                    if (secID > ViewSectionID.Unknown)
+                    if (secID > ViewSectionID.Unknown && !Sections.ContainsKey(secID))
                     {
                         var section = new ViewSection(secID);
                         Sections.Add(secID, section);

@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using AppKit;
+using Foundation;
 using EldaTro.Shared;
 using Xunit;
 
@@ -100,6 +101,19 @@ namespace EldaTro.Tests
 				var c1 = App.CUR.Statements.AsList.Single(s => s.ContractID == "C1");
 				Assert.Equal((2, 27.00m, 110.00m.ToStringMonetaryAmount(), "Alpha"), (c1.ItemCount, c1.Actual_GrossRoyalty, c1.Actual_LicenseFeeStr, c1.ContractName));
 				Assert.Equal(new DateTime(2024, 1, 1), c1.Period);
+				// the recalculation works the totals out again from the sales only when it is flagged
+				program.OnMainThread(() =>
+				{
+					App.CUR.Sales.AsList.First(sale => sale.Statement == c1).GrossRoyalty += 10;
+					Macros.RecalcStatements.RequestIfNeeded();
+				});
+				Assert.Equal(27.00m, c1.Actual_GrossRoyalty);
+				program.OnMainThread(() =>
+				{
+					App.CUR.Admin.Flags.RecalcStatements = true;
+					Macros.RecalcStatements.RequestIfNeeded();
+				});
+				Assert.Equal((37.00m, false), (c1.Actual_GrossRoyalty, App.CUR.Admin.Flags.RecalcStatements));
 				// each sale is matched to the catalogue's asset of its number
 				Assert.All(App.CUR.Sales.AsList, sale => Assert.Equal(sale.AssetMasterID, sale.Asset?.MasterID));
 
@@ -142,20 +156,41 @@ namespace EldaTro.Tests
 			}
 		}
 
+		/// <summary>
+		/// A Connect statement: its header names Connect columns; the sale's content type is not
+		/// given, so the catalogue asset's type stands.
+		/// </summary>
+		const string ConnectHeader = Header + "\tConnect Transactions";
+		const string ConnectRow = "C3\t\"Gamma\"\tP9\tFeb 2024\t2024-02-01\tA2\t\tUS\tGetty Images\t0\t0\t3.00\tExclusive\t1";
+
 		[Fact]
-		public void TheSalesGridIsFilteredByAssetType()
+		public void TheSalesGridIsFilteredBySaleTypeAndAssetType()
 		{
 			var program = StartAndImport(out _);
 			try
 			{
+				program.OnMainThread(() =>
+				{
+					App.CUR.Assets.ByMasterID("A2").Type = AssetType.CreativeVideo;
+					Macros.AddStatements.Import(new[] { WriteTsv(ConnectHeader, ConnectRow) });
+				});
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count(h => h.Type == HistoryItemType.AddStatements) == 2));
+				Assert.Equal(StatementType.Connect, App.CUR.Statements.AsList.Single(s => s.ContractID == "C3").Type);
 				Select(program, UISection.Sales);
 				var pane = Assert.IsType<SaleListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
-				Assert.Equal(3, pane.Grid.Items.Count);
-				// clicking "creative videos" off hides the video sale
+				Assert.Equal(4, pane.Grid.Items.Count);
+				// clicking "regular" off leaves the Connect sale
+				var type = ProgramRunner.Outlet<NSSegmentedControl>(pane, "type");
+				program.OnMainThread(() => type.ClickSegment(0));
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 1));
+				Assert.Equal(StatementType.Connect, pane.Grid.Items[0].StatementType);
+				program.OnMainThread(() => type.ClickSegment(0));
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 4));
+				// clicking "creative videos" off hides the video sale and the Connect sale of the video asset
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "assetType").ClickSegment(2));
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 2));
-				Assert.All(pane.Grid.Items, sale => Assert.Equal(AssetType.CreativeStill, sale.AssetType));
+				Assert.All(pane.Grid.Items, sale => Assert.Equal(AssetType.CreativeStill, sale.ResolvedAssetType));
 			}
 			finally
 			{
@@ -188,6 +223,71 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AChosenChartMetricIsKeptInTheViewSectionsAfterARestart()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				Select(program, UISection.Stats);
+				var pane = Assert.IsType<StatsPanelController>(Main.SectionController);
+				program.OnMainThread(() => pane.Stats.ChooseChartMetric(ChartID.pie1, ChartMetricID.royaltyMonth));
+				Assert.Contains(pane.Stats.ActiveOption, App.CUR.Options.ViewSections.Sections[ViewSectionID.stats_preview].StatsOptions.Options);
+			}
+			finally
+			{
+				Assert.True(program.Quit());
+			}
+			program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Select(program, UISection.Stats);
+				var pane = Assert.IsType<StatsPanelController>(Main.SectionController);
+				Assert.Equal(ChartMetricID.royaltyMonth, pane.Stats.ActiveOption.charts[ChartID.pie1].xMetricID);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TermDataOfTheRuntimeFolderIsLoadedAndGivesTextlessTermsTheirText()
+		{
+			ProgramRunner.NewDataFolder();
+			Env.Init();
+			Directory.CreateDirectory(RuntimeItems.Folder);
+			using (var writer = new BinaryWriter(File.Create(Path.Combine(RuntimeItems.Folder, "terms.1.tdata"))))
+			{
+				writer.Write(2);
+				foreach (var (id, pop, text) in new[] { (7, (byte)3, "alps"), (8, (byte)1, "snow") })
+				{
+					writer.Write(id);
+					writer.Write((int)TermCategory.Unknown);
+					writer.Write(pop);
+					writer.Write(text);
+				}
+			}
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms.DefaultTermData.Count == 2));
+				Assert.Equal(("alps", (byte)3), (App.CUR.Terms.DefaultTermData[7].Text, App.CUR.Terms.DefaultTermData[7].Pop));
+				program.OnMainThread(() =>
+				{
+					Tag(new Asset(), new Term { ID = 8 });
+					Macros.LoadTermData.Load();
+				});
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[8].EnglishText == "snow"));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
 		public void TheTermsGridShowsTheSalesAggregatedOverTheAssetsOfEachTerm()
 		{
 			var program = StartAndImport(out _);
@@ -209,13 +309,24 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void MovingTwoAssetsToANewBatchNeedsAName()
+		public void MovingTwoAssetsSelectedInTheAssetsSectionToANewBatchNeedsAName()
 		{
 			var program = StartAndImport(out _);
 			try
 			{
 				var assets = App.CUR.Assets.AsList;
-				program.OnMainThread(() => MacPlatform.Default.DoMove(assets));
+				// both assets selected in the Assets section, then Move from the grid's menu
+				Select(program, UISection.Assets);
+				var pane = Assert.IsType<AssetListController>(Main.SectionController);
+				program.OnMainThread(() =>
+				{
+					var rows = new NSMutableIndexSet();
+					foreach (Asset asset in assets)
+						rows.Add((nuint)pane.Grid.Items.IndexOf(asset));
+					var grid = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+					grid.SelectRows(rows, false);
+					grid.Menu.Items.Single(i => i.Tag == (int)AssetGridCommand.Move).PerformClick();
+				});
 				Assert.True(program.Printed("window shown: MoveForm"), program.Output.ToString());
 				var form = MacPlatform.Default.MoveFormController;
 				program.OnMainThread(() =>
@@ -256,6 +367,15 @@ namespace EldaTro.Tests
 			Assert.Equal(((decimal)fee, (decimal)rate, (decimal)royalty), (sale.LicenseFee, sale.RoyaltyRate, sale.GrossRoyalty));
 			// a column the header lacks keeps its default
 			Assert.Equal((0m, SaleProductType.Other, Currency.USD), (sale.Totals_Gross, sale.ProductType, sale.Currency));
+		}
+
+		[Theory]
+		[InlineData(Header, StatementType.Regular)]
+		[InlineData(ConnectHeader, StatementType.Connect)]
+		[InlineData("\"CONNECT FEE\"\tAsset Number", StatementType.Connect)]
+		public void TheHeaderTellsARegularFromAConnectStatement(string header, StatementType expected)
+		{
+			Assert.Equal(expected, new TSV_SaleHeader(header).Type);
 		}
 
 		[Theory]
