@@ -1470,6 +1470,18 @@ namespace EldaTro.Shared
                ImportFlags = ImportFlags_Default;
                UploadRegion = DefaultUploadRegion;
                Id = Guid.NewGuid();
+               CreateViewSections();
+          }
+
+          /// <summary>
+          /// Every section without one gets its view settings and a list for its stats presets.
+          /// </summary>
+          void CreateViewSections()
+          {
+               (_ViewSections ??= new ViewSections()).AdaptToGTY();
+               foreach (ViewSection section in _ViewSections.Sections.Values)
+                    if (section.StatsOptions != null)
+                         section.StatsOptions.Options ??= new System.Collections.Generic.List<StatsOption>();
           }
 
           /// <summary>
@@ -1646,6 +1658,7 @@ namespace EldaTro.Shared
               PersistSimpleField(writer, ref FilterWholeWordsOnly);
               PersistSimpleField(writer, ref CurrentViewSetting);
               PersistSimpleField(writer, ref OpenItemOrFolderDefault);
+              PersistSimpleField(writer, ref _ViewSections);
               PersistSimpleLabel(writer, 2);
           }
 
@@ -1721,6 +1734,8 @@ namespace EldaTro.Shared
               UnpersistSimpleField(reader, ref FilterWholeWordsOnly, persistID);
               UnpersistSimpleField(reader, ref CurrentViewSetting, persistID);
               UnpersistSimpleField(reader, ref OpenItemOrFolderDefault, persistID);
+              UnpersistSimpleField(reader, ref _ViewSections, persistID);
+              CreateViewSections();
               return reader.ReadInt32() == 2;
           }
           
