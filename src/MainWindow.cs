@@ -36,7 +36,8 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// Dropped files are added to the active batch.
+		/// Dropped files go to the job of the section shown: statements to import, else assets to
+		/// add to the active batch.
 		/// </summary>
 		[Export("performDragOperation:")]
 		public bool PerformDragOperation(NSDraggingInfo sender) {
@@ -44,7 +45,7 @@ namespace EldaTro
 			var paths = DroppedPaths(sender);
 			if (paths.Count == 0)
 				return false;
-			Util.HandleDroppedAssets(paths);
+			new FileDropController { Section = MacPlatform.Default.MainWindowController?.CurrentSection ?? UISection.None }.Drop(paths.ToArray());
 			return true;
 		}
 

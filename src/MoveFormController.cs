@@ -458,7 +458,7 @@ namespace EldaTro
             if (Section == UISection.Statements)
                 Macros.AddStatements.Import(paths);
             else
-                MacPlatform.Default.DoAddAssets();
+                Util.HandleDroppedAssets(paths);
         }
 
         protected override void OnAwakeFromNib()

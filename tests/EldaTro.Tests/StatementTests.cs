@@ -87,6 +87,28 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AStatementFileDroppedOnTheStatementsSectionIsImported()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				string path = WriteTsv(new[] { Header }.Concat(Rows).ToArray());
+				Select(program, UISection.Statements);
+				var drag = new NSDraggingInfo();
+				drag.DraggingPasteboard.SetPropertyListForType(NSArray.FromStrings(path), NSPasteboard.NSFilenamesType);
+				program.OnMainThread(() => Assert.True(((MainWindow)Main.Window).PerformDragOperation(drag)));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)));
+				Assert.Equal(2, App.CUR.Statements.Count);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
 		public void ImportingARoyaltyTsvGivesStatementsSalesAndOneHistoryItem()
 		{
 			var program = StartAndImport(out string path);
