@@ -31,6 +31,12 @@ namespace EldaTro
         private bool AllowItemContextMenuVar;
         public ISelectionHandler<T> SelectionHandler;
 
+        /// <summary>
+        /// Names of the notifications a grid posts when its content or its selection changed.
+        /// </summary>
+        public static readonly string ContentChangedNotification = "GridVM<" + typeof(T).Name + ">.ContentChanged";
+        public static readonly string SelectionChangedNotification = "GridVM<" + typeof(T).Name + ">.SelectionChanged";
+
         private VM.EventHandler ChangedEventHandler;
         private VM.EventHandler SelectionChangedEventHandler;
 

@@ -6,14 +6,14 @@ namespace Shared { public enum AccountSelectMode { SelectAtStartup, Preferences,
 namespace Shared { [Flags] public enum AdminTypeFlags { None=0, CopyFileOnImport=1,} }
 namespace Shared { public enum AlertStyle { Informational, Warning, Critical, } }
 namespace Shared { public enum AssetAPIType { undefined=0, getty_creative_video=10, getty_creative_still=20, getty_editorial_video=30, getty_editorial_still=40, istock_creative_video=50, istock_creative_still=60, istock_editorial_still=70, istock_creative_illustration=80,} }
-namespace Shared { [Flags] public enum AssetContentWarnings { None=0, Death=1, GraphicContent=2, Nudity=4, Profanity=8, SuggestiveContent=16,} }
+namespace Shared { [Flags] public enum AssetContentWarnings { None=0, Death=1, GraphicContent=2, Nudity=4, Profanity=8, SuggestiveContent=16, Race=32, Gender=64, Violence=128, DrugSubstances=256, PartialNudity=512, BreastNudity=1024, FullNudity=2048, SexualActivity=4096,} }
 namespace Shared { public enum AssetGridCommand { Edit, ToggleEditMode, Delete, Undelete, ReImport, QueueUpload, Copy, CopyKeywords, Paste, Move, GoToBatch, ViewOnESPSite, ViewOnWebsite, ViewBrief, Download, GoogleSearch, Export, } }
-namespace Shared { public enum AssetIstockCollection { None=0, Main=10, Signature=20, SignaturePlus=30, _obsolete=40,} }
+namespace Shared { public enum AssetIstockCollection { None=0, Main=10, Signature=20, SignaturePlus=30, _obsolete=40, Collection_C=50, Collection_R=60, Collection_M=70, Collection_B=80, Signature_plus=SignaturePlus,} }
 namespace Shared { public enum AssetSPlusNomination { None, Nominated, Refused, Accepted, NominatedByReviewer, } }
-namespace Shared { public enum AssetStatus { Undefined = 0, ToEdit = 10, ToUpload = 20, ToUploadRelease = 30, QueuedForUpload = 40, QueuedForReleaseUpload = 50, Submitted = 60, Active = 70, Rejected = 80, Deactivated = 90, undefined2 = 100, QueuedForSubmit = 110, ToSubmit = 120, Revisable = 130, InvalidFile = 140, Revised = 150, ToResubmit = 160, QueuedForResubmit = 170, Deleted = 180, } }
+namespace Shared { public enum AssetStatus { Undefined = 0, ToEdit = 10, ToUpload = 20, ToUploadRelease = 30, QueuedForUpload = 40, QueuedForReleaseUpload = 50, Submitted = 60, Active = 70, Rejected = 80, Deactivated = 90, undefined2 = 100, QueuedForSubmit = 110, ToSubmit = 120, Revisable = 130, InvalidFile = 140, Revised = 150, ToResubmit = 160, QueuedForResubmit = 170, Deleted = 180, None = Undefined, Analyzed = ToSubmit, Queued = Submitted, Accepted = Active, } }
 namespace Shared { public enum AssetStatusGroup { ToEdit, ToUpload, Waiting, Active, Inactive, } }
 namespace Shared { public enum AssetType { Undefined, CreativeStill = 10, EditorialStill = 20, CreativeIllustration = 30, CreativeVideo = 40, EditorialVideo = 50, } }
-namespace Shared { public enum AssetViewsIndication { Undefined, BelowAverage = 10, Average=20, AboveAverage=30, }}
+namespace Shared { public enum AssetViewsIndication { Undefined, BelowAverage = 10, Average=20, AboveAverage=30, Cat1=40, Cat2=50, Cat3=60, Cat4=70, Cat5=80, Cat6=90, Cat7=100, }}
 namespace Shared { public enum BatchEventType {NotApplicable=-1, NonLive, Live, Archive,} }
 namespace Shared { public enum BatchGridCommand { Edit, Delete, ViewFiles, GoToBatch, ViewOnESPSite, ViewBrief, Copy, Export, } }
 namespace Shared { public enum BatchStatus { ToEdit = AssetStatus.ToEdit, ToUpload=AssetStatus.ToUpload, Pending=30, Closed = 40, NeedsRevision=50} }

@@ -213,6 +213,7 @@ namespace EldaTro
 		public const string OpenFolder = "OpenFolder";
 		public const string Cancel = "Cancel";
 		public const string NoneCaption = "NoneCaption";
+		public const string EntitiesCaption = "EntitiesCaption";
 
 		/// <summary>
 		/// The text the string tables hold for the key; "" when they hold none.

@@ -949,6 +949,15 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReadFromESP (ESP_UserAccount currentUser, ESP_UserAccount userWithId)
 		{
+			if (currentUser == null)
+				return;
+			ReportedUsername = currentUser.Username;
+			UserID = (userWithId ?? currentUser).Id;
+			IstockUsername = currentUser.IstockUsername;
+			IstockUserID = currentUser.IstockUserId;
+			if (ESPLoginData != null)
+				ESPLoginData.Username = currentUser.Username;
+			TriggerCredentialsChanged();
 		}
 
 

@@ -12,7 +12,7 @@ namespace EldaTro.Shared
   using NReco.VideoConverter;
   using SkiaSharp;
 
-  public class Asset : PersistableIndexedObject
+  public partial class Asset : PersistableIndexedObject
   {
     /// <summary>
     /// All persisted state lives in this nested field block rather than on Asset itself, so a new

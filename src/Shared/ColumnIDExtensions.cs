@@ -40,6 +40,7 @@ namespace EldaTro.Shared
 			{
 				ViewSectionID.Batches => BatchGrid.PossibleColumns,
 				ViewSectionID.History => HistoryGrid.PossibleColumns,
+				ViewSectionID.Reviews => ReviewGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
 			// Columns the user moved keep the order kept in the view settings.

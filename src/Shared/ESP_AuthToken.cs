@@ -21,6 +21,17 @@ namespace EldaTro.Shared
 		public int expires_in { set { _expires_in = value; } }
 		public string refresh_token { set { _refresh_token = value; } }
 
+		/// <summary>The token that gets a new one when this one expired.</summary>
+		public string RefreshToken => _refresh_token;
+
+		/// <summary>
+		/// A token counts its lifetime from when it was received.
+		/// </summary>
+		public ESP_AuthToken() : this(DateTime.UtcNow) { }
+
+		/// <summary>A token received at the given time (UTC).</summary>
+		public ESP_AuthToken(DateTime receivedAt) { timestamp = receivedAt; }
+
 		protected DateTime ExpiryDate
 		{
 			get
@@ -36,9 +47,7 @@ namespace EldaTro.Shared
 			{
 				string token = null;
 
-				// ExpiryDate is built from timestamp, which nothing here sets, so it stays
-				// DateTime.MinValue and this comparison holds only while _expires_in is large
-				// enough to push past the current time.
+				// ExpiryDate is built from timestamp, the time the token was received.
 				if ( !String.IsNullOrEmpty(_access_token) && ExpiryDate > DateTime.UtcNow)
 					token = _access_token;
 				return token;

@@ -8,105 +8,117 @@ namespace EldaTro.Shared {
     /// Setters have no bodies, so values written by deserialization are not kept.
     /// </summary>
     public class ESP_Response : IAPI_Response {
-        public string error { set {} }
-        public string error_description { set {} }
-        public string message { set {} }
-        public Dictionary<string,string[]> errors { set{} }
+        public string error { get; set; }
+        public string error_description { get; set; }
+        public string message { get; set; }
+        public Dictionary<string,string[]> errors { get; set; }
         /// <summary>
         /// Always returns null here, whatever error fields the reply carried.
         /// </summary>
-        public string ErrorStr { get { return null; } }
+        public string ErrorStr { get { return error_description ?? message ?? error; } }
         /// <summary>
         /// Protected, so a JSON serializer that binds public members only does not map this
         /// property.
         /// </summary>
         protected string ParsedErrorsField { get { return null; } } //forces deserialization to skip this for some reason
         public ESP_Response() {}
+        /// <summary>
+        /// True for text that is neither null nor empty.
+        /// </summary>
+        protected static bool NonEmptyString(string text) { return !string.IsNullOrEmpty(text); }
     }
 
     public class ESP_SubmissionBatches : ESP_Response {
-        public List<ESP_SubmissionBatch> items { set{} }
-        public ESP_SubmissionBatchMeta meta { set{} }
+        public List<ESP_SubmissionBatch> items { get; set; }
+        public ESP_SubmissionBatchMeta meta { get; set; }
         public ESP_SubmissionBatches() {}
     }
 
     public class ESP_SubmissionBatchMeta {
-        public int total_items { set{} }
+        public int total_items { get; set; }
         public ESP_SubmissionBatchMeta() {}
     }
 
     public class ESP_SubmissionBatch : ESP_Response {
         // Submission parameters
-        public string assignment_id { set {} }
-        public int contributions_awaiting_review_count { set{} }
-        public int contributions_count { set{} }
-        public string created_by { set {} }
-        public string creator_name { set {} }
-        public string creator_istock_username { set {} }
-        public string brief_id { set {} }
-        public string event_id { set {} }
-        public string event_type { set {} }
-        public string id { set{} }
-        public bool is_getty { set{} }
-        public bool is_istock { set{} }
-        public string note { set {} }
-        public string profile_id { set {} }
-        public int reviewed_contributions_count { set{} }
-        public int revisable_contributions_count { set{} }
-        public string status { set {} }
-        public string submission_name { set {} }
-        public string submission_type { set {} }
-        public int submitted_contributions_count { set{} }
-        public string user_id { set {} }
-        public DateTime? created_at { set{} }
-        public DateTime? updated_at { set{} }
-        public DateTime? last_contribution_submitted_at { set{} }
-        public DateTime? last_submitted_at { set{} }
+        public string assignment_id { get; set; }
+        public int contributions_awaiting_review_count { get; set; }
+        public int contributions_count { get; set; }
+        public string created_by { get; set; }
+        public string creator_name { get; set; }
+        public string creator_istock_username { get; set; }
+        public string brief_id { get; set; }
+        public string event_id { get; set; }
+        public string event_type { get; set; }
+        public string id { get; set; }
+        public bool is_getty { get; set; }
+        public bool is_istock { get; set; }
+        public string note { get; set; }
+        public string profile_id { get; set; }
+        public int reviewed_contributions_count { get; set; }
+        public int revisable_contributions_count { get; set; }
+        public string status { get; set; }
+        public string submission_name { get; set; }
+        public string submission_type { get; set; }
+        public int submitted_contributions_count { get; set; }
+        public string user_id { get; set; }
+        public DateTime? created_at { get; set; }
+        public DateTime? updated_at { get; set; }
+        public DateTime? last_contribution_submitted_at { get; set; }
+        public DateTime? last_submitted_at { get; set; }
 
         /// <summary>
         /// These getters always return null and do not read the matching snake_case setters above.
         /// </summary>
-        public DateTime? CreatedAt { get { return null; } }
-        public DateTime? UpdatedAt { get { return null; } }
-        public DateTime? LastContributionSubmittedAt { get { return null; } }
-        public DateTime? LastSubmittedAt { get { return null; } }
+        public DateTime? CreatedAt { get { return created_at; } }
+        public DateTime? UpdatedAt { get { return updated_at; } }
+        public DateTime? LastContributionSubmittedAt { get { return last_contribution_submitted_at; } }
+        public DateTime? LastSubmittedAt { get { return last_submitted_at; } }
 
         /// <summary>
         /// Always Pending, CreativeStill and NotApplicable, whatever the status, submission_type and event_type
         /// strings were.
         /// </summary>
-        public BatchStatus Status { get { return BatchStatus.Pending; } }
-        public BatchType Type { get { return BatchType.CreativeStill; } }
-        public BatchEventType EventType { get { return BatchEventType.NotApplicable; } }
+        public BatchStatus Status { get { return ESP_StatusMapping.BatchStatusOf(status); } }
+        public BatchType Type { get { return submission_type.ToEnum<BatchType>() ?? Batch.DefaultType; } }
+        public BatchEventType EventType { get { return event_type.ToEnum<BatchEventType>() ?? Batch.DefaultEventType; } }
 
         public ESP_SubmissionBatch() {}
     }
 
     public class ESP_SubmissionBatchUpdate {
-        public string submission_name { set {} }
-        public string note { set {} }
-        public string brief_id { set {} }
-        public string event_id { set {} }
-        public string event_type { set {} }
+        public string submission_name { get; set; }
+        public string note { get; set; }
+        public string brief_id { get; set; }
+        public string event_id { get; set; }
+        public string event_type { get; set; }
 
         /// <summary>
         /// The batch argument is not read, so a new instance carries no values from it.
         /// </summary>
-        public ESP_SubmissionBatchUpdate(Batch batch) {}
+        public ESP_SubmissionBatchUpdate(Batch batch) {
+            submission_name = batch.Name;
+            note = batch.Note;
+            brief_id = batch.BriefID;
+            event_id = batch.EventID;
+            event_type = batch.EventType.ToString();
+        }
     }
 
     /// <summary>
     /// Create sends the update fields plus the submission type and the extracted-metadata flag.
     /// </summary>
     public class ESP_SubmissionBatchCreate : ESP_SubmissionBatchUpdate {
-        public string submission_type { set{} }
-        public bool? save_extracted_metadata { set{} }
+        public string submission_type { get; set; }
+        public bool? save_extracted_metadata { get; set; }
 
-        public ESP_SubmissionBatchCreate(Batch batch) : base(batch) {}
+        public ESP_SubmissionBatchCreate(Batch batch) : base(batch) {
+            submission_type = batch.Type.ToString();
+        }
     }
 
     public class ESP_SubmissionKeywords : ESP_Response {
-        public Dictionary<string,List<ESP_SubmissionTerm>> keywords { set{} }
+        public Dictionary<string,List<ESP_SubmissionTerm>> keywords { get; set; }
 
         public ESP_SubmissionKeywords() {}
     }
@@ -116,15 +128,15 @@ namespace EldaTro.Shared {
     /// own.
     /// </summary>
     public class ESP_SubmissionKeywords2 : ESP_Response {
-        public Dictionary<string,List<ESP_SubmissionTerm>> keywords { set{} }
+        public Dictionary<string,List<ESP_SubmissionTerm>> keywords { get; set; }
 
         public ESP_SubmissionKeywords2() {}
     }
 
     public class ESP_SubmissionTerm {
-        public string term_id { set{} }
-        public string term { set{} }
-        public List<string> aliases { set{} }
+        public string term_id { get; set; }
+        public string term { get; set; }
+        public List<string> aliases { get; set; }
 
         /// <summary>
         /// Always 0, not parsed from term_id.
@@ -137,9 +149,9 @@ namespace EldaTro.Shared {
     }
 
     public class ESP_SubmissionTermUpdate {
-        public string term_id { set{} }
-        public string term { set{} }
-        public bool valid { set{} }
+        public string term_id { get; set; }
+        public string term { get; set; }
+        public bool valid { get; set; }
 
         /// <summary>
         /// Always null here, like the AsTerm getter on ESP_SubmissionTerm.

@@ -160,6 +160,11 @@ namespace EldaTro.Shared {
 		/// </summary>
 		PreviewBatches,
 		BatchesSelector,
+		/// <summary>
+		/// The reviews' preview pane and the sync pane's preview.
+		/// </summary>
+		PreviewReviews,
+		PreviewSynchMeta,
     }
 
 	public delegate void WebBrowserNavigation(string action);

@@ -16,6 +16,17 @@ namespace EldaTro.Shared
         {
             // Records the time even when refreshUserData is false.
             lastRefreshUserData = DateTime.Now;
+            if (refreshUserData)
+                DoAsync(() => RefreshUserAsync(Cancellation.Token));
+        }
+
+        /// <summary>
+        /// Reads the signed-in user from the service into Admin.
+        /// </summary>
+        public async System.Threading.Tasks.Task RefreshUserAsync(System.Threading.CancellationToken cancellationToken)
+        {
+            var user = await ESPCmd.GetUser("me", cancellationToken);
+            BeginDo(() => App.CUR?.Admin?.ReadFromESP(user, user));
         }
     }
 }

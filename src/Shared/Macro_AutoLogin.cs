@@ -33,9 +33,9 @@ namespace EldaTro.Shared
 			// service, which is not wired yet.
 			this.AutoLoginComplete = true;
 
-
-
-
+			// A login was stored but no longer holds: the login window asks for it again.
+			if (ESP.Credentials.Exists)
+				Macros.FormLogin?.Request();
 
 			return;
 			}

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 
 namespace EldaTro.Shared
 	{
@@ -30,10 +31,52 @@ namespace EldaTro.Shared
 
 			this.ReportAction("Enter credentials in Login Window");
 
-			// The remote login itself needs the portal's authentication service, which is not
-			// wired yet.
-
-			RequestIsBusy = false;
+			// The remote login: the service's login window takes the user name and password, and
+			// this job asks once a tick whether the session was signed in.
+			if (!this.Lock())
+				{
+				RequestIsBusy = false;
+				return;
+				}
+			LoginError = null;
+			try
+				{
+				var token = this.Cancellation.Token;
+				string url = await ESPAuth.Default.StartLoginAsync(token);
+				this.BeginDo(() => Env.Platform?.ShowInBrowser(url.Replace("{", "{{").Replace("}", "}}")));
+				while (this.TimerTicks < MAX_TICKS && !this.IsCancelled)
+					{
+					this.TimerTicks++;
+					this.ReportProgress(this.TimerTicks * 99 / MAX_TICKS);
+					if (await ESPAuth.Default.PollLoginAsync(token))
+						{
+						await Macros.AfterLogin.RefreshUserAsync(token);
+						this.ReportProgress(100);
+						break;
+						}
+					// Past the threshold the service is asked less often.
+					await Task.Delay(TimeSpan.FromSeconds(this.TimerTicks > THROTTLE_THRESHOLD ? THROTTLE_TICKS : 1), token);
+					}
+				}
+			catch (OperationCanceledException)
+				{
+				}
+			catch (Exception e)
+				{
+				// A refused login keeps the service's error for the windows to show.
+				LoginError = e.Message;
+				Global.ReportError(e.Message);
+				}
+			finally
+				{
+				this.Unlock();
+				RequestIsBusy = false;
+				}
 			}
+
+		/// <summary>
+		/// The service's error of the last refused login, or null.
+		/// </summary>
+		public string LoginError { get; protected set; }
 		}
 	}

@@ -10,6 +10,14 @@ namespace EldaTro.Shared
       get { return ViewSectionID.PreviewReviews; }
     }
 
+    /// <summary>
+    /// No charts in this preview.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Review> items)
+    {
+      return "";
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }

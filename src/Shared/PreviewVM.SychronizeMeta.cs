@@ -38,6 +38,14 @@ namespace EldaTro.Shared
       base.OnDeactivate();
     }
 
+    /// <summary>
+    /// No charts in this preview.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Asset> items)
+    {
+      return "";
+    }
+
     protected override void ExecAction(string action, string param)
     {
       switch (action)

@@ -15,6 +15,7 @@ namespace EldaTro.Shared {
       set { _this.ESPID = value; }
     }
     public Guid BatchID {
+      get { return _this.BatchID; }
       set { _this.BatchID = value; }
     }
     public ReviewStatus Status {
@@ -23,6 +24,7 @@ namespace EldaTro.Shared {
     }
     public const ReviewStatus DefaultStatus = ReviewStatus.Review;
     public string Note {
+      get { return _this.Note; }
       set { _this.Note = value; }
     }
     public List<Reason> Reasons;
@@ -31,6 +33,7 @@ namespace EldaTro.Shared {
       set { _this.AssetIDs = value; }
     }
     public DateTime? UpdatedAt {
+      get { return _this.UpdatedAt; }
       set { _this.UpdatedAt = (DateTime?)value; }
     }
     public Review() {

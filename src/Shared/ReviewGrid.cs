@@ -16,14 +16,18 @@ namespace EldaTro.Shared {
     public static void CommandExec(ReviewGridCommand command, IList<Review> reviews, string param="", IDataGridVM<Review> dataGridVM=null) {
       switch (command) {      
       case ReviewGridCommand.Delete:
+        ExecDelete(reviews);
         break;
       case ReviewGridCommand.GoToBatch:
+        ExecGoToBatch(reviews, param);
         break;
       case ReviewGridCommand.ViewOnESPSite:
+        ExecViewOnESPSite(reviews);
         break;
+      case ReviewGridCommand.Copy:
       case ReviewGridCommand.CopyCellValue:
-        break;
       case ReviewGridCommand.CopyColumnValues:
+        ExecCopy(reviews, dataGridVM);
         break;
       }
     }
@@ -33,6 +37,9 @@ namespace EldaTro.Shared {
     }
 
     public static void ExecGoToBatch(IList<Review> reviews, string param) {
+      // The review's batch's page on the service's site.
+      if (reviews.Count == 1 && reviews[0].Batch != null)
+        BatchGrid.ExecGoToBatch(new List<Batch> { reviews[0].Batch }, string.IsNullOrEmpty(param) ? "ESP" : param);
     }
 
     public static void ExecViewOnESPSite(IList<Review> reviews) {

@@ -5,5 +5,6 @@ namespace EldaTro.Shared {
     public enum ReviewGridCommand {
         Delete, GoToBatch,
 		ViewOnESPSite, Copy,
+		CopyCellValue, CopyColumnValues,
     }
 }

@@ -73,8 +73,7 @@ namespace EldaTro.Shared
 		//-------------------
 		public ESP_ContributionUpdateMetadata(Asset asset, List<ESP_SubmissionTermUpdate> keywords)
 		{
-			// The keywords argument is not used when building the request body.
-			contribution = new ESP_Contribution_PUT(asset);
+			contribution = new ESP_Contribution_PUT(asset, keywords);
 		}
 	}
 }

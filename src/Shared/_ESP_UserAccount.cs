@@ -55,6 +55,13 @@ namespace EldaTro.Shared
 		public string tier { set { _tier = value; } }
 
 		public ESP_AccountPreferences preferences { set { _preferences = value; } }
+
+		/// <summary>The values the program reads.</summary>
+		public string Id => _id;
+		public string Username => _username;
+		public string IstockUsername => _istock_username;
+		public string IstockUserId => _istock_user_id;
+		public List<string> Roles => _roles;
 		/// <summary>
 		/// Has no setter, so it is never filled from the response and stays null.
 		/// </summary>
