@@ -35,7 +35,26 @@ namespace EldaTro
 					(job == Macros.AddAssets ? importAction : uploadAction).StringValue = action ?? "";
 				});
 			}
+			// The account button follows the stored login and the login job.
+			AccountStatus = new AccountStatusVM();
+			AccountStatus.Load();
+			App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+			if (Macros.FormLogin != null)
+				Macros.FormLogin.StatusChanged += running => BeginInvokeOnMainThread(UpdateAccountStatus);
 			OnViewModelChanged(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// The sign-in state the account button shows.
+		/// </summary>
+		public AccountStatusVM AccountStatus { get; private set; }
+
+		/// <summary>
+		/// The account button's action: signs in to the contributor service.
+		/// </summary>
+		[Export("openIntAcctSite")]
+		public void OpenIntAcctSite(NSObject sender) {
+			(AccountStatus?.login as GenericButtonVM)?.Click();
 		}
 
 		public void Activate() {
@@ -284,7 +303,9 @@ namespace EldaTro
 		/// The account button names the contributor account in use.
 		/// </summary>
 		void UpdateAccountStatus() {
-			accountStatus.Title = App.CUR?.Admin?.ReportedUsername ?? "";
+			accountStatus.Title = AccountStatus?.LoggedIn == true || AccountStatus == null
+				? App.CUR?.Admin?.ReportedUsername ?? ""
+				: (AccountStatus.login as GenericButtonVM)?.Text ?? "";
 		}
 
 		/// <summary>

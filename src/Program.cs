@@ -347,6 +347,8 @@ namespace EldaTro
 			if (App.CUR.Options.ShowAccountSelectAtStartup)
 				MacPlatform.Default.DoAccountSelect();
 			System.Threading.Tasks.Task.Run(RegStartup);
+			// A stored login that no longer holds asks for the sign-in again.
+			Macros.AutoLogin?.Request();
 		}
 
 		/// <summary>

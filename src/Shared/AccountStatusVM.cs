@@ -10,6 +10,11 @@ namespace EldaTro.Shared
 		private States State = States.Unconfigured;
 
 		public IButtonVM login;
+
+		/// <summary>
+		/// True while the signed-in state holds.
+		/// </summary>
+		public bool LoggedIn => State == States.LoginOK;
 		
 		protected override void OnLoad()
 		{

@@ -568,3 +568,40 @@ namespace EldaTro.Shared
 		public static void SetClipboardString(string text) => Env.Platform.StoreToClipboard(text);
 	}
 }
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// The services' addresses from the setting ELDATRO_SERVICES_URL (default
+	/// http://127.0.0.1:5081/): the contributor service's API, sign-in and site, and the
+	/// recent-activity service, under that one root.
+	/// </summary>
+	public static class ServiceMappings
+	{
+		public const string DefaultRoot = "http://127.0.0.1:5081/";
+
+		/// <summary>The root address the setting names.</summary>
+		public static string Root
+		{
+			get
+			{
+				string root = Environment.GetEnvironmentVariable("ELDATRO_SERVICES_URL");
+				root = string.IsNullOrWhiteSpace(root) ? DefaultRoot : root.Trim();
+				return root.EndsWith("/") ? root : root + "/";
+			}
+		}
+
+		public static DM_Mappings FromSetting()
+		{
+			string root = Root;
+			return new DM_Mappings
+			{
+				EspApi = root + "esp/api",
+				EspAuth = root + "esp/auth",
+				EspSite = root + "esp/site",
+				EspUi = root + "espui",
+				EspUiAuth = root + "espui/auth",
+			};
+		}
+	}
+}

@@ -124,6 +124,8 @@ namespace EldaTro.Shared
 		public void LoadAccount()
 		{
 			Env.AccountDirName = Options.SafeActiveAccountDirName;
+			// A held sign-in belongs to the account it was made on.
+			ESPAuth.Default.AuthToken = null;
 			PersistableRootObject.DatabaseFolder = DbsPath;
 			bool firstRun = !Directory.Exists(DbsPath);
 			Directory.CreateDirectory(DbsPath);

@@ -26,7 +26,14 @@ namespace EldaTro.Shared
         public async System.Threading.Tasks.Task RefreshUserAsync(System.Threading.CancellationToken cancellationToken)
         {
             var user = await ESPCmd.GetUser("me", cancellationToken);
-            BeginDo(() => App.CUR?.Admin?.ReadFromESP(user, user));
+            // Admin changes on the main thread; the caller goes on once it holds the user.
+            var read = new System.Threading.Tasks.TaskCompletionSource();
+            BeginDo(() =>
+            {
+                try { App.CUR?.Admin?.ReadFromESP(user, user); }
+                finally { read.TrySetResult(); }
+            });
+            await read.Task;
         }
     }
 }

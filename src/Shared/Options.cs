@@ -1469,6 +1469,8 @@ namespace EldaTro.Shared
                PasteFlags = PasteFlags_Default;
                ImportFlags = ImportFlags_Default;
                UploadRegion = DefaultUploadRegion;
+               // The services' addresses: the setting that points them at this machine.
+               Mappings = ServiceMappings.FromSetting();
                Id = Guid.NewGuid();
           }
 

@@ -627,6 +627,14 @@ namespace EldaTro.Shared
                 App.CUR.Admin.ReportedUsername ?? "";
 
             cancelButtonESP.Visible = running;
+
+            // A refused login shows the service's error in place of a result.
+            if (!running && Macros.FormLogin?.LoginError != null)
+            {
+                LoginResultESP = Macros.FormLogin.LoginError;
+                loginResultESP.Text = LoginResultESP;
+                loginButtonESP.Text = Loc.Localize("LogIn", "Log In");
+            }
         }
 
         // IST
