@@ -36,10 +36,21 @@ namespace EldaTro
     protected void Admin_ActiveBatchChanged()
 		{}
 
+		/// <summary>
+		/// The catalogue's reviews.
+		/// </summary>
 		public override void Reload()
-		{}
+		{
+			BoundList = new System.Collections.Generic.List<Review>();
+			foreach (Review item in App.CUR.Reviews.AsList)
+				AddToBoundList(item);
+			Sort(SortAscending, SortPropertyName);
+			Rebind();
+		}
 
 		public override void Unload()
-		{}
+		{
+			base.Unload();
+		}
 	}
 }

@@ -27,6 +27,18 @@ namespace EldaTro
 		/// </summary>
 		protected override void OnAwakeFromNib()
 		{
+			GridVM = new ReviewGridVM(grid, GetFilterData);
+			GridVM.Changed += Grid_Changed;
+			GridVM.SelectionChanged += Grid_SelectionChanged;
+			GridVM.SelectionChanged += Preview_SelectionChanged;
+			grid.Menu = CommandMenu(ReviewGrid.ContextMenu, command => Exec((ReviewGridCommand)command));
+			PreviewVM = new ReviewPreviewVM {
+				webBrowser_Info = new WebBrowserVM(webView),
+				previewSelector = new TabContainerVM(previewSelector),
+				slider = new SliderVM(previewSlider),
+				modeSegments = new SegmentsSingleVM<object>(mode),
+			};
+			Preview = new PreviewPane<Review>(PreviewVM);
 			grid.SelectionOnly = false;
 
 			Grid_SelectionChanged();
@@ -40,15 +52,25 @@ namespace EldaTro
 			this.AddNotificationObserver(Grid_SelectionChanged, GridVM<Review>.SelectionChangedNotification);
 
 			this.AddNotificationObserver(Phrases_LanguageChanged, Phrases.LanguageChangedNotification);
+			PreviewVM.Load();
+			PreviewVM.OnActivate();
+			App.CUR.Reviews.CollectionChangedUnthrottled += Reviews_CollectionChanged;
+			Refresh();
 		}
 
 		protected override void OnUnload()
 		{
 			this.RemoveObservers();
+			App.CUR.Reviews.CollectionChangedUnthrottled -= Reviews_CollectionChanged;
+			PreviewVM.OnDeactivate();
+			PreviewVM.Unload();
+			GridVM.Unload();
 		}
 
 		public override void Refresh()
 		{
+			GridVM.Reload();
+
 			// The count uses N0 grouping, e.g. 1234 items show as "1,234" in a culture that uses
 			// commas.
 			itemCount.StringValue = $"{grid.ItemCount:N0} {LocalizationKeys.EntitiesCaption.Localized()}";

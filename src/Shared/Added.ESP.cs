@@ -123,11 +123,12 @@ namespace EldaTro.Shared
 	}
 
 	/// <summary>
-	/// Text sent to the service in one Unicode form (ENSIP-15 fragment normalisation).
+	/// Text sent to the service in one Unicode form: composed (NFC), as the ENS normaliser
+	/// composes it; letters keep their case.
 	/// </summary>
 	public static class ENSNormalizer
 	{
-		public static string Norm(string text) => ADRaffy.ENSNormalize.ENSNormalize.ENSIP15.NormalizeFragment(text);
+		public static string Norm(string text) => ADRaffy.ENSNormalize.ENSNormalize.NF.NFC(text);
 	}
 
 	/// <summary>A user and the roles it takes in a submission or release.</summary>
@@ -197,7 +198,6 @@ namespace EldaTro.Shared
 			public string Title => batch.Name;
 			public List<VirtualRole> VirtualRoles => null;
 			public List<SubmissionTermRef> Terms => null;
-			public string Description => batch.Note;
 		}
 
 		extension(Release release)

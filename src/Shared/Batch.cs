@@ -813,6 +813,25 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReadFromESP(ESP_SubmissionBatch submissionBatch)
 		{
+			// The service's values: its id, name, status, kind and counts.
+			ESPID = submissionBatch.id;
+			if (!string.IsNullOrEmpty(submissionBatch.submission_name))
+				Name = submissionBatch.submission_name;
+			Note = submissionBatch.note;
+			BriefID = submissionBatch.brief_id;
+			EventID = submissionBatch.event_id;
+			Status = submissionBatch.Status;
+			Type = submissionBatch.Type;
+			EventType = submissionBatch.EventType;
+			PendingCount = submissionBatch.contributions_awaiting_review_count;
+			ReviewedCount = submissionBatch.reviewed_contributions_count;
+			RevisableCount = submissionBatch.revisable_contributions_count;
+			SubmittedCount = submissionBatch.submitted_contributions_count;
+			ESPCreatedAt = submissionBatch.CreatedAt;
+			ESPUpdatedAt = submissionBatch.UpdatedAt;
+			ESPLastSubmittedAt = submissionBatch.LastSubmittedAt;
+			ESPLastContributionSubmittedAt = submissionBatch.LastContributionSubmittedAt;
+			UpdateFailCount = 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,3 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+
 namespace EldaTro.Shared
 {
 	/// <summary>
@@ -6,5 +12,109 @@ namespace EldaTro.Shared
 	public class Macro_Sync : Macro
 	{
 		public Macro_Sync() : base("Sync") { }
+
+		/// <summary>
+		/// Starts one sync in the background; nothing runs while one is running.
+		/// </summary>
+		public void Request() => DoAsync(() => RunAsync(Cancellation.Token));
+
+		/// <summary>
+		/// The contributor part of the sync: the user, the account's submission batches and their
+		/// statuses, then each batch's reviews. One History item of type Sync tells the numbers of
+		/// batches and reviews read.
+		/// </summary>
+		protected async Task RunAsync(CancellationToken cancellationToken)
+		{
+			var item = new HistoryItem(HistoryItemType.Sync) { StartedAt = DateTime.Now, Action = Name };
+			ReportProgress(0);
+			await Macros.AfterLogin.RefreshUserAsync(cancellationToken);
+			ReportProgress(10);
+
+			List<ESP_SubmissionBatch> submissions = await GetAllSubmissionBatches(cancellationToken);
+			List<Batch> batches = await OnMainThread(() => submissions.Select(ReadBatch).ToList());
+			ReportProgress(50);
+
+			int reviewCount = 0;
+			for (int i = 0; i < batches.Count && !IsCancelled; i++)
+			{
+				Batch batch = batches[i];
+				ESP_Reviews reviews = await ESPCmd.GetBatchReviews(batch.ESPID, cancellationToken);
+				reviewCount += reviews?.Count ?? 0;
+				await OnMainThread(() => (reviews ?? new ESP_Reviews()).Select(r => ReadReview(batch, r)).ToList());
+				ReportProgress(50 + 50 * (i + 1) / batches.Count);
+			}
+
+			item.EndedAt = DateTime.Now;
+			await OnMainThread(() =>
+			{
+				App.CUR.History.Add(item, batches.Count + " / " + reviewCount);
+				return true;
+			});
+			ReportProgress(100);
+		}
+
+		/// <summary>
+		/// Every page of the account's submission batches.
+		/// </summary>
+		static async Task<List<ESP_SubmissionBatch>> GetAllSubmissionBatches(CancellationToken cancellationToken)
+		{
+			var all = new List<ESP_SubmissionBatch>();
+			for (int page = 1; ; page++)
+			{
+				ESP_SubmissionBatches reply = await ESPCmd.GetSubmissionBatches(App.CUR.Admin.UserID, page, cancellationToken);
+				if (reply?.items == null || reply.items.Count == 0)
+					break;
+				all.AddRange(reply.items);
+				if (all.Count >= (reply.meta?.total_items ?? 0))
+					break;
+			}
+			return all;
+		}
+
+		/// <summary>
+		/// The catalogue's batch of a submission batch (a new one when the catalogue has none),
+		/// with the service's values.
+		/// </summary>
+		static Batch ReadBatch(ESP_SubmissionBatch submission)
+		{
+			Batch batch = App.CUR.Batches.FirstOrDefault(b => b.ESPID == submission.id);
+			bool added = batch == null;
+			batch ??= new Batch();
+			batch.ReadFromESP(submission);
+			if (added)
+				App.CUR.Batches.Add(batch);
+			else
+				App.CUR.Batches.NotifyItemChanged(batch, true);
+			return batch;
+		}
+
+		/// <summary>
+		/// A review of the batch into the catalogue; one read before is replaced.
+		/// </summary>
+		static Review ReadReview(Batch batch, ESP_Review reviewData)
+		{
+			var review = new Review();
+			review.ReadFromESP(reviewData);
+			review.ESPID = reviewData.id;
+			review.BatchID = batch.ID;
+			foreach (Review old in App.CUR.Reviews.Where(r => r.ESPID == review.ESPID).ToList())
+				App.CUR.Reviews.Remove(old);
+			App.CUR.Reviews.Add(review);
+			return review;
+		}
+
+		/// <summary>
+		/// Runs the work on the main thread, where the catalogue changes, and waits for it.
+		/// </summary>
+		Task<T> OnMainThread<T>(Func<T> work)
+		{
+			var done = new TaskCompletionSource<T>();
+			BeginDo(() =>
+			{
+				try { done.TrySetResult(work()); }
+				catch (Exception e) { done.TrySetException(e); }
+			});
+			return done.Task;
+		}
 	}
 }

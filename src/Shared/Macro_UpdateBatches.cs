@@ -108,9 +108,9 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// Takes the queued batches one by one; one pass at a time, and a running pass also takes
-        /// batches queued meanwhile. The batch service (ESP GetSubmissionBatch) is not wired, so
-        /// no batch is fetched: batches that are no longer in the catalogue are skipped, and the
-        /// others only leave the queue.
+        /// batches queued meanwhile. A batch the service does not know yet is created there, one it
+        /// knows is read back; batches that are no longer in the catalogue are skipped. A batch
+        /// that fails is kept for the retries until it failed MaxUpdateFailCount times.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected async Task ProcessQueue()
@@ -128,11 +128,41 @@ namespace EldaTro.Shared
                             break;
                         batchID = Queue.Dequeue();
                     }
-                    if (App.CUR?.Batches?.Any(batch => batch.ID == batchID) != true)
+                    Batch batch = App.CUR?.Batches?.FirstOrDefault(b => b.ID == batchID);
+                    if (batch == null)
                         continue;
-                    Failed?.Remove(batchID);
+                    try
+                    {
+                        ESP_SubmissionBatch reply = batch.ESPID == null
+                            ? await ESPCmd.CreateSubmissionBatch(batch, Cancellation.Token)
+                            : await ESPCmd.GetSubmissionBatch(batch.ESPID, Cancellation.Token);
+                        if (reply != null)
+                            BeginDo(() =>
+                            {
+                                batch.ReadFromESP(reply);
+                                App.CUR.Batches.NotifyItemChanged(batch, true);
+                            });
+                        Failed?.Remove(batchID);
+                    }
+                    catch (ESP_RequestFailed e) when (!ESPAuth.Default.IsLoggedIn)
+                    {
+                        Result = MacroResult.LoginError;
+                        Global.ReportError("UpdateBatches: " + e.Message);
+                        return;
+                    }
+                    catch (Exception e) when (e is ESP_RequestFailed || e is System.Net.Http.HttpRequestException)
+                    {
+                        Global.ReportError("UpdateBatches: " + e.Message);
+                        Result = MacroResult.Failed;
+                        if (++batch.UpdateFailCount < Batch.MaxUpdateFailCount)
+                        {
+                            (Failed ??= new HashSet<Guid>()).Add(batchID);
+                            RetryTimer.Change(TimeSpan.FromSeconds(30), System.Threading.Timeout.InfiniteTimeSpan);
+                        }
+                    }
                 }
-                Result = MacroResult.OK;
+                if (Failed == null || Failed.Count == 0)
+                    Result = MacroResult.OK;
             }
             finally
             {

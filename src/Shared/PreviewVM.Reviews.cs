@@ -18,6 +18,18 @@ namespace EldaTro.Shared
       return "";
     }
 
+    /// <summary>
+    /// One review's info; nothing for several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Review> items)
+    {
+      if (items == null || items.Count != 1)
+        return "";
+      var html = new System.Text.StringBuilder();
+      ReviewPreview.AppendSingleInfo(html, items[0]);
+      return html.ToString();
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }

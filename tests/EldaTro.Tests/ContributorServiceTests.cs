@@ -105,5 +105,55 @@ namespace EldaTro.Tests
 				Stop(program, services);
 			}
 		}
+	
+		[Fact]
+		public void SyncBringsTheBatchStatusAndAReviewIntoTheCatalogueAndTheReviewsGrid()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "carol", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "carol"));
+				var batch = new Batch { Name = "Harbour" };
+				var asset = new Asset { ID = Guid.NewGuid() };
+				program.OnMainThread(() => { App.CUR.Batches.Add(batch); App.CUR.Assets.Add(asset); });
+				// The batch goes to the service as the program creates batches there.
+				Macros.UpdateBatches.Request(batch.ID);
+				Assert.True(ProgramRunner.WaitFor(() => batch.ESPID != null), "batch not created");
+				Assert.Equal("Harbour", services.Batches[batch.ESPID]["submission_name"].ToString());
+				Assert.Equal(BatchStatus.Pending, batch.Status);
+
+				// The service closes the batch and reviews the asset.
+				Post(services.Root + "standin/batch_status", new JsonObject { ["id"] = batch.ESPID, ["status"] = "closed" }.ToJsonString());
+				Post(services.Root + "standin/reviews", new JsonObject
+				{
+					["id"] = "r-1", ["batch_id"] = batch.ESPID, ["status"] = "review", ["note"] = "Soft focus",
+					["contribution_ids"] = new JsonArray(asset.ID.ToString()),
+					["review_rejection_reasons"] = new JsonArray(new JsonObject { ["id"] = 7, ["title"] = "Focus", ["description"] = "The subject is not sharp." }),
+				}.ToJsonString());
+
+				int historyBefore = App.CUR.History.AsList.Count;
+				Macros.Sync.Request();
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
+				Assert.Equal(BatchStatus.Closed, batch.Status);
+				Assert.Equal("1 / 1", App.CUR.History.AsList.Last().Result);
+				Review review = Assert.Single(App.CUR.Reviews.AsList);
+				Assert.Equal("r-1", review.ESPID);
+				Assert.Equal(ReviewStatus.Rejected, review.Status);
+				Assert.Equal("Focus", Assert.Single(review.Reasons).Title);
+				Assert.Equal(batch.ID, review.BatchID);
+
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Reviews));
+				ReviewListController reviews = null;
+				program.OnMainThread(() => reviews = MacPlatform.Default.MainWindowController.SectionController as ReviewListController);
+				Assert.NotNull(reviews);
+				Assert.True(ProgramRunner.WaitFor(() => reviews.Grid.ItemCount == 1));
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
 	}
 }
