@@ -342,6 +342,7 @@ namespace EldaTro
 			menuBackup.Activated += (s, e) => App.CUR.Backup.ExecBackup(App.CUR.NowUTC);
 			menuCreateBatch.Activated += (s, e) => Admin.BatchEditCreateNew();
 			menuFind.Activated += (s, e) => MacPlatform.Default.FocusSearchField();
+			menuGoToESP.Activated += (s, e) => Env.Platform.ShowInBrowser(Env.Url_ESPApp, App.CUR.Options.MapESPSITE.TrimEnd('/'));
 			// Periodic work hops to the main thread: the backup check.
 			Timer = new System.Threading.Timer(_ => BeginInvokeOnMainThread(() => App.CUR?.Backup.BackupIfNeeded()), null, TimeSpan.FromMinutes(1), TimeSpan.FromMinutes(1));
 			if (App.CUR.Options.ShowAccountSelectAtStartup)

@@ -30,15 +30,25 @@ namespace EldaTro.Shared
 
 		public string term_id
 		{
+			get
+			{
+				return _termId;
+			}
 			set
 			{
+				_termId = value;
 			}
 		}
 
 		public string term
 		{
+			get
+			{
+				return _term;
+			}
 			set
 			{
+				_term = value;
 			}
 		}
 
@@ -46,7 +56,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return 0;
+				return int.TryParse(_termId, out int id) ? id : 0;
 			}
 		}
 
@@ -54,7 +64,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return null;
+				return App.CUR?.Terms?[TermID];
 			}
 		}
 	}
@@ -74,6 +84,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_suggestions = value;
 			}
 		}
 
@@ -81,6 +92,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_phrase = value;
 			}
 		}
 
@@ -88,6 +100,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_language = value;
 			}
 		}
 
@@ -95,6 +108,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_selTerms = value;
 			}
 		}
 
@@ -104,6 +118,9 @@ namespace EldaTro.Shared
 		/// </summary>
 		public ESP_KeywordSuggestionLog(string phrase, ESP_KeywordSuggestions suggestions, string language)
 		{
+			_phrase = phrase;
+			_suggestions = suggestions;
+			_language = language;
 		}
 	}
 
@@ -127,6 +144,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_id = value;
 			}
 		}
 
@@ -134,6 +152,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_userId = value;
 			}
 		}
 
@@ -141,6 +160,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_modelClass = value;
 			}
 		}
 
@@ -148,6 +168,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_maxBatchSize = value;
 			}
 		}
 
@@ -155,6 +176,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_createdAt = value;
 			}
 		}
 
@@ -162,15 +184,27 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_updatedAt = value;
 			}
 		}
 
 		public Dictionary<string, ESP_FieldRestriction> body
 		{
+			get
+			{
+				return _body;
+			}
 			set
 			{
+				_body = value;
 			}
 		}
+
+		/// <summary>The rule of each field, by field name.</summary>
+		public Dictionary<string, ESP_FieldRestriction> Rules => _body ?? new Dictionary<string, ESP_FieldRestriction>();
+
+		/// <summary>The largest batch these rules allow.</summary>
+		public int MaxBatchSize => _maxBatchSize;
 	}
 
 	/// <summary>
@@ -190,6 +224,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_restriction = value;
 			}
 		}
 
@@ -197,6 +232,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_requiredForPublish = value;
 			}
 		}
 
@@ -204,6 +240,7 @@ namespace EldaTro.Shared
 		{
 			set
 			{
+				_defaultValue = value;
 			}
 		}
 
@@ -211,7 +248,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return false;
+				return _restriction == "hidden";
 			}
 		}
 
@@ -219,7 +256,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return false;
+				return _restriction == "read_only" || _restriction == "readonly";
 			}
 		}
 
@@ -227,7 +264,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return false;
+				return _defaultValue != null;
 			}
 		}
 
@@ -235,8 +272,11 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return null;
+				return _defaultValue?.ToString();
 			}
 		}
+
+		/// <summary>Whether the field must be filled before the asset is published.</summary>
+		public bool RequiredForPublish => _requiredForPublish == true;
 	}
 }

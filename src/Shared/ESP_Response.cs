@@ -139,11 +139,11 @@ namespace EldaTro.Shared {
         public List<string> aliases { get; set; }
 
         /// <summary>
-        /// Always 0, not parsed from term_id.
+        /// The term's number, parsed from term_id; 0 when it is none.
         /// </summary>
-        public int TermID { get { return 0; } }
+        public int TermID { get { return int.TryParse(term_id, out int id) ? id : 0; } }
 
-        public Term AsTerm { get { return null; } }
+        public Term AsTerm { get { return App.CUR?.Terms?[TermID]; } }
 
         public ESP_SubmissionTerm() {}
     }
@@ -154,9 +154,9 @@ namespace EldaTro.Shared {
         public bool valid { get; set; }
 
         /// <summary>
-        /// Always null here, like the AsTerm getter on ESP_SubmissionTerm.
+        /// The catalogue's term of term_id, like the AsTerm getter on ESP_SubmissionTerm.
         /// </summary>
-        public Term AsTerm { get { return null; } }
+        public Term AsTerm { get { return App.CUR?.Terms?[int.TryParse(term_id, out int id) ? id : 0]; } }
 
         public ESP_SubmissionTermUpdate() {}
     }

@@ -29,15 +29,15 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// The textual suggestion service (ESP SuggestKeywords, POST {phrase}) is not wired, so no
-        /// request goes out and there are no suggestions to cache.
+        /// The textual suggestion service (ESP SuggestKeywords, POST {phrase}) answers the terms
+        /// for the phrase; they are cached under it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
+        protected override async Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
         {
-            ESP_KeywordSuggestions suggestions = null;
+            ESP_KeywordSuggestions suggestions = await ESPCmd.SuggestKeywords(this.NextPhrase, this.Cancellation.Token).ConfigureAwait(false);
             this.AddToCache(suggestions);
-            return Task.FromResult(suggestions);
+            return suggestions;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -22,6 +22,11 @@ namespace EldaTro.Shared
         protected const int MaxKeywordsPerLookup = 100;
 
         protected object Lock = new();
+
+        /// <summary>
+        /// The terms the keyword service answered for each keyword looked up.
+        /// </summary>
+        public readonly System.Collections.Concurrent.ConcurrentDictionary<string, List<ESP_SubmissionTerm>> Found = new();
         protected Queue<string> Queue;
         protected HashSet<Asset> Assets;
         protected new HashSet<string> BeingProcessed;
@@ -66,9 +71,9 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// Works through the queue in lookups of at most MaxKeywordsPerLookup keywords; one pass
-        /// at a time, and a running pass also takes keywords queued meanwhile. The keyword lookup
-        /// service (ESP SearchKeywords, POST) is not wired, so no lookup goes out: each lookup only
-        /// reports its keywords' status change.
+        /// at a time, and a running pass also takes keywords queued meanwhile. Each lookup asks the
+        /// keyword service (ESP SearchKeywords, POST) for the keywords' terms, keeps them in Found
+        /// and reports the keywords' status change; keywords of a failed lookup are retried.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected async Task ProcessQueue()
@@ -87,7 +92,20 @@ namespace EldaTro.Shared
                         break;
 
                     BeingProcessed = [.. keywords];
-                    Result = MacroResult.OK;
+                    try
+                    {
+                        ESP_SubmissionKeywords reply = await ESPCmd.SearchKeywords(keywords, Cancellation.Token);
+                        foreach (string keyword in keywords)
+                            Found[keyword] = reply?.keywords != null && reply.keywords.TryGetValue(keyword, out var terms) ? terms : new List<ESP_SubmissionTerm>();
+                        Result = MacroResult.OK;
+                    }
+                    catch (Exception e) when (e is ESP_RequestFailed || e is System.Net.Http.HttpRequestException)
+                    {
+                        Result = ESPAuth.Default.IsLoggedIn ? MacroResult.Failed : MacroResult.LoginError;
+                        lock (Queue)
+                            (Failed ??= []).UnionWith(keywords);
+                        RetryTimer.Change(TimeSpan.FromSeconds(10), Timeout.InfiniteTimeSpan);
+                    }
                     KeywordStatusChanged?.Invoke(keywords);
                     BeingProcessed = null;
                 }

@@ -47,7 +47,7 @@ namespace EldaTro.Shared
 		/// Nullable so a missing or null vendor_id stays distinct from zero.
 		/// </summary>
 		public long? vendor_id { set { _vendor_id = value; } }
-		public List<string> roles { set { _roles = value; } }
+		public List<string> roles { get { return _roles; } set { _roles = value; } }
 		public string locale { set { _locale = value; } }
 		public string name { set { _name = value; } }
 		public bool needs_enrollment { set { _needs_enrollment = value; } }

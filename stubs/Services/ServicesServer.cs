@@ -366,10 +366,11 @@ namespace ServicesServer
 			return Error(404, "not_found", "Unknown action " + action);
 		}
 
+		/// <summary>A keyword suits a phrase when a word of the phrase begins its term or one of its aliases.</summary>
 		static bool Matches(JsonObject keyword, string phrase) =>
 			phrase.Split(' ', StringSplitOptions.RemoveEmptyEntries).Any(word =>
-				(Str(keyword, "term") ?? "").Contains(word, StringComparison.OrdinalIgnoreCase) ||
-				(keyword["aliases"] as JsonArray)?.Any(a => a.ToString().Contains(word, StringComparison.OrdinalIgnoreCase)) == true);
+				(Str(keyword, "term") ?? "").StartsWith(word, StringComparison.OrdinalIgnoreCase) ||
+				(keyword["aliases"] as JsonArray)?.Any(a => a.ToString().StartsWith(word, StringComparison.OrdinalIgnoreCase)) == true);
 
 		static string UserId(string user) => Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(user))).ToLowerInvariant();
 

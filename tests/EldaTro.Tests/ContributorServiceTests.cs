@@ -155,5 +155,69 @@ namespace EldaTro.Tests
 				Stop(program, services);
 			}
 		}
+	
+		[Fact]
+		public void KeywordSuggestionsAndLookupsComeFromTheServicesKeywords()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "fay", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				Post(services.Root + "standin/keywords", new JsonArray(
+					new JsonObject { ["term_id"] = "42", ["term"] = "harbour", ["aliases"] = new JsonArray("port") },
+					new JsonObject { ["term_id"] = "7", ["term"] = "boat" }).ToJsonString());
+
+				Macros.GetTextualSuggestions.RequestIfNeeded("harbour at dusk");
+				Assert.True(ProgramRunner.WaitFor(() => Macros.GetTextualSuggestions.SuggestionsAvailable));
+				Assert.Equal(new[] { 42 }, Macros.GetTextualSuggestions.SuggestedTermRefs.ToArray());
+
+				Macros.LookupKeywords.Request(new[] { "port", "sky" });
+				Assert.True(ProgramRunner.WaitFor(() => Macros.LookupKeywords.Found.ContainsKey("sky")));
+				Assert.Equal(42, Assert.Single(Macros.LookupKeywords.Found["port"]).TermID);
+				Assert.Empty(Macros.LookupKeywords.Found["sky"]);
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	
+		[Fact]
+		public void TheSitePagesOpenAndTheServicesFieldRulesAndValuesAreRead()
+		{
+			var (program, services) = Start();
+			try
+			{
+				var menuGoToESP = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuGoToESP");
+				program.OnMainThread(() => menuGoToESP.PerformClick());
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/app"));
+
+				SignIn(program, "gus", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.ReportedUsername == "gus"));
+				Post(services.Root + "standin/field_restrictions/image", new JsonObject
+				{
+					["model_class"] = "image", ["max_batch_size"] = 50,
+					["body"] = new JsonObject { ["caption"] = new JsonObject { ["restriction"] = "read_only", ["required_for_publish"] = true, ["default_value"] = "none" } },
+				}.ToJsonString());
+				Post(services.Root + "standin/controlled_values", new JsonObject { ["frame_rate"] = new JsonArray("25", "30") }.ToJsonString());
+
+				ESP_FieldRestrictions rules = ESPCmd.GetFieldRestrictions(App.CUR.Admin.UserID, "image", System.Threading.CancellationToken.None).Result;
+				Assert.Equal(50, rules.MaxBatchSize);
+				ESP_FieldRestriction caption = rules.Rules["caption"];
+				Assert.True(caption.ReadOnly && caption.RequiredForPublish && caption.HasDefault);
+				Assert.Equal("none", caption.DefaultStr);
+				ESP_ControlledValues values = ESPCmd.GetControlledValues(System.Threading.CancellationToken.None).Result;
+				Assert.Contains("30", values["frame_rate"].ToString());
+
+				var batch = new Batch { Name = "Quay", ESPID = "b-9" };
+				program.OnMainThread(() => BatchGrid.CommandExec(BatchGridCommand.GoToBatch, new System.Collections.Generic.List<Batch> { batch }, "ESP"));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/app/submission_batches/b-9"));
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
 	}
 }
