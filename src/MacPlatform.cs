@@ -1058,6 +1058,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void StartUpload()
         {
+            Macros.UploadAssets?.Request();
         }
 
         /// <summary>

@@ -18,6 +18,11 @@ namespace EldaTro.Shared
 		/// <summary>The contributor service's ID of the asset; empty until it is uploaded.</summary>
 		public string ESPID { get => _this.ESPID; set => _this.ESPID = value; }
 
+		/// <summary>
+		/// Puts the asset in the batch of the id (Batch.AddAsset keeps the batch's side).
+		/// </summary>
+		public void SetBatchID(Guid batchID) => _this.BatchID = batchID;
+
 		/// <summary>Same as Description.</summary>
 		public string Desc => Description;
 

@@ -848,11 +848,19 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void AddAsset(Guid assetID, bool skipNotification = false)
 		{
+			// The asset's batch id and the batch's asset ids.
+			App.CUR.Assets.AsList.FirstOrDefault(a => a.ID == assetID)?.SetBatchID(ID);
+			_this.AssetIDs ??= new ConcurrentDictionary<Guid, byte>();
+			_this.AssetIDs[assetID] = 0;
+			if (!skipNotification)
+				App.CUR.Batches.NotifyItemChanged(this, true);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void RemoveAsset(Guid assetID)
 		{
+			_this.AssetIDs?.TryRemove(assetID, out _);
+			App.CUR.Batches.NotifyItemChanged(this, true);
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -64,11 +65,21 @@ namespace EldaTro.Shared
 					Progress=(int)(100.0f*(float)p/TotalCount);
 				});
 
-				// Adding the new assets and setting the existing ones on the server (the ESP
-				// contribution flow) is not wired, so no server call is made.
-
+				// Each new asset runs the ESP contribution flow, at most MaxParallel at a time.
 				Tasks=new HashSet<Task<bool>>();
 				Parallel=0;
+				int done=0;
+				foreach(Asset asset in NewAssets)
+				{
+					if(Tasks.Count>=MaxParallel)
+					{
+						Task<bool> first=await Task.WhenAny(Tasks);
+						Tasks.Remove(first);
+						if(!await first)
+							++Errors;
+					}
+					Tasks.Add(UploadAsset(asset,cancellationToken,new Progress<int>(_ => ((IProgress<int>)progress).Report(Interlocked.Increment(ref done)))));
+				}
 
 				while(Tasks.Count!=0)
 				{
@@ -90,10 +101,45 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected async Task<bool> UploadAsset(Asset asset,CancellationToken cancellationToken,IProgress<int> progress)
 		{
-			// The image and video upload service is not wired, so the upload cannot take place and
-			// counts as failed.
-			Global.ReportError($"UploadAssets: no upload service for asset {asset.ID}");
-			return false;
+			try
+			{
+				await ESPUpload.UploadAsync(asset,this,cancellationToken);
+				progress.Report(1);
+				return true;
+			}
+			catch(Exception e) when (!(e is OperationCanceledException))
+			{
+				Global.ReportError($"UploadAssets: {asset.ID}: {e.Message}");
+				return false;
+			}
 		}
+
+		/// <summary>
+		/// Uploads the assets queued for upload, in the background; one History item of type
+		/// Upload tells how many went up and how many failed.
+		/// </summary>
+		public void Request()
+		{
+			Assets=App.CUR.Assets.AsList.FindAll(asset => asset.UploadStatus==AssetStatus.QueuedForUpload);
+			if(Assets.Count==0)
+				return;
+			DoAsync(async () =>
+			{
+				var item=new HistoryItem(HistoryItemType.Upload) { StartedAt=DateTime.Now, Action=Name, FileSize=Assets.Sum(a => a.FileSize) };
+				try
+				{
+					await DoExecute(Cancellation.Token);
+				}
+				finally
+				{
+					item.EndedAt=DateTime.Now;
+					int failed=Errors;
+					BeginDo(() => App.CUR.History.Add(item, (Assets.Count-failed)+" / "+Assets.Count));
+				}
+			});
+		}
+
+		/// <summary>Runs the work on the main thread, where the catalogue changes.</summary>
+		internal void OnMainThread(Action work) => BeginDo(work);
 	}
 }

@@ -68,7 +68,7 @@ namespace EldaTro.Shared
 	public class ESP_ContributionUpdateMetadata
 	{
 		private ESP_Contribution_PUT _contribution;
-		public ESP_Contribution_PUT contribution { set { _contribution = value; } }
+		public ESP_Contribution_PUT contribution { get { return _contribution; } set { _contribution = value; } }
 
 		//-------------------
 		public ESP_ContributionUpdateMetadata(Asset asset, List<ESP_SubmissionTermUpdate> keywords)

@@ -113,7 +113,7 @@ namespace ServicesServer
 		static Reply Error(int status, string error, string description) =>
 			Json(new JsonObject { ["error"] = error, ["error_description"] = description }, status);
 
-		static string NewId() => Guid.NewGuid().ToString();
+		static string NewId(string kind = "") => kind + Guid.NewGuid().ToString("N").Substring(0, 12);
 		static string Now() => DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'");
 		static JsonNode Parse(byte[] body) => body.Length == 0 ? null : JsonNode.Parse(body);
 		static string Str(JsonNode node, string name) => node is JsonObject o && o[name] is JsonValue v && v.ToString() is string s && s.Length > 0 ? s : null;
@@ -238,7 +238,7 @@ namespace ServicesServer
 					return Json(new JsonObject());
 				case "CreateSubmissionBatch":
 				{
-					string id = NewId();
+					string id = NewId("sb-");
 					var batch = new JsonObject
 					{
 						["id"] = id, ["user_id"] = UserId(user), ["submission_name"] = Str(request, "title"), ["note"] = Str(request, "description"),
@@ -274,7 +274,7 @@ namespace ServicesServer
 					return Json(new JsonArray(reviews.Where(r => Str(r, "batch_id") == args.FirstOrDefault()).Select(r => (JsonNode)r.DeepClone()).ToArray()));
 				case "CreateContribution":
 				{
-					string id = NewId();
+					string id = NewId("c-");
 					var contribution = (request as JsonObject)?.DeepClone().AsObject() ?? new JsonObject();
 					contribution["id"] = id;
 					contribution["submission_batch_id"] = Str(request, "branch");
@@ -295,7 +295,7 @@ namespace ServicesServer
 					return AppendETags(Releases, Str(request, "release_espid"), request);
 				case "CreateRelease":
 				{
-					string id = NewId();
+					string id = NewId("rl-");
 					var release = (request as JsonObject)?.DeepClone().AsObject() ?? new JsonObject();
 					release["id"] = id;
 					release["etags"] = new JsonArray();
@@ -329,6 +329,13 @@ namespace ServicesServer
 					return Contributions.TryGetValue(query["contribution_espid"] ?? "", out JsonObject held) ? Json(held.DeepClone()) : Error(404, "not_found", "No such contribution.");
 				case "GetMintableContributions":
 					return Json(new JsonArray(Contributions.Values.Where(c => Str(c, "submission_batch_id") == args.FirstOrDefault()).Select(c => (JsonNode)c.DeepClone()).ToArray()));
+				case "UpdateContributionMetadata":
+				{
+					if (!Contributions.TryGetValue(args.FirstOrDefault() ?? "", out JsonObject contribution))
+						return Error(404, "not_found", "No such contribution.");
+					contribution["metadata"] = request?["contribution"]?.DeepClone();
+					return Json(contribution.DeepClone());
+				}
 				case "MintContribution":
 				{
 					if (!Contributions.TryGetValue(Str(request, "contribution_espid") ?? "", out JsonObject contribution))

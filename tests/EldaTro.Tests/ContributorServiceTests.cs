@@ -219,5 +219,66 @@ namespace EldaTro.Tests
 				Stop(program, services);
 			}
 		}
+	
+		[Fact]
+		public void UploadSendsTwoAssetsAndTheirReleaseWithMetadataAndPartsAndSubmits()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "hal", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+				var release = new Release { Name = "Model Ann", FilePath = System.IO.Path.Combine(folder, "ann.pdf") };
+				System.IO.File.WriteAllBytes(release.FilePath, new byte[] { 1, 2, 3 });
+				var batch = new Batch { Name = "Dock" };
+				var assets = new[] { "pier.jpg", "crane.jpg" }.Select((name, i) =>
+				{
+					var asset = new Asset { ID = Guid.NewGuid(), FileOrigPath = System.IO.Path.Combine(folder, name), Title = "Title " + i, Description = "Caption " + i };
+					System.IO.File.WriteAllBytes(asset.FileOrigPath, System.Security.Cryptography.RandomNumberGenerator.GetBytes(20000 + i));
+					asset.ReleaseRefs = new ReleaseRefs();
+					asset.ReleaseRefs.Add(new ReleaseRef(release));
+					asset.UploadStatus = AssetStatus.QueuedForUpload;
+					return asset;
+				}).ToList();
+				program.OnMainThread(() =>
+				{
+					App.CUR.Batches.Add(batch);
+					foreach (Asset asset in assets)
+					{
+						App.CUR.Assets.Add(asset);
+						batch.AddAsset(asset.ID);
+					}
+				});
+
+				int historyBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => MacPlatform.Default.StartUpload());
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				HistoryItem item = App.CUR.History.AsList.Last();
+				Assert.Equal(HistoryItemType.Upload, item.Type);
+				Assert.Equal("2 / 2", item.Result);
+
+				Assert.NotNull(batch.ESPID);
+				foreach (Asset asset in assets)
+				{
+					Assert.Equal(AssetStatus.Submitted, asset.UploadStatus);
+					JsonObject contribution = services.Contributions[asset.ESPID];
+					Assert.Equal(batch.ESPID, contribution["submission_batch_id"].ToString());
+					Assert.Equal("submitted", contribution["status"].ToString());
+					Assert.Equal(asset.Title, contribution["metadata"]["headline"].ToString());
+					Assert.Equal(asset.Description, contribution["metadata"]["caption"].ToString());
+					Assert.Equal(System.IO.File.ReadAllBytes(asset.FileOrigPath), services.Parts["contribution/" + asset.ESPID + "/1"]);
+					Assert.Single(contribution["etags"].AsArray());
+					Assert.Single(contribution["release_ids"].AsArray());
+				}
+				JsonObject uploadedRelease = Assert.Single(services.Releases.Values);
+				Assert.Equal(batch.ESPID, uploadedRelease["batch_espid"].ToString());
+				Assert.Equal(new byte[] { 1, 2, 3 }, services.Parts["release/" + uploadedRelease["id"] + "/1"]);
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
 	}
 }
