@@ -674,11 +674,16 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PreventOSSystemSleep(string reason)
         {
+            // The host's power assertion; where the host has no IOKit, the work goes on awake or not.
+            try { IOKitBindings.PreventOSSystemSleep(reason); }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AllowOSSystemSleep()
         {
+            try { IOKitBindings.AllowOSSystemSleep(); }
+            catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException) { }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -13,6 +13,12 @@ namespace EldaTro.Shared
 		/// </summary>
 		void ShowInOS(string fileFormat, params object[] args);
 
+		/// <summary>Keeps the computer awake while long work runs (the host's power assertion).</summary>
+		void PreventOSSystemSleep(string reason) { }
+
+		/// <summary>Lets the computer sleep again.</summary>
+		void AllowOSSystemSleep() { }
+
 		/// <summary>
 		/// Opens the URL string.Format(urlFormat, args) gives in the web browser.
 		/// </summary>

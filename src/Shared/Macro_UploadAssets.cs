@@ -126,12 +126,14 @@ namespace EldaTro.Shared
 			DoAsync(async () =>
 			{
 				var item=new HistoryItem(HistoryItemType.Upload) { StartedAt=DateTime.Now, Action=Name, FileSize=Assets.Sum(a => a.FileSize) };
+				Env.Platform?.PreventOSSystemSleep(Name);
 				try
 				{
 					await DoExecute(Cancellation.Token);
 				}
 				finally
 				{
+					Env.Platform?.AllowOSSystemSleep();
 					item.EndedAt=DateTime.Now;
 					int failed=Errors;
 					BeginDo(() => App.CUR.History.Add(item, (Assets.Count-failed)+" / "+Assets.Count));
