@@ -20,6 +20,7 @@ namespace EldaTro
 			Window.BackgroundColor = Window.Appearance?.Name != NSAppearance.NameVibrantDark ? NSColor.White : NSColor.ControlBackground;
 
 			accountStatus.Action = new ObjCRuntime.Selector("openIntAcctSite");
+			accountStatus.Target = this;
 
 			Window.MinSize = new CoreGraphics.CGSize(800, 512);
 

@@ -82,6 +82,12 @@ namespace EldaTro.Tests
 				Assert.True(ESPAuth.Default.IsLoggedIn);
 				var accountStatus = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "accountStatus");
 				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == "alice"), accountStatus.Title);
+
+				// The account button signs in again: it opens a new login window.
+				int opened = Regex.Matches(program.Output.ToString(), "open url: \\S*esp/auth/login").Count;
+				program.OnMainThread(() => accountStatus.PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => Regex.Matches(program.Output.ToString(), "open url: \\S*esp/auth/login").Count == opened + 1));
+				Macros.FormLogin.Cancel();
 			}
 			finally
 			{
