@@ -155,6 +155,15 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => reviews = MacPlatform.Default.MainWindowController.SectionController as ReviewListController);
 				Assert.NotNull(reviews);
 				Assert.True(ProgramRunner.WaitFor(() => reviews.Grid.ItemCount == 1));
+
+				// Copy puts the review with its reasons on the clipboard; Delete takes it out.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(reviews, "grid").SelectRow(0, false));
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.Copy));
+				string copied = NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
+				Assert.Contains("r-1;Rejected;Harbour;Soft focus", copied);
+				Assert.Contains("Focus", copied);
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.Delete));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.Count == 0 && reviews.Grid.ItemCount == 0));
 			}
 			finally
 			{
