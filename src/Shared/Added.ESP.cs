@@ -464,8 +464,8 @@ namespace EldaTro.Shared
 		/// <summary>Nothing to show about versions on this host.</summary>
 		void DisplayVersionSummary() { }
 
-		/// <summary>The client with its cookies, on the ESPUI mapping.</summary>
-		void CreateHttpHandlers()
+		/// <summary>The client with its cookies, on the ESPUI mapping (again when the account changed).</summary>
+		public void CreateHttpHandlers()
 		{
 			Cookies = new CookieContainer();
 			Client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies }) { MaxResponseContentBufferSize = MaxContentBufferSize };

@@ -126,6 +126,7 @@ namespace EldaTro.Shared
 			Env.AccountDirName = Options.SafeActiveAccountDirName;
 			// A held sign-in belongs to the account it was made on.
 			ESPAuth.Default.AuthToken = null;
+			ESPUI.Default.CreateHttpHandlers();
 			PersistableRootObject.DatabaseFolder = DbsPath;
 			bool firstRun = !Directory.Exists(DbsPath);
 			Directory.CreateDirectory(DbsPath);

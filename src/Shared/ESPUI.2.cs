@@ -121,8 +121,8 @@ namespace EldaTro.Shared {
         // thrown as ESP_RequestFailed instead of being deserialized as T.
         var error = res.StatusCode >= HttpStatusCode.BadRequest ? JsonSerializer.Deserialize<ESP_Error>(await res.Content.ReadAsStringAsync().ConfigureAwait(false)) : null;
         // A successful body is deserialized from raw bytes. System.Text.Json reads UTF-8 directly,
-        // so no string is built first.
-        return error != null ? throw new ESP_RequestFailed(error) : JsonSerializer.Deserialize<T>(await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
+        // so no string is built first; the reply models' public fields are read too.
+        return error != null ? throw new ESP_RequestFailed(error) : JsonSerializer.Deserialize<T>(await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false), Steward.Json);
       } finally {
         Interlocked.Decrement(ref InvokeCnt);
       }

@@ -44,12 +44,17 @@ namespace EldaTro.Shared
             admin.LastRecentActivityInteractions = this.DetectedInteractions;
         }
 
+        /// <summary>
+        /// Gathers the recent activity in the background until views and interactions arrived.
+        /// </summary>
+        public void Request() => DoAsync(() => Gather(this, Cancellation.Token));
+
         public async Task Gather(IMacro macro, CancellationToken cancellationToken)
         {
             while(this.DetectedViews < 1 || this.DetectedInteractions < 1)
             {
-                // The recent-activity service (ESPUI) is not wired, so no activity arrives.
-                ESPUI_RecentActivity recentActivity = null;
+                // The recent-activity service (ESPUI).
+                ESPUI_RecentActivity recentActivity = await ESPUI.Default.GetRecentActivity(cancellationToken);
                 if (recentActivity == null)
                     return;
 

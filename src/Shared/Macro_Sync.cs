@@ -19,8 +19,8 @@ namespace EldaTro.Shared
 		public void Request() => DoAsync(() => RunAsync(Cancellation.Token));
 
 		/// <summary>
-		/// The contributor part of the sync: the user, the account's submission batches and their
-		/// statuses, then each batch's reviews. One History item of type Sync tells the numbers of
+		/// The contributor part of the sync: the user, the recent activity, the account's
+		/// submission batches and their statuses, then each batch's reviews. One History item of type Sync tells the numbers of
 		/// batches and reviews read.
 		/// </summary>
 		protected async Task RunAsync(CancellationToken cancellationToken)
@@ -28,6 +28,8 @@ namespace EldaTro.Shared
 			var item = new HistoryItem(HistoryItemType.Sync) { StartedAt = DateTime.Now, Action = Name };
 			ReportProgress(0);
 			await Macros.AfterLogin.RefreshUserAsync(cancellationToken);
+			// The recent activity is gathered on its own, as it may wait for activity to arrive.
+			Macros.GetRecentActivity?.Request();
 			ReportProgress(10);
 
 			List<ESP_SubmissionBatch> submissions = await GetAllSubmissionBatches(cancellationToken);

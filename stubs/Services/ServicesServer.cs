@@ -129,13 +129,14 @@ namespace ServicesServer
 				return Upload(verb, path.Skip(2).ToArray(), body);
 			if (area == "esp/site")
 				return new Reply { ContentType = "text/html", Body = "<html><body>" + WebUtility.HtmlEncode(string.Join("/", path.Skip(2))) + "</body></html>" };
+			// The recent-activity service signs in by its own cookies, which the stand-in does not ask for.
+			if (path.Length >= 2 && path[0] == "espui" && path[1] == "recent_activity")
+				return Json(recentActivity.DeepClone());
 			string user = UserOf(authorization);
 			if (user == null)
 				return Error(401, "invalid_token", "The access token is missing, unknown or expired.");
 			if (area == "esp/api")
 				return Api(verb, path.Skip(2).ToArray(), query, user, body);
-			if (path.Length >= 2 && path[0] == "espui" && path[1] == "recent_activity")
-				return Json(recentActivity.DeepClone());
 			return Error(404, "not_found", string.Join("/", path));
 		}
 

@@ -138,11 +138,17 @@ namespace EldaTro.Tests
 					["review_rejection_reasons"] = new JsonArray(new JsonObject { ["id"] = 7, ["title"] = "Focus", ["description"] = "The subject is not sharp." }),
 				}.ToJsonString());
 
+				Post(services.Root + "standin/recent_activity", new JsonObject
+				{
+					["total_views"] = 3, ["total_interactions"] = 2,
+					["assets"] = new JsonArray(new JsonObject { ["master_id"] = "m1", ["istock_file_id"] = "123", ["view_count"] = 3 }),
+				}.ToJsonString());
 				int historyBefore = App.CUR.History.AsList.Count;
 				Macros.Sync.Request();
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
 				Assert.Equal(BatchStatus.Closed, batch.Status);
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 3 && App.CUR.Admin.LastRecentActivityInteractions == 2));
 				Assert.Equal("1 / 1", App.CUR.History.AsList.Last().Result);
 				Review review = Assert.Single(App.CUR.Reviews.AsList);
 				Assert.Equal("r-1", review.ESPID);
