@@ -20,6 +20,7 @@ namespace EldaTro
 			Window.BackgroundColor = Window.Appearance?.Name != NSAppearance.NameVibrantDark ? NSColor.White : NSColor.ControlBackground;
 
 			accountStatus.Action = new ObjCRuntime.Selector("openIntAcctSite");
+			accountStatus.Target = this;
 
 			Window.MinSize = new CoreGraphics.CGSize(800, 512);
 
@@ -46,6 +47,12 @@ namespace EldaTro
 				UpdateUndoPanel();
 				UpdateLastAction(change);
 			};
+			// The account button follows the stored login and the login job.
+			AccountStatus = new AccountStatusVM();
+			AccountStatus.Load();
+			App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+			if (Macros.FormLogin != null)
+				Macros.FormLogin.StatusChanged += running => BeginInvokeOnMainThread(UpdateAccountStatus);
 			OnViewModelChanged(this, EventArgs.Empty);
 		}
 
@@ -89,6 +96,19 @@ namespace EldaTro
 		/// </summary>
 		void UpdateLastAction(string change) {
 			lastAction.StringValue = change ?? "";
+		}
+
+		/// <summary>
+		/// The sign-in state the account button shows.
+		/// </summary>
+		public AccountStatusVM AccountStatus { get; private set; }
+
+		/// <summary>
+		/// The account button's action: signs in to the contributor service.
+		/// </summary>
+		[Export("openIntAcctSite")]
+		public void OpenIntAcctSite(NSObject sender) {
+			(AccountStatus?.login as GenericButtonVM)?.Click();
 		}
 
 		public void Activate() {
@@ -350,7 +370,9 @@ namespace EldaTro
 		/// The account button names the contributor account in use.
 		/// </summary>
 		void UpdateAccountStatus() {
-			accountStatus.Title = App.CUR?.Admin?.ReportedUsername ?? "";
+			accountStatus.Title = AccountStatus?.LoggedIn == true || AccountStatus == null
+				? App.CUR?.Admin?.ReportedUsername ?? ""
+				: (AccountStatus.login as GenericButtonVM)?.Text ?? "";
 		}
 
 		/// <summary>

@@ -347,11 +347,7 @@ namespace EldaTro
 			menuExport.Activated += (s, e) => MacPlatform.Default.DoExport();
 			menuCheckSoftUpdate.Activated += (s, e) => Macros.DownloadSoftUpdate.Request();
 			menuGettingStarted.Activated += (s, e) => MacPlatform.Default.ShowInBrowser(Env.Url_EldaTroGettingStartedMac);
-			menuGoToESP.Activated += (s, e) => {
-				// The contributor site is known once the maker's startup service mapped it.
-				if (!string.IsNullOrEmpty(App.CUR.Options.Mappings?.EspSite))
-					MacPlatform.Default.ShowInBrowser(Env.Url_ESPApp, App.CUR.Options.MapESPSITE);
-			};
+			menuGoToESP.Activated += (s, e) => Env.Platform.ShowInBrowser(Env.Url_ESPApp, App.CUR.Options.MapESPSITE.TrimEnd('/'));
 			// The standard items, as the main menu nib connects them.
 			menuHideEldaTro.Action = new Selector("hide:");
 			menuHideOthers.Action = new Selector("hideOtherApplications:");
@@ -373,6 +369,8 @@ namespace EldaTro
 			if (App.CUR.Options.ShowAccountSelectAtStartup)
 				MacPlatform.Default.DoAccountSelect();
 			System.Threading.Tasks.Task.Run(RegStartup);
+			// A stored login that no longer holds asks for the sign-in again.
+			Macros.AutoLogin?.Request();
 		}
 
 		/// <summary>

@@ -100,25 +100,6 @@ namespace EldaTro.Shared
 		public event VM.EventHandler Clicked { add { } remove { } }
 	}
 
-	public class GenericButtonVM : IButtonVM
-	{
-		public GenericButtonVM(VM.EventHandler clicked)
-		{
-			Clicked += clicked;
-		}
-
-		public event VM.EventHandler Clicked;
-		public string Text { get; set; }
-		public string ToolTip { set { } }
-		public bool Visible { set { } }
-		public bool Enabled { set { } }
-
-		/// <summary>
-		/// The button was pressed.
-		/// </summary>
-		public void Click() => Clicked?.Invoke();
-	}
-
 	/// <summary>
 	/// An information alert of the shared code.
 	/// </summary>

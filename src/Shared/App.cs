@@ -129,6 +129,9 @@ namespace EldaTro.Shared
 		public void LoadAccount()
 		{
 			Env.AccountDirName = Options.SafeActiveAccountDirName;
+			// A held sign-in belongs to the account it was made on.
+			ESPAuth.Default.AuthToken = null;
+			ESPUI.Default.CreateHttpHandlers();
 			PersistableRootObject.DatabaseFolder = DbsPath;
 			bool firstRun = !Directory.Exists(DbsPath);
 			Directory.CreateDirectory(DbsPath);

@@ -42,6 +42,7 @@ namespace EldaTro.Shared
 				ViewSectionID.History => HistoryGrid.PossibleColumns,
 				ViewSectionID.Releases => ReleaseGrid.PossibleColumns,
 				ViewSectionID.Assets => AssetGrid.PossibleColumns,
+				ViewSectionID.Reviews => ReviewGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
 			// Columns the user moved keep the order kept in the view settings.

@@ -171,6 +171,12 @@ namespace EldaTro.Shared {
 		PreviewSales,
 		PreviewTerms,
 		stats_preview,
+
+		/// <summary>
+		/// The reviews' preview pane and the sync pane's preview.
+		/// </summary>
+		PreviewReviews,
+		PreviewSynchMeta,
     }
 
 	public delegate void WebBrowserNavigation(string action);

@@ -10,6 +10,26 @@ namespace EldaTro.Shared
       get { return ViewSectionID.PreviewReviews; }
     }
 
+    /// <summary>
+    /// No charts in this preview.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Review> items)
+    {
+      return "";
+    }
+
+    /// <summary>
+    /// One review's info; nothing for several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Review> items)
+    {
+      if (items == null || items.Count != 1)
+        return "";
+      var html = new System.Text.StringBuilder();
+      ReviewPreview.AppendSingleInfo(html, items[0]);
+      return html.ToString();
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }

@@ -47,7 +47,7 @@ namespace EldaTro.Shared
 		/// Nullable so a missing or null vendor_id stays distinct from zero.
 		/// </summary>
 		public long? vendor_id { set { _vendor_id = value; } }
-		public List<string> roles { set { _roles = value; } }
+		public List<string> roles { get { return _roles; } set { _roles = value; } }
 		public string locale { set { _locale = value; } }
 		public string name { set { _name = value; } }
 		public bool needs_enrollment { set { _needs_enrollment = value; } }
@@ -55,6 +55,13 @@ namespace EldaTro.Shared
 		public string tier { set { _tier = value; } }
 
 		public ESP_AccountPreferences preferences { set { _preferences = value; } }
+
+		/// <summary>The values the program reads.</summary>
+		public string Id => _id;
+		public string Username => _username;
+		public string IstockUsername => _istock_username;
+		public string IstockUserId => _istock_user_id;
+		public List<string> Roles => _roles;
 		/// <summary>
 		/// Has no setter, so it is never filled from the response and stays null.
 		/// </summary>

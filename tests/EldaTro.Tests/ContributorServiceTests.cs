@@ -1,0 +1,305 @@
+using System;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using AppKit;
+using EldaTro.Shared;
+using ServicesServer;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The contributor service's jobs, run through the program against the services' stand-in.
+	/// </summary>
+	public class ContributorServiceTests
+	{
+		static readonly HttpClient Http = new HttpClient();
+
+		/// <summary>
+		/// A fresh data folder, the services' stand-in on a free port and the program pointed at it.
+		/// </summary>
+		internal static (ProgramRunner program, ServicesStandIn services) Start()
+		{
+			ProgramRunner.NewDataFolder();
+			var services = new ServicesStandIn("http://127.0.0.1:" + ProgramRunner.FreePort() + "/");
+			Environment.SetEnvironmentVariable("ELDATRO_SERVICES_URL", services.Root);
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"));
+			return (program, services);
+		}
+
+		/// <summary>
+		/// Closes the windows the test opened, quits the program and stops the stand-in.
+		/// </summary>
+		internal static void Stop(ProgramRunner program, ServicesStandIn services)
+		{
+			program.OnMainThread(() => MacPlatform.Default.PreferencesController?.Close());
+			Assert.True(program.Quit());
+			services.Dispose();
+		}
+
+		/// <summary>A stand-in call or a form post, as a test or the user's browser makes it.</summary>
+		internal static string Post(string url, string body, string type = "application/json")
+		{
+			var reply = Http.PostAsync(url, new StringContent(body, Encoding.UTF8, type)).Result;
+			return reply.Content.ReadAsStringAsync().Result;
+		}
+
+		/// <summary>
+		/// Clicks Log In in Preferences and answers the login window the program opened with the
+		/// user name and password, as the user does in the browser.
+		/// </summary>
+		internal static void SignIn(ProgramRunner program, string user, string password)
+		{
+			var menuPreferences = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuPreferences");
+			program.OnMainThread(() => menuPreferences.PerformClick());
+			Assert.True(program.Printed("window shown: Preferences"));
+			int before = Regex.Matches(program.Output.ToString(), "open url: ").Count;
+			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "loginButtonESP").PerformClick(null));
+			Assert.True(ProgramRunner.WaitFor(() => Regex.Matches(program.Output.ToString(), "open url: (\\S*esp/auth/login\\S*)").Count > 0
+				&& Regex.Matches(program.Output.ToString(), "open url: ").Count > before) || Dump(program));
+			string url = Regex.Matches(program.Output.ToString(), "open url: (\\S*esp/auth/login\\S*)").Last().Groups[1].Value;
+			string session = new Uri(url).Query.Split('=')[1];
+			Post(url.Split('?')[0], "session=" + session + "&username=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password), "application/x-www-form-urlencoded");
+		}
+
+		static bool Dump(ProgramRunner program) { System.IO.File.WriteAllText("/tmp/dump9.txt", program.Output.ToString()); return false; }
+
+		static string LoginResult() => ProgramRunner.Outlet<NSBox>(MacPlatform.Default.PreferencesController, "loginResultESP").Title;
+
+		[Fact]
+		public void SignInFromPreferencesKeepsTheTokenAndTheAccountButtonShowsTheUser()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "alice", "secret");
+				Assert.True(ProgramRunner.WaitFor(() => LoginResult() == "OK_User=alice"), LoginResult());
+				Assert.True(App.CUR.Admin.ESPLoginData.LoginIsOk);
+				Assert.True(ESPAuth.Default.IsLoggedIn);
+				var accountStatus = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "accountStatus");
+				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == "alice"), accountStatus.Title);
+
+				// The account button signs in again: it opens a new login window.
+				int opened = Regex.Matches(program.Output.ToString(), "open url: \\S*esp/auth/login").Count;
+				program.OnMainThread(() => accountStatus.PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => Regex.Matches(program.Output.ToString(), "open url: \\S*esp/auth/login").Count == opened + 1));
+				Macros.FormLogin.Cancel();
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+
+		[Fact]
+		public void ARefusedSignInShowsTheServicesError()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "bob", "");
+				Assert.True(ProgramRunner.WaitFor(() => LoginResult() == "A user name and a password are needed."), LoginResult());
+				Assert.False(App.CUR.Admin.ESPLoginData.LoginIsOk);
+				Assert.False(ESPAuth.Default.IsLoggedIn);
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	
+		[Fact]
+		public void SyncBringsTheBatchStatusAndAReviewIntoTheCatalogueAndTheReviewsGrid()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "carol", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "carol"));
+				var batch = new Batch { Name = "Harbour" };
+				var asset = new Asset { ID = Guid.NewGuid() };
+				program.OnMainThread(() => { App.CUR.Batches.Add(batch); App.CUR.Assets.Add(asset); });
+				// The batch goes to the service as the program creates batches there.
+				Macros.UpdateBatches.Request(batch.ID);
+				Assert.True(ProgramRunner.WaitFor(() => batch.ESPID != null), "batch not created");
+				Assert.Equal("Harbour", services.Batches[batch.ESPID]["submission_name"].ToString());
+				Assert.Equal(BatchStatus.Pending, batch.Status);
+
+				// The service closes the batch and reviews the asset.
+				Post(services.Root + "standin/batch_status", new JsonObject { ["id"] = batch.ESPID, ["status"] = "closed" }.ToJsonString());
+				Post(services.Root + "standin/reviews", new JsonObject
+				{
+					["id"] = "r-1", ["batch_id"] = batch.ESPID, ["status"] = "review", ["note"] = "Soft focus",
+					["contribution_ids"] = new JsonArray(asset.ID.ToString()),
+					["review_rejection_reasons"] = new JsonArray(new JsonObject { ["id"] = 7, ["title"] = "Focus", ["description"] = "The subject is not sharp." }),
+				}.ToJsonString());
+
+				Post(services.Root + "standin/recent_activity", new JsonObject
+				{
+					["total_views"] = 3, ["total_interactions"] = 2,
+					["assets"] = new JsonArray(new JsonObject { ["master_id"] = "m1", ["istock_file_id"] = "123", ["view_count"] = 3 }),
+				}.ToJsonString());
+				int historyBefore = App.CUR.History.AsList.Count;
+				Macros.Sync.Request();
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
+				Assert.Equal(BatchStatus.Closed, batch.Status);
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 3 && App.CUR.Admin.LastRecentActivityInteractions == 2));
+				Assert.Equal("1 / 1", App.CUR.History.AsList.Last().Result);
+				Review review = Assert.Single(App.CUR.Reviews.AsList);
+				Assert.Equal("r-1", review.ESPID);
+				Assert.Equal(ReviewStatus.Rejected, review.Status);
+				Assert.Equal("Focus", Assert.Single(review.Reasons).Title);
+				Assert.Equal(batch.ID, review.BatchID);
+
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Reviews));
+				ReviewListController reviews = null;
+				program.OnMainThread(() => reviews = MacPlatform.Default.MainWindowController.SectionController as ReviewListController);
+				Assert.NotNull(reviews);
+				Assert.True(ProgramRunner.WaitFor(() => reviews.Grid.ItemCount == 1));
+
+				// Copy puts the review with its reasons on the clipboard; Delete takes it out.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(reviews, "grid").SelectRow(0, false));
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.Copy));
+				string copied = NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
+				Assert.Contains("r-1;Rejected;Harbour;Soft focus", copied);
+				Assert.Contains("Focus", copied);
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.Delete));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.Count == 0 && reviews.Grid.ItemCount == 0));
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	
+		[Fact]
+		public void KeywordSuggestionsAndLookupsComeFromTheServicesKeywords()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "fay", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				Post(services.Root + "standin/keywords", new JsonArray(
+					new JsonObject { ["term_id"] = "42", ["term"] = "harbour", ["aliases"] = new JsonArray("port") },
+					new JsonObject { ["term_id"] = "7", ["term"] = "boat" }).ToJsonString());
+
+				Macros.GetTextualSuggestions.RequestIfNeeded("harbour at dusk");
+				Assert.True(ProgramRunner.WaitFor(() => Macros.GetTextualSuggestions.SuggestionsAvailable));
+				Assert.Equal(new[] { 42 }, Macros.GetTextualSuggestions.SuggestedTermRefs.ToArray());
+
+				Macros.LookupKeywords.Request(new[] { "port", "sky" });
+				Assert.True(ProgramRunner.WaitFor(() => Macros.LookupKeywords.Found.ContainsKey("sky")));
+				Assert.Equal(42, Assert.Single(Macros.LookupKeywords.Found["port"]).TermID);
+				Assert.Empty(Macros.LookupKeywords.Found["sky"]);
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	
+		[Fact]
+		public void TheSitePagesOpenAndTheServicesFieldRulesAndValuesAreRead()
+		{
+			var (program, services) = Start();
+			try
+			{
+				var menuGoToESP = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuGoToESP");
+				program.OnMainThread(() => menuGoToESP.PerformClick());
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/app"));
+
+				SignIn(program, "gus", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.ReportedUsername == "gus"));
+				Post(services.Root + "standin/field_restrictions/image", new JsonObject
+				{
+					["model_class"] = "image", ["max_batch_size"] = 50,
+					["body"] = new JsonObject { ["caption"] = new JsonObject { ["restriction"] = "read_only", ["required_for_publish"] = true, ["default_value"] = "none" } },
+				}.ToJsonString());
+				Post(services.Root + "standin/controlled_values", new JsonObject { ["frame_rate"] = new JsonArray("25", "30") }.ToJsonString());
+
+				ESP_FieldRestrictions rules = ESPCmd.GetFieldRestrictions(App.CUR.Admin.UserID, "image", System.Threading.CancellationToken.None).Result;
+				Assert.Equal(50, rules.MaxBatchSize);
+				ESP_FieldRestriction caption = rules.Rules["caption"];
+				Assert.True(caption.ReadOnly && caption.RequiredForPublish && caption.HasDefault);
+				Assert.Equal("none", caption.DefaultStr);
+				ESP_ControlledValues values = ESPCmd.GetControlledValues(System.Threading.CancellationToken.None).Result;
+				Assert.Contains("30", values["frame_rate"].ToString());
+
+				var batch = new Batch { Name = "Quay", ESPID = "b-9" };
+				program.OnMainThread(() => BatchGrid.CommandExec(BatchGridCommand.GoToBatch, new System.Collections.Generic.List<Batch> { batch }, "ESP"));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/app/submission_batches/b-9"));
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	
+		[Fact]
+		public void UploadSendsTwoAssetsAndTheirReleaseWithMetadataAndPartsAndSubmits()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "hal", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+				var release = new Release { Name = "Model Ann", FilePath = System.IO.Path.Combine(folder, "ann.pdf") };
+				System.IO.File.WriteAllBytes(release.FilePath, new byte[] { 1, 2, 3 });
+				var batch = new Batch { Name = "Dock" };
+				var assets = new[] { "pier.jpg", "crane.jpg" }.Select((name, i) =>
+				{
+					var asset = new Asset { ID = Guid.NewGuid(), FileOrigPath = System.IO.Path.Combine(folder, name), Title = "Title " + i, Description = "Caption " + i };
+					System.IO.File.WriteAllBytes(asset.FileOrigPath, System.Security.Cryptography.RandomNumberGenerator.GetBytes(20000 + i));
+					asset.ReleaseRefs = new ReleaseRefs();
+					asset.ReleaseRefs.Add(new ReleaseRef(release));
+					asset.UploadStatus = AssetStatus.QueuedForUpload;
+					return asset;
+				}).ToList();
+				program.OnMainThread(() =>
+				{
+					App.CUR.Batches.Add(batch);
+					foreach (Asset asset in assets)
+					{
+						App.CUR.Assets.Add(asset);
+						batch.AddAsset(asset.ID);
+					}
+				});
+
+				int historyBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => MacPlatform.Default.StartUpload());
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				HistoryItem item = App.CUR.History.AsList.Last();
+				Assert.Equal(HistoryItemType.Upload, item.Type);
+				Assert.Equal("2 / 2", item.Result);
+
+				Assert.NotNull(batch.ESPID);
+				foreach (Asset asset in assets)
+				{
+					Assert.Equal(AssetStatus.Submitted, asset.UploadStatus);
+					JsonObject contribution = services.Contributions[asset.ESPID];
+					Assert.Equal(batch.ESPID, contribution["submission_batch_id"].ToString());
+					Assert.Equal("submitted", contribution["status"].ToString());
+					Assert.Equal(asset.Title, contribution["metadata"]["headline"].ToString());
+					Assert.Equal(asset.Description, contribution["metadata"]["caption"].ToString());
+					Assert.Equal(System.IO.File.ReadAllBytes(asset.FileOrigPath), services.Parts["contribution/" + asset.ESPID + "/1"]);
+					Assert.Single(contribution["etags"].AsArray());
+					Assert.Single(contribution["release_ids"].AsArray());
+				}
+				JsonObject uploadedRelease = Assert.Single(services.Releases.Values);
+				Assert.Equal(batch.ESPID, uploadedRelease["batch_espid"].ToString());
+				Assert.Equal(new byte[] { 1, 2, 3 }, services.Parts["release/" + uploadedRelease["id"] + "/1"]);
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+	}
+}
