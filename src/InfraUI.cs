@@ -126,6 +126,11 @@ public interface IButtonVM : IControlVM
 
 public interface ICheckBoxVM : IControlVM
 {
+	/// <summary>
+	/// Same as Text.
+	/// </summary>
+	string Label { set => Text = value; }
+
 	string Text { set; }
 
 	bool Checked { get; set; }

@@ -128,7 +128,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Keeps the editor's changes to assets: each one goes through the undo history.
 	/// </summary>
-	public class AssetLogic
+	public partial class AssetLogic
 	{
 		/// <summary>
 		/// Sets the asset's poster frame to the chosen position, as one undo step.
@@ -449,5 +449,202 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static string ToNonredundantCommaList(string first, IEnumerable<string> rest) =>
 			string.Join(", ", new[] { first }.Concat(rest ?? Enumerable.Empty<string>()).Where(s => !string.IsNullOrEmpty(s)).Distinct());
+	}
+}
+
+namespace EldaTro.Shared
+{
+	public partial class UIField
+	{
+		/// <summary>
+		/// The asset field and the status of each control a pane defined.
+		/// </summary>
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Tuple<FieldDef, IFieldStatusVM>> Defs = new();
+
+		/// <summary>
+		/// The control the field shows: a text box, combo box, choice, date or check box.
+		/// </summary>
+		public object Control;
+
+		/// <summary>
+		/// The field's name, as the pane gives it.
+		/// </summary>
+		public string Name;
+
+		/// <summary>
+		/// The editable assets the field shows.
+		/// </summary>
+		List<Asset> Assets = new List<Asset>();
+
+		bool Showing;
+
+		/// <summary>
+		/// Makes the control stand for the asset field, with the status that shows its errors.
+		/// </summary>
+		public static void Define(object control, FieldDef def, IFieldStatusVM status)
+		{
+			if (control != null)
+				Defs.AddOrUpdate(control, Tuple.Create(def, status));
+		}
+
+		/// <summary>
+		/// A field of the control, named; its asset field is the one the pane defined for it.
+		/// </summary>
+		public UIField(object control, string name)
+		{
+			Control = control;
+			Field = control as IControlVM;
+			Name = name;
+			Resolve();
+		}
+
+		void Resolve()
+		{
+			if (FieldDef == FieldDef.undefined && Control != null && Defs.TryGetValue(Control, out var def))
+			{
+				FieldDef = def.Item1;
+				Status = def.Item2;
+			}
+		}
+
+		/// <summary>
+		/// Enables or disables the control.
+		/// </summary>
+		public bool Enabled
+		{
+			set
+			{
+				if (Field != null)
+					Field.Enabled = value;
+				else if (Control is IChoiceVM choice)
+					choice.Enabled = value;
+			}
+		}
+
+		/// <summary>
+		/// Shows the value the editable assets share, or none where they differ; fields the
+		/// assets do not keep show none.
+		/// </summary>
+		public void ModelToView(AssetDigest digest)
+		{
+			Resolve();
+			Assets = digest?.EditableAssets ?? new List<Asset>();
+			var values = new DigestMulti<object>();
+			if (Asset.Fields.TryGetValue(FieldDef, out PropertyField<Asset> property))
+				foreach (Asset asset in Assets)
+					values.Add(property.Get(asset));
+			Digest = values;
+			object shared = values.Single ? values.Value : null;
+			Showing = true;
+			try
+			{
+				switch (Control)
+				{
+					case ITextBoxVM text: text.SilentText = shared as string ?? ""; break;
+					case IComboBoxVM combo: combo.SilentText = shared as string ?? ""; break;
+					case IDateComboVM date: date.SilentValue = shared as DateTime?; break;
+					case IChoiceVM choice: choice.SelectedValue = shared; break;
+					case ICheckBoxVM check: check.SilentCheckedState = shared as bool?; break;
+				}
+			}
+			finally
+			{
+				Showing = false;
+			}
+		}
+
+		/// <summary>
+		/// Shows the editable assets' errors of this field on its status; an empty selection
+		/// shows none.
+		/// </summary>
+		public void Validate(bool isEditable)
+		{
+			if (Status == null)
+				return;
+			string[] errors = isEditable ? Assets.SelectMany(a => a.FieldErrors(FieldDef)).Distinct().ToArray() : new string[0];
+			Status.Error = string.Join("\n", errors);
+			Status.RevealError = errors.Length > 0;
+		}
+
+		/// <summary>
+		/// Saves each change the user makes in the control to the editable assets through logic.
+		/// </summary>
+		public void Subscribe(AssetLogic logic)
+		{
+			switch (Control)
+			{
+				case ITextBoxVM text: text.Changed += () => Save(logic, text.Text); break;
+				case IComboBoxVM combo:
+					combo.Entered += () => Save(logic, combo.Text);
+					combo.SelectionChanged += () => Save(logic, combo.value);
+					break;
+				case IDateComboVM date: date.SelectedIndexChanged += () => Save(logic, date.SelectedValue); break;
+				case IChoiceVM choice: choice.SelectionChanged += () => Save(logic, choice.SelectedValue); break;
+			}
+		}
+
+		void Save(AssetLogic logic, object value)
+		{
+			if (!Showing)
+				logic.Save(FieldDef, Assets, value);
+		}
+	}
+
+	public partial class AssetLogic
+	{
+		/// <summary>
+		/// Sets the field of the assets to the value, as one undo step; assets that all hold it
+		/// already, and fields the assets do not keep, are left alone.
+		/// </summary>
+		public void Save(FieldDef def, List<Asset> assets, object value)
+		{
+			if (assets == null || assets.Count == 0 || !Asset.Fields.TryGetValue(def, out PropertyField<Asset> property) || property.Set == null
+				|| assets.All(a => Equals(property.Get(a), value)))
+				return;
+			UndoEntry entry = def switch
+			{
+				FieldDef.caption => new UndoAssetDescription(assets, value as string ?? ""),
+				FieldDef.country_of_shoot => value is Country country ? new UndoAssetShootCountry(assets, country) : null,
+				FieldDef.camera_shot_date => new UndoAssetGenericField<DateTime?>(assets, value as DateTime?, def),
+				FieldDef.poster_timecode => new UndoAssetPosterTimecode(assets, value as TimeSpan?),
+				_ when property.Get(assets[0]) is int => value is int number ? new UndoAssetGenericField<int>(assets, number, def) : null,
+				_ => new UndoAssetGenericField<string>(assets, value as string ?? "", def),
+			};
+			if (entry != null)
+				UndoHandler.Default.PushAndDo(entry);
+		}
+	}
+
+	/// <summary>
+	/// The values the general pane's fields offer: the catalogue's countries, and the texts its
+	/// assets already hold for the typed fields. The agency's controlled values are not in the
+	/// program, so their choices are empty.
+	/// </summary>
+	public static class Completions
+	{
+		static List<object> Held(Func<Asset, string> value) =>
+			(App.CUR?.Assets ?? Enumerable.Empty<Asset>()).Select(value).Where(s => !string.IsNullOrEmpty(s)).Distinct().OrderBy(s => s).Cast<object>().ToList();
+
+		public static List<object> Countries => (App.CUR?.Refs?.Countries?.SortedCountries ?? new List<Country>()).Cast<object>().ToList();
+		public static List<object> Titles => Held(a => a.Title);
+		public static List<object> EventIDs => Held(a => a.EventID);
+		public static List<object> ProvinceStates => Held(a => a.ProvinceState);
+		public static List<object> Cities => Held(a => a.City);
+		public static List<object> Copyrights => Held(a => a.Copyright);
+		public static List<object> CreditLines => Held(a => a.CreditLine);
+		public static List<object> Collections => Held(a => a.CollectionCode);
+		public static List<object> AlternateIDs => new List<object>();
+		public static List<object> ProviderNames => new List<object>();
+		public static List<object> PreferredLicenses => new List<object>();
+		public static List<object> VisualColors => new List<object>();
+		public static List<object> ShotSpeeds => new List<object>();
+		public static List<object> SiteDestinations => new List<object>();
+		public static List<object> ProviderTitles => new List<object>();
+		public static List<object> ParentSources => new List<object>();
+		public static List<object> Ranks => new List<object>();
+		public static List<object> PulledReasons => new List<object>();
+		public static List<object> RiskCategories => new List<object>();
+		public static List<object> IPTCCategories => new List<object>();
+		public static List<object> Sources => new List<object>();
 	}
 }

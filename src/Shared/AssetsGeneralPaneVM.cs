@@ -96,6 +96,33 @@ namespace EldaTro.Shared
 
     protected override void OnLoad()
     {
+      // Each control stands for its asset field, with the status that shows the field's errors.
+      UIField.Define(title, FieldDef.headline, titleStatus);
+      UIField.Define(description, FieldDef.caption, descriptionStatus);
+      UIField.Define(shootDate, FieldDef.camera_shot_date, shootDateStatus);
+      UIField.Define(shootCountry, FieldDef.country_of_shoot, shootCountryStatus);
+      UIField.Define(eventID, FieldDef.event_id, eventIDStatus);
+      UIField.Define(provinceState, FieldDef.province_state, provinceStateStatus);
+      UIField.Define(city, FieldDef.city, cityStatus);
+      UIField.Define(preferredLicense, FieldDef.preferred_license_model, preferredLicenseStatus);
+      UIField.Define(copyright, FieldDef.copyright, copyrightStatus);
+      UIField.Define(visualColor, FieldDef.visual_color, visualColorStatus);
+      UIField.Define(alternateID, FieldDef.alternate_id, alternateIDStatus);
+      UIField.Define(shotSpeed, FieldDef.shot_speed, shotSpeedStatus);
+      UIField.Define(siteDestination, FieldDef.site_destination, siteDestinationStatus);
+      UIField.Define(providerTitle, FieldDef.content_provider_title, providerTitleStatus);
+      UIField.Define(providerName, FieldDef.content_provider_name, providerNameStatus);
+      UIField.Define(parentSource, FieldDef.parent_source, parentSourceStatus);
+      UIField.Define(creditLine, FieldDef.credit_line, creditLineStatus);
+      UIField.Define(rank, FieldDef.rank, rankStatus);
+      UIField.Define(pulledReason, FieldDef.pulled_reason, pulledReasonStatus);
+      UIField.Define(collection, FieldDef.collection_code, collectionStatus);
+      UIField.Define(riskCategory, FieldDef.risk_category, riskCategoryStatus);
+      UIField.Define(editorialUseOnly, FieldDef.editorial_use_only, null);
+      UIField.Define(exclusiveToGetty, FieldDef.exclusive_to_getty, null);
+      UIField.Define(readyForSale, FieldDef.ready_for_sale, null);
+      UIField.Define(iptcCategory, FieldDef.iptc_category, iptcCategoryStatus);
+      UIField.Define(source, FieldDef.source, sourceStatus);
     }
 
     protected override void OnUnload()

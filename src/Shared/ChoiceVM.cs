@@ -99,6 +99,7 @@ namespace EldaTro.Shared
 		//--------------------------------------------------------------------------------------------------
 		public virtual T SelectedValue
 		{
+			get => Selected;
 			set
 			{
 				// Null clears the selection by setting the index to -1.

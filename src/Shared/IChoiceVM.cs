@@ -66,5 +66,21 @@ namespace EldaTro.Shared
 		/// The selected item's value as a one-item sequence; empty when nothing is selected.
 		/// </summary>
 		System.Collections.Generic.IEnumerable<object> SelectedChoices => SelectedValue != null ? new[] { SelectedValue } : System.Array.Empty<object>();
+	
+		/// <summary>
+		/// Replaces the items with the given values (a country by its name).
+		/// </summary>
+		void Bind(System.Collections.IEnumerable values)
+		{
+			Clear();
+			if (values != null)
+				foreach (object item in values)
+					AddItem(item is Country country ? country.Name : item?.ToString() ?? "", item);
+		}
+
+		/// <summary>
+		/// Enables or disables the control; choices that cannot be disabled ignore it.
+		/// </summary>
+		bool Enabled { set { } }
 	}
 }

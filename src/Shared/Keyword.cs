@@ -38,6 +38,11 @@ namespace EldaTro.Shared
 		Keywords,
 		Suggestions,
         CueCards,
+		/// <summary>
+		/// Refining the keywords and title; with a sample, enhancing them from it too.
+		/// </summary>
+		Specific,
+		Specific_WithSample,
     }
 
     public enum KeywordAction {

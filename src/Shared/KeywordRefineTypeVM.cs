@@ -5,13 +5,13 @@ using System.Runtime.CompilerServices; // for MethodImplAttribute
 
 namespace EldaTro.Shared
 {
-  public class KeywordRefineTypeVM : VM
+  public partial class KeywordRefineTypeVM : VM
   {
     /// <summary>
     /// Index 0 is the default chosen on load; Current casts the selected BindingPair value to
     /// KeywordRefineType.
     /// </summary>
-    public ChoiceVM<object> Choice = new ChoiceVM<object>()
+    public ChoiceVM<object> Choice = new ListChoiceVM<object>()
     {
       Items = new List<object>()
       {

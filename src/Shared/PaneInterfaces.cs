@@ -26,6 +26,21 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IComboBoxVM : IChoiceVM
 	{
+		/// <summary>
+		/// The texts offered in the drop-down.
+		/// </summary>
+		System.Collections.IList Completions { set => Bind(value); }
+
+		/// <summary>
+		/// The text in the box, and the same without raising a change.
+		/// </summary>
+		string Text { get => value; set { } }
+		string SilentText { set { } }
+
+		/// <summary>
+		/// Raised when the user enters the typed text; boxes that do not report it never raise it.
+		/// </summary>
+		event VM.EventHandler Entered { add { } remove { } }
 	}
 
 	/// <summary>
@@ -33,6 +48,11 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IDateComboVM : IDateVM
 	{
+		/// <summary>
+		/// Shows the date (none for null) without raising a change.
+		/// </summary>
+		System.DateTime? SilentValue { set { } }
+
 		/// <summary>
 		/// The selected date, or null.
 		/// </summary>

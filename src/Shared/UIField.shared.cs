@@ -6,7 +6,7 @@ namespace EldaTro.Shared
 	/// Base class for an editable inspector field that reflects a digest over the selected assets
 	/// and saves edits back.
 	/// </summary>
-	public abstract class UIField 
+	public partial class UIField
 	{
 		/// <summary>
 		/// Text edits are held this long before saving, so typing does not save on each keystroke.
@@ -34,7 +34,7 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// Current control value, boxed so the base class can handle every field type.
 		/// </summary>
-		protected abstract object GenericValue { get; }
+		protected virtual object GenericValue => null;
 
 		/// <summary>
 		/// True when the selected assets hold differing values for this field.

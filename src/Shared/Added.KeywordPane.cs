@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// A value shown by its text in a choice list.
+	/// </summary>
+	public class BindingPair
+	{
+		public object Value;
+		public string Text;
+
+		public BindingPair(object value, string text) { Value = value; Text = text; }
+
+		public override string ToString() => Text;
+	}
+
+	/// <summary>
+	/// Punctuation the view models append to texts.
+	/// </summary>
+	public static class P
+	{
+		public const string ELLIPSIS = "\u2026";
+	}
+
+	/// <summary>
+	/// A choice list held in memory, for view models that own their choice rather than a control's.
+	/// </summary>
+	public class ListChoiceVM<T> : ChoiceVM<T>
+	{
+		int selectedIndex = -1;
+		readonly List<string> texts = new List<string>();
+
+		public override event VM.EventHandler SelectionChanged;
+		public override event VM.EventHandler LostFocus { add { } remove { } }
+
+		/// <summary>
+		/// Replaces the items with the values, each shown by its text.
+		/// </summary>
+		public IList Items
+		{
+			set
+			{
+				Clear();
+				foreach (object item in value ?? new List<object>())
+					AddItem(item?.ToString() ?? "", item is T t ? t : default);
+			}
+		}
+
+		public override void SetText(int idx, string txt) => texts[idx] = txt;
+		public override void SetTooltip(int idx, string txt) { }
+		public override void AddItem(string txt) => texts.Add(txt);
+		public override void Clear() { base.Clear(); texts.Clear(); selectedIndex = -1; }
+		public override bool Enabled { set { } }
+		public override bool Visible { set { } }
+		public override string BackgroundColor { set { } }
+
+		public override int SelectedIndex
+		{
+			get => selectedIndex;
+			set
+			{
+				if (value == selectedIndex)
+					return;
+				selectedIndex = value;
+				if (!Silent)
+					SelectionChanged?.Invoke();
+			}
+		}
+
+		public override int SilentSelectedIndex { set => selectedIndex = value; }
+	}
+
+	public partial class KeywordRefineTypeVM
+	{
+		/// <summary>
+		/// The refine-type row of the keyword pane: whether it is shown.
+		/// </summary>
+		public class Row
+		{
+			public bool Visible;
+		}
+
+		/// <summary>
+		/// The row that shows the choice.
+		/// </summary>
+		public Row Grid { get; } = new Row();
+	}
+
+	/// <summary>
+	/// The user's settings.
+	/// </summary>
+	public static class User
+	{
+		/// <summary>
+		/// Keeps the settings after a change.
+		/// </summary>
+		public static void SettingsChanged() => App.CUR?.Options?.Persist();
+	}
+
+	public static class VMEventExtensions
+	{
+		/// <summary>
+		/// Raises the event, when it has handlers.
+		/// </summary>
+		public static void Raise(this VM.EventHandler handler, object sender, object args) => handler?.Invoke();
+
+		/// <summary>
+		/// Activates the choice: with nothing selected, its first item is.
+		/// </summary>
+		public static void Activate<T>(this ChoiceVM<T> choice)
+		{
+			if (choice.SelectedIndex < 0 && choice.ItemCount > 0)
+				choice.SelectedIndex = 0;
+		}
+	}
+}
