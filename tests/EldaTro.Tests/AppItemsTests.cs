@@ -305,12 +305,13 @@ namespace EldaTro.Tests
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"));
-				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Options.RuntimeItems?[RuntimeExe.ffmpeg]?.ActiveVersion == 4));
+				// The update runs in the background: its unzip, then OnUnzipped, which lets the
+				// unpacked executable run; the older version goes.
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Options.RuntimeItems?[RuntimeExe.ffmpeg] is RuntimeExeItem ready
+					&& ready.ActiveVersion == 4 && ready.IsActive
+					&& File.GetUnixFileMode(ready.FullActivePath).HasFlag(UnixFileMode.UserExecute)));
 				var item = App.CUR.Options.RuntimeItems[RuntimeExe.ffmpeg];
-				Assert.True(item.IsActive);
 				Assert.Equal("#!/bin/sh\n", File.ReadAllText(item.FullActivePath));
-				// OnUnzipped lets the unpacked executable run; the older version goes.
-				Assert.True(File.GetUnixFileMode(item.FullActivePath).HasFlag(UnixFileMode.UserExecute));
 				Assert.True(ProgramRunner.WaitFor(() => !File.Exists(Path.Combine(RuntimeItems.Folder, key + ".3"))));
 			}
 			finally
