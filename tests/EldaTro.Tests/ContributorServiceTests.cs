@@ -127,7 +127,7 @@ namespace EldaTro.Tests
 				Macros.UpdateBatches.Request(batch.ID);
 				Assert.True(ProgramRunner.WaitFor(() => batch.ESPID != null), "batch not created");
 				Assert.Equal("Harbour", services.Batches[batch.ESPID]["submission_name"].ToString());
-				Assert.Equal(BatchStatus.Pending, batch.Status);
+				Assert.True(ProgramRunner.WaitFor(() => batch.Status == BatchStatus.Pending));
 
 				// The service closes the batch and reviews the asset.
 				Post(services.Root + "standin/batch_status", new JsonObject { ["id"] = batch.ESPID, ["status"] = "closed" }.ToJsonString());
@@ -147,9 +147,10 @@ namespace EldaTro.Tests
 				Macros.Sync.Request();
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
-				Assert.Equal(BatchStatus.Closed, batch.Status);
+				Assert.True(ProgramRunner.WaitFor(() => batch.Status == BatchStatus.Closed));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 3 && App.CUR.Admin.LastRecentActivityInteractions == 2));
 				Assert.Equal("1 / 1", App.CUR.History.AsList.Last().Result);
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.AsList.Count == 1));
 				Review review = Assert.Single(App.CUR.Reviews.AsList);
 				Assert.Equal("r-1", review.ESPID);
 				Assert.Equal(ReviewStatus.Rejected, review.Status);
