@@ -67,6 +67,11 @@ namespace EldaTro
             AutoFit = -1, InsertMoveColumn = -2, RemoveColumn = -3, ShowTooltips = -4, RowHeight = -5,
         }
 
+        /// <summary>
+        /// How a grid shows its items: as a list, or as thumbnails.
+        /// </summary>
+        public enum Modes { List, Thumbnails }
+
         protected bool SortAscending;
         protected string SortPropertyName;
 

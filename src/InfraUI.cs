@@ -12,7 +12,7 @@ namespace Shared { public enum AssetIstockCollection { None=0, Main=10, Signatur
 namespace Shared { public enum AssetSPlusNomination { None, Nominated, Refused, Accepted, NominatedByReviewer, } }
 namespace Shared { public enum AssetStatus { Undefined = 0, ToEdit = 10, ToUpload = 20, ToUploadRelease = 30, QueuedForUpload = 40, QueuedForReleaseUpload = 50, Submitted = 60, Active = 70, Rejected = 80, Deactivated = 90, undefined2 = 100, QueuedForSubmit = 110, ToSubmit = 120, Revisable = 130, InvalidFile = 140, Revised = 150, ToResubmit = 160, QueuedForResubmit = 170, Deleted = 180, None = Undefined, Analyzed = ToSubmit, Queued = Submitted, Accepted = Active, } }
 namespace Shared { public enum AssetStatusGroup { ToEdit, ToUpload, Waiting, Active, Inactive, } }
-namespace Shared { public enum AssetType { Undefined, CreativeStill = 10, EditorialStill = 20, CreativeIllustration = 30, CreativeVideo = 40, EditorialVideo = 50, } }
+namespace Shared { public enum AssetType { Undefined, Unknown = Undefined, CreativeStill = 10, EditorialStill = 20, CreativeIllustration = 30, CreativeVideo = 40, EditorialVideo = 50, } }
 namespace Shared { public enum AssetViewsIndication { Undefined, BelowAverage = 10, Average=20, AboveAverage=30, Cat1=40, Cat2=50, Cat3=60, Cat4=70, Cat5=80, Cat6=90, Cat7=100, }}
 namespace Shared { public enum BatchEventType {NotApplicable=-1, NonLive, Live, Archive,} }
 namespace Shared { public enum BatchGridCommand { Edit, Delete, ViewFiles, GoToBatch, ViewOnESPSite, ViewBrief, Copy, Export, } }
@@ -92,6 +92,11 @@ public interface IButtonVM : IControlVM
 	string Caption{set => Text = value;}
 
 	/// <summary>
+	/// Whether the button shows pressed; buttons that do not keep it ignore it.
+	/// </summary>
+	bool Checked { set { } }
+
+	/// <summary>
 	/// Same as Clicked.
 	/// </summary>
 	event VM.EventHandler WhenClicked { add => Clicked += value; remove => Clicked -= value; }
@@ -136,6 +141,11 @@ public interface ICheckBoxVM : IControlVM
 	bool? SilentCheckedState { set; }
 
 	event VM.EventHandler Changed;
+
+	/// <summary>
+	/// Same as Changed.
+	/// </summary>
+	event VM.EventHandler CheckChanged { add => Changed += value; remove => Changed -= value; }
 
 	/// <summary>
 	/// Same as Checked.

@@ -106,12 +106,12 @@ namespace EldaTro
 
 		public void Unload() => OnUnload();
 
-		public abstract void Refresh();
+		public virtual void Refresh() { }
 
-		protected abstract void OnAwakeFromNib();
+		protected virtual void OnAwakeFromNib() { }
 		
-		protected abstract void OnLoad();
+		protected virtual void OnLoad() { }
 		
-		protected abstract void OnUnload();
+		protected virtual void OnUnload() { }
 	}
 }

@@ -72,6 +72,10 @@ namespace EldaTro
 	public static class Constants
 	{
 		/// <summary>
+		/// Counts are shown with thousands separators.
+		/// </summary>
+		public const string ThousandDisplayFormat = "N0";
+		/// <summary>
 		/// The toolbar's batch list refreshes at most this often, in milliseconds.
 		/// </summary>
 		public const int BatchListRefreshThrottleInterval = 500;

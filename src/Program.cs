@@ -62,7 +62,7 @@ namespace EldaTro
 	/// The registered Objective-C name must match the class name referenced from the main menu nib.
 	/// </summary>
 	[Register ("AppDelegate")]
-	public class AppDelegate : NSApplicationDelegate
+	public partial class AppDelegate : NSApplicationDelegate
 	{
         /// <summary>
         /// System.Threading.Timer fires on a thread-pool thread, so any AppKit work it triggers

@@ -13,10 +13,10 @@ namespace EldaTro
 	public partial class UploadPaneController : NSDMViewController
 	{
 	  public override void Refresh()
-	  {}
+	  { BindUpload(); }
 
 		void Phrases_LanguageChanged()
-		{}
+		{ Refresh(); }
 
 		/// <summary>
 		/// Move to queue is enabled only for a selected history item that has neither a PostID nor

@@ -215,7 +215,7 @@ namespace EldaTro.Shared
 			/// <summary>
 			/// Whether the panel shows; panels that do not keep it count as shown.
 			/// </summary>
-			public bool Visible => (panel as FormPanel)?.Visible ?? true;
+			public bool Visible { get => (panel as FormPanel)?.Visible ?? true; set { if (panel is IControlVM control) control.Visible = value; } }
 		}
 
 		extension(BatchEventType eventType)

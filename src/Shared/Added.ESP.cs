@@ -276,6 +276,9 @@ namespace EldaTro.Shared
 			public static bool IsRunning => Macros.FormLogin?.IsBusy ?? false;
 		}
 
+		/// <summary>The upload job (Macros.UploadAssets), as the upload controls drive it.</summary>
+		public static UploadJob Upload { get; } = new UploadJob();
+
 		/// <summary>Starts the login window's sign-in.</summary>
 		public static void PerformLogin() => Macros.FormLogin?.Request();
 

@@ -408,6 +408,7 @@ namespace EldaTro.Shared
 		public ILabelVM Target;
 
 		public string Text { get => text; set { text = value ?? ""; if (Target != null) Target.Text = text; } }
+		public string ShownText => text;
 		public bool Visible { get => visible; set { visible = value; if (Target != null) Target.Visible = value; } }
 	}
 
@@ -432,6 +433,8 @@ namespace EldaTro.Shared
 	public static class UIThread
 	{
 		public static void Invoke(Action action) => App.CurrentApp.Invoke(action, true, false);
+		/// <summary>Same as Invoke.</summary>
+		public static void Happen(Action action) => Invoke(action);
 	}
 
 	/// <summary>

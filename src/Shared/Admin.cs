@@ -1395,6 +1395,22 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static event Action<bool> ReadyForHighBandwidthStateChanged;
 
+		/// <summary>
+		/// Whether a bandwidth-heavy job may start now; the sync pane sets it when the user asks for
+		/// sync while offline with Auto-Sync on.
+		/// </summary>
+		public static bool ReadyForHighBandwidth { get; set; }
+
+		/// <summary>
+		/// Whether sync can start: it is not running.
+		/// </summary>
+		public static bool ReadyForSync => !(Macros.Sync?.IsBusy ?? false);
+
+		/// <summary>
+		/// Whether sync runs by itself (the sync pane's Auto-Sync); kept for the session.
+		/// </summary>
+		public static bool AutoSync { get; set; }
+
 		#endregion
 	}
 }

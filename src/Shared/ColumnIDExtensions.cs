@@ -41,7 +41,7 @@ namespace EldaTro.Shared
 				ViewSectionID.Batches => BatchGrid.PossibleColumns,
 				ViewSectionID.History => HistoryGrid.PossibleColumns,
 				ViewSectionID.Releases => ReleaseGrid.PossibleColumns,
-				ViewSectionID.Assets => AssetGrid.PossibleColumns,
+				ViewSectionID.Assets or ViewSectionID.UploadsNew or ViewSectionID.UploadsQueue => AssetGrid.PossibleColumns,
 				ViewSectionID.Reviews => ReviewGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};

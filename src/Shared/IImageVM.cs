@@ -18,5 +18,10 @@ namespace EldaTro.Shared
 		/// </summary>
 		string BitmapFile { set { } }
 		byte[] BitmapBytes { set { } }
+
+		/// <summary>
+		/// Shows the image; images that have none ignore it.
+		/// </summary>
+		object Image { set { } }
 	}
 }

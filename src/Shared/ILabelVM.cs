@@ -14,6 +14,11 @@ namespace EldaTro.Shared
 		bool IsVisible { set => Visible = value; }
 
 		/// <summary>
+		/// The text the label shows; labels that do not keep it give "".
+		/// </summary>
+		string ShownText => "";
+
+		/// <summary>
 		/// The control that holds the label; the label itself when it is a control.
 		/// </summary>
 		IControlVM Parent => this as IControlVM ?? new LabelControl(this);

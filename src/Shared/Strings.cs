@@ -12,6 +12,8 @@ namespace EldaTro.Shared
 	public static class Rsc
 	{
 		public static string GetString(int id) => "";
+		/// <summary>The Japanese culture, whose month names the statistics tables use.</summary>
+		public static System.Globalization.CultureInfo Japanese => System.Globalization.CultureInfo.GetCultureInfo("ja-JP");
 		public static string GetString(string key, string defaultText) => defaultText ?? "";
 
 		/// <summary>
@@ -61,6 +63,13 @@ namespace EldaTro.Shared
 	public static class Loc
 	{
 		public static string Localize(string key, string defaultText, params object[] args) => Strings.Fill(defaultText, args);
+		/// <summary>
+		/// The item count of the running job's action, when it reports one; jobs report their
+		/// progress in per cent only, so none is known.
+		/// </summary>
+		public static bool TryGetCurrentProgressOutOf(out int current, out int max) { current = max = 0; return false; }
+		/// <summary>The value's whole per cent of the range from min to max.</summary>
+		public static string FormatPercentageInt(int value, int min, int max) => (max <= min ? 0 : (value - min) * 100 / (max - min)).ToString();
 		/// <summary>
 		/// The default text with its bracketed slots filled from the arguments in order: "[name]"
 		/// takes one argument, "[a, b, c]" one for each name. Slots past the last argument stay as

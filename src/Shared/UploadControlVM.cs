@@ -67,7 +67,7 @@ namespace EldaTro.Shared
 			Upload.Enabled = true;
 
 			// Let user cancel upload while it's running
-			Upload.Enabled |= ESP.Upload.Progress.IsRunning;
+			Upload.Enabled = true | ESP.Upload.Progress.IsRunning;
 		}
 
 		/// <summary>

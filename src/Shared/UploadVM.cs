@@ -44,9 +44,9 @@ namespace EldaTro.Shared
 				long selectedMB = selectedGB / 1024 / 1024;
 
 				if (selectedMB == 0)
-					_NewGrid.Text = Loc.Localize("FilesInNewQueue", "{0} files in list", NewGrid.ItemCount());
+					_NewGrid.Text = Loc.Localize("FilesInNewQueue", "{0} files in list", NewGrid.ItemCount);
 				else
-					_NewGrid.Text = Loc.Localize("FilesInNewQueueWithSize", "{0} files in list, {1} MB", NewGrid.ItemCount(), selectedMB);
+					_NewGrid.Text = Loc.Localize("FilesInNewQueueWithSize", "{0} files in list, {1} MB", NewGrid.ItemCount, selectedMB);
 			}
 			else
 			{
@@ -54,11 +54,11 @@ namespace EldaTro.Shared
 				// GB.
 				double selectedRoundedGB = Math.Round((((double)selectedGB) / 1024.0 / 1024.0 / 1024.0), 1);
 
-				_NewGrid.Text = Loc.Localize("FilesInNewQueueWithSizeGB", "{0} files in list, {1} GB", NewGrid.ItemCount(), selectedRoundedGB);
+				_NewGrid.Text = Loc.Localize("FilesInNewQueueWithSizeGB", "{0} files in list, {1} GB", NewGrid.ItemCount, selectedRoundedGB);
 			}
 
 			if (n > 0)
-				_NewGrid.Text += " - " + Loc.Localize("SelectedProgress", "{0} selected", n);
+				_NewGrid.Text = _NewGrid.ShownText + " - " + Loc.Localize("SelectedProgress", "{0} selected", n);
 		}
 
 		private void UpdateQueueGridLabel()
@@ -71,19 +71,19 @@ namespace EldaTro.Shared
 				long selectedMB = selectedGB / 1024 / 1024;
 
 				if (selectedMB == 0)
-					_QueueGrid.Text = Loc.Localize("FilesInQueue", "{0} files in queue", QueueGrid.ItemCount());
+					_QueueGrid.Text = Loc.Localize("FilesInQueue", "{0} files in queue", QueueGrid.ItemCount);
 				else
-					_QueueGrid.Text = Loc.Localize("FilesInQueueWithSize", "{0} files in queue, {1} MB", QueueGrid.ItemCount(), selectedMB);
+					_QueueGrid.Text = Loc.Localize("FilesInQueueWithSize", "{0} files in queue, {1} MB", QueueGrid.ItemCount, selectedMB);
 			}
 			else
 			{
 				double selectedRoundedGB = Math.Round((((double)selectedGB) / 1024.0 / 1024.0 / 1024.0), 1);
 				
-				_QueueGrid.Text = Loc.Localize("FilesInQueueWithSizeGB", "{0} files in queue, {1} GB", QueueGrid.ItemCount(), selectedRoundedGB);
+				_QueueGrid.Text = Loc.Localize("FilesInQueueWithSizeGB", "{0} files in queue, {1} GB", QueueGrid.ItemCount, selectedRoundedGB);
 			}
 
 			if (n > 0)
-				_QueueGrid.Text += " - " + Loc.Localize("SelectedProgress", "{0} selected", n);
+				_QueueGrid.Text = _QueueGrid.ShownText + " - " + Loc.Localize("SelectedProgress", "{0} selected", n);
 		}
 
 		protected override void OnLoad()
