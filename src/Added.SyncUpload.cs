@@ -164,10 +164,10 @@ namespace EldaTro
 			controls.AutoSync = new CheckBoxVM(autoSync);
 			controls.SyncPreview = new SyncPreviewVM();
 			controls.Load();
-			// Sync's progress and actions show on the pane while it runs.
-			Macros.Sync.Progressed += value => controls.SyncProgress.Progress = value;
-			Macros.Sync.ActionChanged += action => controls.SyncStatus.Text = action ?? "";
-			Macros.Sync.StatusChanged += running => { controls.SyncProgress.Visible = running; controls.OnActivate(); };
+			// Sync's progress and actions reach the controls' own handlers; when it ends the button shows the new state.
+			Macros.Sync.Progressed += (Macro.ProgressHandler)Delegate.CreateDelegate(typeof(Macro.ProgressHandler), controls, "Sync_Progressed");
+			Macros.Sync.ActionChanged += (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
+			Macros.Sync.StatusChanged += running => { if (!running) controls.OnActivate(); };
 			History = new HistoryGridVM(historyGrid);
 			App.CUR.History.CollectionChanged += (s, e) => InvokeOnMainThread(History.Reload);
 			controls.OnActivate();

@@ -26,16 +26,19 @@ namespace EldaTro
 
 			InitSourceList();
 			searchField.Activated += SearchField_Activated;
-			// The status strips follow the import and upload jobs, the batch list the catalogue.
-			foreach (Macro job in new Macro[] { Macros.AddAssets, Macros.UploadAssets }) {
+			// The import strip follows the import job, the batch list the catalogue.
+			foreach (Macro job in new Macro[] { Macros.AddAssets }) {
 				if (job == null)
 					continue;
 				job.StatusChanged += running => BeginInvokeOnMainThread(() => OnViewModelChanged(job, EventArgs.Empty));
 				job.Progressed += value => BeginInvokeOnMainThread(() => OnViewModelChanged(job, EventArgs.Empty));
 				job.ActionChanged += action => BeginInvokeOnMainThread(() => {
-					(job == Macros.AddAssets ? importAction : uploadAction).StringValue = action ?? "";
+					importAction.StringValue = action ?? "";
 				});
 			}
+			// The upload strip shows while the upload runs, with its progress and action.
+			UploadStrip = new UploadStatusStripVM { panel = new BoxVM(uploadStatus), progressBar = new ProgressBarVM(uploadProgressBar), action = new LabelVM(uploadAction) };
+			UploadStrip.Load();
 			// The new-version strip, and what the update download tells the user when it is done.
 			NewVersionStrip = new NewVersionStripVM { Button = new ButtonVM(newVersion), Panel = new ButtonVM(newVersion) };
 			NewVersionStrip.Load();
@@ -60,6 +63,11 @@ namespace EldaTro
 		/// The strip that offers a newer version of the program.
 		/// </summary>
 		public NewVersionStripVM NewVersionStrip { get; private set; }
+
+		/// <summary>
+		/// The strip that follows the upload.
+		/// </summary>
+		public UploadStatusStripVM UploadStrip { get; private set; }
 
 		/// <summary>
 		/// Undoes the last metadata edit, when there is one.
@@ -355,7 +363,8 @@ namespace EldaTro
 		/// The upload strip shows while assets are being uploaded, with the job's progress.
 		/// </summary>
 		void UpdateUploadStatus() {
-			uploadStatus.Hidden = !(Macros.UploadAssets?.IsBusy ?? false);
+			// Running, not IsBusy: it turns false before the strip (UploadStatusStripVM) hears the end.
+			uploadStatus.Hidden = !(Macros.UploadAssets?.Running ?? false);
 			uploadProgressBar.DoubleValue = Macros.UploadAssets?.Progress ?? 0;
 		}
 

@@ -57,8 +57,9 @@ namespace EldaTro
 
 			if (VM == null)
 			{
-				// On first load the splitter divider is placed at half the window width.
-				mainSplitter.SetPositionOfDivider((this.ViewController.View.Window.Frame.Width / 2f), 0);
+				// On first load the splitter divider is placed at half the window width (the pane's own
+				// width while the pane is not in a window yet).
+				mainSplitter.SetPositionOfDivider(((this.ViewController.View.Window?.Frame ?? View.Frame).Width / 2f), 0);
 
 				// Refresh notifications stay off while the view model is created and first
 				// refreshed, then are turned on again; nothing turns them back on if that first

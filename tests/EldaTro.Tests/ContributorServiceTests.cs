@@ -66,6 +66,31 @@ namespace EldaTro.Tests
 			Post(url.Split('?')[0], "session=" + session + "&username=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password), "application/x-www-form-urlencoded");
 		}
 
+		/// <summary>
+		/// Assets of files in the folder (random bytes), with titles and captions, in the batch, added
+		/// to the catalogue with the given upload status.
+		/// </summary>
+		internal static System.Collections.Generic.List<Asset> AddAssets(ProgramRunner program, Batch batch, string folder, AssetStatus status, params string[] names)
+		{
+			var assets = names.Select((name, i) =>
+			{
+				var asset = new Asset { ID = Guid.NewGuid(), FileOrigPath = System.IO.Path.Combine(folder, name), Title = "Title " + i, Description = "Caption " + i };
+				System.IO.File.WriteAllBytes(asset.FileOrigPath, System.Security.Cryptography.RandomNumberGenerator.GetBytes(20000 + i));
+				asset.UploadStatus = status;
+				return asset;
+			}).ToList();
+			program.OnMainThread(() =>
+			{
+				App.CUR.Batches.Add(batch);
+				foreach (Asset asset in assets)
+				{
+					App.CUR.Assets.Add(asset);
+					batch.AddAsset(asset.ID);
+				}
+			});
+			return assets;
+		}
+
 		static bool Dump(ProgramRunner program) { System.IO.File.WriteAllText("/tmp/dump9.txt", program.Output.ToString()); return false; }
 
 		static string LoginResult() => ProgramRunner.Outlet<NSBox>(MacPlatform.Default.PreferencesController, "loginResultESP").Title;
@@ -253,24 +278,12 @@ namespace EldaTro.Tests
 				var release = new Release { Name = "Model Ann", FilePath = System.IO.Path.Combine(folder, "ann.pdf") };
 				System.IO.File.WriteAllBytes(release.FilePath, new byte[] { 1, 2, 3 });
 				var batch = new Batch { Name = "Dock" };
-				var assets = new[] { "pier.jpg", "crane.jpg" }.Select((name, i) =>
+				var assets = AddAssets(program, batch, folder, AssetStatus.QueuedForUpload, "pier.jpg", "crane.jpg");
+				foreach (Asset asset in assets)
 				{
-					var asset = new Asset { ID = Guid.NewGuid(), FileOrigPath = System.IO.Path.Combine(folder, name), Title = "Title " + i, Description = "Caption " + i };
-					System.IO.File.WriteAllBytes(asset.FileOrigPath, System.Security.Cryptography.RandomNumberGenerator.GetBytes(20000 + i));
 					asset.ReleaseRefs = new ReleaseRefs();
 					asset.ReleaseRefs.Add(new ReleaseRef(release));
-					asset.UploadStatus = AssetStatus.QueuedForUpload;
-					return asset;
-				}).ToList();
-				program.OnMainThread(() =>
-				{
-					App.CUR.Batches.Add(batch);
-					foreach (Asset asset in assets)
-					{
-						App.CUR.Assets.Add(asset);
-						batch.AddAsset(asset.ID);
-					}
-				});
+				}
 
 				int historyBefore = App.CUR.History.AsList.Count;
 				program.OnMainThread(() => MacPlatform.Default.StartUpload());

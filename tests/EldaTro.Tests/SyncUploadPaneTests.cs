@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using AppKit;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The Sync and Upload sections and the main window's upload strip, run through the program
+	/// against the services' stand-in.
+	/// </summary>
+	public class SyncUploadPaneTests
+	{
+		static T ShowSection<T>(ProgramRunner program, UISection section) where T : NSViewController
+		{
+			T pane = null;
+			program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(section));
+			program.OnMainThread(() => pane = MacPlatform.Default.MainWindowController.SectionController as T);
+			Assert.NotNull(pane);
+			return pane;
+		}
+
+		static (ProgramRunner, ServicesServer.ServicesStandIn) StartSignedIn(string user)
+		{
+			var (program, services) = ContributorServiceTests.Start();
+			ContributorServiceTests.SignIn(program, user, "pw");
+			Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+			return (program, services);
+		}
+
+		[Fact]
+		public void TheSyncButtonRunsSyncAndThePaneShowsItsProgressStatusAndHistory()
+		{
+			var (program, services) = StartSignedIn("dora");
+			try
+			{
+				var pane = ShowSection<SyncPaneController>(program, UISection.Sync);
+				int historyBefore = App.CUR.History.AsList.Count;
+
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "sync").PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSProgressIndicator>(pane, "syncProgress").DoubleValue == 100));
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSBox>(pane, "_syncStatus").Title == "Syncing (100%)"));
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSDMTableView>(pane, "historyGrid").RowCount == historyBefore + 1));
+				// Nothing waits to go up, so the button says the catalogue is up to date.
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSButton>(pane, "sync").Title == "Up-to-Date"));
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
+		public void TheUploadSectionQueuesTheNewAssetsUploadsThemAndTheMainWindowsStripFollows()
+		{
+			var (program, services) = StartSignedIn("eve");
+			try
+			{
+				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+				var assets = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, folder, AssetStatus.ToUpload, "gull.jpg", "rope.jpg");
+
+				var pane = ShowSection<UploadPaneController>(program, UISection.Upload);
+				var newGrid = ProgramRunner.Outlet<NSDMTableView>(pane, "newGrid");
+				var queueGrid = ProgramRunner.Outlet<NSDMTableView>(pane, "queueGrid");
+				Assert.Equal(2, newGrid.RowCount);
+				Assert.Equal(0, queueGrid.RowCount);
+				Assert.StartsWith("2 files in list", ProgramRunner.Outlet<NSTextField>(pane, "_newGrid").StringValue);
+
+				// Both go to the queue, then up.
+				program.OnMainThread(() => { newGrid.SelectRow(0, false); newGrid.SelectRow(1, true); });
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "moveToQueue").PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => queueGrid.RowCount == 2 && newGrid.RowCount == 0));
+				Assert.All(assets, a => Assert.Equal(AssetStatus.QueuedForUpload, a.UploadStatus));
+
+				int historyBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "upload").PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
+				Assert.Equal(HistoryItemType.Upload, App.CUR.History.AsList.Last().Type);
+				Assert.Equal("2 / 2", App.CUR.History.AsList.Last().Result);
+				Assert.All(assets, a => Assert.Equal(AssetStatus.Submitted, a.UploadStatus));
+				Assert.All(assets, a => Assert.True(services.Contributions.ContainsKey(a.ESPID)));
+				Assert.True(ProgramRunner.WaitFor(() => queueGrid.RowCount == 0));
+
+				// The main window's strip followed the upload to its end and hid.
+				var window = MacPlatform.Default.MainWindowController;
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSProgressIndicator>(window, "uploadProgressBar").DoubleValue == 100));
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSBox>(window, "uploadStatus").Hidden), $"strip shown: running {Macros.UploadAssets.Running}, busy {Macros.UploadAssets.IsBusy}, progress {Macros.UploadAssets.Progress}");
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+	}
+}
