@@ -39,6 +39,7 @@ namespace EldaTro
 			// The upload strip shows while the upload runs, with its progress and action.
 			UploadStrip = new UploadStatusStripVM { panel = new BoxVM(uploadStatus), progressBar = new ProgressBarVM(uploadProgressBar), action = new LabelVM(uploadAction) };
 			UploadStrip.Load();
+			uploadStatus.Hidden = !(Macros.UploadAssets?.Running ?? false);
 			// The new-version strip, and what the update download tells the user when it is done.
 			NewVersionStrip = new NewVersionStripVM { Button = new ButtonVM(newVersion), Panel = new ButtonVM(newVersion) };
 			NewVersionStrip.Load();
@@ -360,11 +361,10 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// The upload strip shows while assets are being uploaded, with the job's progress.
+		/// The upload strip's progress bar follows the job's progress.
 		/// </summary>
 		void UpdateUploadStatus() {
-			// Running, not IsBusy: it turns false before the strip (UploadStatusStripVM) hears the end.
-			uploadStatus.Hidden = !(Macros.UploadAssets?.Running ?? false);
+			// The strip (UploadStatusStripVM) alone shows and hides it, as the job starts and ends.
 			uploadProgressBar.DoubleValue = Macros.UploadAssets?.Progress ?? 0;
 		}
 
