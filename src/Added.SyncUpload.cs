@@ -165,11 +165,24 @@ namespace EldaTro
 			controls.SyncPreview = new SyncPreviewVM();
 			controls.Load();
 			// Sync's progress and actions reach the controls' own handlers; when it ends the button shows the new state.
-			Macros.Sync.Progressed += (Macro.ProgressHandler)Delegate.CreateDelegate(typeof(Macro.ProgressHandler), controls, "Sync_Progressed");
-			Macros.Sync.ActionChanged += (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
-			Macros.Sync.StatusChanged += running => { if (!running) controls.OnActivate(); };
+			var progressed = (Macro.ProgressHandler)Delegate.CreateDelegate(typeof(Macro.ProgressHandler), controls, "Sync_Progressed");
+			var actionChanged = (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
+			Macro.StatusEventHandler statusChanged = running => { if (!running) controls.OnActivate(); };
 			History = new HistoryGridVM(historyGrid);
-			App.CUR.History.CollectionChanged += (s, e) => InvokeOnMainThread(History.Reload);
+			System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => InvokeOnMainThread(History.Reload);
+			Macros.Sync.Progressed += progressed;
+			Macros.Sync.ActionChanged += actionChanged;
+			Macros.Sync.StatusChanged += statusChanged;
+			App.CUR.History.CollectionChanged += historyChanged;
+			this.OnRemoveObservers(() =>
+			{
+				Macros.Sync.Progressed -= progressed;
+				Macros.Sync.ActionChanged -= actionChanged;
+				Macros.Sync.StatusChanged -= statusChanged;
+				App.CUR.History.CollectionChanged -= historyChanged;
+				controls.OnDeactivate();
+				controls.Unload();
+			});
 			controls.OnActivate();
 		}
 	}
@@ -203,8 +216,17 @@ namespace EldaTro
 				((FormLabel)Controls.UploadButtonText).Target = new ButtonVM(upload);
 				((FormLabel)Controls.UploadProgressText).Target = new LabelVM(uploadProgressText);
 				upload.Activated += (s, e) => ((GenericButtonVM)Controls.Upload).Click();
-				Macros.UploadAssets.Progressed += value => InvokeOnMainThread(() => uploadProgress.DoubleValue = value);
-				Macros.UploadAssets.StatusChanged += running => InvokeOnMainThread(() => { uploadProgress.Hidden = !running; if (!running) Refresh(); });
+				Macro.ProgressHandler progressed = value => InvokeOnMainThread(() => uploadProgress.DoubleValue = value);
+				Macro.StatusEventHandler statusChanged = running => InvokeOnMainThread(() => { uploadProgress.Hidden = !running; if (!running) Refresh(); });
+				Macros.UploadAssets.Progressed += progressed;
+				Macros.UploadAssets.StatusChanged += statusChanged;
+				this.OnRemoveObservers(() =>
+				{
+					Macros.UploadAssets.Progressed -= progressed;
+					Macros.UploadAssets.StatusChanged -= statusChanged;
+					Lists.Unload();
+					Controls.Unload();
+				});
 				Lists.Load();
 				Controls.Load();
 			}

@@ -112,6 +112,6 @@ namespace EldaTro
 		
 		protected virtual void OnLoad() { }
 		
-		protected virtual void OnUnload() { }
+		protected virtual void OnUnload() { this.RemoveObservers(); }
 	}
 }

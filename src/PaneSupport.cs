@@ -214,8 +214,22 @@ namespace EldaTro
 			Observers.GetOrCreateValue(owner).Add(observer);
 		}
 
+		static readonly ConditionalWeakTable<NSObject, List<Action>> Detachers = new ConditionalWeakTable<NSObject, List<Action>>();
+
+		/// <summary>
+		/// Runs detach when the owner's observers are removed (its pane unloads): for handlers on
+		/// jobs and lists that outlive the pane.
+		/// </summary>
+		public static void OnRemoveObservers(this NSObject owner, Action detach) => Detachers.GetOrCreateValue(owner).Add(detach);
+
 		public static void RemoveObservers(this NSObject owner)
 		{
+			if (Detachers.TryGetValue(owner, out List<Action> detachers))
+			{
+				foreach (Action detach in detachers)
+					detach();
+				detachers.Clear();
+			}
 			if (!Observers.TryGetValue(owner, out List<NSObject> observers))
 				return;
 			foreach (NSObject observer in observers)

@@ -74,6 +74,8 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "moveToQueue").PerformClick(null));
 				Assert.True(ProgramRunner.WaitFor(() => queueGrid.RowCount == 2 && newGrid.RowCount == 0));
 				Assert.All(assets, a => Assert.Equal(AssetStatus.QueuedForUpload, a.UploadStatus));
+				program.OnMainThread(() => { queueGrid.SelectRow(0, false); pane.copy(null); });
+				Assert.Contains("\"Title\": \"Title 0\"", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
 
 				int historyBefore = App.CUR.History.AsList.Count;
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "upload").PerformClick(null));
