@@ -22,7 +22,7 @@ namespace Shared { public enum BoardGridCommand { Delete, ViewOnSite, GoToBatch,
 namespace Shared { public enum BoardSource { Local=0, Istock=1, Getty=2 } }
 namespace Shared { public enum BoardStatus { Undefined=0, } }
 namespace Shared { public enum BoardType { Undefined=0, Owned=10, Invited=20, } }
-namespace Shared { public enum BriefGridCommand { ViewOnESPSite, CreateImageBatch, CreateVideoBatch, CreateIllustrationBatch, Delete, Interested, NotInterested, } }
+namespace Shared { public enum BriefGridCommand { ViewOnESPSite, CreateImageBatch, CreateVideoBatch, CreateIllustrationBatch, Delete, Interested, NotInterested, CreateBatch, } }
 namespace Shared { public enum BriefRegion { Undefined=0, Global=10, Africa=20, AsiaPac=30, Europe=40, Latin_America=50, Middle_East=60, North_America=70, } }
 namespace Shared { public enum BriefStatus { Undefined=0, Expected=10, Active=20, Closed=30, } }
 namespace Shared { public enum BriefType { Undefined=0, Creative=10, CustomContent=20, } }
@@ -74,7 +74,7 @@ namespace Shared { public enum HistoryItemType { AddAssets, AddReleases, Upload,
 
 namespace Shared
 {
-public interface IAPI_Response
+public partial interface IAPI_Response
 {
 	string ErrorStr{get;}
 } // interface

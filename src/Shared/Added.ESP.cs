@@ -33,7 +33,7 @@ namespace EldaTro.Shared
 		static readonly HttpClient Client = new HttpClient();
 
 		/// <summary>Wire options: names as written, public fields included, nulls sent.</summary>
-		public static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true };
+		public static readonly JsonSerializerOptions Json = new JsonSerializerOptions { IncludeFields = true, TypeInfoResolver = SetOnlyProperties.Resolver };
 
 		/// <summary>
 		/// The base address of a service: ESP and its helper services (Vendors, Spec) live under

@@ -368,7 +368,7 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// False once the brief has expired (or is flagged as having negative days remaining).
 		/// </summary>
-		protected bool					NotInPast														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !NegativeDaysRemaining && !(ExpiresAt < DateTime.Now); } }
+		internal bool					NotInPast														{ [MethodImpl(MethodImplOptions.NoInlining)] get { return !NegativeDaysRemaining && !(ExpiresAt < DateTime.Now); } }
 		/// <summary>
 		/// Stills and illustration count as one still kind.
 		/// </summary>

@@ -74,7 +74,7 @@ namespace EldaTro.Shared
 			{
 			briefs.DoIfHasItems(delegate {
 				foreach (Brief brief in briefs)
-					System.Diagnostics.Process.Start(Ctx.ESP.Path_Detail(brief.ESPID));
+					Env.Platform.ShowInBrowser(Ctx.ESP.Path_Detail(brief.ESPID));
 				});
 			}
 
@@ -166,7 +166,7 @@ namespace EldaTro.Shared
 
 					brief.Delete();
 
-					Ctx.Batches.Remove(brief.ToBatch());
+					if (brief.ToBatch() is Batch batch) Ctx.Batches.Remove(batch);
 					}
 
 				Ctx.Briefs.Persist();

@@ -46,6 +46,10 @@ namespace EldaTro.Shared
 				ReportProgress(50 + 50 * (i + 1) / batches.Count);
 			}
 
+			// The agency's briefs: new ones are added, known ones take the service's values.
+			DO_Briefs briefs = await ESPCmd.GetBriefs(cancellationToken);
+			await OnMainThread(() => (briefs?.asList ?? Enumerable.Empty<FIR_Brief>()).Select(ReadBrief).ToList());
+
 			item.EndedAt = DateTime.Now;
 			await OnMainThread(() =>
 			{
@@ -103,6 +107,25 @@ namespace EldaTro.Shared
 				App.CUR.Reviews.Remove(old);
 			App.CUR.Reviews.Add(review);
 			return review;
+		}
+
+		/// <summary>
+		/// The catalogue's brief of a service brief (a new one when the catalogue has none), with the service's values.
+		/// </summary>
+		static Brief ReadBrief(FIR_Brief firBrief)
+		{
+			Brief brief = App.CUR.Briefs.FirstOrDefault(b => b.ESPID == firBrief.ESPID);
+			bool added = brief == null;
+			brief ??= new Brief { ID = Guid.NewGuid(), AddedAt = DateTime.Now };
+			brief.ReadFromESP(firBrief);
+			// The service leaves out what a brief lacks; the catalogue keeps those as empty text.
+			brief.ThumbUrl ??= ""; brief.MEID ??= ""; brief.Body ??= ""; brief.Title ??= ""; brief.ExampleImages ??= "";
+			brief.UpdatedAt = DateTime.Now;
+			if (added)
+				App.CUR.Briefs.Add(brief);
+			else
+				App.CUR.Briefs.NotifyItemChanged(brief, true);
+			return brief;
 		}
 
 		/// <summary>

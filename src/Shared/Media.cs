@@ -4,6 +4,12 @@ namespace EldaTro.Shared {
         Still,
         Illustration,
 		Video,
+		/// <summary>A still image (the brief commands' name for Still).</summary>
+		Image = Still,
+		/// <summary>Images and illustrations together.</summary>
+		ImageAndIllustration = 10,
+		/// <summary>Every media type.</summary>
+		AllMediaCustomOnly = 11,
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Preview pane for briefs, tied to its view section.
 	/// </summary>
-	public class BriefPreviewVM : PreviewVM< Brief>
+	public partial class BriefPreviewVM : PreviewVM< Brief>
 	{
 		protected override ViewSectionID ViewSectionID { get; }
 

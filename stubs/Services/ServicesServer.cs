@@ -1,8 +1,8 @@
 // Stand-in for the remote services the program calls, run on this machine: the contributor
 // service (ESP: sign-in, submission batches, contributions, releases, uploaded parts, reviews,
 // keywords, controlled values, field restrictions, events) and its recent-activity service
-// (ESPUI). It keeps what its callers send and answers from what it holds. Reviews, keywords,
-// controlled values, field restrictions, events and recent activity come from the stand-in's own
+// (ESPUI), and the agency's briefs (under the API's spec service). It keeps what its callers send and answers from what it holds. Reviews, keywords,
+// controlled values, field restrictions, events, briefs and recent activity come from the stand-in's own
 // calls under /standin/. Its sign-in issues a bearer token for the user name and password it is
 // given (the first password a user name signs in with is the one it keeps).
 using System;
@@ -50,6 +50,8 @@ namespace ServicesServer
 		JsonNode controlledValues = new JsonObject();
 		readonly Dictionary<string, JsonNode> fieldRestrictions = new Dictionary<string, JsonNode>();
 		JsonNode recentActivity = new JsonObject();
+		/// <summary>The agency's briefs, by id.</summary>
+		readonly Dictionary<string, JsonObject> briefs = new Dictionary<string, JsonObject>();
 
 		public ServicesStandIn(string prefix)
 		{
@@ -233,6 +235,8 @@ namespace ServicesServer
 			JsonNode request = Parse(body);
 			switch (action)
 			{
+				case "spec" when args.FirstOrDefault() == "GetBriefs":
+					return Json(new JsonObject { ["briefsById"] = new JsonObject(briefs.Select(b => new KeyValuePair<string, JsonNode>(b.Key, b.Value.DeepClone()))) });
 				case "GetUser":
 					return Json(new JsonObject { ["id"] = UserId(user), ["username"] = user, ["istock_username"] = user, ["roles"] = new JsonArray("contributor") });
 				case "CreateContributionSession":
@@ -444,6 +448,10 @@ namespace ServicesServer
 					return Json(new JsonObject());
 				case "POST field_restrictions":
 					fieldRestrictions[path.ElementAtOrDefault(1) ?? ""] = request;
+					return Json(new JsonObject());
+				case "POST briefs":
+					foreach (JsonNode brief in request.AsArray())
+						briefs[Str(brief, "id")] = brief.DeepClone().AsObject();
 					return Json(new JsonObject());
 				case "POST recent_activity":
 					recentActivity = request;
