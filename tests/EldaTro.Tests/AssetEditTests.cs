@@ -82,8 +82,7 @@ namespace EldaTro.Tests
 				// A title over the limit is kept and shown as an error on its status icon.
 				Type(program, title, new string('x', Env.MaxTitleChars + 1));
 				var titleStatus = Field<NSDMImageView>(pane, "titleStatus");
-				Assert.False(titleStatus.Hidden);
-				Assert.Contains(Env.MaxTitleChars.ToString(), titleStatus.ToolTip);
+				Assert.True(ProgramRunner.WaitFor(() => !titleStatus.Hidden && (titleStatus.ToolTip ?? "").Contains(Env.MaxTitleChars.ToString())));
 				Type(program, Field<NSTextField>(pane, "keywordField"), "lake, alps");
 				Assert.Equal(new[] { "lake", "alps" }, assets[0].KeywordList);
 
@@ -96,13 +95,12 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => undo.PerformClick());
 				Assert.Equal("Lake", assets[0].Title);
 				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == "Lake"));
-				Assert.True(titleStatus.Hidden);
-				Assert.False(undo.Enabled);
+				Assert.True(ProgramRunner.WaitFor(() => titleStatus.Hidden && !undo.Enabled));
 				program.OnMainThread(() => redo.PerformClick());
 				program.OnMainThread(() => redo.PerformClick());
 				Assert.Equal(Env.MaxTitleChars + 1, assets[0].Title.Length);
 				Assert.Equal(new[] { "lake", "alps" }, assets[0].KeywordList);
-				Assert.False(redo.Enabled);
+				Assert.True(ProgramRunner.WaitFor(() => !redo.Enabled));
 			}
 			finally
 			{
