@@ -110,6 +110,11 @@ namespace EldaTro
 		public Batch Batch { get; set; } = null;
 
 		/// <summary>
+		/// The brief a new batch is made for, or null.
+		/// </summary>
+		public Brief Brief { get; set; }
+
+		/// <summary>
 		/// The form's view model, once the window is loaded.
 		/// </summary>
 		public BatchFormVM VM { get; private set; }
@@ -178,7 +183,12 @@ namespace EldaTro
 				VM.type.ModelToView(Batch.Type);
 			}
 			else
+			{
 				VM.eventType.SelectedValue = new Batch().BatchType;
+				// A batch for a brief starts with the brief's id.
+				if (Brief != null)
+					VM.briefOrEventID.Text = Brief.ESPID;
+			}
 			VM.Initialized = true;
 
 			ok.Activated += OnOkClicked;

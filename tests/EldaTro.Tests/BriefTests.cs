@@ -48,6 +48,7 @@ namespace EldaTro.Tests
 
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.CreateBatch));
 				Assert.True(program.Printed("window shown: BatchForm"));
+				Assert.Equal(harbour.ESPID, ProgramRunner.Outlet<AppKit.NSTextField>(MacPlatform.Default.BatchFormController, "briefOrEventID").StringValue);
 
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.Delete));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Briefs.Count == 1 && briefs.Grid.ItemCount == 1));
