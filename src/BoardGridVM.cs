@@ -1,46 +1,44 @@
 using System;
 using System.Linq;
-using EldaTro.Api;
-using EldaTro.Model;
-using EldaTro.Service;
 using EldaTro.Shared;
-using EldaTro.Web.Pages;
 
 namespace EldaTro
 {
     public class BoardGridVM : GridVM<Shared.Board>
     {
+        /// <summary>
+        /// The catalogue's boards, filtered by their list and the search words.
+        /// </summary>
+        public BoardGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
+            : base(tableView, ViewSectionID.Boards, getFilterData)
+        {
+            AllowMultiSelect = true;
+            Reload();
+        }
+
+        protected override FastSort<Board> Sorter => new BoardSort(SortAscending ? 1 : -1, SortPropertyName);
+
+        protected override System.Collections.Generic.IEnumerable<ColumnID?> HeaderContextMenuItems() => BoardGrid.PossibleColumns;
+
+        /// <summary>
+        /// Shown when its list (own or shared, Options' board list type flags) is wanted and the search words match.
+        /// </summary>
+        protected override bool PassesFilter(Board board)
+        {
+            int listFlag = board.Type == BoardType.Invited ? Options.BoardListTypeFlag_Shared : Options.BoardListTypeFlag_Owned;
+            if ((App.CUR.Options.BoardListTypeFlags & listFlag) == 0)
+                return false;
+            FilterData filter = FilterData;
+            return filter == null || filter.Matches(board.Name, board.Description, board.APIID);
+        }
 
 		public override void UpdateContent()
 		{
-			base.UpdateContent();
-
-			// The display column fills the grid width minus 70 points, for example 430 on a 500
-			// point grid.
-			Grid.Columns.Single(c => c.Tag == "DisplayValues").Width = Width - 70;
 		}
 
 		public override void Reload()
 		{
-			base.Reload();
-			var col = Grid.Columns[4];
-			// Column 4 shows each board's content count, or 0 when the row or its board is
-			// missing.
-			col.AllCells.ForEach(cell => ((Cell<ulong>)cell).Value = ((Item<Board>)((IMyRow)cell.Row)?.Content)?.Content?.ContentCount ?? 0);
-		}
-
-
-		protected override void OnContextMenuRowAction(int tag)
-		{
-			base.OnContextMenuRowAction(tag);
-		}
-
-		public override void Unload()
-		{
-			// The completion callback is cleared before the base unload, so no late update reaches
-			// this grid.
-			App.VM.Boards.UpdateContentComplete = null;
-			base.Unload();
+			this.ReloadFrom(App.CUR.Boards.ToList());
 		}
     }
 }

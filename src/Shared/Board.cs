@@ -190,29 +190,37 @@ namespace EldaTro.Shared
 
         public string APIID
         {
+            get => _this.APIID;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.APIID = value;
             }
         }
 
         public BoardSource Source
         {
+            get => _this.Source;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.Source = value;
             }
         }
 
         public BoardType Type
         {
+            get => _this.Type;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.Type = value;
             }
         }
 
         public BoardStatus Status
         {
+            get => _this.Status;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.Status = value;
             }
         }
 
@@ -225,15 +233,19 @@ namespace EldaTro.Shared
 
         public string Description
         {
+            get => _this.Description;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.Description = value;
             }
         }
 
         public int AssetCount
         {
+            get => _this.AssetCount;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.AssetCount = value;
             }
         }
 
@@ -808,11 +820,17 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Delete()
         {
+            // The board leaves the catalogue; its assets stay.
+            App.CUR.Boards.Remove(this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveAsset(string masterID)
         {
+            if (_this.AssetMasterIDs == null || !_this.AssetMasterIDs.Remove(masterID))
+                return;
+            AssetCount = _this.AssetMasterIDs.Count;
+            App.CUR.Boards.NotifyItemChanged(this, true);
         }
 
         /// <summary>

@@ -19,6 +19,7 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public BoardSort(int dir, string sortProperty) : base(dir)
         {
+            SortProperty = sortProperty;
         }
     }
 }

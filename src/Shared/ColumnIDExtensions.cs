@@ -43,6 +43,7 @@ namespace EldaTro.Shared
 				ViewSectionID.Releases => ReleaseGrid.PossibleColumns,
 				ViewSectionID.Assets or ViewSectionID.UploadsNew or ViewSectionID.UploadsQueue => AssetGrid.PossibleColumns,
 				ViewSectionID.Reviews => ReviewGrid.PossibleColumns,
+				ViewSectionID.Boards => BoardGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
 			// Columns the user moved keep the order kept in the view settings.

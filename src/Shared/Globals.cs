@@ -177,6 +177,11 @@ namespace EldaTro.Shared {
 		/// </summary>
 		PreviewReviews,
 		PreviewSynchMeta,
+		/// <summary>
+		/// The boards' preview pane and the board view selector.
+		/// </summary>
+		PreviewBoards,
+		BoardsSelector,
     }
 
 	public delegate void WebBrowserNavigation(string action);

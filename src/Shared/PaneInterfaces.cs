@@ -125,6 +125,10 @@ namespace EldaTro.Shared
 		string[] Labels { set; }
 		void SetItemText(int idx, string txt);
 		void SetState(int idx, bool selected);
+		/// <summary>
+		/// The items turned on; by default the one the user last turned on or off.
+		/// </summary>
+		int[] Selection => new[] { SelectedIndex };
 	}
 
 	/// <summary>

@@ -250,13 +250,24 @@ namespace EldaTro.Shared
                     this.CollectionChanged(this, arg);
 
             foreach (var kvp in actions)
-                this.CollectionChanged(this, new NotifyCollectionChangedEventArgs(kvp.Key));
+                this.CollectionChanged(this, MergedNotice(kvp.Key));
 
             // The timer is cleared only after the queue is drained. A change queued while draining
             // may be sent now, or wait for the next timer.
             this.ThrottleTimer = null;
 
         }
+
+        /// <summary>
+        /// The argument-less notice of an action: no items (only Reset can be built without item lists).
+        /// </summary>
+        static NotifyCollectionChangedEventArgs MergedNotice(NotifyCollectionChangedAction action) => action switch
+        {
+            NotifyCollectionChangedAction.Reset => new NotifyCollectionChangedEventArgs(action),
+            NotifyCollectionChangedAction.Replace => new NotifyCollectionChangedEventArgs(action, new List<object>(), new List<object>()),
+            NotifyCollectionChangedAction.Move => new NotifyCollectionChangedEventArgs(action, new List<object>(), 0, 0),
+            _ => new NotifyCollectionChangedEventArgs(action, new List<object>()),
+        };
 
         /// <summary>
         /// A notice can be merged with others of its action only when it carries nothing a

@@ -53,6 +53,8 @@ namespace EldaTro.Shared
 
     public void ModelToView()
     {
+      type.SetState(idxOwned, AppSettings.ActiveBoardList == BoardListTag.Owned);
+      type.SetState(idxShared, AppSettings.ActiveBoardList == BoardListTag.Shared);
     }
 
     public BoardListTypeVM()

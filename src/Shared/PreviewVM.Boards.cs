@@ -10,6 +10,32 @@ namespace EldaTro.Shared
       get { return ViewSectionID.PreviewBoards; }
     }
 
+    /// <summary>
+    /// The info and stats of one board, or the stats of several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Board> items)
+    {
+      var html = new System.Text.StringBuilder();
+      if (items == null || items.Count == 0)
+        return "";
+      if (items.Count == 1)
+      {
+        BoardPreview.AppendSingleInfo(html, items[0]);
+        BoardPreview.AppendSingleStats(html, items[0]);
+      }
+      else
+        BoardPreview.AppendMultiStats(html, items);
+      return html.ToString();
+    }
+
+    /// <summary>
+    /// Boards have no charts of their own.
+    /// </summary>
+    protected override string GetChartsString(System.Collections.Generic.IList<Board> items)
+    {
+      return "";
+    }
+
     protected override void ExecAction(string action, string param)
     {
     }
