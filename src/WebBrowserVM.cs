@@ -18,6 +18,11 @@ namespace EldaTro
 		protected WebView WebView;
 		protected NSDMWebPolicyDelegate WebPolicyDelegate;
 
+		/// <summary>
+		/// Names this browser's page file.
+		/// </summary>
+		readonly string PageFileID = System.Guid.NewGuid().ToString("N");
+
 
 		public override event WebBrowserNavigation Navigating = delegate { };
 
@@ -76,9 +81,8 @@ namespace EldaTro
 
 		public override void NavigateToString(string html)
 		{
-			// Every call overwrites the same temp file, so pages loaded this way replace one
-			// another.
-			string path = Path.Combine(Path.GetTempPath(), "test.html");
+			// Each browser has its own temp file, so two browsers' pages do not replace each other.
+			string path = Path.Combine(Path.GetTempPath(), "eldatro-page-" + PageFileID + ".html");
 			File.WriteAllText(path, html);
 
 			NSUrlRequest request = new NSUrlRequest(NSUrl.FromFilename(path));
