@@ -59,10 +59,16 @@ namespace EldaTro.Shared
 
 			if(NetCount!=0)
 			{
+				// A run starts at 0. The reports come through the thread pool and may arrive out of
+				// order, so the progress only moves forward.
+				Progress=0;
 				var progress = new Progress<int>(p => {
 					// Percentage is taken over all assets, skipped ones included: 30 of 120 gives
 					// 25.
-					Progress=(int)(100.0f*(float)p/TotalCount);
+					int percent=(int)(100.0f*(float)p/TotalCount);
+					lock(progressLock)
+						if(percent>Progress)
+							Progress=percent;
 				});
 
 				// Each new asset runs the ESP contribution flow, at most MaxParallel at a time.
@@ -97,6 +103,11 @@ namespace EldaTro.Shared
 			if(Errors!=0)
 				throw new Exception($"There are {Errors} errors, failing so that the task can be retried.");
 		}
+
+		/// <summary>
+		/// Orders the progress reports of one run.
+		/// </summary>
+		readonly object progressLock = new object();
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected async Task<bool> UploadAsset(Asset asset,CancellationToken cancellationToken,IProgress<int> progress)
