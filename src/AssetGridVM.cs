@@ -50,11 +50,7 @@ namespace EldaTro
 		/// </summary>
 		public void ReloadAssets()
 		{
-			BoundList = new System.Collections.Generic.List<Asset>();
-			foreach (Asset asset in App.CUR.Assets.AsList)
-				AddToBoundList(asset);
-			Sort(SortAscending, SortPropertyName);
-			Rebind();
+			ReloadItems(App.CUR.Assets.AsList);
 		}
 
 		/// <summary>

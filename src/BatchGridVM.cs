@@ -41,11 +41,7 @@ namespace EldaTro
 
 		public override void Reload()
 		{
-			BoundList = new System.Collections.Generic.List<Batch>();
-			foreach (Batch batch in App.CUR.Batches.AsList)
-				AddToBoundList(batch);
-			Sort(SortAscending, SortPropertyName);
-			Rebind();
+			ReloadItems(App.CUR.Batches.AsList);
 		}
 
 		public override void Unload()

@@ -61,11 +61,7 @@ namespace EldaTro
         /// <summary>The catalogue's briefs, sorted as the grid is.</summary>
         void Fill()
         {
-            BoundList = new System.Collections.Generic.List<Brief>();
-            foreach (Brief item in App.CUR.Briefs.AsList)
-                AddToBoundList(item);
-            Sort(SortAscending, SortPropertyName);
-            Rebind();
+            ReloadItems(App.CUR.Briefs.AsList);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

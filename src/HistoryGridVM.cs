@@ -39,11 +39,7 @@ namespace EldaTro
 		/// </summary>
 	  public override void Reload()
 	  {
-			BoundList = new System.Collections.Generic.List<HistoryItem>();
-			foreach (HistoryItem item in App.CUR.History.AsList)
-				AddToBoundList(item);
-			Sort(SortAscending, SortPropertyName);
-			Rebind();
+			ReloadItems(App.CUR.History.AsList);
 	  }
 
 		public override void Unload()

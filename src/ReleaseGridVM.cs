@@ -56,11 +56,7 @@ namespace EldaTro
 
     public override void Reload()
 		{
-			BoundList = new System.Collections.Generic.List<Release>();
-			foreach (Release release in App.CUR.Releases.AsList)
-				AddToBoundList(release);
-			Sort(SortAscending, SortPropertyName);
-			Rebind();
+			ReloadItems(App.CUR.Releases.AsList);
 		}
 
 		public override void Unload()

@@ -41,11 +41,7 @@ namespace EldaTro
 		/// </summary>
 		public override void Reload()
 		{
-			BoundList = new System.Collections.Generic.List<Review>();
-			foreach (Review item in App.CUR.Reviews.AsList)
-				AddToBoundList(item);
-			Sort(SortAscending, SortPropertyName);
-			Rebind();
+			ReloadItems(App.CUR.Reviews.AsList);
 		}
 
 		public override void Unload()

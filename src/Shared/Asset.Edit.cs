@@ -101,14 +101,6 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// Puts the asset in the batch of that ID.
-		/// </summary>
-		public void SetBatch(Guid batchID)
-		{
-			_this.BatchID = batchID;
-		}
-
-		/// <summary>
 		/// Sets the upload status.
 		/// </summary>
 		public void SetStatus(AssetStatus status)

@@ -34,7 +34,7 @@ namespace EldaTro.Tests
 				foreach (string title in titles)
 				{
 					var asset = new Asset { ID = Guid.NewGuid(), Title = title, FileOrigPath = "/pictures/" + title + ".jpg" };
-					asset.SetBatch(batch.ID);
+					asset.SetBatchID(batch.ID);
 					App.CUR.Assets.Add(asset);
 					assets.Add(asset);
 				}
