@@ -19,7 +19,7 @@ using System.Threading.Tasks;
 
 namespace ServicesServer
 {
-	public sealed class ServicesStandIn : IDisposable
+	public sealed partial class ServicesStandIn : IDisposable
 	{
 		public const string DefaultPrefix = "http://127.0.0.1:5081/";
 
