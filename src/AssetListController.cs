@@ -11,6 +11,7 @@ using EldaTro.Shared;
 using SkiaSharp;
 using WebKit;
 using System.ComponentModel;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 using CoreGraphics;
 using NReco.VideoConverter;
 using System.Runtime.CompilerServices;

@@ -25,5 +25,10 @@ namespace EldaTro
 		}
 
 		#endregion
+
+		/// <summary>
+		/// Labels a choice's item with the creative type's name (the batch form's wording).
+		/// </summary>
+		public static void LocalizeEng(IMultiChoiceVM choice, int idx) => choice.LocalizeChoice(idx, BriefType.Creative.Str);
 	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using AppKit;
 using CoreGraphics;
@@ -88,5 +89,10 @@ namespace EldaTro
         {
             this.SegmentedControl.SetSelected(selected, idx);
         }
+
+        /// <summary>
+        /// The segments that are on.
+        /// </summary>
+        public int[] Selection => Enumerable.Range(0, (int)this.SegmentedControl.SegmentCount).Where(i => this.SegmentedControl.IsSelectedForSegment(i)).ToArray();
     }
 }

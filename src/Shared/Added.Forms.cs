@@ -378,7 +378,7 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IChoiceItemVM
 	{
-		bool Selected { set; }
+		bool Selected { get; set; }
 	}
 
 	/// <summary>
@@ -391,7 +391,7 @@ namespace EldaTro.Shared
 
 		public ChoiceItemVM(IChoiceVM choice, int index) { Choice = choice; Index = index; }
 
-		public bool Selected { set { if (value) Choice.SelectedIndex = Index; } }
+		public bool Selected { get => Choice.SelectedIndex == Index; set { if (value) Choice.SelectedIndex = Index; } }
 	}
 
 	/// <summary>

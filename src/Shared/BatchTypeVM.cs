@@ -68,7 +68,6 @@ namespace EldaTro.Shared
 				status.RevealError = !isValid(this);
 			}
 
-		protected T						widget<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
 
 		private const int				idxCreativeImage = 0;
 		private const int				idxEditorialImage = 1;

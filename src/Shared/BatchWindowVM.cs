@@ -45,7 +45,6 @@ namespace EldaTro.Shared
 			move							= widget<IButtonVM>				("move");
 			}
 
-		protected T						widget<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
 
 		protected T						view<T>(string name) where T : class		=> Widgets.Find<T>(this, name);
 

@@ -28,5 +28,15 @@ namespace EldaTro.Shared {
         public static readonly string[] BriefGroups={BriefGroup1, BriefGroup2, BriefGroup3, BriefGroup4, BriefGroup5, BriefGroup6, BriefGroup7, BriefGroup8, BriefGroup9, BriefGroup10, BriefGroup11, BriefGroup12};
 
         public static void GetAllNeedCategories() {}
+
+        /// <summary>The briefs of every need category; a brief listed under several categories comes once.</summary>
+        public static async System.Threading.Tasks.Task<System.Collections.Generic.List<CONT_Brief>> GetAllBriefs(System.Threading.CancellationToken cancellationToken)
+        {
+            var all = new System.Collections.Generic.Dictionary<int, CONT_Brief>();
+            foreach (string group in BriefGroups)
+                foreach (CONT_Brief brief in (await CONT.Default.GetBriefs(group, cancellationToken).ConfigureAwait(false))?.d ?? new System.Collections.Generic.List<CONT_Brief>())
+                    all.TryAdd(brief.Id, brief);
+            return System.Linq.Enumerable.ToList(all.Values);
+        }
     }
 }

@@ -21,6 +21,13 @@ namespace EldaTro.Shared {
 		NotRequired				= 10,
 		Optional				= 20,
 		Required				= 30,
+		/// <summary>The contributor hub's brief kinds (CONT_Brief.BriefType codes 1 to 7).</summary>
+		Portrait				= 101,
+		Illustration			= 102,
+		Stills					= 103,
+		Video					= 104,
+		ASR						= 105,
+		Custom					= 107,
     }
 
     public enum ReleaseEnhanced {

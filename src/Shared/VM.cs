@@ -39,6 +39,11 @@ namespace EldaTro.Shared
 		protected virtual void OnUnload() { }
 
 		/// <summary>
+		/// The view model's control of that name (its public field), else its first control of the type.
+		/// </summary>
+		protected T widget<T>(string name) where T : class => Widgets.Find<T>(this, name);
+
+		/// <summary>
 		/// Initialize this view
 		/// </summary>
 		public void Load()
