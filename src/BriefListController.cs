@@ -10,6 +10,13 @@ namespace EldaTro
     {
         BriefGridVM GridVM;
         BriefPreviewVM PreviewVM;
+        BriefListTypeVM TypeVM;
+        BriefListMediaTypeVM MediaTypeVM;
+
+        /// <summary>The brief type filter (creative, custom content).</summary>
+        public BriefListTypeVM Type => TypeVM;
+        /// <summary>The media type filter (still, video, illustration).</summary>
+        public BriefListMediaTypeVM MediaType => MediaTypeVM;
 
         /// <summary>The grid that lists the catalogue's briefs.</summary>
         public BriefGridVM Grid => GridVM;
@@ -42,17 +49,18 @@ namespace EldaTro
             grid.Menu = CommandMenu(BriefGrid.ContextMenu, command => Exec((BriefGridCommand)command));
             PreviewVM = new BriefPreviewVM { webBrowser_Info = new WebBrowserVM(webViewInfo), webBrowser_Charts = new WebBrowserVM(webViewStats), previewSelector = new TabContainerVM(previewSelector), slider = new SliderVM(previewSlider), modeSegments = new SegmentsSingleVM<object>(mode) };
             Preview = new PreviewPane<Brief>(PreviewVM);
-            type.Activated += (sender, e) => Filter_Changed(type, ref App.CUR.Options.BriefListTypeFlags);
-            mediaType.Activated += (sender, e) => Filter_Changed(mediaType, ref App.CUR.Options.BriefListMediaTypeFlags);
+            // The filters follow the preferences and set them; each VM hooks itself up once.
+            TypeVM = new BriefListTypeVM { type = new SegmentsMultiVM(type) };
+            MediaTypeVM = new BriefListMediaTypeVM { type = new SegmentsMultiVM(mediaType) };
+            foreach (dynamic filter in new VM[] { TypeVM, MediaTypeVM })
+            {
+                filter.Load();
+                filter.Localize();
+                filter.ModelToView();
+            }
         }
 
-        /// <summary>A filter segment switched: segment i stands for flag 1 &lt;&lt; i.</summary>
-        void Filter_Changed(NSSegmentedControl segments, ref int flags)
-        {
-            for (int i = 0; i < segments.SegmentCount; i++)
-                flags = segments.IsSelectedForSegment(i) ? flags | (1 << i) : flags & ~(1 << i);
-            Refresh();
-        }
+        void Prefs_PropertyChanged(object sender, PropertyChangedEventArgs e) => Refresh();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnLoad()
@@ -60,6 +68,7 @@ namespace EldaTro
             PreviewVM.Load();
             PreviewVM.OnActivate();
             App.CUR.Briefs.CollectionChanged += Briefs_CollectionChanged;
+            Ctx.Prefs.PropertyChanged += Prefs_PropertyChanged;
             Refresh();
         }
 
@@ -69,6 +78,7 @@ namespace EldaTro
         protected override void OnUnload()
         {
             App.CUR.Briefs.CollectionChanged -= Briefs_CollectionChanged;
+            Ctx.Prefs.PropertyChanged -= Prefs_PropertyChanged;
             PreviewVM.OnDeactivate();
             PreviewVM.Unload();
             GridVM.Unload();

@@ -9,6 +9,9 @@ namespace EldaTro.Shared
 	/// </summary>
 	public partial class BriefPreviewVM
 	{
+		/// <summary>A thumbnail arrived: the shown brief's may be among them.</summary>
+		void Thumbs_Changed() => UIThread.Invoke(() => Briefs_CollectionChanged(null, null));
+
 		/// <summary>No charts in this preview.</summary>
 		protected override string GetChartsString(IList<Brief> items) => "";
 
@@ -18,7 +21,10 @@ namespace EldaTro.Shared
 			if (items == null || items.Count != 1)
 				return "";
 			Brief brief = items[0];
-			var html = new StringBuilder("<table class='info'>");
+			var html = new StringBuilder();
+			if (brief.ThumbsExist)
+				html.Append("<img class='preview' src='file://" + System.Net.WebUtility.HtmlEncode(brief.LargeThumbFilePath) + "'/>");
+			html.Append("<table class='info'>");
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefTitle", null), brief.Title);
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefStatus", null), brief.StatusStr);
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefMediaType", null), brief.MediaTypeStr);

@@ -604,6 +604,9 @@ namespace EldaTro.Shared
 				EspSite = root + "esp/site",
 				EspUi = root + "espui",
 				EspUiAuth = root + "espui/auth",
+				Cont = root + "cont",
+				Fir = root + "fir",
+				FirBrief = root + "fir/briefs",
 			};
 		}
 	}

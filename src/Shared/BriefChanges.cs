@@ -51,10 +51,38 @@ namespace EldaTro.Shared
         public string NewRegions;
         public ModelType NewModelType;
 
-        public BriefChanges(Brief brief) { }
+        public BriefChanges(Brief brief)
+        {
+            IsNew = string.IsNullOrEmpty(brief.ESPID);
+            ESPID = brief.ESPID; Title = brief.Title; TitleInEnglish = brief.TitleInEnglish; Body = brief.Body; ExampleImages = brief.ExampleImages;
+            StartsAt = brief.StartsAt; ExpiresAt = brief.ExpiresAt; RewardPoints = brief.RewardPoints; IsStills = brief.IsStills; IsVideo = brief.IsVideo;
+            IsIllustration = brief.IsIllustration; ExclusivesOnly = brief.ExclusivesOnly; MEID = brief.MEID; Type = brief.Type; Regions = brief.Regions; ModelType = brief.ModelType;
+        }
+
         /// <summary>
-        /// Returns an empty string in the code shown, whatever the fields hold.
+        /// Takes the brief's values after a fetch as the new values.
         /// </summary>
-        public string WhatHasChanged { [MethodImpl(MethodImplOptions.NoInlining)] get { return ""; } }
+        public void TakeNew(Brief brief)
+        {
+            NewESPID = brief.ESPID; NewTitle = brief.Title; NewTitleInEnglish = brief.TitleInEnglish; NewBody = brief.Body; NewExampleImages = brief.ExampleImages;
+            NewStartsAt = brief.StartsAt; NewExpiresAt = brief.ExpiresAt; NewRewardPoints = brief.RewardPoints; NewIsStills = brief.IsStills; NewIsVideo = brief.IsVideo;
+            NewIsIllustration = brief.IsIllustration; NewExclusivesOnly = brief.ExclusivesOnly; NewMEID = brief.MEID; NewType = brief.Type; NewRegions = brief.Regions; NewModelType = brief.ModelType;
+        }
+
+        /// <summary>
+        /// The names of the values that differ from their new values, comma separated; "" when none does.
+        /// </summary>
+        public string WhatHasChanged { [MethodImpl(MethodImplOptions.NoInlining)] get
+            {
+                var changed = new (string name, bool differs)[]
+                {
+                    (nameof(ESPID), ESPID != NewESPID), (nameof(Title), Title != NewTitle), (nameof(TitleInEnglish), TitleInEnglish != NewTitleInEnglish),
+                    (nameof(Body), Body != NewBody), (nameof(ExampleImages), ExampleImages != NewExampleImages), (nameof(StartsAt), StartsAt != NewStartsAt),
+                    (nameof(ExpiresAt), ExpiresAt != NewExpiresAt), (nameof(RewardPoints), RewardPoints != NewRewardPoints), (nameof(IsStills), IsStills != NewIsStills),
+                    (nameof(IsVideo), IsVideo != NewIsVideo), (nameof(IsIllustration), IsIllustration != NewIsIllustration), (nameof(ExclusivesOnly), ExclusivesOnly != NewExclusivesOnly),
+                    (nameof(MEID), MEID != NewMEID), (nameof(Type), Type != NewType), (nameof(Regions), Regions != NewRegions), (nameof(ModelType), ModelType != NewModelType),
+                };
+                return string.Join(", ", changed.Where(c => c.differs).Select(c => c.name));
+            } }
     }
 }

@@ -17,8 +17,18 @@ namespace EldaTro.Shared {
 		private const long   MaxContentBufferSize = 50000000L;
 		private       HttpClient Client;
 
-		public string BaseUrl {get;}
-		public string BriefPath {get;}
+		public string BaseUrl => App.CUR.Options.MapFIR;
+		public string BriefPath => App.CUR.Options.MapFIRBRIEF;
+
+		public DO() {
+			this.Client = new HttpClient { MaxResponseContentBufferSize = MaxContentBufferSize };
+		}
+
+		/// <summary>
+		/// The agency's brief feed (FIR), at the brief mapping in Options.
+		/// </summary>
+		public Task<FIR_Briefs> GetBriefs(CancellationToken cancellationToken) =>
+			this.RequestAsync<FIR_Briefs>(HttpMethod.Get, this.BriefPath, null, cancellationToken);
 
 		/// <summary>
 		/// The body is deserialized before the status check, so an error body must still parse as T

@@ -46,9 +46,15 @@ namespace EldaTro.Shared
 				ReportProgress(50 + 50 * (i + 1) / batches.Count);
 			}
 
-			// The agency's briefs: new ones are added, known ones take the service's values.
-			DO_Briefs briefs = await ESPCmd.GetBriefs(cancellationToken);
-			await OnMainThread(() => (briefs?.asList ?? Enumerable.Empty<FIR_Brief>()).Select(ReadBrief).ToList());
+			// The agency's briefs: the creative ones from the brief feed (FIR when Options say so, else
+			// the contributor service's), the custom-content ones from the contributor hub (CONT).
+			// New ones are added, known ones take the service's values.
+			IEnumerable<FIR_Brief> briefs = App.CUR.Options.UseFIRForBriefs ? await FIRCmd.GetBriefs(cancellationToken) : (await ESPCmd.GetBriefs(cancellationToken))?.asList;
+			List<CONT_Brief> hubBriefs = await CONTCmd.GetAllBriefs(cancellationToken);
+			BriefChanges = await OnMainThread(() =>
+				(briefs ?? Enumerable.Empty<FIR_Brief>()).Select(b => ReadBrief(b.ESPID, brief => brief.ReadFromESP(b)))
+				.Concat(hubBriefs.Select(b => ReadBrief(b.Id.ToString(), brief => brief.ReadFromCONT(b))))
+				.Where(c => c.WhatHasChanged != "").ToList());
 
 			item.EndedAt = DateTime.Now;
 			await OnMainThread(() =>
@@ -110,22 +116,32 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// The catalogue's brief of a service brief (a new one when the catalogue has none), with the service's values.
+		/// The briefs the last sync added or changed, with what changed.
 		/// </summary>
-		static Brief ReadBrief(FIR_Brief firBrief)
+		public List<BriefChanges> BriefChanges { get; private set; } = new List<BriefChanges>();
+
+		/// <summary>
+		/// Reads a service brief into the catalogue's brief of that id (a new one when the catalogue has
+		/// none) and has its thumbnail downloaded; answers what changed.
+		/// </summary>
+		static BriefChanges ReadBrief(string espid, Action<Brief> read)
 		{
-			Brief brief = App.CUR.Briefs.FirstOrDefault(b => b.ESPID == firBrief.ESPID);
+			Brief brief = App.CUR.Briefs.FirstOrDefault(b => b.ESPID == espid);
 			bool added = brief == null;
 			brief ??= new Brief { ID = Guid.NewGuid(), AddedAt = DateTime.Now };
-			brief.ReadFromESP(firBrief);
+			var changes = new BriefChanges(brief);
+			read(brief);
 			// The service leaves out what a brief lacks; the catalogue keeps those as empty text.
 			brief.ThumbUrl ??= ""; brief.MEID ??= ""; brief.Body ??= ""; brief.Title ??= ""; brief.ExampleImages ??= "";
-			brief.UpdatedAt = DateTime.Now;
+			changes.TakeNew(brief);
+			if (changes.WhatHasChanged != "")
+				brief.UpdatedAt = DateTime.Now;
 			if (added)
 				App.CUR.Briefs.Add(brief);
 			else
 				App.CUR.Briefs.NotifyItemChanged(brief, true);
-			return brief;
+			Macros.DownloadBriefThumbs.Request(brief);
+			return changes;
 		}
 
 		/// <summary>

@@ -17,6 +17,8 @@ namespace EldaTro.Shared
 
 		private void Briefs_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
 		{
+			if (SelectedItems != null)
+				SelectionChanged(SelectedItems);
 		}
 
 		/// <summary>
@@ -25,10 +27,16 @@ namespace EldaTro.Shared
 		/// </summary>
 		public override void OnActivate()
 		{
+			App.CUR.Briefs.CollectionChanged += Briefs_CollectionChanged;
+			Macros.DownloadBriefThumbs.ThumbsChanged += Thumbs_Changed;
+			base.OnActivate();
 		}
 
 		public override void OnDeactivate()
 		{
+			App.CUR.Briefs.CollectionChanged -= Briefs_CollectionChanged;
+			Macros.DownloadBriefThumbs.ThumbsChanged -= Thumbs_Changed;
+			base.OnDeactivate();
 		}
 	}
 }

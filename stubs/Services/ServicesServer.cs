@@ -97,7 +97,7 @@ namespace ServicesServer
 			response.ContentType = reply.ContentType;
 			foreach (var header in reply.Headers)
 				response.Headers[header.Key] = header.Value;
-			byte[] bytes = Encoding.UTF8.GetBytes(reply.Body ?? "");
+			byte[] bytes = reply.Bytes ?? Encoding.UTF8.GetBytes(reply.Body ?? "");
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes, 0, bytes.Length);
 			response.Close();
@@ -107,6 +107,7 @@ namespace ServicesServer
 		{
 			public int Status = 200;
 			public string Body = "";
+			public byte[] Bytes;
 			public string ContentType = "application/json";
 			public Dictionary<string, string> Headers = new Dictionary<string, string>();
 		}
@@ -123,6 +124,7 @@ namespace ServicesServer
 		Reply Route(string verb, string[] path, System.Collections.Specialized.NameValueCollection query, string authorization, string contentType, byte[] body)
 		{
 			string area = string.Join("/", path.Take(2));
+			if (Briefs(verb, path, body) is Reply briefsReply) return briefsReply;
 			if (area == "esp/auth")
 				return Auth(verb, path.Skip(2).ToArray(), query, contentType, body);
 			if (path.Length >= 1 && path[0] == "standin")
