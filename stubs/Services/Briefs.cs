@@ -15,6 +15,8 @@ namespace ServicesServer
 	{
 		/// <summary>Brief thumbnails by name.</summary>
 		readonly Dictionary<string, byte[]> briefThumbs = new Dictionary<string, byte[]>();
+		/// <summary>The brief lists asked for, by path (fir/briefs, cont/briefs/GROUP).</summary>
+		public readonly List<string> BriefRequests = new List<string>();
 
 		/// <summary>The hub's brief type codes (CONT_Brief.BriefType) by the feed's brief types.</summary>
 		static readonly Dictionary<string, string> HubTypeCodes = new Dictionary<string, string>
@@ -35,6 +37,8 @@ namespace ServicesServer
 				return briefThumbs.TryGetValue(path[2], out byte[] image)
 					? new Reply { ContentType = "image/png", Bytes = image }
 					: Error(404, "not_found", "No such thumbnail.");
+			if (verb == "GET" && (area == "fir/briefs" || area == "cont/briefs"))
+				BriefRequests.Add(string.Join("/", path));
 			if (verb == "GET" && area == "fir/briefs" && path.Length == 2)
 				return Json(new JsonArray(briefs.Values.Where(b => Str(b, "group") == null).Select(b => (JsonNode)b.DeepClone()).ToArray()));
 			if (verb == "GET" && area == "cont/briefs" && path.Length == 3)
