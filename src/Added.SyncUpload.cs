@@ -162,12 +162,15 @@ namespace EldaTro
 			controls.SyncBriefs = new CheckBoxVM(syncBriefs);
 			controls.SyncBoards = new CheckBoxVM(syncBoards);
 			controls.AutoSync = new CheckBoxVM(autoSync);
-			controls.SyncPreview = new SyncPreviewVM();
+			controls.SyncPreview = new SyncPreviewVM { webBrowser_Info = new WebBrowserVM(webView) };
 			controls.Load();
+			// The preview shows the sync's result: now, and again when a sync ends.
+			controls.SyncPreview.Load();
+			controls.SyncPreview.OnActivate();
 			// Sync's progress and actions reach the controls' own handlers; when it ends the button shows the new state.
 			var progressed = (Macro.ProgressHandler)Delegate.CreateDelegate(typeof(Macro.ProgressHandler), controls, "Sync_Progressed");
 			var actionChanged = (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
-			Macro.StatusEventHandler statusChanged = running => { if (!running) controls.OnActivate(); };
+			Macro.StatusEventHandler statusChanged = running => { if (!running) { controls.OnActivate(); controls.SyncPreview.SelectionChanged(null); } };
 			History = new HistoryGridVM(historyGrid);
 			System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => InvokeOnMainThread(History.Reload);
 			Macros.Sync.Progressed += progressed;
@@ -182,6 +185,8 @@ namespace EldaTro
 				App.CUR.History.CollectionChanged -= historyChanged;
 				controls.OnDeactivate();
 				controls.Unload();
+				controls.SyncPreview.OnDeactivate();
+				controls.SyncPreview.Unload();
 			});
 			controls.OnActivate();
 		}

@@ -203,6 +203,35 @@ namespace EldaTro.Shared
 			if (brief != null)
 				briefOrEventID.Text = brief.ESPID;
 		}
+
+		/// <summary>
+		/// The event the batch's event ID names, as the service knows it; null while none is known.
+		/// </summary>
+		public ESP_Event Event { get; private set; }
+
+		/// <summary>
+		/// With the event type chosen and a full event ID typed, fetches the event (ESPCmd.GetMarkEvent)
+		/// and shows its headline after the event label.
+		/// </summary>
+		async void LookUpEvent()
+		{
+			string id = briefOrEventID.Text ?? "";
+			Event = null;
+			SetBriefOrEventLabel();
+			if (eventType.SelectedIndex != 1 || id.Length != 4)
+				return;
+			ESP_Event found = null;
+			try { found = await ESPCmd.GetMarkEvent(id, System.Threading.CancellationToken.None); }
+			catch (System.Exception e) { Debug.Log("GetEvents", id, e.Message); }
+			UIThread.Invoke(() =>
+			{
+				if (briefOrEventID.Text != id || eventType.SelectedIndex != 1)
+					return;
+				Event = found;
+				if (found?.Headline is string headline)
+					_briefLabel.Text = Localizer.Batch.Event + " " + headline;
+			});
+		}
 	}
 
 	/// <summary>

@@ -40,6 +40,11 @@ namespace EldaTro.Shared
 	{
 		/// <summary>Same as FileSize.</summary>
 		public long Filesize => FileSize;
+		/// <summary>The asset's recent views and interactions on the agency's sites, with their last dates.</summary>
+		public int RecentViews => _this.RecentViews;
+		public int RecentInteractions => _this.RecentInteractions;
+		public DateTime? LastViewDate => _this.LastViewDate;
+		public DateTime? LastInteractionDate => _this.LastInteractionDate;
 	}
 
 	/// <summary>A label that only keeps its text.</summary>

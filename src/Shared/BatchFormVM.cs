@@ -77,6 +77,8 @@ namespace EldaTro.Shared
 			briefOrEventID.AddField(eventIDStatus, str => str.Length == 4);
 			briefOrEventID.Placeholder = Localizer.Placeholder.BriefOrEventID;
 			briefOrEventID.Changed += UpdateUI;
+			briefOrEventID.Changed += LookUpEvent;
+			eventType.SelectionChanged += LookUpEvent;
 		}
 		//--------------------------------------------------------------------------------------------------
 		protected override void OnUnload()

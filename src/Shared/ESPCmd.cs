@@ -418,7 +418,7 @@ namespace EldaTro.Shared
 				}
 			}, cancellationToken).ConfigureAwait(false);
 
-            return null;
+            return events?.EventList?.FirstOrDefault();
 		}
 	}
 }

@@ -16,6 +16,8 @@ public class ESP_Event
 
     public int event_id { set => this._event_id = value; }
     public string? headline { set => this._headline = value; }
+    /// <summary>The event's headline.</summary>
+    public string? Headline => this._headline;
     public string? source { set => this._source = value; }
     public string? date_from { set => this._date_from = value; }
     public string? date_to { set => this._date_to = value; }

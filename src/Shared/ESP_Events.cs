@@ -20,6 +20,11 @@ namespace EldaTro.Shared {
 		public List<ESP_Event> events {[MethodImpl(MethodImplOptions.NoInlining)]set{this.eventList=value;}}
 		public List<string> errors {[MethodImpl(MethodImplOptions.NoInlining)]set{this.errorList=value;}}
 
+		/// <summary>
+		/// The events the service answered with (null when it sent none).
+		/// </summary>
+		public List<ESP_Event> EventList => this.eventList;
+
 
 		//*-----------------------------------*
 		//| Public Properties                 |

@@ -59,6 +59,7 @@ namespace EldaTro.Shared
 			item.EndedAt = DateTime.Now;
 			await OnMainThread(() =>
 			{
+				App.CUR.Admin.LastSync = item.EndedAt;
 				App.CUR.History.Add(item, batches.Count + " / " + reviewCount);
 				return true;
 			});

@@ -46,6 +46,17 @@ namespace EldaTro.Shared
       return "";
     }
 
+    /// <summary>
+    /// The sync's result: the last sync, the portfolio it fetched, the reviews, the batches waiting
+    /// for reviews and the latest views and interactions.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Asset> items)
+    {
+      var html = new System.Text.StringBuilder();
+      SyncPreview.AppendHTML(html, ViewSectionID, PreviewMode.Info, PreviewSizeID.InfoSingle);
+      return html.ToString();
+    }
+
     protected override void ExecAction(string action, string param)
     {
       switch (action)

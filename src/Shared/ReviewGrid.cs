@@ -1,5 +1,6 @@
 using AppKit;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace EldaTro.Shared {
    public static partial class ReviewGrid {
@@ -45,7 +46,7 @@ namespace EldaTro.Shared {
     public static void ExecViewOnESPSite(IList<Review> reviews) {
       // Opens one portal view per selected review.
       foreach (Review review in reviews) {
-        ESPUI.Shared.ViewOnESPSite(review.ESPID );
+        ESPUI.Shared.ViewOnESPSite(review.Assets.FirstOrDefault(a => a != null)?.ESPID ?? review.FirstAssetID.ToString());
       }
     }
 

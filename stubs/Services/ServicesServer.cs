@@ -374,7 +374,7 @@ namespace ServicesServer
 				case "GetEvents":
 				{
 					var ids = (request?["meids"] as JsonArray)?.Select(m => m.ToString()).ToList() ?? new List<string>();
-					return Json(new JsonArray(events.Where(e => ids.Contains(Str(e, "meid"))).Select(e => (JsonNode)e.DeepClone()).ToArray()));
+					return Json(new JsonObject { ["events"] = new JsonArray(events.Where(e => ids.Contains(Str(e, "meid"))).Select(e => (JsonNode)e.DeepClone()).ToArray()) });
 				}
 			}
 			return Error(404, "not_found", "Unknown action " + action);
