@@ -138,5 +138,80 @@ namespace EldaTro.Tests
 				Stop(program, services);
 			}
 		}
+			[Fact]
+		public void TheSyncPreviewShowsTheSyncsResultAndAReviewOpensItsContributionsPage()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "dana", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				var asset = new Asset { ID = Guid.NewGuid(), Title = "Pier", ESPID = "c-77" };
+				program.OnMainThread(() => App.CUR.Assets.Add(asset));
+				ESP_SubmissionBatch submission = ESPCmd.CreateSubmissionBatch(new Batch { ID = Guid.NewGuid(), Name = "Harbour" }, default).Result;
+				Post(services.Root + "standin/reviews", new JsonObject
+				{
+					["id"] = "r-1", ["batch_id"] = submission.id, ["status"] = "review", ["note"] = "Soft focus",
+					["contribution_ids"] = new JsonArray(asset.ID.ToString()),
+				}.ToJsonString());
+
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Sync));
+				SyncPaneController sync = null;
+				program.OnMainThread(() => sync = MacPlatform.Default.MainWindowController.SectionController as SyncPaneController);
+				Assert.NotNull(sync);
+				var webView = ProgramRunner.Outlet<WebKit.WebView>(sync, "webView");
+				int historyBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => ProgramRunner.Outlet<AppKit.NSButton>(sync, "sync").PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), program.Output.ToString());
+				Assert.NotNull(App.CUR.Admin.LastSync);
+				// The preview shows the sync's result: its time, its numbers and the review it read.
+				string result = App.CUR.History.AsList.Last().Result;
+				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null && File.ReadAllText(webView.LastRequestUrl.Path) is string page
+					&& page.Contains(App.CUR.Admin.LastSync.Value.ToString("yyyy-MM-dd HH:mm")) && page.Contains(result) && page.Contains("Soft focus")), program.Output.ToString());
+
+				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Reviews));
+				ReviewListController reviews = null;
+				program.OnMainThread(() => reviews = MacPlatform.Default.MainWindowController.SectionController as ReviewListController);
+				Assert.True(ProgramRunner.WaitFor(() => reviews.Grid.ItemCount == 1));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(reviews, "grid").SelectRow(0, false));
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.ViewOnESPSite));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/app/contributions/c-77"), program.Output.ToString());
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
+
+		[Fact]
+		public void TheBatchFormLooksUpTheTypedEventAndShowsItsHeadline()
+		{
+			var (program, services) = Start();
+			try
+			{
+				SignIn(program, "dana", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				Post(services.Root + "standin/events", new JsonObject { ["meid"] = "0042", ["event_id"] = 42, ["headline"] = "Harbour regatta" }.ToJsonString());
+				program.OnMainThread(() => MacPlatform.Default.DoBatch(null, null, MediaType.Still));
+				Assert.True(program.Printed("window shown: BatchForm"));
+				var form = MacPlatform.Default.BatchFormController;
+				var eventType = ProgramRunner.Outlet<AppKit.NSPopUpButton>(form, "eventType");
+				var id = ProgramRunner.Outlet<AppKit.NSTextField>(form, "briefOrEventID");
+				// The event type is chosen (the pop-up's third item, after its placeholder and Brief).
+				program.OnMainThread(() => { eventType.SelectItem(2); eventType.PerformClick(null); });
+				program.OnMainThread(() => id.TypeText("0042"));
+				Assert.True(ProgramRunner.WaitFor(() => form.VM.Event?.Headline == "Harbour regatta"), program.Output.ToString());
+				Assert.EndsWith("Harbour regatta", ProgramRunner.Outlet<AppKit.NSTextField>(form, "_briefLabel").StringValue);
+
+				// An ID the service knows no event for shows none.
+				program.OnMainThread(() => id.TypeText("0043"));
+				Assert.True(ProgramRunner.WaitFor(() => form.VM.Event == null && !ProgramRunner.Outlet<AppKit.NSTextField>(form, "_briefLabel").StringValue.Contains("Harbour")));
+				program.OnMainThread(() => ProgramRunner.Outlet<AppKit.NSButton>(form, "cancel").PerformClick(null));
+			}
+			finally
+			{
+				Stop(program, services);
+			}
+		}
 	}
 }
