@@ -62,6 +62,9 @@ namespace EldaTro
 
         void Prefs_PropertyChanged(object sender, PropertyChangedEventArgs e) => Refresh();
 
+        /// <summary>A brief's thumbnail arrived: the grid's thumbnail column shows it.</summary>
+        void Thumbs_Changed() => BeginInvokeOnMainThread(Refresh);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnLoad()
         {
@@ -69,6 +72,7 @@ namespace EldaTro
             PreviewVM.OnActivate();
             App.CUR.Briefs.CollectionChanged += Briefs_CollectionChanged;
             Ctx.Prefs.PropertyChanged += Prefs_PropertyChanged;
+            Macros.DownloadBriefThumbs.ThumbsChanged += Thumbs_Changed;
             Refresh();
         }
 
@@ -79,6 +83,7 @@ namespace EldaTro
         {
             App.CUR.Briefs.CollectionChanged -= Briefs_CollectionChanged;
             Ctx.Prefs.PropertyChanged -= Prefs_PropertyChanged;
+            Macros.DownloadBriefThumbs.ThumbsChanged -= Thumbs_Changed;
             PreviewVM.OnDeactivate();
             PreviewVM.Unload();
             GridVM.Unload();
