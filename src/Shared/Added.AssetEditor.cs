@@ -479,6 +479,17 @@ namespace EldaTro.Shared
 		bool Showing;
 
 		/// <summary>
+		/// Whether the service's rules make the field read-only for the edited assets.
+		/// </summary>
+		bool ReadOnly;
+
+		/// <summary>
+		/// The field that saves each control's changes: the last one made of it (a pane that
+		/// localizes again makes new fields of its controls).
+		/// </summary>
+		static readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, UIField> Current = new();
+
+		/// <summary>
 		/// Makes the control stand for the asset field, with the status that shows its errors.
 		/// </summary>
 		public static void Define(object control, FieldDef def, IFieldStatusVM status)
@@ -515,9 +526,9 @@ namespace EldaTro.Shared
 			set
 			{
 				if (Field != null)
-					Field.Enabled = value;
+					Field.Enabled = value && !ReadOnly;
 				else if (Control is IChoiceVM choice)
-					choice.Enabled = value;
+					choice.Enabled = value && !ReadOnly;
 			}
 		}
 
@@ -534,6 +545,15 @@ namespace EldaTro.Shared
 				foreach (Asset asset in Assets)
 					values.Add(property.Get(asset));
 			Digest = values;
+			// A field the service hides for any of the assets is hidden; one it makes read-only
+			// cannot be changed.
+			var rules = Assets.Select(a => a.Restriction(FieldDef)).Where(r => r != null).ToList();
+			ReadOnly = rules.Any(r => r.ReadOnly);
+			bool hidden = rules.Any(r => r.Hidden);
+			if (Field != null)
+				Field.Visible = !hidden;
+			if (Status != null)
+				Status.Visible = !hidden;
 			object shared = values.Single ? values.Value : null;
 			Showing = true;
 			try
@@ -561,7 +581,7 @@ namespace EldaTro.Shared
 		{
 			if (Status == null)
 				return;
-			string[] errors = isEditable ? Assets.SelectMany(a => a.FieldErrors(FieldDef)).Distinct().ToArray() : new string[0];
+			string[] errors = isEditable ? Assets.SelectMany(a => a.RuleErrors(FieldDef)).Distinct().ToArray() : new string[0];
 			Status.Error = string.Join("\n", errors);
 			Status.RevealError = errors.Length > 0;
 		}
@@ -571,6 +591,8 @@ namespace EldaTro.Shared
 		/// </summary>
 		public void Subscribe(AssetLogic logic)
 		{
+			if (Control != null)
+				Current.AddOrUpdate(Control, this);
 			switch (Control)
 			{
 				case ITextBoxVM text: text.Changed += () => Save(logic, text.Text); break;
@@ -585,7 +607,7 @@ namespace EldaTro.Shared
 
 		void Save(AssetLogic logic, object value)
 		{
-			if (!Showing)
+			if (!Showing && !ReadOnly && Current.TryGetValue(Control, out UIField current) && current == this)
 				logic.Save(FieldDef, Assets, value);
 		}
 	}
@@ -616,35 +638,36 @@ namespace EldaTro.Shared
 	}
 
 	/// <summary>
-	/// The values the general pane's fields offer: the catalogue's countries, and the texts its
-	/// assets already hold for the typed fields. The agency's controlled values are not in the
-	/// program, so their choices are empty.
+	/// The values the general pane's fields offer: the catalogue's countries, the texts its assets
+	/// already hold for the typed fields, and the contributor service's controlled values of each
+	/// field (FieldRules).
 	/// </summary>
 	public static class Completions
 	{
-		static List<object> Held(Func<Asset, string> value) =>
-			(App.CUR?.Assets ?? Enumerable.Empty<Asset>()).Select(value).Where(s => !string.IsNullOrEmpty(s)).Distinct().OrderBy(s => s).Cast<object>().ToList();
+		static List<object> Held(FieldDef def, Func<Asset, string> value) =>
+			FieldRules.Controlled(def).Concat((App.CUR?.Assets ?? Enumerable.Empty<Asset>()).Select(value).Where(s => !string.IsNullOrEmpty(s)).Distinct().OrderBy(s => s))
+				.Distinct().ToList();
 
 		public static List<object> Countries => (App.CUR?.Refs?.Countries?.SortedCountries ?? new List<Country>()).Cast<object>().ToList();
-		public static List<object> Titles => Held(a => a.Title);
-		public static List<object> EventIDs => Held(a => a.EventID);
-		public static List<object> ProvinceStates => Held(a => a.ProvinceState);
-		public static List<object> Cities => Held(a => a.City);
-		public static List<object> Copyrights => Held(a => a.Copyright);
-		public static List<object> CreditLines => Held(a => a.CreditLine);
-		public static List<object> Collections => Held(a => a.CollectionCode);
-		public static List<object> AlternateIDs => new List<object>();
-		public static List<object> ProviderNames => new List<object>();
-		public static List<object> PreferredLicenses => new List<object>();
-		public static List<object> VisualColors => new List<object>();
-		public static List<object> ShotSpeeds => new List<object>();
-		public static List<object> SiteDestinations => new List<object>();
-		public static List<object> ProviderTitles => new List<object>();
-		public static List<object> ParentSources => new List<object>();
-		public static List<object> Ranks => new List<object>();
-		public static List<object> PulledReasons => new List<object>();
-		public static List<object> RiskCategories => new List<object>();
-		public static List<object> IPTCCategories => new List<object>();
-		public static List<object> Sources => new List<object>();
+		public static List<object> Titles => Held(FieldDef.headline, a => a.Title);
+		public static List<object> EventIDs => Held(FieldDef.event_id, a => a.EventID);
+		public static List<object> ProvinceStates => Held(FieldDef.province_state, a => a.ProvinceState);
+		public static List<object> Cities => Held(FieldDef.city, a => a.City);
+		public static List<object> Copyrights => Held(FieldDef.copyright, a => a.Copyright);
+		public static List<object> CreditLines => Held(FieldDef.credit_line, a => a.CreditLine);
+		public static List<object> Collections => Held(FieldDef.collection_code, a => a.CollectionCode);
+		public static List<object> AlternateIDs => FieldRules.Controlled(FieldDef.alternate_id);
+		public static List<object> ProviderNames => FieldRules.Controlled(FieldDef.content_provider_name);
+		public static List<object> PreferredLicenses => FieldRules.Controlled(FieldDef.preferred_license_model);
+		public static List<object> VisualColors => FieldRules.Controlled(FieldDef.visual_color);
+		public static List<object> ShotSpeeds => FieldRules.Controlled(FieldDef.shot_speed);
+		public static List<object> SiteDestinations => FieldRules.Controlled(FieldDef.site_destination);
+		public static List<object> ProviderTitles => FieldRules.Controlled(FieldDef.content_provider_title);
+		public static List<object> ParentSources => FieldRules.Controlled(FieldDef.parent_source);
+		public static List<object> Ranks => FieldRules.Controlled(FieldDef.rank);
+		public static List<object> PulledReasons => FieldRules.Controlled(FieldDef.pulled_reason);
+		public static List<object> RiskCategories => FieldRules.Controlled(FieldDef.risk_category);
+		public static List<object> IPTCCategories => FieldRules.Controlled(FieldDef.iptc_category);
+		public static List<object> Sources => FieldRules.Controlled(FieldDef.source);
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -120,14 +121,30 @@ namespace EldaTro.Shared
         };
 
         /// <summary>
-        /// These setters have empty bodies in the code shown, so they do not change Flags.
+        /// Each one is its bit of Flags.
         /// </summary>
-        public bool Required { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool Hidden { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool ReadOnly { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
-        public bool HasDefault { [MethodImpl(MethodImplOptions.NoInlining)] set { } }
+        public bool Required { get => Has(Flag_Required); [MethodImpl(MethodImplOptions.NoInlining)] set => Set(Flag_Required, value); }
+        public bool Hidden { get => Has(Flag_Hidden); [MethodImpl(MethodImplOptions.NoInlining)] set => Set(Flag_Hidden, value); }
+        public bool ReadOnly { get => Has(Flag_ReadOnly); [MethodImpl(MethodImplOptions.NoInlining)] set => Set(Flag_ReadOnly, value); }
+        public bool HasDefault { get => Has(Flag_HasDefault); [MethodImpl(MethodImplOptions.NoInlining)] set => Set(Flag_HasDefault, value); }
+
+        bool Has(int flag) => (Flags & flag) != 0;
+
+        void Set(int flag, bool value) => Flags = value ? Flags | flag : Flags & ~flag;
+
+        /// <summary>
+        /// Takes the service's rule for the field: required for publishing, hidden, read-only and
+        /// its default value.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ReadFromESP(ESP_FieldRestriction restriction, AssetAPIType assetAPIType, FieldDef fieldDef) { }
+        public void ReadFromESP(ESP_FieldRestriction restriction, AssetAPIType assetAPIType, FieldDef fieldDef)
+        {
+            Required = restriction.RequiredForPublish;
+            Hidden = restriction.Hidden;
+            ReadOnly = restriction.ReadOnly;
+            HasDefault = restriction.HasDefault;
+            Default = restriction.DefaultStr;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Persist(BinaryWriter writer) { }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -164,6 +181,28 @@ namespace EldaTro.Shared
     public class FieldRestrictions
     {
         protected Dictionary<AssetAPIType, FieldRestrictionsForType> Restrictions;
+
+        /// <summary>
+        /// Takes the service's rules for the asset type; fields the program does not know are
+        /// left out.
+        /// </summary>
+        public void Read(AssetAPIType type, ESP_FieldRestrictions rules)
+        {
+            var forType = new FieldRestrictionsForType { MaxBatchSize = rules.MaxBatchSize };
+            foreach (var rule in rules.Rules)
+                if (rule.Value != null && Enum.TryParse(rule.Key, out FieldDef def))
+                {
+                    forType[def] = new FieldRestriction();
+                    forType[def].ReadFromESP(rule.Value, type, def);
+                }
+            (Restrictions ??= new Dictionary<AssetAPIType, FieldRestrictionsForType>())[type] = forType;
+        }
+
+        /// <summary>
+        /// The rule of the field for assets of that type, or null where the service gave none.
+        /// </summary>
+        public FieldRestriction Get(AssetAPIType type, FieldDef def) =>
+            Restrictions != null && Restrictions.TryGetValue(type, out var forType) && forType.TryGetValue(def, out var restriction) ? restriction : null;
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void Persist(BinaryWriter writer) { }

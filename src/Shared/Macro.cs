@@ -114,6 +114,22 @@ namespace EldaTro.Shared
 				action();
 		}
 
+		/// <summary>
+		/// Runs the work on the main thread, where the catalogue changes, and waits for it.
+		/// </summary>
+		protected System.Threading.Tasks.Task<T> OnMainThread<T>(Func<T> work)
+		{
+			var done = new System.Threading.Tasks.TaskCompletionSource<T>();
+			BeginDo(() =>
+			{
+				try { done.TrySetResult(work()); }
+				catch (Exception e) { done.TrySetException(e); }
+			});
+			return done.Task;
+		}
+
+		protected System.Threading.Tasks.Task OnMainThread(Action work) => OnMainThread(() => { work(); return true; });
+
 		protected void ReportProgress (string action) => ReportAction(action);
 
 		protected void ReportProgress (int value) => Progress = value;

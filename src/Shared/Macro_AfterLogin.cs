@@ -27,13 +27,39 @@ namespace EldaTro.Shared
         {
             var user = await ESPCmd.GetUser("me", cancellationToken);
             // Admin changes on the main thread; the caller goes on once it holds the user.
-            var read = new System.Threading.Tasks.TaskCompletionSource();
-            BeginDo(() =>
+            await OnMainThread(() => App.CUR?.Admin?.ReadFromESP(user, user));
+            await RefreshFieldRulesAsync(cancellationToken);
+        }
+
+        /// <summary>
+        /// Reads the service's field restrictions of each asset type into Admin and its controlled
+        /// values into Refs, for the editor's choices and checks; a type the service has no rules
+        /// for keeps none.
+        /// </summary>
+        public async System.Threading.Tasks.Task RefreshFieldRulesAsync(System.Threading.CancellationToken cancellationToken)
+        {
+            var rules = new FieldRestrictions();
+            foreach (AssetAPIType type in Enum.GetValues<AssetAPIType>().Where(t => t != AssetAPIType.undefined))
             {
-                try { App.CUR?.Admin?.ReadFromESP(user, user); }
-                finally { read.TrySetResult(); }
-            });
-            await read.Task;
+                try
+                {
+                    ESP_FieldRestrictions reply = await ESPCmd.GetFieldRestrictions(App.CUR?.Admin?.UserID, type.ToString(), cancellationToken);
+                    if (reply != null)
+                        rules.Read(type, reply);
+                }
+                catch (ESP_RequestFailed)
+                {
+                }
+            }
+            ESP_ControlledValues values = null;
+            try
+            {
+                values = await ESPCmd.GetControlledValues(cancellationToken);
+            }
+            catch (ESP_RequestFailed)
+            {
+            }
+            await OnMainThread(() => FieldRules.Take(rules, values));
         }
     }
 }

@@ -127,19 +127,5 @@ namespace EldaTro.Shared
 				App.CUR.Briefs.NotifyItemChanged(brief, true);
 			return brief;
 		}
-
-		/// <summary>
-		/// Runs the work on the main thread, where the catalogue changes, and waits for it.
-		/// </summary>
-		Task<T> OnMainThread<T>(Func<T> work)
-		{
-			var done = new TaskCompletionSource<T>();
-			BeginDo(() =>
-			{
-				try { done.TrySetResult(work()); }
-				catch (Exception e) { done.TrySetException(e); }
-			});
-			return done.Task;
-		}
 	}
 }
