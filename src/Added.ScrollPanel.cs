@@ -221,7 +221,7 @@ namespace EldaTro
 	/// <summary>
 	/// Application-wide state the panels ask about.
 	/// </summary>
-	public static class AppManager
+	public static partial class AppManager
 	{
 		/// <summary>
 		/// True on the main (UI) thread.

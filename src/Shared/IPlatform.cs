@@ -88,6 +88,11 @@ namespace EldaTro.Shared
 		void GotoUISection(UISection section, PersistableObject selectedItem = null);
 
 		/// <summary>
+		/// Adds release files of the type the user picks (an open panel) to the catalogue.
+		/// </summary>
+		void DoAddReleases(ReleaseType releaseType, System.Guid? token = null);
+
+		/// <summary>
 		/// Opens the Assets window on the assets.
 		/// </summary>
 		void DoAssets(IDataGridVM<Asset> dataGridVM, IList<Asset> assets);

@@ -363,6 +363,7 @@ namespace AppKit
         public Selector Action { get; set; }
         public NSObject Target { get; set; }
         public bool Enabled { get; set; } = true;
+        public bool Hidden { get; set; }
         public event EventHandler Activated;
 
         /// <summary>What choosing the item does: raises Activated and sends Action to Target.</summary>
