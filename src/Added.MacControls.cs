@@ -162,5 +162,25 @@ namespace EldaTro.Shared
 		/// Shows the placeholder in the field.
 		/// </summary>
 		protected void ShowPlaceholder() => ShowPlaceholder(true);
+
+		/// <summary>
+		/// The text the field shows; fields that show none give null.
+		/// </summary>
+		protected virtual string ShownText => null;
+
+		/// <summary>
+		/// The date the field holds (null for none or text that is not a date); setting shows it.
+		/// </summary>
+		public object SelectedValue { get => TryParseDate(ShownText); set => SilentValue = value as DateTime?; }
+
+		/// <summary>
+		/// Raised when the user has entered a date (Commit).
+		/// </summary>
+		public event VM.EventHandler SelectedIndexChanged;
+
+		/// <summary>
+		/// The user is done with the field: its date is entered.
+		/// </summary>
+		public void Commit() => DoEvent(() => SelectedIndexChanged?.Invoke());
 	}
 }

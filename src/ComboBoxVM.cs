@@ -72,9 +72,10 @@ namespace EldaTro
 		{
 			this.ComboBox = comboBox;
 
-			// Only selection changes are wired up; Changed and Entered are never raised by the
+			// Selection changes and the end of editing are wired up; Changed is never raised by the
 			// combo box.
 			this.ComboBox.SelectionChanged += ComboBox_ObjectValueSelected;
+			this.ComboBox.EditingEnded += ComboBox_Entered;
 		}
 
 		public override int SelectedIndex
@@ -103,6 +104,13 @@ namespace EldaTro
 			// Removes all items; an index selected earlier no longer refers to anything.
 			this.ComboBox.RemoveAll();
 		}
+
+		/// <summary>
+		/// The text in the box, typed or picked.
+		/// </summary>
+		string IComboBoxVM.Text { get => this.ComboBox.StringValue ?? ""; set => Text = value; }
+
+		event VM.EventHandler IComboBoxVM.Entered { add => Entered += value; remove => Entered -= value; }
 
 		void ComboBox_ObjectValueSelected (object s, EventArgs e)
 		{

@@ -120,6 +120,11 @@ namespace EldaTro
 
 		protected override void ShowDate(string date) => ComboBox.StringValue = date;
 
+		/// <summary>
+		/// The combo box's text.
+		/// </summary>
+		protected override string ShownText => ComboBox.StringValue;
+
 		protected override void ShowPlaceholder(bool show)
 		{
 			// The placeholder is written into the value itself and greyed. Hiding it only restores
