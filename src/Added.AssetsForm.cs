@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using AppKit;
 using Foundation;
+using ImageKit;
 using EldaTro.Shared;
 
 namespace EldaTro
@@ -55,6 +56,145 @@ namespace EldaTro
 		{
 			if (row >= 0 && row < Pane.Items.Count)
 				Pane.ToggleSelection(Pane.Items[(int)row]);
+		}
+	}
+
+	/// <summary>
+	/// A drop-down whose first item is the empty placeholder: the general pane's choices keep it
+	/// when their items are bound again.
+	/// </summary>
+	public class PlaceholderChoiceVM : IChoiceVM
+	{
+		readonly NSPopUpButton PopUp;
+		readonly IChoiceVM Choice;
+
+		public PlaceholderChoiceVM(NSPopUpButton popUp, NSComboBox placeholder)
+		{
+			PopUp = popUp;
+			Choice = new DropDownVM<object>(popUp, placeholder);
+			Clear();
+		}
+
+		public int SelectedIndex { get => Choice.SelectedIndex; set => Choice.SelectedIndex = value; }
+		public object SelectedValue { get => Choice.SelectedValue; set => Choice.SelectedValue = value; }
+		public void AddItem(string txt) => Choice.AddItem(txt);
+		public void AddItem(string txt, object value) => Choice.AddItem(txt, value);
+		public int ItemCount => Choice.ItemCount;
+		public bool Enabled { set => PopUp.Enabled = value; }
+		public event VM.EventHandler SelectionChanged { add => Choice.SelectionChanged += value; remove => Choice.SelectionChanged -= value; }
+
+		/// <summary>
+		/// Empties the list but for the placeholder.
+		/// </summary>
+		public void Clear()
+		{
+			Choice.Clear();
+			PopUp.AddItem("");
+		}
+	}
+
+	/// <summary>
+	/// Makes the asset edit form of the Assets section's pane and of the Assets window from their
+	/// outlets (the two nibs give the controls the same names).
+	/// </summary>
+	public static class AssetsForms
+	{
+		/// <summary>
+		/// The form, its panes and their controls, loaded and localized; the release pane is
+		/// loaded while it shows.
+		/// </summary>
+		public static AssetsFormVM MakeAssetsForm(this NSObject owner)
+		{
+			T O<T>(string name) where T : class => owner.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.GetValue(owner) as T;
+			ILabelVM Label(string name) => O<NSObject>(name) switch
+			{
+				NSTextField field => new LabelVM(field),
+				NSTabViewItem tab => new TabViewItemVM(tab),
+				_ => new FormLabel(),
+			};
+			IPanelVM Panel(string name) => O<NSButton>(name) is NSButton button ? new ButtonVM(button) : new TextPanelVM();
+			IComboBoxVM Combo(string name) => new ComboBoxVM<string>(O<NSComboBox>(name));
+			IChoiceVM Choice(string name) => new PlaceholderChoiceVM(O<NSPopUpButton>(name), O<NSComboBox>(name + "Placeholder"));
+			IFieldStatusVM Status(string name) => O<NSDMImageView>(name) is NSDMImageView view ? new FieldStatusVM(view) : null;
+			ICheckBoxVM Check(string name) => new CheckBoxVM(O<NSButton>(name));
+			IButtonVM Button(string name) => O<NSButton>(name) is NSButton button ? new ButtonVM(button) : null;
+
+			var shootDate = new DateComboVM(O<NSComboBox>("shootDate"), O<NSTextField>("_shootDateReflect"));
+			O<NSComboBox>("shootDate").EditingEnded += (s, e) => shootDate.Commit();
+			var general = new AssetsGeneralPaneVM
+			{
+				_title = Label("_title"), _description = Label("_description"), _descriptionInfo = Label("_descriptionInfo"),
+				_shootDate = Label("_shootDate"), _shootCountry = Label("_shootCountry"), _eventID = Label("_briefOrEventID"),
+				_provinceState = Label("_provinceState"), _city = Label("_city"), _preferredLicense = Label("_preferredLicense"),
+				_copyright = Label("_copyright"), _visualColor = Label("_visualColor"), _alternateID = Label("_alternateID"),
+				_shotSpeed = Label("_shotSpeed"), _siteDestination = Label("_siteDestination"), _providerTitle = Label("_providerTitle"),
+				_providerName = Label("_providerName"), _parentSource = Label("_parentSource"), _creditLine = Label("_creditLine"),
+				_rank = Label("_rank"), _pulledReason = Label("_pulledReason"), _collection = Label("_collection"),
+				_riskCategory = Label("_riskCategory"), _editorialUseOnly = Label("_editorialUseOnly"),
+				_exclusiveToGetty = O<NSTextField>("_exclusiveToGetty") != null ? Label("_exclusiveToGetty") : Label("_exclusiveToTaldalia"),
+				_readyForSale = Label("_readyForSale"), _iptcCategory = Label("_iptcCategory"), _source = Label("_source"),
+
+				title = Combo("title"), description = new TextViewVM(O<NSTextView>("description")), shootDate = shootDate,
+				shootCountry = Choice("shootCountry"), eventID = Combo("briefOrEventID"), provinceState = Combo("provinceState"),
+				city = Combo("city"), preferredLicense = Choice("preferredLicense"), copyright = Combo("copyright"),
+				visualColor = Choice("visualColor"), alternateID = Combo("alternateID"), shotSpeed = Choice("shotSpeed"),
+				siteDestination = Choice("siteDestination"), providerTitle = Choice("providerTitle"), providerName = Combo("providerName"),
+				parentSource = Choice("parentSource"), creditLine = Combo("creditLine"), rank = Choice("rank"),
+				pulledReason = Choice("pulledReason"), collection = Choice("collection"), riskCategory = Choice("riskCategory"),
+				editorialUseOnly = Check("editorialUseOnly"),
+				exclusiveToGetty = Check(O<NSButton>("exclusiveToGetty") != null ? "exclusiveToGetty" : "exclusiveToTaldalia"),
+				readyForSale = Check("readyForSale"), iptcCategory = Choice("iptcCategory"), source = Choice("source"),
+
+				titleStatus = Status("titleStatus"), descriptionStatus = Status("descriptionStatus"), shootDateStatus = Status("shootDateStatus"),
+				shootCountryStatus = Status("shootCountryStatus"), eventIDStatus = Status("briefOrEventIDStatus"),
+				provinceStateStatus = Status("provinceStateStatus"), cityStatus = Status("cityStatus"),
+				preferredLicenseStatus = Status("preferredLicenseStatus"), copyrightStatus = Status("copyrightStatus"),
+				visualColorStatus = Status("visualColorStatus"), alternateIDStatus = Status("alternateIDStatus"),
+				shotSpeedStatus = Status("shotSpeedStatus"), siteDestinationStatus = Status("siteDestinationStatus"),
+				providerTitleStatus = Status("providerTitleStatus"), providerNameStatus = Status("providerNameStatus"),
+				parentSourceStatus = Status("parentSourceStatus"), creditLineStatus = Status("creditLineStatus"),
+				rankStatus = Status("rankStatus"), pulledReasonStatus = Status("pulledReasonStatus"),
+				collectionStatus = Status("collectionStatus"), riskCategoryStatus = Status("riskCategoryStatus"),
+				iptcCategoryStatus = Status("iptcCategoryStatus"), sourceStatus = Status("sourceStatus"),
+			};
+			var releases = new AssetsReleasePaneVM
+			{
+				grid = O<NSTableView>("releaseGrid"), showAll = Check("showAllReleases"), search = new TextFieldVM(O<NSSearchField>("searchRelease")),
+				status = Status("releaseStatus"), addModelReleases = Button("addModelReleases"), addPropertyReleases = Button("addPropertyReleases"),
+			};
+			releases.grid.DataSource = new ReleasePaneSource(releases);
+			var thumbnail = new ThumbVM
+			{
+				image = new ImageViewVM(O<NSImageView>("thumbnail")), timecodeBox = new TextPanelVM(),
+				timecodeText = new LabelVM(O<NSTextField>("thumbnailTimecode")), slider = new SliderVM(O<NSSlider>("thumbnailSlider")),
+			};
+			var form = new AssetsFormVM
+			{
+				sliderHandler = new SliderHandlerVM(),
+				editFormOrEmptySelector = new TabContainerVM(O<NSTabView>("editFormOrEmptySelector")),
+				selectedFileCount = Panel("selectedFileCount"), creativeImageCount = Panel("creativeImageCount"),
+				editorialImageCount = Panel("editorialImageCount"), creativeVideoCount = Panel("creativeVideoCount"),
+				editorialVideoCount = Panel("editorialVideoCount"), creativeIllustrationCount = Panel("creativeIllustrationCount"),
+				notShownCount = Panel("notShownCount"),
+				_selectedFileCount = Label("_selectedFileCount"), _creativeImageCount = Label("_creativeImageCount"),
+				_editorialImageCount = Label("_editorialImageCount"), _creativeVideoCount = Label("_creativeVideoCount"),
+				_editorialVideoCount = Label("_editorialVideoCount"), _creativeIllustrationCount = Label("_creativeIllustrationCount"),
+				_notShownCount = Label("_notShownCount"), _noSelectHelpText = Label("_noSelectHelpText"),
+				tabContainer = new TabContainerVM(O<NSTabView>("tabPanel") ?? new NSTabView()),
+				_generalTab = Label("_generalTab"), _keywordsTab = Label("_keywordsTab"), _releasesTab = Label("_releasesTab"),
+				thumbSelector = new TabContainerVM(O<NSTabView>("thumbSelector")),
+				thumbWrapPanel = new ListVM(O<IKImageBrowserView>("thumbWrapPanel")),
+				thumbnail = thumbnail,
+				generalPaneVM = general,
+				keywordPaneVM = owner.MakeKeywordPane(),
+				releasePaneVM = releases,
+			};
+			thumbnail.Load();
+			general.Load();
+			form.keywordPaneVM.Load();
+			form.Load();
+			form.Localize();
+			return form;
 		}
 	}
 }

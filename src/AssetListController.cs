@@ -26,7 +26,8 @@ namespace EldaTro
     public class AssetListController : NSDMViewController
     {
         AssetGridVM GridVM;
-        AssetEditPane EditPane;
+        AssetsFormVM FormVM;
+        AssetPreviewVM PreviewVM;
         bool EditMode = true;
 
         /// <summary>
@@ -37,7 +38,12 @@ namespace EldaTro
         /// <summary>
         /// The inline editor of the selected assets.
         /// </summary>
-        public AssetEditPane Editor => EditPane;
+        public AssetsFormVM Form => FormVM;
+
+        /// <summary>
+        /// The preview of the selected assets, which shows them in the editor too.
+        /// </summary>
+        public AssetPreviewVM AssetsPreview => PreviewVM;
 
         /// <summary>
         /// Runs a grid command on the selected assets; GoToBatch makes the first one's batch the
@@ -87,7 +93,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Grid_SelectionChanged()
         {
-            EditPane.ModelToView(GridVM.SelectedItemList);
+            PreviewVM.SelectionChanged(GridVM.SelectedItemList);
         }
 
         /// <summary>
@@ -100,15 +106,20 @@ namespace EldaTro
             GridVM = new AssetGridVM(grid, GetFilterData);
             GridVM.SelectionChanged += Grid_SelectionChanged;
             grid.Menu = CommandMenu(AssetGrid.ContextMenu, command => Exec((AssetGridCommand)command));
-            EditPane = new AssetEditPane {
-                title = title, description = description, city = city, provinceState = provinceState, copyright = copyright,
-                creditLine = creditLine, briefOrEventID = briefOrEventID, shootDate = shootDate, shootCountry = shootCountry,
-                keywordField = keywordField, thumbnailTimecode = thumbnailTimecode, deleteAllTags = deleteAllTags,
-                titleStatus = titleStatus, descriptionStatus = descriptionStatus, shootDateStatus = shootDateStatus,
-                shootCountryStatus = shootCountryStatus, briefOrEventIDStatus = briefOrEventIDStatus, termsStatus = termsStatus,
-                editFormOrEmptySelector = editFormOrEmptySelector,
+            FormVM = this.MakeAssetsForm();
+            FormVM.CountsPanelChanged += AssetsFormVM_CountsPanelChanged;
+            FormVM.sliderHandler.PropertyChanged += SliderHandler_PropertyChanged;
+            FormVM.tabContainer.SelectionChanged += Tabs_SelectionChanged;
+            PreviewVM = new AssetPreviewVM {
+                assetsFormVM = FormVM,
+                DataGridVM = GridVM,
+                webBrowser_Info = new WebBrowserVM(webViewInfo),
+                webBrowser_Charts = new WebBrowserVM(webViewStats),
+                previewSelector = new TabContainerVM(previewSelector),
+                slider = new SliderVM(previewSlider),
+                modeSegments = new SegmentsSingleVM<object>(mode),
             };
-            EditPane.Load();
+            Preview = new PreviewPane<Asset>(PreviewVM);
             Phrases_LanguageChanged();
         }
 
@@ -117,6 +128,9 @@ namespace EldaTro
         {
             App.CUR.Assets.CollectionChangedUnthrottled += Assets_CollectionChanged;
             AssetGrid.EditModeToggled += ToggleEditMode;
+            FieldRules.Changed += FieldRules_Changed;
+            PreviewVM.Load();
+            PreviewVM.OnActivate();
             if (App.CUR.Options.SplitterDistance_Asset > 0)
                 mainSplitter.SetPositionOfDivider(App.CUR.Options.SplitterDistance_Asset, 0);
             SetEditMode(0);
@@ -128,7 +142,31 @@ namespace EldaTro
         {
             App.CUR.Assets.CollectionChangedUnthrottled -= Assets_CollectionChanged;
             AssetGrid.EditModeToggled -= ToggleEditMode;
+            FieldRules.Changed -= FieldRules_Changed;
+            PreviewVM.OnDeactivate();
+            PreviewVM.Unload();
+            FormVM.releasePaneVM.Unload();
             GridVM.Unload();
+        }
+
+        /// <summary>
+        /// The release pane is loaded while its tab shows.
+        /// </summary>
+        void Tabs_SelectionChanged()
+        {
+            if (FormVM.tabContainer.SelectedIndex == 2)
+                FormVM.releasePaneVM.Load();
+            else
+                FormVM.releasePaneVM.Unload();
+        }
+
+        /// <summary>
+        /// New rules and values of the contributor service: the editor offers and checks them.
+        /// </summary>
+        void FieldRules_Changed()
+        {
+            FormVM.Localize();
+            Grid_SelectionChanged();
         }
 
         void ToggleEditMode()
@@ -153,7 +191,7 @@ namespace EldaTro
                     rows.Add((nuint)row);
             grid.SelectRows(rows, false);
             Grid_Changed();
-            EditPane.ModelToView(GridVM.SelectedItemList);
+            Grid_SelectionChanged();
         }
 
         /// <summary>

@@ -9,7 +9,8 @@ namespace EldaTro
     [Register ("AssetsWindowController")]
     public class AssetsWindowController : AppKit.NSWindowController
     {
-        AssetEditPane EditPane;
+        EldaTro.Shared.AssetsFormVM FormVM;
+        EldaTro.Shared.AssetDigest Digest;
         int Current;
 
         /// <summary>
@@ -22,7 +23,7 @@ namespace EldaTro
         /// <summary>
         /// The window's editor.
         /// </summary>
-        public AssetEditPane Editor => EditPane;
+        public EldaTro.Shared.AssetsFormVM Form => FormVM;
 
         /// <summary>
         /// The asset shown, when the window steps through several.
@@ -37,15 +38,12 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WindowDidLoad() {
             base.WindowDidLoad();
-            EditPane = new AssetEditPane {
-                title = title, description = description, city = city, provinceState = provinceState, copyright = copyright,
-                creditLine = creditLine, briefOrEventID = briefOrEventID, shootDate = shootDate, shootCountry = shootCountry,
-                keywordField = keywordField, thumbnailTimecode = thumbnailTimecode, deleteAllTags = deleteAllTags,
-                titleStatus = titleStatus, descriptionStatus = descriptionStatus, shootDateStatus = shootDateStatus,
-                shootCountryStatus = shootCountryStatus, briefOrEventIDStatus = briefOrEventIDStatus, termsStatus = termsStatus,
-                editFormOrEmptySelector = editFormOrEmptySelector,
-            };
-            EditPane.Load();
+            FormVM = this.MakeAssetsForm();
+            FormVM.sliderHandler.PropertyChanged += SliderHandler_PropertyChanged;
+            FormVM.CountsPanelChanged += AssetsFormVM_CountsPanelChanged;
+            showReleases.Activated += ToggleReleasePanel_Activated;
+            hideReleases.Activated += ToggleReleasePanel_Activated;
+            UpdateReleasePaneVisibility(true);
             selectNext.Activated += (s, e) => Step(1);
             selectPrevious.Activated += (s, e) => Step(-1);
             close.Activated += (s, e) => Window.Close();
@@ -68,10 +66,14 @@ namespace EldaTro
         }
 
         /// <summary>
-        /// Edits the current asset, or all of them when the window steps through none.
+        /// Edits the current asset, or all of them when the window steps through none: the window
+        /// shows the general and keyword panes, and the release pane when it is open.
         /// </summary>
         void Show() {
-            EditPane.ModelToView(Assets.Count > 1 ? new[] { CurrentAsset } : Assets);
+            Digest = new EldaTro.Shared.AssetDigest(Assets.Count > 1 ? new[] { CurrentAsset } : Assets);
+            FormVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, Digest);
+            FormVM.keywordPaneVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, null, Digest);
+            FormVM.releasePaneVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, Digest);
             selectNext.Enabled = Current < Assets.Count - 1;
             selectPrevious.Enabled = Current > 0;
         }
@@ -80,7 +82,7 @@ namespace EldaTro
             undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
             redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
             lastAction.StringValue = change ?? "";
-            if (EditPane.Digest != null)
+            if (Digest != null)
                 Show();
         }
 
@@ -94,10 +96,23 @@ namespace EldaTro
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ToggleReleasePanel_Activated(object sender, EventArgs e) {
+            EldaTro.Shared.App.CUR.Options.HideAssetsWindowReleases = sender == hideReleases;
+            UpdateReleasePaneVisibility(false);
         }
 
+        /// <summary>
+        /// The release pane shows as the user left it; it is loaded while it shows.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateReleasePaneVisibility(bool initialDisplay) {
+            bool show = !EldaTro.Shared.App.CUR.Options.HideAssetsWindowReleases;
+            releaseGrid.Hidden = !show;
+            showReleases.Hidden = show;
+            hideReleases.Hidden = !show;
+            if (show)
+                FormVM.releasePaneVM.Load();
+            else
+                FormVM.releasePaneVM.Unload();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -75,9 +75,9 @@ namespace EldaTro.Shared
 		extension(AssetDigest digest)
 		{
 			/// <summary>
-			/// The selected assets the editor shows: the editable ones, then those it only shows.
+			/// The selected assets the editor edits.
 			/// </summary>
-			public List<Asset> SelectedAssetsExaminable => (digest.EditableAssets ?? new List<Asset>()).Concat(digest.IgnoredAssets ?? new List<Asset>()).ToList();
+			public List<Asset> SelectedAssetsExaminable => digest.EditableAssets ?? new List<Asset>();
 
 			/// <summary>
 			/// The asset the editor's picture shows: the first editable one, else the first shown.
@@ -541,9 +541,14 @@ namespace EldaTro.Shared
 			Resolve();
 			Assets = digest?.EditableAssets ?? new List<Asset>();
 			var values = new DigestMulti<object>();
+			// Assets that hold no value count apart: a value is shared only where none lacks it.
+			int unset = 0;
 			if (Asset.Fields.TryGetValue(FieldDef, out PropertyField<Asset> property))
 				foreach (Asset asset in Assets)
-					values.Add(property.Get(asset));
+					if (property.Get(asset) is object value)
+						values.Add(value);
+					else
+						unset++;
 			Digest = values;
 			// A field the service hides for any of the assets is hidden; one it makes read-only
 			// cannot be changed.
@@ -554,7 +559,7 @@ namespace EldaTro.Shared
 				Field.Visible = !hidden;
 			if (Status != null)
 				Status.Visible = !hidden;
-			object shared = values.Single ? values.Value : null;
+			object shared = values.Single && unset == 0 ? values.Value : null;
 			Showing = true;
 			try
 			{

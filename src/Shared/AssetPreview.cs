@@ -72,8 +72,8 @@ namespace EldaTro.Shared
 			// arguments.
 			Func<Asset, string> doubleQuotes = (Asset item) => { return item.ID.ToString().Replace("-", "_"); };
 			
-			// Single throws unless exactly one batch has this asset's brief code.
-			html.Append(batchIcon); html.Append("<span class='image-stat-large p-0'>" + State.Batches.Records.Single(record => record.BriefCode == asset.BriefCode).ID.ToString().Split('-')[0] + "</span>"); html.Append(typeIcon(asset.Type)); html.Append("<span class='image-stat-large mr-1'>" + type + "</span>");
+			// The first batch with this asset's brief code; with none the number stays empty.
+			html.Append(batchIcon); html.Append("<span class='image-stat-large p-0'>" + State.Batches.Records.FirstOrDefault(record => record.BriefCode == asset.BriefCode)?.ID.ToString().Split('-')[0] + "</span>"); html.Append(typeIcon(asset.Type)); html.Append("<span class='image-stat-large mr-1'>" + type + "</span>");
 			// Gives the asset's age in months using 30-day months, e.g. 75 days shows as 2 (2.5
 			// rounds to even).
 			html.Append(statusIcon); html.Append("<div class='d-inline text-info font-weight-bolder mr-auto lh-n' style='width:28%;'>" + Math.Round((double)(DateTime.Today - date).Value.Days / 30) + "<span style='font-size:10px'>" + Rsc.GetString(7745) + "</span><span style='font-size:5px'>(S)</span></div>"); html.Append("<div class='image-stat-wider-left d-none'>" + date.Value.Year + "</div>");

@@ -966,6 +966,7 @@ namespace EldaTro.Shared
           
           public bool HideAssetsWindowReleases
           {
+               get => (MiscFlags & MiscFlag_HideAssetsWindowReleases) != 0;
                [MethodImpl(MethodImplOptions.NoInlining)]
                set
                {

@@ -23,7 +23,33 @@ namespace EldaTro.Shared
     {
       switch (action)
       {
+        case "AssetGridCommand":
+          if (int.TryParse(param, out int command))
+            AssetGrid.CommandExec((AssetGridCommand)command, SelectedItems);
+          break;
       }
+    }
+
+    /// <summary>
+    /// The info and stats of one asset, or the summary of several.
+    /// </summary>
+    protected override string GetInfoString(System.Collections.Generic.IList<Asset> items)
+    {
+      var html = new System.Text.StringBuilder();
+      if (items == null || items.Count == 0)
+        return "";
+
+      if (items.Count == 1)
+      {
+        AssetPreview.AppendSingleInfo(html, items[0]);
+        AssetPreview.AppendSingleStats(html, items[0]);
+      }
+      else
+      {
+        AssetPreview.AppendMultiInfo(html, items);
+        AssetPreview.AppendMultiStats(html, items);
+      }
+      return html.ToString();
     }
 
     /// <summary>
@@ -49,21 +75,36 @@ namespace EldaTro.Shared
     public override void OnActivate()
     {
       base.OnActivate();
+      App.CUR.Assets.CollectionChanged += Assets_CollectionChanged;
     }
 
     public override void OnDeactivate()
     {
       base.OnDeactivate();
+      App.CUR.Assets.CollectionChanged -= Assets_CollectionChanged;
+    }
+
+    /// <summary>
+    /// The preview shows the selected assets, and the edit form edits them.
+    /// </summary>
+    public override void SelectionChanged(System.Collections.Generic.IList<Asset> selectedItems)
+    {
+      base.SelectionChanged(selectedItems);
+      ItemsEditShow(ThrottleReason.ModelToView, new AssetDigest(selectedItems), null);
     }
     #endregion
 
     void Assets_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
     {
+      // A change of the shown assets shows them again.
+      if (SelectedItems != null)
+        Env.Platform.InvokeOnMainThread(() => base.SelectionChanged(SelectedItems));
     }
 
 
     private void ItemsEditShow(ThrottleReason reason, AssetDigest digest, Guid? token)
     {
+      assetsFormVM?.ModelToView(reason, digest, token);
     }
   }
 }
