@@ -49,6 +49,11 @@ namespace EldaTro
 
 		public bool Visible { set => TextField.Hidden = !value; }
 
+		/// <summary>
+		/// Selects the field's text.
+		/// </summary>
+		public void SelectAll() => TextField.SelectText(null);
+
 		public bool Enabled { set => TextField.Enabled = value; }
 
 		private void TextField_Changed(object s, EventArgs e)

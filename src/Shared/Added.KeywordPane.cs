@@ -50,6 +50,11 @@ namespace EldaTro.Shared
 			}
 		}
 
+		/// <summary>
+		/// The value of the item at index.
+		/// </summary>
+		public T ValueAt(int index) => List[index];
+
 		public override void SetText(int idx, string txt) => texts[idx] = txt;
 		public override void SetTooltip(int idx, string txt) { }
 		public override void AddItem(string txt) => texts.Add(txt);
@@ -88,6 +93,26 @@ namespace EldaTro.Shared
 		/// The row that shows the choice.
 		/// </summary>
 		public Row Grid { get; } = new Row();
+
+		KeywordRefineType? other;
+
+		/// <summary>
+		/// The refine type: the chosen one, or a type the choice does not list (Emotions) set by
+		/// the pane. Setting a listed type selects it; any change raises Changed.
+		/// </summary>
+		public KeywordRefineType Type
+		{
+			get => other ?? (Choice.SelectedIndex >= 0 ? Current : KeywordRefineType.Specific);
+			set
+			{
+				int index = Enumerable.Range(0, Choice.ItemCount).FirstOrDefault(i => (Choice as ListChoiceVM<object>)?.ValueAt(i) is BindingPair p && Equals(p.Value, value), -1);
+				other = index < 0 ? value : null;
+				if (index >= 0 && index != Choice.SelectedIndex)
+					Choice.SelectedIndex = index;
+				else
+					Changed?.Invoke();
+			}
+		}
 	}
 
 	/// <summary>

@@ -126,7 +126,7 @@ namespace EldaTro.Shared
 	public enum Connectivity { Online, Offline, Error }
 
 	/// <summary>Why a job was started.</summary>
-	public enum OperationReason { UserGenerated, Automatic }
+	public enum OperationReason { UserGenerated, Automatic, Delayed }
 
 	/// <summary>The thumbnail downloads that sync runs (Macros.DownloadAssetThumbs).</summary>
 	public static class Thumbnails

@@ -5,7 +5,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// The catalogue's assets, one root file.
 	/// </summary>
-	public class Assets : PersistableRootCollection<Asset>
+	public partial class Assets : PersistableRootCollection<Asset>
 	{
 		protected override int PersistID => PersistID_Assets;
 

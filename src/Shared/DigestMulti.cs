@@ -8,7 +8,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Counts how often each value occurs, with the most frequent first.
 	/// </summary>
-	public class DigestMulti<T>
+	public partial class DigestMulti<T>
 	{
 		private Dictionary<T, int> Dict;
 		public List<KeyValuePair<T, int>> _Values;

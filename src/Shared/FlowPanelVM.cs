@@ -8,7 +8,7 @@ namespace EldaTro.Shared
 	/// This is the base class for FlowPanelVMs, which are like collections of LabelVMs,
 	/// used to display a list of things
 	/// </summary>
-	public abstract class FlowPanelVM<T>: VM, IFlowPanelVM<T>
+	public abstract partial class FlowPanelVM<T>: VM, IFlowPanelVM<T>
 	{
 		public event EventHandler LostFocus;
 		/// <summary>

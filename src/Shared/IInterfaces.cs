@@ -34,6 +34,11 @@ namespace EldaTro.Shared {
 		int SelectedIndex { get => -1; set { } }
 
 		/// <summary>
+		/// Selects the whole text, so the next entry replaces it; boxes without a selection ignore it.
+		/// </summary>
+		void SelectAll() { }
+
+		/// <summary>
 		/// Checks the text with isValid now and on each change, and shows the result on status.
 		/// </summary>
 		void AddField(IFieldStatusVM status, System.Func<string, bool> isValid)

@@ -43,6 +43,10 @@ namespace EldaTro.Shared
 		/// </summary>
 		Specific,
 		Specific_WithSample,
+		/// <summary>
+		/// Refining by emotions: the keyword field keeps one word.
+		/// </summary>
+		Emotions,
     }
 
     public enum KeywordAction {

@@ -29,7 +29,7 @@ namespace EldaTro.Shared
     /// Class implementing tag object with its Text and TermRefs to the terms related to the object.
     /// English language terms are default, but we can also have local terms.
     /// </summary>
-    public class Tag : PersistableObject
+    public partial class Tag : PersistableObject
     {
         protected TagFields _this;
 

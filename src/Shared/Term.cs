@@ -46,6 +46,10 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Term(ESP_SubmissionTerm term)
     {
+      _this = new TermFields();
+      _this.Category = DefaultCategory;
+      ID = term.TermID;
+      EnglishText = term.term;
     }
 
     /// <summary>

@@ -1,0 +1,817 @@
+using System;
+using System.Collections;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// The keyword pane's helpers: the selection it edits, the catalogue's terminology, the lookups
+	/// and suggestions it asks for, and the changes it makes through the undo history.
+	/// </summary>
+	public partial class AssetsKeywordPaneVM
+	{
+		/// <summary>
+		/// The service that permits each suggestion type, by the type's slot.
+		/// </summary>
+		protected static readonly string[] PermittingServices = { "ESP", "ESP" };
+
+		/// <summary>
+		/// The suggestion panels and the suggestions received for them, by the type's slot
+		/// (textual, visual): a panel shows the received ones the assets do not carry yet.
+		/// </summary>
+		public FlowPanelVM<string>[] AllShownSuggestBoxes = new FlowPanelVM<string>[2];
+		public FlowPanelVM<string>[] AllShownCueCards = { new FlowPanelListVM<string>(), new FlowPanelListVM<string>() };
+
+		/// <summary>
+		/// The term boxes of the pane's multi-term panels.
+		/// </summary>
+		public List<MultiTermBoxVM> AllShownMultiTermBoxes = new List<MultiTermBoxVM>();
+
+		/// <summary>
+		/// The most keywords an asset may carry.
+		/// </summary>
+		public const int MaxKeywordCount = 50;
+
+		/// <summary>
+		/// How many suggestion types the connection reaches, and the type shown.
+		/// </summary>
+		protected int ConnectionLevel;
+		protected KeywordSuggestionType DisplaySuggestionType;
+
+		/// <summary>
+		/// The keywords this pane sent to the keyword service and waits for.
+		/// </summary>
+		readonly HashSet<string> PendingLookups = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+		bool LookupSubscribed;
+
+		/// <summary>
+		/// The user's administration data, whose keywording changes the pane follows.
+		/// </summary>
+		protected Admin Admin => App.CUR.Admin;
+
+		/// <summary>
+		/// The catalogue's terms.
+		/// </summary>
+		protected Terms Terms => App.CUR.Terms;
+
+		/// <summary>
+		/// The selected assets the pane shows.
+		/// </summary>
+		protected Assets.Order Selection => new Assets.Order(Digest?.AllAssets ?? new List<Asset>());
+
+		/// <summary>
+		/// The assets a change "to all" goes to: the selected ones that can be edited.
+		/// </summary>
+		protected AssetInventory Inventory => new AssetInventory(Digest?.EditableAssets ?? new List<Asset>());
+
+		/// <summary>
+		/// The catalogue's terms and tags by their text, with the keywords the service mapped to terms.
+		/// </summary>
+		protected Dictionary<string, TermMapEntry> Terminology => TermMapEntry.Terminology();
+
+		/// <summary>
+		/// The tags of the catalogue that map to a term, by their text.
+		/// </summary>
+		protected Dictionary<string, int> TermMaps => TermMapEntry.TagMaps();
+
+		/// <summary>
+		/// The suggestion services the pane asks, and their textual, visual and colour feeds.
+		/// </summary>
+		protected IKeywordSuggestionSource KeywordSuggestionSource { get; set; } = IKeywordSuggestionSource.DefaultSource;
+		protected SuggestionFeed TextualSuggestions => KeywordSuggestionSource.Textual;
+		protected SuggestionFeed VisualSuggestions => KeywordSuggestionSource.Visual;
+		protected SuggestionFeed ColorSuggestions => KeywordSuggestionSource.Color;
+
+		/// <summary>
+		/// Takes every free keyword (one that is no term) off an asset.
+		/// </summary>
+		protected static void RemoveKeywordChoice(ListChoice.Item asset)
+		{
+			foreach (string keyword in asset.Keywords.Where(k => !asset.IsTermKeyword(k)).ToList())
+				asset.RemoveKeyword(keyword);
+		}
+
+		/// <summary>
+		/// Takes every term off an asset.
+		/// </summary>
+		protected static void RemoveTermChoice(ListChoice.Item asset)
+		{
+			foreach (int termID in asset.TermIDs.ToList())
+				asset.RemoveKey(termID);
+			foreach (string keyword in asset.Keywords.Where(asset.IsTermKeyword).ToList())
+				asset.RemoveKeyword(keyword);
+		}
+
+		/// <summary>
+		/// Suggestion levels the connection reaches: the textual one once signed in to the
+		/// contributor service (visual suggestions need the uploaded image).
+		/// </summary>
+		protected int NetLinkLevel => ESPAuth.Default.IsLoggedIn ? 1 : 0;
+
+		/// <summary>
+		/// The suggestion types the pane shows, in slot order.
+		/// </summary>
+		protected List<KeywordSuggestionType> GetSuggestionTypes(Session session) =>
+			new List<KeywordSuggestionType> { KeywordSuggestionType.TextualKeywords, KeywordSuggestionType.VisualKeywords };
+
+		/// <summary>
+		/// The first word of a text.
+		/// </summary>
+		protected static string GetFirstWord(string text) =>
+			(text ?? "").Split(new[] { ' ', '\t', ',', ';' }, StringSplitOptions.RemoveEmptyEntries).FirstOrDefault() ?? "";
+
+		/// <summary>
+		/// The keywords of the pane's digest, shown again.
+		/// </summary>
+		public void ModelToView(ThrottleReason reason, AssetDigest digest) => ModelToView(reason, null, digest);
+
+		/// <summary>
+		/// Shows the keywords of the same assets again, after they changed.
+		/// </summary>
+		public void Refresh()
+		{
+			if (Digest != null)
+				ModelToView(ThrottleReason.DataChanged, DataChangeToken, new AssetDigest(Digest.AllAssets));
+		}
+
+		/// <summary>
+		/// The texts are looked up when shown (UpdateTermInfo).
+		/// </summary>
+		public void Localize()
+		{
+			if (Digest != null)
+				UpdateTermInfo();
+		}
+
+		/// <summary>
+		/// Rebuilds the tag panel from a digest.
+		/// </summary>
+		protected void UpdateTagPanel(AssetDigest digest)
+		{
+			Digest = digest;
+			tagPanel.Clear();
+			AddTagBoxes();
+			deleteAllTags.Enabled = tagPanel.HasItems;
+		}
+
+		/// <summary>
+		/// Splits an entry into keywords and finds each in the catalogue's terminology; the
+		/// ones not found are looked up with the keyword service when signed in.
+		/// </summary>
+		protected Match LookupKeywords(string text, OperationReason reason, Guid token)
+		{
+			var match = new Match(text, Terminology);
+			if (match.Unknown.Count > 0 && ESPAuth.Default.IsLoggedIn && Macros.LookupKeywords != null)
+			{
+				if (!LookupSubscribed)
+				{
+					Macros.LookupKeywords.KeywordStatusChanged += KeywordsLookedUp;
+					LookupSubscribed = true;
+				}
+				lock (PendingLookups)
+					PendingLookups.UnionWith(match.Unknown);
+				match.Pending = true;
+				Macros.LookupKeywords.Request(match.Unknown, Selection);
+			}
+			return match;
+		}
+
+		/// <summary>
+		/// The keyword service answered: its terms join the catalogue, and the keywords this pane
+		/// asked for are added.
+		/// </summary>
+		void KeywordsLookedUp(IEnumerable<string> keywords)
+		{
+			List<string> mine;
+			lock (PendingLookups)
+			{
+				mine = keywords.Where(PendingLookups.Contains).ToList();
+				PendingLookups.ExceptWith(mine);
+			}
+			if (mine.Count == 0)
+				return;
+			foreach (string keyword in mine)
+				if (Macros.LookupKeywords.Found.TryGetValue(keyword, out var terms))
+					TermMapEntry.Learn(keyword, terms);
+			LookupKeywords_StatusChanged(mine);
+		}
+
+		/// <summary>
+		/// Adds what an entry matched: its terms now, its other keywords as free keywords unless
+		/// the keyword service is still looking them up.
+		/// </summary>
+		protected async Task AutoAddSpecificKeywords(Match match, bool toAllAssets)
+		{
+			foreach (var pair in match.Terms)
+				AddTerm(pair.Value, toAllAssets, pair.Key);
+			if (!match.Pending)
+				foreach (string keyword in match.Unknown)
+					await AddKeyword(keyword, toAllAssets);
+		}
+
+		/// <summary>
+		/// Adds a free keyword to the selected assets (or all eligible ones); answers the term it
+		/// stands for, if any.
+		/// </summary>
+		public Task<Term> AddKeyword(string keyword, bool toAllAssets)
+		{
+			keyword = keyword?.Trim();
+			if (string.IsNullOrEmpty(keyword))
+				return Task.FromResult<Term>(null);
+			IEnumerable<Asset> assets = toAllAssets ? Inventory.EligibleAssets : Selection;
+			Session.Active.ExecuteListChoiceChange(ListChoice.Create(assets, n => n.AddKeyword(keyword), this), this);
+			return Task.FromResult(Terminology.TryGetValue(keyword, out TermMapEntry tme) ? Terms?[tme.TermID] : null);
+		}
+
+		/// <summary>
+		/// A keyword chosen in a suggestion or tag box: added as the term it stands for, else as a
+		/// free keyword.
+		/// </summary>
+		public void KeywordChosen(string keyword)
+		{
+			if (Terminology.TryGetValue(keyword, out TermMapEntry tme))
+				AddTerm(tme.TermID, false, keyword);
+			else
+				_ = AddKeyword(keyword, false);
+		}
+
+		/// <summary>
+		/// An entry of the keyword field split into keywords: those the terminology knows (with their
+		/// term) and the others.
+		/// </summary>
+		protected class Match
+		{
+			public readonly List<KeyValuePair<string, int>> Terms = new List<KeyValuePair<string, int>>();
+			public readonly List<string> Unknown = new List<string>();
+
+			/// <summary>
+			/// True while the unknown keywords are being looked up with the keyword service.
+			/// </summary>
+			public bool Pending;
+
+			public Match(string text, IDictionary<string, TermMapEntry> terminology)
+			{
+				foreach (string keyword in Split(text))
+					if (terminology.TryGetValue(keyword, out TermMapEntry tme))
+						Terms.Add(new KeyValuePair<string, int>(keyword, tme.TermID));
+					else
+						Unknown.Add(keyword);
+			}
+
+			/// <summary>
+			/// The keywords of an entry: separated by commas or semicolons, trimmed, each once.
+			/// </summary>
+			public static List<string> Split(string text) =>
+				(text ?? "").Split(new[] { ',', ';', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+					.Select(k => k.Trim()).Where(k => k.Length > 0).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+		}
+	}
+
+	public partial class Assets
+	{
+		/// <summary>
+		/// An ordered selection of assets.
+		/// </summary>
+		public class Order : List<Asset>
+		{
+			public Order(IEnumerable<Asset> assets) : base(assets ?? Enumerable.Empty<Asset>()) { }
+
+			public int SelectedCount => Count;
+			public IEnumerable<Asset> Assets => this;
+
+			/// <summary>
+			/// The selected assets that carry the term.
+			/// </summary>
+			public IEnumerable<Asset> AssetsWithTermID(int termID) => this.Where(a => a.TermIDs.Contains(termID));
+		}
+	}
+
+	/// <summary>
+	/// The assets a change may go to.
+	/// </summary>
+	public class AssetInventory
+	{
+		readonly List<Asset> assets;
+
+		public AssetInventory(IEnumerable<Asset> assets) { this.assets = assets.ToList(); }
+
+		/// <summary>
+		/// The assets that can be edited.
+		/// </summary>
+		public IEnumerable<Asset> EligibleAssets => assets.Where(AssetDigest.IsEditable);
+
+		/// <summary>
+		/// The assets that are not deleted.
+		/// </summary>
+		public IEnumerable<Asset> OwnedAssets => assets.Where(a => !a.IsDeleted);
+	}
+
+	/// <summary>
+	/// One entry of the terminology: the term a keyword stands for, and the keyword it maps to.
+	/// </summary>
+	public class TermMapEntry
+	{
+		public int TermID;
+		public string MappedKeyword;
+
+		/// <summary>
+		/// Keywords the keyword service mapped to a term (aliases), by keyword.
+		/// </summary>
+		static readonly ConcurrentDictionary<string, int> Aliases = new ConcurrentDictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+
+		/// <summary>
+		/// The terminology built while caching is on (IThread._ti.TurnCaching).
+		/// </summary>
+		static Dictionary<string, TermMapEntry> Cached;
+
+		/// <summary>
+		/// The catalogue's terms by their texts, the service's aliases, and the tags that map to a
+		/// term (their entry maps to the term's text), compared without case.
+		/// </summary>
+		public static Dictionary<string, TermMapEntry> Terminology()
+		{
+			if (IThread._ti.Caching && Cached != null)
+				return Cached;
+			var map = new Dictionary<string, TermMapEntry>(StringComparer.OrdinalIgnoreCase);
+			foreach (Term term in (IEnumerable<Term>)App.CUR?.Terms ?? Enumerable.Empty<Term>())
+				foreach (string text in new[] { term.EnglishText, term.LocalText })
+					if (!string.IsNullOrEmpty(text))
+						map.TryAdd(text, new TermMapEntry { TermID = term.ID });
+			foreach (var alias in Aliases)
+				map.TryAdd(alias.Key, new TermMapEntry { TermID = alias.Value });
+			foreach (var tag in TagMaps())
+				map.TryAdd(tag.Key, new TermMapEntry { TermID = tag.Value });
+			Cached = IThread._ti.Caching ? map : null;
+			return map;
+		}
+
+		/// <summary>
+		/// The catalogue's tags that refer to a term: the tag's text and its first term.
+		/// </summary>
+		public static Dictionary<string, int> TagMaps()
+		{
+			var map = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+			foreach (Tag tag in (IEnumerable<Tag>)App.CUR?.Tags ?? Enumerable.Empty<Tag>())
+				if (!string.IsNullOrEmpty(tag.Text) && tag.TermIDs.FirstOrDefault() is int id && id != 0)
+					map.TryAdd(tag.Text, id);
+			return map;
+		}
+
+		/// <summary>
+		/// Keeps what the keyword service answered for a keyword: its terms join the catalogue, and
+		/// the keyword stands for the first of them.
+		/// </summary>
+		public static void Learn(string keyword, IEnumerable<ESP_SubmissionTerm> terms)
+		{
+			foreach (ESP_SubmissionTerm found in terms ?? Enumerable.Empty<ESP_SubmissionTerm>())
+			{
+				if (found.TermID == 0)
+					continue;
+				App.CUR.Terms.Learn(found);
+				Aliases.TryAdd(keyword, found.TermID);
+			}
+		}
+	}
+
+	public partial class Terms
+	{
+		/// <summary>
+		/// Adds a term the service answered, unless the catalogue holds it already.
+		/// </summary>
+		public Term Learn(ESP_SubmissionTerm found)
+		{
+			if (this[found.TermID] is Term known)
+				return known;
+			var term = new Term(found);
+			((IPersistableCollection<Term>)this).Add(term);
+			return term;
+		}
+	}
+
+	public partial class Term
+	{
+		/// <summary>
+		/// The term's English text, and the local one when it differs.
+		/// </summary>
+		public IEnumerable<string> Texts => new[] { EnglishText, LocalText }.Where(t => !string.IsNullOrEmpty(t)).Distinct();
+	}
+
+	public partial class Tag
+	{
+		/// <summary>
+		/// The terms the tag refers to, English first.
+		/// </summary>
+		public IEnumerable<int> TermIDs => (_this.EnglishTermRefs ?? Enumerable.Empty<int>()).Concat(_this.LocalTermRefs ?? Enumerable.Empty<int>());
+	}
+
+	/// <summary>
+	/// A change of keywords and terms on a list of assets: the change is made on a copy of each
+	/// asset's keywords and terms, and what differs goes through the undo history.
+	/// </summary>
+	public class ListChoice
+	{
+		public readonly List<Asset> Assets;
+		public readonly Action<Item> Change;
+
+		ListChoice(IEnumerable<Asset> assets, Action<Item> change)
+		{
+			Assets = (assets ?? Enumerable.Empty<Asset>()).Where(AssetDigest.IsEditable).Distinct().ToList();
+			Change = change;
+		}
+
+		/// <summary>
+		/// A change of the given assets.
+		/// </summary>
+		public static ListChoice Create(IEnumerable<Asset> assets, Action<Item> change, object owner = null) => new ListChoice(assets, change);
+
+		/// <summary>
+		/// A change that adds to the given assets.
+		/// </summary>
+		public static ListChoice CreateAdd(IEnumerable<Asset> assets, Action<Item> change, object owner = null) => new ListChoice(assets, change);
+
+		/// <summary>
+		/// The undo entries of the change: one for each group of assets changed alike.
+		/// </summary>
+		public List<UndoEntry> Entries()
+		{
+			var items = Assets.Select(a => { var item = new Item(a); Change?.Invoke(item); return item; }).Where(i => i.Changed).ToList();
+			return items.GroupBy(i => i.DiffKey).Select(g =>
+			{
+				Item first = g.First();
+				return (UndoEntry)new UndoAssetTagTerms(g.Select(i => i.Asset).ToList(), first.AddedKeywords, first.RemovedKeywords, first.AddedTermIDs, first.RemovedTermIDs) { UpdateStatus = true };
+			}).ToList();
+		}
+
+		/// <summary>
+		/// One asset's keywords and terms while a change is made to them.
+		/// </summary>
+		public class Item
+		{
+			public readonly Asset Asset;
+			readonly string[] origKeywords;
+			readonly int[] origTermIDs;
+			readonly List<string> keywords;
+			readonly List<int> termIDs;
+
+			public Item(Asset asset)
+			{
+				Asset = asset;
+				origKeywords = asset.KeywordList;
+				origTermIDs = asset.TermIDs;
+				keywords = origKeywords.ToList();
+				termIDs = origTermIDs.ToList();
+			}
+
+			public IEnumerable<string> Keywords => keywords;
+			public IEnumerable<int> TermIDs => termIDs;
+
+			/// <summary>
+			/// True when the keyword is the text of one of the asset's terms.
+			/// </summary>
+			public bool IsTermKeyword(string keyword) =>
+				termIDs.Any(id => App.CUR.Terms?[id]?.Texts.Contains(keyword, StringComparer.OrdinalIgnoreCase) == true);
+
+			public void AddKeyword(string keyword)
+			{
+				if (!keywords.Contains(keyword, StringComparer.OrdinalIgnoreCase))
+					keywords.Add(keyword);
+			}
+
+			public void RemoveKeyword(string keyword) => keywords.RemoveAll(k => CanonEquiv.IsEqual(k, keyword));
+
+			/// <summary>
+			/// Adds a term: its ID, and its text as a keyword.
+			/// </summary>
+			public void AddKey(int termID)
+			{
+				if (!termIDs.Contains(termID))
+					termIDs.Add(termID);
+				if (App.CUR.Terms?[termID]?.Text is string text && text.Length > 0)
+					AddKeyword(text);
+			}
+
+			/// <summary>
+			/// Takes a term off: its ID and its texts.
+			/// </summary>
+			public void RemoveKey(int termID)
+			{
+				termIDs.Remove(termID);
+				foreach (string text in App.CUR.Terms?[termID]?.Texts ?? Enumerable.Empty<string>())
+					RemoveKeyword(text);
+			}
+
+			public List<string> AddedKeywords => keywords.Where(k => !origKeywords.Contains(k, StringComparer.OrdinalIgnoreCase)).ToList();
+			public List<string> RemovedKeywords => origKeywords.Where(k => !keywords.Contains(k, StringComparer.OrdinalIgnoreCase)).ToList();
+			public List<int> AddedTermIDs => termIDs.Except(origTermIDs).ToList();
+			public List<int> RemovedTermIDs => origTermIDs.Except(termIDs).ToList();
+
+			public bool Changed => AddedKeywords.Count + RemovedKeywords.Count + AddedTermIDs.Count + RemovedTermIDs.Count > 0;
+
+			/// <summary>
+			/// The change as text, the same for assets changed alike.
+			/// </summary>
+			public string DiffKey => string.Join("\u0001", string.Join(",", AddedKeywords), string.Join(",", RemovedKeywords),
+				string.Join(",", AddedTermIDs), string.Join(",", RemovedTermIDs));
+		}
+	}
+
+	public static class KeywordPaneExtensions
+	{
+		/// <summary>
+		/// Makes a keyword change through the undo history, then shows the pane that asked again.
+		/// </summary>
+		public static void ExecuteListChoiceChange(this Session session, ListChoice choice, object sender)
+		{
+			foreach (UndoEntry entry in choice.Entries())
+				UndoHandler.Default.PushAndDo(entry);
+			(sender as AssetsKeywordPaneVM)?.Refresh();
+		}
+
+		/// <summary>
+		/// True when the session may show suggestions of the type from the service: the user is
+		/// signed in to it.
+		/// </summary>
+		public static bool HasPermitForKeywordSuggestionType(this Session session, string service, KeywordSuggestionType type) =>
+			service == "ESP" && ESPAuth.Default.IsLoggedIn;
+
+		/// <summary>
+		/// True when no element passes.
+		/// </summary>
+		public static bool None<T>(this IEnumerable<T> source, Func<T, bool> predicate) => !source.Any(predicate);
+
+		/// <summary>
+		/// Drops the suggestions the box offers.
+		/// </summary>
+		public static void ClearSuggestion(this ITextBoxVM box) => box.Items = new List<string>();
+
+		extension(IFieldStatusVM status)
+		{
+			/// <summary>
+			/// The status's text.
+			/// </summary>
+			public string Caption { set => status.Text = value; }
+
+			/// <summary>
+			/// Shows the status as an error (Negative) or not.
+			/// </summary>
+			public void SetStatus(StatusLevel level) => status.RevealError = level == StatusLevel.Negative;
+		}
+
+		extension(AssetDigest digest)
+		{
+			/// <summary>
+			/// The token of the digest's data: the one given, else a new one.
+			/// </summary>
+			public Guid RegisterDataChange(Guid? token) => token ?? Guid.NewGuid();
+
+			/// <summary>
+			/// The digest's assets, editable ones first.
+			/// </summary>
+			public List<Asset> AllAssets => digest.EditableAssets.Concat(digest.IgnoredAssets).ToList();
+
+			/// <summary>
+			/// The digest's keywords that stand for a term of its assets or of the catalogue, with
+			/// the term's ID.
+			/// </summary>
+			public Dictionary<string, int> TermIDByKeyword
+			{
+				get
+				{
+					var map = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
+					var assetTerms = digest.AllAssets.SelectMany(a => a.TermIDs).Distinct().Select(id => App.CUR.Terms?[id]).Where(t => t != null);
+					foreach (Term term in assetTerms)
+						foreach (string text in term.Texts)
+							map.TryAdd(text, term.ID);
+					var catalogue = TermMapEntry.Terminology();
+					foreach (string keyword in digest.Keywords)
+						if (!map.ContainsKey(keyword) && catalogue.TryGetValue(keyword, out TermMapEntry tme) && App.CUR.Terms?[tme.TermID] != null)
+							map[keyword] = tme.TermID;
+					return digest.Keywords.Where(map.ContainsKey).ToDictionary(k => k, k => map[k], StringComparer.OrdinalIgnoreCase);
+				}
+			}
+
+			/// <summary>
+			/// The digest's keywords in lower case, with how many assets carry each.
+			/// </summary>
+			public Dictionary<string, int> KeywordIDs =>
+				digest.Keywords.ValuesAndCounts.GroupBy(p => CanonEquiv.loCase(p.Key)).ToDictionary(g => g.Key, g => g.Sum(p => p.Value));
+
+			/// <summary>
+			/// How many of the digest's keywords are terms.
+			/// </summary>
+			public int TermCount => digest.TermIDByKeyword.Count;
+		}
+	}
+
+	/// <summary>
+	/// The level a status shows.
+	/// </summary>
+	public enum StatusLevel { OK, Negative }
+
+	/// <summary>
+	/// Keyword comparison: keywords are the same whatever their case and outer spaces.
+	/// </summary>
+	public static class CanonEquiv
+	{
+		public static bool IsEqual(string a, string b) => a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
+
+		public static string loCase(string keyword) => keyword?.Trim().ToLowerInvariant();
+	}
+
+	public partial class DigestMulti<T> : IOrderedEnumerable<T>
+	{
+		/// <summary>
+		/// The values, most frequent first.
+		/// </summary>
+		public IEnumerator<T> GetEnumerator() => ValuesAndCounts.Select(p => p.Key).GetEnumerator();
+
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+
+		public IOrderedEnumerable<T> CreateOrderedEnumerable<TKey>(Func<T, TKey> keySelector, IComparer<TKey> comparer, bool descending) =>
+			descending ? Enumerable.OrderByDescending(this, keySelector, comparer) : Enumerable.OrderBy(this, keySelector, comparer);
+	}
+
+	public abstract partial class FlowPanelVM<T>
+	{
+		/// <summary>
+		/// Makes the item that shows a key; a plain item when not set.
+		/// </summary>
+		public Func<T, FlowPanelItemVM<T>> NewItem { get; set; }
+
+		public bool HasItems => Items.Count > 0;
+
+		/// <summary>
+		/// Adds a box for the key at the end, unless one shows it.
+		/// </summary>
+		public void AddItem(T key)
+		{
+			if (key == null || Map.ContainsKey(key))
+				return;
+			FlowPanelItemVM<T> item = NewItem?.Invoke(key) ?? new FlowPanelItem<T>();
+			item.Key = key;
+			Items.Add(item);
+			Map[key] = item;
+			DoAdd(item);
+		}
+
+		/// <summary>
+		/// Removes the key's box, if any.
+		/// </summary>
+		public void RemoveItem(T key)
+		{
+			if (key == null || !Map.Remove(key, out FlowPanelItemVM<T> item))
+				return;
+			Items.Remove(item);
+			DoRemove(item);
+		}
+
+		public void RemoveList(IEnumerable<T> keys)
+		{
+			foreach (T key in keys.ToList())
+				RemoveItem(key);
+		}
+
+		/// <summary>
+		/// The item showing the key, or null.
+		/// </summary>
+		public FlowPanelItemVM<T> ItemOf(T key) => key != null && Map.TryGetValue(key, out var item) ? item : null;
+
+		/// <summary>
+		/// Shows the first boxes; a panel without a scroll view has nothing to scroll.
+		/// </summary>
+		public virtual void ScrollToTop() { }
+	}
+
+	/// <summary>
+	/// A box of a flow panel that shows its key and nothing else.
+	/// </summary>
+	public class FlowPanelItem<T> : FlowPanelItemVM<T>
+	{
+		public override FlowPanelItemType Type => default;
+		public override void Init() { }
+	}
+
+	/// <summary>
+	/// A flow panel held in memory: its items are its boxes.
+	/// </summary>
+	public class FlowPanelListVM<T> : FlowPanelVM<T>
+	{
+		public bool IsEnabled = true;
+		public bool IsVisible = true;
+
+		protected override void DoClear() { }
+		protected override void DoAdd(FlowPanelItemVM<T> item) => item.ScrollPanel = this;
+		protected override void DoInsert(int index, FlowPanelItemVM<T> item) => item.ScrollPanel = this;
+		protected override void DoRemove(FlowPanelItemVM<T> item) => item.ScrollPanel = null;
+		public override bool Enabled { set => IsEnabled = value; }
+		public override bool Visible { set => IsVisible = value; }
+		public override string BackgroundColor { set { } }
+	}
+
+	/// <summary>
+	/// Work the keyword pane queues for the main thread.
+	/// </summary>
+	public static class IThread
+	{
+		public static readonly WorkQueue _ti = new WorkQueue();
+	}
+
+	/// <summary>
+	/// Runs work on the main thread after the current pass, and switches the terminology cache.
+	/// </summary>
+	public class WorkQueue
+	{
+		int caching;
+
+		public int CacheEnter => 1;
+		public int CacheLeave => -1;
+
+		/// <summary>
+		/// True while a caching scope is open: the terminology is built once for it.
+		/// </summary>
+		public bool Caching => caching > 0;
+
+		public void Add(Action action) => Env.Platform.InvokeOnMainThread(action);
+
+		/// <summary>
+		/// Same as Add: the panels here lay out nothing, so there is no layout to hold back.
+		/// </summary>
+		public void AddSuspended(Action action) => Add(action);
+
+		/// <summary>
+		/// Opens (CacheEnter) or closes (CacheLeave) a caching scope.
+		/// </summary>
+		public void TurnCaching(int change) => caching = Math.Max(0, caching + change);
+	}
+
+	public static class IThreadEx
+	{
+		/// <summary>
+		/// Runs the action on the main thread without waiting for it.
+		/// </summary>
+		public static void UIAndForget(Action action) => Env.Platform.InvokeOnMainThread(action);
+	}
+
+	/// <summary>
+	/// Where the keyword pane's suggestions come from.
+	/// </summary>
+	public interface IKeywordSuggestionSource
+	{
+		SuggestionFeed Textual { get; }
+		SuggestionFeed Visual { get; }
+		SuggestionFeed Color { get; }
+
+		/// <summary>
+		/// The contributor service's suggestion macros.
+		/// </summary>
+		static IKeywordSuggestionSource DefaultSource { get; } = new ServiceSuggestionSource();
+	}
+
+	/// <summary>
+	/// The contributor service's textual, visual and colour suggestions.
+	/// </summary>
+	public class ServiceSuggestionSource : IKeywordSuggestionSource
+	{
+		public SuggestionFeed Textual { get; } = new SuggestionFeed(() => Macros.GetTextualSuggestions);
+		public SuggestionFeed Visual { get; } = new SuggestionFeed(() => Macros.GetVisualSuggestions);
+		public SuggestionFeed Color { get; } = new SuggestionFeed(() => Macros.GetColorSuggestions);
+	}
+
+	/// <summary>
+	/// Asks a suggestion macro for a phrase and tells when it starts (true) and ends (false).
+	/// </summary>
+	public class SuggestionFeed
+	{
+		readonly Func<Macro_GetKeywordSuggestions> macro;
+
+		public event Action<bool> StatusChanged;
+
+		public SuggestionFeed(Func<Macro_GetKeywordSuggestions> macro) { this.macro = macro; }
+
+		/// <summary>
+		/// The term IDs suggested for the last phrase; empty before any.
+		/// </summary>
+		public int[] Suggested => macro()?.SuggestedTermRefs?.ToArray ?? Array.Empty<int>();
+
+		/// <summary>
+		/// Asks for suggestions for the phrase; StatusChanged(false) follows when they are there.
+		/// </summary>
+		public void Request(string phrase)
+		{
+			Macro_GetKeywordSuggestions m = macro();
+			if (m == null || string.IsNullOrWhiteSpace(phrase))
+				return;
+			StatusChanged?.Invoke(true);
+			m.RequestIfNeeded(phrase);
+			Task.Run(async () =>
+			{
+				for (int i = 0; i < 300 && !m.SuggestionsAvailable; i++)
+					await Task.Delay(100);
+				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
+			});
+		}
+	}
+}
