@@ -105,19 +105,14 @@ namespace EldaTro
 		/// </summary>
 		public static AssetsFormVM MakeAssetsForm(this NSObject owner)
 		{
-			T O<T>(string name) where T : class => owner.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.GetValue(owner) as T;
-			ILabelVM Label(string name) => O<NSObject>(name) switch
-			{
-				NSTextField field => new LabelVM(field),
-				NSTabViewItem tab => new TabViewItemVM(tab),
-				_ => new FormLabel(),
-			};
+			T O<T>(string name) where T : class => owner.Outlet<T>(name);
+			ILabelVM Label(string name) => owner.Label(name);
 			IPanelVM Panel(string name) => O<NSButton>(name) is NSButton button ? new ButtonVM(button) : new TextPanelVM();
 			IComboBoxVM Combo(string name) => new ComboBoxVM<string>(O<NSComboBox>(name));
 			IChoiceVM Choice(string name) => new PlaceholderChoiceVM(O<NSPopUpButton>(name), O<NSComboBox>(name + "Placeholder"));
 			IFieldStatusVM Status(string name) => O<NSDMImageView>(name) is NSDMImageView view ? new FieldStatusVM(view) : null;
 			ICheckBoxVM Check(string name) => new CheckBoxVM(O<NSButton>(name));
-			IButtonVM Button(string name) => O<NSButton>(name) is NSButton button ? new ButtonVM(button) : null;
+			IButtonVM Button(string name) => owner.Button(name);
 
 			var shootDate = new DateComboVM(O<NSComboBox>("shootDate"), O<NSTextField>("_shootDateReflect"));
 			O<NSComboBox>("shootDate").EditingEnded += (s, e) => shootDate.Commit();
@@ -196,5 +191,41 @@ namespace EldaTro
 			form.Localize();
 			return form;
 		}
+
+		/// <summary>
+		/// The keyword pane of the form: the keyword field, the term and tag panels and their
+		/// buttons.
+		/// </summary>
+		public static AssetsKeywordPaneVM MakeKeywordPane(this NSObject owner) => new AssetsKeywordPaneVM
+		{
+			_keywords = owner.Label("_keywords"), _terms = owner.Label("_terms"), _tags = owner.Label("_tags"),
+			keywordField = new TextFieldVM(owner.Outlet<NSTextField>("keywordField")),
+			addKeywords = owner.Button("addKeywords"),
+			termPanel = new ScrollPanelVM<Term>(owner.Outlet<NSDMScrollView>("termPanel")),
+			tagPanel = new ScrollPanelVM<string>(owner.Outlet<NSDMScrollView>("tagPanel")),
+			deleteAllTerms = owner.Button("deleteAllTerms"), deleteAllTags = owner.Button("deleteAllTags"),
+			suggestionPrefs = owner.Button("suggestionPrefs"),
+			termsStatus = new FieldStatusVM(owner.Outlet<NSDMImageView>("termsStatus")),
+			keywordRefineType = new KeywordRefineTypeVM(),
+		};
+
+		/// <summary>
+		/// The outlet of that name (a window's or pane's [Outlet] property), or null.
+		/// </summary>
+		static T Outlet<T>(this NSObject owner, string name) where T : class =>
+			owner.GetType().GetProperty(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public)?.GetValue(owner) as T;
+
+		/// <summary>
+		/// The label of the outlet: a text field or a tab; one that only keeps its text where the
+		/// nib has none.
+		/// </summary>
+		static ILabelVM Label(this NSObject owner, string name) => owner.Outlet<NSObject>(name) switch
+		{
+			NSTextField field => new LabelVM(field),
+			NSTabViewItem tab => new TabViewItemVM(tab),
+			_ => new FormLabel(),
+		};
+
+		static IButtonVM Button(this NSObject owner, string name) => owner.Outlet<NSButton>(name) is NSButton button ? new ButtonVM(button) : null;
 	}
 }

@@ -103,6 +103,9 @@ namespace EldaTro
 			set
 			{
 				ScrollView.Enabled = value;
+				// No items are made before the panel first renders.
+				if (UIItems == null)
+					return;
 				foreach (var item in UIItems)
 					item.Enabled = value;
 			}
