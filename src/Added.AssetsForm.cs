@@ -81,6 +81,7 @@ namespace EldaTro
 		public void AddItem(string txt, object value) => Choice.AddItem(txt, value);
 		public int ItemCount => Choice.ItemCount;
 		public bool Enabled { set => PopUp.Enabled = value; }
+		public bool Visible { set => PopUp.Hidden = !value; }
 		public event VM.EventHandler SelectionChanged { add => Choice.SelectionChanged += value; remove => Choice.SelectionChanged -= value; }
 
 		/// <summary>

@@ -557,6 +557,8 @@ namespace EldaTro.Shared
 			bool hidden = rules.Any(r => r.Hidden);
 			if (Field != null)
 				Field.Visible = !hidden;
+			else if (Control is IChoiceVM choice)
+				choice.Visible = !hidden;
 			if (Status != null)
 				Status.Visible = !hidden;
 			object shared = values.Single && unset == 0 ? values.Value : null;

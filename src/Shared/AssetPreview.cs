@@ -106,7 +106,7 @@ namespace EldaTro.Shared
 		{
 			// Empty values and fields in the hidden list write nothing.
 			if (!State.ViewOptions.HiddenFieldNames.Contains(def.Name) && !String.IsNullOrEmpty(value))
-				html.Append("<p/>");
+				html.Append("<p>" + WebUtility.HtmlEncode(value) + "</p>");
 		}
 
 		static void AppendActionButton(StringBuilder html, IList<Asset> assets, AssetGridCommand cmd, string label)

@@ -82,5 +82,10 @@ namespace EldaTro.Shared
 		/// Enables or disables the control; choices that cannot be disabled ignore it.
 		/// </summary>
 		bool Enabled { set { } }
+
+		/// <summary>
+		/// Shows or hides the control; choices that cannot be hidden ignore it.
+		/// </summary>
+		bool Visible { set { } }
 	}
 }

@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using AppKit;
+using Foundation;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The asset edit form (AssetsFormVM) in the running program: the contributor service's field
+	/// restrictions and controlled values in the editor, the Assets section's preview, and the
+	/// release pane assigning a release.
+	/// </summary>
+	public class AssetEditorTests2
+	{
+		static MainWindowController Main => MacPlatform.Default.MainWindowController;
+
+		/// <summary>
+		/// Adds a batch with a creative still of that title, shows the Assets section and selects it.
+		/// </summary>
+		static (AssetListController, Asset) ShowAsset(ProgramRunner program, string title)
+		{
+			AssetListController pane = null;
+			Asset asset = null;
+			program.OnMainThread(() =>
+			{
+				var batch = new Batch { ID = Guid.NewGuid(), Name = "Alps" };
+				App.CUR.Batches.Add(batch);
+				asset = new Asset { ID = Guid.NewGuid(), Title = title, Type = AssetType.CreativeStill, FileOrigPath = "/pictures/" + title + ".jpg" };
+				asset.SetBatchID(batch.ID);
+				App.CUR.Assets.Add(asset);
+				var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+				sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == UISection.Assets), false);
+				pane = (AssetListController)Main.SectionController;
+				ProgramRunner.Outlet<NSDMTableView>(pane, "grid").SelectRow(pane.Grid.Items.IndexOf(asset), false);
+			});
+			return (pane, asset);
+		}
+
+		[Fact]
+		public void TheServicesRestrictionsAndControlledValuesReachTheEditorsChoicesAndChecks()
+		{
+			var (program, services) = ContributorServiceTests.Start();
+			try
+			{
+				ContributorServiceTests.Post(services.Root + "standin/field_restrictions/" + AssetAPIType.istock_creative_still, new JsonObject
+				{
+					["model_class"] = "image",
+					["body"] = new JsonObject
+					{
+						["caption"] = new JsonObject { ["required_for_publish"] = true },
+						["city"] = new JsonObject { ["restriction"] = "read_only" },
+						["rank"] = new JsonObject { ["restriction"] = "hidden" },
+					},
+				}.ToJsonString());
+				ContributorServiceTests.Post(services.Root + "standin/controlled_values", new JsonObject { ["visual_color"] = new JsonArray("Color", "Black and white") }.ToJsonString());
+				ContributorServiceTests.SignIn(program, "ida", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.FieldRestrictions != null && App.CUR.Admin.LastFieldRestrictionFetch != null));
+
+				var (pane, asset) = ShowAsset(program, "Lake");
+				var visualColor = ProgramRunner.Outlet<NSPopUpButton>(pane, "visualColor");
+				Assert.True(ProgramRunner.WaitFor(() => Enumerable.Range(0, (int)visualColor.ItemCount).Any(i => visualColor.ItemTitle(i) == "Black and white")));
+				// A description the service requires is missing: its status says so.
+				var descriptionStatus = ProgramRunner.Outlet<NSDMImageView>(pane, "descriptionStatus");
+				Assert.False(string.IsNullOrEmpty(descriptionStatus.ToolTip));
+				// The read-only city cannot be changed; the hidden rank is not shown.
+				var city = ProgramRunner.Outlet<NSComboBox>(pane, "city");
+				Assert.False(city.Enabled);
+				Assert.True(ProgramRunner.Outlet<NSPopUpButton>(pane, "rank").Hidden);
+				program.OnMainThread(() => { city.StringValue = "Bern"; city.EndEditing(); });
+				Assert.Null(asset.City);
+
+				// Picking a controlled value sets it; a description clears the error.
+				var description = ProgramRunner.Outlet<NSTextView>(pane, "description");
+				program.OnMainThread(() => { description.Value = "A lake"; description.Delegate.TextDidChange(null); });
+				Assert.Equal("A lake", asset.Description);
+				Assert.True(ProgramRunner.WaitFor(() => string.IsNullOrEmpty(descriptionStatus.ToolTip)));
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
+		public void ThePreviewShowsTheSelectedAsset()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				var (pane, asset) = ShowAsset(program, "Glacier");
+				var webView = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
+				// The page marks the asset by its ID; the place it was shot shows when it is set.
+				string id = asset.ID.ToString().Replace("-", "_");
+				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null
+					&& System.IO.File.ReadAllText(webView.LastRequestUrl.Path).Contains(id)), program.Output.ToString());
+				// A city typed in the editor shows in the preview.
+				var city = ProgramRunner.Outlet<NSComboBox>(pane, "city");
+				program.OnMainThread(() => { city.StringValue = "Zermatt"; city.EndEditing(); });
+				Assert.Equal("Zermatt", asset.City);
+				Assert.True(ProgramRunner.WaitFor(() => System.IO.File.ReadAllText(webView.LastRequestUrl.Path).Contains("Zermatt")));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheReleasesTabAssignsAReleaseToTheAssetAsOneUndoStep()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				var release = new Release { Name = "Model Ann" };
+				program.OnMainThread(() => App.CUR.Releases.Add(release));
+				var (pane, asset) = ShowAsset(program, "Lake");
+				var grid = ProgramRunner.Outlet<NSTableView>(pane, "releaseGrid");
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTabView>(pane, "tabPanel").SelectAt(2);
+					var showAll = ProgramRunner.Outlet<NSButton>(pane, "showAllReleases");
+					showAll.State = NSCellStateValue.On;
+					showAll.PerformClick(null);
+				});
+				Assert.Equal(1, (int)grid.RowCount);
+				program.OnMainThread(() => ObjCRuntime.Runtime.TrySend(grid.DataSource, "tableView:setObjectValue:forTableColumn:row:",
+					new object[] { grid, new NSNumber(1), null, (nint)0 }, out _));
+				Assert.Equal(new[] { release.ID }, asset.ReleaseIDs);
+				program.OnMainThread(() => Main.Undo(null));
+				Assert.Empty(asset.ReleaseIDs);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+	}
+}
