@@ -14,6 +14,11 @@ namespace EldaTro
         int Current;
 
         /// <summary>
+        /// The window's undo panel.
+        /// </summary>
+        public UndoVM UndoPanel { get; private set; }
+
+        /// <summary>
         /// The grid the window was opened from, and the assets it edits one at a time (all at once
         /// when the window is opened on one asset).
         /// </summary>
@@ -47,11 +52,13 @@ namespace EldaTro
             selectNext.Activated += (s, e) => Step(1);
             selectPrevious.Activated += (s, e) => Step(-1);
             close.Activated += (s, e) => Window.Close();
-            undo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Undo(undo);
-            redo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Redo(redo);
+            // The undo panel: its buttons undo and redo, and show what they would undo or redo.
+            UndoPanel = new UndoVM { undoPanel = undoPanel, lastAction = lastAction, undo = undo, redo = redo, View = Window.ContentView };
+            UndoPanel.Load();
+            undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
+            redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
             sizeSlider.Activated += (s, e) => EldaTro.Shared.App.CUR.Options.SplitterDistance_AssetsWindowThumb = (int)sizeSlider.DoubleValue;
             EldaTro.Shared.UndoHandler.Default.StatusChanged += UndoHandler_StatusChanged;
-            UndoHandler_StatusChanged("", 0, 0);
             Show();
         }
 
@@ -78,10 +85,10 @@ namespace EldaTro
             selectPrevious.Enabled = Current > 0;
         }
 
+        /// <summary>
+        /// An edit, undo or redo shows the assets again (the undo panel follows by itself).
+        /// </summary>
         void UndoHandler_StatusChanged(string change, int undoCount, int redoCount) {
-            undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
-            redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
-            lastAction.StringValue = change ?? "";
             if (Digest != null)
                 Show();
         }

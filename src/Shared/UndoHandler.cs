@@ -39,6 +39,12 @@ namespace EldaTro.Shared
 		public string TopUndoDescription { get { return UndoStack.Any() ? UndoStack.Peek().Description : null; } }
 		public string TopRedoDescription { get { return RedoStack.Any() ? RedoStack.Peek().Description : null; } }
 
+		/// <summary>
+		/// The edits that can be undone, and those that can be redone, the latest on top.
+		/// </summary>
+		public Stack<UndoEntry> Undoes => UndoStack;
+		public Stack<UndoEntry> Redoes => RedoStack;
+
 		#endregion
 
 		#region Properties

@@ -9,7 +9,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// VM base class
 	/// </summary>
-	public abstract class VM
+	public abstract partial class VM
 	{
 		public delegate void EventHandler();
 

@@ -227,8 +227,11 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => { title.StringValue = "High peak"; title.EndEditing(); });
 				Assert.Equal("High peak", second.Title);
 				Assert.Equal(before == "Lake" ? "Peak" : "Lake", first.Title);
-				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(window, "undo").PerformClick(null));
-				Assert.Equal(before, second.Title);
+				// The undo panel's button undoes on a worker task, then on the main thread.
+				var undo = ProgramRunner.Outlet<NSDMButton>(window, "undo");
+				Assert.True(undo.Enabled);
+				program.OnMainThread(() => undo.PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => second.Title == before));
 				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == before));
 			}
 			finally

@@ -142,5 +142,41 @@ namespace EldaTro.Tests
 				program.Quit();
 			}
 		}
+
+		[Fact]
+		public void TheAssetsWindowsUndoPanelNamesTheEditItWouldUndoAndUndoesIt()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				var (pane, asset) = ShowAsset(program, "Lake");
+				program.OnMainThread(() => pane.Exec(AssetGridCommand.Edit));
+				Assert.True(program.Printed("window shown: AssetsWindow"), program.Output.ToString());
+				var window = MacPlatform.Default.AssetsWindowController;
+				var undo = ProgramRunner.Outlet<NSDMButton>(window, "undo");
+				var lastAction = ProgramRunner.Outlet<NSTextField>(window, "lastAction");
+				Assert.False(undo.Enabled);
+
+				var title = ProgramRunner.Outlet<NSComboBox>(window, "title");
+				program.OnMainThread(() => { title.StringValue = "Peak"; title.EndEditing(); });
+				Assert.Equal("Peak", asset.Title);
+				Assert.True(undo.Enabled);
+				// Over the button, the panel counts the edits it would undo; leaving it shows the
+				// last change again.
+				program.OnMainThread(() => undo.MouseEntered(null));
+				Assert.StartsWith("Undo #1", lastAction.StringValue);
+				Assert.Equal(1, (int)undo.AlphaValue);
+				program.OnMainThread(() => undo.MouseExited(null));
+				Assert.DoesNotContain("#", lastAction.StringValue);
+				program.OnMainThread(() => undo.PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => asset.Title == "Lake" && !undo.Enabled));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
 	}
 }
