@@ -59,6 +59,11 @@ namespace EldaTro
             redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
             sizeSlider.Activated += (s, e) => EldaTro.Shared.App.CUR.Options.SplitterDistance_AssetsWindowThumb = (int)sizeSlider.DoubleValue;
             EldaTro.Shared.UndoHandler.Default.StatusChanged += UndoHandler_StatusChanged;
+            Window.WillClose += (s, e) => {
+                EldaTro.Shared.UndoHandler.Default.StatusChanged -= UndoHandler_StatusChanged;
+                UndoPanel.Unload();
+                FormVM.releasePaneVM.Unload();
+            };
             Show();
         }
 

@@ -219,9 +219,13 @@ namespace AppKit
             if (app.MainWindow == this) app.MainWindow = other;
         }
 
+        /// <summary>Raised when the window closes.</summary>
+        public event EventHandler WillClose;
+
         public void Close()
         {
             if (!IsVisible) return;
+            WillClose?.Invoke(this, EventArgs.Empty);
             IsVisible = false;
             Console.Out.WriteLine($"window closed: {Name}");
             Console.Out.Flush();
