@@ -86,7 +86,7 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void ThePreviewShowsTheSelectedAsset()
+		public void ThePreviewAndTheFormsCountsShowTheSelectedAsset()
 		{
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
@@ -95,6 +95,9 @@ namespace EldaTro.Tests
 				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
 				var (pane, asset) = ShowAsset(program, "Glacier");
 				var webView = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
+				// The form counts the selection by type.
+				Assert.Equal("1", ProgramRunner.Outlet<NSButton>(pane, "creativeImageCount").Title);
+				Assert.Equal("0", ProgramRunner.Outlet<NSButton>(pane, "creativeVideoCount").Title);
 				// The page marks the asset by its ID; the place it was shot shows when it is set.
 				string id = asset.ID.ToString().Replace("-", "_");
 				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null
