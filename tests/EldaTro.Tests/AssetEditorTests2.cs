@@ -188,6 +188,34 @@ namespace EldaTro.Tests
 			}
 		}
 
+		[Fact]
+		public void ShootDateAndCountryAreSetThroughTheGeneralPane()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				var (pane, asset) = ShowAsset(program, "Lake");
+				var shootDate = ProgramRunner.Outlet<NSComboBox>(pane, "shootDate");
+				program.OnMainThread(() => { shootDate.StringValue = "2024-05-17"; shootDate.EndEditing(); });
+				Assert.Equal(new DateTime(2024, 5, 17), asset.ShootDate);
+
+				// The country list starts with the empty placeholder, then the catalogue's countries.
+				var country = ProgramRunner.Outlet<NSPopUpButton>(pane, "shootCountry");
+				Country second = App.CUR.Refs.Countries.SortedCountries[1];
+				Assert.Equal("", country.ItemTitle(0));
+				program.OnMainThread(() => { country.SelectItem(2); country.PerformClick(null); });
+				Assert.Same(second, asset.ShootCountry);
+				program.OnMainThread(() => Main.Undo(null));
+				Assert.Null(asset.ShootCountry);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
 		[Theory]
 		[InlineData("read_only", true, "none", false, true, true)]
 		[InlineData("hidden", false, null, true, false, false)]
