@@ -190,6 +190,8 @@ namespace EldaTro
 			form.keywordPaneVM.Load();
 			form.Load();
 			form.Localize();
+			// The form shows no assets until it is given some.
+			form.ModelToView(ThrottleReason.ModelToView, new AssetDigest(new List<Asset>()));
 			return form;
 		}
 
