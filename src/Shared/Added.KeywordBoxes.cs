@@ -22,7 +22,18 @@ namespace EldaTro.Shared
 		/// The suggestion panels and the suggestions received for them, by the type's slot
 		/// (textual, visual): a panel shows the received ones the assets do not carry yet.
 		/// </summary>
-		public FlowPanelVM<string>[] AllShownSuggestBoxes = new FlowPanelVM<string>[2];
+		public FlowPanelVM<string>[] AllShownSuggestBoxes => new[] { suggestionPanel, suggestionPanel };
+
+		/// <summary>
+		/// The suggestion box: the catalogue's terms and tags that match the keyword being typed,
+		/// then the service's suggestions for the entry.
+		/// </summary>
+		public FlowPanelVM<string> suggestionPanel = new FlowPanelListVM<string>();
+
+		/// <summary>
+		/// The most local suggestions shown.
+		/// </summary>
+		public const int MaxLocalSuggestions = 20;
 		public FlowPanelVM<string>[] AllShownCueCards = { new FlowPanelListVM<string>(), new FlowPanelListVM<string>() };
 
 		/// <summary>
@@ -227,11 +238,71 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// A keyword chosen in a suggestion or tag box: added as the term it stands for, else as a
-		/// free keyword.
+		/// Follows the keyword field, the refine type and the terms status (clicked when over the
+		/// limit: caps the terms), and makes the boxes' items answer to the pane; false leaves them.
+		/// </summary>
+		void JoinBoxes(bool join)
+		{
+			keywordField.Changed -= KeywordField_Changed;
+			keywordRefineType.Changed -= RefineType_Changed;
+			termsStatus.Clicked -= CapTerms_Clicked;
+			if (!join)
+				return;
+			keywordField.Changed += KeywordField_Changed;
+			keywordRefineType.Changed += RefineType_Changed;
+			termsStatus.Clicked += CapTerms_Clicked;
+			foreach (var panel in new[] { suggestionPanel, tagPanel })
+				panel.Controller = this;
+		}
+
+		/// <summary>
+		/// The keyword being typed (after the entry's last comma) gets the catalogue's matching
+		/// terms and tags in the suggestion box; when signed in, the service is asked for the entry.
+		/// </summary>
+		void KeywordField_Changed()
+		{
+			if (Digest == null)
+				return;
+			string text = keywordField.Text ?? "";
+			string typed = Match.Split(text).LastOrDefault() ?? "";
+			suggestionPanel.Clear();
+			foreach (string keyword in LocalSuggestions(typed, Digest.Keywords, MaxLocalSuggestions))
+				suggestionPanel.AddItem(keyword);
+			if (NetLinkLevel > 0 && Session.Active.HasPermitForKeywordSuggestionType(PermittingServices[0], KeywordSuggestionType.TextualKeywords) && typed.Length > 1)
+				TextualSuggestions.Request(text.Trim());
+		}
+
+		/// <summary>
+		/// The catalogue's term and tag texts that hold the typed text, other than the keywords
+		/// present: those starting with it first, then those with a word starting with it, then
+		/// the rest; each group in alphabetical order.
+		/// </summary>
+		public static List<string> LocalSuggestions(string typed, IEnumerable<string> present, int max)
+		{
+			typed = typed?.Trim() ?? "";
+			if (typed.Length == 0)
+				return new List<string>();
+			var have = new HashSet<string>(present ?? Enumerable.Empty<string>(), StringComparer.OrdinalIgnoreCase);
+			var texts = ((IEnumerable<Term>)App.CUR?.Terms ?? Enumerable.Empty<Term>()).SelectMany(t => t.Texts)
+				.Concat(((IEnumerable<Tag>)App.CUR?.Tags ?? Enumerable.Empty<Tag>()).Select(t => t.Text).Where(t => !string.IsNullOrEmpty(t)));
+			int Rank(string text) =>
+				text.StartsWith(typed, StringComparison.OrdinalIgnoreCase) ? 0
+				: text.Split(' ', '-', '/').Any(w => w.StartsWith(typed, StringComparison.OrdinalIgnoreCase)) ? 1 : 2;
+			return texts.Where(t => t.Contains(typed, StringComparison.OrdinalIgnoreCase) && !have.Contains(t))
+				.Distinct(StringComparer.OrdinalIgnoreCase)
+				.OrderBy(Rank).ThenBy(t => t, StringComparer.OrdinalIgnoreCase)
+				.Take(max).ToList();
+		}
+
+		/// <summary>
+		/// A keyword chosen in a suggestion or tag box: added as the term it stands for (a term the
+		/// service suggested joins the catalogue), else as a free keyword.
 		/// </summary>
 		public void KeywordChosen(string keyword)
 		{
+			if (string.IsNullOrEmpty(keyword))
+				return;
+			SuggestionTexts.Learn(keyword);
 			if (Terminology.TryGetValue(keyword, out TermMapEntry tme))
 				AddTerm(tme.TermID, false, keyword);
 			else
@@ -325,7 +396,7 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// The terminology built while caching is on (IThread._ti.TurnCaching).
 		/// </summary>
-		static Dictionary<string, TermMapEntry> Cached;
+		internal static Dictionary<string, TermMapEntry> Cached;
 
 		/// <summary>
 		/// The catalogue's terms by their texts, the service's aliases, and the tags that map to a
@@ -373,6 +444,39 @@ namespace EldaTro.Shared
 				App.CUR.Terms.Learn(found);
 				Aliases.TryAdd(keyword, found.TermID);
 			}
+		}
+	}
+
+	/// <summary>
+	/// The texts of the terms the suggestion service answered, by term ID.
+	/// </summary>
+	public static class SuggestionTexts
+	{
+		static readonly ConcurrentDictionary<int, ESP_KeywordSuggestion> Known = new ConcurrentDictionary<int, ESP_KeywordSuggestion>();
+
+		/// <summary>
+		/// Keeps the answered terms.
+		/// </summary>
+		public static void Keep(IEnumerable<ESP_KeywordSuggestion> suggestions)
+		{
+			foreach (ESP_KeywordSuggestion suggestion in suggestions ?? Enumerable.Empty<ESP_KeywordSuggestion>())
+				if (suggestion.TermID != 0 && !string.IsNullOrEmpty(suggestion.term))
+					Known[suggestion.TermID] = suggestion;
+		}
+
+		/// <summary>
+		/// The texts of the term IDs: the catalogue's, else the service's.
+		/// </summary>
+		public static IEnumerable<string> Of(IEnumerable<int> termIDs) =>
+			termIDs.Select(id => App.CUR?.Terms?[id]?.Text ?? (Known.TryGetValue(id, out var s) ? s.term : null)).Where(t => !string.IsNullOrEmpty(t));
+
+		/// <summary>
+		/// A suggested term chosen by its text joins the catalogue.
+		/// </summary>
+		public static void Learn(string text)
+		{
+			foreach (ESP_KeywordSuggestion suggestion in Known.Values.Where(k => CanonEquiv.IsEqual(k.term, text)))
+				App.CUR?.Terms?.Learn(new ESP_SubmissionTerm { term_id = suggestion.term_id, term = suggestion.term });
 		}
 	}
 
@@ -508,6 +612,19 @@ namespace EldaTro.Shared
 			public List<int> AddedTermIDs => termIDs.Except(origTermIDs).ToList();
 			public List<int> RemovedTermIDs => origTermIDs.Except(termIDs).ToList();
 
+			/// <summary>
+			/// Takes the terms added last off while the asset has more keywords than max.
+			/// </summary>
+			public void CapTerms(int max)
+			{
+				while (keywords.Count > max && termIDs.Count > 0)
+				{
+					int last = termIDs[termIDs.Count - 1];
+					RemoveKey(last);
+					termIDs.Remove(last);
+				}
+			}
+
 			public bool Changed => AddedKeywords.Count + RemovedKeywords.Count + AddedTermIDs.Count + RemovedTermIDs.Count > 0;
 
 			/// <summary>
@@ -641,6 +758,11 @@ namespace EldaTro.Shared
 		/// </summary>
 		public Func<T, FlowPanelItemVM<T>> NewItem { get; set; }
 
+		/// <summary>
+		/// The pane the items answer to when chosen.
+		/// </summary>
+		public IKeywordsController Controller { get; set; }
+
 		public bool HasItems => Items.Count > 0;
 
 		/// <summary>
@@ -652,6 +774,7 @@ namespace EldaTro.Shared
 				return;
 			FlowPanelItemVM<T> item = NewItem?.Invoke(key) ?? new FlowPanelItem<T>();
 			item.Key = key;
+			item.Controller = Controller;
 			Items.Add(item);
 			Map[key] = item;
 			DoAdd(item);
@@ -744,7 +867,12 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// Opens (CacheEnter) or closes (CacheLeave) a caching scope.
 		/// </summary>
-		public void TurnCaching(int change) => caching = Math.Max(0, caching + change);
+		public void TurnCaching(int change)
+		{
+			if (caching == 0 && change > 0)
+				TermMapEntry.Cached = null;
+			caching = Math.Max(0, caching + change);
+		}
 	}
 
 	public static class IThreadEx

@@ -43,7 +43,13 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void TextualSuggestions_StatusChanged(bool running)
         {
-
+            // The service's answer becomes the textual cue cards; those the assets lack are shown.
+            if (running || Digest == null)
+                return;
+            AllShownCueCards[0].Clear();
+            foreach (string keyword in SuggestionTexts.Of(TextualSuggestions.Suggested))
+                AllShownCueCards[0].AddItem(keyword);
+            AddSuggestBox(KeywordSuggestionType.TextualKeywords);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] void VisualSuggestions_StatusChanged(bool running)
@@ -69,6 +75,7 @@ namespace EldaTro.Shared
             deleteAllTerms.Clicked += RemoveAllTerms_Clicked;
             suggestionPrefs.Clicked += SuggestionPrefs_Clicked;
             Admin.KeywordingChanged += Admin_KeywordingChanged;
+            JoinBoxes(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] private void OnLoad_Delayed()
@@ -96,6 +103,7 @@ namespace EldaTro.Shared
             VisualSuggestions.StatusChanged -= VisualSuggestions_StatusChanged;
             ColorSuggestions.StatusChanged -= ColorSuggestions_StatusChanged;
             Session.Active.OnUnload(CompanyBound);
+            JoinBoxes(false);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void ModelToView(ThrottleReason reason, Guid? token, AssetDigest digest)
@@ -329,7 +337,8 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] private void CapTerms_Clicked()
         {
-
+            // Assets over the keyword limit lose the terms added last, down to the limit.
+            Session.Active.ExecuteListChoiceChange(ListChoice.Create(Selection, n => n.CapTerms(MaxKeywordCount), this), this);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void UpdateTagPanel()

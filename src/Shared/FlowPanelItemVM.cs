@@ -21,6 +21,11 @@ namespace EldaTro.Shared
 		public IKeywordsController Controller { set => Controller_ = value; }
 
 		public virtual object Control { get; }
+
+		/// <summary>
+		/// The user chose the item: its controller takes its keyword.
+		/// </summary>
+		public void Choose() => Controller_?.KeywordChosen(Key?.ToString());
 		//--------------------------------------------------------------------------------------------------
 		private readonly object Lock_ = new object();
 		//--------------------------------------------------------------------------------------------------

@@ -37,6 +37,7 @@ namespace EldaTro.Shared
         {
             ESP_KeywordSuggestions suggestions = await ESPCmd.SuggestKeywords(this.NextPhrase, this.Cancellation.Token).ConfigureAwait(false);
             this.AddToCache(suggestions);
+            SuggestionTexts.Keep(suggestions);
             return suggestions;
         }
 

@@ -176,6 +176,10 @@ namespace EldaTro.Shared
 	/// </summary>
 	public interface IKeywordsController
 	{
+		/// <summary>
+		/// A keyword chosen in one of the pane's boxes.
+		/// </summary>
+		void KeywordChosen(string keyword) { }
 	}
 
 	/// <summary>

@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using AppKit;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The keyword pane (AssetsKeywordPaneVM) in the running program, built as a window builds it:
+	/// its suggestion box from the catalogue's terms and tags and from the contributor service,
+	/// keywords added to the selected assets through the undo history, and its rules.
+	/// </summary>
+	public class KeywordPaneTests
+	{
+		/// <summary>
+		/// A status whose click the test makes.
+		/// </summary>
+		class ClickableStatus : GenericFieldStatusVM, IFieldStatusVM
+		{
+			event VM.EventHandler clicked;
+			event VM.EventHandler IFieldStatusVM.Clicked { add => clicked += value; remove => clicked -= value; }
+			public void Click() => clicked?.Invoke();
+		}
+
+		/// <summary>
+		/// The pane with a window's controls, loaded and showing the assets.
+		/// </summary>
+		static AssetsKeywordPaneVM Pane(NSTextField field, ClickableStatus status, params Asset[] assets)
+		{
+			var pane = new AssetsKeywordPaneVM
+			{
+				_keywords = new LabelVM(new NSTextField()),
+				_terms = new LabelVM(new NSTextField()),
+				_tags = new LabelVM(new NSTextField()),
+				keywordField = new TextFieldVM(field),
+				addKeywords = new ButtonVM(new NSButton()),
+				termPanel = new FlowPanelListVM<Term>(),
+				tagPanel = new FlowPanelListVM<string>(),
+				deleteAllTerms = new ButtonVM(new NSButton()),
+				termsStatus = status,
+				deleteAllTags = new ButtonVM(new NSButton()),
+				suggestionPrefs = new ButtonVM(new NSButton()),
+				keywordRefineType = new KeywordRefineTypeVM(),
+			};
+			pane.keywordRefineType.Load();
+			pane.Load();
+			pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(assets));
+			return pane;
+		}
+
+		static Asset NewAsset(params string[] keywords)
+		{
+			var asset = new Asset { ID = Guid.NewGuid(), Title = "Harbour", FileOrigPath = "/pictures/" + Guid.NewGuid() + ".jpg", KeywordList = keywords };
+			App.CUR.Assets.Add(asset);
+			return asset;
+		}
+
+		static void AddTerm(int id, string text) => ((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = id, EnglishText = text });
+
+		static void AddTag(string text) => ((IPersistableCollection<Tag>)App.CUR.Tags).Add(new Tag { Text = text });
+
+		static List<string> Shown(AssetsKeywordPaneVM pane) => pane.suggestionPanel.AllItems;
+
+		/// <summary>
+		/// Starts the program on a fresh data folder, runs the test on it and quits it.
+		/// </summary>
+		static void Offline(Action<ProgramRunner> test)
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				test(program);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TypingAKeywordShowsTheCataloguesMatchingTermsAndTags()
+		{
+			Offline(program =>
+			{
+				var field = new NSTextField();
+				AssetsKeywordPaneVM pane = null;
+				program.OnMainThread(() =>
+				{
+					AddTerm(1, "harbour");
+					AddTerm(2, "harbour wall");
+					AddTerm(3, "boat");
+					AddTag("harbourside");
+					pane = Pane(field, new ClickableStatus(), NewAsset("harbour"));
+					field.TypeText("boat, harb");
+				});
+				Assert.Equal(new[] { "harbour wall", "harbourside" }, Shown(pane));
+			});
+		}
+
+		[Fact]
+		public void TheServicesKeywordsReachTheSuggestionBoxAndLookUpEnteredKeywords()
+		{
+			var (program, services) = ContributorServiceTests.Start();
+			try
+			{
+				ContributorServiceTests.SignIn(program, "kim", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				ContributorServiceTests.Post(services.Root + "standin/keywords", new JsonArray(
+					new JsonObject { ["term_id"] = "42", ["term"] = "harbour", ["aliases"] = new JsonArray("port") },
+					new JsonObject { ["term_id"] = "7", ["term"] = "boat" }).ToJsonString());
+				var field = new NSTextField();
+				AssetsKeywordPaneVM pane = null;
+				Asset asset = null;
+				program.OnMainThread(() =>
+				{
+					asset = NewAsset();
+					pane = Pane(field, new ClickableStatus(), asset);
+					field.TypeText("harbour at dusk");
+				});
+				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("harbour")), string.Join(",", Shown(pane)));
+				Assert.DoesNotContain("boat", Shown(pane));
+
+				program.OnMainThread(() => { field.TypeText("port, sky"); field.EndEditing(); });
+				Assert.True(ProgramRunner.WaitFor(() => asset.KeywordList.Length == 2), string.Join(",", asset.KeywordList));
+				Assert.Equal(new[] { 42 }, asset.TermIDs);
+				Assert.Equal(new[] { "harbour", "sky" }, asset.KeywordList.OrderBy(k => k));
+				Assert.Equal("harbour", App.CUR.Terms[42].Text);
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
+		public void AKeywordChosenInTheSuggestionBoxGoesToBothSelectedAssetsAsOneUndoStep()
+		{
+			Offline(program =>
+			{
+				var field = new NSTextField();
+				AssetsKeywordPaneVM pane = null;
+				Asset first = null, second = null;
+				program.OnMainThread(() =>
+				{
+					AddTerm(5, "lighthouse");
+					first = NewAsset("sea");
+					second = NewAsset();
+					pane = Pane(field, new ClickableStatus(), first, second);
+					field.TypeText("light");
+				});
+				Assert.Equal(new[] { "lighthouse" }, Shown(pane));
+				program.OnMainThread(() => pane.suggestionPanel.ItemOf("lighthouse").Choose());
+				Assert.Equal(new[] { "sea", "lighthouse" }, first.KeywordList);
+				Assert.Equal(new[] { "lighthouse" }, second.KeywordList);
+				Assert.All(new[] { first, second }, a => Assert.Equal(new[] { 5 }, a.TermIDs));
+				Assert.True(ProgramRunner.WaitFor(() => pane.termPanel.AllItems.Select(t => t.ID).SequenceEqual(new[] { 5 })));
+
+				program.OnMainThread(() => UndoHandler.Default.Undo());
+				Assert.Equal(new[] { "sea" }, first.KeywordList);
+				Assert.Empty(second.KeywordList);
+				Assert.Empty(second.TermIDs);
+			});
+		}
+
+		[Theory]
+		[InlineData("harb", "harbour wall|harbourside|old harbour|dockharbour")]
+		[InlineData("HARBOUR W", "harbour wall")]
+		[InlineData("  ", "")]
+		[InlineData("zebra", "")]
+		public void LocalSuggestionsPutPrefixesFirstThenWordStartsThenTheRest(string typed, string expected)
+		{
+			Offline(program =>
+			{
+				program.OnMainThread(() =>
+				{
+					AddTerm(1, "dockharbour");
+					AddTerm(2, "old harbour");
+					AddTerm(3, "harbour wall");
+					AddTerm(4, "harbour");
+					AddTag("harbourside");
+					AddTag("Harbour Wall");
+					var shown = AssetsKeywordPaneVM.LocalSuggestions(typed, new[] { "Harbour" }, AssetsKeywordPaneVM.MaxLocalSuggestions);
+					Assert.Equal(expected, string.Join("|", shown));
+				});
+			});
+		}
+
+		[Theory]
+		[InlineData(48, 3, 50, 1)]
+		[InlineData(40, 3, 43, 0)]
+		public void ClickingTheTermsStatusCapsTheTermsAddedLast(int freeKeywords, int terms, int keptKeywords, int removedTerms)
+		{
+			Offline(program =>
+			{
+				program.OnMainThread(() =>
+				{
+					for (int i = 1; i <= terms; i++)
+						AddTerm(i, "term " + i);
+					Asset asset = NewAsset(Enumerable.Range(0, freeKeywords).Select(i => "kw" + i).Concat(Enumerable.Range(1, terms).Select(i => "term " + i)).ToArray());
+					asset.TermIDs = Enumerable.Range(1, terms).ToArray();
+					var status = new ClickableStatus();
+					Pane(new NSTextField(), status, asset);
+					status.Click();
+					Assert.Equal(keptKeywords, asset.KeywordList.Length);
+					Assert.Equal(Enumerable.Range(1, terms - removedTerms), asset.TermIDs);
+					if (removedTerms > 0)
+					{
+						UndoHandler.Default.Undo();
+						Assert.Equal(freeKeywords + terms, asset.KeywordList.Length);
+					}
+				});
+			});
+		}
+
+		[Theory]
+		[InlineData("sky, Sky ; sea,,", "sky|sea", "")]
+		[InlineData(" old harbour ; Boat", "boat|old harbour", "3")]
+		public void AnEnteredLineAddsEachKeywordOnceAndTheCataloguesTermsAsTerms(string text, string keywords, string termIDs)
+		{
+			Offline(program =>
+			{
+				var field = new NSTextField();
+				Asset asset = null;
+				program.OnMainThread(() =>
+				{
+					AddTerm(3, "boat");
+					asset = NewAsset();
+					Pane(field, new ClickableStatus(), asset);
+					field.TypeText(text);
+					field.EndEditing();
+				});
+				Assert.True(ProgramRunner.WaitFor(() => string.Join("|", asset.KeywordList) == keywords), string.Join("|", asset.KeywordList));
+				Assert.Equal(termIDs, string.Join("|", asset.TermIDs));
+			});
+		}
+	}
+}
