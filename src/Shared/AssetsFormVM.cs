@@ -163,6 +163,8 @@ namespace EldaTro.Shared
              File.Exists(digest.ActiveAsset.SourceFilePath))
         {
           thumbnail.SourcePath = digest.ActiveAsset.SourceFilePath;
+          // Showing the new file reports a timecode too; that is not the user's choice.
+          ThumbSaveDelay.Cancel();
           thumbnail.Enabled = true;
         }
 

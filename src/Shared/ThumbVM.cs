@@ -152,6 +152,8 @@ namespace EldaTro.Shared
 		private void Slider_Changed()
 		{
 			MoveToTimecode(TimeSpan.FromSeconds(slider.Value));
+			// The user picked a position: it is the clip's new timecode once its frame shows.
+			TimecodeChanged?.Invoke();
 		}
 	}
 }

@@ -216,6 +216,47 @@ namespace EldaTro.Tests
 			}
 		}
 
+		[Fact]
+		public void TheThumbnailSliderSetsAVideosPosterTimecode()
+		{
+			string video = MediaFiles.Video(MediaFiles.NewFolder(), "waves.mov");
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				AssetListController pane = null;
+				Asset asset = null;
+				program.OnMainThread(() =>
+				{
+					asset = new Asset { ID = Guid.NewGuid(), Title = "Waves", Type = AssetType.CreativeVideo, FileOrigPath = video };
+					// The catalogue holds the clip's thumbnail.
+					string thumb = Img.GetPath(ImgSize.SmallThumb, asset.ID, ImgType.jpg);
+					System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(thumb));
+					System.IO.File.WriteAllBytes(thumb, new byte[] { 1 });
+					App.CUR.Assets.Add(asset);
+					var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+					sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == UISection.Assets), false);
+					pane = (AssetListController)Main.SectionController;
+					ProgramRunner.Outlet<NSDMTableView>(pane, "grid").SelectRow(0, false);
+				});
+				var slider = ProgramRunner.Outlet<NSSlider>(pane, "thumbnailSlider");
+				Assert.True(ProgramRunner.WaitFor(() => slider.MaxValue == 2));
+				// Showing the clip sets no timecode (the form saves a second after a change); moving
+				// the slider does, once it rests.
+				System.Threading.Thread.Sleep(1500);
+				Assert.Null(asset.PosterFrame);
+				program.OnMainThread(() => { slider.DoubleValue = 1; slider.PerformClick(null); });
+				Assert.True(ProgramRunner.WaitFor(() => asset.PosterFrame == TimeSpan.FromSeconds(1)), asset.PosterFrame?.ToString());
+				program.OnMainThread(() => Main.Undo(null));
+				Assert.Null(asset.PosterFrame);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
 		[Theory]
 		[InlineData("read_only", true, "none", false, true, true)]
 		[InlineData("hidden", false, null, true, false, false)]
