@@ -32,7 +32,7 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddReleases)));
 				Release release = App.CUR.Releases.AsList.Single();
 				Assert.Equal((ReleaseType.Model, "anna", anna), (release.Type, release.Name, release.FilePath));
-				Assert.True(release.ThumbsExist);
+				Assert.True(ProgramRunner.WaitFor(() => release.ThumbsExist));
 				Assert.True(program.Printed("alert: EldaTro | tiny.png"), program.Output.ToString());
 				Assert.Equal(folder, App.CUR.Admin.LastPathAddRelease);
 
