@@ -9,8 +9,14 @@ namespace EldaTro
     [Register ("AssetsWindowController")]
     public class AssetsWindowController : AppKit.NSWindowController
     {
-        AssetEditPane EditPane;
+        EldaTro.Shared.AssetsFormVM FormVM;
+        EldaTro.Shared.AssetDigest Digest;
         int Current;
+
+        /// <summary>
+        /// The window's undo panel.
+        /// </summary>
+        public UndoVM UndoPanel { get; private set; }
 
         /// <summary>
         /// The grid the window was opened from, and the assets it edits one at a time (all at once
@@ -22,7 +28,7 @@ namespace EldaTro
         /// <summary>
         /// The window's editor.
         /// </summary>
-        public AssetEditPane Editor => EditPane;
+        public EldaTro.Shared.AssetsFormVM Form => FormVM;
 
         /// <summary>
         /// The asset shown, when the window steps through several.
@@ -37,23 +43,27 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void WindowDidLoad() {
             base.WindowDidLoad();
-            EditPane = new AssetEditPane {
-                title = title, description = description, city = city, provinceState = provinceState, copyright = copyright,
-                creditLine = creditLine, briefOrEventID = briefOrEventID, shootDate = shootDate, shootCountry = shootCountry,
-                keywordField = keywordField, thumbnailTimecode = thumbnailTimecode, deleteAllTags = deleteAllTags,
-                titleStatus = titleStatus, descriptionStatus = descriptionStatus, shootDateStatus = shootDateStatus,
-                shootCountryStatus = shootCountryStatus, briefOrEventIDStatus = briefOrEventIDStatus, termsStatus = termsStatus,
-                editFormOrEmptySelector = editFormOrEmptySelector,
-            };
-            EditPane.Load();
+            FormVM = this.MakeAssetsForm();
+            FormVM.sliderHandler.PropertyChanged += SliderHandler_PropertyChanged;
+            FormVM.CountsPanelChanged += AssetsFormVM_CountsPanelChanged;
+            showReleases.Activated += ToggleReleasePanel_Activated;
+            hideReleases.Activated += ToggleReleasePanel_Activated;
+            UpdateReleasePaneVisibility(true);
             selectNext.Activated += (s, e) => Step(1);
             selectPrevious.Activated += (s, e) => Step(-1);
             close.Activated += (s, e) => Window.Close();
-            undo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Undo(undo);
-            redo.Activated += (s, e) => MacPlatform.Default.MainWindowController?.Redo(redo);
+            // The undo panel: its buttons undo and redo, and show what they would undo or redo.
+            UndoPanel = new UndoVM { undoPanel = undoPanel, lastAction = lastAction, undo = undo, redo = redo, View = Window.ContentView };
+            UndoPanel.Load();
+            undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
+            redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
             sizeSlider.Activated += (s, e) => EldaTro.Shared.App.CUR.Options.SplitterDistance_AssetsWindowThumb = (int)sizeSlider.DoubleValue;
             EldaTro.Shared.UndoHandler.Default.StatusChanged += UndoHandler_StatusChanged;
-            UndoHandler_StatusChanged("", 0, 0);
+            Window.WillClose += (s, e) => {
+                EldaTro.Shared.UndoHandler.Default.StatusChanged -= UndoHandler_StatusChanged;
+                UndoPanel.Unload();
+                FormVM.releasePaneVM.Unload();
+            };
             Show();
         }
 
@@ -68,19 +78,23 @@ namespace EldaTro
         }
 
         /// <summary>
-        /// Edits the current asset, or all of them when the window steps through none.
+        /// Edits the current asset, or all of them when the window steps through none: the window
+        /// shows the general and keyword panes, and the release pane when it is open.
         /// </summary>
         void Show() {
-            EditPane.ModelToView(Assets.Count > 1 ? new[] { CurrentAsset } : Assets);
+            Digest = new EldaTro.Shared.AssetDigest(Assets.Count > 1 ? new[] { CurrentAsset } : Assets);
+            FormVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, Digest);
+            FormVM.keywordPaneVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, null, Digest);
+            FormVM.releasePaneVM.ModelToView(EldaTro.Shared.ThrottleReason.ModelToView, Digest);
             selectNext.Enabled = Current < Assets.Count - 1;
             selectPrevious.Enabled = Current > 0;
         }
 
+        /// <summary>
+        /// An edit, undo or redo shows the assets again (the undo panel follows by itself).
+        /// </summary>
         void UndoHandler_StatusChanged(string change, int undoCount, int redoCount) {
-            undo.Enabled = EldaTro.Shared.UndoHandler.Default.UndoIsPossible;
-            redo.Enabled = EldaTro.Shared.UndoHandler.Default.RedoIsPossible;
-            lastAction.StringValue = change ?? "";
-            if (EditPane.Digest != null)
+            if (Digest != null)
                 Show();
         }
 
@@ -94,10 +108,23 @@ namespace EldaTro
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         void ToggleReleasePanel_Activated(object sender, EventArgs e) {
+            EldaTro.Shared.App.CUR.Options.HideAssetsWindowReleases = sender == hideReleases;
+            UpdateReleasePaneVisibility(false);
         }
 
+        /// <summary>
+        /// The release pane shows as the user left it; it is loaded while it shows.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void UpdateReleasePaneVisibility(bool initialDisplay) {
+            bool show = !EldaTro.Shared.App.CUR.Options.HideAssetsWindowReleases;
+            releaseGrid.Hidden = !show;
+            showReleases.Hidden = show;
+            hideReleases.Hidden = !show;
+            if (show)
+                FormVM.releasePaneVM.Load();
+            else
+                FormVM.releasePaneVM.Unload();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -219,9 +219,13 @@ namespace AppKit
             if (app.MainWindow == this) app.MainWindow = other;
         }
 
+        /// <summary>Raised when the window closes.</summary>
+        public event EventHandler WillClose;
+
         public void Close()
         {
             if (!IsVisible) return;
+            WillClose?.Invoke(this, EventArgs.Empty);
             IsVisible = false;
             Console.Out.WriteLine($"window closed: {Name}");
             Console.Out.Flush();
@@ -363,6 +367,7 @@ namespace AppKit
         public Selector Action { get; set; }
         public NSObject Target { get; set; }
         public bool Enabled { get; set; } = true;
+        public bool Hidden { get; set; }
         public event EventHandler Activated;
 
         /// <summary>What choosing the item does: raises Activated and sends Action to Target.</summary>

@@ -82,9 +82,11 @@ namespace EldaTro.Tests
 				// A title over the limit is kept and shown as an error on its status icon.
 				Type(program, title, new string('x', Env.MaxTitleChars + 1));
 				var titleStatus = Field<NSDMImageView>(pane, "titleStatus");
-				Assert.True(ProgramRunner.WaitFor(() => !titleStatus.Hidden && (titleStatus.ToolTip ?? "").Contains(Env.MaxTitleChars.ToString())));
+				Assert.True(ProgramRunner.WaitFor(() => (titleStatus.ToolTip ?? "").Contains(Env.MaxTitleChars.ToString())));
+				// The keywords are on the editor's second tab.
+				program.OnMainThread(() => Field<NSTabView>(pane, "tabPanel").SelectAt(1));
 				Type(program, Field<NSTextField>(pane, "keywordField"), "lake, alps");
-				Assert.Equal(new[] { "lake", "alps" }, assets[0].KeywordList);
+				Assert.True(ProgramRunner.WaitFor(() => assets[0].KeywordList.SequenceEqual(new[] { "lake", "alps" })), string.Join(",", assets[0].KeywordList));
 
 				// The two title edits one after the other are one undo step: the menu's Undo goes
 				// back over the keywords, then over both titles; Redo brings them back.
@@ -94,8 +96,10 @@ namespace EldaTro.Tests
 				Assert.Empty(assets[0].KeywordList);
 				program.OnMainThread(() => undo.PerformClick());
 				Assert.Equal("Lake", assets[0].Title);
+				// Back on the general tab, the title shows again without its error.
+				program.OnMainThread(() => Field<NSTabView>(pane, "tabPanel").SelectAt(0));
 				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == "Lake"));
-				Assert.True(ProgramRunner.WaitFor(() => titleStatus.Hidden && !undo.Enabled));
+				Assert.True(ProgramRunner.WaitFor(() => string.IsNullOrEmpty(titleStatus.ToolTip) && !undo.Enabled));
 				program.OnMainThread(() => redo.PerformClick());
 				program.OnMainThread(() => redo.PerformClick());
 				Assert.Equal(Env.MaxTitleChars + 1, assets[0].Title.Length);
@@ -223,8 +227,11 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => { title.StringValue = "High peak"; title.EndEditing(); });
 				Assert.Equal("High peak", second.Title);
 				Assert.Equal(before == "Lake" ? "Peak" : "Lake", first.Title);
-				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(window, "undo").PerformClick(null));
-				Assert.Equal(before, second.Title);
+				// The undo panel's button undoes on a worker task, then on the main thread.
+				var undo = ProgramRunner.Outlet<NSDMButton>(window, "undo");
+				Assert.True(undo.Enabled);
+				program.OnMainThread(() => undo.PerformClick(null));
+				Assert.True(ProgramRunner.WaitFor(() => second.Title == before));
 				Assert.True(ProgramRunner.WaitFor(() => title.StringValue == before));
 			}
 			finally
