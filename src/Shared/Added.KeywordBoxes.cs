@@ -246,13 +246,27 @@ namespace EldaTro.Shared
 			keywordField.Changed -= KeywordField_Changed;
 			keywordRefineType.Changed -= RefineType_Changed;
 			termsStatus.Clicked -= CapTerms_Clicked;
+			DM.MessageHub.NewTerm -= NewTerm_Published;
 			if (!join)
 				return;
 			keywordField.Changed += KeywordField_Changed;
 			keywordRefineType.Changed += RefineType_Changed;
 			termsStatus.Clicked += CapTerms_Clicked;
+			DM.MessageHub.NewTerm += NewTerm_Published;
 			foreach (var panel in new[] { suggestionPanel, tagPanel })
 				panel.Controller = this;
+		}
+
+		/// <summary>
+		/// A term clicked in a tag or suggestion box goes to the selected assets (with ctrl, to
+		/// every eligible one of them); the boxes are shown again.
+		/// </summary>
+		void NewTerm_Published(NewTermEvent e)
+		{
+			if (Digest == null || Terms?[e.TermID] == null)
+				return;
+			AddTerm(e.TermID, e.CtrlKey);
+			e.UIUpdateRequired = true;
 		}
 
 		/// <summary>
@@ -766,6 +780,11 @@ namespace EldaTro.Shared
 		public bool HasItems => Items.Count > 0;
 
 		/// <summary>
+		/// The panel's items, in display order.
+		/// </summary>
+		public List<FlowPanelItemVM<T>> ItemVMs => Items.ToList();
+
+		/// <summary>
 		/// Adds a box for the key at the end, unless one shows it.
 		/// </summary>
 		public void AddItem(T key)
@@ -940,6 +959,280 @@ namespace EldaTro.Shared
 					await Task.Delay(100);
 				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
 			});
+		}
+	}
+}
+
+namespace EldaTro.Shared
+{
+	/// <summary>
+	/// The asset editor's keyword boxes as the shared boxes see their parents.
+	/// </summary>
+	public static class VM_Asset_Editor
+	{
+		/// <summary>
+		/// A tag's box that holds the tag's terms; boxes placed in it take their terms and hub from it.
+		/// </summary>
+		public class TagsBoxVM : Shared.TagsBoxVM, FlowPanelVM
+		{
+			public TermRefs TermRefs = new TermRefs();
+			public MessageHub MessageHub = DM.MessageHub;
+
+			public override void Init() { }
+
+			/// <summary>
+			/// Takes a box's terms off this tag's.
+			/// </summary>
+			public void RemoveTagBoxForTags(TagsBoxVM box)
+			{
+				foreach (int termID in box?.TermRefs?.ToArray ?? Array.Empty<int>())
+					TermRefs.Remove(termID);
+			}
+		}
+
+		/// <summary>
+		/// The suggestion boxes' parent: the suggestions the user kept for each edited object
+		/// (by its path), toggled by alt-click.
+		/// </summary>
+		public class SuggestionsBoxVM : Shared.SuggestionsBoxVM
+		{
+			readonly Dictionary<string, KeywordSuggestionData> byPath = new Dictionary<string, KeywordSuggestionData>();
+
+			/// <summary>
+			/// The path of the object the boxes show.
+			/// </summary>
+			public string Path = "";
+
+			public KeywordSuggestionData this[string path] => byPath.TryGetValue(path ?? "", out var data) ? data : byPath[path ?? ""] = new KeywordSuggestionData();
+
+			/// <summary>
+			/// Raised when the boxes are to be shown again.
+			/// </summary>
+			public event Action UpdateUI;
+
+			public void OnUpdateUI() => UpdateUI?.Invoke();
+		}
+	}
+
+	/// <summary>
+	/// A panel of tag boxes: a box's remove button takes its terms off the panel's.
+	/// </summary>
+	public interface FlowPanelVM
+	{
+		void RemoveTagBoxForTags(VM_Asset_Editor.TagsBoxVM box);
+	}
+
+	/// <summary>
+	/// The panel of the tags of many assets.
+	/// </summary>
+	public class MultiTagsBoxVM : EldaTro.Shared.FlowPanelVM
+	{
+		readonly List<VM_Asset_Editor.TagsBoxVM> boxes = new List<VM_Asset_Editor.TagsBoxVM>();
+		VM_Asset_Editor.TagsBoxVM removed;
+
+		public void Add(VM_Asset_Editor.TagsBoxVM box) => boxes.Add(box);
+
+		public IReadOnlyList<VM_Asset_Editor.TagsBoxVM> Boxes => boxes;
+
+		/// <summary>
+		/// Notes the box whose remove button was clicked.
+		/// </summary>
+		public void RemoveTagBoxForTags(VM_Asset_Editor.TagsBoxVM box) => removed = box;
+
+		/// <summary>
+		/// Removes the box noted.
+		/// </summary>
+		public void RemoveTagBoxForTags()
+		{
+			if (removed != null)
+				boxes.Remove(removed);
+			removed = null;
+		}
+
+		/// <summary>
+		/// The view model of the panel's items: the terms they share and the hub their clicks go to.
+		/// </summary>
+		public class FlowPanelVM
+		{
+			public TermRefs TermRefs = new TermRefs();
+			public MessageHub MessageHub = DM.MessageHub;
+		}
+	}
+
+	/// <summary>
+	/// The parent of suggestion boxes: the pane whose macro they show.
+	/// </summary>
+	public class SuggestionsBoxVM
+	{
+		public KeywordSuggestionsPane SuggestionsPane = new KeywordSuggestionsPane();
+
+		/// <summary>
+		/// Drops the suggestions a box shows.
+		/// </summary>
+		public virtual void RemoveAllActual(SuggestBoxVM box) => SuggestionsPane.Macro?.ClearSuggestions();
+	}
+
+	/// <summary>
+	/// The suggestion macro a pane shows.
+	/// </summary>
+	public class KeywordSuggestionsPane
+	{
+		public Macro_GetKeywordSuggestions Macro;
+
+		public bool SuggestionsMacroNotNull(out Macro_GetKeywordSuggestions macro)
+		{
+			macro = Macro;
+			return macro != null;
+		}
+	}
+
+	/// <summary>
+	/// Suggested terms by kind.
+	/// </summary>
+	public class KeywordSuggestionData
+	{
+		public SuggestionList RealSuggestions = new SuggestionList();
+		public SuggestionList ColorAssistSuggestions = new SuggestionList();
+		public SuggestionList Suggestions = new SuggestionList();
+		public SuggestionList MoreSuggestions = new SuggestionList();
+	}
+
+	/// <summary>
+	/// Term IDs of suggestions.
+	/// </summary>
+	public class SuggestionList : List<int>
+	{
+		public IEnumerable<int> AllTermIDs() => this;
+
+		/// <summary>
+		/// Adds the term, or takes it off when present.
+		/// </summary>
+		public void Toggle(int termID)
+		{
+			if (!Remove(termID))
+				Add(termID);
+		}
+	}
+
+	/// <summary>
+	/// Delivers new-term events (a term clicked in a box) to the keyword pane.
+	/// </summary>
+	public class MessageHub
+	{
+		public event Action<NewTermEvent> NewTerm;
+
+		public NewTermEvent Publish(NewTermEvent e)
+		{
+			NewTerm?.Invoke(e);
+			return e;
+		}
+	}
+
+	/// <summary>
+	/// A term chosen in a tag or suggestion box, for the object at a path; ctrl adds it to every
+	/// selected asset.
+	/// </summary>
+	public class NewTermEvent
+	{
+		public enum AttachedEventType { KeywordTag, KeywordSuggestionClicked }
+
+		public readonly int TermID;
+		public readonly AttachedEventType Type;
+		public readonly string Path;
+		public readonly object Target;
+		public readonly bool CtrlKey;
+
+		/// <summary>
+		/// Set by the handler when the boxes must be shown again.
+		/// </summary>
+		public bool UIUpdateRequired;
+
+		public NewTermEvent(int termID, AttachedEventType type, string path, object target, bool ctrlKey)
+		{
+			TermID = termID;
+			Type = type;
+			Path = path;
+			Target = target;
+			CtrlKey = ctrlKey;
+		}
+	}
+
+	public partial class TermRefs
+	{
+		/// <summary>
+		/// The owner of the references.
+		/// </summary>
+		public Guid ID { get; set; }
+
+		/// <summary>
+		/// The references themselves.
+		/// </summary>
+		public TermRefs Terms => this;
+	}
+
+	public static class DMKeywordExtensions
+	{
+		static readonly MessageHub Hub = new MessageHub();
+		static object lastObject;
+
+		/// <summary>
+		/// Colour names of the suggestion boxes' titles, by their Rsc_ number.
+		/// </summary>
+		public static readonly string[] TitleColors = { "dimgray", "purple", "goldenrod", "steelblue", "mediumseagreen", "firebrick" };
+
+		extension(DM)
+		{
+			public static int Rsc_DimgrayX => 0;
+			public static int Rsc_PurpleX => 1;
+			public static int Rsc_GoldenrodX => 2;
+			public static int Rsc_SteelBlueX => 3;
+			public static int Rsc_MediumSeaGreenX => 4;
+			public static int Rsc_FireBrickX => 5;
+
+			/// <summary>
+			/// The hub of the keyword boxes' events.
+			/// </summary>
+			public static MessageHub MessageHub => Hub;
+
+			/// <summary>
+			/// The object the keyword pane shows last: its first asset.
+			/// </summary>
+			public static object LastObject { get => lastObject; set => lastObject = value; }
+
+			/// <summary>
+			/// The path of an object: an asset's ID, else its text.
+			/// </summary>
+			public static string Path(object target) => target is Asset asset ? asset.ID.ToString() : target?.ToString() ?? "";
+
+			/// <summary>
+			/// Stops in the debugger when one is attached.
+			/// </summary>
+			public static void Break()
+			{
+				if (System.Diagnostics.Debugger.IsAttached)
+					System.Diagnostics.Debugger.Break();
+			}
+
+			/// <summary>
+			/// The text stored under key: the default text given.
+			/// </summary>
+			public static string Localize(string defaultText, string key) => Rsc.GetString(key, defaultText);
+		}
+
+		extension(Macro_GetKeywordSuggestions macro)
+		{
+			/// <summary>
+			/// The macro's suggestions: those of its last phrase.
+			/// </summary>
+			public KeywordSuggestionData KeywordSuggestionData
+			{
+				get
+				{
+					var data = new KeywordSuggestionData();
+					data.Suggestions.AddRange(macro.SuggestedTermRefs?.ToArray ?? Array.Empty<int>());
+					return data;
+				}
+			}
 		}
 	}
 }

@@ -26,6 +26,30 @@ namespace EldaTro.Shared
 		/// The user chose the item: its controller takes its keyword.
 		/// </summary>
 		public void Choose() => Controller_?.KeywordChosen(Key?.ToString());
+
+		/// <summary>
+		/// The view model of the panel that holds the item.
+		/// </summary>
+		public object ParentVM { get; set; }
+
+		/// <summary>
+		/// The path of the object the item's panel shows.
+		/// </summary>
+		public string Path => DM.Path(DM.LastObject);
+
+		/// <summary>
+		/// Shows the item again.
+		/// </summary>
+		public void OnUpdateUI() => Refresh();
+
+		/// <summary>
+		/// Runs the action on every item of the item's panel.
+		/// </summary>
+		protected void MultiCast(Action<FlowPanelItemVM<T>> action)
+		{
+			foreach (var item in (ScrollPanel as FlowPanelVM<T>)?.ItemVMs ?? new System.Collections.Generic.List<FlowPanelItemVM<T>> { this })
+				action(item);
+		}
 		//--------------------------------------------------------------------------------------------------
 		private readonly object Lock_ = new object();
 		//--------------------------------------------------------------------------------------------------

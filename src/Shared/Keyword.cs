@@ -24,6 +24,18 @@ namespace EldaTro.Shared
 		ImageTechnique			= 1 << 17,
 		PositiveEmotions		= 1 << 18,
 		NegativeEmotions		= 1 << 19,
+		/// <summary>
+		/// The suggestion boxes' kinds: an unknown one, suggestions already realized, colour
+		/// assist, and the textual (EldaTroCV, Shutterstock) and visual (EldaTroColor,
+		/// EldaTroImage) services.
+		/// </summary>
+		Unknown					= 1 << 20,
+		Real					= 1 << 21,
+		Color					= 1 << 22,
+		EldaTroCV				= 1 << 23,
+		Shutterstock			= 1 << 24,
+		EldaTroColor			= 1 << 25,
+		EldaTroImage			= 1 << 26,
     }
 
     /// <summary>
@@ -73,14 +85,25 @@ namespace EldaTro.Shared
         ServerError,
         ContactingServer,
         NoItemsPresent,
-        ItemsPresent
+        ItemsPresent,
+		/// <summary>
+		/// Flags a box adds to its status.
+		/// </summary>
+		ServerResponseReceived = 1 << 4,
+		SuggestionsAvailable = 1 << 5,
+		HasLoginError = 1 << 6,
     }
 
     public enum TagsBoxStatus {
 		Uninitialized,
         ServerError,
         ContactingServer,
-		ItemsPresent
+		ItemsPresent,
+		/// <summary>
+		/// Flags a box adds to its status.
+		/// </summary>
+		HasServerError = 1 << 4,
+		HasLoginError = 1 << 5,
     }
 
     public enum TermCategory {

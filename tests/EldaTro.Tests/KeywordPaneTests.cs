@@ -47,8 +47,20 @@ namespace EldaTro.Tests
 			};
 			pane.keywordRefineType.Load();
 			pane.Load();
+			Panes.Add(pane);
 			pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(assets));
 			return pane;
+		}
+
+		/// <summary>
+		/// The panes a test built; they are unloaded (as their window closes) before the program quits.
+		/// </summary>
+		static readonly List<AssetsKeywordPaneVM> Panes = new List<AssetsKeywordPaneVM>();
+
+		static void Close(ProgramRunner program)
+		{
+			program.OnMainThread(() => Panes.ForEach(p => p.Unload()));
+			Panes.Clear();
 		}
 
 		static Asset NewAsset(params string[] keywords)
@@ -78,6 +90,7 @@ namespace EldaTro.Tests
 			}
 			finally
 			{
+				Close(program);
 				program.Quit();
 			}
 		}
@@ -133,6 +146,7 @@ namespace EldaTro.Tests
 			}
 			finally
 			{
+				Close(program);
 				ContributorServiceTests.Stop(program, services);
 			}
 		}
@@ -164,6 +178,9 @@ namespace EldaTro.Tests
 				Assert.Equal(new[] { "sea" }, first.KeywordList);
 				Assert.Empty(second.KeywordList);
 				Assert.Empty(second.TermIDs);
+
+				program.OnMainThread(() => Assert.True(DM.MessageHub.Publish(new NewTermEvent(5, NewTermEvent.AttachedEventType.KeywordTag, "", null, false)).UIUpdateRequired));
+				Assert.Equal(new[] { "lighthouse" }, second.KeywordList);
 			});
 		}
 
