@@ -163,7 +163,7 @@ namespace EldaTro
 	/// <summary>
 	/// A view that stacks the boxes of a panel from the top down.
 	/// </summary>
-	public class MultiPanelVM<T> : NSDMView
+	public partial class MultiPanelVM<T> : NSDMView
 	{
 		/// <summary>
 		/// Space above the first box.
@@ -203,25 +203,9 @@ namespace EldaTro
 	}
 
 	/// <summary>
-	/// Stand-in for the keyword box of MultiTermBoxVM.mac.cs while that file is out of the build;
-	/// delete this class when it comes in.
-	/// </summary>
-	public class MultiTermBoxVM : Shared.MultiTermBoxVM
-	{
-		public override string Text { get; set; }
-		public override int Count { get; set; }
-		public override bool? Selected => null;
-		public override bool? SilentSelected { set { } }
-		public override bool Enabled { set { } }
-		public override string ToolTip { set { } }
-		public override string Background { set { } }
-		public override void Init() { }
-	}
-
-	/// <summary>
 	/// Application-wide state the panels ask about.
 	/// </summary>
-	public static class AppManager
+	public static partial class AppManager
 	{
 		/// <summary>
 		/// True on the main (UI) thread.

@@ -15,7 +15,7 @@ namespace EldaTro
 	/// <summary>
 	/// One checkbox box per term, placed inside a ScrollPanelVM. Parent must be set before Init.
 	/// </summary>
-	public class MultiTermBoxVM : Shared.MultiTermBoxVM, IFlowItem<Term>
+	public partial class MultiTermBoxVM : Shared.MultiTermBoxVM, IFlowItem<Term>
 	{
 
 	#region Fields
@@ -40,7 +40,7 @@ namespace EldaTro
 
 	#region Protected fields
 
-		protected NSDMView View;
+		protected NSView View;
 		protected NSButton Checkbox;
 
 		protected NSTextField Label, CountLabel;
@@ -122,9 +122,9 @@ namespace EldaTro
 
 
 		public override object Control => View;
-		public override string Text { set { } }
+		public override string Text { get => Label?.StringValue; set { } }
 
-		public override int Count { set => ItemCount = value; }
+		public override int Count { get => ItemCount; set => ItemCount = value; }
 
 		public override bool? Selected
 		{

@@ -19,7 +19,7 @@ namespace EldaTro
 	/// Scrolling term panel that creates boxes lazily while the visible area fills, and pages them
 	/// behind a show-more button.
 	/// </summary>
-	public class ScrollPanelVM<T> : FlowPanelVM<T> where T : IComparable<T>
+	public partial class ScrollPanelVM<T> : FlowPanelVM<T> where T : IComparable<T>
 	{
 
 	#region Protected fields

@@ -65,6 +65,11 @@ namespace EldaTro.Shared
         }
 
         public override FlowPanelItemType Type { get; }
+
+        /// <summary>
+        /// A term box has nothing to set up before its view is made.
+        /// </summary>
+        public override void Init() { }
     }
 
     public class MainToolbarVM : VM

@@ -336,6 +336,12 @@ namespace AppKit
 
     public class NSStringAttributes : NSObject
     {
+        /// <summary>The font and colours a styled text was given (its last ones).</summary>
+        public static implicit operator NSStringAttributes(Foundation.NSMutableAttributedString text) => text == null ? null : new NSStringAttributes
+        {
+            Font = text.AddedAttributes.FindLast(a => a.Name == NSStringAttributeKey.Font).Value as NSFont,
+            ForegroundColor = text.AddedAttributes.FindLast(a => a.Name == NSStringAttributeKey.ForegroundColor).Value as NSColor,
+        };
         public NSFont Font { get; set; }
         public NSColor ForegroundColor { get; set; }
         public NSColor BackgroundColor { get; set; }
