@@ -337,8 +337,10 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] private void CapTerms_Clicked()
         {
-            // Assets over the keyword limit lose the terms added last, down to the limit.
-            Session.Active.ExecuteListChoiceChange(ListChoice.Create(Selection, n => n.CapTerms(MaxKeywordCount), this), this);
+            // Assets over the keyword limit lose the terms added last, down to the limit, as one
+            // undo step.
+            UndoAssetTermCap.Create(Selection, true);
+            Refresh();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void UpdateTagPanel()

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace EldaTro.Shared
 {
-	public abstract class UndoEntry
+	public abstract partial class UndoEntry
 	{
 		public HashSet<Guid> ChangedRecords;
 		protected Dictionary<Guid, bool> OrigStockDirty;

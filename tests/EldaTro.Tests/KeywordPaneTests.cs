@@ -210,7 +210,7 @@ namespace EldaTro.Tests
 		[Theory]
 		[InlineData(48, 3, 50, 1)]
 		[InlineData(40, 3, 43, 0)]
-		public void ClickingTheTermsStatusCapsTheTermsAddedLast(int freeKeywords, int terms, int keptKeywords, int removedTerms)
+		public void ClickingTheTermsStatusCapsTheTermsAddedLastAsOneUndoStep(int freeKeywords, int terms, int keptKeywords, int removedTerms)
 		{
 			Offline(program =>
 			{
@@ -229,6 +229,10 @@ namespace EldaTro.Tests
 					{
 						UndoHandler.Default.Undo();
 						Assert.Equal(freeKeywords + terms, asset.KeywordList.Length);
+						Assert.Equal(Enumerable.Range(1, terms), asset.TermIDs);
+						UndoHandler.Default.Redo();
+						Assert.Equal(keptKeywords, asset.KeywordList.Length);
+						Assert.DoesNotContain("term " + terms, asset.KeywordList);
 					}
 				});
 			});
