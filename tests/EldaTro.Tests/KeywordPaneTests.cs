@@ -259,5 +259,27 @@ namespace EldaTro.Tests
 				Assert.Equal(termIDs, string.Join("|", asset.TermIDs));
 			});
 		}
+
+		[Theory]
+		[InlineData(KeywordRefineType.Emotions, "sunset", -1)]
+		[InlineData(KeywordRefineType.Specific_WithSample, "sunset beach", 1)]
+		public void TheRefineTypeIsChosenAndEmotionsKeepTheFirstWord(KeywordRefineType type, string text, int chosen)
+		{
+			Offline(program =>
+			{
+				var field = new NSTextField();
+				AssetsKeywordPaneVM pane = null;
+				program.OnMainThread(() =>
+				{
+					pane = Pane(field, new ClickableStatus(), NewAsset());
+					field.TypeText("sunset beach");
+					pane.ActivateRefineType(type);
+				});
+				Assert.True(ProgramRunner.WaitFor(() => field.StringValue == text), field.StringValue);
+				Assert.Equal(type, pane.keywordRefineType.Type);
+				if (chosen >= 0)
+					Assert.Equal(chosen, pane.keywordRefineType.Choice.SelectedIndex);
+			});
+		}
 	}
 }
