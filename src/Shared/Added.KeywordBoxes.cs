@@ -403,7 +403,8 @@ namespace EldaTro.Shared
 		public string MappedKeyword;
 
 		/// <summary>
-		/// Keywords the keyword service mapped to a term (aliases), by keyword.
+		/// Keywords the keyword service mapped to a term (aliases), by keyword; an alias counts
+		/// while the catalogue holds its term.
 		/// </summary>
 		static readonly ConcurrentDictionary<string, int> Aliases = new ConcurrentDictionary<string, int>(StringComparer.OrdinalIgnoreCase);
 
@@ -425,7 +426,7 @@ namespace EldaTro.Shared
 				foreach (string text in new[] { term.EnglishText, term.LocalText })
 					if (!string.IsNullOrEmpty(text))
 						map.TryAdd(text, new TermMapEntry { TermID = term.ID });
-			foreach (var alias in Aliases)
+			foreach (var alias in Aliases.Where(a => App.CUR?.Terms?[a.Value] != null))
 				map.TryAdd(alias.Key, new TermMapEntry { TermID = alias.Value });
 			foreach (var tag in TagMaps())
 				map.TryAdd(tag.Key, new TermMapEntry { TermID = tag.Value });
