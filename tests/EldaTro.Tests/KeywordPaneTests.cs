@@ -47,8 +47,20 @@ namespace EldaTro.Tests
 			};
 			pane.keywordRefineType.Load();
 			pane.Load();
+			Panes.Add(pane);
 			pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(assets));
 			return pane;
+		}
+
+		/// <summary>
+		/// The panes a test built; they are unloaded (as their window closes) before the program quits.
+		/// </summary>
+		static readonly List<AssetsKeywordPaneVM> Panes = new List<AssetsKeywordPaneVM>();
+
+		static void Close(ProgramRunner program)
+		{
+			program.OnMainThread(() => Panes.ForEach(p => p.Unload()));
+			Panes.Clear();
 		}
 
 		static Asset NewAsset(params string[] keywords)
@@ -78,6 +90,7 @@ namespace EldaTro.Tests
 			}
 			finally
 			{
+				Close(program);
 				program.Quit();
 			}
 		}
@@ -133,6 +146,7 @@ namespace EldaTro.Tests
 			}
 			finally
 			{
+				Close(program);
 				ContributorServiceTests.Stop(program, services);
 			}
 		}
@@ -164,6 +178,9 @@ namespace EldaTro.Tests
 				Assert.Equal(new[] { "sea" }, first.KeywordList);
 				Assert.Empty(second.KeywordList);
 				Assert.Empty(second.TermIDs);
+
+				program.OnMainThread(() => Assert.True(DM.MessageHub.Publish(new NewTermEvent(5, NewTermEvent.AttachedEventType.KeywordTag, "", null, false)).UIUpdateRequired));
+				Assert.Equal(new[] { "lighthouse" }, second.KeywordList);
 			});
 		}
 
@@ -193,7 +210,7 @@ namespace EldaTro.Tests
 		[Theory]
 		[InlineData(48, 3, 50, 1)]
 		[InlineData(40, 3, 43, 0)]
-		public void ClickingTheTermsStatusCapsTheTermsAddedLast(int freeKeywords, int terms, int keptKeywords, int removedTerms)
+		public void ClickingTheTermsStatusCapsTheTermsAddedLastAsOneUndoStep(int freeKeywords, int terms, int keptKeywords, int removedTerms)
 		{
 			Offline(program =>
 			{
@@ -212,6 +229,10 @@ namespace EldaTro.Tests
 					{
 						UndoHandler.Default.Undo();
 						Assert.Equal(freeKeywords + terms, asset.KeywordList.Length);
+						Assert.Equal(Enumerable.Range(1, terms), asset.TermIDs);
+						UndoHandler.Default.Redo();
+						Assert.Equal(keptKeywords, asset.KeywordList.Length);
+						Assert.DoesNotContain("term " + terms, asset.KeywordList);
 					}
 				});
 			});
@@ -236,6 +257,28 @@ namespace EldaTro.Tests
 				});
 				Assert.True(ProgramRunner.WaitFor(() => string.Join("|", asset.KeywordList) == keywords), string.Join("|", asset.KeywordList));
 				Assert.Equal(termIDs, string.Join("|", asset.TermIDs));
+			});
+		}
+
+		[Theory]
+		[InlineData(KeywordRefineType.Emotions, "sunset", -1)]
+		[InlineData(KeywordRefineType.Specific_WithSample, "sunset beach", 1)]
+		public void TheRefineTypeIsChosenAndEmotionsKeepTheFirstWord(KeywordRefineType type, string text, int chosen)
+		{
+			Offline(program =>
+			{
+				var field = new NSTextField();
+				AssetsKeywordPaneVM pane = null;
+				program.OnMainThread(() =>
+				{
+					pane = Pane(field, new ClickableStatus(), NewAsset());
+					field.TypeText("sunset beach");
+					pane.ActivateRefineType(type);
+				});
+				Assert.True(ProgramRunner.WaitFor(() => field.StringValue == text), field.StringValue);
+				Assert.Equal(type, pane.keywordRefineType.Type);
+				if (chosen >= 0)
+					Assert.Equal(chosen, pane.keywordRefineType.Choice.SelectedIndex);
 			});
 		}
 	}
