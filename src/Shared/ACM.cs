@@ -30,9 +30,9 @@ namespace EldaTro.Shared {
         /// API base URL
         /// </summary>
         public string BaseUrl {
-            // Returns a constant host, not an Adobe address.
+            // The statements site's mapping (Options.MapACM).
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => $"https://www.gettyimages.com";
+            get => App.CUR.Options.MapACM.TrimEnd('/') + "/";
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
+using System.Linq;
 using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Web;
@@ -38,9 +41,9 @@ namespace EldaTro.Shared {
         /// Authentication base URL
         /// </summary>
         public string BaseUrl {
-            // Reads ACM.Singleton, so using it constructs ACM.
+            // The statements site's sign-in mapping (Options.MapACMAUTH).
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get => ACM.Singleton.BaseUrl;
+            get => App.CUR.Options.MapACMAUTH;
         }
 
         /// <summary>
@@ -61,6 +64,30 @@ namespace EldaTro.Shared {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearCookies() {
+            SessionCookie = null;
+            LoggedIn = false;
+        }
+
+        /// <summary>
+        /// The session cookie ("name=value") the sign-in set; the statements site's requests carry it.
+        /// </summary>
+        public string SessionCookie { get; private set; }
+
+        /// <summary>
+        /// Signs in to the statements site with the account's ACM credentials (Admin.ACMCredentials)
+        /// at {BaseUrl}/login and keeps the session cookie it sets; false when it refuses them.
+        /// </summary>
+        public async Task<bool> Login(CancellationToken cancellationToken = default) {
+            ClearCookies();
+            Credentials credentials = App.CUR.Admin.ACMCredentials;
+            if (credentials == null || !credentials.ArePresent)
+                return false;
+            using var response = await AgencyHttp.PostForm(Client, BaseUrl.TrimEnd('/') + "/login", AgencyHttp.CredentialsForm(credentials), cancellationToken).ConfigureAwait(false);
+            if (!response.IsSuccessStatusCode || !response.Headers.TryGetValues("Set-Cookie", out var cookies))
+                return false;
+            SessionCookie = cookies.First().Split(';')[0];
+            LoggedIn = true;
+            return true;
         }
 
     }

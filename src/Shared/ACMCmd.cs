@@ -1,3 +1,6 @@
+using System.Net.Http;
+using System.Threading.Tasks;
+
 namespace EldaTro.Shared
 {
     /// <summary>
@@ -5,5 +8,40 @@ namespace EldaTro.Shared
     /// </summary>
     public static class ACMCmd
     {
+        /// <summary>
+        /// The statement periods and contracts the signed-in account can download.
+        /// </summary>
+        public static Task<ACM_StatementPeriod> GetStatementPeriods(System.Threading.CancellationToken cancellationToken = default) =>
+            Get<ACM_StatementPeriod>("statements/periods", cancellationToken);
+
+        /// <summary>
+        /// The account's contracts, with whether each has Connect sales.
+        /// </summary>
+        public static Task<ACM_AvailableContracts> GetAvailableContracts(System.Threading.CancellationToken cancellationToken = default) =>
+            Get<ACM_AvailableContracts>("statements/contracts", cancellationToken);
+
+        /// <summary>
+        /// The royalty statement (TSV text in Body) of one period and contract.
+        /// </summary>
+        public static Task<ACM_RawResponseBody> DownloadStatement(ACM_StatementPeriodEntry period, ACM_StatementContractEntry contract, System.Threading.CancellationToken cancellationToken = default) =>
+            Get<ACM_RawResponseBody>("statements/download?period=" + System.Uri.EscapeDataString(period.Value) + "&contract=" + System.Uri.EscapeDataString(contract.ContractID), cancellationToken);
+
+        /// <summary>
+        /// A GET on the statements site with the session of ACMAuth's sign-in (signing in first
+        /// when there is none); a refused request gives a reply whose Status says so.
+        /// </summary>
+        static async Task<T> Get<T>(string uri, System.Threading.CancellationToken cancellationToken) where T : ACM_Response, new()
+        {
+            if (!ACMAuth.Singleton.LoggedIn && !await ACMAuth.Singleton.Login(cancellationToken).ConfigureAwait(false))
+                return new T { Status = "refused" };
+            using var request = new HttpRequestMessage(HttpMethod.Get, uri);
+            request.Headers.Add("Cookie", ACMAuth.Singleton.SessionCookie);
+            using var response = await ACM.Singleton.Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
+            if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
+                ACMAuth.Singleton.ClearCookies();
+            if (!response.IsSuccessStatusCode)
+                return new T { Status = ((int)response.StatusCode).ToString() };
+            return Singleton<PS>.Singleton.Decode<T>(await response.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false));
+        }
     }
 }

@@ -382,6 +382,24 @@ namespace EldaTro.Shared {
 			return json_result;
 		}
 
+		/// <summary>
+		/// One page of the account's boards (the key's site, signed in).
+		/// </summary>
+		public static async Task<GTY_Boards> GetBoards(int page, int pageSize, GTYKey key, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			string json_result = await GTY.Default.Execute("boards?page=" + page + "&page_size=" + pageSize, key, App.CUR.Refs.Languages[0], GTYAuthenticate.Yes, cancellationToken).ConfigureAwait(false);
+			return Utility.JsonDeserializeFromString<GTY_Boards>(json_result);
+		}
+
+		/// <summary>
+		/// A board by its id with one page of its assets (the key's site, signed in).
+		/// </summary>
+		public static async Task<GTY_Board> GetBoard(string boardID, int page, int pageSize, GTYKey key, CancellationToken cancellationToken = default(CancellationToken))
+		{
+			string json_result = await GTY.Default.Execute("boards/" + Uri.EscapeDataString(boardID) + "?page=" + page + "&page_size=" + pageSize, key, App.CUR.Refs.Languages[0], GTYAuthenticate.Yes, cancellationToken).ConfigureAwait(false);
+			return Utility.JsonDeserializeFromString<GTY_Board>(json_result);
+		}
+
 		public static async Task<string> CopyrightStatus(string imageUrl, GTYKey key, Language language, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			string action = "copyrightstatus/";
@@ -462,7 +480,21 @@ namespace EldaTro.Shared {
 
 			if (content != null){ httpRequest.Content = new StringContent(content); }
 
+			// Requests that need the account go with the key's bearer token (GTYAuth); without one they go anonymously.
+			string token = authenticate == GTYAuthenticate.No ? null : await GTYAuth.Default.GetTokenAsync(key == GTYKey.GETTY ? GTYKey.GETTY : GTYKey.ISTOCK, cancellationToken).ConfigureAwait(false);
+			if (token != null){ httpRequest.Headers.Authorization = new AuthenticationHeaderValue("Bearer", token); }
 			return httpRequest;
+		}
+
+		/// <summary>
+		/// Checks the account's Getty credentials (Admin.GETTYCredentials) with the sign-in
+		/// service: true when it grants a token for them.
+		/// </summary>
+		public static async Task<bool> DoCheckCreds(CancellationToken cancellationToken = default(CancellationToken))
+		{
+			GTYAuth.Default.InvalidateAuthToken(GTYKey.GETTY);
+			try { return await GTYAuth.Default.GetTokenAsync(GTYKey.GETTY, cancellationToken).ConfigureAwait(false) != null; }
+			catch (HttpRequestException) { return false; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

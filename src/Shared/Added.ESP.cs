@@ -576,8 +576,9 @@ namespace EldaTro.Shared
 {
 	/// <summary>
 	/// The services' addresses from the setting ELDATRO_SERVICES_URL (default
-	/// http://127.0.0.1:5081/): the contributor service's API, sign-in and site, and the
-	/// recent-activity service, under that one root.
+	/// http://127.0.0.1:5081/): the contributor service's API, sign-in and site, the
+	/// recent-activity service, and the agency's asset API, sign-in, site, iStock site and
+	/// statements site, under that one root.
 	/// </summary>
 	public static class ServiceMappings
 	{
@@ -604,6 +605,12 @@ namespace EldaTro.Shared
 				EspSite = root + "esp/site",
 				EspUi = root + "espui",
 				EspUiAuth = root + "espui/auth",
+				GtyApi = root + "gty/api/",
+				GtyAuth = root + "gty/auth",
+				GtyW = root + "gty/web",
+				Ist = root + "ist",
+				Acm = root + "acm",
+				AcmAuth = root + "acm/auth",
 			};
 		}
 	}

@@ -13,15 +13,19 @@ namespace EldaTro.Shared
 		private int _boardCount;
 		public List<GTY_Board> boards
 		{
+			get => _boards;
 			set
 			{
+				_boards = value;
 			}
 		}
 		
 		public int board_count
 		{
+			get => _boardCount;
 			set
 			{
+				_boardCount = value;
 			}
 		}
 
@@ -59,71 +63,91 @@ namespace EldaTro.Shared
 
 		public string id
 		{
+			get => _id;
 			set
 			{
+				_id = value;
 			}
 		}
 		
 		public string name
 		{
+			get => _name;
 			set
 			{
+				_name = value;
 			}
 		}
 		
 		public int asset_count
 		{
+			get => _assetCount;
 			set
 			{
+				_assetCount = value;
 			}
 		}
 		
 		public string description
 		{
+			get => _description;
 			set
 			{
+				_description = value;
 			}
 		}
 		
 		public GTY_BoardAsset hero_asset
 		{
+			get => _heroAsset;
 			set
 			{
+				_heroAsset = value;
 			}
 		}
 		
 		public List<GTY_BoardAsset> assets
 		{
+			get => _assets;
 			set
 			{
+				_assets = value;
 			}
 		}
 		
 		public Dictionary<string, bool> permissions
 		{
+			get => _permissions;
 			set
 			{
+				_permissions = value;
 			}
 		}
 		
 		public string board_relationship
 		{
+			get => _boardRelationship;
 			set
 			{
+				_boardRelationship = value;
 			}
 		}
 		
 		public DateTime? date_created
 		{
+			get => _dateCreated;
 			set
 			{
+				_dateCreated = value;
 			}
 		}
 		
 		public DateTime? date_last_updated
 		{
+			get => _dateLastUpdated;
 			set
 			{
+				_dateLastUpdated = value;
 			}
 		}
 
@@ -131,7 +155,10 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return default(BoardType);
+				// The account's own boards are "owner"; boards shared with it carry another relationship.
+				if (string.IsNullOrEmpty(_boardRelationship) || _boardRelationship == "owner")
+					return BoardType.Owned;
+				return BoardType.Invited;
 			}
 		}
 	}
@@ -148,29 +175,37 @@ namespace EldaTro.Shared
 
 		public string id
 		{
+			get => _id;
 			set
 			{
+				_id = value;
 			}
 		}
 		
 		public string asset_type
 		{
+			get => _assetType;
 			set
 			{
+				_assetType = value;
 			}
 		}
 		
 		public DateTime? date_added
 		{
+			get => _dateAdded;
 			set
 			{
+				_dateAdded = value;
 			}
 		}
 		
 		public List<GTY_DisplaySize> display_sizes
 		{
+			get => _displaySizes;
 			set
 			{
+				_displaySizes = value;
 			}
 		}
 
@@ -178,7 +213,9 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return null;
+				// The comp rendition's address, else the first display size's.
+				var sizes = _displaySizes ?? new List<GTY_DisplaySize>();
+				return (sizes.Find(size => size.name == "comp") ?? sizes.Find(size => true))?.uri;
 			}
 		}
 	}
@@ -193,15 +230,19 @@ namespace EldaTro.Shared
 		
 		public string name
 		{
+			get => _name;
 			set
 			{
+				_name = value;
 			}
 		}
 		
 		public string uri
 		{
+			get => _uri;
 			set
 			{
+				_uri = value;
 			}
 		}
 	}

@@ -35,8 +35,8 @@ namespace EldaTro.Shared {
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public GTYW() {
-            // Fixed host; BaseAddress allows relative request URIs on Client.
-            BaseUrl = "https://www.gettyimages.com";
+            // The agency site's mapping (Options.MapGTYW); BaseAddress allows relative request URIs on Client.
+            BaseUrl = App.CUR.Options.MapGTYW.TrimEnd('/') + "/";
             Client = new HttpClient() {
                 BaseAddress = new Uri(BaseUrl)
             };

@@ -1,5 +1,7 @@
 using System.Net.Http;
 using System.Runtime.CompilerServices;
+using System.Threading;
+using System.Threading.Tasks;
 
 namespace EldaTro.Shared
 {
@@ -18,12 +20,33 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				return null;
+				return App.CUR.Options.MapIST;
 			}
 		}
 
 		public IST()
 		{
+			Client = new HttpClient { MaxResponseContentBufferSize = MaxContentBufferSize };
+		}
+
+		/// <summary>
+		/// Checks the account's iStock credentials (Admin.ISTOCKCredentials) with the site's
+		/// sign-in ({BaseUrl}/signin): true when the site accepts them.
+		/// </summary>
+		public static async Task<bool> DoCheckCreds(CancellationToken cancellationToken = default)
+		{
+			Credentials credentials = App.CUR.Admin.ISTOCKCredentials;
+			if (credentials == null || !credentials.ArePresent)
+				return false;
+			try
+			{
+				using var response = await AgencyHttp.PostForm(Default.Client, Default.BaseUrl.TrimEnd('/') + "/signin", AgencyHttp.CredentialsForm(credentials), cancellationToken).ConfigureAwait(false);
+				return response.IsSuccessStatusCode;
+			}
+			catch (HttpRequestException)
+			{
+				return false;
+			}
 		}
 	}
 }

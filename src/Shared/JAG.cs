@@ -10,8 +10,8 @@ using System.Web;
 
 namespace EldaTro.Shared {
     /// <summary>
-    /// Shared instance through Singleton&lt;JAG&gt;. Client is never assigned in this class, so it
-    /// must be set before SendAPIRequest runs or SendAsync throws on null.
+    /// Shared instance through Singleton&lt;JAG&gt;. The constructor makes the Client and takes
+    /// BaseSiteUrl from the setting ELDATRO_SERVICES_URL (its "jag" path).
     /// </summary>
     public class JAG : Singleton<JAG> {
         /// <summary>
@@ -54,6 +54,8 @@ namespace EldaTro.Shared {
         public JAG() {
             // The WindowLag setter has an empty body, so this assignment has no effect on state.
             WindowLag = true;
+            Client = new HttpClient() { MaxResponseContentBufferSize = MaxContentBufferSize };
+            BaseSiteUrl = ServiceMappings.Root + "jag";
         }
 
         /// <summary>

@@ -53,6 +53,30 @@ namespace EldaTro.Shared {
             InvalidateAuthToken();
         }
 
+        /// <summary>
+        /// The token for JAG's API key and secret (client-credentials grant at
+        /// {BaseUrl_Auth}/oauth/token), the one held while it is valid. When the service refuses,
+        /// the token is emptied, so its Token is null and no request goes out.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public async System.Threading.Tasks.Task<JAG_AuthToken> Login(CancellationToken cancellationToken) {
+            if (Token?.Token != null)
+                return Token;
+            var jag = Singleton<JAG>.Singleton;
+            var form = new System.Collections.Generic.Dictionary<string, string> { ["grant_type"] = "client_credentials", ["client_id"] = jag.MKey ?? "", ["client_secret"] = jag.MSec ?? "" };
+            try {
+                using var response = await AgencyHttp.PostForm(Client, BaseUrl_Auth + "/oauth/token", form, cancellationToken).ConfigureAwait(false);
+                if (!response.IsSuccessStatusCode) {
+                    InvalidateAuthToken();
+                    return Token;
+                }
+                Token = Singleton<PS>.Singleton.Decode<JAG_AuthToken>(await response.Content.ReadAsStringAsync(cancellationToken).ConfigureAwait(false)) ?? new JAG_AuthToken();
+            } catch (HttpRequestException) {
+                InvalidateAuthToken();
+            }
+            return Token;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void InvalidateAuthToken() {
             // Replaces rather than clears the token, so references held elsewhere keep the old

@@ -18,6 +18,8 @@ namespace EldaTro.Shared {
         private string tokenType;
         private int expiresIn;
         private string refreshToken;
+        /// <summary>When the token was received (UTC); its lifetime counts from then.</summary>
+        private readonly DateTime receivedAt = DateTime.UtcNow;
 
         /// <summary>
         /// The snake_case setter names match the JSON field names and are write-only.
@@ -30,14 +32,13 @@ namespace EldaTro.Shared {
 
         public string refresh_token { [MethodImpl(MethodImplOptions.NoInlining)] set => refreshToken = value; }
         /// <summary>
-        /// Expiry and Token have getters but no setter or initializer, so they keep their defaults:
-        /// DateTime.MinValue and null.
+        /// Expiry is tolerance seconds before the end of the token's lifetime.
         /// </summary>
-        protected DateTime Expiry { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        protected DateTime Expiry { [MethodImpl(MethodImplOptions.NoInlining)] get => receivedAt.AddSeconds(expiresIn - tolerance); }
 
         /// <summary>
         /// Converts decoded data into an actual OAuth token
         /// </summary>
-        public string Token { [MethodImpl(MethodImplOptions.NoInlining)] get; }
+        public string Token { [MethodImpl(MethodImplOptions.NoInlining)] get => !string.IsNullOrEmpty(accessToken) && Expiry > DateTime.UtcNow ? accessToken : null; }
     }
 }
