@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -27,7 +28,7 @@ namespace EldaTro.Shared
             Get<ACM_RawResponseBody>("statements/download?period=" + System.Uri.EscapeDataString(period.Value) + "&contract=" + System.Uri.EscapeDataString(contract.ContractID), cancellationToken);
 
         /// <summary>
-        /// A GET on the statements site with the session of ACMAuth's sign-in (signing in first
+        /// A GET on the statements site with the session of ACMAuth's sign-in (its cookie's value as a Session authorisation) (signing in first
         /// when there is none); a refused request gives a reply whose Status says so.
         /// </summary>
         static async Task<T> Get<T>(string uri, System.Threading.CancellationToken cancellationToken) where T : ACM_Response, new()
@@ -35,7 +36,8 @@ namespace EldaTro.Shared
             if (!ACMAuth.Singleton.LoggedIn && !await ACMAuth.Singleton.Login(cancellationToken).ConfigureAwait(false))
                 return new T { Status = "refused" };
             using var request = new HttpRequestMessage(HttpMethod.Get, uri);
-            request.Headers.Add("Cookie", ACMAuth.Singleton.SessionCookie);
+            // The session goes as the site's session authorisation: the cookie's value.
+            request.Headers.TryAddWithoutValidation("Authorization", "Session " + ACMAuth.Singleton.SessionCookie.Split('=', 2).Last());
             using var response = await ACM.Singleton.Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
             if (response.StatusCode == System.Net.HttpStatusCode.Unauthorized)
                 ACMAuth.Singleton.ClearCookies();

@@ -123,6 +123,7 @@ namespace ServicesServer
 		Reply Route(string verb, string[] path, System.Collections.Specialized.NameValueCollection query, string authorization, string contentType, byte[] body)
 		{
 			string area = string.Join("/", path.Take(2));
+			if (Agency(verb, path, query, authorization, body) is Reply agency) return agency;
 			if (area == "esp/auth")
 				return Auth(verb, path.Skip(2).ToArray(), query, contentType, body);
 			if (path.Length >= 1 && path[0] == "standin")
