@@ -16,12 +16,6 @@ namespace EldaTro.Shared
             Get<ACM_StatementPeriod>("statements/periods", cancellationToken);
 
         /// <summary>
-        /// The account's contracts, with whether each has Connect sales.
-        /// </summary>
-        public static Task<ACM_AvailableContracts> GetAvailableContracts(System.Threading.CancellationToken cancellationToken = default) =>
-            Get<ACM_AvailableContracts>("statements/contracts", cancellationToken);
-
-        /// <summary>
         /// The royalty statement (TSV text in Body) of one period and contract.
         /// </summary>
         public static Task<ACM_RawResponseBody> DownloadStatement(ACM_StatementPeriodEntry period, ACM_StatementContractEntry contract, System.Threading.CancellationToken cancellationToken = default) =>

@@ -67,6 +67,29 @@ namespace EldaTro.Shared
 		public static void IfMac(string text) => System.Diagnostics.Debug.WriteLine(text);
 	}
 
+	/// <summary>
+	/// The asset's fields the agency's portfolio fills (Macros.GetPortfolio).
+	/// </summary>
+	public partial class Asset
+	{
+		/// <summary>The asset's number on the iStock site.</summary>
+		public long IStockID { get => _this.IStockID; set => _this.IStockID = value; }
+		/// <summary>The artist the agency names for the asset.</summary>
+		public string ArtistName { get => _this.ArtistName; set => _this.ArtistName = value; }
+		/// <summary>When the agency published the asset.</summary>
+		public DateTime? ESPPublishedAt { get => _this.ESPPublishedAt; set => _this.ESPPublishedAt = value; }
+		/// <summary>Whether the portfolio import found the asset published: null while that is not known.</summary>
+		public bool? Published => _this.PublishedValid ? _this.PublishedIST || _this.PublishedGTY : null;
+
+		/// <summary>Records where the portfolio import found the asset published (iStock or Getty), or that it found it nowhere.</summary>
+		public void SetPublished(bool onIStock, bool onGetty)
+		{
+			_this.PublishedValid = true;
+			_this.PublishedIST = onIStock;
+			_this.PublishedGTY = onGetty;
+		}
+	}
+
 	public partial class ACM
 	{
 		/// <summary>

@@ -184,6 +184,25 @@ namespace EldaTro.Shared
         set => Flags = value ? Flags | Flag_IsDeleted : Flags & ~Flag_IsDeleted;
       }
       /// <summary>
+      /// Whether the portfolio import found the asset published on the agency's sites
+      /// (PublishedValid: the state is known; PublishedIST / PublishedGTY: on iStock / Getty).
+      /// </summary>
+      public bool PublishedValid
+      {
+        get => (Flags & Flag_PublishedValid) != 0;
+        set => Flags = value ? Flags | Flag_PublishedValid : Flags & ~Flag_PublishedValid;
+      }
+      public bool PublishedIST
+      {
+        get => (Flags & Flag_PublishedIST) != 0;
+        set => Flags = value ? Flags | Flag_PublishedIST : Flags & ~Flag_PublishedIST;
+      }
+      public bool PublishedGTY
+      {
+        get => (Flags & Flag_PublishedGTY) != 0;
+        set => Flags = value ? Flags | Flag_PublishedGTY : Flags & ~Flag_PublishedGTY;
+      }
+      /// <summary>
       /// Whether the asset has changes not yet sent to the contributor service.
       /// </summary>
       public bool StockDirty

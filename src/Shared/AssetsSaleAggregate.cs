@@ -98,6 +98,10 @@ namespace EldaTro.Shared
             ConnectTransactions += aggregate.ConnectTransactions;
             DownloadsUS += aggregate.DownloadsUS;
             DownloadsNonUS += aggregate.DownloadsNonUS;
+            GrossRoyalty += aggregate.GrossRoyalty;
+            GrossRoyaltyConnect += aggregate.GrossRoyaltyConnect;
+            GrossRoyaltyUS += aggregate.GrossRoyaltyUS;
+            GrossRoyaltyNonUS += aggregate.GrossRoyaltyNonUS;
             DownloadsPremium += aggregate.DownloadsPremium;
             DownloadsSubscription += aggregate.DownloadsSubscription;
             DownloadsCredits += aggregate.DownloadsCredits;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace EldaTro.Shared
@@ -166,6 +167,11 @@ namespace EldaTro.Shared
             }
         }
 
+        /// <summary>
+        /// The sales of the board's assets (Macros.AggregateBoardSales, from the imported sales).
+        /// </summary>
+        protected AssetsSaleAggregate Sales => App.CUR?.Sales?.BoardSaleAggregate(ID);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Board()
         {
@@ -270,22 +276,28 @@ namespace EldaTro.Shared
 
         public DateTime? UpdatedAt
         {
+            get => _this.UpdatedAt;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.UpdatedAt = value;
             }
         }
 
         public DateTime? APIDateCreated
         {
+            get => _this.APIDateCreated;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.APIDateCreated = value;
             }
         }
 
         public DateTime? APIDateLastUpdated
         {
+            get => _this.APIDateLastUpdated;
             [MethodImpl(MethodImplOptions.NoInlining)] set
             {
+                _this.APIDateLastUpdated = value;
             }
         }
 
@@ -293,7 +305,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return AssetMasterIDs?.Count ?? 0;
             }
         }
 
@@ -309,7 +321,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return null;
+                return Sales?.LastDownloadedAt;
             }
         }
 
@@ -317,7 +329,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return Sales?.Downloads ?? 0;
             }
         }
 
@@ -325,7 +337,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return Sales?.ConnectTransactions ?? 0;
             }
         }
 
@@ -413,7 +425,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return Sales?.GrossRoyalty ?? 0;
             }
         }
 
@@ -509,7 +521,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return Sales?.RPD ?? 0;
             }
         }
 
@@ -517,7 +529,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return UseCount == 0 ? 0 : Royalty / UseCount;
             }
         }
 
@@ -525,7 +537,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return UseCount == 0 ? 0 : (decimal)(Sales?.HasDownload ?? 0) / UseCount;
             }
         }
 
@@ -565,7 +577,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return 0;
+                return AssetMasterIDs?.Count(id => App.CUR?.Assets?.ByMasterID(id) != null) ?? 0;
             }
         }
 
@@ -573,7 +585,7 @@ namespace EldaTro.Shared
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get
             {
-                return "";
+                return Royalty.ToStringMonetaryAmount();
             }
         }
 
@@ -815,6 +827,20 @@ namespace EldaTro.Shared
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReadFromAPI(GTY_Board gtyBoard, bool fromBulkRequest)
         {
+            // A board of the boards list carries no assets; one fetched by its id carries them all.
+            _this.APIID = gtyBoard.id;
+            _this.Name = gtyBoard.name ?? "";
+            _this.Description = gtyBoard.description ?? "";
+            _this.Type = gtyBoard.Type;
+            _this.AssetCount = gtyBoard.asset_count;
+            _this.APIDateCreated = gtyBoard.date_created;
+            _this.APIDateLastUpdated = gtyBoard.date_last_updated;
+            _this.UpdatedAt = DateTime.Now;
+            if (!fromBulkRequest)
+            {
+                _this.AssetMasterIDs = (gtyBoard.assets ?? new List<GTY_BoardAsset>()).Select(asset => asset.id).Where(id => !string.IsNullOrEmpty(id)).Distinct().ToList();
+                _this.AssetCount = _this.AssetMasterIDs.Count;
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

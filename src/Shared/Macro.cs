@@ -114,6 +114,20 @@ namespace EldaTro.Shared
 				action();
 		}
 
+		/// <summary>
+		/// Runs the work on the main thread, where the catalogue changes, and waits for it.
+		/// </summary>
+		protected Task<T> OnMainThread<T> (Func<T> work)
+		{
+			var done = new TaskCompletionSource<T>();
+			BeginDo(() =>
+			{
+				try { done.TrySetResult(work()); }
+				catch (Exception e) { done.TrySetException(e); }
+			});
+			return done.Task;
+		}
+
 		protected void ReportProgress (string action) => ReportAction(action);
 
 		protected void ReportProgress (int value) => Progress = value;

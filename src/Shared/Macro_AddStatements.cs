@@ -38,6 +38,7 @@ namespace EldaTro.Shared
 			Macros.RecalcStatements?.RequestIfNeeded();
 			Macros.AggregateAssetSales?.Aggregate();
 			Macros.AggregateTermSales?.Aggregate();
+			Macros.AggregateBoardSales?.Aggregate();
 			App.CUR.History.Add(history, imported + "/" + paths.Count);
 			}
 

@@ -9,7 +9,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Background job that synchronizes the local data with the portal (portfolio, batches, reviews, briefs, boards, statements).
 	/// </summary>
-	public class Macro_Sync : Macro
+	public partial class Macro_Sync : Macro
 	{
 		public Macro_Sync() : base("Sync") { }
 
@@ -19,8 +19,8 @@ namespace EldaTro.Shared
 		public void Request() => DoAsync(() => RunAsync(Cancellation.Token));
 
 		/// <summary>
-		/// The contributor part of the sync: the user, the recent activity, the account's
-		/// submission batches and their statuses, then each batch's reviews. One History item of type Sync tells the numbers of
+		/// The sync: the user, the recent activity, the account's submission batches and their
+		/// statuses, then each batch's reviews, the briefs, and the agency's parts (AgencySteps). One History item of type Sync tells the numbers of
 		/// batches and reviews read.
 		/// </summary>
 		protected async Task RunAsync(CancellationToken cancellationToken)
@@ -49,6 +49,9 @@ namespace EldaTro.Shared
 			// The agency's briefs: new ones are added, known ones take the service's values.
 			DO_Briefs briefs = await ESPCmd.GetBriefs(cancellationToken);
 			await OnMainThread(() => (briefs?.asList ?? Enumerable.Empty<FIR_Brief>()).Select(ReadBrief).ToList());
+
+			// The agency's parts: the boards and the portfolio as the Sync section's options say, and the statements when due.
+			await AgencySteps(cancellationToken);
 
 			item.EndedAt = DateTime.Now;
 			await OnMainThread(() =>
@@ -126,20 +129,6 @@ namespace EldaTro.Shared
 			else
 				App.CUR.Briefs.NotifyItemChanged(brief, true);
 			return brief;
-		}
-
-		/// <summary>
-		/// Runs the work on the main thread, where the catalogue changes, and waits for it.
-		/// </summary>
-		Task<T> OnMainThread<T>(Func<T> work)
-		{
-			var done = new TaskCompletionSource<T>();
-			BeginDo(() =>
-			{
-				try { done.TrySetResult(work()); }
-				catch (Exception e) { done.TrySetException(e); }
-			});
-			return done.Task;
 		}
 	}
 }

@@ -558,8 +558,8 @@ namespace EldaTro.Shared
             }
         }
 
-        // The legacy (v2) data is deleted or imported by Macros.ImportV2Data; the import of other
-        // programs' metadata has no entry point in this program yet, so its handler does nothing.
+        // The legacy (v2) data is deleted or imported by Macros.ImportV2Data; the portfolio import
+        // runs Macros.GetPortfolio.
         private void DeleteV2Data_Clicked()
         {
             Macros.ImportV2Data.DeleteV2Data();
@@ -572,6 +572,7 @@ namespace EldaTro.Shared
 
         private void ImportPortfolio_Clicked()
         {
+            Macros.GetPortfolio.Request();
         }
 
         // ESP
@@ -683,9 +684,7 @@ namespace EldaTro.Shared
                     verificationProgressIST.Visible = true;
                 });
 
-                // No remote check of these credentials exists yet; the check is whether the
-                // account holds them.
-                bool ok = newCreds.ArePresent;
+                bool ok = await IST.DoCheckCreds();
 
                 DispatchQueue.MainQueue.DispatchAsync(() =>
                 {
@@ -721,7 +720,7 @@ namespace EldaTro.Shared
                     verificationProgressGTY.Visible = true;
                 });
 
-                bool ok = newCreds.ArePresent;
+                bool ok = await GTY.DoCheckCreds();
 
                 DispatchQueue.MainQueue.DispatchAsync(() =>
                 {

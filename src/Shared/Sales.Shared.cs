@@ -36,6 +36,13 @@ namespace EldaTro.Shared
         public AssetsSaleAggregate TermSaleAggregate(int termID) =>
             _TermAggregates != null && _TermAggregates.TryGetValue(termID, out AssetsSaleAggregate aggregate) ? aggregate : null;
 
+        /// <summary>
+        /// The sales of the board's assets, as Macros.AggregateBoardSales last totalled them; null
+        /// before that or for a board without sales.
+        /// </summary>
+        public AssetsSaleAggregate BoardSaleAggregate(Guid boardID) =>
+            _BoardAggregates != null && _BoardAggregates.TryGetValue(boardID, out AssetsSaleAggregate aggregate) ? aggregate : null;
+
         protected override int PersistID
         {
             [MethodImpl(MethodImplOptions.NoInlining)] get { return PersistID_Sales; }

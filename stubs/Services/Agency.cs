@@ -171,16 +171,6 @@ namespace ServicesServer
 								{ ["Text"] = Str(s, "contract_description"), ["Value"] = Str(s, "contract_id") + "-" + Str(s, "contract_description") }).ToArray()),
 						},
 					});
-				case "contracts":
-					return Json(new JsonObject
-					{
-						["Status"] = "ok",
-						["Contracts"] = new JsonArray(contracts.Select(s => (JsonNode)new JsonObject
-						{
-							["ContractDescription"] = Str(s, "contract_description"), ["ContractID"] = Str(s, "contract_id"),
-							["HasConnectSales"] = s["has_connect"]?.GetValue<bool>() ?? false,
-						}).ToArray()),
-					});
 				case "download":
 					JsonObject file = mine.FirstOrDefault(s => Str(s, "period") == query["period"] && Str(s, "contract_id") == query["contract"]);
 					return file == null ? Json(new JsonObject { ["Status"] = "no statement" }, 404) : Json(new JsonObject { ["Status"] = "ok", ["Body"] = Str(file, "tsv") });
