@@ -169,7 +169,8 @@ namespace EldaTro
 			var actionChanged = (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
 			Macro.StatusEventHandler statusChanged = running => { if (!running) controls.OnActivate(); };
 			History = new HistoryGridVM(historyGrid);
-			System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => InvokeOnMainThread(History.Reload);
+			// History items are added under the history's lock, from any thread; the grid reloads later on the main thread, so the adder never waits for it.
+			System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => BeginInvokeOnMainThread(History.Reload);
 			Macros.Sync.Progressed += progressed;
 			Macros.Sync.ActionChanged += actionChanged;
 			Macros.Sync.StatusChanged += statusChanged;

@@ -98,10 +98,6 @@ namespace EldaTro.Shared
             ConnectTransactions += aggregate.ConnectTransactions;
             DownloadsUS += aggregate.DownloadsUS;
             DownloadsNonUS += aggregate.DownloadsNonUS;
-            GrossRoyalty += aggregate.GrossRoyalty;
-            GrossRoyaltyConnect += aggregate.GrossRoyaltyConnect;
-            GrossRoyaltyUS += aggregate.GrossRoyaltyUS;
-            GrossRoyaltyNonUS += aggregate.GrossRoyaltyNonUS;
             DownloadsPremium += aggregate.DownloadsPremium;
             DownloadsSubscription += aggregate.DownloadsSubscription;
             DownloadsCredits += aggregate.DownloadsCredits;
