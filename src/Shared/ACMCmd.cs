@@ -29,7 +29,8 @@ namespace EldaTro.Shared
         {
             if (!ACMAuth.Singleton.LoggedIn && !await ACMAuth.Singleton.Login(cancellationToken).ConfigureAwait(false))
                 return new T { Status = "refused" };
-            using var request = new HttpRequestMessage(HttpMethod.Get, uri);
+            // The address follows the mapping of the account open now (the client's BaseAddress is the first one's).
+            using var request = new HttpRequestMessage(HttpMethod.Get, ACM.Singleton.BaseUrl + uri);
             // The session goes as the site's session authorisation: the cookie's value.
             request.Headers.TryAddWithoutValidation("Authorization", "Session " + ACMAuth.Singleton.SessionCookie.Split('=', 2).Last());
             using var response = await ACM.Singleton.Client.SendAsync(request, cancellationToken).ConfigureAwait(false);

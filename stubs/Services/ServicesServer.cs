@@ -1,7 +1,8 @@
 // Stand-in for the remote services the program calls, run on this machine: the contributor
 // service (ESP: sign-in, submission batches, contributions, releases, uploaded parts, reviews,
 // keywords, controlled values, field restrictions, events) and its recent-activity service
-// (ESPUI), and the agency's briefs (under the API's spec service). It keeps what its callers send and answers from what it holds. Reviews, keywords,
+// (ESPUI), and the agency's briefs (under the API's spec service); the agency's other services
+// (asset and boards API, sign-ins, site, statements site) are in Agency.cs. It keeps what its callers send and answers from what it holds. Reviews, keywords,
 // controlled values, field restrictions, events, briefs and recent activity come from the stand-in's own
 // calls under /standin/. Its sign-in issues a bearer token for the user name and password it is
 // given (the first password a user name signs in with is the one it keeps).

@@ -283,6 +283,25 @@ namespace EldaTro.Tests
 			Assert.Equal(due, Macro_Sync.StatementDownloadDue(options, lastFetch, new DateTime(2024, 5, today, 12, 0, 0)));
 		}
 
+		[Theory]
+		[InlineData("key-1", "secret", true)]
+		[InlineData("key-1", "guess", false)]
+		public void TheMarketplaceSignInGivesATokenOnlyForTheKeyAndSecretTheServiceKnows(string key, string secret, bool accepted)
+		{
+			using var services = new ServicesStandIn("http://127.0.0.1:" + ProgramRunner.FreePort() + "/");
+			Account(services, "jag", "key-1", "secret");
+			JAG jag = Singleton<JAG>.Singleton;
+			jag.BaseSiteUrl = services.Root + "jag";
+			jag.MKey = key;
+			jag.MSec = secret;
+			JAGAuth.Singleton.InvalidateAuthToken();
+			JAG_AuthToken token = JAGAuth.Singleton.Login(default).Result;
+			Assert.Equal(accepted, token.Token != null);
+			// A valid token is kept: the next login gives the same one without asking.
+			if (accepted)
+				Assert.Same(token, JAGAuth.Singleton.Login(default).Result);
+		}
+
 		[Fact]
 		public void ABoardsSalesAreTheImportedSalesOfItsAssets()
 		{
