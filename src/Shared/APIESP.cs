@@ -462,6 +462,8 @@ namespace EldaTro.Shared {
 						contentString = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
 					}
 
+					// A refused token is dropped, so the next request signs in again.
+					if (responseMessage.StatusCode == HttpStatusCode.Unauthorized){ GTYAuth.Default.InvalidateAuthToken(key == GTYKey.GETTY ? GTYKey.GETTY : GTYKey.ISTOCK); }
 					throw new APIHttpException(responseMessage.StatusCode, contentString);
 				}
 
