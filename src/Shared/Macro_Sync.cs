@@ -9,7 +9,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// Background job that synchronizes the local data with the portal (portfolio, batches, reviews, briefs, boards, statements).
 	/// </summary>
-	public class Macro_Sync : Macro
+	public partial class Macro_Sync : Macro
 	{
 		public Macro_Sync() : base("Sync") { }
 
@@ -19,8 +19,8 @@ namespace EldaTro.Shared
 		public void Request() => DoAsync(() => RunAsync(Cancellation.Token));
 
 		/// <summary>
-		/// The contributor part of the sync: the user, the recent activity, the account's
-		/// submission batches and their statuses, then each batch's reviews. One History item of type Sync tells the numbers of
+		/// The sync: the user, the recent activity, the account's submission batches and their
+		/// statuses, then each batch's reviews, the briefs, and the agency's parts (AgencySteps). One History item of type Sync tells the numbers of
 		/// batches and reviews read.
 		/// </summary>
 		protected async Task RunAsync(CancellationToken cancellationToken)
@@ -55,6 +55,9 @@ namespace EldaTro.Shared
 				(briefs ?? Enumerable.Empty<FIR_Brief>()).Select(b => ReadBrief(b.ESPID, brief => brief.ReadFromESP(b)))
 				.Concat(hubBriefs.Select(b => ReadBrief(b.Id.ToString(), brief => brief.ReadFromCONT(b))))
 				.Where(c => c.WhatHasChanged != "").ToList());
+
+			// The agency's parts: the boards and the portfolio as the Sync section's options say, and the statements when due.
+			await AgencySteps(cancellationToken);
 
 			item.EndedAt = DateTime.Now;
 			await OnMainThread(() =>
