@@ -163,6 +163,9 @@ namespace EldaTro
 			controls.SyncBoards = new CheckBoxVM(syncBoards);
 			controls.AutoSync = new CheckBoxVM(autoSync);
 			controls.SyncPreview = new SyncPreviewVM { webBrowser_Info = new WebBrowserVM(webView) };
+			// The options show what is kept, before their change handlers are joined.
+			(controls.SyncPortfolio.Checked, controls.SyncBriefs.Checked, controls.SyncBoards.Checked, controls.AutoSync.Checked) =
+				(Registration.SynchronizePortfolio, Registration.SynchronizeToBriefs, Registration.SynchronizeBoards, Admin.AutoSync);
 			controls.Load();
 			// The preview shows the sync's result: now, and again when a sync ends.
 			controls.SyncPreview.Load();

@@ -141,12 +141,19 @@ namespace EldaTro.Shared
 		public static Connectivity DownloadStatus => Connectivity.Online;
 	}
 
-	/// <summary>What the account synchronises besides the contributor service: the agency-service options.</summary>
+	/// <summary>What the account synchronises besides the contributor service: the agency-service options, kept in Admin's flags.</summary>
 	public static class Registration
 	{
-		public static bool SynchronizePortfolio { get; set; }
-		public static bool SynchronizeToBriefs { get; set; }
-		public static bool SynchronizeBoards { get; set; }
+		public static bool SynchronizePortfolio { get => App.CUR.Admin.Flags.SyncPortfolio; set => Keep(() => App.CUR.Admin.Flags.SyncPortfolio = value); }
+		public static bool SynchronizeToBriefs { get => App.CUR.Admin.Flags.SyncBriefs; set => Keep(() => App.CUR.Admin.Flags.SyncBriefs = value); }
+		public static bool SynchronizeBoards { get => App.CUR.Admin.Flags.SyncBoards; set => Keep(() => App.CUR.Admin.Flags.SyncBoards = value); }
+
+		/// <summary>Sets a flag and saves Admin, so the choice lasts after a restart.</summary>
+		internal static void Keep(Action set)
+		{
+			set();
+			App.CUR.Admin.Persist();
+		}
 	}
 
 	/// <summary>Images of the sync button; blank placeholders.</summary>

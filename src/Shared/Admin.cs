@@ -1407,9 +1407,9 @@ namespace EldaTro.Shared
 		public static bool ReadyForSync => !(Macros.Sync?.IsBusy ?? false);
 
 		/// <summary>
-		/// Whether sync runs by itself (the sync pane's Auto-Sync); kept for the session.
+		/// Whether sync runs by itself (the sync pane's Auto-Sync), kept in Admin's flags.
 		/// </summary>
-		public static bool AutoSync { get; set; }
+		public static bool AutoSync { get => App.CUR.Admin.Flags.AutoSync; set => Registration.Keep(() => App.CUR.Admin.Flags.AutoSync = value); }
 
 		#endregion
 	}

@@ -48,13 +48,16 @@ namespace EldaTro.Shared
 
 			// The agency's briefs: the creative ones from the brief feed (FIR when Options say so, else
 			// the contributor service's), the custom-content ones from the contributor hub (CONT).
-			// New ones are added, known ones take the service's values.
-			IEnumerable<FIR_Brief> briefs = App.CUR.Options.UseFIRForBriefs ? await FIRCmd.GetBriefs(cancellationToken) : (await ESPCmd.GetBriefs(cancellationToken))?.asList;
-			List<CONT_Brief> hubBriefs = await CONTCmd.GetAllBriefs(cancellationToken);
-			BriefChanges = await OnMainThread(() =>
-				(briefs ?? Enumerable.Empty<FIR_Brief>()).Select(b => ReadBrief(b.ESPID, brief => brief.ReadFromESP(b)))
-				.Concat(hubBriefs.Select(b => ReadBrief(b.Id.ToString(), brief => brief.ReadFromCONT(b))))
-				.Where(c => c.WhatHasChanged != "").ToList());
+			// New ones are added, known ones take the service's values. Only when the Sync section's briefs option says so.
+			if (Registration.SynchronizeToBriefs)
+			{
+				IEnumerable<FIR_Brief> briefs = App.CUR.Options.UseFIRForBriefs ? await FIRCmd.GetBriefs(cancellationToken) : (await ESPCmd.GetBriefs(cancellationToken))?.asList;
+				List<CONT_Brief> hubBriefs = await CONTCmd.GetAllBriefs(cancellationToken);
+				BriefChanges = await OnMainThread(() =>
+					(briefs ?? Enumerable.Empty<FIR_Brief>()).Select(b => ReadBrief(b.ESPID, brief => brief.ReadFromESP(b)))
+					.Concat(hubBriefs.Select(b => ReadBrief(b.Id.ToString(), brief => brief.ReadFromCONT(b))))
+					.Where(c => c.WhatHasChanged != "").ToList());
+			}
 
 			// The agency's parts: the boards and the portfolio as the Sync section's options say, and the statements when due.
 			await AgencySteps(cancellationToken);

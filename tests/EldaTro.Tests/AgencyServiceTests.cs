@@ -94,7 +94,6 @@ namespace EldaTro.Tests
 			}
 			finally
 			{
-				Registration.SynchronizeBoards = false;
 				Stop(program, services);
 			}
 		}

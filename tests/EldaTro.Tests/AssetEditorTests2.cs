@@ -199,16 +199,16 @@ namespace EldaTro.Tests
 				var (pane, asset) = ShowAsset(program, "Lake");
 				var shootDate = ProgramRunner.Outlet<NSComboBox>(pane, "shootDate");
 				program.OnMainThread(() => { shootDate.StringValue = "2024-05-17"; shootDate.EndEditing(); });
-				Assert.Equal(new DateTime(2024, 5, 17), asset.ShootDate);
+				Assert.True(ProgramRunner.WaitFor(() => asset.ShootDate == new DateTime(2024, 5, 17)));
 
 				// The country list starts with the empty placeholder, then the catalogue's countries.
 				var country = ProgramRunner.Outlet<NSPopUpButton>(pane, "shootCountry");
 				Country second = App.CUR.Refs.Countries.SortedCountries[1];
 				Assert.Equal("", country.ItemTitle(0));
 				program.OnMainThread(() => { country.SelectItem(2); country.PerformClick(null); });
-				Assert.Same(second, asset.ShootCountry);
+				Assert.True(ProgramRunner.WaitFor(() => asset.ShootCountry == second));
 				program.OnMainThread(() => Main.Undo(null));
-				Assert.Null(asset.ShootCountry);
+				Assert.True(ProgramRunner.WaitFor(() => asset.ShootCountry == null));
 			}
 			finally
 			{

@@ -27,6 +27,8 @@ namespace EldaTro.Tests
 			}
 			Post(services.Root + "standin/briefs", briefs.ToJsonString());
 			int historyBefore = App.CUR.History.AsList.Count;
+			// The Sync section's briefs option, as a user ticks it.
+			program.OnMainThread(() => Registration.SynchronizeToBriefs = true);
 			Macros.Sync.Request();
 			Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), program.Output.ToString());
 		}

@@ -27,6 +27,8 @@ namespace EldaTro.Tests
 					new JsonObject { ["id"] = "b-1", ["title"] = "Harbour at dawn", ["briefType"] = "stills", ["endDate"] = later, ["rewardValue"] = 5 },
 					new JsonObject { ["id"] = "b-2", ["title"] = "City traffic", ["briefType"] = "video", ["endDate"] = later }).ToJsonString());
 				int historyBefore = App.CUR.History.AsList.Count;
+				// The Sync section's briefs option, as a user ticks it.
+				program.OnMainThread(() => Registration.SynchronizeToBriefs = true);
 				Macros.Sync.Request();
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				Assert.Equal(2, App.CUR.Briefs.Count);
