@@ -209,8 +209,25 @@ namespace EldaTro
 			deleteAllTerms = owner.Button("deleteAllTerms"), deleteAllTags = owner.Button("deleteAllTags"),
 			suggestionPrefs = owner.Button("suggestionPrefs"),
 			termsStatus = new FieldStatusVM(owner.Outlet<NSDMImageView>("termsStatus")),
-			keywordRefineType = new KeywordRefineTypeVM(),
+			keywordRefineType = new KeywordRefineTypeVM().ShownBy(owner.Outlet<NSSegmentedControl>("keywordRefineType")),
 		};
+
+		/// <summary>
+		/// The refine type shown by the pane's segmented control: a click on a segment chooses its
+		/// type, and a chosen listed type selects its segment.
+		/// </summary>
+		static KeywordRefineTypeVM ShownBy(this KeywordRefineTypeVM refineType, NSSegmentedControl control)
+		{
+			if (control == null)
+				return refineType;
+			control.Activated += (s, e) =>
+			{
+				if (control.SelectedSegment >= 0 && control.SelectedSegment < refineType.Choice.ItemCount)
+					refineType.Type = refineType.TypeAt((int)control.SelectedSegment);
+			};
+			refineType.Choice.SelectionChanged += () => control.SelectedSegment = refineType.Choice.SelectedIndex;
+			return refineType;
+		}
 
 		/// <summary>
 		/// The outlet of that name (a window's or pane's [Outlet] property), or null.

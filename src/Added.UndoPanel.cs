@@ -121,7 +121,7 @@ namespace EldaTro
 			/// <summary>
 			/// The panels' text size.
 			/// </summary>
-			public static nfloat FontSize = NSFont.SystemFontSize;
+			public static float FontSize = (float)NSFont.SystemFontSize;
 		}
 	}
 

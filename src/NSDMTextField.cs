@@ -9,7 +9,7 @@ namespace EldaTro
 	/// Text field that raises Clicked after AppKit finishes handling a mouse-up inside it.
 	/// </summary>
 	[Register("NSDMTextField")]
-	public class NSDMTextField : NSTextField
+	public partial class NSDMTextField : NSTextField
 	{
         public delegate void EventHandler();
         public event EventHandler Clicked;

@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 
 namespace EldaTro
 {
-	public class SuggestBoxVM : EldaTro.Shared.SuggestBoxVM, IFlowItem<string>
+	public partial class SuggestBoxVM : EldaTro.Shared.SuggestBoxVM, IFlowItem<string>
 	{
 		protected NSView View;
 		protected List<TermUIItemVM> Items;
@@ -207,7 +207,7 @@ namespace EldaTro
 		{
 			y += YPadding;
 
-			var Spinner = new EldaTro.NSProgressIndicator(new CGRect(10, 10, 50, 50)) { Style = NSProgressIndicatorStyle.Spinning }.UI();
+			var Spinner = new NSProgressIndicator(new CGRect(10, 10, 50, 50)) { Style = NSProgressIndicatorStyle.Spinning }.UI();
 			Spinner.SizeToFit();
 			Spinner.Frame = new CGRect(XPadding, y, Spinner.Frame.Width, Spinner.Frame.Height);
 			Spinner.StartAnimation(null);

@@ -12,7 +12,7 @@ using EldaTro.Shared;
 
 namespace EldaTro
 {
-	public class TagsBoxVM : EldaTro.Shared.TagsBoxVM, IFlowItem<string>
+	public partial class TagsBoxVM : EldaTro.Shared.TagsBoxVM, IFlowItem<string>
 	{
 		protected NSView View;
 		protected List<TermUIItemVM> Items;
@@ -180,7 +180,7 @@ namespace EldaTro
 		{
 			View = new NSView(new CGRect(0, y, Styles.UIStates.PanelWidth, ProgressSize));
 
-			var Spinner = new EldaTro.NSProgressIndicator(new CGRect(10, 10, 50, 50)) { Style = NSProgressIndicatorStyle.Spinning }.UI();
+			var Spinner = new NSProgressIndicator(new CGRect(10, 10, 50, 50)) { Style = NSProgressIndicatorStyle.Spinning }.UI();
 			Spinner.Frame = new CGRect(XPadding, 0, ItemHeight, ItemHeight);
 			Spinner.StartAnimation(null);
 			View.AddSubview(Spinner);

@@ -97,6 +97,19 @@ namespace EldaTro.Shared
 		KeywordRefineType? other;
 
 		/// <summary>
+		/// A new selection of the choice changes the refine type (Changed).
+		/// </summary>
+		public KeywordRefineTypeVM()
+		{
+			Choice.SelectionChanged += Choice_SelectionChanged;
+		}
+
+		/// <summary>
+		/// The listed type at index (a segment of the refine-type control).
+		/// </summary>
+		public KeywordRefineType TypeAt(int index) => (KeywordRefineType)((BindingPair)((ListChoiceVM<object>)Choice).ValueAt(index)).Value;
+
+		/// <summary>
 		/// The refine type: the chosen one, or a type the choice does not list (Emotions) set by
 		/// the pane. Setting a listed type selects it; any change raises Changed.
 		/// </summary>

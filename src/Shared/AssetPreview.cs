@@ -96,6 +96,26 @@ namespace EldaTro.Shared
 		
 		public static void AppendMultiInfo(StringBuilder html, IList<Asset> assets)
 		{
+			if (assets == null || assets.Count == 0)
+				return;
+
+			// The brief link and the country show when every selected asset shares them, as the
+			// single-asset info shows them for one.
+			if (assets.All(a => a.BriefCode == assets[0].BriefCode && a.ShowBatchesAs == assets[0].ShowBatchesAs))
+				AppendBriefCodeWithLink(html, assets[0]);
+			if (assets.All(a => a.ShootCountry == assets[0].ShootCountry))
+				AppendFieldIfExistsAndNotHidden(html, assets[0], FieldDefs.ShootCountry, assets[0].ShootCountry == null ? null : Rsc.GetString(assets[0].ShootCountry.RscID));
+
+			html.Append("<table class='info'>");
+			foreach (var byType in assets.GroupBy(a => a.Type).OrderBy(g => g.Key))
+				BatchPreview.AppendInfoRow(html, byType.Key.Singularization(), byType.Count().ToString(System.Globalization.CultureInfo.InvariantCulture));
+			html.Append("</table>");
+
+			html.Append("<ul>");
+			foreach (Asset asset in assets)
+				html.Append("<li>" + WebUtility.HtmlEncode(String.IsNullOrEmpty(asset.Title) ? asset.Description.TruncatedForList() ?? "" : asset.Title) + "</li>");
+			html.Append("</ul>");
+			AppendActionButton(html, assets, AssetGridCommand.Edit, Rsc.GetString("Edit", null));
 		}
 
 		public static void AppendMultiStats(StringBuilder html, IList<Asset> assets)

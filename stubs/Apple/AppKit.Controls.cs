@@ -320,6 +320,10 @@ namespace AppKit
 
     public class NSProgressIndicator : NSView
     {
+        public NSProgressIndicator() { }
+        public NSProgressIndicator(CGRect frameRect) : base(frameRect) { }
+        /// <summary>Keeps the frame: the headless host measures no controls.</summary>
+        public void SizeToFit() { }
         public double DoubleValue { get; set; }
         public NSProgressIndicatorStyle Style { get; set; }
         public bool Animating { get; private set; }

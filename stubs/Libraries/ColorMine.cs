@@ -38,6 +38,26 @@ namespace ColorMine.ColorSpaces
 	}
 
 	/// <summary>
+	/// A colour by hue (0..360 degrees), saturation and lightness (0..100), as ColorMine keeps it;
+	/// ToRgb hands the conversion on to ColorHelper.
+	/// </summary>
+	public class Hsl
+	{
+		public double H;
+		public double S;
+		public double L;
+
+		public Rgb ToRgb()
+		{
+			var rgb = ColorHelper.ColorConverter.HslToRgb(new ColorHelper.HSL(
+				(int)System.Math.Round(((H % 360) + 360) % 360), Percent(S), Percent(L)));
+			return new Rgb { R = rgb.R, G = rgb.G, B = rgb.B };
+		}
+
+		static byte Percent(double value) => (byte)System.Math.Round(System.Math.Clamp(value, 0, 100));
+	}
+
+	/// <summary>
 	/// CIE 1931 XYZ tristimulus values for the D65 illuminant, scaled so that white has Y = 100.
 	/// </summary>
 	public class Xyz : IColorSpace
