@@ -201,11 +201,12 @@ namespace EldaTro
 		/// </summary>
 		public static AssetsKeywordPaneVM MakeKeywordPane(this NSObject owner) => new AssetsKeywordPaneVM
 		{
+			suggestionPanel = new FlowPanelListVM<string> { NewItem = key => new SuggestBoxVM().Shown(key) },
 			_keywords = owner.Label("_keywords"), _terms = owner.Label("_terms"), _tags = owner.Label("_tags"),
 			keywordField = new TextFieldVM(owner.Outlet<NSTextField>("keywordField")),
 			addKeywords = owner.Button("addKeywords"),
 			termPanel = new ScrollPanelVM<Term>(owner.Outlet<NSDMScrollView>("termPanel")),
-			tagPanel = new ScrollPanelVM<string>(owner.Outlet<NSDMScrollView>("tagPanel")),
+			tagPanel = new ScrollPanelVM<string>(owner.Outlet<NSDMScrollView>("tagPanel")).WithTagsBoxes(),
 			deleteAllTerms = owner.Button("deleteAllTerms"), deleteAllTags = owner.Button("deleteAllTags"),
 			suggestionPrefs = owner.Button("suggestionPrefs"),
 			termsStatus = new FieldStatusVM(owner.Outlet<NSDMImageView>("termsStatus")),

@@ -58,7 +58,7 @@ namespace EldaTro
 		/// <summary>
 		/// The catalogue's term the box's suggestion names; -1 when it names none.
 		/// </summary>
-		public int TermID => MacBoxTerms.IDOf(Key);
+		public int TermID => SuggestionClient.TermIDOf(Key);
 		int _termID => TermID;
 		protected Term Term => TermsUI.ByID(TermID);
 
@@ -88,6 +88,9 @@ namespace EldaTro
 		public NSView CreateView(nfloat itemY)
 		{
 			Y = itemY;
+			// The state label and phrase exist before the first state view replaces them.
+			Label ??= new NSTextField();
+			Phrase ??= new NSTextField();
 			Refresh();
 			return View;
 		}
@@ -131,7 +134,7 @@ namespace EldaTro
 		/// The term the box's tag maps to in the catalogue, and the tag's own ID (the same term);
 		/// -1 for a tag that maps to none.
 		/// </summary>
-		public int LabelID => MacBoxTerms.IDOf(Key);
+		public int LabelID => SuggestionClient.TermIDOf(Key);
 		public int TermID => LabelID;
 		protected Term Term => TermsUI.ByID(TermID);
 		protected string TermTitle => Term.Title ?? Key;
@@ -198,6 +201,36 @@ namespace EldaTro
 	}
 
 	/// <summary>
+	/// The keyword pane's boxes as the Mac boxes: each shows its keyword's view when it is made.
+	/// </summary>
+	public static class MacBoxPanels
+	{
+		/// <summary>
+		/// The suggestion box of a keyword, its view made.
+		/// </summary>
+		public static SuggestBoxVM Shown(this SuggestBoxVM box, string keyword)
+		{
+			box.Key = keyword;
+			box.CreateView(0);
+			return box;
+		}
+
+		/// <summary>
+		/// The panel whose boxes are tags boxes, each in the panel and its view made.
+		/// </summary>
+		public static ScrollPanelVM<string> WithTagsBoxes(this ScrollPanelVM<string> panel)
+		{
+			panel.NewItem = key =>
+			{
+				var box = new TagsBoxVM { Parent = panel, Key = key };
+				box.CreateView(0);
+				return box;
+			};
+			return panel;
+		}
+	}
+
+	/// <summary>
 	/// A tag as the tags box labels it: the catalogue's assets that carry each term.
 	/// </summary>
 	public class TagLabel
@@ -223,23 +256,6 @@ namespace EldaTro
 		{
 			public List<Asset> Summaries = new List<Asset>();
 			public int Count => Summaries.Count;
-		}
-	}
-
-	/// <summary>
-	/// The catalogue's terms as the Mac boxes look them up.
-	/// </summary>
-	public static class MacBoxTerms
-	{
-		/// <summary>
-		/// The ID of the term a keyword names (its text or a tag mapped to it), else -1.
-		/// </summary>
-		public static int IDOf(string keyword)
-		{
-			if (string.IsNullOrWhiteSpace(keyword) || App.CUR?.Terms == null)
-				return -1;
-			Term term = App.CUR.Terms.FirstOrDefault(t => t.Texts.Contains(keyword.Trim(), StringComparer.OrdinalIgnoreCase));
-			return term?.ID ?? (TermMapEntry.TagMaps().TryGetValue(keyword.Trim(), out int id) ? id : -1);
 		}
 	}
 
@@ -488,6 +504,70 @@ namespace EldaTro.Shared
 		public QueryResults Results = new QueryResults();
 
 		/// <summary>
+		/// The ID of the catalogue's term a keyword names (its text or a tag mapped to it), else -1.
+		/// </summary>
+		public static int TermIDOf(string keyword)
+		{
+			if (string.IsNullOrWhiteSpace(keyword) || App.CUR?.Terms == null)
+				return -1;
+			Term term = App.CUR.Terms.FirstOrDefault(t => t.Texts.Contains(keyword.Trim(), StringComparer.OrdinalIgnoreCase));
+			return term?.ID ?? (TermMapEntry.TagMaps().TryGetValue(keyword.Trim(), out int id) ? id : -1);
+		}
+
+		/// <summary>
+		/// A new phrase and the catalogue's keywords that match it, the first weighing most: the
+		/// terms they name are the suggestions, with the tags that map to each.
+		/// </summary>
+		public void Asked(string phrase, IList<string> keywords)
+		{
+			lock (this)
+			{
+				Phrase = phrase ?? "";
+				GetTime = DateTime.Now;
+				HasSentQuery = true;
+				ErrorMessage = "";
+				Suggestions = new List<Suggestion>();
+				Results = new QueryResults();
+				AddTerms(keywords.Select(TermIDOf));
+			}
+		}
+
+		/// <summary>
+		/// The phrase went to the suggestion service; its answer is awaited.
+		/// </summary>
+		public void Sending(string phrase)
+		{
+			Phrase = phrase ?? "";
+			GetTime = DateTime.Now;
+			HasSentQuery = false;
+		}
+
+		/// <summary>
+		/// The service's answer: its terms join the suggestions; error is its failure, if any.
+		/// </summary>
+		public void Answered(IEnumerable<int> termIDs, string error = "")
+		{
+			lock (this)
+			{
+				AddTerms(termIDs);
+				ErrorMessage = error ?? "";
+				HasSentQuery = true;
+			}
+		}
+
+		void AddTerms(IEnumerable<int> termIDs)
+		{
+			var ids = termIDs.Where(id => id != -1 && !Results.Entities.Contains(id)).Distinct().ToList();
+			var tagMaps = TermMapEntry.TagMaps();
+			foreach (int id in ids)
+			{
+				Results.Entities.Add(id);
+				Suggestions.Add(new Suggestion { ID = id, Weight = -Results.Entities.Count });
+				Results.Tags[id] = tagMaps.Where(m => m.Value == id).Select(m => new TagRef { ID = id, Title = m.Key }).ToList();
+			}
+		}
+
+		/// <summary>
 		/// True when the phrase names the tag of that term.
 		/// </summary>
 		public bool MatchesTags(int termID) => Results.Tags.TryGetValue(termID, out var tags) &&
@@ -508,7 +588,19 @@ namespace EldaTro.Shared
 		public class QueryResults
 		{
 			public List<int> Entities = new List<int>();
-			public Dictionary<int, List<TagRef>> Tags = new Dictionary<int, List<TagRef>>();
+			public TagsByTerm Tags = new TagsByTerm();
+		}
+
+		/// <summary>
+		/// The tags found for each term; a term without any has none (an empty list).
+		/// </summary>
+		public class TagsByTerm : Dictionary<int, List<TagRef>>
+		{
+			public new List<TagRef> this[int termID]
+			{
+				get => TryGetValue(termID, out var tags) ? tags : new List<TagRef>();
+				set => base[termID] = value;
+			}
 		}
 
 		/// <summary>

@@ -280,7 +280,9 @@ namespace EldaTro.Shared
 			string text = keywordField.Text ?? "";
 			string typed = Match.Split(text).LastOrDefault() ?? "";
 			suggestionPanel.Clear();
-			foreach (string keyword in LocalSuggestions(typed, Digest.Keywords, MaxLocalSuggestions))
+			List<string> local = LocalSuggestions(typed, Digest.Keywords, MaxLocalSuggestions);
+			Client.Instance.Asked(typed, local);
+			foreach (string keyword in local)
 				suggestionPanel.AddItem(keyword);
 			if (NetLinkLevel > 0 && Session.Active.HasPermitForKeywordSuggestionType(PermittingServices[0], KeywordSuggestionType.TextualKeywords) && typed.Length > 1)
 				TextualSuggestions.Request(text.Trim());
@@ -952,12 +954,14 @@ namespace EldaTro.Shared
 			Macro_GetKeywordSuggestions m = macro();
 			if (m == null || string.IsNullOrWhiteSpace(phrase))
 				return;
+			Client.Instance.Sending(phrase);
 			StatusChanged?.Invoke(true);
 			m.RequestIfNeeded(phrase);
 			Task.Run(async () =>
 			{
 				for (int i = 0; i < 300 && !m.SuggestionsAvailable; i++)
 					await Task.Delay(100);
+				Client.Instance.Answered(Suggested);
 				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
 			});
 		}

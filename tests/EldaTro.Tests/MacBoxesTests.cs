@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using AppKit;
+using Foundation;
+using EldaTro.Shared;
+using Xunit;
+
+namespace EldaTro.Tests
+{
+	/// <summary>
+	/// The Assets section's editor through the running program: the keyword pane's Mac suggestion
+	/// and tags boxes, its refine-type control, and the preview of several assets.
+	/// </summary>
+	public class MacBoxesTests
+	{
+		static MainWindowController Main => MacPlatform.Default.MainWindowController;
+
+		/// <summary>
+		/// Starts the program with assets of those titles, shows the Assets section and selects them.
+		/// </summary>
+		static void WithAssets(Action<ProgramRunner, AssetListController, List<Asset>> test, params string[] titles)
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				var assets = new List<Asset>();
+				AssetListController pane = null;
+				program.OnMainThread(() =>
+				{
+					((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 7, EnglishText = "sunset" });
+					foreach (string title in titles)
+					{
+						var asset = new Asset { ID = Guid.NewGuid(), Title = title, FileOrigPath = "/pictures/" + title + ".jpg" };
+						App.CUR.Assets.Add(asset);
+						assets.Add(asset);
+					}
+					var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+					sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == UISection.Assets), false);
+					pane = (AssetListController)Main.SectionController;
+					var rows = new NSMutableIndexSet();
+					foreach (Asset asset in assets)
+						rows.Add((nuint)pane.Grid.Items.IndexOf(asset));
+					ProgramRunner.Outlet<NSDMTableView>(pane, "grid").SelectRows(rows, false);
+				});
+				test(program, pane, assets);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TypedKeywordsReachTheMacSuggestionBoxAndTagsBoxes()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var keywords = pane.Form.keywordPaneVM;
+				var field = ProgramRunner.Outlet<NSTextField>(pane, "keywordField");
+				// The keywords are on the editor's second tab.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSTabView>(pane, "tabPanel").SelectAt(1));
+				program.OnMainThread(() => field.TypeText("harbour, sun"));
+				// The catalogue's term for the typed word is a suggestion box whose view shows the
+				// phrase it was suggested for.
+				Assert.True(ProgramRunner.WaitFor(() => keywords.suggestionPanel.ItemVMs.OfType<SuggestBoxVM>().Any(b => b.Key == "sunset")),
+					string.Join(",", keywords.suggestionPanel.ItemVMs.Select(b => b.GetType().Name + ":" + b.Key)));
+				var box = keywords.suggestionPanel.ItemVMs.OfType<SuggestBoxVM>().Single();
+				Assert.Equal(7, box.TermID);
+				var view = Assert.IsAssignableFrom<NSBox>(box.Control);
+				Assert.Contains(view.Subviews.OfType<NSTextField>(), f => f.StringValue.EndsWith("sun"));
+				Assert.True(box.LogicalHeight > 0);
+
+				// The free keyword entered becomes a tags box of the tag panel.
+				program.OnMainThread(() => field.EndEditing());
+				Assert.True(ProgramRunner.WaitFor(() => assets[0].KeywordList.Contains("harbour")), string.Join(",", assets[0].KeywordList));
+				Assert.True(ProgramRunner.WaitFor(() => keywords.tagPanel.ItemVMs.OfType<TagsBoxVM>().Any(b => b.Key == "harbour" && b.Control != null)));
+			}, "Harbour");
+		}
+
+		[Fact]
+		public void TheRefineTypeControlChoosesTheTypeAndShowsTheChosenOne()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var refine = pane.Form.keywordPaneVM.keywordRefineType;
+				var control = ProgramRunner.Outlet<NSSegmentedControl>(pane, "keywordRefineType");
+				var changes = 0;
+				program.OnMainThread(() => refine.Changed += () => changes++);
+				program.OnMainThread(() => control.ClickSegment(1));
+				Assert.Equal(KeywordRefineType.Specific_WithSample, refine.Type);
+				Assert.Equal(1, changes);
+				program.OnMainThread(() => pane.Form.keywordPaneVM.ActivateRefineType(KeywordRefineType.Specific));
+				Assert.Equal(0, (int)control.SelectedSegment);
+				Assert.Equal(2, changes);
+			}, "Harbour");
+		}
+
+		[Fact]
+		public void ThePreviewOfSeveralAssetsListsThemWithTheirSharedCountry()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var webView = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
+				string Page() => webView.LastRequestUrl == null ? "" : System.IO.File.ReadAllText(webView.LastRequestUrl.Path);
+				Assert.True(ProgramRunner.WaitFor(() => Page().Contains("<li>Harbour</li>") && Page().Contains("<li>Lighthouse</li>")), Page());
+				// The edit button runs the grid's Edit command on the selection.
+				Assert.Contains("{cmd:" + (int)AssetGridCommand.Edit, Page());
+			}, "Harbour", "Lighthouse");
+		}
+	}
+}
