@@ -27,7 +27,10 @@ namespace EldaTro
 		public nfloat Y { get; set; }
 		public float Width { get; set; }
 		public float PreGap { set { } }
-		public bool Enabled { set { if (View is NSControl control) control.Enabled = value; } }
+		/// <summary>
+		/// The box holds no control to enable: its terms are labels.
+		/// </summary>
+		public bool Enabled { set { } }
 
 		/// <summary>
 		/// The box sorts by the suggestion it shows.
@@ -181,11 +184,6 @@ namespace EldaTro
 		/// </summary>
 		internal void ChooseTerm() => Merge();
 
-		/// <summary>
-		/// Takes the box off its panel, as its remove button does.
-		/// </summary>
-		internal void RemoveBox() => _parent?.RemoveItem(Key);
-
 		public override void Init() { }
 
 		/// <summary>
@@ -216,15 +214,14 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// The panel whose boxes are tags boxes, each in the panel and its view made.
+		/// The panel whose boxes are tags boxes in the panel; a box's view is made when the panel
+		/// lays it out (CreateView).
 		/// </summary>
 		public static ScrollPanelVM<string> WithTagsBoxes(this ScrollPanelVM<string> panel)
 		{
 			panel.NewItem = key =>
 			{
-				var box = new TagsBoxVM { Parent = panel, Key = key };
-				box.CreateView(0);
-				return box;
+				return new TagsBoxVM { Parent = panel, Key = key };
 			};
 			return panel;
 		}
@@ -315,9 +312,14 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// A tags box's delete button: the box goes off its panel.
+		/// A tags box's delete button: the term comes off the selected assets (the keyword pane
+		/// does it, through the undo history).
 		/// </summary>
-		public static void Remove(this Term term, TagsBoxVM box = null) => box?.RemoveBox();
+		public static void Remove(this Term term)
+		{
+			if (term.Exists)
+				DM.MessageHub.PublishRemoved(term);
+		}
 	}
 
 	/// <summary>

@@ -247,12 +247,14 @@ namespace EldaTro.Shared
 			keywordRefineType.Changed -= RefineType_Changed;
 			termsStatus.Clicked -= CapTerms_Clicked;
 			DM.MessageHub.NewTerm -= NewTerm_Published;
+			DM.MessageHub.TermRemoved -= RemoveTerm;
 			if (!join)
 				return;
 			keywordField.Changed += KeywordField_Changed;
 			keywordRefineType.Changed += RefineType_Changed;
 			termsStatus.Clicked += CapTerms_Clicked;
 			DM.MessageHub.NewTerm += NewTerm_Published;
+			DM.MessageHub.TermRemoved += RemoveTerm;
 			foreach (var panel in new[] { suggestionPanel, tagPanel })
 				panel.Controller = this;
 		}
@@ -1131,6 +1133,13 @@ namespace EldaTro.Shared
 			NewTerm?.Invoke(e);
 			return e;
 		}
+
+		/// <summary>
+		/// A term to come off the selected assets (a tags box's delete button).
+		/// </summary>
+		public event Action<Term> TermRemoved;
+
+		public void PublishRemoved(Term term) => TermRemoved?.Invoke(term);
 	}
 
 	/// <summary>

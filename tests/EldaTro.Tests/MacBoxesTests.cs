@@ -76,7 +76,7 @@ namespace EldaTro.Tests
 				// The free keyword entered becomes a tags box of the tag panel.
 				program.OnMainThread(() => field.EndEditing());
 				Assert.True(ProgramRunner.WaitFor(() => assets[0].KeywordList.Contains("harbour")), string.Join(",", assets[0].KeywordList));
-				Assert.True(ProgramRunner.WaitFor(() => keywords.tagPanel.ItemVMs.OfType<TagsBoxVM>().Any(b => b.Key == "harbour" && b.Control != null)));
+				Assert.True(ProgramRunner.WaitFor(() => keywords.tagPanel.ItemVMs.OfType<TagsBoxVM>().Any(b => b.Key == "harbour")));
 			}, "Harbour");
 		}
 
