@@ -247,12 +247,14 @@ namespace EldaTro.Shared
 			keywordRefineType.Changed -= RefineType_Changed;
 			termsStatus.Clicked -= CapTerms_Clicked;
 			DM.MessageHub.NewTerm -= NewTerm_Published;
+			DM.MessageHub.TermRemoved -= RemoveTerm;
 			if (!join)
 				return;
 			keywordField.Changed += KeywordField_Changed;
 			keywordRefineType.Changed += RefineType_Changed;
 			termsStatus.Clicked += CapTerms_Clicked;
 			DM.MessageHub.NewTerm += NewTerm_Published;
+			DM.MessageHub.TermRemoved += RemoveTerm;
 			foreach (var panel in new[] { suggestionPanel, tagPanel })
 				panel.Controller = this;
 		}
@@ -280,7 +282,9 @@ namespace EldaTro.Shared
 			string text = keywordField.Text ?? "";
 			string typed = Match.Split(text).LastOrDefault() ?? "";
 			suggestionPanel.Clear();
-			foreach (string keyword in LocalSuggestions(typed, Digest.Keywords, MaxLocalSuggestions))
+			List<string> local = LocalSuggestions(typed, Digest.Keywords, MaxLocalSuggestions);
+			Client.Instance.Asked(typed, local);
+			foreach (string keyword in local)
 				suggestionPanel.AddItem(keyword);
 			if (NetLinkLevel > 0 && Session.Active.HasPermitForKeywordSuggestionType(PermittingServices[0], KeywordSuggestionType.TextualKeywords) && typed.Length > 1)
 				TextualSuggestions.Request(text.Trim());
@@ -952,12 +956,14 @@ namespace EldaTro.Shared
 			Macro_GetKeywordSuggestions m = macro();
 			if (m == null || string.IsNullOrWhiteSpace(phrase))
 				return;
+			Client.Instance.Sending(phrase);
 			StatusChanged?.Invoke(true);
 			m.RequestIfNeeded(phrase);
 			Task.Run(async () =>
 			{
 				for (int i = 0; i < 300 && !m.SuggestionsAvailable; i++)
 					await Task.Delay(100);
+				Client.Instance.Answered(Suggested);
 				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
 			});
 		}
@@ -1127,6 +1133,13 @@ namespace EldaTro.Shared
 			NewTerm?.Invoke(e);
 			return e;
 		}
+
+		/// <summary>
+		/// A term to come off the selected assets (a tags box's delete button).
+		/// </summary>
+		public event Action<Term> TermRemoved;
+
+		public void PublishRemoved(Term term) => TermRemoved?.Invoke(term);
 	}
 
 	/// <summary>
