@@ -215,7 +215,7 @@ namespace EldaTro
 
 		/// <summary>
 		/// The panel whose boxes are tags boxes in the panel; a box's view is made when the panel
-		/// lays it out (CreateView).
+		/// adds it (CreateView).
 		/// </summary>
 		public static ScrollPanelVM<string> WithTagsBoxes(this ScrollPanelVM<string> panel)
 		{
@@ -237,7 +237,7 @@ namespace EldaTro
 		public TagLabel(string tag, int termID)
 		{
 			var assets = (App.CUR?.Assets as IEnumerable<Asset> ?? Enumerable.Empty<Asset>())
-				.Where(a => a.Keywords.Contains(tag ?? "", StringComparer.OrdinalIgnoreCase)).ToList();
+				.Where(a => a.KeywordList.Contains(tag ?? "", StringComparer.OrdinalIgnoreCase)).ToList();
 			TermRefs.TermTags[termID] = new TagTerm { Summaries = assets };
 		}
 
@@ -409,6 +409,17 @@ namespace EldaTro
 		public void PageTo(int termID) => DoPage?.Invoke(termID, EventArgs.Empty);
 
 		public void Click() => Clicked?.Invoke(this, EventArgs.Empty);
+
+		/// <summary>
+		/// A box the panel adds gets its view, placed under the views of the boxes before it.
+		/// </summary>
+		protected override void DoShow(FlowPanelItemVM<T> item)
+		{
+			if (!(item is IFlowItem<T> box) || box.Control != null)
+				return;
+			var above = Items.TakeWhile(i => i != item).OfType<IFlowItem<T>>().Where(i => i.Control != null);
+			box.CreateView(above.Sum(i => i.ViewHeight + MarginSize));
+		}
 
 		/// <summary>
 		/// The panel's title.

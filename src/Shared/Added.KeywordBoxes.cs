@@ -802,7 +802,13 @@ namespace EldaTro.Shared
 			Items.Add(item);
 			Map[key] = item;
 			DoAdd(item);
+			DoShow(item);
 		}
+
+		/// <summary>
+		/// Shows an item the panel has added; a panel without views shows it as it is.
+		/// </summary>
+		protected virtual void DoShow(FlowPanelItemVM<T> item) { }
 
 		/// <summary>
 		/// Removes the key's box, if any.

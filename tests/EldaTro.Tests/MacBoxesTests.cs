@@ -81,6 +81,40 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void ATagsBoxsDeleteButtonTakesItsTermOffBothSelectedAssetsAndUndoPutsItBack()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var keywords = pane.Form.keywordPaneVM;
+				TagsBoxVM box = null;
+				program.OnMainThread(() => ProgramRunner.Outlet<NSTabView>(pane, "tabPanel").SelectAt(1));
+				// Both assets carry term 12, whose data the catalogue has not yet: its text is a tags box.
+				program.OnMainThread(() =>
+				{
+					assets.ForEach(a => { a.KeywordList = new[] { "harbour" }; a.TermIDs = new[] { 12 }; });
+					keywords.Refresh();
+					box = keywords.tagPanel.ItemVMs.OfType<TagsBoxVM>().Single(b => b.Key == "harbour");
+				});
+				// The panel made the box's view when it added the box.
+				Assert.NotNull(box.Control);
+
+				// The term arrives; a click on the panel shows the box again, with its delete button.
+				program.OnMainThread(() =>
+				{
+					((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 12, EnglishText = "harbour" });
+					((ScrollPanelVM<string>)keywords.tagPanel).Click();
+				});
+				var delete = (NSButton)typeof(TagsBoxVM).GetField("DeleteButton", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(box);
+				Assert.Contains(delete, ((NSView)box.Control).Subviews);
+				program.OnMainThread(() => delete.PerformClick(null));
+				Assert.All(assets, a => { Assert.Empty(a.KeywordList); Assert.Empty(a.TermIDs); });
+
+				program.OnMainThread(() => UndoHandler.Default.Undo());
+				Assert.All(assets, a => { Assert.Equal(new[] { "harbour" }, a.KeywordList); Assert.Equal(new[] { 12 }, a.TermIDs); });
+			}, "Harbour", "Lighthouse");
+		}
+
+		[Fact]
 		public void TheRefineTypeControlChoosesTheTypeAndShowsTheChosenOne()
 		{
 			WithAssets((program, pane, assets) =>
