@@ -205,7 +205,7 @@ namespace EldaTro
 			_keywords = owner.Label("_keywords"), _terms = owner.Label("_terms"), _tags = owner.Label("_tags"),
 			keywordField = new TextFieldVM(owner.Outlet<NSTextField>("keywordField")),
 			addKeywords = owner.Button("addKeywords"),
-			termPanel = new ScrollPanelVM<Term>(owner.Outlet<NSDMScrollView>("termPanel")),
+			termPanel = new ScrollPanelVM<Term>(owner.Outlet<NSDMScrollView>("termPanel")).WithTermBoxes(),
 			tagPanel = new ScrollPanelVM<string>(owner.Outlet<NSDMScrollView>("tagPanel")).WithTagsBoxes(),
 			deleteAllTerms = owner.Button("deleteAllTerms"), deleteAllTags = owner.Button("deleteAllTags"),
 			suggestionPrefs = owner.Button("suggestionPrefs"),

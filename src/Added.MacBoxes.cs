@@ -225,6 +225,17 @@ namespace EldaTro
 			};
 			return panel;
 		}
+
+		/// <summary>
+		/// The panel whose boxes are multi-term boxes, one per term, in a document view that stacks
+		/// them (as the panel's view file has it).
+		/// </summary>
+		public static ScrollPanelVM<Term> WithTermBoxes(this ScrollPanelVM<Term> panel)
+		{
+			panel.StackBoxes();
+			panel.NewItem = key => new MultiTermBoxVM { Parent = panel, Key = key };
+			return panel;
+		}
 	}
 
 	/// <summary>
@@ -418,7 +429,24 @@ namespace EldaTro
 			if (!(item is IFlowItem<T> box) || box.Control != null)
 				return;
 			var above = Items.TakeWhile(i => i != item).OfType<IFlowItem<T>>().Where(i => i.Control != null);
-			box.CreateView(above.Sum(i => i.ViewHeight + MarginSize));
+			nfloat y = above.Sum(i => i.ViewHeight + MarginSize);
+			NSView view = box.CreateView(y);
+			// A term box is set up and sized once its view is there; the panel then places it.
+			if (item is MultiTermBoxVM)
+			{
+				item.Init();
+				box.UpdateView();
+				view.Frame = new CGRect(box.X, y, view.Frame.Width, view.Frame.Height);
+			}
+		}
+
+		/// <summary>
+		/// Gives the scroll view the document view the boxes stack in.
+		/// </summary>
+		public void StackBoxes()
+		{
+			if (!(ScrollView.DocumentView is MultiPanelVM<T>))
+				ScrollView.DocumentView = new MultiPanelVM<T>();
 		}
 
 		/// <summary>

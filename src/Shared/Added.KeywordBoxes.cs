@@ -39,7 +39,7 @@ namespace EldaTro.Shared
 		/// <summary>
 		/// The term boxes of the pane's multi-term panels.
 		/// </summary>
-		public List<MultiTermBoxVM> AllShownMultiTermBoxes = new List<MultiTermBoxVM>();
+		public List<MultiTermBoxVM> AllShownMultiTermBoxes => termPanel?.ItemVMs.OfType<MultiTermBoxVM>().ToList() ?? new List<MultiTermBoxVM>();
 
 		/// <summary>
 		/// The most keywords an asset may carry.

@@ -341,6 +341,7 @@ namespace AppKit
         public NSView ContentView { get; set; }
         public CGSize ContentViewMargins { get; set; } = new CGSize(5, 5);
         public NSColor BorderColor { get; set; }
+        public NSColor FillColor { get; set; }
         public NSBoxType BoxType { get; set; }
         public string Title { get; set; } = "Title";
         public NSFont TitleFont { get; set; } = NSFont.SystemFontOfSize(11);

@@ -115,6 +115,33 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AnAssetsTermIsAMultiTermBoxWhoseCheckboxFollowsThePane()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var keywords = pane.Form.keywordPaneVM;
+				EldaTro.MultiTermBoxVM box = null;
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTabView>(pane, "tabPanel").SelectAt(1);
+					assets[0].KeywordList = new[] { "sunset" };
+					assets[0].TermIDs = new[] { 7 };
+					keywords.Refresh();
+					box = keywords.termPanel.ItemVMs.OfType<EldaTro.MultiTermBoxVM>().Single();
+				});
+				Assert.Equal("sunset", box.Text);
+				var checkbox = ((NSView)box.Control).Subviews.OfType<NSButton>().Single();
+				Assert.Equal(NSCellStateValue.On, checkbox.State);
+
+				// The pane turns its term boxes off with its fields; a click cycles the checkbox.
+				program.OnMainThread(() => keywords.EnableFields(false));
+				Assert.False(checkbox.Enabled);
+				program.OnMainThread(() => { keywords.EnableFields(true); checkbox.PerformClick(null); });
+				Assert.Equal(NSCellStateValue.Off, checkbox.State);
+			}, "Sunset");
+		}
+
+		[Fact]
 		public void TheRefineTypeControlChoosesTheTypeAndShowsTheChosenOne()
 		{
 			WithAssets((program, pane, assets) =>
