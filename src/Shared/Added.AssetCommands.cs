@@ -34,7 +34,8 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// Shows the dialog and runs the answer's action; returns when the action has run.
+		/// Shows the dialog and starts the answer's action; it goes on without holding the caller
+		/// (its own messages need the main thread).
 		/// </summary>
 		public void Show()
 		{
@@ -43,7 +44,7 @@ namespace EldaTro.Shared
 				return;
 			LagoDialog_BtnVM button = Buttons[chosen];
 			if (button.Action != null)
-				button.Action(button).GetAwaiter().GetResult();
+				_ = button.Action(button);
 			else
 				Done((int)button.Button);
 		}
@@ -116,12 +117,23 @@ namespace EldaTro.Shared
 		public string DownloadURL { get; private set; }
 
 		/// <summary>
-		/// Downloads from the contributor service; that service joins with its own issue, so until
-		/// then the download fails.
+		/// Downloads from the contributor site into the user's Downloads folder: a sale's file (a
+		/// sale ID) or the search result for a query (keywords already escaped for the address).
+		/// The reply's error, if any, is in the response.
 		/// </summary>
-		public Task<ESP_Response> DownloadAsync(object what)
+		public async Task<ESP_Response> DownloadAsync(object what)
 		{
-			return Task.FromException<ESP_Response>(new NotSupportedException(nameof(DownloadAsync)));
+			string address = App.CUR.Admin.DomainUrl + (what is Guid sale ? "download/" + sale : "search?phrase=" + what);
+			using var client = new System.Net.Http.HttpClient();
+			using var reply = await client.GetAsync(address).ConfigureAwait(false);
+			if (!reply.IsSuccessStatusCode)
+				return new ESP_Response { error = (int)reply.StatusCode + " " + reply.ReasonPhrase };
+			string folder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+			System.IO.Directory.CreateDirectory(folder);
+			string name = reply.Content.Headers.ContentDisposition?.FileName?.Trim('"') ?? (what is Guid ? what.ToString() : "search");
+			DownloadURL = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(name));
+			System.IO.File.WriteAllBytes(DownloadURL, await reply.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
+			return new ESP_Response();
 		}
 	}
 

@@ -730,7 +730,7 @@ namespace EldaTro.Shared
 		public bool DomainIsGETTY
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => "GETTY".Equals(Domain, StringComparison.OrdinalIgnoreCase);
 		}
 
 
@@ -740,7 +740,7 @@ namespace EldaTro.Shared
 		public bool DomainIsISTOCK
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => "ISTOCK".Equals(Domain, StringComparison.OrdinalIgnoreCase);
 		}
 
 		/// <summary>
@@ -853,7 +853,7 @@ namespace EldaTro.Shared
 		public string DomainUrl
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => App.CUR?.Options?.Mappings == null ? "" : App.CUR.Options.MapESPSITE.TrimEnd('/') + "/" + (DomainIsGETTY ? "getty" : "istock") + "/";
 		}
 
 

@@ -293,6 +293,8 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecExport(IList<Asset> assets)
 	    {
+		    // An empty selection passes no items, so every asset is exported.
+		    Env.Platform.DoExport(ExportType.Asset, assets.Count > 0 ? assets : null);
 	    }
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]

@@ -2,7 +2,8 @@
 // service (ESP: sign-in, submission batches, contributions, releases, uploaded parts, reviews,
 // keywords, controlled values, field restrictions, events) and its recent-activity service
 // (ESPUI), and the agency's briefs (under the API's spec service); the agency's other services
-// (asset and boards API, sign-ins, site, statements site) are in Agency.cs. It keeps what its callers send and answers from what it holds. Reviews, keywords,
+// (asset and boards API, sign-ins, site, statements site) are in Agency.cs, the contributor site's
+// downloads in Site.cs. It keeps what its callers send and answers from what it holds. Reviews, keywords,
 // controlled values, field restrictions, events, briefs and recent activity come from the stand-in's own
 // calls under /standin/. Its sign-in issues a bearer token for the user name and password it is
 // given (the first password a user name signs in with is the one it keeps).
@@ -134,7 +135,7 @@ namespace ServicesServer
 			if (area == "esp/upload")
 				return Upload(verb, path.Skip(2).ToArray(), body);
 			if (area == "esp/site")
-				return new Reply { ContentType = "text/html", Body = "<html><body>" + WebUtility.HtmlEncode(string.Join("/", path.Skip(2))) + "</body></html>" };
+				return Site(verb, path.Skip(2).ToArray(), query) ?? new Reply { ContentType = "text/html", Body = "<html><body>" + WebUtility.HtmlEncode(string.Join("/", path.Skip(2))) + "</body></html>" };
 			// The recent-activity service signs in by its own cookies, which the stand-in does not ask for.
 			if (path.Length >= 2 && path[0] == "espui" && path[1] == "recent_activity")
 				return Json(recentActivity.DeepClone());
@@ -456,6 +457,9 @@ namespace ServicesServer
 				case "POST briefs":
 					foreach (JsonNode brief in request.AsArray())
 						briefs[Str(brief, "id")] = brief.DeepClone().AsObject();
+					return Json(new JsonObject());
+				case "POST sales":
+					AddSales(request);
 					return Json(new JsonObject());
 				case "POST recent_activity":
 					recentActivity = request;

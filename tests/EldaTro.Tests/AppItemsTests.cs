@@ -163,6 +163,35 @@ namespace EldaTro.Tests
 			finally { Assert.True(program.Quit()); }
 		}
 
+		[Fact]
+		public void TheAssetGridsExportWritesTheSelectedAssetsOnly()
+		{
+			var program = StartProgram();
+			string path = Path.Combine(Path.GetTempPath(), "eldatro-export-" + Guid.NewGuid().ToString("N") + ".tsv");
+			try
+			{
+				var assets = new[] { "alps.jpg", "beach.jpg", "city.jpg" }.Select(f => new Asset { ID = Guid.NewGuid(), FileOrigPath = "/pictures/" + f }).ToList();
+				program.OnMainThread(() =>
+				{
+					assets.ForEach(a => App.CUR.Assets.Add(a));
+					AssetGrid.CommandExec(AssetGridCommand.Export, assets.Take(2).ToList());
+				});
+				Assert.True(program.Printed("window shown: ExportForm"));
+				var form = MacPlatform.Default.ExportFormController;
+				program.OnMainThread(() =>
+				{
+					var format = ProgramRunner.Outlet<NSPopUpButton>(form, "format");
+					format.SelectItem(Enumerable.Range(0, (int)format.ItemCount).First(i => format.ItemTitle(i) == "TSV"));
+				});
+				NSSavePanel.Answers.Enqueue(path);
+				Click(program, form, "ok");
+				var lines = File.ReadAllLines(path);
+				int column = Array.IndexOf(lines[0].Split('\t'), "BaseName");
+				Assert.Equal(new[] { "alps.jpg", "beach.jpg" }, lines.Skip(1).Select(l => l.Split('\t')[column]));
+			}
+			finally { File.Delete(path); Assert.True(program.Quit()); }
+		}
+
 		[Theory]
 		[InlineData(null, true, true)]
 		[InlineData("clearPreferences", false, true)]

@@ -231,6 +231,49 @@ namespace EldaTro.Tests
 		}
 	
 		[Fact]
+		public void DownloadAndSearchOfAnAssetOnSaleSaveTheSitesFilesInDownloadsAndItsPageOpens()
+		{
+			string home = Environment.GetEnvironmentVariable("HOME");
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "eldatro-home-" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			Environment.SetEnvironmentVariable("HOME", folder);
+			var (program, services) = Start();
+			try
+			{
+				Guid sale = Guid.NewGuid();
+				Post(services.Root + "standin/sales", new JsonArray(new JsonObject
+				{
+					["id"] = sale.ToString(), ["name"] = "alps.jpg", ["keywords"] = new JsonArray("red car", "sky"), ["content"] = Convert.ToBase64String(new byte[] { 1, 2, 3 }),
+				}).ToJsonString());
+				var asset = new Asset { ID = Guid.NewGuid(), ESPID = sale.ToString(), KeywordList = new[] { "red car", "sky" } };
+				var assets = new System.Collections.Generic.List<Asset> { asset };
+
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.Download, assets));
+				string file = System.IO.Path.Combine(folder, "Downloads", "alps.jpg");
+				Assert.True(program.Printed("reveal: " + file), program.Output.ToString());
+				Assert.Equal(new byte[] { 1, 2, 3 }, System.IO.File.ReadAllBytes(file));
+
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.GoogleSearch, assets));
+				string result = System.IO.Path.Combine(folder, "Downloads", "search.json");
+				Assert.True(program.Printed("reveal: " + result), program.Output.ToString());
+				Assert.Contains(sale.ToString(), System.IO.File.ReadAllText(result));
+
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewOnWebsite, assets));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/istock/asset/" + sale));
+
+				// A sale the site does not have is reported, not saved.
+				asset.ESPID = Guid.NewGuid().ToString();
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.Download, assets));
+				Assert.True(program.Printed("alert: Download failed! download request failed | 404"), program.Output.ToString());
+			}
+			finally
+			{
+				Stop(program, services);
+				Environment.SetEnvironmentVariable("HOME", home);
+			}
+		}
+
+		[Fact]
 		public void TheSitePagesOpenAndTheServicesFieldRulesAndValuesAreRead()
 		{
 			var (program, services) = Start();
