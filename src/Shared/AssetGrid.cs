@@ -175,10 +175,6 @@ namespace EldaTro.Shared
 	    /// </summary>
 	    public static event Action EditModeToggled;
 
-	    /// <summary>
-	    /// Raised by QueueUpload with the assets to upload; the upload pane takes them in.
-	    /// </summary>
-	    public static event Action<IList<Asset>> UploadQueued;
 
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void CommandExec(AssetGridCommand command, IList<Asset> assets, string param = "", IDataGridVM<Asset> dataGridVM = null)
@@ -190,7 +186,7 @@ namespace EldaTro.Shared
 			    case AssetGridCommand.Delete: ExecDelete(assets); break;
 			    case AssetGridCommand.Undelete: ExecUndelete(assets); break;
 			    case AssetGridCommand.ReImport: ExecReImport(assets); break;
-			    case AssetGridCommand.QueueUpload: UploadQueued?.Invoke(assets); break;
+			    case AssetGridCommand.QueueUpload: ExecQueueUpload(assets); break;
 			    case AssetGridCommand.Copy: ExecCopy(assets, dataGridVM); break;
 			    case AssetGridCommand.CopyKeywords: ExecCopyKeywords(assets); break;
 			    case AssetGridCommand.Paste: ExecPaste(assets); break;
@@ -233,6 +229,18 @@ namespace EldaTro.Shared
 		    foreach (Asset asset in assets.Where(a => a.IsDeleted != deleted)) {
 			    asset.IsDeleted = deleted;
 			    asset.UpdatedAt = DateTime.Now;
+			    App.CUR.Assets.NotifyItemChanged(asset, true);
+		    }
+	    }
+
+	    /// <summary>
+	    /// Queues the assets for upload, as the upload pane's queue list does; each change saved and
+	    /// shown.
+	    /// </summary>
+	    static void ExecQueueUpload(IList<Asset> assets)
+	    {
+		    foreach (Asset asset in assets.Where(a => !a.IsDeleted && a.UploadStatus != AssetStatus.QueuedForUpload)) {
+			    asset.UploadStatus = AssetStatus.QueuedForUpload;
 			    App.CUR.Assets.NotifyItemChanged(asset, true);
 		    }
 	    }

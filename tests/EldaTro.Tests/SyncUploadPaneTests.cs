@@ -54,6 +54,27 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void TheAssetsQueueUploadCommandPutsTheAssetInTheUploadQueue()
+		{
+			var (program, services) = ContributorServiceTests.Start();
+			try
+			{
+				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
+				var assets = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, folder, AssetStatus.ToUpload, "gull.jpg", "rope.jpg");
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.QueueUpload, assets.Take(1).ToList()));
+				Assert.Equal(AssetStatus.QueuedForUpload, assets[0].UploadStatus);
+
+				var pane = ShowSection<UploadPaneController>(program, UISection.Upload);
+				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "queueGrid").RowCount);
+				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "newGrid").RowCount);
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
 		public void TheUploadSectionQueuesTheNewAssetsUploadsThemAndTheMainWindowsStripFollows()
 		{
 			var (program, services) = StartSignedIn("eve");
