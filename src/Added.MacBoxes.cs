@@ -429,15 +429,7 @@ namespace EldaTro
 			if (!(item is IFlowItem<T> box) || box.Control != null)
 				return;
 			var above = Items.TakeWhile(i => i != item).OfType<IFlowItem<T>>().Where(i => i.Control != null);
-			nfloat y = above.Sum(i => i.ViewHeight + MarginSize);
-			NSView view = box.CreateView(y);
-			// A term box is set up and sized once its view is there; the panel then places it.
-			if (item is MultiTermBoxVM)
-			{
-				item.Init();
-				box.UpdateView();
-				view.Frame = new CGRect(box.X, y, view.Frame.Width, view.Frame.Height);
-			}
+			box.CreateView(above.Sum(i => i.ViewHeight + MarginSize));
 		}
 
 		/// <summary>

@@ -62,6 +62,10 @@ namespace EldaTro
 			box.AddSubview(CountLabel);
 			View = box;
 			Y = itemY;
+			// Set up and sized by the box's own code, then kept at the place the panel gave.
+			Init();
+			UpdateView();
+			View.Frame = new CGRect(X, itemY, View.Frame.Width, View.Frame.Height);
 			return View;
 		}
 

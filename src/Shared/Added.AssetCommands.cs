@@ -128,7 +128,7 @@ namespace EldaTro.Shared
 			using var reply = await client.GetAsync(address).ConfigureAwait(false);
 			if (!reply.IsSuccessStatusCode)
 				return new ESP_Response { error = (int)reply.StatusCode + " " + reply.ReasonPhrase };
-			string folder = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+			string folder = Macro_DownloadSoftUpdate.DownloadsPath;
 			System.IO.Directory.CreateDirectory(folder);
 			string name = reply.Content.Headers.ContentDisposition?.FileName?.Trim('"') ?? (what is Guid ? what.ToString() : "search");
 			DownloadURL = System.IO.Path.Combine(folder, System.IO.Path.GetFileName(name));

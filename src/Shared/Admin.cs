@@ -853,7 +853,7 @@ namespace EldaTro.Shared
 		public string DomainUrl
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get => App.CUR?.Options?.Mappings == null ? "" : App.CUR.Options.MapESPSITE.TrimEnd('/') + "/" + (DomainIsGETTY ? "getty" : "istock") + "/";
+			get => App.CUR?.Options?.Mappings == null ? "" : App.CUR.Options.MapESPSITE.TrimEnd('/') + "/" + Session.WebService.DomainRoute.ToLowerInvariant() + "/";
 		}
 
 

@@ -175,7 +175,6 @@ namespace EldaTro.Shared
 	    /// </summary>
 	    public static event Action EditModeToggled;
 
-
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void CommandExec(AssetGridCommand command, IList<Asset> assets, string param = "", IDataGridVM<Asset> dataGridVM = null)
 	    {

@@ -12,7 +12,7 @@ namespace EldaTro.Shared
         /// The update is downloaded to, and unzipped in, the user's Downloads folder under the
         /// program's name.
         /// </summary>
-        protected static string DownloadsPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+        internal static string DownloadsPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
         protected const string AppName = "EldaTro";
 
         public void Request()
