@@ -405,10 +405,11 @@ namespace EldaTro
         public void SortDescriptorsChanged(NSTableView tableView, NSSortDescriptor[] oldDescriptors)
         {
             var sorter = Sorter;
-            // Only the first sort descriptor is used, and the table is rebound without calling
+            // Only the first sort descriptor is used, and the table is rebound after calling
             // Sort here.
             SortPropertyName = sorter == null ? "" : sorter.GetPropertyName(tableView.SortDescriptors[0].Key);
             SortAscending = tableView.SortDescriptors[0].Ascending;
+            Sort(SortAscending, SortPropertyName);
             Rebind();
         }
 

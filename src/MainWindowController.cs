@@ -92,13 +92,21 @@ namespace EldaTro
 		/// Copy, paste and delete of the menu go to the section shown.
 		/// </summary>
 		[Export("copy:")]
-		public void Copy(NSObject sender) => NSApplication.SharedApplication.SendAction("copy:", SectionController, sender);
+		public void Copy(NSObject sender) => ToSection("copy:", sender);
 
 		[Export("paste:")]
-		public void Paste(NSObject sender) => NSApplication.SharedApplication.SendAction("paste:", SectionController, sender);
+		public void Paste(NSObject sender) => ToSection("paste:", sender);
 
 		[Export("delete:")]
-		public void Delete(NSObject sender) => NSApplication.SharedApplication.SendAction("delete:", SectionController, sender);
+		public void Delete(NSObject sender) => ToSection("delete:", sender);
+
+		/// <summary>
+		/// With no section shown the action goes nowhere: sent without a target it would come back here.
+		/// </summary>
+		void ToSection(string action, NSObject sender) {
+			if (SectionController != null)
+				NSApplication.SharedApplication.SendAction(action, SectionController, sender);
+		}
 
 		/// <summary>
 		/// The last action's line names the change just done, undone or redone.

@@ -397,6 +397,8 @@ namespace EldaTro
         {
 			Timer?.Dispose();
 			Macros.CancelAll();
+			// The pane shown keeps its column layout, as a section switch does.
+			(MacPlatform.Default.MainWindowController?.SectionController as NSDMViewController)?.Unload();
 			MacPlatform.Default.MainWindowController?.Close();
 			App.Stop();
         }

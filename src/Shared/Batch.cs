@@ -697,10 +697,13 @@ namespace EldaTro.Shared
 			get;
 		}
 
+		/// <summary>
+		/// When the batch was made: on the contributor service, else when it was added here.
+		/// </summary>
 		public DateTime CreatedAt
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			get;
+			get => ESPCreatedAt ?? AddedAt;
 		}
 
 		public string DefaultName

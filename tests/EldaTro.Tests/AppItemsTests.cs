@@ -66,6 +66,9 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => MacPlatform.Default.PreferencesController.Close());
 
 				program.OnMainThread(() => MacPlatform.Default.MainWindowController.Window.MakeKeyAndOrderFront(null));
+				// Paste, Copy and Delete with no section shown go nowhere.
+				Assert.Null(MacPlatform.Default.MainWindowController.SectionController);
+				Menu(program, "menuPaste");
 				Menu(program, "menuMinimize");
 				Assert.True(program.Printed("window minimized: MainWindow"));
 				Menu(program, "menuBringAllToFront");

@@ -141,19 +141,25 @@ namespace EldaTro.Tests
 			var program = StartWithBatches("b", "c", "a");
 			try
 			{
+				// Each batch was added on its own day, "a" first.
+				program.OnMainThread(() => { foreach (Batch batch in App.CUR.Batches) batch.AddedAt = new DateTime(2020, 1, batch.Name[0] - 'a' + 1); });
 				Select(program, UISection.Batches);
 				var pane = (BatchListController)Main.SectionController;
 				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				var createdAt = table.TableColumns().Single(c => c.Identifier == ColumnID.Batch_CreatedAt.ToString());
 				foreach (bool ascending in new[] { true, false })
 				{
+					// A header click as AppKit makes it: the column's sort descriptor (reversed on
+					// the second click) is set, then the data source is told.
 					program.OnMainThread(() =>
 					{
-						table.SortDescriptors = new[] { new NSSortDescriptor(ColumnID.Batch_Name.ToString(), ascending) };
-						pane.Grid.SortDescriptorsChanged(table, new NSSortDescriptor[0]);
-						pane.Refresh();
+						var old = table.SortDescriptors;
+						table.SortDescriptors = new[] { new NSSortDescriptor(createdAt.SortDescriptorPrototype.Key, ascending) };
+						pane.Grid.SortDescriptorsChanged(table, old);
 					});
-					var expected = ascending ? new[] { "a", "b", "c" } : new[] { "c", "b", "a" };
-					Assert.Equal(expected, BatchNames(pane));
+					var days = ascending ? new[] { 1, 2, 3 } : new[] { 3, 2, 1 };
+					Assert.Equal(days.Select(day => new DateTime(2020, 1, day).ToString()),
+						Enumerable.Range(0, (int)table.RowCount).Select(row => pane.Grid.GetObjectValue(table, createdAt, row).ToString()));
 				}
 			}
 			finally
@@ -286,6 +292,15 @@ namespace EldaTro.Tests
 				Select(program, UISection.Batches);
 				table = ProgramRunner.Outlet<NSDMTableView>((BatchListController)Main.SectionController, "grid");
 				Assert.Equal(77, (int)table.TableColumns()[1].Width);
+
+				// The pane open at quit keeps its widths too.
+				program.OnMainThread(() => table.TableColumns()[1].Width = 88);
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Select(program, UISection.Batches);
+				table = ProgramRunner.Outlet<NSDMTableView>((BatchListController)Main.SectionController, "grid");
+				Assert.Equal(88, (int)table.TableColumns()[1].Width);
 			}
 			finally
 			{
