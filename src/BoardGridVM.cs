@@ -40,5 +40,19 @@ namespace EldaTro
 		{
 			this.ReloadFrom(App.CUR.Boards.ToList());
 		}
+
+
+		protected override void OnContextMenuRowAction(int tag)
+		{
+			base.OnContextMenuRowAction(tag);
+		}
+
+		public override void Unload()
+		{
+			// The completion callback is cleared before the base unload, so no late update reaches
+			// this grid.
+			App.VM.Boards.UpdateContentComplete = null;
+			base.Unload();
+		}
     }
 }

@@ -49,5 +49,11 @@ namespace EldaTro.Shared
         public Boards()
         {
         }
+
+        /// <summary>
+        /// Told when an update of the boards' content is complete; the boards grid clears it when it
+        /// unloads. Nothing sets it here: the grid follows the collection's change notices.
+        /// </summary>
+        public System.Action UpdateContentComplete { get; set; }
     }
 }
