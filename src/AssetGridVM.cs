@@ -6,7 +6,7 @@ namespace EldaTro
   {
 		/// <summary>
 		/// The grid of the catalogue's assets: those of the active batch, or of every batch when
-		/// none is active, filtered by the search words.
+		/// none is active, filtered by the search words and the list's type and status segments.
 		/// </summary>
 		public AssetGridVM(NSDMTableView tableView, FilterDataDelegate getFilterData = null)
 			: base(tableView, ViewSectionID.Assets, getFilterData)
@@ -24,6 +24,9 @@ namespace EldaTro
 		{
 			Batch active = App.CUR.Admin.ActiveBatch;
 			if (active != null && asset.BatchID != active.ID)
+				return false;
+			// The type and status segments, as the batches' (a batch type is its assets' type).
+			if (!BatchListTypeVM.Passes((BatchType)asset.AssetType, App.CUR.Options.AssetListTypeFlags) || !AssetListStatusVM.Passes(asset.Status, App.CUR.Options.AssetListStatusFlags))
 				return false;
 			FilterData filter = FilterData;
 			return filter == null || filter.Matches(asset.Title, asset.Description, asset.ESPID, asset.EventID, asset.FileOrigPath);

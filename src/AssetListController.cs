@@ -29,6 +29,8 @@ namespace EldaTro
         AssetGridVM GridVM;
         AssetsFormVM FormVM;
         AssetPreviewVM PreviewVM;
+        AssetListTypeVM TypeVM;
+        AssetListStatusVM StatusVM;
         bool EditMode = true;
 
         /// <summary>
@@ -48,7 +50,7 @@ namespace EldaTro
 
         /// <summary>
         /// Runs a grid command on the selected assets; GoToBatch makes the first one's batch the
-        /// active one and goes to the Batches section.
+        /// active one and shows it selected in the Batches section.
         /// </summary>
         public void Exec(AssetGridCommand command)
         {
@@ -56,7 +58,7 @@ namespace EldaTro
             string param = "";
             if (command == AssetGridCommand.GoToBatch && assets.Count > 0) {
                 App.CUR.Admin.ActiveBatchID = assets[0].BatchID;
-                param = UISection.Batches.ToString();
+                Env.Platform.GotoUISection(UISection.Batches, App.CUR.Batches.WithID(assets[0].BatchID));
             }
             AssetGrid.CommandExec(command, assets, param, GridVM);
         }
@@ -106,7 +108,12 @@ namespace EldaTro
         {
             GridVM = new AssetGridVM(grid, GetFilterData);
             GridVM.SelectionChanged += Grid_SelectionChanged;
+            GridVM.Changed += Grid_Changed;
             grid.Menu = CommandMenu(AssetGrid.ContextMenu, command => Exec((AssetGridCommand)command));
+            TypeVM = new AssetListTypeVM { type = new SegmentsMultiVM(type) };
+            // The type VM keeps one type at a time.
+            type.TrackingMode = NSSegmentSwitchTracking.SelectOne;
+            StatusVM = new AssetListStatusVM { status = new SegmentsMultiVM(status) };
             FormVM = this.MakeAssetsForm();
             FormVM.CountsPanelChanged += AssetsFormVM_CountsPanelChanged;
             FormVM.sliderHandler.PropertyChanged += SliderHandler_PropertyChanged;
@@ -130,6 +137,11 @@ namespace EldaTro
             App.CUR.Assets.CollectionChangedUnthrottled += Assets_CollectionChanged;
             AssetGrid.EditModeToggled += ToggleEditMode;
             FieldRules.Changed += FieldRules_Changed;
+            TypeVM.Load();
+            StatusVM.Load();
+            TypeVM.ModelToView();
+            TypeVM.type.SelectionChanged += Refresh;
+            StatusVM.status.SelectionChanged += Refresh;
             PreviewVM.Load();
             PreviewVM.OnActivate();
             if (App.CUR.Options.SplitterDistance_Asset > 0)
@@ -144,6 +156,10 @@ namespace EldaTro
             App.CUR.Assets.CollectionChangedUnthrottled -= Assets_CollectionChanged;
             AssetGrid.EditModeToggled -= ToggleEditMode;
             FieldRules.Changed -= FieldRules_Changed;
+            TypeVM.type.SelectionChanged -= Refresh;
+            StatusVM.status.SelectionChanged -= Refresh;
+            TypeVM.Unload();
+            StatusVM.Unload();
             PreviewVM.OnDeactivate();
             PreviewVM.Unload();
             FormVM.releasePaneVM.Unload();
@@ -185,6 +201,8 @@ namespace EldaTro
         {
             // The selection stays on the same assets when the list is rebuilt.
             var selected = GridVM.SelectedItemList.ToHashSet();
+            // A click that left no status on shows them all again.
+            StatusVM.ModelToView();
             GridVM.ReloadAssets();
             var rows = new NSMutableIndexSet();
             for (int row = 0; row < GridVM.Items.Count; row++)
@@ -215,6 +233,8 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void Phrases_LanguageChanged()
         {
+            TypeVM.Localize();
+            StatusVM.Localize();
             GridVM.LocalizeColumns();
         }
 

@@ -115,6 +115,11 @@ namespace EldaTro
 		public Brief Brief { get; set; }
 
 		/// <summary>
+		/// The media a new batch is for, or Undefined.
+		/// </summary>
+		public MediaType MediaType { get; set; }
+
+		/// <summary>
 		/// The form's view model, once the window is loaded.
 		/// </summary>
 		public BatchFormVM VM { get; private set; }
@@ -188,6 +193,9 @@ namespace EldaTro
 				// A batch for a brief starts with the brief's id.
 				if (Brief != null)
 					VM.briefOrEventID.Text = Brief.ESPID;
+				// ... and the type of its media.
+				if (MediaType != MediaType.Undefined)
+					VM.type.Text = MediaType == MediaType.Video ? BatchType.CreativeVideo : MediaType == MediaType.Illustration ? BatchType.CreaIlluOrEdiVid : BatchType.CreativeImage;
 			}
 			VM.Initialized = true;
 

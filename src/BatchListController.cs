@@ -106,8 +106,19 @@ namespace EldaTro
 
         public override void Refresh()
         {
+            // A click that left no status on shows them all again.
+            StatusVM.ModelToView();
             GridVM.Reload();
             Grid_Changed();
+        }
+
+        /// <summary>
+        /// Selects the batch in the grid.
+        /// </summary>
+        public override void SelectItem(PersistableObject item)
+        {
+            if (item is Batch batch)
+                GridVM.SelectedItems = new[] { batch };
         }
 
         void RepositionFilterButtons()

@@ -357,7 +357,8 @@ namespace EldaTro
         }
 
         /// <summary>
-        /// Fills the grid with the items that pass its filter, sorted as the grid is.
+        /// Fills the grid with the items that pass its filter, sorted as the grid is, and raises
+        /// Changed.
         /// </summary>
         public void ReloadItems(IEnumerable<T> items)
         {
@@ -366,6 +367,7 @@ namespace EldaTro
                 AddToBoundList(item);
             Sort(SortAscending, SortPropertyName);
             Rebind();
+            ChangedEventHandler?.Invoke();
         }
 
         protected void AddToBoundList(T item)

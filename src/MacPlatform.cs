@@ -1119,7 +1119,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DoBatch(Batch batch = null, Brief brief = null, MediaType mediaType = MediaType.Undefined)
         {
-            BatchFormController = new BatchFormController { Batch = batch, Brief = brief };
+            BatchFormController = new BatchFormController { Batch = batch, Brief = brief, MediaType = mediaType };
             BatchFormController.ShowWindow(BatchFormController);
         }
 

@@ -127,6 +127,7 @@ namespace EldaTro
 			CurrentSection = section;
 			SelectTab(section);
 			UpdateMainArea();
+			(SectionController as NSDMViewController)?.SelectItem(selectedItem);
 		}
 
 		/// <summary>

@@ -775,10 +775,14 @@ namespace EldaTro.Shared
 			get;
 		}
 
+		/// <summary>
+		/// The ID the batch form shows: the event's for an event batch, else the brief's.
+		/// </summary>
 		public string BriefOrEventID
 		{
+			get => this.BatchType == BatchType.Event ? EventID : BriefID;
 			[MethodImpl(MethodImplOptions.NoInlining)]
-			set{}
+			set { if (this.BatchType == BatchType.Event) EventID = value; else BriefID = value; }
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

@@ -120,7 +120,7 @@ namespace EldaTro.Shared
 			note.Text = batch.Note;
 			type.Text = batch.Type;
 			eventType.SelectedValue = batch.BatchType;
-			briefOrEventID.Text = batch.EventID;
+			briefOrEventID.Text = batch.BriefOrEventID;
 
 			SetTypeStatusStr(batch.Type);
 		}
@@ -131,7 +131,7 @@ namespace EldaTro.Shared
 			batch.Note = note.Text;
 			batch.Type = type.Text;
 			batch.BatchType = (BatchType)(eventType.SelectedValue ?? BatchType.Brief);
-			batch.EventID = briefOrEventID.Text;
+			batch.BriefOrEventID = briefOrEventID.Text;
 		}
 		//--------------------------------------------------------------------------------------------------
 		protected void UpdateUI()

@@ -29,11 +29,11 @@ namespace EldaTro.Shared
 		Func<BatchTypeVM, bool>			isValid;
 
 		/// <summary>
-		/// The batch type; 0 (no type) until one is set or chosen.
+		/// The batch type: the clicked segment's, else the one set; 0 (no type) until one is set or chosen.
 		/// </summary>
 		public BatchType				Text
 			{
-			get { return chosen ?? (type != null ? SelectedBatchType : null) ?? default; }
+			get { return (type != null ? SelectedBatchType : null) ?? chosen ?? default; }
 			set { chosen = value; type?.SetSelectedValue(value); Check(); DoEvent(() => Changed?.Invoke()); }
 			}
 

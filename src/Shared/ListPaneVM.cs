@@ -159,6 +159,26 @@ namespace EldaTro.Shared
                 status.SelectedIndex = idxActive;
             else if (Admin.AssetListFilters.IsFlagSet(AssetListFilter.Inactive))
                 status.SelectedIndex = idxInactive;
+            // Each segment shows its own flag, in the flags' bit order.
+            for (int idx = idxToEdit; idx <= idxInactive; idx++)
+                status.SetState(idx, ((int)Admin.AssetListFilters & (1 << idx)) != 0);
+        }
+
+        /// <summary>
+        /// Whether an asset of this status shows while the list's status flags are these.
+        /// </summary>
+        public static bool Passes(AssetStatus assetStatus, int flags)
+        {
+            int flag = assetStatus switch
+            {
+                AssetStatus.ToUpload or AssetStatus.ToUploadRelease or AssetStatus.QueuedForUpload or AssetStatus.QueuedForReleaseUpload or AssetStatus.ToSubmit
+                    or AssetStatus.QueuedForSubmit or AssetStatus.Revised or AssetStatus.ToResubmit or AssetStatus.QueuedForResubmit => Options.AssetListStatusFlag_ToUpload,
+                AssetStatus.Submitted => Options.AssetListStatusFlag_Waiting,
+                AssetStatus.Active => Options.AssetListStatusFlag_Active,
+                AssetStatus.Rejected or AssetStatus.Deactivated or AssetStatus.Deleted => Options.AssetListStatusFlag_Inactive,
+                _ => Options.AssetListStatusFlag_ToEdit,
+            };
+            return (flags & flag) != 0;
         }
     }
 
@@ -236,6 +256,10 @@ namespace EldaTro.Shared
                 status.SelectedIndex = idxClosed;
             else if (Admin.BatchListFilters.IsFlagSet(BatchListFilter.Open))
                 status.SelectedIndex = idxActive;
+            // Each segment shows whether its statuses are shown.
+            status.SetState(idxActive, Admin.BatchListFilters.IsFlagSet(BatchListFilter.Open));
+            status.SetState(idxRevise, Admin.BatchListFilters.IsFlagSet(BatchListFilter.ToRevise));
+            status.SetState(idxClosed, Admin.BatchListFilters.IsFlagSet(BatchListFilter.Closed));
         }
     }
 }

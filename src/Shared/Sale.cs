@@ -61,8 +61,10 @@ namespace EldaTro.Shared
             if (sales == null || sales.Count == 0)
                 return;
 
-            // A sale is linked to its statement only, and a statement to no batch, so there is no
-            // batch to go to.
+            // The batch that holds the sale's asset, shown selected in the Batches section.
+            Batch batch = App.CUR.Batches.WithID(sales[0].Asset?.BatchID ?? Guid.Empty);
+            if (batch != null)
+                Env.Platform.GotoUISection(UISection.Batches, batch);
         }
 
         public static void ExecDelete(System.Collections.Generic.IList<Sale> sales)

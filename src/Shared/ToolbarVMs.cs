@@ -251,8 +251,9 @@ namespace EldaTro.Shared
                 Batches.Populate(Order.Select(Admin.IDs), Table.Batch);
                 ListedBatches = Admin.IDs.Select(Table.Batch).Where(b => b != null).ToList();
                 Batches.SelectedValue = SelectedBatch;
+                // No active batch: the all-batches choice, from which Show All goes back.
                 if (SelectedBatch == null)
-                    Batches.SelectedIndex = -1;
+                    Batches.SelectedIndex = 0;
             }
             finally
             {

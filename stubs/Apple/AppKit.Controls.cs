@@ -267,6 +267,8 @@ namespace AppKit
             get { if (TrackingMode == NSSegmentSwitchTracking.SelectAny) return lastClicked; var i = segments.FindIndex(s => s.Selected); return i; }
             set
             {
+                // With SelectAny it turns that segment on and leaves the others as they are.
+                if (TrackingMode == NSSegmentSwitchTracking.SelectAny) { if (value >= 0) { SetSelected(true, value); lastClicked = value; } return; }
                 for (int i = 0; i < segments.Count; i++) segments[i] = (segments[i].Label, false);
                 if (value >= 0) { Grow(value); segments[(int)value] = (segments[(int)value].Label, true); }
             }

@@ -95,6 +95,13 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => pane.event_(new NSString("Edit")));
 				Assert.True(program.Printed("window shown: BatchForm"));
 				Assert.Equal("Alps", MacPlatform.Default.BatchFormController.Batch.Name);
+				// A new type chosen while editing is kept.
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSSegmentedControl>(MacPlatform.Default.BatchFormController, "type").ClickSegment(2);
+					ProgramRunner.Outlet<NSButton>(MacPlatform.Default.BatchFormController, "ok").PerformClick(null);
+				});
+				Assert.Equal(BatchType.CreativeVideo, App.CUR.Batches.Single(b => b.Name == "Alps").Type);
 
 				// The context menu's Delete item runs BatchGrid.CommandExec on the selection.
 				program.OnMainThread(() => table.Menu.Items.Single(i => i.Tag == (int)BatchGridCommand.Delete).PerformClick());
@@ -128,6 +135,31 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(0));
 				Assert.Empty(BatchNames(pane));
 				Assert.Equal(0, App.CUR.Options.BatchListTypeFlags & 1);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void StatusSegmentsShowTheStatusesShownAndAClickTogglesOne()
+		{
+			var program = StartWithBatches("Alps");
+			try
+			{
+				Select(program, UISection.Batches);
+				var pane = (BatchListController)Main.SectionController;
+				var status = ProgramRunner.Outlet<NSSegmentedControl>(pane, "status");
+				// Every status is shown: Active, To Revise and Closed are all on.
+				Assert.All(new[] { 0, 1, 2 }, i => Assert.True(status.IsSelectedForSegment(i)));
+				// Clicking Active turns it off and hides the open batches; clicking again shows them.
+				program.OnMainThread(() => status.ClickSegment(0));
+				Assert.False(status.IsSelectedForSegment(0));
+				Assert.Empty(BatchNames(pane));
+				program.OnMainThread(() => status.ClickSegment(0));
+				Assert.True(status.IsSelectedForSegment(0));
+				Assert.Equal(new[] { "Alps" }, BatchNames(pane));
 			}
 			finally
 			{
@@ -224,7 +256,7 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void TheToolbarsBatchPopupSetsTheActiveBatchAndShowAllClearsIt()
+		public void TheToolbarsBatchPopupSetsTheActiveBatchAndShowAllClearsAndRestoresIt()
 		{
 			var program = StartWithBatches("Alps", "Beach");
 			try
@@ -240,6 +272,9 @@ namespace EldaTro.Tests
 				Assert.Equal("Beach", App.CUR.Admin.ActiveBatch?.Name);
 				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolShowAllBatches").PerformClick());
 				Assert.Null(App.CUR.Admin.ActiveBatch);
+				// Clicked again (Back to Last Selection), it makes that batch active again.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolShowAllBatches").PerformClick());
+				Assert.Equal("Beach", App.CUR.Admin.ActiveBatch?.Name);
 
 				// The choice is kept in the catalogue.
 				program.OnMainThread(() =>
