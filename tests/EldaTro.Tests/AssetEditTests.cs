@@ -159,6 +159,78 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void GoToBatchShowsTheAssetsBatchSelectedInTheBatchesSection()
+		{
+			var (program, pane, assets) = StartWithAssets("Lake");
+			try
+			{
+				program.OnMainThread(() => App.CUR.Batches.Add(new Batch { ID = Guid.NewGuid(), Name = "Beach" }));
+				SelectAssets(program, pane, assets[0]);
+				program.OnMainThread(() => pane.Exec(AssetGridCommand.GoToBatch));
+				var batches = Assert.IsType<BatchListController>(Main.SectionController);
+				Assert.Equal("Alps", batches.Grid.SelectedItem?.Name);
+				Assert.Equal("Alps", App.CUR.Admin.ActiveBatch?.Name);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ChoosingAnotherActiveBatchShowsItsAssetsAndTheirCount()
+		{
+			var (program, pane, assets) = StartWithAssets("Lake", "Peak");
+			try
+			{
+				Assert.Equal("2", Field<NSTextField>(pane, "itemCount").StringValue);
+				program.OnMainThread(() =>
+				{
+					var beach = new Batch { ID = Guid.NewGuid(), Name = "Beach" };
+					App.CUR.Batches.Add(beach);
+					App.CUR.Admin.SetActiveBatch(beach);
+				});
+				Assert.Empty(pane.Grid.Items);
+				Assert.Equal("0", Field<NSTextField>(pane, "itemCount").StringValue);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void TheTypeAndStatusSegmentsFilterTheAssets()
+		{
+			var (program, pane, assets) = StartWithAssets("Lake", "Peak");
+			try
+			{
+				program.OnMainThread(() =>
+				{
+					assets[0].UploadStatus = AssetStatus.Active;
+					assets[1].Type = AssetType.CreativeVideo;
+				});
+				var status = Field<NSSegmentedControl>(pane, "status");
+				// Every status but Inactive is shown.
+				Assert.Equal(new[] { true, true, true, true, false }, Enumerable.Range(0, 5).Select(i => status.IsSelectedForSegment(i)));
+				// To Edit off hides the asset still to edit; on again shows it.
+				program.OnMainThread(() => status.ClickSegment(0));
+				Assert.Equal(new[] { "Lake" }, pane.Grid.Items.Select(a => a.Title));
+				program.OnMainThread(() => status.ClickSegment(0));
+				Assert.Equal(2, pane.Grid.Items.Count);
+				// Creative Videos shows the video only, and only its segment is on.
+				var type = Field<NSSegmentedControl>(pane, "type");
+				program.OnMainThread(() => type.ClickSegment(2));
+				Assert.Equal(new[] { "Peak" }, pane.Grid.Items.Select(a => a.Title));
+				Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => type.IsSelectedForSegment(i)));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
 		public void CopyThenPasteChosenFieldsFromOneAssetToTwoIsOneUndoStep()
 		{
 			var (program, pane, assets) = StartWithAssets("Lake", "Peak", "Glacier");

@@ -51,6 +51,16 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.CreateBatch));
 				Assert.True(program.Printed("window shown: BatchForm"));
 				Assert.Equal(harbour.ESPID, ProgramRunner.Outlet<AppKit.NSTextField>(MacPlatform.Default.BatchFormController, "briefOrEventID").StringValue);
+				// The form starts on the brief's media (stills: creative images); the batch made is the brief's.
+				var form = MacPlatform.Default.BatchFormController;
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<AppKit.NSSegmentedControl>(form, "type").IsSelectedForSegment(0)));
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<AppKit.NSTextField>(form, "name").StringValue = "Harbour";
+					ProgramRunner.Outlet<AppKit.NSButton>(form, "ok").PerformClick(null);
+				});
+				Assert.Equal("Harbour", harbour.ToBatch()?.Name);
+				Assert.Null(harbour.ToBatch().EventID);
 
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.Delete));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Briefs.Count == 1 && briefs.Grid.ItemCount == 1));

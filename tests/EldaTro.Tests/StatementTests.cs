@@ -331,6 +331,30 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void SalesGoToBatchShowsTheBatchOfTheSalesAssetSelected()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				program.OnMainThread(() => App.CUR.Batches.Add(new Batch { ID = Guid.NewGuid(), Name = "Beach" }));
+				Select(program, UISection.Sales);
+				var pane = Assert.IsType<SaleListController>(Main.SectionController);
+				program.OnMainThread(() =>
+				{
+					pane.Grid.Reload();
+					ProgramRunner.Outlet<NSDMTableView>(pane, "grid").SelectRow(0, false);
+					pane.Exec(SaleGridCommand.GoToBatch);
+				});
+				var batches = Assert.IsType<BatchListController>(Main.SectionController);
+				Assert.Equal("Alps", batches.Grid.SelectedItem?.Name);
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
 		public void MovingTwoAssetsSelectedInTheAssetsSectionToANewBatchNeedsAName()
 		{
 			var program = StartAndImport(out _);
