@@ -157,6 +157,10 @@ namespace EldaTro.Shared
 				if (firstRun)
 					root.Persist();
 			}
+			// A sale reads back a statement that holds only its ID: the loaded statement takes its place.
+			foreach (Sale sale in Sales)
+				if (sale.Statement != null)
+					sale.Statement = Statements.Contains(sale.Statement.ID) ? Statements[sale.Statement.ID] : null;
 			// Undo steps belong to the catalogue they changed.
 			UndoHandler.Default.Clear();
 		}

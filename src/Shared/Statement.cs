@@ -1136,12 +1136,13 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Deletes all the sales of this statement. A statement holds no list of its sales (each
-        /// sale refers to its statement instead), so there is nothing it can reach to delete here.
+        /// Deletes all the sales from the database for this statement.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteLinkedSales()
         {
+            foreach (Sale sale in App.CUR.Sales.Where(sale => sale.Statement?.ID == _this.ID).ToList())
+                App.CUR.Sales.Remove(sale);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -63,8 +63,7 @@ namespace EldaTro.Shared
             // A statement goes with its sales.
             foreach (Statement statement in statements)
             {
-                foreach (Sale sale in App.CUR.Sales.Where(s => s.Statement == statement).ToList())
-                    App.CUR.Sales.Remove(sale);
+                statement.DeleteLinkedSales();
                 App.CUR.Statements.Remove(statement);
             }
         }

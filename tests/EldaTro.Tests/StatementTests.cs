@@ -142,6 +142,14 @@ namespace EldaTro.Tests
 				var pane = Assert.IsType<StatementListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
 				Assert.Equal(2, pane.Grid.Items.Count);
+				// deleting a statement from the grid's menu deletes its sales
+				program.OnMainThread(() =>
+				{
+					var grid = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+					grid.SelectRow(pane.Grid.Items.IndexOf(c1), false);
+					grid.Menu.Items.Single(i => i.Tag == (int)StatementGridCommand.Delete).PerformClick();
+				});
+				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
 			}
 			finally
 			{
@@ -198,6 +206,11 @@ namespace EldaTro.Tests
 				});
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count(h => h.Type == HistoryItemType.AddStatements) == 2));
 				Assert.Equal(StatementType.Connect, App.CUR.Statements.AsList.Single(s => s.ContractID == "C3").Type);
+				// each sale keeps its statement across a restart
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.All(App.CUR.Sales.AsList, sale => Assert.Same(App.CUR.Statements[sale.Statement.ID], sale.Statement));
 				Select(program, UISection.Sales);
 				var pane = Assert.IsType<SaleListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
