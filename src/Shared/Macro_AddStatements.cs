@@ -11,7 +11,7 @@ namespace EldaTro.Shared
 	public class Macro_AddStatements : Macro
 		{
 		/// <summary>
-		/// Files are imported in order, and the first failure stops the remaining paths from being
+		/// Files are imported in order; a file that fails is reported and the remaining paths are
 		/// imported.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -26,7 +26,7 @@ namespace EldaTro.Shared
 				{
 				bool success = await this.ImportSingle(path);
 				if (!success)
-					break;
+					continue;
 				imported++;
 				}
 
@@ -53,7 +53,7 @@ namespace EldaTro.Shared
 
 			byte[] fileHash;
 
-			// A file that can't be read or parsed is a failure, which stops the import.
+			// A file that can't be read or parsed is a failure, shown to the user as the asset import's are.
 			try
 				{
 				statementInfo = await this.ParseTSV_1(path);
@@ -63,7 +63,7 @@ namespace EldaTro.Shared
 				}
 			catch (Exception ex)
 				{
-				Global.ReportError("Failed to import statement file " + path + ": " + ex.Message);
+				AlertBridge.ShowErrorAlert("Failed to import statement file " + path + ": " + ex.Message);
 				return false;
 				}
 

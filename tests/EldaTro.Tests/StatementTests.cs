@@ -158,30 +158,22 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void AMalformedFileIsReportedAndStopsTheImport()
+		public void AMalformedFileIsReportedAndTheOthersAreImported()
 		{
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
-			var report = new StringWriter();
-			var listener = new System.Diagnostics.TextWriterTraceListener(report);
-			System.Diagnostics.Trace.Listeners.Add(listener);
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"));
-				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "ten dollars"));
+				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "fifty"));
 				string good = WriteTsv(Header, Rows[2]);
 				program.OnMainThread(() => Macros.AddStatements.Import(new[] { bad, good }));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)));
-				listener.Flush();
-				Assert.Contains("Failed to import statement file " + bad, report.ToString());
-				Assert.Contains("License Fee in USD", report.ToString());
-				// the file after the malformed one is not imported
-				Assert.Equal(0, App.CUR.Statements.Count);
-				Assert.Equal(0, App.CUR.Sales.Count);
+				Assert.True(program.Printed("alert: EldaTro | Failed to import statement file " + bad + ": License Fee in USD"), program.Output.ToString());
+				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
 			}
 			finally
 			{
-				System.Diagnostics.Trace.Listeners.Remove(listener);
 				program.Quit();
 			}
 		}
