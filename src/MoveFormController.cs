@@ -837,7 +837,7 @@ namespace EldaTro
         protected override bool PassesFilter(Sale sale)
         {
             FilterData filter = FilterData;
-            if (filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
+            if (sale.Statement == null || filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
                 return false;
             return SaleTypeVM.Passes(sale.StatementType, App.CUR.Options.SaleListTypeFlags)
                 && SaleListAssetTypeVM.Passes(sale.ResolvedAssetType, App.CUR.Options.SaleListAssetTypeFlags);

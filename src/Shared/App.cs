@@ -210,6 +210,16 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
+		/// Asks the question; true when it is answered yes.
+		/// </summary>
+		public static bool PromptYesNo(string message)
+		{
+			bool yes = false;
+			new MsgBoxVM { Header = LocStr.Confirm, Message = message, Ok = LocStr.Yes, Cancel = LocStr.No, OkCancel = true, OKDelegate = () => yes = true }.Launch();
+			return yes;
+		}
+
+		/// <summary>
 		/// Called once at quit.
 		/// </summary>
 		public static void Stop()

@@ -1,5 +1,6 @@
 using System;
 using static EldaTro.Shared.Asset;
+using static EldaTro.Shared.Rsc;
 
 namespace EldaTro.Shared
 {
@@ -70,13 +71,24 @@ namespace EldaTro.Shared
             if (sales == null || sales.Count == 0)
                 return;
 
+            if (!App.PromptYesNo(string.Format(_(@"You are about to delete definitively {0} sales (if they are modifyable).
+Note that deleting sales can potentially dissociate assets from their last known royalty state.
+Do you really want to do that?"), sales.Count)))
+                return;
+
             foreach (var sale in sales)
             {
                  if (sale.Statement == null)
                      continue;
 
+                 // Unmodifiable statements are skipped only when Explorium is null; otherwise
+                 // every sale with a statement is deleted.
+                 if ((sale.Statement != null) && (Global.Explorium == null) && !Statements.GetStatement(sale.Statement.ID).IsModifiable())
+                     continue;
+
                  // Delete only drops the statement link; the sale stays where it is kept.
                  sale.Delete();
+                 App.CUR.Sales.NotifyItemChanged(sale, true);
              }
         }
 

@@ -1136,6 +1136,11 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
+        /// Whether the statement's sales may be changed: not once it is processed.
+        /// </summary>
+        public bool IsModifiable() => _this.Status != StatementStatus.Processed;
+
+        /// <summary>
         /// Deletes all the sales from the database for this statement.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

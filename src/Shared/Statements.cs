@@ -8,5 +8,10 @@ namespace EldaTro.Shared
 		protected override int PersistID => PersistID_Statements;
 
 		protected override string NameForFile => "Statements";
+
+		/// <summary>
+		/// The current catalogue's statement of that ID; null when it has none.
+		/// </summary>
+		public static Statement GetStatement(System.Guid id) => App.CUR.Statements.Contains(id) ? App.CUR.Statements[id] : null;
 	}
 }

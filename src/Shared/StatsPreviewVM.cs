@@ -147,7 +147,7 @@ namespace EldaTro.Shared
 		/// </summary>
 		protected override string GetChartsString(System.Collections.Generic.IList<Asset> items)
 		{
-			var sales = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(AppSettings.SaleStore ?? new Sales(), s => TypeSelector == null || TypeSelector.Includes(s.StatementType)));
+			var sales = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(AppSettings.SaleStore ?? new Sales(), s => s.Statement != null && (TypeSelector == null || TypeSelector.Includes(s.StatementType))));
 			var stats = new SaleStats(ViewSectionID, sales);
 			var html = new System.Text.StringBuilder("<table class='stats'>");
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("StatsSaleCount", null), sales.Count.ToString());

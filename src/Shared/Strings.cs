@@ -15,6 +15,8 @@ namespace EldaTro.Shared
 		/// <summary>The Japanese culture, whose month names the statistics tables use.</summary>
 		public static System.Globalization.CultureInfo Japanese => System.Globalization.CultureInfo.GetCultureInfo("ja-JP");
 		public static string GetString(string key, string defaultText) => defaultText ?? "";
+		/// <summary>Lookup keyed by the default text itself.</summary>
+		public static string _(string defaultText) => defaultText ?? "";
 
 		/// <summary>
 		/// The text as the inside of a JavaScript string literal: backslashes, quotes and line breaks

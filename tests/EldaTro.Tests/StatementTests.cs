@@ -218,6 +218,20 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "assetType").ClickSegment(2));
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 2));
 				Assert.All(pane.Grid.Items, sale => Assert.Equal(AssetType.CreativeStill, sale.ResolvedAssetType));
+				// Delete from the grid's menu asks first; answered no, nothing goes; answered yes, the sale leaves the grid
+				var grid = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Sale deleted = pane.Grid.Items[0];
+				NSAlert.Answers.Enqueue((nint)(long)NSAlertButtonReturn.Second);
+				program.OnMainThread(() =>
+				{
+					grid.SelectRow(0, false);
+					grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick();
+				});
+				Assert.True(program.Printed("You are about to delete definitively 1 sales"));
+				Assert.NotNull(deleted.Statement);
+				program.OnMainThread(() => grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick());
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 1));
+				Assert.DoesNotContain(deleted, pane.Grid.Items);
 			}
 			finally
 			{
