@@ -515,6 +515,8 @@ namespace EldaTro
         {
             PreviewVM.Load();
             PreviewVM.OnActivate();
+            // The page's items are the catalogue's assets, whose sales it counts; the page's actions need them.
+            PreviewVM.SelectionChanged(App.CUR.Assets.AsList);
             Refresh();
         }
 

@@ -29,14 +29,19 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Names the preset with the next preset number and starts it with an empty set of chart
-        /// settings.
+        /// Names the preset with the next preset number and starts it with its default charts:
+        /// royalty by month, by site and by region shown, by country in the wide view.
         /// </summary>
         public void CreateDefaults(bool forWideView = false)
         {
             this.name = "Presets " + PresetsIncrementor.ToString();
             PresetsIncrementor++;
             this.charts = new Dictionary<ChartID, ChartOptions>();
+
+            this.charts.Add(ChartID.range, new ChartOptions(true, ChartMetricID.royaltyMonth, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.royaltyMonth, ChartSortDirection.down, 0));
+            this.charts.Add(ChartID.pie1, new ChartOptions(true, ChartMetricID.site, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 6));
+            this.charts.Add(ChartID.pie2, new ChartOptions(true, ChartMetricID.region, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 6));
+            this.charts.Add(ChartID.geo, new ChartOptions(forWideView, ChartMetricID.country, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 20));
         }
 
         protected override void PersistData(BinaryWriter writer)

@@ -54,6 +54,7 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void OnLoad()
 		{
+			base.OnLoad();
 			TypeSelector = new StatsSaleTypeVM { type = typeSegments };
 			TypeSelector.Load();
 			TypeSelector.Localize();
@@ -66,6 +67,7 @@ namespace EldaTro.Shared
 		{
 			typeSegments.SelectionChanged -= Type_Changed;
 			TypeSelector.Unload();
+			base.OnUnload();
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

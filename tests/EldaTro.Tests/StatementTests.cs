@@ -253,7 +253,9 @@ namespace EldaTro.Tests
 				Assert.Contains(28.00m.ToStringMonetaryAmount(), page);
 				Assert.Contains(115.00m.ToStringMonetaryAmount(), page);
 
-				program.OnMainThread(() => pane.Stats.ChooseChartMetric(ChartID.pie1, ChartMetricID.royaltyMonth));
+				// the default preset draws its charts; a chart's metric is chosen from the page
+				Assert.Contains("\"range\":\"royaltyMonth\",\"pie1\":\"site\"", page);
+				program.OnMainThread(() => ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewCharts").SimulateNavigation(new NSUrl("http://web.local/pie1:royaltyMonth")));
 				Assert.Contains("\"pie1\":\"royaltyMonth\"", pane.Stats.Page);
 				Assert.Equal(ChartMetricID.royaltyMonth, pane.Stats.ActiveOption.charts[ChartID.pie1].xMetricID);
 			}
