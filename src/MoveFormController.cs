@@ -1058,6 +1058,10 @@ namespace EldaTro
         protected override bool PassesFilter(Term term)
         {
             FilterData filter = FilterData;
+            // CT: the category terms (a category in the term data), CV: the other vocabulary terms.
+            bool category = App.CUR.Terms.DefaultTermData.TryGetValue(term.ID, out Terms.TermData data) && data.Category != TermCategory.Unknown;
+            if ((App.CUR.Options.TermListTypeFlags & (category ? Options.TermListTypeFlag_CT : Options.TermListTypeFlag_CV)) == 0)
+                return false;
             return filter == null || filter.Matches(term.Text);
         }
 

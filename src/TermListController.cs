@@ -54,10 +54,12 @@ namespace EldaTro
 			// the terms' sales come from the imported statements
 			Macros.AggregateTermSales.Aggregate();
 			this.LoadSection(TypeVM, PreviewVM, null, Refresh);
+			TypeVM.type.SelectionChanged += Refresh;
 			Refresh();
 		}
 		protected override void OnUnload()
 		{
+			TypeVM.type.SelectionChanged -= Refresh;
 			this.UnloadSection(TypeVM, PreviewVM, null, Refresh);
 			GridVM.Unload();
 		}

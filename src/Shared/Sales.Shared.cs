@@ -31,7 +31,7 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// The sales of the assets carrying the term, as Macros.AggregateTermSales last totalled
-        /// them; null before that or for a term without sales.
+        /// them; null before that or for a term no asset carries.
         /// </summary>
         public AssetsSaleAggregate TermSaleAggregate(int termID) =>
             _TermAggregates != null && _TermAggregates.TryGetValue(termID, out AssetsSaleAggregate aggregate) ? aggregate : null;

@@ -106,7 +106,7 @@ namespace EldaTro.Shared
       // How many times this term has been used in a metadata submission
       //
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.UseCount ?? 0;
     }
     //
     // When was the last time this term added to a download
@@ -114,7 +114,7 @@ namespace EldaTro.Shared
     public DateTime? LastDownloadedAt
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.LastDownloadedAt;
     }
     public int Downloads
     {
@@ -124,7 +124,7 @@ namespace EldaTro.Shared
     public int ConnectTransactions
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.ConnectTransactions ?? 0;
     }
     public int DownloadsUS
     {
@@ -193,12 +193,12 @@ namespace EldaTro.Shared
     public decimal RoyaltyUS
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.GrossRoyaltyUS ?? 0;
     }
     public decimal RoyaltyNonUS
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.GrossRoyaltyNonUS ?? 0;
     }
     public decimal RoyaltyPremium
     {
@@ -247,7 +247,7 @@ namespace EldaTro.Shared
     public decimal RPD
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Sales?.RPD ?? 0;
     }
 
     //
@@ -291,7 +291,7 @@ namespace EldaTro.Shared
     public string RoyaltyStr
     {
       [MethodImpl(MethodImplOptions.NoInlining)]
-      get;
+      get => Royalty.ToStringMonetaryAmount();
     }
     public string RoyaltyConnectStr
     {

@@ -337,13 +337,25 @@ namespace EldaTro.Tests
 			try
 			{
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[7].Downloads == 3));
+				// an asset with no sales carrying "snow", which the term data makes a category term
+				program.OnMainThread(() =>
+				{
+					var asset = new Asset { ID = Guid.NewGuid(), MasterID = "A3" };
+					Tag(asset, App.CUR.Terms[8]);
+					App.CUR.Assets.Add(asset);
+					App.CUR.Terms.DefaultTermData[8] = new Terms.TermData { Category = TermCategory.Concept };
+				});
 				Select(program, UISection.Terms);
 				var pane = Assert.IsType<TermListController>(Main.SectionController);
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[8].UseCount == 2));
 				program.OnMainThread(() => pane.Grid.Reload());
 				var alps = pane.Grid.Items.Single(t => t.ID == 7);
 				var snow = pane.Grid.Items.Single(t => t.ID == 8);
-				Assert.Equal((3, 28.00m), (alps.Downloads, alps.Royalty));
-				Assert.Equal((1, 25.00m), (snow.Downloads, snow.Royalty));
+				Assert.Equal((2, 3, 28.00m, 2.00m, 26.00m, new DateTime(2024, 1, 12)), (alps.UseCount, alps.Downloads, alps.Royalty, alps.RoyaltyUS, alps.RoyaltyNonUS, alps.LastDownloadedAt));
+				Assert.Equal((2, 1, 25.00m, 25.00m), (snow.UseCount, snow.Downloads, snow.Royalty, snow.RPD));
+				// clicking CT off leaves the vocabulary terms
+				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(1));
+				Assert.Equal(new[] { 7 }, pane.Grid.Items.Select(t => t.ID));
 			}
 			finally
 			{
