@@ -515,6 +515,8 @@ namespace EldaTro
         {
             PreviewVM.Load();
             PreviewVM.OnActivate();
+            // The page's items are the catalogue's assets, whose sales it counts; the page's actions need them.
+            PreviewVM.SelectionChanged(App.CUR.Assets.AsList);
             Refresh();
         }
 
@@ -837,7 +839,7 @@ namespace EldaTro
         protected override bool PassesFilter(Sale sale)
         {
             FilterData filter = FilterData;
-            if (filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
+            if (sale.Statement == null || filter != null && !filter.Matches(sale.AssetMasterID, sale.InvoiceNumber, sale.ContractID, sale.CountryStr))
                 return false;
             return SaleTypeVM.Passes(sale.StatementType, App.CUR.Options.SaleListTypeFlags)
                 && SaleListAssetTypeVM.Passes(sale.ResolvedAssetType, App.CUR.Options.SaleListAssetTypeFlags);
@@ -1056,6 +1058,10 @@ namespace EldaTro
         protected override bool PassesFilter(Term term)
         {
             FilterData filter = FilterData;
+            // CT: the category terms (a category in the term data), CV: the other vocabulary terms.
+            bool category = App.CUR.Terms.DefaultTermData.TryGetValue(term.ID, out Terms.TermData data) && data.Category != TermCategory.Unknown;
+            if ((App.CUR.Options.TermListTypeFlags & (category ? Options.TermListTypeFlag_CT : Options.TermListTypeFlag_CV)) == 0)
+                return false;
             return filter == null || filter.Matches(term.Text);
         }
 

@@ -157,6 +157,10 @@ namespace EldaTro.Shared
 				if (firstRun)
 					root.Persist();
 			}
+			// A sale reads back a statement that holds only its ID: the loaded statement takes its place.
+			foreach (Sale sale in Sales)
+				if (sale.Statement != null)
+					sale.Statement = Statements.Contains(sale.Statement.ID) ? Statements[sale.Statement.ID] : null;
 			// Undo steps belong to the catalogue they changed.
 			UndoHandler.Default.Clear();
 		}
@@ -203,6 +207,16 @@ namespace EldaTro.Shared
 					PersistableRootObject.DatabaseFolder = active;
 				}
 			}
+		}
+
+		/// <summary>
+		/// Asks the question; true when it is answered yes.
+		/// </summary>
+		public static bool PromptYesNo(string message)
+		{
+			bool yes = false;
+			new MsgBoxVM { Header = LocStr.Confirm, Message = message, Ok = LocStr.Yes, Cancel = LocStr.No, OkCancel = true, OKDelegate = () => yes = true }.Launch();
+			return yes;
 		}
 
 		/// <summary>

@@ -142,6 +142,14 @@ namespace EldaTro.Tests
 				var pane = Assert.IsType<StatementListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
 				Assert.Equal(2, pane.Grid.Items.Count);
+				// deleting a statement from the grid's menu deletes its sales
+				program.OnMainThread(() =>
+				{
+					var grid = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+					grid.SelectRow(pane.Grid.Items.IndexOf(c1), false);
+					grid.Menu.Items.Single(i => i.Tag == (int)StatementGridCommand.Delete).PerformClick();
+				});
+				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
 			}
 			finally
 			{
@@ -150,30 +158,22 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void AMalformedFileIsReportedAndStopsTheImport()
+		public void AMalformedFileIsReportedAndTheOthersAreImported()
 		{
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
-			var report = new StringWriter();
-			var listener = new System.Diagnostics.TextWriterTraceListener(report);
-			System.Diagnostics.Trace.Listeners.Add(listener);
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"));
-				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "ten dollars"));
+				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "fifty"));
 				string good = WriteTsv(Header, Rows[2]);
 				program.OnMainThread(() => Macros.AddStatements.Import(new[] { bad, good }));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)));
-				listener.Flush();
-				Assert.Contains("Failed to import statement file " + bad, report.ToString());
-				Assert.Contains("License Fee in USD", report.ToString());
-				// the file after the malformed one is not imported
-				Assert.Equal(0, App.CUR.Statements.Count);
-				Assert.Equal(0, App.CUR.Sales.Count);
+				Assert.True(program.Printed("alert: EldaTro | Failed to import statement file " + bad + ": License Fee in USD"), program.Output.ToString());
+				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
 			}
 			finally
 			{
-				System.Diagnostics.Trace.Listeners.Remove(listener);
 				program.Quit();
 			}
 		}
@@ -198,6 +198,11 @@ namespace EldaTro.Tests
 				});
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count(h => h.Type == HistoryItemType.AddStatements) == 2));
 				Assert.Equal(StatementType.Connect, App.CUR.Statements.AsList.Single(s => s.ContractID == "C3").Type);
+				// each sale keeps its statement across a restart
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.All(App.CUR.Sales.AsList, sale => Assert.Same(App.CUR.Statements[sale.Statement.ID], sale.Statement));
 				Select(program, UISection.Sales);
 				var pane = Assert.IsType<SaleListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
@@ -213,6 +218,20 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "assetType").ClickSegment(2));
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 2));
 				Assert.All(pane.Grid.Items, sale => Assert.Equal(AssetType.CreativeStill, sale.ResolvedAssetType));
+				// Delete from the grid's menu asks first; answered no, nothing goes; answered yes, the sale leaves the grid
+				var grid = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Sale deleted = pane.Grid.Items[0];
+				NSAlert.Answers.Enqueue((nint)(long)NSAlertButtonReturn.Second);
+				program.OnMainThread(() =>
+				{
+					grid.SelectRow(0, false);
+					grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick();
+				});
+				Assert.True(program.Printed("You are about to delete definitively 1 sales"));
+				Assert.NotNull(deleted.Statement);
+				program.OnMainThread(() => grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick());
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 1));
+				Assert.DoesNotContain(deleted, pane.Grid.Items);
 			}
 			finally
 			{
@@ -234,7 +253,9 @@ namespace EldaTro.Tests
 				Assert.Contains(28.00m.ToStringMonetaryAmount(), page);
 				Assert.Contains(115.00m.ToStringMonetaryAmount(), page);
 
-				program.OnMainThread(() => pane.Stats.ChooseChartMetric(ChartID.pie1, ChartMetricID.royaltyMonth));
+				// the default preset draws its charts; a chart's metric is chosen from the page
+				Assert.Contains("\"range\":\"royaltyMonth\",\"pie1\":\"site\"", page);
+				program.OnMainThread(() => ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewCharts").SimulateNavigation(new NSUrl("http://web.local/pie1:royaltyMonth")));
 				Assert.Contains("\"pie1\":\"royaltyMonth\"", pane.Stats.Page);
 				Assert.Equal(ChartMetricID.royaltyMonth, pane.Stats.ActiveOption.charts[ChartID.pie1].xMetricID);
 			}
@@ -316,13 +337,25 @@ namespace EldaTro.Tests
 			try
 			{
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[7].Downloads == 3));
+				// an asset with no sales carrying "snow", which the term data makes a category term
+				program.OnMainThread(() =>
+				{
+					var asset = new Asset { ID = Guid.NewGuid(), MasterID = "A3" };
+					Tag(asset, App.CUR.Terms[8]);
+					App.CUR.Assets.Add(asset);
+					App.CUR.Terms.DefaultTermData[8] = new Terms.TermData { Category = TermCategory.Concept };
+				});
 				Select(program, UISection.Terms);
 				var pane = Assert.IsType<TermListController>(Main.SectionController);
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[8].UseCount == 2));
 				program.OnMainThread(() => pane.Grid.Reload());
 				var alps = pane.Grid.Items.Single(t => t.ID == 7);
 				var snow = pane.Grid.Items.Single(t => t.ID == 8);
-				Assert.Equal((3, 28.00m), (alps.Downloads, alps.Royalty));
-				Assert.Equal((1, 25.00m), (snow.Downloads, snow.Royalty));
+				Assert.Equal((2, 3, 28.00m, 2.00m, 26.00m, new DateTime(2024, 1, 12)), (alps.UseCount, alps.Downloads, alps.Royalty, alps.RoyaltyUS, alps.RoyaltyNonUS, alps.LastDownloadedAt));
+				Assert.Equal((2, 1, 25.00m, 25.00m), (snow.UseCount, snow.Downloads, snow.Royalty, snow.RPD));
+				// clicking CT off leaves the vocabulary terms
+				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(1));
+				Assert.Equal(new[] { 7 }, pane.Grid.Items.Select(t => t.ID));
 			}
 			finally
 			{
