@@ -174,6 +174,11 @@ namespace EldaTro.Shared
 		public object SelectedValue { get => TryParseDate(ShownText); set => SilentValue = value as DateTime?; }
 
 		/// <summary>
+		/// False while the field holds text that is no date.
+		/// </summary>
+		public bool ValidDate => string.IsNullOrWhiteSpace(ShownText) || SelectedValue != null;
+
+		/// <summary>
 		/// Raised when the user has entered a date (Commit).
 		/// </summary>
 		public event VM.EventHandler SelectedIndexChanged;

@@ -570,7 +570,7 @@ namespace EldaTro.Shared
 					case ITextBoxVM text: text.SilentText = shared as string ?? ""; break;
 					case IComboBoxVM combo: combo.SilentText = shared as string ?? ""; break;
 					case IDateComboVM date: date.SilentValue = shared as DateTime?; break;
-					case IChoiceVM choice: choice.SelectedValue = shared; break;
+					case IChoiceVM choice: choice.SelectedValue = shared is int code ? FieldRules.Controlled(FieldDef).ElementAtOrDefault(code - 1) : shared; break;
 					case ICheckBoxVM check: check.SilentCheckedState = shared as bool?; break;
 				}
 			}
@@ -607,9 +607,21 @@ namespace EldaTro.Shared
 					combo.Entered += () => Save(logic, combo.Text);
 					combo.SelectionChanged += () => Save(logic, combo.value);
 					break;
-				case IDateComboVM date: date.SelectedIndexChanged += () => Save(logic, date.SelectedValue); break;
+				case IDateComboVM date: date.SelectedIndexChanged += () => { if (date.ValidDate) Save(logic, date.SelectedValue); else ShowUnreadDate(); }; break;
 				case IChoiceVM choice: choice.SelectionChanged += () => Save(logic, choice.SelectedValue); break;
 			}
+		}
+
+		/// <summary>
+		/// Text that is no date is not saved: the assets keep theirs, and the status shows the
+		/// field's check of no date.
+		/// </summary>
+		void ShowUnreadDate()
+		{
+			if (Status == null || Assets.Count == 0)
+				return;
+			Status.Error = string.Join("\n", Assets[0].FieldErrors(FieldDef, ""));
+			Status.RevealError = true;
 		}
 
 		void Save(AssetLogic logic, object value)
@@ -636,7 +648,8 @@ namespace EldaTro.Shared
 				FieldDef.country_of_shoot => value is Country country ? new UndoAssetShootCountry(assets, country) : null,
 				FieldDef.camera_shot_date => new UndoAssetGenericField<DateTime?>(assets, value as DateTime?, def),
 				FieldDef.poster_timecode => new UndoAssetPosterTimecode(assets, value as TimeSpan?),
-				_ when property.Get(assets[0]) is int => value is int number ? new UndoAssetGenericField<int>(assets, number, def) : null,
+				_ when property.Get(assets[0]) is int => value is int number ? new UndoAssetGenericField<int>(assets, number, def)
+					: value is string text ? new UndoAssetGenericField<int>(assets, FieldRules.Code(def, text), def) : null,
 				_ => new UndoAssetGenericField<string>(assets, value as string ?? "", def),
 			};
 			if (entry != null)

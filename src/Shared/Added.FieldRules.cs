@@ -52,6 +52,12 @@ namespace EldaTro.Shared
 				? values.Cast<object>().ToList() : new List<object>();
 
 		/// <summary>
+		/// The number a field kept as a number (visual colour, shot speed) holds for one of the
+		/// service's values: its place in the values from 1; 0 for none.
+		/// </summary>
+		public static int Code(FieldDef def, string value) => Controlled(def).IndexOf(value) + 1;
+
+		/// <summary>
 		/// The service's kind of asset for the asset's type.
 		/// </summary>
 		public static AssetAPIType APIType(this Asset asset) => asset.AssetType switch

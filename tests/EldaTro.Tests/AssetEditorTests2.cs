@@ -63,6 +63,9 @@ namespace EldaTro.Tests
 				var (pane, asset) = ShowAsset(program, "Lake");
 				var visualColor = ProgramRunner.Outlet<NSPopUpButton>(pane, "visualColor");
 				Assert.True(ProgramRunner.WaitFor(() => Enumerable.Range(0, (int)visualColor.ItemCount).Any(i => visualColor.ItemTitle(i) == "Black and white")));
+				// The pick is kept as the value's place in the service's values.
+				program.OnMainThread(() => { visualColor.SelectItem(Enumerable.Range(0, (int)visualColor.ItemCount).First(i => visualColor.ItemTitle(i) == "Black and white")); visualColor.PerformClick(null); });
+				Assert.True(ProgramRunner.WaitFor(() => asset.VisualColor == 2));
 				// A description the service requires is missing: its status says so.
 				var descriptionStatus = ProgramRunner.Outlet<NSDMImageView>(pane, "descriptionStatus");
 				Assert.False(string.IsNullOrEmpty(descriptionStatus.ToolTip));
@@ -200,6 +203,10 @@ namespace EldaTro.Tests
 				var shootDate = ProgramRunner.Outlet<NSComboBox>(pane, "shootDate");
 				program.OnMainThread(() => { shootDate.StringValue = "2024-05-17"; shootDate.EndEditing(); });
 				Assert.True(ProgramRunner.WaitFor(() => asset.ShootDate == new DateTime(2024, 5, 17)));
+				// Text that is no date keeps the stored one and shows the field's error.
+				program.OnMainThread(() => { shootDate.StringValue = "2021-02-30"; shootDate.EndEditing(); });
+				Assert.Equal(new DateTime(2024, 5, 17), asset.ShootDate);
+				Assert.False(string.IsNullOrEmpty(ProgramRunner.Outlet<NSDMImageView>(pane, "shootDateStatus").ToolTip));
 
 				// The country list starts with the empty placeholder, then the catalogue's countries.
 				var country = ProgramRunner.Outlet<NSPopUpButton>(pane, "shootCountry");
