@@ -69,6 +69,7 @@ namespace EldaTro.Shared
 						catalogueTags.Add(new Tag { Text = v2Tag.Text });
 					App.CUR.Admin.LastV2Import = App.CUR.NowUTC;
 					App.CUR.Admin.Persist();
+					App.CUR.Tags.PersistIfDirty();
 				});
 				await System.Threading.Tasks.Task.CompletedTask;
 			});

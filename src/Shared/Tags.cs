@@ -299,7 +299,10 @@ namespace EldaTro.Shared
             // An existing tag with 2 refs stays when the new one has 2, and is replaced when it
             // has 3.
             if (isChanged)
+            {
                 _Dict[tag.Text] = tag;
+                DiskDirty = true;
+            }
         }
 
 #endregion // Tag operations

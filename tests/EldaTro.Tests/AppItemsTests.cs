@@ -288,6 +288,15 @@ namespace EldaTro.Tests
 				Assert.Null(App.CUR.Admin.LastV2Import);
 			}
 			finally { Assert.True(program.Quit()); }
+
+			// The imported tags are kept across a restart.
+			program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.NotNull(App.CUR.Tags["alpine peak"]);
+			}
+			finally { Assert.True(program.Quit()); }
 		}
 
 		[Fact]
