@@ -294,7 +294,7 @@ namespace EldaTro
 		public static void Perform(this NSUrl url)
 		{
 			if (url != null)
-				MacTools.OpenFileInOS(url.Path);
+				NSWorkspace.SharedWorkspace.OpenUrl(url);
 		}
 
 		/// <summary>

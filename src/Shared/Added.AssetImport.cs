@@ -18,6 +18,11 @@ namespace EldaTro.Shared
 		public string IptcCountry => _this.IptcCountry;
 
 		/// <summary>
+		/// The keywords the import read (file or sheet), for the asset's keywords.
+		/// </summary>
+		public string TempKeywords => _this.TempKeywords;
+
+		/// <summary>
 		/// The video's codec and frame rate, as ffprobe read them.
 		/// </summary>
 		public string VideoCodec => _this.VideoCodec;
@@ -41,6 +46,11 @@ namespace EldaTro.Shared
 				return File.Exists(copy) ? copy : _this.FileOrigPath;
 			}
 		}
+
+		/// <summary>
+		/// The asset's file, as a batch's is its first asset's.
+		/// </summary>
+		public override string URL => FileOrigPath;
 
 		/// <summary>
 		/// A new asset of the batch for the media file.
@@ -79,6 +89,7 @@ namespace EldaTro.Shared
 			_this.TempKeywords = info.Keywords ?? _this.TempKeywords;
 			_this.City = info.City ?? _this.City;
 			_this.ProvinceState = info.ProvinceState ?? _this.ProvinceState;
+			_this.ShootCountry = EldaTroApp.Countries.GetCountry(info.Country) ?? _this.ShootCountry;
 			_this.Copyright = info.Copyright ?? _this.Copyright;
 			_this.CreditLine = info.CreditLine ?? _this.CreditLine;
 			_this.AlternateId = info.AlternateId ?? _this.AlternateId;

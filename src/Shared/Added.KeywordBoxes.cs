@@ -211,6 +211,60 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
+		/// Gives an imported asset the keywords read from its file or sheet (TempKeywords) as the
+		/// pane adds typed ones: the terminology's as terms, the others as free keywords once the
+		/// keyword service answered for them when signed in.
+		/// </summary>
+		public static void TakeFileKeywords(Asset asset)
+		{
+			var match = new Match(asset.TempKeywords, TermMapEntry.Terminology());
+			if (match.Unknown.Count == 0 || !ESPAuth.Default.IsLoggedIn || Macros.LookupKeywords == null)
+			{
+				GiveKeywords(asset, Match.Split(asset.TempKeywords));
+				return;
+			}
+			GiveKeywords(asset, match.Terms.Select(t => t.Key));
+			var pending = new HashSet<string>(match.Unknown, StringComparer.OrdinalIgnoreCase);
+			Macro_LookupKeywords.KeywordStatusHandler lookedUp = null;
+			lookedUp = keywords =>
+			{
+				List<string> mine;
+				lock (pending)
+				{
+					mine = keywords.Where(pending.Contains).ToList();
+					pending.ExceptWith(mine);
+					if (pending.Count == 0)
+						Macros.LookupKeywords.KeywordStatusChanged -= lookedUp;
+				}
+				foreach (string keyword in mine)
+					if (Macros.LookupKeywords.Found.TryGetValue(keyword, out var terms))
+						TermMapEntry.Learn(keyword, terms);
+				GiveKeywords(asset, mine);
+			};
+			Macros.LookupKeywords.KeywordStatusChanged += lookedUp;
+			Macros.LookupKeywords.Request(match.Unknown, new[] { asset });
+		}
+
+		/// <summary>
+		/// Adds the keywords to the asset: a keyword of the terminology as its term, another as a
+		/// free keyword.
+		/// </summary>
+		static void GiveKeywords(Asset asset, IEnumerable<string> keywords)
+		{
+			var terminology = TermMapEntry.Terminology();
+			var choice = ListChoice.Create(new[] { asset }, item =>
+			{
+				foreach (string keyword in keywords)
+					if (terminology.TryGetValue(keyword, out TermMapEntry tme))
+						item.AddKey(tme.TermID);
+					else
+						item.AddKeyword(keyword);
+			});
+			foreach (UndoEntry entry in choice.Entries())
+				entry.Do();
+		}
+
+		/// <summary>
 		/// Adds what an entry matched: its terms now, its other keywords as free keywords unless
 		/// the keyword service is still looking them up.
 		/// </summary>

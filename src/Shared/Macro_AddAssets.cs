@@ -75,13 +75,14 @@ namespace EldaTro.Shared
 				if (App.CUR.Admin.CopyFileOnImport(batch.Type))
 					File.Copy(path, Img.GetPath(ImgSize.FullRes, asset.ID, asset.ImgType), true);
 				App.CUR.Assets.Add(asset);
+				batch.AddAsset(asset.ID, true);
+				AssetsKeywordPaneVM.TakeFileKeywords(asset);
 				Macros.GenerateThumbs.Request(asset);
 				history.FileSize += info.FileSize;
 				added++;
 			}
 			ReportProgress(100);
 
-			batch.AssetCount = batch.Assets.Count();
 			App.CUR.Batches.NotifyItemChanged(batch, true);
 			history.EndedAt = DateTime.Now;
 			history.Result = added + " / " + media.Count;

@@ -41,11 +41,12 @@ namespace EldaTro.Tests
 		{
 			string folder = MediaFiles.NewFolder();
 			string photo = MediaFiles.Jpeg(folder, "harbour.jpg", 2100, 1500, "2021:05:04 10:20:30",
-				(5, "Harbour at dawn"), (120, "Boats in the harbour"), (25, "boat"), (25, "harbour"), (90, "Kiel"), (95, "Schleswig-Holstein"), (101, "Germany"));
+				(5, "Harbour at dawn"), (120, "Boats in the harbour"), (25, "boat"), (25, "harbour"), (90, "Kiel"), (95, "Schleswig-Holstein"), (101, "DE"));
 			string small = MediaFiles.Jpeg(folder, "small.jpg", 400, 300);
 			var (program, batch) = StartWithActiveBatch(BatchType.CreativeStill);
 			try
 			{
+				program.OnMainThread(() => ((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 4711, EnglishText = "boat" }));
 				NSOpenPanel.Choices.Enqueue(new[] { photo, small });
 				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addAssets:", Main, null));
 				Assert.True(program.Printed("open panel shown"));
@@ -57,7 +58,11 @@ namespace EldaTro.Tests
 				Assert.Equal("Harbour at dawn", asset.IptcObjectName);
 				Assert.Equal("Boats in the harbour", asset.IptcCaption);
 				Assert.Equal("boat, harbour", asset.IptcKeywords);
-				Assert.Equal("Germany", asset.IptcCountry);
+				Assert.Equal("DE", asset.IptcCountry);
+				Assert.Equal("DE", asset.ShootCountry?.IsoCode);
+				// The file's keywords reach the asset: a term's as the term, the others free.
+				Assert.Equal(new[] { "boat", "harbour" }, asset.KeywordList.OrderBy(k => k));
+				Assert.Equal(new[] { 4711 }, asset.TermIDs);
 				Assert.Equal(new DateTime(2021, 5, 4), asset.ExifDateTimeOriginal?.Date);
 				Assert.Equal((2100, 1500), (asset.ImageWidth, asset.ImageHeight));
 				Assert.Equal(new FileInfo(photo).Length, asset.FileSize);
@@ -98,6 +103,52 @@ namespace EldaTro.Tests
 				});
 				WaitForHistory(HistoryItemType.AddAssets);
 				Assert.Equal(photo, App.CUR.Assets.AsList.Single().FileOrigPath);
+				// A double click on the asset's row opens its file.
+				program.OnMainThread(() =>
+				{
+					var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+					sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == UISection.Assets), false);
+					var grid = ProgramRunner.Outlet<NSDMTableView>(Main.SectionController, "grid");
+					grid.SelectRow(0, false);
+					grid.PerformDoubleClick();
+				});
+				Assert.True(program.Printed("open url: " + NSUrl.FromFilename(photo).AbsoluteString), program.Output.ToString());
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void MovingOneOfThreeImportedAssetsToANewBatchLeavesTwoCounted()
+		{
+			string folder = MediaFiles.NewFolder();
+			var (program, batch) = StartWithActiveBatch(BatchType.CreativeStill);
+			try
+			{
+				NSOpenPanel.Choices.Enqueue(Enumerable.Range(1, 3).Select(i => MediaFiles.Jpeg(folder, "pier" + i + ".jpg", 2000, 1600)).ToArray());
+				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addAssets:", Main, null));
+				WaitForHistory(HistoryItemType.AddAssets);
+				Assert.Equal(3, batch.AssetCount);
+				program.OnMainThread(() =>
+				{
+					var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
+					sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == UISection.Assets), false);
+					var grid = ProgramRunner.Outlet<NSDMTableView>(Main.SectionController, "grid");
+					grid.SelectRow(0, false);
+					grid.Menu.Items.Single(i => i.Tag == (int)AssetGridCommand.Move).PerformClick();
+				});
+				Assert.True(program.Printed("window shown: MoveForm"), program.Output.ToString());
+				var form = MacPlatform.Default.MoveFormController;
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTabView>(form, "actionTabs").SelectAt(1);
+					ProgramRunner.Outlet<NSSegmentedControl>(form, "type").ClickSegment(0);
+					ProgramRunner.Outlet<NSTextField>(form, "name").StringValue = "Pier";
+					ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null);
+				});
+				Assert.Equal((2, 1), (batch.AssetCount, App.CUR.Batches.AsList.Single(b => b.Name == "Pier").AssetCount));
 			}
 			finally
 			{
