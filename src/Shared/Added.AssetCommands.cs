@@ -109,8 +109,8 @@ namespace EldaTro.Shared
 	/// </summary>
 	public class ESPWebService
 	{
-		/// <summary>The contributor site's host name.</summary>
-		public string Host => App.CUR.Options.Mappings == null ? "" : new Uri(App.CUR.Options.MapESPSITE).Host;
+		/// <summary>The contributor site's address (the services setting's scheme, host, port and path).</summary>
+		public string Host => App.CUR.Options.Mappings == null ? "" : App.CUR.Options.MapESPSITE.TrimEnd('/');
 		/// <summary>The site's route for the account's domain.</summary>
 		public string DomainRoute => App.CUR.Admin.DomainIsGETTY ? "Getty" : "iStock";
 		/// <summary>Where the last download was saved.</summary>
@@ -202,10 +202,10 @@ namespace EldaTro.Shared
 		{
 			/// <summary>The asset's keywords as one comma-separated text.</summary>
 			public string Keywordset => string.Join(", ", asset.KeywordList);
-			/// <summary>The sale ID the portal gave the asset; null until it is on sale.</summary>
-			public Guid? ESPSaleID => Guid.TryParse(asset.ESPID, out Guid id) ? id : null;
-			/// <summary>The brief request the asset answers; null for none.</summary>
-			public Guid? ESPRequestID => Guid.TryParse(App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == asset.BatchID)?.BriefID, out Guid id) ? id : null;
+			/// <summary>The ID of the asset's first sale (the sales of its agency number); null until it sold.</summary>
+			public Guid? ESPSaleID => App.CUR.Sales.AsList.Where(s => s.Asset == asset).OrderBy(s => s.SalesDate).FirstOrDefault()?.ID;
+			/// <summary>The brief the asset's batch answers; null for none.</summary>
+			public Guid? ESPRequestID => App.CUR.Briefs.AsList.FirstOrDefault(b => b.ESPID != null && b.ESPID == App.CUR.Batches.AsList.FirstOrDefault(x => x.ID == asset.BatchID)?.BriefID)?.ID;
 			/// <summary>The video's ID, for video assets only.</summary>
 			public Guid? VideoAssetID => asset.AssetType == AssetType.CreativeVideo || asset.AssetType == AssetType.EditorialVideo ? asset.ID : null;
 		}

@@ -389,11 +389,11 @@ namespace EldaTro.Shared
 	    [MethodImpl(MethodImplOptions.NoInlining)]
 	    public static void ExecViewOnWebsite(IList<Asset> assets)
 	    {
-		    // As in ExecDownload, one distinct sale ID is required; a single null ID passes the
-		    // count check and .Value then throws.
+		    // As in ExecDownload, one distinct sale ID is required; an asset not on sale gets the
+		    // error dialog.
 		    var distinctSaleIds = assets.Select(asset => asset.ESPSaleID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
 
-		    if (distinctSaleIds.Length == 1)
+		    if (distinctSaleIds.Length == 1 && distinctSaleIds[0].HasValue)
 		    {
 			    var url = App.CUR.Admin.DomainUrl + "asset/" + distinctSaleIds[0].Value;
 			    NativeCalls.ShowInBrowser(url);
@@ -417,7 +417,7 @@ namespace EldaTro.Shared
 
 			    // The request ID goes into the brief-page query parameter; the route is lowercased
 			    // before it is put into the URL.
-			    var url = $"https://{webService.Host}/{webService.DomainRoute.ToLowerInvariant()}/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page={distinctESPRequestIds[0]}"; 
+			    var url = $"{webService.Host}/{webService.DomainRoute.ToLowerInvariant()}/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page={distinctESPRequestIds[0]}"; 
 
 			    NativeCalls.ShowInBrowser(url);
 		    }

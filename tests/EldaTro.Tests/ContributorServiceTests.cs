@@ -245,8 +245,19 @@ namespace EldaTro.Tests
 				{
 					["id"] = sale.ToString(), ["name"] = "alps.jpg", ["keywords"] = new JsonArray("red car", "sky"), ["content"] = Convert.ToBase64String(new byte[] { 1, 2, 3 }),
 				}).ToJsonString());
-				var asset = new Asset { ID = Guid.NewGuid(), ESPID = sale.ToString(), KeywordList = new[] { "red car", "sky" } };
+				// The asset is on sale: a sale of the statements names its agency number.
+				var batch = new Batch { ID = Guid.NewGuid(), ESPID = "B9", BriefID = "31" };
+				var brief = new Brief { ID = Guid.NewGuid(), ESPID = "31" };
+				var asset = new Asset { ID = Guid.NewGuid(), MasterID = "M7", KeywordList = new[] { "red car", "sky" } };
 				var assets = new System.Collections.Generic.List<Asset> { asset };
+				program.OnMainThread(() =>
+				{
+					App.CUR.Batches.Add(batch);
+					App.CUR.Briefs.Add(brief);
+					App.CUR.Assets.Add(asset);
+					batch.AddAsset(asset.ID);
+					App.CUR.Sales.Add(new Sale { ID = sale, AssetMasterID = "M7", SalesDate = new DateTime(2024, 1, 5) });
+				});
 
 				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.Download, assets));
 				string file = System.IO.Path.Combine(folder, "Downloads", "alps.jpg");
@@ -261,10 +272,20 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewOnWebsite, assets));
 				Assert.True(program.Printed("open url: " + services.Root + "esp/site/istock/asset/" + sale));
 
-				// A sale the site does not have is reported, not saved.
-				asset.ESPID = Guid.NewGuid().ToString();
+				// The batch's and the brief's pages are on the site of the services setting.
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewOnESPSite, assets));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/iStock/submit/photos/B9"), program.Output.ToString());
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewBrief, assets));
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/istock/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page=" + brief.ID), program.Output.ToString());
+
+				// An earlier sale the site does not have is reported, not saved; an asset not on sale has no
+				// page on the website.
+				program.OnMainThread(() => App.CUR.Sales.Add(new Sale { ID = Guid.NewGuid(), AssetMasterID = "M7", SalesDate = new DateTime(2000, 1, 1) }));
 				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.Download, assets));
 				Assert.True(program.Printed("alert: Download failed! download request failed | 404"), program.Output.ToString());
+				asset.MasterID = "M8";
+				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewOnWebsite, assets));
+				Assert.True(program.Printed("alert: Error | Cannot show asset website"), program.Output.ToString());
 			}
 			finally
 			{
