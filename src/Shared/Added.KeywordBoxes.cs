@@ -239,7 +239,7 @@ namespace EldaTro.Shared
 				foreach (string keyword in mine)
 					if (Macros.LookupKeywords.Found.TryGetValue(keyword, out var terms))
 						TermMapEntry.Learn(keyword, terms);
-				GiveKeywords(asset, mine);
+				UIThread.OnDistantPast(() => GiveKeywords(asset, mine));
 			};
 			Macros.LookupKeywords.KeywordStatusChanged += lookedUp;
 			Macros.LookupKeywords.Request(match.Unknown, new[] { asset });
@@ -252,16 +252,17 @@ namespace EldaTro.Shared
 		static void GiveKeywords(Asset asset, IEnumerable<string> keywords)
 		{
 			var terminology = TermMapEntry.Terminology();
-			var choice = ListChoice.Create(new[] { asset }, item =>
-			{
-				foreach (string keyword in keywords)
-					if (terminology.TryGetValue(keyword, out TermMapEntry tme))
-						item.AddKey(tme.TermID);
-					else
-						item.AddKeyword(keyword);
-			});
-			foreach (UndoEntry entry in choice.Entries())
-				entry.Do();
+			var item = new ListChoice.Item(asset);
+			foreach (string keyword in keywords)
+				if (terminology.TryGetValue(keyword, out TermMapEntry tme))
+					item.AddKey(tme.TermID);
+				else
+					item.AddKeyword(keyword);
+			if (!item.Changed)
+				return;
+			asset.KeywordList = item.Keywords.ToArray();
+			asset.TermIDs = item.TermIDs.ToArray();
+			App.CUR.Assets.NotifyItemChanged(asset, true);
 		}
 
 		/// <summary>

@@ -121,6 +121,31 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void SignedInTheFilesUnknownKeywordsAreLookedUpAndReachTheAssetAsTerms()
+		{
+			string photo = MediaFiles.Jpeg(MediaFiles.NewFolder(), "pier.jpg", 2000, 1600, null, (25, "port"), (25, "sky"));
+			var (program, services) = ContributorServiceTests.Start();
+			try
+			{
+				ContributorServiceTests.SignIn(program, "fay", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				ContributorServiceTests.Post(services.Root + "standin/keywords", new System.Text.Json.Nodes.JsonArray(new System.Text.Json.Nodes.JsonObject
+					{ ["term_id"] = "42", ["term"] = "harbour", ["aliases"] = new System.Text.Json.Nodes.JsonArray("port") }).ToJsonString());
+				var batch = new Batch { ID = Guid.NewGuid(), Name = "Pier", Type = BatchType.CreativeStill };
+				program.OnMainThread(() => { App.CUR.Batches.Add(batch); App.CUR.Admin.SetActiveBatch(batch); });
+				NSOpenPanel.Choices.Enqueue(new[] { photo });
+				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addAssets:", Main, null));
+				// The service maps "port" to its term; "sky" it does not know stays a free keyword.
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Assets.AsList.SingleOrDefault()?.TermIDs.Contains(42) == true));
+				Assert.Equal(new[] { "harbour", "sky" }, App.CUR.Assets.AsList.Single().KeywordList.OrderBy(k => k));
+			}
+			finally
+			{
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
 		public void MovingOneOfThreeImportedAssetsToANewBatchLeavesTwoCounted()
 		{
 			string folder = MediaFiles.NewFolder();
