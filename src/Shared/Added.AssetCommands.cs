@@ -205,7 +205,7 @@ namespace EldaTro.Shared
 			/// <summary>The ID of the asset's first sale (the sales of its agency number); null until it sold.</summary>
 			public Guid? ESPSaleID => App.CUR.Sales.AsList.Where(s => s.Asset == asset).OrderBy(s => s.SalesDate).FirstOrDefault()?.ID;
 			/// <summary>The brief the asset's batch answers; null for none.</summary>
-			public Guid? ESPRequestID => App.CUR.Briefs.AsList.FirstOrDefault(b => b.ESPID != null && b.ESPID == App.CUR.Batches.AsList.FirstOrDefault(x => x.ID == asset.BatchID)?.BriefID)?.ID;
+			public Guid? ESPRequestID => App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == asset.BatchID)?.BriefID is string briefID ? App.CUR.Briefs.AsList.FirstOrDefault(b => b.ESPID == briefID)?.ID : null;
 			/// <summary>The video's ID, for video assets only.</summary>
 			public Guid? VideoAssetID => asset.AssetType == AssetType.CreativeVideo || asset.AssetType == AssetType.EditorialVideo ? asset.ID : null;
 		}

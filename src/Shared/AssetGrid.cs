@@ -411,7 +411,7 @@ namespace EldaTro.Shared
 		    // still count as one.
 		    var distinctESPRequestIds = assets.Select(asset => asset.ESPRequestID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
 
-		    if (distinctESPRequestIds.Length == 1)
+		    if (distinctESPRequestIds.Length == 1 && distinctESPRequestIds[0].HasValue)
 		    {
 				var webService = App.CUR.Admin.Session.WebService;
 
