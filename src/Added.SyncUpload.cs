@@ -219,7 +219,10 @@ namespace EldaTro
 				moveToNew.Activated += (s, e) => ((GenericButtonVM)Lists.moveToNew).Click();
 				NewGridVM = new UploadGridVM(newGrid, ViewSectionID.UploadsNew, newList);
 				QueueGridVM = new UploadGridVM(queueGrid, ViewSectionID.UploadsQueue, queueList);
-				new HistoryGridVM(historyGrid);
+				var history = new HistoryGridVM(historyGrid);
+				// The history grid follows the history, as the Sync section's does.
+				System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => BeginInvokeOnMainThread(history.Reload);
+				App.CUR.History.CollectionChanged += historyChanged;
 
 				Controls = new UploadControlVM();
 				((FormLabel)Controls.UploadButtonText).Target = new ButtonVM(upload);
@@ -233,6 +236,7 @@ namespace EldaTro
 				{
 					Macros.UploadAssets.Progressed -= progressed;
 					Macros.UploadAssets.StatusChanged -= statusChanged;
+					App.CUR.History.CollectionChanged -= historyChanged;
 					Lists.Unload();
 					Controls.Unload();
 				});

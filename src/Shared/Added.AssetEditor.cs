@@ -137,7 +137,7 @@ namespace EldaTro.Shared
 		{
 			if (job?.Asset == null || job.Asset.PosterFrame == job.Thumb)
 				return;
-			UndoHandler.Default.PushAndDo(new UndoAssetPosterTimecode(new[] { job.Asset }, job.Thumb));
+			UndoHandler.Default.PushAndDo(new UndoAssetPosterTimecode(new[] { job.Asset }, job.Thumb) { UpdateStatus = true });
 		}
 	}
 
@@ -623,7 +623,7 @@ namespace EldaTro.Shared
 	{
 		/// <summary>
 		/// Sets the field of the assets to the value, as one undo step; assets that all hold it
-		/// already, and fields the assets do not keep, are left alone.
+		/// already, and fields the assets do not keep, are left alone. An edited asset is ready for upload (UpdateStatus).
 		/// </summary>
 		public void Save(FieldDef def, List<Asset> assets, object value)
 		{
@@ -632,12 +632,12 @@ namespace EldaTro.Shared
 				return;
 			UndoEntry entry = def switch
 			{
-				FieldDef.caption => new UndoAssetDescription(assets, value as string ?? ""),
-				FieldDef.country_of_shoot => value is Country country ? new UndoAssetShootCountry(assets, country) : null,
-				FieldDef.camera_shot_date => new UndoAssetGenericField<DateTime?>(assets, value as DateTime?, def),
-				FieldDef.poster_timecode => new UndoAssetPosterTimecode(assets, value as TimeSpan?),
-				_ when property.Get(assets[0]) is int => value is int number ? new UndoAssetGenericField<int>(assets, number, def) : null,
-				_ => new UndoAssetGenericField<string>(assets, value as string ?? "", def),
+				FieldDef.caption => new UndoAssetDescription(assets, value as string ?? "") { UpdateStatus = true },
+				FieldDef.country_of_shoot => value is Country country ? new UndoAssetShootCountry(assets, country) { UpdateStatus = true } : null,
+				FieldDef.camera_shot_date => new UndoAssetGenericField<DateTime?>(assets, value as DateTime?, def) { UpdateStatus = true },
+				FieldDef.poster_timecode => new UndoAssetPosterTimecode(assets, value as TimeSpan?) { UpdateStatus = true },
+				_ when property.Get(assets[0]) is int => value is int number ? new UndoAssetGenericField<int>(assets, number, def) { UpdateStatus = true } : null,
+				_ => new UndoAssetGenericField<string>(assets, value as string ?? "", def) { UpdateStatus = true },
 			};
 			if (entry != null)
 				UndoHandler.Default.PushAndDo(entry);

@@ -137,7 +137,7 @@ namespace EldaTro.Shared
 			// step.
 			if (release == null || AssetSelection.Assets.Count == 0 || !Enabled)
 				return;
-			UndoHandler.Default.PushAndDo(new UndoAssetReleases(AssetSelection.Assets, new[] { release.ID }, !release.IsSelected));
+			UndoHandler.Default.PushAndDo(new UndoAssetReleases(AssetSelection.Assets, new[] { release.ID }, !release.IsSelected) { UpdateStatus = true });
 			RefreshList();
 			UpdateStatusInfo();
 		}

@@ -91,7 +91,7 @@ namespace EldaTro.Shared
                 "ESP", "CreateSubmissionBatch", "POST", null, new
                 {
                     title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Description == null ? null : ENSNormalizer.Norm(batch.Description),
+                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {
@@ -121,7 +121,7 @@ namespace EldaTro.Shared
                 {
                     espid = batch.ESPID,
                     title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Description == null ? null : ENSNormalizer.Norm(batch.Description),
+                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {

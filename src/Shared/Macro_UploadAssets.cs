@@ -136,7 +136,8 @@ namespace EldaTro.Shared
 				return;
 			DoAsync(async () =>
 			{
-				var item=new HistoryItem(HistoryItemType.Upload) { StartedAt=DateTime.Now, Action=Name, FileSize=Assets.Sum(a => a.FileSize) };
+				var item=new HistoryItem(HistoryItemType.Upload) { StartedAt=DateTime.Now, Action=Name, FileSize=Assets.Sum(a => a.FileSize),
+				BatchName=string.Join(", ", Assets.Select(a => App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == a.BatchID)?.Name).Where(n => n != null).Distinct()) };
 				Env.Platform?.PreventOSSystemSleep(Name);
 				try
 				{

@@ -72,7 +72,7 @@ namespace EldaTro.Shared {
       Note = reviewData.note;
       // Ids that parse to Guid.Empty are dropped, so AssetIDs holds only non-empty ids. A null
       // contribution_ids throws here.
-      AssetIDs = reviewData.contribution_ids.Select(i => i.ParseGuid()).Where(i => i != Guid.Empty).ToList();
+      AssetIDs = reviewData.contribution_ids.Select(i => App.CUR.Assets.FirstOrDefault(a => a.ESPID == i)?.ID ?? Guid.Empty).Where(i => i != Guid.Empty).ToList();
       UpdatedAt = reviewData.UpdatedAt;
 
       // Reasons is rebuilt on each read, with rejection reasons first and then revision reasons,

@@ -36,7 +36,7 @@ namespace EldaTro.Shared
 				SetDoValue(asset, Value);
 				asset.UpdatedAt = DateTime.Now;
 				asset.StockDirty = true;
-				if (UpdateStatus && asset.Status > AssetStatus.ToUpload)
+				if (UpdateStatus && asset.Status != AssetStatus.ToUpload)
 					asset.SetStatus(AssetStatus.ToUpload);
 				PostDo(asset);
 				Changed(asset, token);

@@ -51,7 +51,7 @@ namespace EldaTro.Shared
                 asset.TermIDs = terms.ToArray();
                 asset.UpdatedAt = DateTime.Now;
                 asset.StockDirty = true;
-                if (UpdateStatus && asset.Status > AssetStatus.ToUpload)
+                if (UpdateStatus && asset.Status != AssetStatus.ToUpload)
                     asset.SetStatus(AssetStatus.ToUpload);
                 Changed(asset, token);
             }

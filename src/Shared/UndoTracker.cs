@@ -107,7 +107,7 @@ namespace EldaTro.Shared {
 			foreach (Asset asset in AssetsOf(OrigTermIDs.Keys)) {
 				asset.TermIDs = null;
 				asset.UpdatedAt = DateTime.Now;
-				if (UpdateStatus && asset.Status > AssetStatus.ToUpload)
+				if (UpdateStatus && asset.Status != AssetStatus.ToUpload)
 					asset.SetStatus(AssetStatus.ToUpload);
 				Changed(asset, token);
 			}

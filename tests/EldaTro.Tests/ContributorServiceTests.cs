@@ -145,21 +145,25 @@ namespace EldaTro.Tests
 			{
 				SignIn(program, "carol", "pw");
 				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "carol"));
-				var batch = new Batch { Name = "Harbour" };
-				var asset = new Asset { ID = Guid.NewGuid() };
-				program.OnMainThread(() => { App.CUR.Batches.Add(batch); App.CUR.Assets.Add(asset); });
-				// The batch goes to the service as the program creates batches there.
+				var batch = new Batch { Name = "Harbour", Note = "Low tide" };
+				var asset = AddAssets(program, batch, System.IO.Directory.CreateTempSubdirectory().FullName, AssetStatus.QueuedForUpload, "harbour.jpg")[0];
+				// The batch goes to the service, with its note, as the program creates batches there.
 				Macros.UpdateBatches.Request(batch.ID);
 				Assert.True(ProgramRunner.WaitFor(() => batch.ESPID != null), "batch not created");
 				Assert.Equal("Harbour", services.Batches[batch.ESPID]["submission_name"].ToString());
+				Assert.Equal("Low tide", services.Batches[batch.ESPID]["note"]?.ToString());
 				Assert.True(ProgramRunner.WaitFor(() => batch.Status == BatchStatus.Pending));
+				// The upload keeps the asset's contribution id.
+				int uploadsBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => MacPlatform.Default.StartUpload());
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == uploadsBefore + 1 && asset.ESPID != null), "not uploaded");
 
 				// The service closes the batch and reviews the asset.
 				Post(services.Root + "standin/batch_status", new JsonObject { ["id"] = batch.ESPID, ["status"] = "closed" }.ToJsonString());
 				Post(services.Root + "standin/reviews", new JsonObject
 				{
 					["id"] = "r-1", ["batch_id"] = batch.ESPID, ["status"] = "review", ["note"] = "Soft focus",
-					["contribution_ids"] = new JsonArray(asset.ID.ToString()),
+					["contribution_ids"] = new JsonArray(asset.ESPID),
 					["review_rejection_reasons"] = new JsonArray(new JsonObject { ["id"] = 7, ["title"] = "Focus", ["description"] = "The subject is not sharp." }),
 				}.ToJsonString());
 
@@ -181,6 +185,7 @@ namespace EldaTro.Tests
 				Assert.Equal(ReviewStatus.Rejected, review.Status);
 				Assert.Equal("Focus", Assert.Single(review.Reasons).Title);
 				Assert.Equal(batch.ID, review.BatchID);
+				Assert.Same(asset, review.FirstAsset);
 
 				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Reviews));
 				ReviewListController reviews = null;
@@ -194,6 +199,8 @@ namespace EldaTro.Tests
 				string copied = NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString);
 				Assert.Contains("r-1;Rejected;Harbour;Soft focus", copied);
 				Assert.Contains("Focus", copied);
+				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.ViewOnESPSite));
+				Assert.True(program.Printed("/contributions/" + asset.ESPID), program.Output.ToString());
 				program.OnMainThread(() => reviews.Exec(ReviewGridCommand.Delete));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.Count == 0 && reviews.Grid.ItemCount == 0));
 			}

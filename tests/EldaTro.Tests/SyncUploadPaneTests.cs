@@ -81,7 +81,9 @@ namespace EldaTro.Tests
 			try
 			{
 				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
-				var assets = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, folder, AssetStatus.ToUpload, "gull.jpg", "rope.jpg");
+				var assets = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, folder, AssetStatus.ToEdit, "gull.jpg", "rope.jpg");
+				// Added assets are to edit; an edit in the editor makes them ready for upload.
+				program.OnMainThread(() => AppSettings.AssetLogic.Save(FieldDef.city, assets, "Hull"));
 
 				var pane = ShowSection<UploadPaneController>(program, UISection.Upload);
 				var newGrid = ProgramRunner.Outlet<NSDMTableView>(pane, "newGrid");
@@ -104,6 +106,8 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				Assert.Equal(HistoryItemType.Upload, App.CUR.History.AsList.Last().Type);
 				Assert.Equal("2 / 2", App.CUR.History.AsList.Last().Result);
+				Assert.Equal("Quay", App.CUR.History.AsList.Last().BatchName);
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSDMTableView>(pane, "historyGrid").RowCount == historyBefore + 1));
 				Assert.All(assets, a => Assert.Equal(AssetStatus.Submitted, a.UploadStatus));
 				Assert.All(assets, a => Assert.True(services.Contributions.ContainsKey(a.ESPID)));
 				Assert.True(ProgramRunner.WaitFor(() => queueGrid.RowCount == 0));
