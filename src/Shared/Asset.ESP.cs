@@ -40,6 +40,18 @@ namespace EldaTro.Shared
 		internal DateTime? ShootDateValue => _this.ShootDate;
 		internal Country ShootCountryValue => _this.ShootCountry;
 		internal string CityValue => _this.City;
+
+		/// <summary>
+		/// Takes the asset's recent views and interactions as the recent-activity service reports
+		/// them; a count that changed keeps its change and the time it was seen.
+		/// </summary>
+		public void SetRecentActivity(ESPUI_asset activity, DateTime now)
+		{
+			if (activity.view_count != _this.RecentViews)
+				(_this.ViewChanges, _this.RecentViews, _this.LastViewDate) = (activity.view_count - _this.RecentViews, activity.view_count, now);
+			if (activity.interaction_count != _this.RecentInteractions)
+				(_this.InteractionChanges, _this.RecentInteractions, _this.LastInteractionDate) = (activity.interaction_count - _this.RecentInteractions, activity.interaction_count, now);
+		}
 	}
 
 	/// <summary>The product family of an asset.</summary>

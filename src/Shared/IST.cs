@@ -35,6 +35,8 @@ namespace EldaTro.Shared
 		/// </summary>
 		public static async Task<bool> DoCheckCreds(CancellationToken cancellationToken = default)
 		{
+			// The token held for the account's former credentials goes, as GTY.DoCheckCreds drops Getty's.
+			GTYAuth.Default.InvalidateAuthToken(GTYKey.ISTOCK);
 			Credentials credentials = App.CUR.Admin.ISTOCKCredentials;
 			if (credentials == null || !credentials.ArePresent)
 				return false;

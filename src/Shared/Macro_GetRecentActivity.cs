@@ -29,16 +29,18 @@ namespace EldaTro.Shared
                     this.IStockToMasterID[istockID] = asset.master_id;
             }
 
-            this.DetectedViews += recentActivity.total_views;
-            this.DetectedInteractions += recentActivity.total_interactions;
+            this.DetectedViews = recentActivity.total_views;
+            this.DetectedInteractions = recentActivity.total_interactions;
         }
 
         private void UpdateAssets(DateTime now)
         {
-            // The totals go to the admin record; Asset has no public recent-activity fields.
+            // The totals go to the admin record, each reported asset's counts to the catalogue's asset of its master ID.
             var admin = App.CUR?.Admin;
             if (admin == null)
                 return;
+            foreach (Asset asset in App.CUR.Assets.AsList.Where(a => a.MasterID != null && this.Stats.ContainsKey(a.MasterID)))
+                asset.SetRecentActivity(this.Stats[asset.MasterID], now);
             admin.LastRecentActivityUpdate = now;
             admin.LastRecentActivityViews = this.DetectedViews;
             admin.LastRecentActivityInteractions = this.DetectedInteractions;
@@ -51,6 +53,8 @@ namespace EldaTro.Shared
 
         public async Task Gather(IMacro macro, CancellationToken cancellationToken)
         {
+            // Each gather reads the service again: what an earlier one found does not count.
+            this.DetectedViews = this.DetectedInteractions = 0;
             while(this.DetectedViews < 1 || this.DetectedInteractions < 1)
             {
                 // The recent-activity service (ESPUI).

@@ -91,6 +91,20 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => boards = MacPlatform.Default.MainWindowController.SectionController as BoardListController);
 				Assert.NotNull(boards);
 				Assert.True(ProgramRunner.WaitFor(() => boards.Grid.ItemCount == 2));
+
+				// Preferences' Verify refuses a changed password; the next sync has no token for the account, not the old one.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuPreferences").PerformClick());
+				var preferences = MacPlatform.Default.PreferencesController;
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSTextField>(preferences, "usernameIST").StringValue = "gina";
+					ProgramRunner.Outlet<NSTextField>(preferences, "passwordIST").StringValue = "changed";
+					ProgramRunner.Outlet<NSButton>(preferences, "verifyCredentialsIST").PerformClick(null);
+				});
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSBox>(preferences, "verificationResultIST").Title == "Not verified."));
+				Post(services.Root + "standin/agency/boards", new JsonObject { ["user"] = "gina", ["board"] = new JsonObject { ["id"] = "bd-3", ["name"] = "Later" } }.ToJsonString());
+				SyncFromThePane(program);
+				Assert.DoesNotContain(App.CUR.Boards, b => b.APIID == "bd-3");
 			}
 			finally
 			{

@@ -147,6 +147,7 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "carol"));
 				var batch = new Batch { Name = "Harbour", Note = "Low tide" };
 				var asset = AddAssets(program, batch, System.IO.Directory.CreateTempSubdirectory().FullName, AssetStatus.QueuedForUpload, "harbour.jpg")[0];
+				asset.MasterID = "m1";
 				// The batch goes to the service, with its note, as the program creates batches there.
 				Macros.UpdateBatches.Request(batch.ID);
 				Assert.True(ProgramRunner.WaitFor(() => batch.ESPID != null), "batch not created");
@@ -179,6 +180,15 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => batch.Status == BatchStatus.Closed));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 3 && App.CUR.Admin.LastRecentActivityInteractions == 2));
 				Assert.Equal("1 / 1", App.CUR.History.AsList.Last().Result);
+				Assert.Equal(3, asset.RecentViews);
+				// A second sync reads the service's new figures.
+				Post(services.Root + "standin/recent_activity", new JsonObject
+				{
+					["total_views"] = 5, ["total_interactions"] = 2,
+					["assets"] = new JsonArray(new JsonObject { ["master_id"] = "m1", ["istock_file_id"] = "123", ["view_count"] = 5 }),
+				}.ToJsonString());
+				Macros.Sync.Request();
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 5 && asset.RecentViews == 5), "activity not read again");
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.AsList.Count == 1));
 				Review review = Assert.Single(App.CUR.Reviews.AsList);
 				Assert.Equal("r-1", review.ESPID);
