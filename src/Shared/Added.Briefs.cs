@@ -30,7 +30,9 @@ namespace EldaTro.Shared
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefMediaType", null), brief.MediaTypeStr);
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefExpiresAt", null), brief.ExpiresAt?.ToShortDateString());
 			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefInterested", null), brief.InterestedStr);
-			BatchPreview.AppendInfoRow(html, Rsc.GetString("BriefBody", null), brief.Body);
+			// The body is the agency's HTML page of the brief (FIR_Brief.BodyFallback): shown as HTML, not as its source.
+			if (!string.IsNullOrEmpty(brief.Body))
+				html.Append("<tr><th>" + System.Net.WebUtility.HtmlEncode(Rsc.GetString("BriefBody", null)) + "</th><td>" + brief.Body + "</td></tr>");
 			html.Append("</table>");
 			return html.ToString();
 		}

@@ -241,7 +241,8 @@ namespace ServicesServer
 			switch (action)
 			{
 				case "spec" when args.FirstOrDefault() == "GetBriefs":
-					return Json(new JsonObject { ["briefsById"] = new JsonObject(briefs.Select(b => new KeyValuePair<string, JsonNode>(b.Key, b.Value.DeepClone()))) });
+					// The hub's briefs (given with a group) are the hub's only, as the feed's are (Briefs.cs).
+					return Json(new JsonObject { ["briefsById"] = new JsonObject(briefs.Where(b => Str(b.Value, "group") == null).Select(b => new KeyValuePair<string, JsonNode>(b.Key, b.Value.DeepClone()))) });
 				case "GetUser":
 					return Json(new JsonObject { ["id"] = UserId(user), ["username"] = user, ["istock_username"] = user, ["roles"] = new JsonArray("contributor") });
 				case "CreateContributionSession":

@@ -52,7 +52,7 @@ namespace EldaTro.Tests
 				byte[] image = { 0x89, 0x50, 0x4e, 0x47, 1, 2, 3, 200 };
 				new System.Net.Http.HttpClient().PostAsync(services.Root + "standin/brief_thumbs/harbour.png", new System.Net.Http.ByteArrayContent(image)).Wait();
 				SyncWith(program, services, new JsonArray(
-					new JsonObject { ["id"] = "f-1", ["title"] = "Harbour at dawn", ["briefType"] = "stills", ["endDate"] = Later, ["backgroundImageUrl"] = services.Root + "fir/thumbs/harbour.png" },
+					new JsonObject { ["id"] = "f-1", ["title"] = "Harbour at dawn", ["briefType"] = "stills", ["endDate"] = Later, ["backgroundImageUrl"] = services.Root + "fir/thumbs/harbour.png", ["en"] = new JsonObject { ["summary"] = "Boats at first light" } },
 					new JsonObject { ["id"] = "42", ["group"] = "Brief_3", ["briefType"] = "custom", ["title"] = "Custom: bakeries", ["description"] = "<h1>Bakeries at night</h1><p>MEID 77</p><p>Regions: Europe</p>", ["endDate"] = Later, ["tags"] = new JsonObject { ["bread"] = true } }));
 
 				Assert.Contains("fir/briefs", services.BriefRequests);
@@ -72,6 +72,8 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(briefs, "grid").SelectRow(briefs.Grid.Items.ToList().IndexOf(harbour), false));
 				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null
 					&& File.ReadAllText(webView.LastRequestUrl.Path).Contains("src='file://" + harbour.LargeThumbFilePath + "'")), program.Output.ToString());
+				// The brief's body is shown as the HTML it is.
+				Assert.Contains("<div class=\"fr_cover\"><p class=\"mediumtext fr_justify\">Boats at first light</p>", File.ReadAllText(webView.LastRequestUrl.Path));
 			}
 			finally
 			{
@@ -90,6 +92,8 @@ namespace EldaTro.Tests
 					new JsonObject { ["id"] = "f-2", ["title"] = "Traffic", ["briefType"] = "video", ["endDate"] = Later },
 					new JsonObject { ["id"] = "43", ["group"] = "Brief_1", ["briefType"] = "custom", ["title"] = "Bakeries", ["description"] = "Bakeries", ["endDate"] = Later }));
 				Assert.DoesNotContain("fir/briefs", services.BriefRequests);
+				// The hub's brief is read once: three briefs, three changes.
+				Assert.Equal(3, Macros.Sync.BriefChanges.Count);
 				BriefListController briefs = ShowBriefs(program);
 				Assert.True(ProgramRunner.WaitFor(() => briefs.Grid.ItemCount == 3));
 
@@ -154,7 +158,7 @@ namespace EldaTro.Tests
 				Post(services.Root + "standin/reviews", new JsonObject
 				{
 					["id"] = "r-1", ["batch_id"] = submission.id, ["status"] = "review", ["note"] = "Soft focus",
-					["contribution_ids"] = new JsonArray(asset.ID.ToString()),
+					["contribution_ids"] = new JsonArray(asset.ESPID),
 				}.ToJsonString());
 
 				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Sync));

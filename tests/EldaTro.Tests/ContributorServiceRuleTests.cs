@@ -62,7 +62,7 @@ namespace EldaTro.Tests
 			var review = new Review();
 			review.ReadFromESP(new ESP_Review
 			{
-				id = "r", status = status, contribution_ids = new List<string> { Guid.NewGuid().ToString() },
+				id = "r", status = status, contribution_ids = new List<string>(),
 				review_rejection_reasons = rejected ? reason : null, review_revision_reasons = revise ? reason : null,
 			});
 			Assert.Equal(expected, review.Status);
