@@ -54,12 +54,18 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void VisualSuggestions_StatusChanged(bool running)
         {
-
+            // The service's visual answer and the image's colour terms become the visual cue cards; those the assets lack are shown.
+            if (running || Digest == null)
+                return;
+            AllShownCueCards[1].Clear();
+            foreach (string keyword in SuggestionTexts.Of(VisualSuggestions.Suggested.Union(ColorSuggestions.Suggested)))
+                AllShownCueCards[1].AddItem(keyword);
+            AddSuggestBox(KeywordSuggestionType.VisualKeywords);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] void ColorSuggestions_StatusChanged(bool running)
         {
-
+            VisualSuggestions_StatusChanged(running);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected override void OnLoad()
@@ -129,6 +135,13 @@ namespace EldaTro.Shared
 
             deleteAllTags.Enabled = tagPanel.HasItems;
             deleteAllTerms.Enabled = termPanel.HasItems; 
+
+            // The shown asset's visual suggestions (once uploaded) and colour terms, when signed in.
+            if (NetLinkLevel > 0)
+            {
+                VisualSuggestions.Request(Digest.IDForVisualSuggestions);
+                ColorSuggestions.Request(Digest.EditableAsset?.ID.ToString());
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] private async void KeywordField_Entered()

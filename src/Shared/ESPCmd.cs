@@ -392,6 +392,14 @@ namespace EldaTro.Shared
             await Steward.API<ESP_KeywordSuggestions?>(
                 "ESP", "SuggestKeywords", "POST", null, new { phrase }, cancellationToken).ConfigureAwait(false);
 
+        /// <summary>
+        /// The terms the service suggests for an uploaded contribution's image.
+        /// </summary>
+        public static async Task<ESP_KeywordSuggestions?> GetVisualSuggestions(
+            string contributionID, CancellationToken cancellationToken) =>
+            await Steward.API<ESP_KeywordSuggestions?>(
+                "ESP", "GetVisualSuggestions", "GET", contributionID, null, cancellationToken).ConfigureAwait(false);
+
         public static async Task<ESP_ControlledValues?> GetControlledValues(CancellationToken cancellationToken) =>
             await Steward.API<ESP_ControlledValues?>(
                 "ESP", "GetControlledValues", "GET", null, null, cancellationToken).ConfigureAwait(false);

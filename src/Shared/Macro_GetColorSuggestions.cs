@@ -12,6 +12,7 @@ using System.Collections;
 using System.Threading.Tasks;
 using System.Runtime.CompilerServices;
 using SkiaSharp;
+using TermData = EldaTro.Shared.Terms.TermData;
 
 namespace EldaTro.Shared
 	{
@@ -48,8 +49,45 @@ namespace EldaTro.Shared
 			int count = this.CVColors.Count/10;
 			this.CVColors = this.CVColors.Skip(count).Take(this.CVColors.Count-2*count).ToList();
 
-			// Colour terms carry no colour values in this model, so kept pixels are not matched to
-			// terms by lightness: TermID and Distance stay 0.
+			// The query is deferred, so it is sorted by lightness when it is enumerated below.
+			var sortedColors = from color in this.CVColors orderby color.AsLab.L select color;
+
+			// There are nine lightness targets from 10 to 90; each takes the next-darkest kept
+			// pixel and the term nearest in L.
+			double[] lValues = CollectionUtils.Range(10.0, 90.0, 10.0);
+			IEnumerator en = sortedColors.GetEnumerator();
+
+			en.MoveNext();
+			foreach ( double lTarget in lValues )
+				{
+				double min = double.MaxValue;
+				TermRef bestTerm = null;
+				foreach ( TermRef termRef in Session.Data.TermRefs )
+					{
+					TermData td = Session.Data.TermData[termRef.TermID];
+					double distance = Math.Pow(td.AsLab.L - lTarget, 2.0);
+
+					if (distance < min)
+						{
+						min = distance;
+						bestTerm = termRef;
+						}
+					}
+
+				// This needs at least nine kept pixels; with fewer, Current is invalid once the
+				// enumerator is exhausted.
+				CVColor cvc = (CVColor)en.Current;
+
+				cvc.TermID = bestTerm.TermID;
+				cvc.Distance = min;
+				en.MoveNext();
+
+				if (en.Current == null)
+					en.MoveNext();
+				}
+
+			// Pixels not assigned a term keep Distance 0, so they sort ahead of the matched ones.
+			this.CVColors.Sort((c1, c2) => c1.Distance.CompareTo(c2.Distance));
 			}
 
 
@@ -62,23 +100,35 @@ namespace EldaTro.Shared
 
 
 		/// <summary>
-		/// The visual suggestion service is not wired, so no request goes out and there are no
-		/// suggestions.
+		/// The suggestions for the asset whose ID is the phrase: the colour terms its image's
+		/// pixels match, then the service's visual suggestions for it once it is uploaded. No
+		/// colour terms known, no colours matched.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		protected override Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
+		protected override async Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
 			{
-			return Task.FromResult<ESP_KeywordSuggestions>(null);
+			Asset asset = App.CUR.Assets.FirstOrDefault(a => a.ID.ToString() == this.NextPhrase);
+			this.Path = asset?.SourceFilePath;
+			if (!File.Exists(this.Path) || !Session.Data.TermRefs.Any())
+				return null;
+			await this.Complete().ConfigureAwait(false);
+			return this.Results;
 			}
+
+		/// <summary>
+		/// The suggestions Complete found last.
+		/// </summary>
+		protected ESP_KeywordSuggestions Results;
 
 
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		private async void Complete()
+		private async Task Complete()
 			{
 			// Visual suggestions are requested before pixels are read so the request and the
 			// reading overlap.
-			ConfiguredTaskAwaitable<ESP_KeywordSuggestions> awaiter = this.GetSuggestionsAsync().ConfigureAwait(false);
+			string contributionID = App.CUR.Assets.FirstOrDefault(a => a.ID.ToString() == this.NextPhrase)?.ESPID;
+			ConfiguredTaskAwaitable<ESP_KeywordSuggestions> awaiter = (contributionID == null ? Task.FromResult<ESP_KeywordSuggestions>(null) : ESPCmd.GetVisualSuggestions(contributionID, this.Cancellation.Token)).ConfigureAwait(false);
 
 			using (var bmpOriginal = SKBitmap.Decode(this.Path))
 				{
@@ -100,8 +150,16 @@ namespace EldaTro.Shared
 
 			ESP_KeywordSuggestions suggestions = await awaiter;
 
+			// Only the ten closest colors are used for the term lookup: the matched pixels' colour
+			// terms, then the service's visual suggestions.
+			this.Results = new ESP_KeywordSuggestions();
+			this.Results.AddRange(this.CVColors.Where(c => c.TermID != 0).Take(10).Select(c => c.TermID).Distinct()
+				.Select(id => new ESP_KeywordSuggestion { term_id = id.ToString(), term = Session.Data.TermData[id].Text }));
+			this.Results.AddRange(suggestions ?? new ESP_KeywordSuggestions());
+			SuggestionTexts.Keep(this.Results);
+
 			//Convert the suggestion response into native objects the UI can use
-			this.ProcessSuggestions(suggestions);
+			this.ProcessSuggestions(this.Results);
 			}
 
 

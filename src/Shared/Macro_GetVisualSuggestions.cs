@@ -9,13 +9,15 @@ namespace EldaTro.Shared
     public class Macro_GetVisualSuggestions : Macro_GetKeywordSuggestions
     {
         /// <summary>
-        /// The visual suggestion service is not wired, so no request goes out and there are no
-        /// suggestions.
+        /// The contributor service's visual suggestions (ESP GetVisualSuggestions) for the
+        /// uploaded contribution whose id is the phrase (AssetDigest.IDForVisualSuggestions).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        protected override Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
+        protected override async Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
         {
-            return Task.FromResult<ESP_KeywordSuggestions>(null);
+            ESP_KeywordSuggestions suggestions = await ESPCmd.GetVisualSuggestions(this.NextPhrase, this.Cancellation.Token).ConfigureAwait(false);
+            SuggestionTexts.Keep(suggestions);
+            return suggestions;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

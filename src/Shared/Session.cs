@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Text.Json;
 using System.Security.Policy;
@@ -61,6 +63,12 @@ public class Session
   public static Session Active => App.CUR?.Admin?.Session ?? new Session();
 
   /// <summary>
+  /// The term data the colour suggestions match pixels to: the catalogue's term data
+  /// (Terms.DefaultTermData).
+  /// </summary>
+  public static SessionData Data => new SessionData(App.CUR?.Terms?.DefaultTermData ?? new Dictionary<int, Terms.TermData>());
+
+  /// <summary>
   /// Raised when the session's state changes.
   /// </summary>
   public event VM.EventHandler StatusChanged;
@@ -105,4 +113,31 @@ public class Session
     startedOn = new DateTime((long)reader.ReadUInt64());
     stoppedOn = new DateTime((long)reader.ReadUInt64());
   }
+}
+
+/// <summary>
+/// Term data by term ID, and the colour terms among it: those whose text names a colour.
+/// </summary>
+public class SessionData
+{
+  public readonly Dictionary<int, Terms.TermData> TermData;
+  public SessionData(Dictionary<int, Terms.TermData> termData) { TermData = termData; }
+  public IEnumerable<TermRef> TermRefs => TermData.Where(t => t.Value.Category == TermCategory.Color && t.Value.AsLab != null).Select(t => new TermRef { TermID = t.Key });
+}
+
+/// <summary>
+/// A reference to a term by its ID.
+/// </summary>
+public class TermRef
+{
+  public int TermID;
+}
+
+public static class CollectionUtils
+{
+  /// <summary>
+  /// The values from first to last (inclusive) in steps of step: Range(10, 90, 10) is 10, 20, ... 90.
+  /// </summary>
+  public static double[] Range(double first, double last, double step) =>
+    Enumerable.Range(0, (int)Math.Floor((last - first) / step) + 1).Select(i => first + i * step).ToArray();
 }

@@ -812,6 +812,14 @@ namespace EldaTro.Shared
       public string Text;
 
       /// <summary>
+      /// The colour the term's text names (a named colour of SkiaSharp's SKColors, e.g. "Navy",
+      /// "light blue"), in Lab; null when the text names no colour.
+      /// </summary>
+      public ColorMine.ColorSpaces.Lab AsLab =>
+        typeof(SkiaSharp.SKColors).GetField((Text ?? "").Replace(" ", ""), System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.IgnoreCase)?.GetValue(null) is SkiaSharp.SKColor color
+          ? new ColorMine.ColorSpaces.Rgb { R = color.Red, G = color.Green, B = color.Blue }.To<ColorMine.ColorSpaces.Lab>() : null;
+
+      /// <summary>
       /// The popularity value turned into an index and into a display string.
       /// </summary>
       public int PopIdx

@@ -1,9 +1,9 @@
 // Stand-in for the remote services the program calls, run on this machine: the contributor
 // service (ESP: sign-in, submission batches, contributions, releases, uploaded parts, reviews,
-// keywords, controlled values, field restrictions, events) and its recent-activity service
+// keywords, visual suggestions, controlled values, field restrictions, events) and its recent-activity service
 // (ESPUI), and the agency's briefs (under the API's spec service); the agency's other services
 // (asset and boards API, sign-ins, site, statements site) are in Agency.cs, the contributor site's
-// downloads in Site.cs. It keeps what its callers send and answers from what it holds. Reviews, keywords,
+// downloads in Site.cs. It keeps what its callers send and answers from what it holds. Reviews, keywords, visual suggestions,
 // controlled values, field restrictions, events, briefs and recent activity come from the stand-in's own
 // calls under /standin/. Its sign-in issues a bearer token for the user name and password it is
 // given (the first password a user name signs in with is the one it keeps).
@@ -48,6 +48,8 @@ namespace ServicesServer
 		// What the stand-in's own calls gave it
 		readonly List<JsonObject> reviews = new List<JsonObject>();
 		readonly List<JsonObject> keywords = new List<JsonObject>();
+		/// <summary>Visual suggestions: a term for a contribution's image ({contribution_id, term_id, term}).</summary>
+		readonly List<JsonObject> visualSuggestions = new List<JsonObject>();
 		readonly List<JsonObject> events = new List<JsonObject>();
 		JsonNode controlledValues = new JsonObject();
 		readonly Dictionary<string, JsonNode> fieldRestrictions = new Dictionary<string, JsonNode>();
@@ -371,6 +373,11 @@ namespace ServicesServer
 					}
 					return Json(new JsonObject { ["keywords"] = found });
 				}
+				case "GetVisualSuggestions":
+					// A contribution's image: the keywords given for it, once it is uploaded.
+					return Contributions.ContainsKey(args.FirstOrDefault() ?? "")
+						? Json(new JsonArray(visualSuggestions.Where(v => Str(v, "contribution_id") == args[0]).Select(v => (JsonNode)new JsonObject { ["term_id"] = Str(v, "term_id"), ["term"] = Str(v, "term") }).ToArray()))
+						: Error(404, "not_found", "No such contribution.");
 				case "GetControlledValues":
 					return Json(controlledValues.DeepClone());
 				case "GetFieldRestrictions":
@@ -445,6 +452,10 @@ namespace ServicesServer
 				case "POST keywords":
 					foreach (JsonNode keyword in request.AsArray())
 						keywords.Add(keyword.DeepClone().AsObject());
+					return Json(new JsonObject());
+				case "POST visual_suggestions":
+					foreach (JsonNode suggestion in request.AsArray())
+						visualSuggestions.Add(suggestion.DeepClone().AsObject());
 					return Json(new JsonObject());
 				case "POST events":
 					events.Add(request.AsObject());

@@ -152,6 +152,43 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AnUploadedAssetsVisualSuggestionsAndItsImagesColourTermsReachTheSuggestionBox()
+		{
+			var (program, services) = ContributorServiceTests.Start();
+			try
+			{
+				ContributorServiceTests.SignIn(program, "lea", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
+				// An uploaded navy image; the catalogue's term data holds two colour terms.
+				var asset = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, System.IO.Directory.CreateTempSubdirectory().FullName, AssetStatus.QueuedForUpload, "quay.png")[0];
+				using (var image = new SkiaSharp.SKBitmap(20, 20))
+				{
+					image.Erase(SkiaSharp.SKColors.Navy);
+					System.IO.File.WriteAllBytes(asset.FileOrigPath, image.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100).ToArray());
+				}
+				// Uploaded without submitting, so it stays editable.
+				program.OnMainThread(() => { App.CUR.Options.SubmitAfterUpload = false; MacPlatform.Default.StartUpload(); });
+				Assert.True(ProgramRunner.WaitFor(() => asset.ESPID != null && asset.UploadStatus == AssetStatus.ToSubmit), "not uploaded");
+				ContributorServiceTests.Post(services.Root + "standin/visual_suggestions", new JsonArray(
+					new JsonObject { ["contribution_id"] = asset.ESPID, ["term_id"] = "55", ["term"] = "quay" }).ToJsonString());
+				program.OnMainThread(() => App.CUR.Terms.DefaultTermData = new Dictionary<int, Terms.TermData>
+				{
+					[900] = new Terms.TermData { Category = TermCategory.Color, Text = "Navy" },
+					[901] = new Terms.TermData { Category = TermCategory.Color, Text = "White" },
+				});
+
+				AssetsKeywordPaneVM pane = null;
+				program.OnMainThread(() => pane = Pane(new NSTextField(), new ClickableStatus(), asset));
+				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
+			}
+			finally
+			{
+				Close(program);
+				ContributorServiceTests.Stop(program, services);
+			}
+		}
+
+		[Fact]
 		public void AKeywordChosenInTheSuggestionBoxGoesToBothSelectedAssetsAsOneUndoStep()
 		{
 			Offline(program =>
