@@ -41,6 +41,9 @@ namespace EldaTro.Shared
 		internal Country ShootCountryValue => _this.ShootCountry;
 		internal string CityValue => _this.City;
 
+		/// <summary>The term IDs the contributor service suggests for the asset's image (prefetched).</summary>
+		public List<int> VisualSuggestions { get => _this.VisualSuggestions; set => _this.VisualSuggestions = value; }
+
 		/// <summary>
 		/// Takes the asset's recent views and interactions as the recent-activity service reports
 		/// them; a count that changed keeps its change and the time it was seen.

@@ -64,7 +64,7 @@ namespace EldaTro.Shared
                             var remainingTermIDs = missingTermIDs.Take(1000);
                             missingTermIDs = missingTermIDs.Skip(1000);
                             keywords.IDs = remainingTermIDs.Select(id => new MissingTerm() { id = id }).ToList();
-                            // Sending the chunk to the portal's term service is not wired yet.
+                            // The first commit names no service that takes the chunk (README, "Left as the first commit has them").
 
                         }
                         lock (this.MissingTerms)

@@ -36,8 +36,8 @@ namespace EldaTro.Shared
                             return;
                     }
 
-                    // Fetching the asset's thumbnails from the portal is not wired yet, and no
-                    // view listens for changed asset thumbnails.
+                    // The first commit's step here (App.Model.SetupAssetThumbnailsIfNeeded) has
+                    // no service or address to fetch from (README, "Left as the first commit has them").
                 }
             });
         }

@@ -161,6 +161,9 @@ namespace EldaTro.Shared
             asset.ESPPublishedAt = gtyAsset.date_created ?? asset.ESPPublishedAt;
             asset.SetPublished(SearchKey != GTYKey.GETTY, SearchKey == GTYKey.GETTY);
             App.CUR.Assets.NotifyItemChanged(asset, true);
+
+            // Every updated asset is then queued for a visual suggestion prefetch.
+            Macros.PrefetchVisualSuggestions?.Request(asset.ID);
         }
 
         /// <summary>

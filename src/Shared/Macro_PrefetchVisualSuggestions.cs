@@ -37,9 +37,10 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// Takes the queued assets one by one; one pass at a time, and a running pass also takes
-        /// assets queued meanwhile. The visual suggestion service is not wired, so nothing is
-        /// fetched: assets that are no longer in the catalogue are skipped, the others only
-        /// leave the queue.
+        /// assets queued meanwhile. An asset uploaded to the contributor service (it has the
+        /// contribution's id) keeps the service's visual suggestions for it (ESP
+        /// GetVisualSuggestions); assets that are no longer in the catalogue, or not uploaded,
+        /// are skipped.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected async Task ProcessQueue()
@@ -60,6 +61,16 @@ namespace EldaTro.Shared
                     var assets = App.CUR?.Assets;
                     if (assets == null || !assets.Any(asset => asset.ID == assetID))
                         continue;
+                    Asset queued = assets.First(asset => asset.ID == assetID);
+                    if (string.IsNullOrEmpty(queued.ESPID))
+                        continue;
+                    ESP_KeywordSuggestions suggestions = await ESPCmd.GetVisualSuggestions(queued.ESPID, Cancellation.Token).ConfigureAwait(false);
+                    SuggestionTexts.Keep(suggestions);
+                    await OnMainThread(() =>
+                    {
+                        queued.VisualSuggestions = suggestions?.Select(suggestion => suggestion.TermID).ToList();
+                        assets.NotifyItemChanged(queued, true);
+                    }).ConfigureAwait(false);
                 }
             }
             finally

@@ -180,6 +180,9 @@ namespace EldaTro.Tests
 				AssetsKeywordPaneVM pane = null;
 				program.OnMainThread(() => pane = Pane(new NSTextField(), new ClickableStatus(), asset));
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
+				// The prefetch (as the portfolio queues it) keeps the service's visual suggestions in the asset.
+				Macros.PrefetchVisualSuggestions.Request(asset.ID);
+				Assert.True(ProgramRunner.WaitFor(() => asset.VisualSuggestions?.SequenceEqual(new[] { 55 }) == true));
 			}
 			finally
 			{
