@@ -108,7 +108,7 @@ namespace EldaTro.Shared
 		protected override async Task<ESP_KeywordSuggestions> GetSuggestionsAsync()
 			{
 			Asset asset = App.CUR.Assets.FirstOrDefault(a => a.ID.ToString() == this.NextPhrase);
-			this.Path = asset?.SourceFilePath;
+			(this.Path, this.ContributionID) = (asset?.SourceFilePath, asset?.ESPID);
 			if (!File.Exists(this.Path) || !Session.Data.TermRefs.Any())
 				return null;
 			await this.Complete().ConfigureAwait(false);
@@ -116,9 +116,10 @@ namespace EldaTro.Shared
 			}
 
 		/// <summary>
-		/// The suggestions Complete found last.
+		/// The suggestions Complete found last, and the uploaded asset's contribution id it asks the service with.
 		/// </summary>
 		protected ESP_KeywordSuggestions Results;
+		protected string ContributionID;
 
 
 
@@ -127,8 +128,7 @@ namespace EldaTro.Shared
 			{
 			// Visual suggestions are requested before pixels are read so the request and the
 			// reading overlap.
-			string contributionID = App.CUR.Assets.FirstOrDefault(a => a.ID.ToString() == this.NextPhrase)?.ESPID;
-			ConfiguredTaskAwaitable<ESP_KeywordSuggestions> awaiter = (contributionID == null ? Task.FromResult<ESP_KeywordSuggestions>(null) : ESPCmd.GetVisualSuggestions(contributionID, this.Cancellation.Token)).ConfigureAwait(false);
+			ConfiguredTaskAwaitable<ESP_KeywordSuggestions> awaiter = (this.ContributionID == null ? Task.FromResult<ESP_KeywordSuggestions>(null) : ESPCmd.GetVisualSuggestions(this.ContributionID, this.Cancellation.Token)).ConfigureAwait(false);
 
 			using (var bmpOriginal = SKBitmap.Decode(this.Path))
 				{
