@@ -91,7 +91,7 @@ namespace EldaTro.Shared
                 "ESP", "CreateSubmissionBatch", "POST", null, new
                 {
                     title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Description == null ? null : ENSNormalizer.Norm(batch.Description),
+                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {
@@ -121,7 +121,7 @@ namespace EldaTro.Shared
                 {
                     espid = batch.ESPID,
                     title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Description == null ? null : ENSNormalizer.Norm(batch.Description),
+                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {
@@ -391,6 +391,14 @@ namespace EldaTro.Shared
             string phrase, CancellationToken cancellationToken) =>
             await Steward.API<ESP_KeywordSuggestions?>(
                 "ESP", "SuggestKeywords", "POST", null, new { phrase }, cancellationToken).ConfigureAwait(false);
+
+        /// <summary>
+        /// The terms the service suggests for an uploaded contribution's image.
+        /// </summary>
+        public static async Task<ESP_KeywordSuggestions?> GetVisualSuggestions(
+            string contributionID, CancellationToken cancellationToken) =>
+            await Steward.API<ESP_KeywordSuggestions?>(
+                "ESP", "GetVisualSuggestions", "GET", contributionID, null, cancellationToken).ConfigureAwait(false);
 
         public static async Task<ESP_ControlledValues?> GetControlledValues(CancellationToken cancellationToken) =>
             await Steward.API<ESP_ControlledValues?>(
