@@ -73,35 +73,70 @@ namespace EldaTro.Shared
 
 		protected void Unlock ()
 		{
-			Running = false;
+			// Free before telling, so a listener that requests the job again is not turned away.
 			Interlocked.Exchange(ref _Locked, 0);
+			Running = false;
 		}
 
 		/// <summary>
+		/// Work requested while the job was busy, run in turn after the running work.
+		/// </summary>
+		readonly System.Collections.Generic.Queue<Func<Task>> Waiting = new System.Collections.Generic.Queue<Func<Task>>();
+
+		/// <summary>
 		/// Runs the work in the background as one run of the job: locked, reported as running, and
-		/// with its failure reported rather than thrown. Returns at once; nothing runs when the job
-		/// is busy.
+		/// with its failure reported rather than thrown. Returns at once; work requested while the
+		/// job is busy runs after the running work, each with its own cancellation.
 		/// </summary>
 		protected void DoAsync (Func<Task> work)
 		{
-			if (!Lock())
-				return;
+			lock (Waiting)
+				if (!Lock())
+				{
+					Waiting.Enqueue(work);
+					return;
+				}
 			Task.Run(async () =>
 			{
-				try
+				while (work != null)
 				{
-					await work();
-				}
-				catch (Exception e)
-				{
-					Global.ReportError(Name + ": " + e.Message);
-				}
-				finally
-				{
-					Unlock();
+					try
+					{
+						await work();
+					}
+					catch (Exception e)
+					{
+						ReportError(Name + ": " + e.Message);
+					}
+					lock (Waiting)
+					{
+						work = Waiting.Count > 0 ? Waiting.Dequeue() : null;
+						if (work == null)
+							Unlock();
+						else
+							Cancellation = new CancellationTokenSource();
+					}
 				}
 			});
 		}
+
+		/// <summary>
+		/// Tells the user of a failure: on the job's action line (ReportAction) where a pane shows
+		/// it after the run, else in an alert, as the asset import shows its errors.
+		/// </summary>
+		protected void ReportError (string message)
+		{
+			Global.ReportError(message);
+			ReportAction(message);
+			if (!ActionLineStays)
+				AlertBridge.ShowErrorAlert(message);
+		}
+
+		/// <summary>
+		/// Whether a pane shows the job's action line, so that it still shows an error after the
+		/// run.
+		/// </summary>
+		protected virtual bool ActionLineStays => ActionChanged != null;
 
 		/// <summary>
 		/// Runs the action on the main thread, after the caller returns.

@@ -120,7 +120,7 @@ namespace EldaTro.Shared
 			}
 			catch(Exception e) when (!(e is OperationCanceledException))
 			{
-				Global.ReportError($"UploadAssets: {asset.ID}: {e.Message}");
+				ReportError($"UploadAssets: {asset.FileOrigPath}: {e.Message}");
 				return false;
 			}
 		}
@@ -151,6 +151,9 @@ namespace EldaTro.Shared
 				}
 			});
 		}
+
+		/// <summary>The upload strip hides when the run ends, so a failure is shown in an alert.</summary>
+		protected override bool ActionLineStays => false;
 
 		/// <summary>Runs the work on the main thread, where the catalogue changes.</summary>
 		internal void OnMainThread(Action work) => BeginDo(work);

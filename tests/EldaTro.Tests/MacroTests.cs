@@ -7,7 +7,8 @@ using Xunit;
 namespace EldaTro.Tests
 {
 	/// <summary>
-	/// The job base: one run at a time, failures reported rather than thrown, cancellation.
+	/// The job base: one run at a time, work requested meanwhile run after it, failures reported
+	/// rather than thrown, cancellation.
 	/// </summary>
 	public class MacroTests
 	{
@@ -34,8 +35,10 @@ namespace EldaTro.Tests
 			Assert.True(job.Cancelled);
 			release.Set();
 
+			// The work requested while the first ran runs after it, in the same busy stretch.
 			Assert.True(ProgramRunner.WaitFor(() => !job.IsBusy, 10));
-			Assert.Equal(1, runs);
+			Assert.Equal(2, runs);
+			Assert.False(job.Cancelled);
 			Assert.Equal(new[] { true, false }, states.ToArray());
 		}
 
@@ -43,8 +46,11 @@ namespace EldaTro.Tests
 		public void AFailedRunIsReportedAndFreesTheJob()
 		{
 			var job = new Job();
+			string shown = null;
+			job.ActionChanged += action => shown = action;
 			job.Run(() => throw new InvalidOperationException("no network"));
 			Assert.True(ProgramRunner.WaitFor(() => !job.IsBusy, 10));
+			Assert.Equal("Test: no network", shown);
 			int runs = 0;
 			job.Run(() => { runs++; return Task.CompletedTask; });
 			Assert.True(ProgramRunner.WaitFor(() => runs == 1 && !job.IsBusy, 10));

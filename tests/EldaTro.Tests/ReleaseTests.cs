@@ -81,6 +81,34 @@ namespace EldaTro.Tests
 			}
 		}
 
+		[Fact]
+		public void APickMadeWhileTheFirstImportRunsIsImportedAfterIt()
+		{
+			string folder = MediaFiles.NewFolder();
+			var models = new[] { MediaFiles.Png(folder, "m1.png", 3000, 2000), MediaFiles.Png(folder, "m2.png", 3000, 2000) };
+			var properties = new[] { MediaFiles.Png(folder, "p1.png", 300, 400), MediaFiles.Png(folder, "p2.png", 300, 400) };
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
+				NSOpenPanel.Choices.Enqueue(models);
+				NSOpenPanel.Choices.Enqueue(properties);
+				program.OnMainThread(() =>
+				{
+					NSApplication.SharedApplication.SendAction("addModelReleases:", Main, null);
+					NSApplication.SharedApplication.SendAction("addPropertyReleases:", Main, null);
+				});
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count(h => h.Type == HistoryItemType.AddReleases) == 2));
+				Assert.Equal(new[] { "m1", "m2", "p1", "p2" }, App.CUR.Releases.AsList.Select(r => r.Name).OrderBy(n => n));
+				Assert.Equal(2, App.CUR.Releases.AsList.Count(r => r.Type == ReleaseType.Property));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
 		[Theory]
 		[InlineData(300, 400, true)]
 		[InlineData(100, 100, true)]

@@ -67,6 +67,10 @@ namespace EldaTro.Tests
 				var pane = ShowSection<UploadPaneController>(program, UISection.Upload);
 				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "queueGrid").RowCount);
 				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "newGrid").RowCount);
+
+				// Not signed in, the upload fails and says why.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "upload").PerformClick(null));
+				Assert.True(program.Printed("alert: EldaTro | UploadAssets: " + assets[0].FileOrigPath + ": "), program.Output.ToString());
 			}
 			finally
 			{
