@@ -15,6 +15,8 @@ namespace EldaTro.Shared
         internal static string DownloadsPath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
         protected const string AppName = "EldaTro";
 
+        public Macro_DownloadSoftUpdate() : base("DownloadSoftUpdate") { }
+
         public void Request()
         {
             this.DoAsync(async () =>
@@ -24,7 +26,7 @@ namespace EldaTro.Shared
                 // Options.CheckForBetaDownloads says.
                 string url = DM.MakerUrl(Env.Url_EldaTroDownloadsMac) + (App.CUR?.Options?.CheckForBetaDownloads == true ? "&Channel=beta" : "");
                 if (string.IsNullOrEmpty (url)) {
-                    Global.ReportError("Macro_DownloadSoftUpdate: No URL for download.");
+                    ReportError("Macro_DownloadSoftUpdate: No URL for download.");
                     return;
                 }
 
@@ -33,7 +35,13 @@ namespace EldaTro.Shared
                 fz.CreateEmptyDirectories = true;
 
                 url += "&" + DateTime.Now.ToString ("yyyy-MM-dd-hh-mm-ss"); // Bust WebClient's cache.
+                // A failed download leaves no empty archive behind; the failure is reported.
+                try {
                 await webClient.DownloadFileTaskAsync(url, $@"{DownloadsPath}/{AppName}.zip").ConfigureAwait(false);
+                } catch {
+                    File.Delete($@"{DownloadsPath}/{AppName}.zip");
+                    throw;
+                }
                 fz.ExtractZip($@"{DownloadsPath}/{AppName}.zip", $@"{DownloadsPath}/{AppName}", FastZip.Overwrite.Always, null, null, null, true);
 
                 this.BeginDo(() => {

@@ -35,7 +35,7 @@ namespace EldaTro.Shared
 				try { await step.run(); }
 				catch (Exception e) when (e is System.Net.Http.HttpRequestException || e is APIHttpException || e is System.Text.Json.JsonException)
 				{
-					Global.ReportError(Name + " " + step.name + ": " + e.Message);
+					ReportError(Name + " " + step.name + ": " + e.Message);
 				}
 			}
 		}
@@ -54,7 +54,7 @@ namespace EldaTro.Shared
 					continue;
 				if (await GTYAuth.Default.GetTokenAsync(key, cancellationToken) == null)
 				{
-					Global.ReportError(Name + " boards: the " + key + " sign-in refused the credentials");
+					ReportError(Name + " boards: the " + key + " sign-in refused the credentials");
 					continue;
 				}
 				var fetched = new List<GTY_Board>();
@@ -146,7 +146,7 @@ namespace EldaTro.Shared
 			ACM_StatementPeriod periods = await ACMCmd.GetStatementPeriods(cancellationToken);
 			if (periods?.Status != "ok" || periods.Options == null)
 			{
-				Global.ReportError(Name + " statements: " + (periods?.Status ?? "no reply"));
+				ReportError(Name + " statements: " + (periods?.Status ?? "no reply"));
 				return;
 			}
 			var paths = new List<string>();

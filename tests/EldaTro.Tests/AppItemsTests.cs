@@ -86,32 +86,32 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void ANewerVersionShowsTheStripAndItsButtonUnpacksTheDownload()
+		public void CheckForSoftwareUpdateUnpacksTheDownloadAndSaysWhenNothingIsServed()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "eldatro-downloads-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(folder, "served"));
-			using (var zip = new ZipOutputStream(File.Create(Path.Combine(folder, "served", "dm_DownloadsMac.zip"))))
-			{
-				zip.PutNextEntry(new ZipEntry("EldaTro.app/Contents/Info.plist"));
-				byte[] bytes = System.Text.Encoding.UTF8.GetBytes("<plist/>");
-				zip.Write(bytes, 0, bytes.Length);
-			}
 			string address = "http://127.0.0.1:" + ProgramRunner.FreePort() + "/";
 			string home = Environment.GetEnvironmentVariable("HOME");
 			Environment.SetEnvironmentVariable("HOME", folder);
 			Environment.SetEnvironmentVariable("ELDATRO_DOWNLOADS_URL", address);
 			using var server = new DMServer.DMStandIn(address, Path.Combine(folder, "served"));
-			// The startup service is not reached; a result that passed the gate is evaluated as a
-			// successful startup would.
+			// The startup service does not answer: the program goes on behind the licence gate.
 			var program = StartProgram();
 			try
 			{
-				var newVersion = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "newVersion");
-				Assert.True(newVersion.Hidden);
-				var result = new DM_StartupResult { LatestVersions = new DM_LatestVersions { ReleaseVersion = new Version(Env.SoftVersion.Major + 1, 0, 0) } };
-				program.OnMainThread(() => MacPlatform.Default.MainWindowController.EvaluateStartupResult(result));
-				Assert.False(newVersion.Hidden);
-				program.OnMainThread(() => newVersion.PerformClick(null));
+				Assert.True(ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "newVersion").Hidden);
+				// Nothing served yet: the failure is shown and no empty archive is left.
+				Menu(program, "menuCheckSoftUpdate");
+				Assert.True(program.Printed("alert: EldaTro | DownloadSoftUpdate: "), program.Output.ToString());
+				Assert.False(File.Exists(Path.Combine(folder, "Downloads", "EldaTro.zip")));
+
+				using (var zip = new ZipOutputStream(File.Create(Path.Combine(folder, "served", "dm_DownloadsMac.zip"))))
+				{
+					zip.PutNextEntry(new ZipEntry("EldaTro.app/Contents/Info.plist"));
+					byte[] bytes = System.Text.Encoding.UTF8.GetBytes("<plist/>");
+					zip.Write(bytes, 0, bytes.Length);
+				}
+				Menu(program, "menuCheckSoftUpdate");
 				Assert.True(program.Printed("Please quit and install"), program.Output.ToString());
 				Assert.True(File.Exists(Path.Combine(folder, "Downloads", "EldaTro", "EldaTro.app", "Contents", "Info.plist")));
 			}
