@@ -1043,6 +1043,8 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void TriggerCredentialsChanged()
 		{
+			// A changed sign-in or credentials are kept at the next save.
+			DiskDirty = true;
 			credentialsChanged?.Invoke();
 		}
 
@@ -1099,8 +1101,9 @@ namespace EldaTro.Shared
 		/// Writes the base record first; the fields written after it must be read back in the same
 		/// order. The record is framed by labels 11 and 12. LoginData and the ACM, iStock and Getty
 		/// Credentials are written last, each as a presence bool and its own Persist; then the
-		/// AdminFlags and Roles bit sets and Export's groups and format. FieldRestrictions, Session
-		/// and KeywordSuggestions have no record format of their own here and are not written.
+		/// AdminFlags and Roles bit sets, Export's groups and format and KeywordSuggestions' types and
+		/// options. FieldRestrictions and Session have no record format of their own here and are not
+		/// written.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected override void PersistData(System.IO.BinaryWriter writer)
@@ -1192,6 +1195,9 @@ namespace EldaTro.Shared
 			PersistSimpleField(writer, ref exportGroups);
 			int exportFormat = (int)(Export?.ExportFormat ?? ExportFormat.csv);
 			PersistSimpleField(writer, ref exportFormat);
+			// The keyword suggestion types and options of Preferences' Keywords tab.
+			PersistSimpleField(writer, ref KeywordSuggestions.Types);
+			PersistSimpleField(writer, ref KeywordSuggestions.Options);
 			PersistSimpleLabel(writer, 12);
 		}
 
@@ -1291,6 +1297,9 @@ namespace EldaTro.Shared
 			Export ??= new Export();
 			Export.Groups = exportGroups;
 			Export.ExportFormat = (ExportFormat)exportFormat;
+			KeywordSuggestions ??= new KeywordSuggestions();
+			UnpersistSimpleField(reader, ref KeywordSuggestions.Types, persistID);
+			UnpersistSimpleField(reader, ref KeywordSuggestions.Options, persistID);
 			return UnpersistSimpleLabel(reader, 12);
 		}
 

@@ -29,6 +29,7 @@ namespace EldaTro.Shared
 
 	    public bool ForgetPassword
 	    {
+		    get => (Flags & cst_Flag_ForgetPassword) != 0;
 		    [MethodImpl(MethodImplOptions.NoInlining)]
 		    set 
 		    { 

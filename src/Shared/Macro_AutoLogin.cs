@@ -23,15 +23,29 @@ namespace EldaTro.Shared
 				return;
 
 
-			if (App.CUR.Admin.ESPLoginData?.LoginIsOk == true)
+			if (ESPAuth.Default.IsLoggedIn)
 				{
 				return;
 				}
 
 			// Set before the attempt so a concurrent or repeated request does not log in twice,
-			// even if the attempt fails. The login itself needs the portal's authentication
-			// service, which is not wired yet.
+			// even if the attempt fails.
 			this.AutoLoginComplete = true;
+
+			// A kept sign-in is refreshed with its stored refresh token, and the user read again.
+			try
+				{
+				if (await ESPAuth.Default.GetTokenAsync(CancellationToken.None) != null)
+					{
+					await Macros.AfterLogin.RefreshUserAsync(CancellationToken.None);
+					return;
+					}
+				}
+			catch (Exception e)
+				{
+				// The login window below asks the user instead.
+				Global.ReportError(e.Message);
+				}
 
 			// A login was stored but no longer holds: the login window asks for it again.
 			if (ESP.Credentials.Exists)

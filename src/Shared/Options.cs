@@ -1645,6 +1645,7 @@ namespace EldaTro.Shared
               PersistSimpleField(writer, ref SplitterDistance_Brief);
               PersistSimpleField(writer, ref StartupSequence);
               PersistSimpleField(writer, ref UILanguage);
+              PersistSimpleField(writer, ref TagLanguage);
               PersistSimpleField(writer, ref ActiveAccountDirName);
               PersistSimpleField(writer, ref Id);
               PersistSimpleField(writer, ref WindowMetrics_MainWindow);
@@ -1721,6 +1722,7 @@ namespace EldaTro.Shared
               UnpersistSimpleField(reader, ref SplitterDistance_Brief, persistID);
               UnpersistSimpleField(reader, ref StartupSequence, persistID);
               UnpersistSimpleField(reader, ref UILanguage, persistID);
+              UnpersistSimpleField(reader, ref TagLanguage, persistID);
               UnpersistSimpleField(reader, ref ActiveAccountDirName, persistID);
               UnpersistSimpleField(reader, ref Id, persistID);
               UnpersistSimpleField(reader, ref WindowMetrics_MainWindow, persistID);

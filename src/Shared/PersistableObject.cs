@@ -289,7 +289,7 @@ namespace EldaTro.Shared
         /// Layout by type: reference types and Nullable&lt;T&gt; start with a presence bool;
         /// enums go as a long; Guid as 16 bytes; DateTime as ToBinary; TimeSpan as ticks; arrays
         /// and lists as an int count and their elements; dictionaries as an int count and
-        /// key/value pairs; a Country as its five fields; a PersistableObject as its own record
+        /// key/value pairs; a Country as its five fields; a Language as its index, locale and name; a PersistableObject as its own record
         /// (Persist).
         /// </summary>
         [MethodImpl (MethodImplOptions.NoInlining)] 
@@ -357,6 +357,13 @@ namespace EldaTro.Shared
                 writer.Write(country.ESPCode ?? string.Empty);
                 writer.Write(country.GettyCode ?? string.Empty);
                 writer.Write(country.Name ?? string.Empty);
+            }
+            else if (type == typeof(Language))
+            {
+                var language = (Language)value;
+                writer.Write(language.Index);
+                writer.Write(language.Locale ?? string.Empty);
+                writer.Write(language.Name ?? string.Empty);
             }
             else if (typeof(PersistableObject).IsAssignableFrom(type))
                 ((PersistableObject)value).Persist(writer);
@@ -434,6 +441,8 @@ namespace EldaTro.Shared
                 string name = reader.ReadString();
                 return new Country(index, isoCode, espCode, gettyCode, name);
             }
+            if (type == typeof(Language))
+                return new Language(reader.ReadInt32(), reader.ReadString(), reader.ReadString());
             if (typeof(PersistableObject).IsAssignableFrom(type))
             {
                 var child = CreateForUnpersist(type);

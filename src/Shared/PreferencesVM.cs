@@ -376,6 +376,16 @@ namespace EldaTro.Shared
                 keywordLanguage.SelectedIndex = App.CUR.Options.TagLanguage == null ? -1 : languages.FindIndex(l => l.Index == App.CUR.Options.TagLanguage.Index);
                 uiLanguage.SelectedIndex = languages.FindIndex(l => l.Name == App.CUR.Options.UILanguage);
                 uploadRegion.SelectedIndex = Array.IndexOf(App.CUR.Options.UploadRegions, App.CUR.Options.UploadRegion.ToString());
+                var countries = App.CUR.Refs?.Countries?.List ?? new System.Collections.Generic.List<Country>();
+                defaultCountry.SelectedIndex = App.CUR.Admin.ShootCountry == null ? -1 : countries.FindIndex(c => c.Index == App.CUR.Admin.ShootCountry.Index);
+
+                // The stored iStock and Getty credentials show in their fields, so Done keeps them.
+                foreach (var (creds, username, password, remember) in new[] { (App.CUR.Admin.ISTOCKCredentials, usernameIST, passwordIST, rememberPasswordIST), (App.CUR.Admin.GETTYCredentials, usernameGTY, passwordGTY, rememberPasswordGTY) })
+                {
+                    username.Text = creds?.Username ?? "";
+                    password.Text = creds?.Password ?? "";
+                    remember.Checked = creds?.ForgetPassword != true;
+                }
             });
         }
 

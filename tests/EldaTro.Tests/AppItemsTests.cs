@@ -240,6 +240,47 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void PreferencesShowTheStoredCredentialsAndKeepThemTheKeywordLanguageAiBoxAndCountryAcrossARestart()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"));
+			try
+			{
+				program.OnMainThread(() => App.CUR.Admin.ISTOCKCredentials.SetAndReportChange("gina", "ist-pw"));
+				Menu(program, "menuPreferences");
+				var prefs = MacPlatform.Default.PreferencesController;
+				Assert.Equal("gina", ProgramRunner.Outlet<NSTextField>(prefs, "usernameIST").StringValue);
+				// The pop-ups' first item is a blank placeholder.
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").SelectItem(3);
+					ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").SelectItem(4);
+					ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State = NSCellStateValue.Off;
+				});
+				Click(program, prefs, "ok");
+				Assert.True(App.CUR.Admin.ISTOCKCredentials.ArePresent);
+			}
+			finally { Assert.True(program.Quit()); }
+
+			program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.Equal(("gina", "ist-pw"), (App.CUR.Admin.ISTOCKCredentials.Username, App.CUR.Admin.ISTOCKCredentials.Password));
+				Assert.Equal(App.CUR.Refs.Languages[2].Index, App.CUR.Options.TagLanguage.Index);
+				Menu(program, "menuPreferences");
+				var prefs = MacPlatform.Default.PreferencesController;
+				Assert.Equal(3, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").IndexOfSelectedItem);
+				Assert.Equal(4, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").IndexOfSelectedItem);
+				Assert.Equal(NSCellStateValue.Off, ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State);
+				Assert.Equal("gina", ProgramRunner.Outlet<NSTextField>(prefs, "usernameIST").StringValue);
+				program.OnMainThread(() => prefs.Close());
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
 		public void AdvancedOpensTheDataFolderAndImportsAndDeletesV2Data()
 		{
 			ProgramRunner.NewDataFolder();

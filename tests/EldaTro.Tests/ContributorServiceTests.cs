@@ -113,6 +113,14 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => accountStatus.PerformClick(null));
 				Assert.True(ProgramRunner.WaitFor(() => Regex.Matches(program.Output.ToString(), "open url: \\S*esp/auth/login").Count == opened + 1));
 				Macros.FormLogin.Cancel();
+				Assert.True(ProgramRunner.WaitFor(() => !Macros.FormLogin.IsBusy));
+
+				// The sign-in is kept: at the next start its token is refreshed.
+				program.OnMainThread(() => MacPlatform.Default.PreferencesController?.Close());
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "alice"), program.Output.ToString());
 			}
 			finally
 			{
