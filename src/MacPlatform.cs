@@ -775,7 +775,7 @@ namespace EldaTro
                 if (imgType == ImgType.mov)
                 {
                     picture = Img.GetPath(ImgSize.Temp, id, ImgType.jpg);
-                    new NReco.VideoConverter.FFMpegConverter { FFMpegToolPath = RuntimeExeItem.FFMpeg.ToolFolder }.GetVideoThumbnail(asset.SourceFilePath, picture);
+                    new NReco.VideoConverter.FFMpegConverter { FFMpegToolPath = RuntimeExeItem.FFMpeg.ToolFolder, FFMpegExeName = RuntimeExeItem.FFMpeg.ExeName }.GetVideoThumbnail(asset.SourceFilePath, picture);
                 }
                 else if (imgType == ImgType.pdf)
                 {

@@ -135,7 +135,7 @@ namespace EldaTro.Shared
 				info.Format = Path.GetExtension(path).TrimStart('.').ToLowerInvariant();
 				if (Img.IsVideoFile(path))
 				{
-					var probe = new NReco.VideoInfo.FFProbe { ToolPath = RuntimeExeItem.FFProbe.ToolFolder };
+					var probe = new NReco.VideoInfo.FFProbe { ToolPath = RuntimeExeItem.FFProbe.ToolFolder, FFProbeExeName = RuntimeExeItem.FFProbe.ExeName };
 					var media = probe.GetMediaInfo(path);
 					var video = media.Streams.FirstOrDefault(s => s.CodecType == "video");
 					info.ClipLength = media.Duration;

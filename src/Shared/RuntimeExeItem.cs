@@ -22,16 +22,16 @@ namespace EldaTro.Shared
         public static readonly RuntimeExeItem FFProbe = new RuntimeExeItem(RuntimeExe.ffprobe);
 
         /// <summary>
-        /// The folder of the program to run: the data folder's Runtime folder when it holds a
-        /// copy, else the one of the system's program on the PATH (empty: found by name).
+        /// The folder of the program to run: the runtime folder when it holds the active version
+        /// the runtime index brought, else the one of the system's program on the PATH (empty:
+        /// found by name).
         /// </summary>
         public string ToolFolder
         {
             get
             {
-                string folder = System.IO.Path.Combine(Env.RootPath ?? "", "Runtime");
-                if (System.IO.File.Exists(System.IO.Path.Combine(folder, ExeName)))
-                    return folder;
+                if (Active?.IsActive == true)
+                    return RuntimeItems.Folder;
                 foreach (string dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(System.IO.Path.PathSeparator))
                     if (dir.Length > 0 && System.IO.File.Exists(System.IO.Path.Combine(dir, ExeName)))
                         return dir;
@@ -40,9 +40,15 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// The program's file name.
+        /// The program's file name: the active version's in the runtime folder (key.version), else
+        /// the plain name.
         /// </summary>
-        public string ExeName => FilenameWithoutSuffix + Extension;
+        public string ExeName => Active?.IsActive == true ? Active.FullActiveFilename : FilenameWithoutSuffix + Extension;
+
+        /// <summary>
+        /// This program's item among the settings' runtime items, which knows the active version.
+        /// </summary>
+        RuntimeItem Active => App.CUR?.Options?.RuntimeItems?[Enum.Parse<RuntimeExe>(Filename)];
 
         /// <summary>
         /// Suffix distinguishing builds by bit depth.

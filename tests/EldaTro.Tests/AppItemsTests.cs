@@ -382,6 +382,8 @@ namespace EldaTro.Tests
 					&& File.GetUnixFileMode(ready.FullActivePath).HasFlag(UnixFileMode.UserExecute)));
 				var item = App.CUR.Options.RuntimeItems[RuntimeExe.ffmpeg];
 				Assert.Equal("#!/bin/sh\n", File.ReadAllText(item.FullActivePath));
+				// The video jobs run the downloaded program.
+				Assert.Equal(item.FullActivePath, Path.Combine(RuntimeExeItem.FFMpeg.ToolFolder, RuntimeExeItem.FFMpeg.ExeName));
 				Assert.True(ProgramRunner.WaitFor(() => !File.Exists(Path.Combine(RuntimeItems.Folder, key + ".3"))));
 			}
 			finally
