@@ -200,11 +200,16 @@ namespace AppKit
             NSNotificationCenter.DefaultCenter.PostNotificationName(DidExposeNotification, this);
         }
 
+        /// <summary>Whether the window becomes main as well when it is made key. Headless no
+        /// window's title bar is clicked, so the main window stays main while it is shown; a
+        /// window shown in front of it (About, Preferences, a form) is key only.</summary>
+        public virtual bool CanBecomeMainWindow => NSApplication.SharedApplication.MainWindow is not { IsVisible: true } main || main == this;
+
         public void MakeKeyAndOrderFront(NSObject sender)
         {
             Show();
             NSApplication.SharedApplication.KeyWindow = this;
-            NSApplication.SharedApplication.MainWindow = this;
+            if (CanBecomeMainWindow) NSApplication.SharedApplication.MainWindow = this;
         }
 
         public void OrderFront(NSObject sender) => Show();

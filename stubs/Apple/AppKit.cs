@@ -71,16 +71,17 @@ namespace AppKit
 
         public bool SendAction(string action, NSObject target, NSObject sender) => SendAction(new Selector(action), target, sender);
 
-        /// <summary>Invokes the method exported as action on target; with no target, along the
-        /// key window's first responder, the key window, its controller, then the delegate.</summary>
+        /// <summary>Invokes the method exported as action on target; with no target, as AppKit
+        /// does: along the key window's chain (its first responder, the window, its controller),
+        /// then the main window's, then the application and its delegate.</summary>
         public bool SendAction(Selector action, NSObject target, NSObject sender)
         {
             if (action == null) return false;
             var args = new object[] { sender };
             if (target != null) return Runtime.TrySend(target, action.Name, args, out _);
             var chain = new List<NSObject>();
-            var key = KeyWindow;
-            if (key != null) chain.AddRange(new NSObject[] { key.FirstResponder, key, key.WindowController });
+            foreach (var window in new[] { KeyWindow, MainWindow }.Where(w => w != null))
+                chain.AddRange(new NSObject[] { window.FirstResponder, window, window.WindowController });
             chain.Add(this);
             chain.Add(Delegate);
             foreach (var responder in chain.Where(r => r != null).Distinct())

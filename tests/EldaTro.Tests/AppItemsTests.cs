@@ -30,11 +30,14 @@ namespace EldaTro.Tests
 			program.OnMainThread(() => ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, outlet).PerformClick());
 
 		[Fact]
-		public void AboutShowsTheVersionAndItsPrivacyLinkOpensAndCloseCloses()
+		public void AboutOpensInFrontOfPreferencesShowsTheVersionAndItsPrivacyLinkOpensAndCloseCloses()
 		{
 			var program = StartProgram();
 			try
 			{
+				// With Preferences in front, the menu's action still reaches the main window's controller.
+				Menu(program, "menuPreferences");
+				Assert.True(program.Printed("window shown: Preferences"));
 				Menu(program, "menuAbout");
 				Assert.True(program.Printed("window shown: About"));
 				var about = MacPlatform.Default.AboutController;
