@@ -94,6 +94,9 @@ namespace EldaTro.Shared
 				AlertBridge.ShowErrorAlert(string.Join("\n", refused.Select(r => (Path.GetFileName(r.Path) + " " + Rsc.GetString("ImportRefused" + r.Reason, "")).Trim())));
 		}
 
+		/// <summary>The import strip hides when the run ends, so a failure is shown in an alert.</summary>
+		protected override bool ActionLineStays => false;
+
 		/// <summary>
 		/// Env's limits for a file of the asset type: stills between the minimum and maximum
 		/// pixel counts and within the image bytes; raster illustrations likewise with their own
