@@ -48,6 +48,7 @@ namespace EldaTro.Tests
 				Assert.Contains("https://vendor.example/privacy-policy.pdf", NSWorkspace.OpenedUrls);
 				Click(program, about, "close");
 				Assert.True(program.Printed("window closed: About"));
+				program.OnMainThread(() => MacPlatform.Default.PreferencesController.Close());
 			}
 			finally { Assert.True(program.Quit()); }
 		}
