@@ -95,6 +95,9 @@ namespace EldaTro.Shared
 				AlertBridge.ShowErrorAlert(string.Join("\n", refused.Select(r => (Path.GetFileName(r.Path) + " " + Rsc.GetString("ImportRefused" + r.Reason, "")).Trim())));
 		}
 
+		/// <summary>The import strip hides when the run ends, so a failure is shown in an alert.</summary>
+		protected override bool ActionLineStays => false;
+
 		/// <summary>
 		/// Env's limits for a file of the asset type: stills between the minimum and maximum
 		/// pixel counts and within the image bytes; raster illustrations likewise with their own
@@ -136,7 +139,7 @@ namespace EldaTro.Shared
 				info.Format = Path.GetExtension(path).TrimStart('.').ToLowerInvariant();
 				if (Img.IsVideoFile(path))
 				{
-					var probe = new NReco.VideoInfo.FFProbe { ToolPath = RuntimeExeItem.FFProbe.ToolFolder };
+					var probe = new NReco.VideoInfo.FFProbe { ToolPath = RuntimeExeItem.FFProbe.ToolFolder, FFProbeExeName = RuntimeExeItem.FFProbe.ExeName };
 					var media = probe.GetMediaInfo(path);
 					var video = media.Streams.FirstOrDefault(s => s.CodecType == "video");
 					info.ClipLength = media.Duration;

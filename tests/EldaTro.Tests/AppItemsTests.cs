@@ -30,11 +30,14 @@ namespace EldaTro.Tests
 			program.OnMainThread(() => ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, outlet).PerformClick());
 
 		[Fact]
-		public void AboutShowsTheVersionAndItsPrivacyLinkOpensAndCloseCloses()
+		public void AboutOpensInFrontOfPreferencesShowsTheVersionAndItsPrivacyLinkOpensAndCloseCloses()
 		{
 			var program = StartProgram();
 			try
 			{
+				// With Preferences in front, the menu's action still reaches the main window's controller.
+				Menu(program, "menuPreferences");
+				Assert.True(program.Printed("window shown: Preferences"));
 				Menu(program, "menuAbout");
 				Assert.True(program.Printed("window shown: About"));
 				var about = MacPlatform.Default.AboutController;
@@ -45,6 +48,7 @@ namespace EldaTro.Tests
 				Assert.Contains("https://vendor.example/privacy-policy.pdf", NSWorkspace.OpenedUrls);
 				Click(program, about, "close");
 				Assert.True(program.Printed("window closed: About"));
+				program.OnMainThread(() => MacPlatform.Default.PreferencesController.Close());
 			}
 			finally { Assert.True(program.Quit()); }
 		}
@@ -89,32 +93,32 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void ANewerVersionShowsTheStripAndItsButtonUnpacksTheDownload()
+		public void CheckForSoftwareUpdateUnpacksTheDownloadAndSaysWhenNothingIsServed()
 		{
 			string folder = Path.Combine(Path.GetTempPath(), "eldatro-downloads-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(folder, "served"));
-			using (var zip = new ZipOutputStream(File.Create(Path.Combine(folder, "served", "dm_DownloadsMac.zip"))))
-			{
-				zip.PutNextEntry(new ZipEntry("EldaTro.app/Contents/Info.plist"));
-				byte[] bytes = System.Text.Encoding.UTF8.GetBytes("<plist/>");
-				zip.Write(bytes, 0, bytes.Length);
-			}
 			string address = "http://127.0.0.1:" + ProgramRunner.FreePort() + "/";
 			string home = Environment.GetEnvironmentVariable("HOME");
 			Environment.SetEnvironmentVariable("HOME", folder);
 			Environment.SetEnvironmentVariable("ELDATRO_DOWNLOADS_URL", address);
 			using var server = new DMServer.DMStandIn(address, Path.Combine(folder, "served"));
-			// The startup service is not reached; a result that passed the gate is evaluated as a
-			// successful startup would.
+			// The startup service does not answer: the program goes on behind the licence gate.
 			var program = StartProgram();
 			try
 			{
-				var newVersion = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "newVersion");
-				Assert.True(newVersion.Hidden);
-				var result = new DM_StartupResult { LatestVersions = new DM_LatestVersions { ReleaseVersion = new Version(Env.SoftVersion.Major + 1, 0, 0) } };
-				program.OnMainThread(() => MacPlatform.Default.MainWindowController.EvaluateStartupResult(result));
-				Assert.False(newVersion.Hidden);
-				program.OnMainThread(() => newVersion.PerformClick(null));
+				Assert.True(ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "newVersion").Hidden);
+				// Nothing served yet: the failure is shown and no empty archive is left.
+				Menu(program, "menuCheckSoftUpdate");
+				Assert.True(program.Printed("alert: EldaTro | DownloadSoftUpdate: "), program.Output.ToString());
+				Assert.False(File.Exists(Path.Combine(folder, "Downloads", "EldaTro.zip")));
+
+				using (var zip = new ZipOutputStream(File.Create(Path.Combine(folder, "served", "dm_DownloadsMac.zip"))))
+				{
+					zip.PutNextEntry(new ZipEntry("EldaTro.app/Contents/Info.plist"));
+					byte[] bytes = System.Text.Encoding.UTF8.GetBytes("<plist/>");
+					zip.Write(bytes, 0, bytes.Length);
+				}
+				Menu(program, "menuCheckSoftUpdate");
 				Assert.True(program.Printed("Please quit and install"), program.Output.ToString());
 				Assert.True(File.Exists(Path.Combine(folder, "Downloads", "EldaTro", "EldaTro.app", "Contents", "Info.plist")));
 			}
@@ -243,6 +247,47 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void PreferencesShowTheStoredCredentialsAndKeepThemTheKeywordLanguageAiBoxAndCountryAcrossARestart()
+		{
+			ProgramRunner.NewDataFolder();
+			var program = ProgramRunner.Start();
+			Assert.True(program.Printed("window shown: MainWindow"));
+			try
+			{
+				program.OnMainThread(() => App.CUR.Admin.ISTOCKCredentials.SetAndReportChange("gina", "ist-pw"));
+				Menu(program, "menuPreferences");
+				var prefs = MacPlatform.Default.PreferencesController;
+				Assert.Equal("gina", ProgramRunner.Outlet<NSTextField>(prefs, "usernameIST").StringValue);
+				// The pop-ups' first item is a blank placeholder.
+				program.OnMainThread(() =>
+				{
+					ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").SelectItem(3);
+					ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").SelectItem(4);
+					ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State = NSCellStateValue.Off;
+				});
+				Click(program, prefs, "ok");
+				Assert.True(App.CUR.Admin.ISTOCKCredentials.ArePresent);
+			}
+			finally { Assert.True(program.Quit()); }
+
+			program = ProgramRunner.Start();
+			try
+			{
+				Assert.True(program.Printed("window shown: MainWindow"));
+				Assert.Equal(("gina", "ist-pw"), (App.CUR.Admin.ISTOCKCredentials.Username, App.CUR.Admin.ISTOCKCredentials.Password));
+				Assert.Equal(App.CUR.Refs.Languages[2].Index, App.CUR.Options.TagLanguage.Index);
+				Menu(program, "menuPreferences");
+				var prefs = MacPlatform.Default.PreferencesController;
+				Assert.Equal(3, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").IndexOfSelectedItem);
+				Assert.Equal(4, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").IndexOfSelectedItem);
+				Assert.Equal(NSCellStateValue.Off, ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State);
+				Assert.Equal("gina", ProgramRunner.Outlet<NSTextField>(prefs, "usernameIST").StringValue);
+				program.OnMainThread(() => prefs.Close());
+			}
+			finally { Assert.True(program.Quit()); }
+		}
+
+		[Fact]
 		public void AdvancedOpensTheDataFolderAndImportsAndDeletesV2Data()
 		{
 			ProgramRunner.NewDataFolder();
@@ -353,6 +398,8 @@ namespace EldaTro.Tests
 					&& File.GetUnixFileMode(ready.FullActivePath).HasFlag(UnixFileMode.UserExecute)));
 				var item = App.CUR.Options.RuntimeItems[RuntimeExe.ffmpeg];
 				Assert.Equal("#!/bin/sh\n", File.ReadAllText(item.FullActivePath));
+				// The video jobs run the downloaded program.
+				Assert.Equal(item.FullActivePath, Path.Combine(RuntimeExeItem.FFMpeg.ToolFolder, RuntimeExeItem.FFMpeg.ExeName));
 				Assert.True(ProgramRunner.WaitFor(() => !File.Exists(Path.Combine(RuntimeItems.Folder, key + ".3"))));
 			}
 			finally
