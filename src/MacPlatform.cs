@@ -834,6 +834,8 @@ namespace EldaTro
         /// is caught, and only its message is logged, so callers cannot tell failure from a
         /// page-less PDF.
         /// </summary>
+        void IPlatform.ExtractPdfThumb(string pdfPath, string thumbPath) => ExtractPdfThumb(pdfPath, thumbPath);
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ExtractPdfThumb(string pdfPath, string thumbPath)
         {

@@ -36,8 +36,8 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// Dropped files go to the job of the section shown: statements to import, else assets to
-		/// add to the active batch.
+		/// Dropped files go to the job of the section shown: statements to import, releases to add,
+		/// else assets to add to the active batch.
 		/// </summary>
 		[Export("performDragOperation:")]
 		public bool PerformDragOperation(NSDraggingInfo sender) {

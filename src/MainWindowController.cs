@@ -26,6 +26,8 @@ namespace EldaTro
 
 			InitSourceList();
 			searchField.Activated += SearchField_Activated;
+			toolAddModelReleases.Activated += (s, e) => addModelReleases(toolAddModelReleases);
+			toolAddPropertyReleases.Activated += (s, e) => addPropertyReleases(toolAddPropertyReleases);
 			// The import strip follows the import job, the batch list the catalogue.
 			foreach (Macro job in new Macro[] { Macros.AddAssets }) {
 				if (job == null)
@@ -51,6 +53,7 @@ namespace EldaTro
 				UpdateUndoPanel();
 				UpdateLastAction(change);
 			};
+			UpdateUndoPanel();
 			// The account button follows the stored login and the login job.
 			AccountStatus = new AccountStatusVM();
 			AccountStatus.Load();

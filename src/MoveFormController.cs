@@ -449,7 +449,8 @@ namespace EldaTro
         public UISection Section { get; set; } = UISection.Statements;
 
         /// <summary>
-        /// Hands dropped files to the job of the section: statements to import, else assets to add.
+        /// Hands dropped files to the job of the section: statements to import, releases to add,
+        /// else assets to add to the active batch (without one, Add Files' alert shows).
         /// </summary>
         public void Drop(string[] paths)
         {
@@ -457,6 +458,10 @@ namespace EldaTro
                 return;
             if (Section == UISection.Statements)
                 Macros.AddStatements.Import(paths);
+            else if (Section == UISection.Releases)
+                Macros.AddReleases.Request(Release.DefaultType, paths);
+            else if (App.CUR.Admin.ActiveBatch == null)
+                MacPlatform.Default.DoAddAssets();
             else
                 Util.HandleDroppedAssets(paths);
         }

@@ -146,6 +146,7 @@ namespace EldaTro
 			foreach (string ethnicity in Release.EthnicityUINames)
 				ethnicities.AddItem(ethnicity);
 			ethnicities.SelectItem(VM.ethnicities.SelectedIndex);
+			previewImage.Image = new NSImage(Release.LargeThumbFilePath);
 		}
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace EldaTro
 
 		void Releases_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
 		{
-			BeginInvokeOnMainThread(() => { GridVM.Reload(); Refresh(); });
+			BeginInvokeOnMainThread(Refresh);
 		}
 
 		/// <summary>
@@ -117,6 +117,10 @@ namespace EldaTro
 			// (388 + 70), or at 1500 when the info view is collapsed.
 			const int horzSplitPos = 388,                    // hardcoded initially
 			          vertSplitPos = 70;                     // hardcoded initially
+
+			// The grid lists what the search leaves, and the preview shows what stays selected.
+			GridVM.Reload();
+			Grid_SelectionChanged();
 
 			mainSplitter.SetPositionOfDivider(mainSplitter.IsSubviewCollapsed(grid) ? 0 : horzSplitPos, 0);
 			mainSplitter.SetPositionOfDivider(mainSplitter.IsSubviewCollapsed(webViewInfo) ? 1500 : horzSplitPos + vertSplitPos, 1);

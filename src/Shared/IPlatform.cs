@@ -55,6 +55,11 @@ namespace EldaTro.Shared
 		void CreateScaledDownThumbs(System.Guid id, ImgType imgType) { }
 
 		/// <summary>
+		/// Writes a JPEG of the PDF's first page.
+		/// </summary>
+		void ExtractPdfThumb(string pdfPath, string thumbPath) { }
+
+		/// <summary>
 		/// Asks for statement files and imports them.
 		/// </summary>
 		void DoAddStatements() { }

@@ -75,10 +75,15 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// The release's thumbnail: its image scaled to at most MaxReleaseWidthOrHeight on the
-		/// longer side, as a JPEG.
+		/// longer side, as a JPEG; a PDF's picture is its first page, as the platform renders it.
 		/// </summary>
 		static void WriteThumb(string path, string thumbPath)
 		{
+			if (Img.TypeOfFile(path) == ImgType.pdf)
+			{
+				Env.Platform.ExtractPdfThumb(path, thumbPath);
+				path = thumbPath;
+			}
 			using (var bitmap = SKBitmap.Decode(path))
 			{
 				if (bitmap == null)

@@ -221,13 +221,13 @@ namespace EldaTro.Shared
             _gender = new FormLabel();
             _ethnicities = new FormLabel();
             name = new GenericTextBoxVM();
-            // Only type, enhanced and birth date push changes to the model as they happen; name,
-            // gender and ethnicity are not written by this form.
+            // Type, enhanced, birth date, gender and ethnicity push changes to the model as they
+            // happen; the name is written on OK.
             type = new GenericChoiceVM(Release.TypeValues, Type_SelectionChanged);
             enhanced = new GenericChoiceVM(Release.EnhancedValues, Enhanced_SelectionChanged);
             birthDate = new GenericDateVM(BirthDate_Changed);
-            gender = new GenericChoiceVM(Release.GenderValues);
-            ethnicities = new GenericChoiceVM(Release.EthnicityValues);
+            gender = new GenericChoiceVM(Release.GenderValues, () => Release.Gender = (ReleaseGender)gender.SelectedValue);
+            ethnicities = new GenericChoiceVM(Release.EthnicityValues, () => Release.Ethnicity = (int?)ethnicities.SelectedValue);
             previewImage = new GenericImageVM();
             birthDateStatus = new GenericFieldStatusVM();
             enhancedStatus = new GenericFieldStatusVM();

@@ -1,7 +1,11 @@
-// Stand-in for CoreFoundation, CoreAnimation, ImageKit and PdfKit, plus the only-imported ImageIO, QuickLook, Vision, CoreMedia, CoreVideo, Accelerate and Xamarin.Mac, for running the program headless on Linux.
+// Stand-in for CoreFoundation, CoreAnimation, ImageKit and PdfKit, plus the only-imported ImageIO, QuickLook, Vision, CoreMedia, CoreVideo, Accelerate and Xamarin.Mac, for running the program headless on Linux. PdfKit hands its reading and rendering of PDF pages on to pdfinfo and pdftoppm (Debian's poppler-utils).
 global using nfloat = System.Runtime.InteropServices.NFloat;
 
 using System;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Text.RegularExpressions;
 using AppKit;
 using CoreGraphics;
 using Foundation;
@@ -51,20 +55,60 @@ namespace PdfKit
 {
     public enum PdfDisplayBox : long { Media = 0, Crop = 1, Bleed = 2, Trim = 3, Art = 4 }
 
-    /// <summary>Headless: no PDF engine, so every document has no pages.</summary>
+    /// <summary>A PDF file, read with poppler's pdfinfo (Debian's poppler-utils); a file it cannot read has no pages.</summary>
     public class PdfDocument : NSObject
     {
-        public PdfDocument(NSUrl url) { DocumentUrl = url; }
+        public PdfDocument(NSUrl url)
+        {
+            DocumentUrl = url;
+            PageCount = Poppler.Run("pdfinfo", url.Path) is string info && Regex.Match(info, @"^Pages:\s+(\d+)", RegexOptions.Multiline) is Match m && m.Success ? int.Parse(m.Groups[1].Value) : 0;
+        }
         public NSUrl DocumentUrl { get; }
-        public nint PageCount => 0;
-        public PdfPage GetPage(nint index) => null;
+        public nint PageCount { get; }
+
+        /// <summary>The page at index, with its media box in points, as pdfinfo gives it.</summary>
+        public PdfPage GetPage(nint index)
+        {
+            if (index < 0 || index >= PageCount) return null;
+            string n = (index + 1).ToString();
+            var size = Regex.Match(Poppler.Run("pdfinfo", "-f", n, "-l", n, DocumentUrl.Path) ?? "", @"size:\s+([\d.]+) x ([\d.]+) pts");
+            double Points(int group) => double.Parse(size.Groups[group].Value, CultureInfo.InvariantCulture);
+            return new PdfPage { Document = this, Index = index, Bounds = size.Success ? new CGRect(0, 0, Points(1), Points(2)) : CGRect.Empty };
+        }
     }
 
     public class PdfPage : NSObject
     {
+        internal PdfDocument Document;
+        internal nint Index;
         public CGRect Bounds { get; set; }
         public CGRect GetBoundsForBox(PdfDisplayBox box) => Bounds;
-        public NSImage GetThumbnail(CGSize size, PdfDisplayBox box) => new NSImage(size);
+
+        /// <summary>The page rendered by poppler's pdftoppm at the size, in pixels; nothing rendered: an empty image of that size.</summary>
+        public NSImage GetThumbnail(CGSize size, PdfDisplayBox box)
+        {
+            string prefix = Path.Combine(Path.GetTempPath(), "pdfpage-" + Guid.NewGuid().ToString("N")), n = (Index + 1).ToString();
+            Poppler.Run("pdftoppm", "-f", n, "-l", n, "-singlefile", "-png", "-scale-to-x", ((int)size.Width).ToString(), "-scale-to-y", ((int)size.Height).ToString(), Document.DocumentUrl.Path, prefix);
+            try { return File.Exists(prefix + ".png") ? new NSImage(prefix + ".png") : new NSImage(size); }
+            finally { File.Delete(prefix + ".png"); }
+        }
+    }
+
+    /// <summary>Runs a poppler-utils program and returns its standard output, or null when it failed.</summary>
+    static class Poppler
+    {
+        internal static string Run(string program, params string[] arguments)
+        {
+            var info = new ProcessStartInfo(program) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (string argument in arguments) info.ArgumentList.Add(argument);
+            using (var process = Process.Start(info))
+            {
+                var error = process.StandardError.ReadToEndAsync();
+                string output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode == 0 ? output : null;
+            }
+        }
     }
 }
 

@@ -98,6 +98,22 @@ namespace EldaTro.Tests
 		}
 
 		/// <summary>
+		/// A one-page PDF of the size in points, drawn as the PNGs are.
+		/// </summary>
+		public static string Pdf(string folder, string name, int width, int height)
+		{
+			string path = Path.Combine(folder, name);
+			using (var stream = File.Create(path))
+			using (var document = SKDocument.CreatePdf(stream))
+			{
+				using (var image = SKImage.FromEncodedData(Encode(width, height, SKEncodedImageFormat.Png)))
+					document.BeginPage(width, height).DrawImage(image, 0, 0);
+				document.EndPage();
+			}
+			return path;
+		}
+
+		/// <summary>
 		/// A two-second 320x240 video made by ffmpeg's test source.
 		/// </summary>
 		public static string Video(string folder, string name)

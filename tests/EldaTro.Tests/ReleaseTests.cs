@@ -9,7 +9,8 @@ namespace EldaTro.Tests
 {
 	/// <summary>
 	/// Model and property releases through the running program: the toolbar adds release files,
-	/// the Releases section lists them, the release form edits one with its birth-date check; then
+	/// a PDF dropped on the Releases section is added with its first page as thumbnail, the
+	/// section lists and searches them, the release form edits one with its birth-date check; then
 	/// the rules these rest on.
 	/// </summary>
 	public class ReleaseTests
@@ -22,24 +23,43 @@ namespace EldaTro.Tests
 			string folder = MediaFiles.NewFolder();
 			string anna = MediaFiles.Png(folder, "anna.png", 300, 400);
 			string tiny = MediaFiles.Png(folder, "tiny.png", 50, 50);
+			string sheet = MediaFiles.Pdf(folder, "sheet.pdf", 300, 400);
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
 				NSOpenPanel.Choices.Enqueue(new[] { anna, tiny });
-				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addModelReleases:", Main, null));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolAddModelReleases").PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddReleases)));
 				Release release = App.CUR.Releases.AsList.Single();
 				Assert.Equal((ReleaseType.Model, "anna", anna), (release.Type, release.Name, release.FilePath));
 				Assert.True(ProgramRunner.WaitFor(() => release.ThumbsExist));
 				Assert.True(program.Printed("alert: EldaTro | tiny.png"), program.Output.ToString());
 				Assert.Equal(folder, App.CUR.Admin.LastPathAddRelease);
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolAddPropertyReleases").PerformClick());
+				Assert.True(ProgramRunner.WaitFor(() => program.Output.ToString().Split("open panel shown").Length == 3));
 
 				// The Releases section lists it, with its preview.
 				program.OnMainThread(() => MacPlatform.Default.GotoUISection(UISection.Releases));
 				var pane = Assert.IsType<ReleaseListController>(Main.SectionController);
 				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Assert.Equal(1, (int)table.RowCount);
+
+				// A PDF dropped there is added as a release, its first page its thumbnail.
+				var drag = new NSDraggingInfo();
+				drag.DraggingPasteboard.SetPropertyListForType(Foundation.NSArray.FromStrings(sheet), NSPasteboard.NSFilenamesType);
+				program.OnMainThread(() => Assert.True(((MainWindow)Main.Window).PerformDragOperation(drag)));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Releases.AsList.Any(r => r.FilePath == sheet && r.ThumbsExist)));
+				Assert.True(ProgramRunner.WaitFor(() => table.RowCount == 2));
+
+				// The search leaves the releases whose name or file holds the words.
+				program.OnMainThread(() =>
+				{
+					var search = ProgramRunner.Outlet<NSSearchField>(Main, "searchField");
+					search.StringValue = "anna";
+					search.PerformClick(null);
+				});
 				Assert.Equal(1, (int)table.RowCount);
 				program.OnMainThread(() => table.SelectRow(0, false));
 				var info = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
@@ -52,14 +72,16 @@ namespace EldaTro.Tests
 				var birthDate = ProgramRunner.Outlet<NSTextField>(form, "birthDate");
 				var name = ProgramRunner.Outlet<NSTextField>(form, "name");
 				var ok = ProgramRunner.Outlet<NSButton>(form, "ok");
+				Assert.True(ProgramRunner.Outlet<NSImageView>(form, "previewImage").Image.Size.Width > 1);
 				program.OnMainThread(() =>
 				{
 					name.StringValue = "Anna B";
+					ProgramRunner.Outlet<NSPopUpButton>(form, "gender").SelectItem(Release.GenderValues.IndexOf(ReleaseGender.Female));
 					birthDate.StringValue = DateTime.Today.AddYears(1).ToString("yyyy-MM-dd");
 					ok.PerformClick(null);
 				});
 				Assert.NotEqual("", ProgramRunner.Outlet<NSTextField>(form, "birthDateInfo").StringValue);
-				Assert.Null(App.CUR.Releases.AsList.Single().BirthDate);
+				Assert.Null(App.CUR.Releases.AsList.Single(r => r.FilePath == anna).BirthDate);
 
 				program.OnMainThread(() =>
 				{
@@ -67,13 +89,14 @@ namespace EldaTro.Tests
 					ok.PerformClick(null);
 				});
 				Assert.True(program.Printed("window closed: ReleaseForm"));
-				release = App.CUR.Releases.AsList.Single();
-				Assert.Equal(("Anna B", new DateTime(1990, 2, 3), ReleaseEnhanced.No), (release.Name, release.BirthDate, release.Enhanced));
+				release = App.CUR.Releases.AsList.Single(r => r.FilePath == anna);
+				Assert.Equal(("Anna B", new DateTime(1990, 2, 3), ReleaseEnhanced.No, ReleaseGender.Female), (release.Name, release.BirthDate, release.Enhanced, release.Gender));
 
-				// Delete removes the selected release and its thumbnail.
+				// Delete removes the selected release and its thumbnail, and the preview no longer shows it.
 				program.OnMainThread(() => pane.Exec(ReleaseGridCommand.Delete));
-				Assert.Empty(App.CUR.Releases.AsList);
+				Assert.DoesNotContain(release, App.CUR.Releases.AsList);
 				Assert.False(release.ThumbsExist);
+				Assert.True(ProgramRunner.WaitFor(() => !File.ReadAllText(info.LastRequestUrl.Path).Contains("anna.png")));
 			}
 			finally
 			{

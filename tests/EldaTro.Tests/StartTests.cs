@@ -24,6 +24,9 @@ namespace EldaTro.Tests
 			var sourceList = window.ContentView.Subviews.OfType<SourceListView>().Single();
 			var expected = Enum.GetValues(typeof(UISection)).Cast<UISection>().Where(s => s != UISection.None);
 			Assert.Equal(expected, sourceList.Items.Select(item => item.Section));
+			// Before any edit there is nothing to undo or redo: the undo panel is hidden.
+			Assert.False(ProgramRunner.Outlet<NSDMButton>(MacPlatform.Default.MainWindowController, "undo").Enabled);
+			Assert.True(ProgramRunner.Outlet<AppKit.NSBox>(MacPlatform.Default.MainWindowController, "undoPanel").Hidden);
 
 			Assert.True(program.Quit(), "terminate: ends Main");
 			Assert.DoesNotContain("alert:", program.Output.ToString());
