@@ -81,15 +81,15 @@ namespace PdfKit
     {
         internal PdfDocument Document;
         internal nint Index;
-        public CGRect Bounds { get; set; }
+        internal CGRect Bounds;
         public CGRect GetBoundsForBox(PdfDisplayBox box) => Bounds;
 
-        /// <summary>The page rendered by poppler's pdftoppm at the size, in pixels; nothing rendered: an empty image of that size.</summary>
+        /// <summary>The page rendered by poppler's pdftoppm at the size, in pixels; null when nothing was rendered.</summary>
         public NSImage GetThumbnail(CGSize size, PdfDisplayBox box)
         {
             string prefix = Path.Combine(Path.GetTempPath(), "pdfpage-" + Guid.NewGuid().ToString("N")), n = (Index + 1).ToString();
             Poppler.Run("pdftoppm", "-f", n, "-l", n, "-singlefile", "-png", "-scale-to-x", ((int)size.Width).ToString(), "-scale-to-y", ((int)size.Height).ToString(), Document.DocumentUrl.Path, prefix);
-            try { return File.Exists(prefix + ".png") ? new NSImage(prefix + ".png") : new NSImage(size); }
+            try { return File.Exists(prefix + ".png") ? new NSImage(prefix + ".png") : null; }
             finally { File.Delete(prefix + ".png"); }
         }
     }
@@ -103,7 +103,7 @@ namespace PdfKit
             foreach (string argument in arguments) info.ArgumentList.Add(argument);
             using (var process = Process.Start(info))
             {
-                var error = process.StandardError.ReadToEndAsync();
+                _ = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 return process.ExitCode == 0 ? output : null;
