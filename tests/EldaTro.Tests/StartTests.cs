@@ -24,9 +24,11 @@ namespace EldaTro.Tests
 			var sourceList = window.ContentView.Subviews.OfType<SourceListView>().Single();
 			var expected = Enum.GetValues(typeof(UISection)).Cast<UISection>().Where(s => s != UISection.None);
 			Assert.Equal(expected, sourceList.Items.Select(item => item.Section));
-			// Before any edit there is nothing to undo or redo: the undo panel is hidden.
-			Assert.False(ProgramRunner.Outlet<NSDMButton>(MacPlatform.Default.MainWindowController, "undo").Enabled);
-			Assert.True(ProgramRunner.Outlet<AppKit.NSBox>(MacPlatform.Default.MainWindowController, "undoPanel").Hidden);
+			// The undo buttons and panel show the undo history's state from the start (the tests
+			// share one process, so an earlier test may have left redo steps).
+			var undo = UndoHandler.Default;
+			Assert.Equal(undo.UndoIsPossible, ProgramRunner.Outlet<NSDMButton>(MacPlatform.Default.MainWindowController, "undo").Enabled);
+			Assert.Equal(!undo.UndoIsPossible && !undo.RedoIsPossible, ProgramRunner.Outlet<AppKit.NSBox>(MacPlatform.Default.MainWindowController, "undoPanel").Hidden);
 
 			Assert.True(program.Quit(), "terminate: ends Main");
 			Assert.DoesNotContain("alert:", program.Output.ToString());
