@@ -828,14 +828,14 @@ namespace EldaTro
             return paths;
         }
 
+        void IPlatform.ExtractPdfThumb(string pdfPath, string thumbPath) => ExtractPdfThumb(pdfPath, thumbPath);
+
         /// <summary>
         /// Writes a JPEG of the first PDF page to thumbPath. A missing file, or a document with
         /// zero pages, writes nothing and does not throw. Any exception while opening or rendering
         /// is caught, and only its message is logged, so callers cannot tell failure from a
         /// page-less PDF.
         /// </summary>
-        void IPlatform.ExtractPdfThumb(string pdfPath, string thumbPath) => ExtractPdfThumb(pdfPath, thumbPath);
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected void ExtractPdfThumb(string pdfPath, string thumbPath)
         {
