@@ -828,6 +828,8 @@ namespace EldaTro
             return paths;
         }
 
+        void IPlatform.ExtractPdfThumb(string pdfPath, string thumbPath) => ExtractPdfThumb(pdfPath, thumbPath);
+
         /// <summary>
         /// Writes a JPEG of the first PDF page to thumbPath. A missing file, or a document with
         /// zero pages, writes nothing and does not throw. Any exception while opening or rendering
