@@ -122,12 +122,12 @@ namespace EldaTro
 	{
 		/// <summary>The assets added and not yet uploaded, which the next upload and sync take.</summary>
 		public static List<Asset> AddedAssets => App.CUR?.Assets?.AsList.FindAll(a => a.UploadStatus == AssetStatus.ToUpload || a.UploadStatus == AssetStatus.QueuedForUpload) ?? new List<Asset>();
-		/// <summary>Thumbnails to fetch again; sync downloads thumbnails as it goes, so none wait.</summary>
+		/// <summary>Thumbnails to fetch again: none, as the program fetches no thumbnails from the service (Macro_DownloadAssetThumbs' loop fetches nothing) and so keeps no such list.</summary>
 		public static List<string> LowThumbIDs => new List<string>();
 		public static List<string> LowThumbErrors => new List<string>();
 		public static List<string> OutdatedThumbIDs => new List<string>();
-		/// <summary>Whether the service can be reached: it is asked when sync runs.</summary>
-		public static Connectivity ReadyForSync => Connectivity.Online;
+		/// <summary>Whether sync can reach the service for the user: not (No Access) until the user has signed in.</summary>
+		public static Connectivity ReadyForSync => App.CUR?.Admin?.ESPLoginData?.LoginIsOk == true ? Connectivity.Online : Connectivity.Error;
 		/// <summary>True while a sync the program started itself runs.</summary>
 		public static bool InAutoSync => false;
 		/// <summary>Whether the program works without the service; it does not.</summary>
@@ -192,6 +192,10 @@ namespace EldaTro
 				controls.SyncPreview.OnDeactivate();
 				controls.SyncPreview.Unload();
 			});
+			// Signing in or out changes what the Sync button shows.
+			Admin.CredentialsEventHandler credentialsChanged = () => BeginInvokeOnMainThread(controls.OnActivate);
+			App.CUR.Admin.CredentialsChanged += credentialsChanged;
+			this.OnRemoveObservers(() => App.CUR.Admin.CredentialsChanged -= credentialsChanged);
 			controls.OnActivate();
 		}
 	}
@@ -223,6 +227,9 @@ namespace EldaTro
 
 				Controls = new UploadControlVM();
 				((FormLabel)Controls.UploadButtonText).Target = new ButtonVM(upload);
+				// The shut-down option is the pane's checkbox, showing the kept choice; a click keeps the new one.
+				Controls.ShutdownAfterUpload = new CheckBoxVM(shutdownAfterUpload) { Checked = Prefs.ShutdownAfterUpload };
+				Controls.ShutdownAfterUpload.Changed += (VM.EventHandler)Delegate.CreateDelegate(typeof(VM.EventHandler), Controls, "ShutdownAfterUpload_Changed");
 				((FormLabel)Controls.UploadProgressText).Target = new LabelVM(uploadProgressText);
 				upload.Activated += (s, e) => ((GenericButtonVM)Controls.Upload).Click();
 				Macro.ProgressHandler progressed = value => InvokeOnMainThread(() => uploadProgress.DoubleValue = value);

@@ -689,6 +689,7 @@ namespace EldaTro
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ShutdownSystem()
         {
+            new NSAppleScript("tell application \"System Events\" to shut down").ExecuteAndReturnError(out _);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

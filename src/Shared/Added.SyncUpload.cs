@@ -116,15 +116,14 @@ namespace EldaTro.Shared
 	{
 		/// <summary>Raised when ShutdownAfterUpload changes.</summary>
 		public static event Action OnShutdownAfterUploadChanged;
-		/// <summary>Whether the computer is shut down when the upload is done; Options keep no flag for it, so it lasts for the session.</summary>
+		/// <summary>Whether the computer is shut down when the upload is done, kept in Admin's flags.</summary>
 		public static bool ShutdownAfterUpload
 		{
-			get => shutdownAfterUpload;
-			set { shutdownAfterUpload = value; OnShutdownAfterUploadChanged?.Invoke(); }
+			get => App.CUR.Admin.Flags.ShutdownAfterUpload;
+			set { App.CUR.Admin.Flags.ShutdownAfterUpload = value; OnShutdownAfterUploadChanged?.Invoke(); }
 		}
-		static bool shutdownAfterUpload;
-		/// <summary>Nothing to write: the setting lasts for the session.</summary>
-		public static void Save() { }
+		/// <summary>Writes Admin, so the choice lasts after a restart.</summary>
+		public static void Save() => App.CUR.Admin.Persist();
 	}
 
 	/// <summary>Where the Sync section's checks and thumbnails stand.</summary>
@@ -137,7 +136,7 @@ namespace EldaTro.Shared
 	public static class Thumbnails
 	{
 		public static event Macro.ActionHandler ActionChanged { add { if (Macros.DownloadAssetThumbs != null) Macros.DownloadAssetThumbs.ActionChanged += value; } remove { if (Macros.DownloadAssetThumbs != null) Macros.DownloadAssetThumbs.ActionChanged -= value; } }
-		/// <summary>Online: nothing on this machine reports the downloads offline.</summary>
+		/// <summary>Online: the program fetches no thumbnails from the service, so no download can report it offline or refused.</summary>
 		public static Connectivity DownloadStatus => Connectivity.Online;
 	}
 
@@ -242,7 +241,7 @@ namespace EldaTro.Shared
 
 	public static class ActiveContributionsUtils { public static string GetPartialHTML() => ""; }
 
-	/// <summary>A collection's fee record; the program keeps none.</summary>
+	/// <summary>A collection's fee record; the program keeps none, so UploadPreview's collection tables stay empty.</summary>
 	public class CollectionFee { public string collectionName; public int feePaid; public int quantityDesired; }
 	/// <summary>What a year's collection asks for.</summary>
 	public class CollectionDesired { public int Year, Count, Fee; }

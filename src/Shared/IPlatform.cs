@@ -19,6 +19,9 @@ namespace EldaTro.Shared
 		/// <summary>Lets the computer sleep again.</summary>
 		void AllowOSSystemSleep() { }
 
+		/// <summary>Shuts the computer down (after an upload, when the user asked for it).</summary>
+		void ShutdownSystem() { }
+
 		/// <summary>
 		/// Opens the URL string.Format(urlFormat, args) gives in the web browser.
 		/// </summary>

@@ -90,6 +90,8 @@ namespace EldaTro.Shared
 				// When the upload stops, the button's checked state is cleared so it no longer
 				// shows as pressed.
 				Upload.Checked = false;
+				if (Prefs.ShutdownAfterUpload)
+					Env.Platform.ShutdownSystem();
 			}
 		}
 

@@ -296,6 +296,22 @@ namespace Foundation
         public NSUrl Url { get; }
     }
 
+    /// <summary>An AppleScript. Headless: running it writes "apple script: source" and does nothing else.</summary>
+    public class NSAppleScript : NSObject
+    {
+        readonly string source;
+        public NSAppleScript(string source) { this.source = source; }
+        public NSAppleEventDescriptor ExecuteAndReturnError(out NSDictionary errorInfo)
+        {
+            errorInfo = null;
+            Console.Out.WriteLine($"apple script: {source}");
+            Console.Out.Flush();
+            return new NSAppleEventDescriptor();
+        }
+    }
+
+    public class NSAppleEventDescriptor : NSObject { }
+
     public class NSDictionary : NSObject
     {
         protected readonly Dictionary<NSObject, NSObject> items = new Dictionary<NSObject, NSObject>();

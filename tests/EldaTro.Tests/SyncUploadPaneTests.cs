@@ -32,10 +32,15 @@ namespace EldaTro.Tests
 		[Fact]
 		public void TheSyncButtonRunsSyncAndThePaneShowsItsProgressStatusAndHistory()
 		{
-			var (program, services) = StartSignedIn("dora");
+			var (program, services) = ContributorServiceTests.Start();
 			try
 			{
+				// Before signing in the button says there is no access and is off; signing in turns it on.
 				var pane = ShowSection<SyncPaneController>(program, UISection.Sync);
+				var button = ProgramRunner.Outlet<NSButton>(pane, "sync");
+				Assert.True(ProgramRunner.WaitFor(() => button.Title == "No Access" && !button.Enabled), button.Title);
+				ContributorServiceTests.SignIn(program, "dora", "pw");
+				Assert.True(ProgramRunner.WaitFor(() => button.Enabled), button.Title);
 				int historyBefore = App.CUR.History.AsList.Count;
 
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "sync").PerformClick(null));
@@ -99,6 +104,9 @@ namespace EldaTro.Tests
 				// The queue's order is the grid's sort: either asset may come first.
 				Assert.Matches("\"Title\": \"Title [01]\"", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
 
+				// The user asks for the computer to shut down when the upload is done; the choice is kept in Admin.
+				program.OnMainThread(() => { var box = ProgramRunner.Outlet<NSButton>(pane, "shutdownAfterUpload"); box.State = NSCellStateValue.On; box.PerformClick(null); });
+				Assert.True(App.CUR.Admin.Flags.ShutdownAfterUpload);
 				int historyBefore = App.CUR.History.AsList.Count;
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "upload").PerformClick(null));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
@@ -107,6 +115,7 @@ namespace EldaTro.Tests
 				Assert.All(assets, a => Assert.Equal(AssetStatus.Submitted, a.UploadStatus));
 				Assert.All(assets, a => Assert.True(services.Contributions.ContainsKey(a.ESPID)));
 				Assert.True(ProgramRunner.WaitFor(() => queueGrid.RowCount == 0));
+				Assert.True(program.Printed("apple script: tell application \"System Events\" to shut down"));
 
 				// The main window's strip followed the upload to its end and hid.
 				var window = MacPlatform.Default.MainWindowController;
