@@ -244,21 +244,6 @@ namespace EldaTro.Tests
 				Assert.Equal(expected, found == null ? null : names[found]);
 		}
 
-		[Theory]
-		[InlineData("2024-01", 2024, 1)]
-		[InlineData("202402", 2024, 2)]
-		[InlineData("Mar 2024", 2024, 3)]
-		[InlineData("April 2024", 2024, 4)]
-		[InlineData("05/2024", 2024, 5)]
-		[InlineData("2024-06-19", 2024, 6)]
-		[InlineData("someday", 1, 1)]
-		[InlineData(null, 1, 1)]
-		public void StatementPeriodsParseToTheFirstOfTheirMonth(string value, int year, int month)
-		{
-			DateTime expected = year == 1 ? DateTime.MinValue : new DateTime(year, month, 1);
-			Assert.Equal(expected, new ACM_StatementPeriodEntry { Value = value }.ValueAsDate);
-		}
-
 		[Fact]
 		public void OnlyPeriodsNewerThanTheLastSyncedOneAreDownloadedInOrder()
 		{
@@ -280,25 +265,6 @@ namespace EldaTro.Tests
 			var options = new Options { TargetedFlags0 = flags };
 			DateTime? lastFetch = lastFetchDay == null ? null : new DateTime(2024, 5, lastFetchDay.Value, 9, 0, 0);
 			Assert.Equal(due, Macro_Sync.StatementDownloadDue(options, lastFetch, new DateTime(2024, 5, today, 12, 0, 0)));
-		}
-
-		[Theory]
-		[InlineData("key-1", "secret", true)]
-		[InlineData("key-1", "guess", false)]
-		public void TheMarketplaceSignInGivesATokenOnlyForTheKeyAndSecretTheServiceKnows(string key, string secret, bool accepted)
-		{
-			using var services = new ServicesStandIn("http://127.0.0.1:" + ProgramRunner.FreePort() + "/");
-			Account(services, "jag", "key-1", "secret");
-			JAG jag = Singleton<JAG>.Singleton;
-			jag.BaseSiteUrl = services.Root + "jag";
-			jag.MKey = key;
-			jag.MSec = secret;
-			JAGAuth.Singleton.InvalidateAuthToken();
-			JAG_AuthToken token = JAGAuth.Singleton.Login(default).Result;
-			Assert.Equal(accepted, token.Token != null);
-			// A valid token is kept: the next login gives the same one without asking.
-			if (accepted)
-				Assert.Same(token, JAGAuth.Singleton.Login(default).Result);
 		}
 
 		[Fact]

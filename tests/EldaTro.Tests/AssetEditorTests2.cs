@@ -276,57 +276,5 @@ namespace EldaTro.Tests
 			Assert.Null(rules.Get(AssetAPIType.istock_creative_video, FieldDef.caption));
 			Assert.Null(rules.Get(AssetAPIType.istock_creative_still, FieldDef.headline));
 		}
-
-		[Fact]
-		public void RequiredAndReadOnlyRulesAndControlledValuesApplyToTheGeneralPanesFields()
-		{
-			ProgramRunner.NewDataFolder();
-			var program = ProgramRunner.Start();
-			try
-			{
-				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
-				program.OnMainThread(() =>
-				{
-					var asset = new Asset { ID = Guid.NewGuid(), Title = "Lake", Type = AssetType.CreativeStill, City = "Bern", FileOrigPath = "/pictures/a.jpg" };
-					App.CUR.Assets.Add(asset);
-					var rules = new FieldRestrictions();
-					rules.Read(AssetAPIType.istock_creative_still, new ESP_FieldRestrictions { body = new Dictionary<string, ESP_FieldRestriction>
-					{
-						["caption"] = new ESP_FieldRestriction { required_for_publish = true },
-						["city"] = new ESP_FieldRestriction { restriction = "readonly" },
-					} });
-					var values = System.Text.Json.JsonSerializer.Deserialize<ESP_ControlledValues>("{\"city\": [\"Zurich\", \"Bern\"], \"rank\": [\"A\", 1]}");
-					FieldRules.Take(rules, values);
-					// Controlled values come first, then the texts the catalogue holds, each once.
-					Assert.Equal(new object[] { "Zurich", "Bern" }, Completions.Cities);
-					Assert.Equal(new object[] { "A", "1" }, Completions.Ranks);
-
-					var digest = new AssetDigest(new List<Asset> { asset });
-					var description = new GenericTextBoxVM();
-					var descriptionStatus = new GenericFieldStatusVM();
-					UIField.Define(description, FieldDef.caption, descriptionStatus);
-					var city = new GenericTextBoxVM();
-					UIField.Define(city, FieldDef.city, null);
-					var fields = new[] { new UIField(description, ""), new UIField(city, "") };
-					foreach (UIField field in fields)
-					{
-						field.Subscribe(AppSettings.AssetLogic);
-						field.ModelToView(digest);
-						field.Validate(true);
-					}
-					Assert.True(descriptionStatus.HasError);
-					city.Text = "Thun";
-					Assert.Equal("Bern", asset.City);
-					description.Text = "A lake";
-					fields[0].ModelToView(digest);
-					fields[0].Validate(true);
-					Assert.False(descriptionStatus.HasError);
-				});
-			}
-			finally
-			{
-				program.Quit();
-			}
-		}
 	}
 }

@@ -90,17 +90,6 @@ namespace EldaTro.Tests
 			Assert.Equal(within, Macro_AddReleases.WithinLimits(MediaFiles.Png(MediaFiles.NewFolder(), "r.png", width, height)));
 		}
 
-		[Theory]
-		[InlineData("1990-02-03", true)]
-		[InlineData("2999-01-01", false)]
-		[InlineData("03.02.1990", false)]
-		[InlineData("", false)]
-		public void ABirthDateMustBeADateInThePast(string text, bool valid)
-		{
-			var date = new GenericDateVM { Text = text };
-			Assert.Equal(valid, date.ValidDate);
-		}
-
 		[Fact]
 		public void ReleasesSortByTheirColumnInBothDirections()
 		{

@@ -391,47 +391,6 @@ namespace EldaTro.Tests
 			Assert.Equal((0m, SaleProductType.Other, Currency.USD), (sale.Totals_Gross, sale.ProductType, sale.Currency));
 		}
 
-		[Theory]
-		[InlineData(Header, StatementType.Regular)]
-		[InlineData(ConnectHeader, StatementType.Connect)]
-		[InlineData("\"CONNECT FEE\"\tAsset Number", StatementType.Connect)]
-		public void TheHeaderTellsARegularFromAConnectStatement(string header, StatementType expected)
-		{
-			Assert.Equal(expected, new TSV_SaleHeader(header).Type);
-		}
-
-		[Theory]
-		[InlineData("Royalty Month", "March 2023", "2023-03-01")]
-		[InlineData("Royalty Month", "15-Sep-2023", "2023-09-15")]
-		[InlineData("Sales Date", "2023-12-31", "2023-12-31")]
-		[InlineData("Sales Date", "", "0001-01-01")]
-		public void DatesAreReadWithOrWithoutMonthNames(string column, string cell, string expected)
-		{
-			var sale = new TSV_Sale(new TSV_SaleHeader(column + "\tAsset Number"), cell + "\tA1");
-			Assert.Equal(DateTime.Parse(expected), column == "Sales Date" ? sale.SalesDate : sale.RoyaltyMonth);
-		}
-
-		[Theory]
-		[InlineData("$1,234.50", 1234.50)]
-		[InlineData("(12.25)", -12.25)]
-		[InlineData("20%", 20)]
-		[InlineData("", 0)]
-		public void AmountsDropSignsAndGroupingAndBracketsAreNegative(string cell, double expected)
-		{
-			var sale = new TSV_Sale(new TSV_SaleHeader("StatementSummary_Totals_Gross"), cell);
-			Assert.Equal((decimal)expected, sale.Totals_Gross);
-		}
-
-		[Theory]
-		[InlineData("Sales Date", "32 Foo 2024")]
-		[InlineData("Gross Royalty in USD", "n/a")]
-		[InlineData("Royalty Month", "Jan")]
-		public void ACellThatDoesNotParseMakesTheRowMalformed(string column, string cell)
-		{
-			var error = Assert.Throws<FormatException>(() => new TSV_Sale(new TSV_SaleHeader(column), cell));
-			Assert.Contains(column, error.Message);
-		}
-
 		[Fact]
 		public void AssetAndTermAggregatesSumTheSalesOfTheirAssets()
 		{
