@@ -17,7 +17,6 @@ namespace AppKit
     public enum NSImageScale : ulong { ProportionallyDown = 0, AxesIndependently = 1, None = 2, ProportionallyUpOrDown = 3 }
     public enum NSProgressIndicatorStyle : ulong { Bar = 0, Spinning = 1 }
     public enum NSScrollerStyle : long { Legacy = 0, Overlay = 1 }
-    [Flags] public enum NSTableViewGridStyle : ulong { None = 0, SolidVerticalLine = 1, SolidHorizontalLine = 2, DashedHorizontalGridLine = 8 }
     public enum NSTitlePosition : ulong { NoTitle = 0, AboveTop = 1, AtTop = 2, BelowTop = 3, AboveBottom = 4, AtBottom = 5, BelowBottom = 6 }
 
     public class NSCell : NSObject
@@ -402,8 +401,6 @@ namespace AppKit
 
     public class NSSplitView : NSView
     {
-        readonly Dictionary<nint, nfloat> dividers = new Dictionary<nint, nfloat>();
-
         public NSSplitView() { } public NSSplitView(IntPtr handle) : base(handle) { } public NSSplitView(NSCoder coder) : base(coder) { }
         public NSSplitView(NSObjectFlag x) : base(x) { }
 
@@ -411,9 +408,7 @@ namespace AppKit
 
         /// <summary>A collapsed subview is a hidden one.</summary>
         public bool IsSubviewCollapsed(NSView subview) => subview != null && subview.Hidden;
-        public void SetPositionOfDivider(nfloat position, nint dividerIndex) => dividers[dividerIndex] = position;
-        /// <summary>The position last set for that divider (test hook).</summary>
-        public nfloat? PositionOfDivider(nint dividerIndex) => dividers.TryGetValue(dividerIndex, out var p) ? p : null;
+        public void SetPositionOfDivider(nfloat position, nint dividerIndex) { }
     }
 
     public class NSTabViewItem : NSObject
@@ -524,7 +519,6 @@ namespace AppKit
         public bool AllowsMultipleSelection { get; set; }
         public bool AutoresizesAllColumnsToFit { get; set; }
         public nfloat RowHeight { get; set; } = 17;
-        public NSTableViewGridStyle GridStyleMask { get; set; }
         public NSSortDescriptor[] SortDescriptors { get; set; } = new NSSortDescriptor[0];
         public event EventHandler DoubleClick;
 
@@ -556,8 +550,6 @@ namespace AppKit
             SetSelection(byExtendingSelection ? selected.Append(row) : new[] { row });
         }
 
-        public void DeselectAll(NSObject sender) => SetSelection(new nint[0]);
-
         /// <summary>Changes the selection and, when it changed, tells the delegate.</summary>
         void SetSelection(IEnumerable<nint> rows)
         {
@@ -575,9 +567,6 @@ namespace AppKit
         internal virtual string SelectionDidChangeSelector => "tableViewSelectionDidChange:";
         /// <summary>Like AppKit, a reload keeps the selected row numbers that still exist.</summary>
         internal void TrimSelection(nint rowCount) => selected.RemoveWhere(r => r >= rowCount);
-
-        /// <summary>What a double click on a row does: raises DoubleClick (test hook).</summary>
-        public void PerformDoubleClick() => DoubleClick?.Invoke(this, EventArgs.Empty);
     }
 
     public class NSOutlineViewDataSource : NSObject { }
@@ -626,7 +615,6 @@ namespace AppKit
         }
 
         public NSObject ItemAtRow(nint row) => row >= 0 && row < rows.Count ? rows[(int)row] : null;
-        public nint RowForItem(NSObject item) => item == null ? -1 : rows.IndexOf(item);
 
         public bool IsExpandable(NSObject item)
             => DataSource != null && Runtime.TrySend(DataSource, "outlineView:isItemExpandable:", new object[] { this, item }, out var r) && r is bool b && b;

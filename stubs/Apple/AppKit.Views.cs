@@ -52,7 +52,6 @@ namespace AppKit
     public class NSView : NSResponder
     {
         readonly List<NSView> subviews = new List<NSView>();
-        readonly List<NSTrackingArea> trackingAreas = new List<NSTrackingArea>();
         CGRect frame;
         CGPoint boundsOrigin;
         CALayer layer;
@@ -76,7 +75,6 @@ namespace AppKit
         public bool Hidden { get; set; }
         public nfloat AlphaValue { get; set; } = 1;
         public bool AutoresizesSubviews { get; set; } = true;
-        public NSViewResizingMask AutoresizingMask { get; set; }
         public bool NeedsDisplay { get; set; }
         public bool NeedsLayout { get; set; }
         public virtual nint Tag { get; set; }
@@ -127,8 +125,7 @@ namespace AppKit
             return this;
         }
 
-        public void AddTrackingArea(NSTrackingArea trackingArea) { if (trackingArea != null) trackingAreas.Add(trackingArea); }
-        public NSTrackingArea[] TrackingAreas() => trackingAreas.ToArray();
+        public void AddTrackingArea(NSTrackingArea trackingArea) { }
         public void RegisterForDraggedTypes(string[] newTypes) => RegisteredDraggedTypes = (newTypes ?? new string[0]).ToArray();
 
         public virtual void ViewDidMoveToSuperview() { }
@@ -139,7 +136,6 @@ namespace AppKit
 
     public class NSWindow : NSResponder
     {
-        readonly List<NSWindow> children = new List<NSWindow>();
         NSView contentView;
         CGRect frame;
 
@@ -157,7 +153,6 @@ namespace AppKit
         public CGSize MinSize { get; set; }
         public bool IsVisible { get; private set; }
         public NSWindowController WindowController { get; set; }
-        public NSWindow[] ChildWindows => children.ToArray();
         public NSResponder FirstResponder { get; private set; }
 
         public NSView ContentView
@@ -186,8 +181,6 @@ namespace AppKit
 
         public bool MakeFirstResponder(NSResponder responder) { FirstResponder = responder; return true; }
 
-        public void AddChildWindow(NSWindow childWin, long place) { if (childWin != null) children.Add(childWin); }
-
         string Name => Runtime.GetRegisteredName(GetType());
 
         void Show()
@@ -206,8 +199,6 @@ namespace AppKit
             NSApplication.SharedApplication.KeyWindow = this;
             NSApplication.SharedApplication.MainWindow = this;
         }
-
-        public void OrderFront(NSObject sender) => Show();
 
         public void OrderOut(NSObject sender)
         {
@@ -231,8 +222,6 @@ namespace AppKit
             Console.Out.Flush();
             NSApplication.SharedApplication.WindowClosed(this);
         }
-
-        public void PerformClose(NSObject sender) => Close();
 
         /// <summary>Whether the window is minimized to the Dock / zoomed to fill the screen.</summary>
         public bool IsMiniaturized { get; internal set; }
@@ -311,7 +300,6 @@ namespace AppKit
         public static NSColor Yellow => new NSColor("yellowColor", 1, 1, 0);
         public static NSColor Orange => new NSColor("orangeColor", 1, 0.5, 0);
         public static NSColor Purple => new NSColor("purpleColor", 0.5, 0, 0.5);
-        public static NSColor SystemOrangeColor => new NSColor("systemOrangeColor", 1, 149 / 255.0, 0);
         public static NSColor ControlBackground => new NSColor("controlBackgroundColor", 1, 1, 1);
         public static NSColor ControlText => new NSColor("controlTextColor", 0, 0, 0, 0.85);
         public static NSColor ControlLightHighlight => new NSColor("controlLightHighlightColor", 1, 1, 1);

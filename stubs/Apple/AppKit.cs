@@ -24,7 +24,6 @@ namespace AppKit
         public NSWindow MainWindow { get; internal set; }
         public NSEvent CurrentEvent { get; set; }
         public NSWindow[] Windows => windows.ToArray();
-        public bool IsTerminated => terminated;
 
         /// <summary>Marks the calling thread as the main thread and starts afresh: a new shared
         /// application and an empty main-thread queue.</summary>
@@ -265,7 +264,6 @@ namespace AppKit
 
         public string NibName { get; }
         public NSBundle NibBundle { get; }
-        public bool ViewLoaded => view != null;
 
         /// <summary>On first read, "loads the nib": the view class registered under this
         /// controller's name less "Controller", its outlets, AwakeFromNib, ViewDidLoad.</summary>
@@ -340,8 +338,6 @@ namespace AppKit
         /// when empty it answers Cancel.</summary>
         public static Queue<string> Answers { get; } = new Queue<string>();
 
-        public static NSSavePanel SavePanel => new NSSavePanel();
-
         public string Title { get; set; } = "";
         public string NameFieldStringValue { get; set; } = "";
         public NSUrl DirectoryUrl { get; set; }
@@ -408,7 +404,6 @@ namespace AppKit
         public static NSString NSPasteboardTypeString { get; } = new NSString("public.utf8-plain-text");
         public static NSString NSFilenamesType { get; } = new NSString("NSFilenamesPboardType");
 
-        public nint ChangeCount => changeCount;
         public string[] Types { get { lock (contents) return contents.Keys.ToArray(); } }
 
         public nint ClearContents() { lock (contents) { contents.Clear(); return ++changeCount; } }

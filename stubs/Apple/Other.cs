@@ -28,7 +28,6 @@ namespace CoreAnimation
         public nfloat CornerRadius { get; set; }
         public bool MasksToBounds { get; set; }
         public CGRect Frame { get; set; }
-        public float Opacity { get; set; } = 1;
     }
 
     public static class CATransaction

@@ -40,18 +40,15 @@ namespace WebKit
     }
 
     /// <summary>Keeps what it was asked to show: the last HTML and base URL, the last requested
-    /// URL, a back list, and the scripts it was asked to run.</summary>
+    /// URL, and the scripts it was asked to run.</summary>
     public class WebView : NSView
     {
-        readonly Stack<string> back = new Stack<string>();
-
         public WebView() { MainFrame = new WebFrame(this); }
 
         public WebFrame MainFrame { get; }
         public void LoadHtmlString(string htmlString, NSUrl baseUrl) => MainFrame.LoadHtmlString(htmlString, baseUrl);
         public string MainFrameUrl { get; private set; }
         public WebPolicyDelegate PolicyDelegate { get; set; }
-        public bool CanGoBack => back.Count > 0;
 
         public string LastHtml { get; internal set; }
         public NSUrl LastBaseUrl { get; internal set; }
@@ -62,29 +59,16 @@ namespace WebKit
 
         internal void Navigate(string url)
         {
-            if (MainFrameUrl != null) back.Push(MainFrameUrl);
             MainFrameUrl = url;
             Loaded();
         }
 
         void Loaded() => MainLoop.Enqueue(() => FinishedLoad?.Invoke(this, new WebFrameEventArgs(MainFrame)));
 
-        public bool GoBack()
-        {
-            if (back.Count == 0) return false;
-            MainFrameUrl = back.Pop();
-            Loaded();
-            return true;
-        }
-
         public string StringByEvaluatingJavaScriptFromString(string script)
         {
             EvaluatedScripts.Add(script);
             return "";
         }
-
-        /// <summary>Test hook: a click on a link to url, handed to the PolicyDelegate as WebKit would.</summary>
-        public void SimulateNavigation(NSUrl url, NSDictionary actionInformation = null)
-            => PolicyDelegate?.DecidePolicyForNavigation(this, actionInformation ?? new NSDictionary(), new NSUrlRequest(url), MainFrame, null);
     }
 }

@@ -1,12 +1,5 @@
 // Stand-in for the ColorMine colour-space library (ColorMine, ColorMineStandard), which no
 // package registry serves. Only the types the program uses.
-namespace ColorMine
-{
-	public static class ColorMineInfo
-	{
-	}
-}
-
 namespace ColorMine.ColorSpaces
 {
 	/// <summary>

@@ -1,6 +1,7 @@
 // Stand-ins for small third-party libraries that no package registry serves (UtilityPack,
-// AzureRequests, CSharp2Json, ksescapi, Material). The program imports their namespaces; only the types
-// it uses are here.
+// AzureRequests, CSharp2Json, ksescapi, Material). The program imports their namespaces and uses no
+// type of theirs; a namespace exists for another assembly only through a type, so each holds one empty
+// placeholder.
 namespace UtilityPack
 {
 	public static class UtilityPackInfo
