@@ -244,15 +244,13 @@ namespace ServicesServer
 					return Json(new JsonObject { ["briefsById"] = new JsonObject(briefs.Select(b => new KeyValuePair<string, JsonNode>(b.Key, b.Value.DeepClone()))) });
 				case "GetUser":
 					return Json(new JsonObject { ["id"] = UserId(user), ["username"] = user, ["istock_username"] = user, ["roles"] = new JsonArray("contributor") });
-				case "CreateContributionSession":
-					return Json(new JsonObject());
 				case "CreateSubmissionBatch":
 				{
 					string id = NewId("sb-");
 					var batch = new JsonObject
 					{
 						["id"] = id, ["user_id"] = UserId(user), ["submission_name"] = Str(request, "title"), ["note"] = Str(request, "description"),
-						["status"] = "open", ["submission_type"] = "CreativeStill", ["created_at"] = Now(), ["updated_at"] = Now(),
+						["status"] = "open", ["submission_type"] = Str(request, "submission_type"), ["created_at"] = Now(), ["updated_at"] = Now(),
 						["contributions_count"] = 0, ["submitted_contributions_count"] = 0, ["reviewed_contributions_count"] = 0,
 						["revisable_contributions_count"] = 0, ["contributions_awaiting_review_count"] = 0,
 					};
