@@ -86,7 +86,6 @@ namespace AppKit
             get => double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
             set => StringValue = value.ToString(CultureInfo.InvariantCulture);
         }
-        public float FloatValue { get => (float)DoubleValue; set => DoubleValue = value; }
         public int IntValue { get => (int)DoubleValue; set => StringValue = value.ToString(CultureInfo.InvariantCulture); }
         public nint IntegerValue { get => (nint)(long)DoubleValue; set => StringValue = ((long)value).ToString(CultureInfo.InvariantCulture); }
 
@@ -416,7 +415,6 @@ namespace AppKit
         public NSTabViewItem() { }
         public NSObject Identifier { get; set; }
         public string Label { get; set; } = "";
-        public NSView View { get; set; }
         public NSTabView TabView { get; internal set; }
     }
 
@@ -518,7 +516,6 @@ namespace AppKit
         public NSTableHeaderView HeaderView { get; set; }
         public bool AllowsMultipleSelection { get; set; }
         public bool AutoresizesAllColumnsToFit { get; set; }
-        public nfloat RowHeight { get; set; } = 17;
         public NSSortDescriptor[] SortDescriptors { get; set; } = new NSSortDescriptor[0];
         public event EventHandler DoubleClick;
 
@@ -534,7 +531,6 @@ namespace AppKit
 
         public NSTableColumn[] TableColumns() => columns.ToArray();
         public void AddColumn(NSTableColumn tableColumn) { if (tableColumn == null) return; columns.Add(tableColumn); tableColumn.TableView = this; }
-        public void RemoveColumn(NSTableColumn tableColumn) { if (columns.Remove(tableColumn)) tableColumn.TableView = null; }
 
         public virtual void ReloadData() { }
 
@@ -619,7 +615,6 @@ namespace AppKit
         public bool IsExpandable(NSObject item)
             => DataSource != null && Runtime.TrySend(DataSource, "outlineView:isItemExpandable:", new object[] { this, item }, out var r) && r is bool b && b;
 
-        public void ExpandItem(NSObject item) => ExpandItem(item, false);
         public void ExpandItem(NSObject item, bool expandChildren)
         {
             if (item == null || !IsExpandable(item) || !expanded.Add(item)) return;

@@ -41,7 +41,6 @@ namespace AppKit
         public static NSOpenPanel OpenPanel => new NSOpenPanel();
 
         public string Title { get; set; } = "";
-        public string Message { get; set; } = "";
         public bool CanChooseFiles { get; set; } = true;
         public bool CanChooseDirectories { get; set; }
         public bool AllowsMultipleSelection { get; set; }

@@ -168,7 +168,6 @@ namespace AppKit
 
         public CGRect Frame => frame;
 
-        public void SetFrame(CGRect frameRect, bool display) => SetFrame(frameRect, display, false);
         public void SetFrame(CGRect frameRect, bool display, bool animate)
         {
             var resized = frameRect.Size != frame.Size;

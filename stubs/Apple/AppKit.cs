@@ -55,7 +55,6 @@ namespace AppKit
         }
 
         /// <summary>Runs the queued main-thread actions on the calling thread until the queue is empty.</summary>
-        public static void RunUntilIdle() => MainLoop.RunUntilIdle();
 
         public void Terminate(NSObject sender)
         {
@@ -310,7 +309,6 @@ namespace AppKit
         public string MessageText { get; set; } = "";
         public string InformativeText { get; set; } = "";
         public NSAlertStyle AlertStyle { get; set; }
-        public NSButton[] Buttons => buttons.ToArray();
 
         public NSButton AddButton(string title)
         {
@@ -404,7 +402,6 @@ namespace AppKit
         public static NSString NSPasteboardTypeString { get; } = new NSString("public.utf8-plain-text");
         public static NSString NSFilenamesType { get; } = new NSString("NSFilenamesPboardType");
 
-        public string[] Types { get { lock (contents) return contents.Keys.ToArray(); } }
 
         public nint ClearContents() { lock (contents) { contents.Clear(); return ++changeCount; } }
 

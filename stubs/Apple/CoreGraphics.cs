@@ -63,7 +63,6 @@ namespace CoreGraphics
         public CGColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { Components = new[] { red, green, blue, alpha }; }
         public CGColor(double red, double green, double blue, double alpha = 1) : this((nfloat)red, (nfloat)green, (nfloat)blue, (nfloat)alpha) { }
         public nfloat[] Components { get; }
-        public nfloat Alpha => Components[3];
     }
 
     public class CGColorSpace : NSObject

@@ -15,7 +15,7 @@ using SkiaSharp;
 namespace Foundation
 {
     /// <summary>The one main-thread queue: actions posted from anywhere, run by the thread that
-    /// NSApplication.Init marked as the main thread (in NSApplication.Main or RunUntilIdle).</summary>
+    /// NSApplication.Init marked as the main thread (in NSApplication.Main).</summary>
     internal static class MainLoop
     {
         static readonly object gate = new object();
@@ -62,11 +62,6 @@ namespace Foundation
                 }
                 return stopped && wait ? null : queue.Dequeue();
             }
-        }
-
-        public static void RunUntilIdle()
-        {
-            for (var a = Next(false); a != null; a = Next(false)) a();
         }
 
         public static void RunUntilStopped()
@@ -160,9 +155,8 @@ namespace Foundation
 
         public CGSize StringSize(NSStringAttributes attributes) => TextMetrics.Measure(value, attributes?.Font);
 
-        /// <summary>A native copy of the string for P/Invoke callers; free it with ReleaseNative.</summary>
+        /// <summary>A native copy of the string for P/Invoke callers.</summary>
         public static IntPtr CreateNative(string str) => str == null ? IntPtr.Zero : Marshal.StringToHGlobalAuto(str);
-        public static void ReleaseNative(IntPtr handle) { if (handle != IntPtr.Zero) Marshal.FreeHGlobal(handle); }
     }
 
     internal static class TextMetrics
@@ -209,7 +203,6 @@ namespace Foundation
         public NSNumber(float value) { this.value = value; }
         public static NSNumber FromNFloat(nfloat value) => new NSNumber((double)value);
         public double DoubleValue => value;
-        public float FloatValue => (float)value;
         public override string ToString() => value.ToString(CultureInfo.InvariantCulture);
         public override bool Equals(object obj) => obj is NSNumber n && n.value == value;
         public override int GetHashCode() => value.GetHashCode();
