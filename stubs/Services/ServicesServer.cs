@@ -143,7 +143,7 @@ namespace ServicesServer
 			if (user == null)
 				return Error(401, "invalid_token", "The access token is missing, unknown or expired.");
 			if (area == "esp/api")
-				return Api(verb, path.Skip(2).ToArray(), query, user, body);
+				return Api(verb, path.Skip(2).ToArray(), user, body);
 			return Error(404, "not_found", string.Join("/", path));
 		}
 
@@ -233,7 +233,7 @@ namespace ServicesServer
 		}
 
 		// --- The contributor service's actions, answered from what it holds.
-		Reply Api(string verb, string[] path, System.Collections.Specialized.NameValueCollection query, string user, byte[] body)
+		Reply Api(string verb, string[] path, string user, byte[] body)
 		{
 			string action = path.FirstOrDefault();
 			string[] args = path.Skip(1).ToArray();
@@ -255,15 +255,6 @@ namespace ServicesServer
 						["revisable_contributions_count"] = 0, ["contributions_awaiting_review_count"] = 0,
 					};
 					Batches[id] = batch;
-					return Json(batch.DeepClone());
-				}
-				case "UpdateSubmissionBatch":
-				{
-					if (!Batches.TryGetValue(Str(request, "espid") ?? "", out JsonObject batch))
-						return Error(404, "not_found", "No such submission batch.");
-					batch["submission_name"] = Str(request, "title");
-					batch["note"] = Str(request, "description");
-					batch["updated_at"] = Now();
 					return Json(batch.DeepClone());
 				}
 				case "GetSubmissionBatch":
@@ -312,7 +303,6 @@ namespace ServicesServer
 				}
 				case "UpdateReleaseWithFile":
 				case "AssignReleaseToContribution":
-				case "ActivateContributionRelease":
 				{
 					string releaseId = Str(request, "release_espid");
 					if (releaseId == null || !Releases.ContainsKey(releaseId))
@@ -331,12 +321,6 @@ namespace ServicesServer
 						Releases[releaseId]["batch_espid"] = Str(request, "batch_espid");
 					return Json(new JsonObject());
 				}
-				case "GetBatchReleases":
-					return Json(new JsonArray(Releases.Values.Where(r => Str(r, "batch_espid") == args.FirstOrDefault()).Select(r => (JsonNode)r.DeepClone()).ToArray()));
-				case "GetContribution":
-					return Contributions.TryGetValue(query["contribution_espid"] ?? "", out JsonObject held) ? Json(held.DeepClone()) : Error(404, "not_found", "No such contribution.");
-				case "GetMintableContributions":
-					return Json(new JsonArray(Contributions.Values.Where(c => Str(c, "submission_batch_id") == args.FirstOrDefault()).Select(c => (JsonNode)c.DeepClone()).ToArray()));
 				case "UpdateContributionMetadata":
 				{
 					if (!Contributions.TryGetValue(args.FirstOrDefault() ?? "", out JsonObject contribution))
