@@ -573,12 +573,11 @@ namespace AppKit
         public virtual void SelectionDidChange(NSNotification notification) { }
     }
 
-    /// <summary>Rows come from the data source's exported outlineView: methods, with the
-    /// children of expanded items below them.</summary>
+    /// <summary>Rows come from the data source's exported outlineView: methods: the top-level
+    /// items (nothing expands an item).</summary>
     public class NSOutlineView : NSTableView
     {
         readonly List<NSObject> rows = new List<NSObject>();
-        readonly HashSet<NSObject> expanded = new HashSet<NSObject>();
 
         public NSOutlineView() { } public NSOutlineView(IntPtr handle) : base(handle) { }
 
@@ -593,32 +592,21 @@ namespace AppKit
         public override void ReloadData()
         {
             rows.Clear();
-            AddChildren(null, 0);
+            AddItems();
             TrimSelection(rows.Count);
         }
 
-        void AddChildren(NSObject parent, int depth)
+        void AddItems()
         {
-            if (DataSource == null || depth > 64) return;
-            if (!Runtime.TrySend(DataSource, "outlineView:numberOfChildrenOfItem:", new object[] { this, parent }, out var n) || !(n is nint count)) return;
+            if (DataSource == null) return;
+            if (!Runtime.TrySend(DataSource, "outlineView:numberOfChildrenOfItem:", new object[] { this, null }, out var n) || !(n is nint count)) return;
             for (nint i = 0; i < count; i++)
             {
-                Runtime.TrySend(DataSource, "outlineView:child:ofItem:", new object[] { this, i, parent }, out var child);
-                var item = child as NSObject;
-                rows.Add(item);
-                if (item != null && expanded.Contains(item)) AddChildren(item, depth + 1);
+                Runtime.TrySend(DataSource, "outlineView:child:ofItem:", new object[] { this, i, null }, out var child);
+                rows.Add(child as NSObject);
             }
         }
 
         public NSObject ItemAtRow(nint row) => row >= 0 && row < rows.Count ? rows[(int)row] : null;
-
-        public bool IsExpandable(NSObject item)
-            => DataSource != null && Runtime.TrySend(DataSource, "outlineView:isItemExpandable:", new object[] { this, item }, out var r) && r is bool b && b;
-
-        public void ExpandItem(NSObject item, bool expandChildren)
-        {
-            if (item == null || !IsExpandable(item) || !expanded.Add(item)) return;
-            ReloadData();
-        }
     }
 }

@@ -168,16 +168,6 @@ namespace AppKit
 
         public CGRect Frame => frame;
 
-        public void SetFrame(CGRect frameRect, bool display, bool animate)
-        {
-            var resized = frameRect.Size != frame.Size;
-            frame = frameRect;
-            if (contentView != null) contentView.Frame = new CGRect(0, 0, frame.Width, frame.Height);
-            if (!resized) return;
-            DidResize?.Invoke(this, EventArgs.Empty);
-            NSNotificationCenter.DefaultCenter.PostNotificationName(DidResizeNotification, this);
-        }
-
         public bool MakeFirstResponder(NSResponder responder) { FirstResponder = responder; return true; }
 
         string Name => Runtime.GetRegisteredName(GetType());
