@@ -460,11 +460,6 @@ namespace AppKit
         public bool Editable { get; set; } = true;
 
         /// <summary>What typing does: sets the text and tells the delegate (test hook).</summary>
-        public void TypeText(string text)
-        {
-            Value = text;
-            Delegate?.TextDidChange(new NSNotification("NSTextDidChangeNotification", this));
-        }
     }
 
     public class NSTableColumn : NSObject
