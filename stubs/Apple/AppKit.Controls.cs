@@ -17,7 +17,6 @@ namespace AppKit
     public enum NSImageScale : ulong { ProportionallyDown = 0, AxesIndependently = 1, None = 2, ProportionallyUpOrDown = 3 }
     public enum NSProgressIndicatorStyle : ulong { Bar = 0, Spinning = 1 }
     public enum NSScrollerStyle : long { Legacy = 0, Overlay = 1 }
-    [Flags] public enum NSTableViewGridStyle : ulong { None = 0, SolidVerticalLine = 1, SolidHorizontalLine = 2, DashedHorizontalGridLine = 8 }
     public enum NSTitlePosition : ulong { NoTitle = 0, AboveTop = 1, AtTop = 2, BelowTop = 3, AboveBottom = 4, AtBottom = 5, BelowBottom = 6 }
 
     public class NSCell : NSObject
@@ -87,7 +86,6 @@ namespace AppKit
             get => double.TryParse(StringValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : 0;
             set => StringValue = value.ToString(CultureInfo.InvariantCulture);
         }
-        public float FloatValue { get => (float)DoubleValue; set => DoubleValue = value; }
         public int IntValue { get => (int)DoubleValue; set => StringValue = value.ToString(CultureInfo.InvariantCulture); }
         public nint IntegerValue { get => (nint)(long)DoubleValue; set => StringValue = ((long)value).ToString(CultureInfo.InvariantCulture); }
 
@@ -404,8 +402,6 @@ namespace AppKit
 
     public class NSSplitView : NSView
     {
-        readonly Dictionary<nint, nfloat> dividers = new Dictionary<nint, nfloat>();
-
         public NSSplitView() { } public NSSplitView(IntPtr handle) : base(handle) { } public NSSplitView(NSCoder coder) : base(coder) { }
         public NSSplitView(NSObjectFlag x) : base(x) { }
 
@@ -413,9 +409,7 @@ namespace AppKit
 
         /// <summary>A collapsed subview is a hidden one.</summary>
         public bool IsSubviewCollapsed(NSView subview) => subview != null && subview.Hidden;
-        public void SetPositionOfDivider(nfloat position, nint dividerIndex) => dividers[dividerIndex] = position;
-        /// <summary>The position last set for that divider (test hook).</summary>
-        public nfloat? PositionOfDivider(nint dividerIndex) => dividers.TryGetValue(dividerIndex, out var p) ? p : null;
+        public void SetPositionOfDivider(nfloat position, nint dividerIndex) { }
     }
 
     public class NSTabViewItem : NSObject
@@ -423,7 +417,6 @@ namespace AppKit
         public NSTabViewItem() { }
         public NSObject Identifier { get; set; }
         public string Label { get; set; } = "";
-        public NSView View { get; set; }
         public NSTabView TabView { get; internal set; }
     }
 
@@ -469,11 +462,6 @@ namespace AppKit
         public bool Editable { get; set; } = true;
 
         /// <summary>What typing does: sets the text and tells the delegate (test hook).</summary>
-        public void TypeText(string text)
-        {
-            Value = text;
-            Delegate?.TextDidChange(new NSNotification("NSTextDidChangeNotification", this));
-        }
     }
 
     public class NSTableColumn : NSObject
@@ -525,8 +513,6 @@ namespace AppKit
         public NSTableHeaderView HeaderView { get; set; }
         public bool AllowsMultipleSelection { get; set; }
         public bool AutoresizesAllColumnsToFit { get; set; }
-        public nfloat RowHeight { get; set; } = 17;
-        public NSTableViewGridStyle GridStyleMask { get; set; }
         public NSSortDescriptor[] SortDescriptors { get; set; } = new NSSortDescriptor[0];
         public event EventHandler DoubleClick;
 
@@ -542,7 +528,6 @@ namespace AppKit
 
         public NSTableColumn[] TableColumns() => columns.ToArray();
         public void AddColumn(NSTableColumn tableColumn) { if (tableColumn == null) return; columns.Add(tableColumn); tableColumn.TableView = this; }
-        public void RemoveColumn(NSTableColumn tableColumn) { if (columns.Remove(tableColumn)) tableColumn.TableView = null; }
 
         public virtual void ReloadData() { }
 
@@ -557,8 +542,6 @@ namespace AppKit
             if (row < 0 || row >= RowCount) return;
             SetSelection(byExtendingSelection ? selected.Append(row) : new[] { row });
         }
-
-        public void DeselectAll(NSObject sender) => SetSelection(new nint[0]);
 
         /// <summary>Changes the selection and, when it changed, tells the delegate.</summary>
         void SetSelection(IEnumerable<nint> rows)
@@ -590,12 +573,11 @@ namespace AppKit
         public virtual void SelectionDidChange(NSNotification notification) { }
     }
 
-    /// <summary>Rows come from the data source's exported outlineView: methods, with the
-    /// children of expanded items below them.</summary>
+    /// <summary>Rows come from the data source's exported outlineView: methods: the top-level
+    /// items (nothing expands an item).</summary>
     public class NSOutlineView : NSTableView
     {
         readonly List<NSObject> rows = new List<NSObject>();
-        readonly HashSet<NSObject> expanded = new HashSet<NSObject>();
 
         public NSOutlineView() { } public NSOutlineView(IntPtr handle) : base(handle) { }
 
@@ -610,34 +592,21 @@ namespace AppKit
         public override void ReloadData()
         {
             rows.Clear();
-            AddChildren(null, 0);
+            AddItems();
             TrimSelection(rows.Count);
         }
 
-        void AddChildren(NSObject parent, int depth)
+        void AddItems()
         {
-            if (DataSource == null || depth > 64) return;
-            if (!Runtime.TrySend(DataSource, "outlineView:numberOfChildrenOfItem:", new object[] { this, parent }, out var n) || !(n is nint count)) return;
+            if (DataSource == null) return;
+            if (!Runtime.TrySend(DataSource, "outlineView:numberOfChildrenOfItem:", new object[] { this, null }, out var n) || !(n is nint count)) return;
             for (nint i = 0; i < count; i++)
             {
-                Runtime.TrySend(DataSource, "outlineView:child:ofItem:", new object[] { this, i, parent }, out var child);
-                var item = child as NSObject;
-                rows.Add(item);
-                if (item != null && expanded.Contains(item)) AddChildren(item, depth + 1);
+                Runtime.TrySend(DataSource, "outlineView:child:ofItem:", new object[] { this, i, null }, out var child);
+                rows.Add(child as NSObject);
             }
         }
 
         public NSObject ItemAtRow(nint row) => row >= 0 && row < rows.Count ? rows[(int)row] : null;
-        public nint RowForItem(NSObject item) => item == null ? -1 : rows.IndexOf(item);
-
-        public bool IsExpandable(NSObject item)
-            => DataSource != null && Runtime.TrySend(DataSource, "outlineView:isItemExpandable:", new object[] { this, item }, out var r) && r is bool b && b;
-
-        public void ExpandItem(NSObject item) => ExpandItem(item, false);
-        public void ExpandItem(NSObject item, bool expandChildren)
-        {
-            if (item == null || !IsExpandable(item) || !expanded.Add(item)) return;
-            ReloadData();
-        }
     }
 }

@@ -24,7 +24,6 @@ namespace AppKit
         public NSWindow MainWindow { get; internal set; }
         public NSEvent CurrentEvent { get; set; }
         public NSWindow[] Windows => windows.ToArray();
-        public bool IsTerminated => terminated;
 
         /// <summary>Marks the calling thread as the main thread and starts afresh: a new shared
         /// application and an empty main-thread queue.</summary>
@@ -56,7 +55,6 @@ namespace AppKit
         }
 
         /// <summary>Runs the queued main-thread actions on the calling thread until the queue is empty.</summary>
-        public static void RunUntilIdle() => MainLoop.RunUntilIdle();
 
         public void Terminate(NSObject sender)
         {
@@ -266,7 +264,6 @@ namespace AppKit
 
         public string NibName { get; }
         public NSBundle NibBundle { get; }
-        public bool ViewLoaded => view != null;
 
         /// <summary>On first read, "loads the nib": the view class registered under this
         /// controller's name less "Controller", its outlets, AwakeFromNib, ViewDidLoad.</summary>
@@ -313,7 +310,6 @@ namespace AppKit
         public string MessageText { get; set; } = "";
         public string InformativeText { get; set; } = "";
         public NSAlertStyle AlertStyle { get; set; }
-        public NSButton[] Buttons => buttons.ToArray();
 
         public NSButton AddButton(string title)
         {
@@ -340,8 +336,6 @@ namespace AppKit
         /// <summary>Answers RunModal gives next (test hook): a path to save to, or null for Cancel;
         /// when empty it answers Cancel.</summary>
         public static Queue<string> Answers { get; } = new Queue<string>();
-
-        public static NSSavePanel SavePanel => new NSSavePanel();
 
         public string Title { get; set; } = "";
         public string NameFieldStringValue { get; set; } = "";
@@ -409,8 +403,6 @@ namespace AppKit
         public static NSString NSPasteboardTypeString { get; } = new NSString("public.utf8-plain-text");
         public static NSString NSFilenamesType { get; } = new NSString("NSFilenamesPboardType");
 
-        public nint ChangeCount => changeCount;
-        public string[] Types { get { lock (contents) return contents.Keys.ToArray(); } }
 
         public nint ClearContents() { lock (contents) { contents.Clear(); return ++changeCount; } }
 
