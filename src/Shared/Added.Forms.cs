@@ -56,18 +56,18 @@ namespace EldaTro.Shared
 	public static class FormsExtensions
 	{
 		/// <summary>
-		/// Toggles flag; when no bit is left, the filter becomes any (every status shown).
+		/// Toggles flag; when no status bit is left, the filter becomes any (every status shown).
 		/// </summary>
 		public static AssetListFilter XOr(this AssetListFilter filter, AssetListFilter flag, int any)
 		{
 			int result = (int)filter ^ (int)flag;
-			return (AssetListFilter)(result == 0 ? any : result);
+			return (AssetListFilter)((result & (int)MetaData.Permission.Statuses) == 0 ? any : result);
 		}
 
 		public static BatchListFilter XOr(this BatchListFilter filter, BatchListFilter flag, int any)
 		{
 			int result = (int)filter ^ (int)flag;
-			return (BatchListFilter)(result == 0 ? any : result);
+			return (BatchListFilter)((result & (int)(BatchListFilter.Open | BatchListFilter.Closed | BatchListFilter.ToRevise)) == 0 ? any : result);
 		}
 
 		/// <summary>

@@ -160,6 +160,10 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => status.ClickSegment(0));
 				Assert.True(status.IsSelectedForSegment(0));
 				Assert.Equal(new[] { "Alps" }, BatchNames(pane));
+				// Turning every status off shows them all again.
+				program.OnMainThread(() => { for (int i = 0; i < 3; i++) status.ClickSegment(i); });
+				Assert.All(new[] { 0, 1, 2 }, i => Assert.True(status.IsSelectedForSegment(i)));
+				Assert.Equal(new[] { "Alps" }, BatchNames(pane));
 			}
 			finally
 			{
