@@ -104,7 +104,7 @@ namespace EldaTro.Shared
 					{
 						await work();
 					}
-					catch (Exception e)
+					catch (Exception e) when (!(e is OperationCanceledException))
 					{
 						ReportError(Name + ": " + e.Message);
 					}

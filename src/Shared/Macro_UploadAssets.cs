@@ -139,9 +139,11 @@ namespace EldaTro.Shared
 				var item=new HistoryItem(HistoryItemType.Upload) { StartedAt=DateTime.Now, Action=Name, FileSize=Assets.Sum(a => a.FileSize),
 				BatchName=string.Join(", ", Assets.Select(a => App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == a.BatchID)?.Name).Where(n => n != null).Distinct()) };
 				Env.Platform?.PreventOSSystemSleep(Name);
+				Succeeded=false;
 				try
 				{
 					await DoExecute(Cancellation.Token);
+					Succeeded=!Cancellation.IsCancellationRequested;
 				}
 				finally
 				{
@@ -152,6 +154,9 @@ namespace EldaTro.Shared
 				}
 			});
 		}
+
+		/// <summary>Whether the last run uploaded every asset, uncancelled.</summary>
+		public bool Succeeded { get; private set; }
 
 		/// <summary>The upload strip hides when the run ends, so a failure is shown in an alert.</summary>
 		protected override bool ActionLineStays => false;

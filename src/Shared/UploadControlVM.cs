@@ -90,7 +90,7 @@ namespace EldaTro.Shared
 				// When the upload stops, the button's checked state is cleared so it no longer
 				// shows as pressed.
 				Upload.Checked = false;
-				if (Prefs.ShutdownAfterUpload)
+				if (Prefs.ShutdownAfterUpload && Macros.UploadAssets.Succeeded)
 					Env.Platform.ShutdownSystem();
 			}
 		}

@@ -273,7 +273,6 @@ namespace AppKit
         }
 
         public void SetLabel(string label, nint segment) { Grow(segment); segments[(int)segment] = (label, segments[(int)segment].Selected); }
-        public string GetLabel(nint segment) => segment >= 0 && segment < segments.Count ? segments[(int)segment].Label : null;
         public void SetSelected(bool selected, nint segment) { Grow(segment); segments[(int)segment] = (segments[(int)segment].Label, selected); }
         public bool IsSelectedForSegment(nint segment) => segment >= 0 && segment < segments.Count && segments[(int)segment].Selected;
 

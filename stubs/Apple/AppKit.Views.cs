@@ -142,9 +142,6 @@ namespace AppKit
         public NSWindow() { ContentView = new NSView(); }
 
         public static NSString DidExposeNotification { get; } = new NSString("NSWindowDidExposeNotification");
-        public static NSString DidResizeNotification { get; } = new NSString("NSWindowDidResizeNotification");
-
-        public event EventHandler DidResize;
 
         public NSAppearance Appearance { get; set; }
         public NSColor BackgroundColor { get; set; }

@@ -1,5 +1,5 @@
 // Stand-ins for small third-party libraries that no package registry serves (UtilityPack,
-// AzureRequests, CSharp2Json, ksescapi, Material). The program imports their namespaces and uses no
+// AzureRequests, CSharp2Json, Material). The program imports their namespaces and uses no
 // type of theirs; a namespace exists for another assembly only through a type, so each holds one empty
 // placeholder.
 namespace UtilityPack
@@ -19,13 +19,6 @@ namespace AzureRequests
 namespace CSharp2Json
 {
 	public static class CSharp2JsonInfo
-	{
-	}
-}
-
-namespace ksescapi
-{
-	public static class KsescapiInfo
 	{
 	}
 }

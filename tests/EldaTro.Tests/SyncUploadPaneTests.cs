@@ -73,9 +73,11 @@ namespace EldaTro.Tests
 				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "queueGrid").RowCount);
 				Assert.Equal(1, ProgramRunner.Outlet<NSDMTableView>(pane, "newGrid").RowCount);
 
-				// Not signed in, the upload fails and says why.
+				// Not signed in, the upload fails and says why, and the computer is not shut down.
+				program.OnMainThread(() => { var box = ProgramRunner.Outlet<NSButton>(pane, "shutdownAfterUpload"); box.State = NSCellStateValue.On; box.PerformClick(null); });
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "upload").PerformClick(null));
 				Assert.True(program.Printed("alert: EldaTro | UploadAssets: " + assets[0].FileOrigPath + ": "), program.Output.ToString());
+				Assert.False(ProgramRunner.WaitFor(() => program.Output.ToString().Contains("apple script:"), 2));
 			}
 			finally
 			{
