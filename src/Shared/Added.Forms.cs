@@ -9,7 +9,7 @@ namespace EldaTro.Shared
 	/// <summary>
 	/// The single type choice of the asset list's type segments, in segment order.
 	/// </summary>
-	public enum AssetListType { CreativeImage, EditorialImage, CreativeVideo, CreaIlluOrEdiVid }
+	public enum AssetListType { Any = -1, CreativeImage, EditorialImage, CreativeVideo, CreaIlluOrEdiVid }
 
 	/// <summary>
 	/// The asset list's status filter; the bits are Options' AssetListStatusFlag_* values.

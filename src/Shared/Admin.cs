@@ -1321,13 +1321,15 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// The asset list's type choice, kept in Options.AssetListTypeFlags (one bit per type
-		/// segment).
+		/// segment); Any while more than one type is shown, as by default.
 		/// </summary>
 		public static AssetListType AssetListType
 		{
 			get
 			{
 				int flags = App.CUR?.Options?.AssetListTypeFlags ?? 1;
+				if (System.Numerics.BitOperations.PopCount((uint)(flags & 0xF)) > 1)
+					return AssetListType.Any;
 				for (int idx = 0; idx <= (int)AssetListType.CreaIlluOrEdiVid; idx++)
 					if ((flags & (1 << idx)) != 0)
 						return (AssetListType)idx;

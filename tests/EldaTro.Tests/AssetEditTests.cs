@@ -218,8 +218,10 @@ namespace EldaTro.Tests
 				Assert.Equal(new[] { "Lake" }, pane.Grid.Items.Select(a => a.Title));
 				program.OnMainThread(() => status.ClickSegment(0));
 				Assert.Equal(2, pane.Grid.Items.Count);
-				// Creative Videos shows the video only, and only its segment is on.
+				// Every type is shown, and no one type's segment is on; Creative Videos shows the
+				// video only, and only its segment is on.
 				var type = Field<NSSegmentedControl>(pane, "type");
+				Assert.All(Enumerable.Range(0, 4), i => Assert.False(type.IsSelectedForSegment(i)));
 				program.OnMainThread(() => type.ClickSegment(2));
 				Assert.Equal(new[] { "Peak" }, pane.Grid.Items.Select(a => a.Title));
 				Assert.Equal(new[] { false, false, true, false }, Enumerable.Range(0, 4).Select(i => type.IsSelectedForSegment(i)));
