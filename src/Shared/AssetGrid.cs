@@ -415,9 +415,9 @@ namespace EldaTro.Shared
 		    {
 				var webService = App.CUR.Admin.Session.WebService;
 
-			    // The request ID goes into the brief-page query parameter; the route is lowercased
-			    // before it is put into the URL.
-			    var url = $"{webService.Host}/{webService.DomainRoute.ToLowerInvariant()}/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page={distinctESPRequestIds[0]}"; 
+			    // The site's ID of the requested brief goes into the brief-page query parameter; the
+			    // route is lowercased before it is put into the URL.
+			    var url = $"{webService.Host}/{webService.DomainRoute.ToLowerInvariant()}/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page={App.CUR.Briefs.AsList.FirstOrDefault(b => b.ID == distinctESPRequestIds[0])?.ESPID}"; 
 
 			    NativeCalls.ShowInBrowser(url);
 		    }

@@ -301,7 +301,7 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewOnESPSite, assets));
 				Assert.True(program.Printed("open url: " + services.Root + "esp/site/iStock/submit/photos/B9"), program.Output.ToString());
 				program.OnMainThread(() => AssetGrid.CommandExec(AssetGridCommand.ViewBrief, assets));
-				Assert.True(program.Printed("open url: " + services.Root + "esp/site/istock/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page=" + brief.ID), program.Output.ToString());
+				Assert.True(program.Printed("open url: " + services.Root + "esp/site/istock/pitch-it/contributor-briefs/?type=&geography=0&assetType=0&brief-page=31"), program.Output.ToString());
 
 				// An earlier sale the site does not have is reported, not saved; an asset not on sale has no
 				// page on the website.
