@@ -37,7 +37,7 @@ namespace EldaTro.Shared
                 url += "&" + DateTime.Now.ToString ("yyyy-MM-dd-hh-mm-ss"); // Bust WebClient's cache.
                 // A failed download leaves no empty archive behind; the failure is reported.
                 try {
-                await webClient.DownloadFileTaskAsync(url, $@"{DownloadsPath}/{AppName}.zip").ConfigureAwait(false);
+                    await webClient.DownloadFileTaskAsync(url, $@"{DownloadsPath}/{AppName}.zip").ConfigureAwait(false);
                 } catch {
                     File.Delete($@"{DownloadsPath}/{AppName}.zip");
                     throw;

@@ -460,7 +460,6 @@ namespace AppKit
         public string Value { get => value; set => this.value = value ?? ""; }
         public bool Editable { get; set; } = true;
 
-        /// <summary>What typing does: sets the text and tells the delegate (test hook).</summary>
     }
 
     public class NSTableColumn : NSObject

@@ -41,12 +41,7 @@ namespace AppKit
 
     public class NSTrackingArea : NSObject
     {
-        public NSTrackingArea(CGRect rect, NSTrackingAreaOptions options, NSObject owner, NSDictionary userInfo)
-        { Rect = rect; Options = options; Owner = owner; UserInfo = userInfo; }
-        public CGRect Rect { get; }
-        public NSTrackingAreaOptions Options { get; }
-        public NSObject Owner { get; }
-        public NSDictionary UserInfo { get; }
+        public NSTrackingArea(CGRect rect, NSTrackingAreaOptions options, NSObject owner, NSDictionary userInfo) { }
     }
 
     public class NSView : NSResponder
@@ -84,7 +79,6 @@ namespace AppKit
         public bool WantsLayer { get; set; }
         /// <summary>Views are layer-backed (as on macOS 10.14 and later), so a layer is always there.</summary>
         public CALayer Layer { get => layer ??= new CALayer(); set => layer = value; }
-        public string[] RegisteredDraggedTypes { get; private set; } = new string[0];
 
         public NSView[] Subviews => subviews.ToArray();
         public NSView Superview { get; private set; }
@@ -126,7 +120,7 @@ namespace AppKit
         }
 
         public void AddTrackingArea(NSTrackingArea trackingArea) { }
-        public void RegisterForDraggedTypes(string[] newTypes) => RegisteredDraggedTypes = (newTypes ?? new string[0]).ToArray();
+        public void RegisterForDraggedTypes(string[] newTypes) { }
 
         public virtual void ViewDidMoveToSuperview() { }
         public virtual void ViewDidEndLiveResize() { }
@@ -247,9 +241,8 @@ namespace AppKit
     public class NSFont : NSObject
     {
         internal const float DefaultSize = 13;
-        NSFont(string name, nfloat size, nfloat weight) { FontName = name; PointSize = size; Weight = weight; }
+        NSFont(string name, nfloat size, nfloat weight) { PointSize = size; Weight = weight; }
 
-        public string FontName { get; }
         public nfloat PointSize { get; }
         public nfloat Weight { get; }
         public static nfloat SystemFontSize => DefaultSize;

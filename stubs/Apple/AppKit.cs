@@ -54,8 +54,6 @@ namespace AppKit
             MainLoop.RunUntilStopped();
         }
 
-        /// <summary>Runs the queued main-thread actions on the calling thread until the queue is empty.</summary>
-
         public void Terminate(NSObject sender)
         {
             if (terminated) return;

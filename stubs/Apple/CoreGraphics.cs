@@ -67,10 +67,8 @@ namespace CoreGraphics
 
     public class CGColorSpace : NSObject
     {
-        CGColorSpace(string name, nint components) { Name = name; Components = components; }
-        public static CGColorSpace CreateDeviceRGB() => new CGColorSpace("kCGColorSpaceDeviceRGB", 3);
-        public string Name { get; }
-        public nint Components { get; }
+        CGColorSpace() { }
+        public static CGColorSpace CreateDeviceRGB() => new CGColorSpace();
     }
 
     [Flags]

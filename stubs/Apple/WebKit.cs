@@ -1,6 +1,5 @@
-// Stand-in for WebKit (WebView, WebFrame, WebPolicyDelegate), for running the program headless on Linux: pages are kept, not rendered.
+// Stand-in for WebKit (WebView, WebFrame, WebPolicyDelegate), for running the program headless on Linux: pages are not rendered.
 using System;
-using System.Collections.Generic;
 using AppKit;
 using CoreGraphics;
 using Foundation;
@@ -9,8 +8,7 @@ namespace WebKit
 {
     public class WebFrameEventArgs : EventArgs
     {
-        public WebFrameEventArgs(WebFrame forFrame) { ForFrame = forFrame; }
-        public WebFrame ForFrame { get; }
+        public WebFrameEventArgs(WebFrame forFrame) { }
     }
 
     public class WebFrame : NSObject
@@ -20,15 +18,12 @@ namespace WebKit
 
         public void LoadHtmlString(string htmlString, NSUrl baseUrl)
         {
-            WebView.LastHtml = htmlString;
-            WebView.LastBaseUrl = baseUrl;
             WebView.Navigate(baseUrl?.AbsoluteString ?? "about:blank");
         }
 
         public void LoadRequest(NSUrlRequest request)
         {
             WebView.LastRequestUrl = request?.Url;
-            WebView.LastHtml = null;
             WebView.Navigate(request?.Url?.AbsoluteString);
         }
     }
@@ -39,27 +34,21 @@ namespace WebKit
         public virtual void DecidePolicyForNewWindow(WebView webView, NSDictionary actionInformation, NSUrlRequest request, string newFrameName, NSObject decisionToken) { }
     }
 
-    /// <summary>Keeps what it was asked to show: the last HTML and base URL, the last requested
-    /// URL, and the scripts it was asked to run.</summary>
+    /// <summary>Keeps the last requested URL.</summary>
     public class WebView : NSView
     {
         public WebView() { MainFrame = new WebFrame(this); }
 
         public WebFrame MainFrame { get; }
         public void LoadHtmlString(string htmlString, NSUrl baseUrl) => MainFrame.LoadHtmlString(htmlString, baseUrl);
-        public string MainFrameUrl { get; private set; }
         public WebPolicyDelegate PolicyDelegate { get; set; }
 
-        public string LastHtml { get; internal set; }
-        public NSUrl LastBaseUrl { get; internal set; }
         public NSUrl LastRequestUrl { get; internal set; }
-        public List<string> EvaluatedScripts { get; } = new List<string>();
 
         public event EventHandler<WebFrameEventArgs> FinishedLoad;
 
         internal void Navigate(string url)
         {
-            MainFrameUrl = url;
             Loaded();
         }
 
@@ -67,7 +56,6 @@ namespace WebKit
 
         public string StringByEvaluatingJavaScriptFromString(string script)
         {
-            EvaluatedScripts.Add(script);
             return "";
         }
 

@@ -10,14 +10,11 @@ using System.Text.Json;
 
 namespace NReco.VideoConverter
 {
-	/// <summary>A failure ffmpeg reported: its exit code and the end of its error output.</summary>
+	/// <summary>A failure ffmpeg reported: the end of its error output.</summary>
 	public class FFMpegException : Exception
 	{
-		public int ErrorCode { get; }
-
-		public FFMpegException(int errorCode, string message) : base(message)
+		public FFMpegException(string message) : base(message)
 		{
-			ErrorCode = errorCode;
 		}
 	}
 
@@ -36,7 +33,7 @@ namespace NReco.VideoConverter
 			ToolRunner.Run(ToolRunner.Exe(FFMpegToolPath, FFMpegExeName),
 				"-hide_banner -loglevel error -y " + seek + "-i " + ToolRunner.Quote(inputFile) + " -frames:v 1 -f image2 " + ToolRunner.Quote(outputJpegFile));
 			if (!File.Exists(outputJpegFile))
-				throw new FFMpegException(1, "no frame at " + frameTime);
+				throw new FFMpegException("no frame at " + frameTime);
 		}
 
 		/// <summary>The file's length and streams, as ffprobe (beside ffmpeg) reads them.</summary>
@@ -66,7 +63,7 @@ namespace NReco.VideoConverter
 				string output = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
 				if (process.ExitCode != 0)
-					throw new FFMpegException(process.ExitCode, error.Result);
+					throw new FFMpegException(error.Result);
 				return output;
 			}
 		}
@@ -96,14 +93,12 @@ namespace NReco.VideoInfo
 	public class MediaInfo
 	{
 		public TimeSpan Duration { get; }
-		public string FormatName { get; }
 		public StreamInfo[] Streams { get; }
 
 		internal MediaInfo(JsonElement root)
 		{
 			if (root.TryGetProperty("format", out JsonElement format))
 			{
-				FormatName = StreamInfo.Text(format, "format_name");
 				if (double.TryParse(StreamInfo.Text(format, "duration"), NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
 					Duration = TimeSpan.FromSeconds(seconds);
 			}
@@ -119,7 +114,6 @@ namespace NReco.VideoInfo
 		{
 			public string CodecName { get; }
 			public string CodecType { get; }
-			public string PixelFormat { get; }
 			public int Width { get; }
 			public int Height { get; }
 			public float FrameRate { get; }
@@ -128,7 +122,6 @@ namespace NReco.VideoInfo
 			{
 				CodecName = Text(stream, "codec_name");
 				CodecType = Text(stream, "codec_type");
-				PixelFormat = Text(stream, "pix_fmt");
 				Width = stream.TryGetProperty("width", out JsonElement w) ? w.GetInt32() : 0;
 				Height = stream.TryGetProperty("height", out JsonElement h) ? h.GetInt32() : 0;
 				// ffprobe gives the rate as a fraction, such as 25/1 or 30000/1001.
