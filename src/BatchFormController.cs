@@ -125,9 +125,10 @@ namespace EldaTro
 		public BatchFormVM VM { get; private set; }
 
 		/// <summary>
-		/// The batch types of the type segments, in segment order.
+		/// The batch types of the type segments, by SegmentsSingleVM's item indexes: item 3 has no
+		/// segment, the fourth segment is item 4.
 		/// </summary>
-		static readonly BatchType[] TypeChoices = { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.CreaIlluOrEdiVid };
+		static readonly BatchType[] TypeChoices = { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.EditorialVideo, BatchType.CreaIlluOrEdiVid };
 
 		/// <summary>
 		/// Shows the window.
@@ -184,8 +185,9 @@ namespace EldaTro
 			eventType.InsertItem("", 0);
 			if (Batch != null)
 			{
-				VM.ModelToView(Batch);
+				// BatchTypeVM.ModelToView selects by its own indexes; the batch's type is then chosen by value.
 				VM.type.ModelToView(Batch.Type);
+				VM.ModelToView(Batch);
 			}
 			else
 			{

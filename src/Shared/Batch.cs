@@ -820,16 +820,17 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReadFromESP(ESP_SubmissionBatch submissionBatch)
 		{
-			// The service's values: its id, name, status, kind and counts.
+			// The service's values: its id, name, status, kind and counts; the batch keeps its own
+			// name, brief, event and type where the reply has none.
 			ESPID = submissionBatch.id;
 			if (!string.IsNullOrEmpty(submissionBatch.submission_name))
 				Name = submissionBatch.submission_name;
 			Note = submissionBatch.note;
-			BriefID = submissionBatch.brief_id;
-			EventID = submissionBatch.event_id;
+			BriefID = string.IsNullOrEmpty(submissionBatch.brief_id) ? BriefID : submissionBatch.brief_id;
+			EventID = string.IsNullOrEmpty(submissionBatch.event_id) ? EventID : submissionBatch.event_id;
 			Status = submissionBatch.Status;
-			Type = submissionBatch.Type;
-			EventType = submissionBatch.EventType;
+			Type = string.IsNullOrEmpty(submissionBatch.submission_type) ? Type : submissionBatch.Type;
+			EventType = string.IsNullOrEmpty(submissionBatch.event_type) ? EventType : submissionBatch.EventType;
 			PendingCount = submissionBatch.contributions_awaiting_review_count;
 			ReviewedCount = submissionBatch.reviewed_contributions_count;
 			RevisableCount = submissionBatch.revisable_contributions_count;

@@ -254,21 +254,20 @@ namespace ServicesServer
 					{
 						["id"] = id, ["user_id"] = UserId(user), ["submission_name"] = Str(request, "title"), ["note"] = Str(request, "description"),
 						["status"] = "open", ["submission_type"] = Str(request, "submission_type"), ["created_at"] = Now(), ["updated_at"] = Now(),
-						["contributions_count"] = 0, ["submitted_contributions_count"] = 0, ["reviewed_contributions_count"] = 0,
-						["revisable_contributions_count"] = 0, ["contributions_awaiting_review_count"] = 0,
+						["contributions_count"] = 0,
 					};
 					Batches[id] = batch;
-					return Json(batch.DeepClone());
+					return Json(Answer(batch));
 				}
 				case "GetSubmissionBatch":
-					return Batches.TryGetValue(args.FirstOrDefault() ?? "", out JsonObject one) ? Json(one.DeepClone()) : Error(404, "not_found", "No such submission batch.");
+					return Batches.TryGetValue(args.FirstOrDefault() ?? "", out JsonObject one) ? Json(Answer(one)) : Error(404, "not_found", "No such submission batch.");
 				case "GetSubmissionBatches":
 				{
 					int page = args.Length > 1 && int.TryParse(args[1], out int p) ? Math.Max(p, 1) : 1;
 					var mine = Batches.Values.Where(b => Str(b, "user_id") == UserId(user)).OrderBy(b => Str(b, "created_at")).ToList();
 					return Json(new JsonObject
 					{
-						["items"] = new JsonArray(mine.Skip((page - 1) * 50).Take(50).Select(b => (JsonNode)b.DeepClone()).ToArray()),
+						["items"] = new JsonArray(mine.Skip((page - 1) * 50).Take(50).Select(b => (JsonNode)Answer(b)).ToArray()),
 						["meta"] = new JsonObject { ["total_items"] = mine.Count },
 					});
 				}
@@ -400,6 +399,26 @@ namespace ServicesServer
 			var reply = new Reply();
 			reply.Headers["ETag"] = "\"" + Convert.ToHexString(MD5.HashData(body)).ToLowerInvariant() + "\"";
 			return reply;
+		}
+
+		/// <summary>
+		/// A batch as the service answers it: its counts of submitted, reviewed, revisable and awaiting
+		/// contributions from the contributions and the reviews held.
+		/// </summary>
+		JsonObject Answer(JsonObject batch)
+		{
+			var answer = batch.DeepClone().AsObject();
+			var submitted = Contributions.Values.Where(c => Str(c, "submission_batch_id") == Str(batch, "id") && Str(c, "status") == "submitted").Select(c => Str(c, "id")).ToList();
+			var given = reviews.Where(r => Str(r, "batch_id") == Str(batch, "id")).ToList();
+			bool Names(JsonObject review, string id) => (review["contribution_ids"] as JsonArray)?.Any(c => c?.ToString() == id) == true;
+			// As the program reads a review: rejection reasons make it rejected, else revision reasons or its status revisable.
+			bool Revisable(JsonObject review) => !((review["review_rejection_reasons"] as JsonArray)?.Count > 0)
+				&& ((review["review_revision_reasons"] as JsonArray)?.Count > 0 || Str(review, "status") == "revise");
+			answer["submitted_contributions_count"] = submitted.Count;
+			answer["reviewed_contributions_count"] = submitted.Count(id => given.Any(r => Names(r, id)));
+			answer["revisable_contributions_count"] = submitted.Count(id => given.Any(r => Names(r, id) && Revisable(r)));
+			answer["contributions_awaiting_review_count"] = submitted.Count(id => !given.Any(r => Names(r, id)));
+			return answer;
 		}
 
 		/// <summary>Takes the part ETags of an upload; each must match the part it names.</summary>

@@ -204,6 +204,8 @@ namespace EldaTro.Tests
 				Assert.Equal("Focus", Assert.Single(review.Reasons).Title);
 				Assert.Equal(batch.ID, review.BatchID);
 				Assert.Same(asset, review.FirstAsset);
+				// The batch's counts follow the review: reviewed, none pending.
+				Assert.True(ProgramRunner.WaitFor(() => batch.ReviewedCount == 1 && batch.PendingCount == 0));
 
 				program.OnMainThread(() => MacPlatform.Default.MainWindowController.GoToUISection(UISection.Reviews));
 				ReviewListController reviews = null;
@@ -367,7 +369,7 @@ namespace EldaTro.Tests
 				string folder = System.IO.Directory.CreateTempSubdirectory().FullName;
 				var release = new Release { Name = "Model Ann", FilePath = System.IO.Path.Combine(folder, "ann.pdf") };
 				System.IO.File.WriteAllBytes(release.FilePath, new byte[] { 1, 2, 3 });
-				var batch = new Batch { Name = "Dock" };
+				var batch = new Batch { Name = "Dock", BriefID = "b-4", Type = BatchType.EditorialStill };
 				var assets = AddAssets(program, batch, folder, AssetStatus.QueuedForUpload, "pier.jpg", "crane.jpg");
 				foreach (Asset asset in assets)
 				{
@@ -383,6 +385,9 @@ namespace EldaTro.Tests
 				Assert.Equal("2 / 2", item.Result);
 
 				Assert.NotNull(batch.ESPID);
+				// The service's reply carries no brief or type: the batch keeps its own.
+				Assert.Equal("b-4", batch.BriefID);
+				Assert.Equal(BatchType.EditorialStill, batch.Type);
 				foreach (Asset asset in assets)
 				{
 					Assert.Equal(AssetStatus.Submitted, asset.UploadStatus);

@@ -95,13 +95,18 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => pane.event_(new NSString("Edit")));
 				Assert.True(program.Printed("window shown: BatchForm"));
 				Assert.Equal("Alps", MacPlatform.Default.BatchFormController.Batch.Name);
-				// A new type chosen while editing is kept.
+				// A new type chosen while editing is kept, the fourth segment's too, and shown when edited again.
 				program.OnMainThread(() =>
 				{
-					ProgramRunner.Outlet<NSSegmentedControl>(MacPlatform.Default.BatchFormController, "type").ClickSegment(2);
+					ProgramRunner.Outlet<NSSegmentedControl>(MacPlatform.Default.BatchFormController, "type").ClickSegment(3);
 					ProgramRunner.Outlet<NSButton>(MacPlatform.Default.BatchFormController, "ok").PerformClick(null);
 				});
-				Assert.Equal(BatchType.CreativeVideo, App.CUR.Batches.Single(b => b.Name == "Alps").Type);
+				Assert.Equal(BatchType.CreativeIllustration, App.CUR.Batches.Single(b => b.Name == "Alps").Type);
+				var edited = MacPlatform.Default.BatchFormController;
+				program.OnMainThread(() => pane.event_(new NSString("Edit")));
+				Assert.True(ProgramRunner.WaitFor(() => MacPlatform.Default.BatchFormController != edited
+					&& ProgramRunner.Outlet<NSSegmentedControl>(MacPlatform.Default.BatchFormController, "type")?.IsSelectedForSegment(3) == true));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.BatchFormController, "cancel").PerformClick(null));
 
 				// The context menu's Delete item runs BatchGrid.CommandExec on the selection.
 				program.OnMainThread(() => table.Menu.Items.Single(i => i.Tag == (int)BatchGridCommand.Delete).PerformClick());
