@@ -61,14 +61,14 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// Env's release limits: at most MaxReleaseMegabytes, an image of at least MinReleasePixels;
-		/// a PDF release has no pixels to check.
+		/// a PDF that the platform opens with a page.
 		/// </summary>
 		public static bool WithinLimits(string path)
 		{
 			if (!File.Exists(path) || new FileInfo(path).Length > Env.MaxReleaseMegabytes * 1024L * 1024L)
 				return false;
 			if (Img.TypeOfFile(path) == ImgType.pdf)
-				return true;
+				return new PdfKit.PdfDocument(Foundation.NSUrl.FromFilename(path)).PageCount > 0;
 			using (var codec = SKCodec.Create(path))
 				return codec != null && (long)codec.Info.Width * codec.Info.Height >= Env.MinReleasePixels;
 		}

@@ -24,18 +24,20 @@ namespace EldaTro.Tests
 			string anna = MediaFiles.Png(folder, "anna.png", 300, 400);
 			string tiny = MediaFiles.Png(folder, "tiny.png", 50, 50);
 			string sheet = MediaFiles.Pdf(folder, "sheet.pdf", 300, 400);
+			string notes = Path.Combine(folder, "notes.pdf");
+			File.WriteAllText(notes, "no PDF");
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
 			try
 			{
 				Assert.True(program.Printed("window shown: MainWindow"), program.Output.ToString());
-				NSOpenPanel.Choices.Enqueue(new[] { anna, tiny });
+				NSOpenPanel.Choices.Enqueue(new[] { anna, tiny, notes });
 				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolAddModelReleases").PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddReleases)));
 				Release release = App.CUR.Releases.AsList.Single();
 				Assert.Equal((ReleaseType.Model, "anna", anna), (release.Type, release.Name, release.FilePath));
 				Assert.True(ProgramRunner.WaitFor(() => release.ThumbsExist));
-				Assert.True(program.Printed("alert: EldaTro | tiny.png"), program.Output.ToString());
+				Assert.True(program.Printed("alert: EldaTro | tiny.png\nnotes.pdf"), program.Output.ToString());
 				Assert.Equal(folder, App.CUR.Admin.LastPathAddRelease);
 				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolAddPropertyReleases").PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => program.Output.ToString().Split("open panel shown").Length == 3));
