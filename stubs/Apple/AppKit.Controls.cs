@@ -165,6 +165,24 @@ namespace AppKit
             StringValue = "";
         }
 
+        [Export("copy:")]
+        public void Copy(NSObject sender)
+        {
+            NSPasteboard.GeneralPasteboard.ClearContents();
+            NSPasteboard.GeneralPasteboard.SetStringForType(StringValue, NSPasteboard.NSPasteboardTypeString);
+            Console.Out.WriteLine($"copied: {StringValue}");
+            Console.Out.Flush();
+        }
+
+        [Export("paste:")]
+        public void Paste(NSObject sender)
+        {
+            if (NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString) is string text)
+                StringValue = text;
+            Console.Out.WriteLine($"pasted: {StringValue}");
+            Console.Out.Flush();
+        }
+
         [Export("selectAll:")]
         public void SelectAll(NSObject sender)
         {

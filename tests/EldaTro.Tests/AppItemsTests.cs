@@ -88,6 +88,8 @@ namespace EldaTro.Tests
 				Menu(program, "menuCut");
 				Assert.True(program.Printed("cut: alps"));
 				Assert.Equal("alps", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
+				Menu(program, "menuPaste");
+				Assert.Equal("alps", ProgramRunner.Outlet<NSSearchField>(MacPlatform.Default.MainWindowController, "searchField").StringValue);
 			}
 			finally { Assert.True(program.Quit()); }
 		}
