@@ -136,9 +136,10 @@ namespace EldaTro
             base.WindowDidLoad();
 
             // establish view models: the grid of target batches, and the new batch's fields checked
-            // as the batch form checks them
+            // as the batch form checks them (its type items as SegmentsSingleVM maps them: item 3 has no
+            // segment, the fourth segment is item 4)
             var typeChoice = new SegmentsSingleVM<object>(type);
-            foreach (BatchType batchType in new[] { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.CreaIlluOrEdiVid })
+            foreach (BatchType batchType in new[] { BatchType.CreativeImage, BatchType.EditorialImage, BatchType.CreativeVideo, BatchType.EditorialVideo, BatchType.CreaIlluOrEdiVid })
                 typeChoice.AddItem("", batchType);
             VM = new MoveFormVM
             {
