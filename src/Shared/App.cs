@@ -220,6 +220,11 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
+		/// Tells the user the message.
+		/// </summary>
+		public static void PromptOK(string message) => new MsgBoxVM { Message = message, Ok = LocStr.OK }.Launch();
+
+		/// <summary>
 		/// Called once at quit.
 		/// </summary>
 		public static void Stop()

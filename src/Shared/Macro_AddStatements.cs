@@ -11,7 +11,7 @@ namespace EldaTro.Shared
 	public class Macro_AddStatements : Macro
 		{
 		/// <summary>
-		/// Files are imported in order; a file that fails is reported and the remaining paths are
+		/// Files are imported in order, and the first failure stops the remaining paths from being
 		/// imported.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -26,7 +26,7 @@ namespace EldaTro.Shared
 				{
 				bool success = await this.ImportSingle(path);
 				if (!success)
-					continue;
+					break;
 				imported++;
 				}
 

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using static EldaTro.Shared.Asset;
 using static EldaTro.Shared.Rsc;
 
@@ -73,13 +74,24 @@ namespace EldaTro.Shared
             if (sales == null || sales.Count == 0)
                 return;
 
+            if (!sales.AreAllModifiables(ModifyPromptAction.Delete))
+                return;
+
             if (!App.PromptYesNo(string.Format(_(@"You are about to delete definitively {0} sales (if they are modifyable).
 Note that deleting sales can potentially dissociate assets from their last known royalty state.
 Do you really want to do that?"), sales.Count)))
                 return;
 
-            foreach (var sale in sales)
+            // The state is taken before any deletion so the undo point can bring the sales back.
+            SaveStateKey state = sales.GetSaveState();
+            bool oneDeleted = false;
+            // Walks the full set and filters by the selection, so selected sales not in the set
+            // are skipped.
+            foreach (var sale in App.CUR.Sales)
             {
+                 if (!sales.Contains(sale))
+                     continue;
+
                  if (sale.Statement == null)
                      continue;
 
@@ -88,11 +100,43 @@ Do you really want to do that?"), sales.Count)))
                  if ((sale.Statement != null) && (Global.Explorium == null) && !Statements.GetStatement(sale.Statement.ID).IsModifiable())
                      continue;
 
-                 // Delete only drops the statement link; the sale stays where it is kept.
+                 // Delete only drops the statement link; the sale stays in the set.
                  sale.Delete();
-                 App.CUR.Sales.NotifyItemChanged(sale, true);
+
+                oneDeleted = true;
              }
+
+            // Nothing is saved and no undo point is set when nothing was deleted.
+            if (!oneDeleted)
+            {
+                App.PromptOK(_(@"No sales were deleted (all sales are from archived batches)."));
+            }
+            else
+            {
+                // The undo point's Do saves the sales and recalculates the statements, and the
+                // undo point is set only after both.
+                // The message counts the selection, which may be more than the sales actually
+                // deleted.
+                state.Description = $"Deleted {sales.Count} sales.";
+                UndoHandler.Default.PushAndDo(state);
+            }
         }
+
+        /// <summary>
+        /// True when every sale's statement may be changed; otherwise the user is asked whether
+        /// to go on with the sales whose statements may be.
+        /// </summary>
+        public static bool AreAllModifiables(this System.Collections.Generic.IList<Sale> sales, ModifyPromptAction action)
+        {
+            if (sales.All(sale => sale.Statement == null || Statements.GetStatement(sale.Statement.ID)?.IsModifiable() != false))
+                return true;
+            return App.PromptYesNo(Rsc.GetString("ModifyPrompt" + action, null));
+        }
+
+        /// <summary>
+        /// The sales' statements as they are now, as an undo point.
+        /// </summary>
+        public static SaveStateKey GetSaveState(this System.Collections.Generic.IList<Sale> sales) => new SaveStateKey(sales);
 
         public static void ExecCopy(System.Collections.Generic.IList<Sale> sales, IDataGridVM<Sale> dataGridVM = null)
         {
@@ -122,6 +166,51 @@ Do you really want to do that?"), sales.Count)))
 
             Env.Platform.DoExport(ExportType.Sale, sales);
         }
+    }
+
+    /// <summary>
+    /// What a change of sales would do, for the question when some of them may not be changed.
+    /// </summary>
+    public enum ModifyPromptAction { Delete }
+
+    /// <summary>
+    /// One undo step of the sales: keeps their statements from before the change and swaps them
+    /// with the sales' current ones, so undo brings deleted sales back and redo deletes them again.
+    /// </summary>
+    public class SaveStateKey : UndoEntry
+    {
+        protected System.Collections.Generic.Dictionary<Sale, Statement> SavedStatements;
+
+        public SaveStateKey(System.Collections.Generic.IEnumerable<Sale> sales)
+        {
+            SavedStatements = sales.ToDictionary(sale => sale, sale => sale.Statement);
+        }
+
+        /// <summary>
+        /// Saves the sales, then works the statements' totals out again from them, as the import
+        /// does.
+        /// </summary>
+        public override string Do(Guid? token = null)
+        {
+            App.CUR.Sales.NotifyReset(true);
+            App.CUR.Sales.Persist();
+            App.CUR.Admin.Flags.RecalcStatements = true;
+            Macros.RecalcStatements?.RequestIfNeeded();
+            return Description;
+        }
+
+        public override void Undo()
+        {
+            foreach (Sale sale in SavedStatements.Keys.ToList())
+                (sale.Statement, SavedStatements[sale]) = (SavedStatements[sale], sale.Statement);
+            Do();
+        }
+
+        public override void Redo() => Undo();
+
+        public override bool IsEqual(UndoEntry entry) => false;
+
+        public override string UpdateAndDo(UndoEntry entry) => null;
     }
 
     // Optimized, to reduce stream size. We'll have zillions of sales

@@ -30,7 +30,7 @@ namespace EldaTro.Shared
 
         /// <summary>
         /// Names the preset with the next preset number and starts it with its default charts:
-        /// royalty by month, by site and by region shown, by country in the wide view.
+        /// royalty by month, by site and by asset type shown, by country in the wide view.
         /// </summary>
         public void CreateDefaults(bool forWideView = false)
         {
@@ -40,7 +40,7 @@ namespace EldaTro.Shared
 
             this.charts.Add(ChartID.range, new ChartOptions(true, ChartMetricID.royaltyMonth, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.royaltyMonth, ChartSortDirection.down, 0));
             this.charts.Add(ChartID.pie1, new ChartOptions(true, ChartMetricID.site, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 6));
-            this.charts.Add(ChartID.pie2, new ChartOptions(true, ChartMetricID.region, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 6));
+            this.charts.Add(ChartID.pie2, new ChartOptions(true, ChartMetricID.assetType, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 6));
             this.charts.Add(ChartID.geo, new ChartOptions(forWideView, ChartMetricID.country, new List<ChartMetricID> { ChartMetricID.roy }, ChartMetricID.none, ChartMetricID.roy, ChartSortDirection.down, 20));
         }
 

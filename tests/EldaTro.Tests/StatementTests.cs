@@ -158,7 +158,7 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void AMalformedFileIsReportedAndTheOthersAreImported()
+		public void AMalformedFileIsReportedAndStopsTheFilesAfterIt()
 		{
 			ProgramRunner.NewDataFolder();
 			var program = ProgramRunner.Start();
@@ -167,7 +167,7 @@ namespace EldaTro.Tests
 				Assert.True(program.Printed("window shown: MainWindow"));
 				string bad = WriteTsv(Header, Rows[0].Replace("10.00", "fifty"));
 				string good = WriteTsv(Header, Rows[2]);
-				program.OnMainThread(() => Macros.AddStatements.Import(new[] { bad, good }));
+				program.OnMainThread(() => Macros.AddStatements.Import(new[] { good, bad, WriteTsv(Header, Rows[1]) }));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)));
 				Assert.True(program.Printed("alert: EldaTro | Failed to import statement file " + bad + ": License Fee in USD"), program.Output.ToString());
 				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
@@ -229,9 +229,17 @@ namespace EldaTro.Tests
 				});
 				Assert.True(program.Printed("You are about to delete definitively 1 sales"));
 				Assert.NotNull(deleted.Statement);
+				Statement statement = deleted.Statement;
+				var figures = (statement.ItemCount, statement.Actual_GrossRoyalty);
 				program.OnMainThread(() => grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 1));
 				Assert.DoesNotContain(deleted, pane.Grid.Items);
+				// its statement's figures follow, and one undo step brings the sale and the figures back
+				Assert.Equal((figures.ItemCount - 1, figures.Actual_GrossRoyalty - deleted.GrossRoyalty), (statement.ItemCount, statement.Actual_GrossRoyalty));
+				Assert.Equal("Deleted 1 sales.", UndoHandler.Default.TopUndoDescription);
+				program.OnMainThread(() => Main.Undo(null));
+				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 2));
+				Assert.Equal((statement, figures), (deleted.Statement, (statement.ItemCount, statement.Actual_GrossRoyalty)));
 			}
 			finally
 			{
@@ -255,6 +263,9 @@ namespace EldaTro.Tests
 
 				// the default preset draws its charts; a chart's metric is chosen from the page
 				Assert.Contains("\"range\":\"royaltyMonth\",\"pie1\":\"site\"", page);
+				// each chart shown draws from a column the stats data fills, one entry per sale
+				var stats = System.Text.Json.JsonDocument.Parse(System.Text.RegularExpressions.Regex.Match(page, "var stats = (.*?); var charts").Groups[1].Value).RootElement;
+				Assert.All(pane.Stats.ActiveOption.charts.Values.Where(c => c.show), c => Assert.Equal(4, stats.GetProperty("_" + c.xMetricID).GetArrayLength()));
 				program.OnMainThread(() => ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewCharts").SimulateNavigation(new NSUrl("http://web.local/pie1:royaltyMonth")));
 				Assert.Contains("\"pie1\":\"royaltyMonth\"", pane.Stats.Page);
 				Assert.Equal(ChartMetricID.royaltyMonth, pane.Stats.ActiveOption.charts[ChartID.pie1].xMetricID);
