@@ -170,22 +170,28 @@ namespace EldaTro
 			// The preview shows the sync's result: now, and again when a sync ends.
 			controls.SyncPreview.Load();
 			controls.SyncPreview.OnActivate();
-			// Sync's progress and actions reach the controls' own handlers; when it ends the button shows the new state.
+			// Sync's progress, actions and state reach the controls' own handlers; when it ends the status clears and the button shows the new state.
 			var progressed = (Macro.ProgressHandler)Delegate.CreateDelegate(typeof(Macro.ProgressHandler), controls, "Sync_Progressed");
 			var actionChanged = (Macro.ActionHandler)Delegate.CreateDelegate(typeof(Macro.ActionHandler), controls, "Sync_ActionChanged");
-			Macro.StatusEventHandler statusChanged = running => { if (!running) { controls.OnActivate(); controls.SyncPreview.SelectionChanged(null); } };
+			var statusChanged = (Macro.StatusEventHandler)Delegate.CreateDelegate(typeof(Macro.StatusEventHandler), controls, "Sync_StatusChanged");
+			// The preview is built again when the sync ends and when the recent activity it started ends.
+			Macro.StatusEventHandler previewChanged = running => { if (!running) controls.SyncPreview.SelectionChanged(null); };
 			History = new HistoryGridVM(historyGrid);
 			// History items are added under the history's lock, from any thread; the grid reloads later on the main thread, so the adder never waits for it.
 			System.Collections.Specialized.NotifyCollectionChangedEventHandler historyChanged = (s, e) => BeginInvokeOnMainThread(History.Reload);
 			Macros.Sync.Progressed += progressed;
 			Macros.Sync.ActionChanged += actionChanged;
 			Macros.Sync.StatusChanged += statusChanged;
+			Macros.Sync.StatusChanged += previewChanged;
+			Macros.GetRecentActivity.StatusChanged += previewChanged;
 			App.CUR.History.CollectionChanged += historyChanged;
 			this.OnRemoveObservers(() =>
 			{
 				Macros.Sync.Progressed -= progressed;
 				Macros.Sync.ActionChanged -= actionChanged;
 				Macros.Sync.StatusChanged -= statusChanged;
+				Macros.Sync.StatusChanged -= previewChanged;
+				Macros.GetRecentActivity.StatusChanged -= previewChanged;
 				App.CUR.History.CollectionChanged -= historyChanged;
 				controls.OnDeactivate();
 				controls.Unload();

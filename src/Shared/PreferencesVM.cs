@@ -191,6 +191,8 @@ namespace EldaTro.Shared
 			// Silent is cleared.
 			Localize();
 			ModelToView();
+			// The login state shows as it is now, not only once a sign-in starts or ends.
+			LoginESP_StatusChanged(Macros.FormLogin?.Running == true);
 
 			// OnLoad runs inside DoSilent from Load, which restores the earlier Silent value
 			// afterwards, so this line has no lasting effect there.

@@ -121,6 +121,11 @@ namespace EldaTro.Tests
 				program = ProgramRunner.Start();
 				Assert.True(program.Printed("window shown: MainWindow"));
 				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn && App.CUR.Admin.ReportedUsername == "alice"), program.Output.ToString());
+				// Preferences show the kept sign-in.
+				var menuPreferences = ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuPreferences");
+				program.OnMainThread(() => menuPreferences.PerformClick());
+				Assert.True(program.Printed("window shown: Preferences"));
+				Assert.Equal("alice", ProgramRunner.Outlet<NSBox>(MacPlatform.Default.PreferencesController, "loginStatusTextESP").Title);
 			}
 			finally
 			{

@@ -46,8 +46,9 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(pane, "sync").PerformClick(null));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				Assert.Equal(HistoryItemType.Sync, App.CUR.History.AsList.Last().Type);
-				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSProgressIndicator>(pane, "syncProgress").DoubleValue == 100));
-				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSBox>(pane, "_syncStatus").Title == "Syncing (100%)"));
+				// When the sync ends its status and its bar are cleared.
+				Assert.True(ProgramRunner.WaitFor(() => !Macros.Sync.IsBusy && ProgramRunner.Outlet<NSProgressIndicator>(pane, "syncProgress").DoubleValue == 0));
+				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSBox>(pane, "_syncStatus").Title == ""));
 				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSDMTableView>(pane, "historyGrid").RowCount == historyBefore + 1));
 				// Nothing waits to go up, so the button says the catalogue is up to date.
 				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSButton>(pane, "sync").Title == "Up-to-Date"));
