@@ -162,6 +162,12 @@ namespace EldaTro.Shared
 		public static object Notification => null;
 	}
 
+	/// <summary>The theme's images by name; blank placeholders.</summary>
+	public static class Theming
+	{
+		public static string Path(string name) => null;
+	}
+
 	public static class SyncUploadExtensions
 	{
 		extension(ICheckBoxVM box)

@@ -20,6 +20,11 @@ namespace EldaTro.Shared
 		byte[] BitmapBytes { set { } }
 
 		/// <summary>
+		/// Shows the theme's image at this path.
+		/// </summary>
+		string Path { set { } }
+
+		/// <summary>
 		/// Shows the image; images that have none ignore it.
 		/// </summary>
 		object Image { set { } }

@@ -653,6 +653,12 @@ namespace EldaTro.Shared
         { 
             helpESP.Enabled = !running;
 
+            // The status image shows only whether an auth token exists, not whether a login is
+            // running.
+            loginStatusImgESP.Path = ESP.SoftAuthToken == null ?
+                Theming.Path("Status_AuthError") : 
+                Theming.Path("Status_AuthOK");
+
             // The status text shows only whether the account holds a valid login, not whether a
             // login is running.
             loginStatusTextESP.Text = App.CUR.Admin.ESPLoginData?.LoginIsOk != true ?
