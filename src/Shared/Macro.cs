@@ -104,7 +104,11 @@ namespace EldaTro.Shared
 					{
 						await work();
 					}
-					catch (Exception e) when (!(e is OperationCanceledException))
+					catch (OperationCanceledException)
+					{
+						// A cancelled run is no failure; the job is freed as after any run.
+					}
+					catch (Exception e)
 					{
 						ReportError(Name + ": " + e.Message);
 					}

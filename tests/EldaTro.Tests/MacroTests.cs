@@ -54,6 +54,12 @@ namespace EldaTro.Tests
 			int runs = 0;
 			job.Run(() => { runs++; return Task.CompletedTask; });
 			Assert.True(ProgramRunner.WaitFor(() => runs == 1 && !job.IsBusy, 10));
+
+			// A cancelled run is no failure: nothing is shown and the job is freed.
+			shown = null;
+			job.Run(() => throw new OperationCanceledException());
+			Assert.True(ProgramRunner.WaitFor(() => !job.IsBusy, 10));
+			Assert.Null(shown);
 		}
 	}
 }
