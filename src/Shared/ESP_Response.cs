@@ -68,7 +68,7 @@ namespace EldaTro.Shared {
         public DateTime? last_submitted_at { get; set; }
 
         /// <summary>
-        /// These getters always return null and do not read the matching snake_case setters above.
+        /// The matching snake_case values above.
         /// </summary>
         public DateTime? CreatedAt { get { return created_at; } }
         public DateTime? UpdatedAt { get { return updated_at; } }
@@ -76,8 +76,8 @@ namespace EldaTro.Shared {
         public DateTime? LastSubmittedAt { get { return last_submitted_at; } }
 
         /// <summary>
-        /// Always Pending, CreativeStill and NotApplicable, whatever the status, submission_type and event_type
-        /// strings were.
+        /// The status, submission_type and event_type strings as the program's values; the defaults
+        /// where a string names none.
         /// </summary>
         public BatchStatus Status { get { return ESP_StatusMapping.BatchStatusOf(status); } }
         public BatchType Type { get { return submission_type.ToEnum<BatchType>() ?? Batch.DefaultType; } }
@@ -94,7 +94,7 @@ namespace EldaTro.Shared {
         public string event_type { get; set; }
 
         /// <summary>
-        /// The batch argument is not read, so a new instance carries no values from it.
+        /// Carries the batch's name, note, brief, event and event type.
         /// </summary>
         public ESP_SubmissionBatchUpdate(Batch batch) {
             submission_name = batch.Name;

@@ -61,14 +61,23 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// Env's release limits: at most MaxReleaseMegabytes, an image of at least MinReleasePixels;
-		/// a PDF that the platform opens with a page.
+		/// a PDF that the platform opens with a page (it throws on a file that is no PDF).
 		/// </summary>
 		public static bool WithinLimits(string path)
 		{
 			if (!File.Exists(path) || new FileInfo(path).Length > Env.MaxReleaseMegabytes * 1024L * 1024L)
 				return false;
 			if (Img.TypeOfFile(path) == ImgType.pdf)
-				return new PdfKit.PdfDocument(Foundation.NSUrl.FromFilename(path)).PageCount > 0;
+			{
+				try
+				{
+					return new PdfKit.PdfDocument(Foundation.NSUrl.FromFilename(path)).PageCount > 0;
+				}
+				catch (Exception)
+				{
+					return false;
+				}
+			}
 			using (var codec = SKCodec.Create(path))
 				return codec != null && (long)codec.Info.Width * codec.Info.Height >= Env.MinReleasePixels;
 		}

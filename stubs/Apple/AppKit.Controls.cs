@@ -477,7 +477,6 @@ namespace AppKit
         public NSTextViewDelegate Delegate { get; set; }
         public string Value { get => value; set => this.value = value ?? ""; }
         public bool Editable { get; set; } = true;
-
     }
 
     public class NSTableColumn : NSObject

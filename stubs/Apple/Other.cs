@@ -54,13 +54,15 @@ namespace PdfKit
 {
     public enum PdfDisplayBox : long { Media = 0, Crop = 1, Bleed = 2, Trim = 3, Art = 4 }
 
-    /// <summary>A PDF file, read with poppler's pdfinfo (Debian's poppler-utils); a file it cannot read has no pages.</summary>
+    /// <summary>A PDF file, read with poppler's pdfinfo (Debian's poppler-utils); a file it cannot read
+    /// is refused, as the platform's initializer fails on it.</summary>
     public class PdfDocument : NSObject
     {
         public PdfDocument(NSUrl url)
         {
             DocumentUrl = url;
-            PageCount = Poppler.Run("pdfinfo", url.Path) is string info && Regex.Match(info, @"^Pages:\s+(\d+)", RegexOptions.Multiline) is Match m && m.Success ? int.Parse(m.Groups[1].Value) : 0;
+            string info = Poppler.Run("pdfinfo", url.Path) ?? throw new Exception("pdfinfo cannot read " + url.Path);
+            PageCount = Regex.Match(info, @"^Pages:\s+(\d+)", RegexOptions.Multiline) is Match m && m.Success ? int.Parse(m.Groups[1].Value) : 0;
         }
         public NSUrl DocumentUrl { get; }
         public nint PageCount { get; }

@@ -413,7 +413,7 @@ namespace ServicesServer
 			bool Names(JsonObject review, string id) => (review["contribution_ids"] as JsonArray)?.Any(c => c?.ToString() == id) == true;
 			// As the program reads a review: rejection reasons make it rejected, else revision reasons or its status revisable.
 			bool Revisable(JsonObject review) => !((review["review_rejection_reasons"] as JsonArray)?.Count > 0)
-				&& ((review["review_revision_reasons"] as JsonArray)?.Count > 0 || Str(review, "status") == "revise");
+				&& ((review["review_revision_reasons"] as JsonArray)?.Count > 0 || string.Equals(Str(review, "status"), "revise", StringComparison.OrdinalIgnoreCase));
 			answer["submitted_contributions_count"] = submitted.Count;
 			answer["reviewed_contributions_count"] = submitted.Count(id => given.Any(r => Names(r, id)));
 			answer["revisable_contributions_count"] = submitted.Count(id => given.Any(r => Names(r, id) && Revisable(r)));
