@@ -4,7 +4,7 @@ namespace EldaTro
 {
 	#region GridVMs
 	/// <summary>
-	/// Empty overrides of GridVM&lt;HistoryItem&gt;. No double-click action is defined here.
+	/// GridVM&lt;HistoryItem&gt; of the processing history. No double-click action is defined here.
 	/// </summary>
 	public class HistoryGridVM : GridVM<HistoryItem>
 	{

@@ -60,7 +60,7 @@ namespace EldaTro.Shared {
         }
 
         /// <summary>
-        /// Empty body; calling it has no effect.
+        /// Drops the session cookie and the signed-in state.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearCookies() {

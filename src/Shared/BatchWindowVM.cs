@@ -66,7 +66,7 @@ namespace EldaTro.Shared
 			{
 			Batch							= batch;
 
-			// A cast with as leaves the snapshot null when the value is not a BatchType.
+			// A cast with as gives the default when the value is not a BatchType.
 			OrigType						= Batch.Type as BatchType? ?? default;
 			OrigName						= Batch.Name;
 			OrigNote						= Batch.Note;

@@ -166,7 +166,7 @@ namespace EldaTro.Shared
 			.GetAwaiter().GetResult();
 
 			// If the body is empty or the JSON literal null, result is null and the next line
-			// throws.
+			// stores it as Env.StartupResult.
 			DM_StartupResult result = await HttpResponseMessage.Content.ReadFromJsonAsync<DM_StartupResult>()
 			.ConfigureAwait(continueOnCapturedContext: false);
 

@@ -1,7 +1,6 @@
 namespace EldaTro.Shared {
     /// <summary>
-    /// Seq and Exp are nullable, so a missing number stays distinct from zero. The properties have
-    /// setters only, so nothing can be read back through them.
+    /// Seq and Exp are nullable, so a missing number stays distinct from zero.
     /// </summary>
     public class DM_Knock {
         private string id;

@@ -13,10 +13,6 @@ namespace EldaTro.Shared {
 		//*-----------------------------------*
 		#region Members
 		private System.Version   softVersion;   //  Soft: pass Local[Soft] to Cloud
-		/// <summary>
-		/// Set-only; nothing in this class reads the value back, so it only leaves through whatever
-		/// serializes or reflects over the private field.
-		/// </summary>
 		private int              gSeq;          //  Gsas: pass Local[Gsas] to Cloud
 		private int              uSeq;          //  User: pass Local[User] to Cloud
 		/// <summary>

@@ -23,7 +23,7 @@ namespace EldaTro.Shared {
 		private DM_Mappings           mappings;
 		private DM_Params             parameters;
 		/// <summary>
-		/// Received from the service; set-only, with no getter to expose it from this class.
+		/// Received from the service.
 		/// </summary>
 		private string                key;      //  Key: pass EncryptionKey
 		private string                cookie;   // Kake: pass Cookie

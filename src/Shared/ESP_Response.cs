@@ -5,7 +5,6 @@ using System.Collections.Generic;
 namespace EldaTro.Shared {
     /// <summary>
     /// Base for every reply body, so the error fields below can be read from any response type.
-    /// Setters have no bodies, so values written by deserialization are not kept.
     /// </summary>
     public class ESP_Response : IAPI_Response {
         public string error { get; set; }
@@ -13,7 +12,7 @@ namespace EldaTro.Shared {
         public string message { get; set; }
         public Dictionary<string,string[]> errors { get; set; }
         /// <summary>
-        /// Always returns null here, whatever error fields the reply carried.
+        /// The error_description, else the message, else the error the reply carried.
         /// </summary>
         public string ErrorStr { get { return error_description ?? message ?? error; } }
         /// <summary>

@@ -11,7 +11,7 @@ namespace EldaTro.Shared {
     public class JAG_AuthToken : JAG_Response {
 
         /// <summary>
-        /// Declared but not read in this class.
+        /// The token counts as expired this many seconds before its lifetime ends.
         /// </summary>
         protected const int tolerance = 30;
         private string accessToken;

@@ -59,7 +59,7 @@ namespace EldaTro.Shared
 	public new void RemoveRange (int index, int count) { var items = GetRange(index, count); base.RemoveRange(index, count); OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, items, index)); }
 
 	/// <summary>
-	/// Only a setter is redeclared; reads go through the base List&lt;T&gt; indexer.
+	/// A write raises a Replace notice; reads go through the base List&lt;T&gt; indexer.
 	/// </summary>
 	new public T this[int index]
         {

@@ -407,7 +407,7 @@ Do you really want to do that?"), sales.Count)))
         public string RegionStr => Region.ToString();
         public string ProductTypeStr => ProductType.ToString();
         /// <summary>
-        /// The sale's own asset type (the linked asset, which is never set, does not give one).
+        /// The sale's own asset type, else its asset's.
         /// </summary>
         public AssetType ResolvedAssetType => (AssetType == AssetType.Undefined && Asset != null) ? Asset.AssetType : AssetType;
         public object ExclusiveImg => Exclusive ? "GridExclusive_16x16.png" : null;

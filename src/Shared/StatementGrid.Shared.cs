@@ -31,7 +31,7 @@ namespace EldaTro.Shared
         }
 
         /// <summary>
-        /// Every read returns a new, empty command list.
+        /// Every read returns a new command list.
         /// </summary>
         public static IEnumerable<GridCommand> ContextMenu {
             [MethodImpl(MethodImplOptions.NoInlining)]

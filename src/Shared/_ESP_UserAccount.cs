@@ -31,7 +31,7 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// Properties are write-only so System.Text.Json can fill them from the snake_case response
-		/// names; the values are reachable only through the private fields.
+		/// names; the values the program reads have getters below.
 		/// </summary>
 		public string id { set { _id = value; } }
 		public string email { set { _email = value; } }
