@@ -65,9 +65,6 @@ namespace EldaTro
         {
         }
 
-        /// <summary>
-        /// Sets one segment's selection without raising SelectionChanged.
-        /// </summary>
         public int SelectedIndex
         {
             get { return (int)this.SegmentedControl.SelectedSegment; }
@@ -85,6 +82,9 @@ namespace EldaTro
 
         public void SetItemText(int idx, string txt) => SetText(idx, txt);
 
+        /// <summary>
+        /// Sets one segment's selection without raising SelectionChanged.
+        /// </summary>
         public void SetState(int idx, bool selected)
         {
             this.SegmentedControl.SetSelected(selected, idx);

@@ -74,7 +74,7 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// Passes the toolbar item as the sender so handlers see the native control.
+		/// Raises Clicked.
 		/// </summary>
 		private void HandleClick(object s, EventArgs e)
 		{

@@ -42,7 +42,7 @@ namespace EldaTro
 
 		private void WebPolicyDelegate_ActionClicked(string action)
 		{
-			// Reports the current main-frame URL together with the action the page triggered.
+			// Reports the action the page triggered.
 			this.Navigating(action);
 		}
 

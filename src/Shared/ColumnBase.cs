@@ -28,11 +28,6 @@ namespace EldaTro.Shared
         public bool NeedsEditMode => false; // no ColumnType in this model is edited in place
         public bool CanBeRemoved => false;
         /// <summary>
-        /// Fetches the value of this data attribute in the object passed.
-        /// The object is passed as an object by the caller, but at runtime it has to be of the
-        ///   type that this class was constructed for, otherwise an InvalidCastException will be thrown
-        /// </summary>
-        /// <summary>
         /// The column of the grid column table with the given ID, or null.
         /// </summary>
         public static ColumnBase GetColumnByID(ColumnID id)
@@ -40,6 +35,11 @@ namespace EldaTro.Shared
             return Env.ColumnDefs.Defs.TryGetValue(id, out ColumnBase column) ? column : null;
         }
 
+        /// <summary>
+        /// Fetches the value of this data attribute in the object passed.
+        /// The object is passed as an object by the caller, but at runtime it has to be of the
+        ///   type that this class was constructed for, otherwise an InvalidCastException will be thrown
+        /// </summary>
         public abstract object GetValue(object instance);
         public ColumnBase(string propertyName, int captionKey, int nameWithShortInfoKey, ColumnType type, ColumnGridAlign textAlign, ColumnTotalsType totalsType, int defaultWidth, bool allowSort = true)
         {

@@ -24,7 +24,7 @@ namespace EldaTro.Shared {
           wasUpdated = true;
         }
       }
-      // NeedsSave is set here only when every asset matched an existing review.
+      // DiskDirty is set here only when every asset matched an existing review.
       if (wasUpdated && !wasAdded) {
         DiskDirty = true;
       }

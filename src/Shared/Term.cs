@@ -28,14 +28,14 @@ namespace EldaTro.Shared
     public const TermCategory DefaultCategory = TermCategory.Unknown;
 
     /// <summary>
-    /// NoInlining keeps each member as its own frame in stack traces, and it applies the same way
-    /// to every member marked with it.
-    /// </summary>
-    /// <summary>
     /// The term's sales, aggregated over the assets carrying it (Macros.AggregateTermSales).
     /// </summary>
     protected AssetsSaleAggregate Sales => App.CUR?.Sales?.TermSaleAggregate(ID);
 
+    /// <summary>
+    /// NoInlining keeps each member as its own frame in stack traces, and it applies the same way
+    /// to every member marked with it.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public Term()
     {
@@ -588,10 +588,7 @@ namespace EldaTro.Shared
     {
       _List.Add(id);
     }
-    /// <summary>
-    /// With the default clearFirst = false, the given terms are appended after the existing IDs.
-    /// Pass true to replace the whole list.
-    /// </summary>
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     public IEnumerator<int> GetEnumerator()
     {
@@ -603,6 +600,10 @@ namespace EldaTro.Shared
       return GetEnumerator();
     }
 
+    /// <summary>
+    /// With the default clearFirst = false, the given terms are appended after the existing IDs.
+    /// Pass true to replace the whole list.
+    /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void RegisterAndAddTerms(IEnumerable<Term> terms, Language language, bool clearFirst = false)
     {
