@@ -165,8 +165,8 @@ namespace EldaTro.Shared
 			.ConfigureAwait(continueOnCapturedContext: false)
 			.GetAwaiter().GetResult();
 
-			// If the body is empty or the JSON literal null, result is null and the next line
-			// stores it as Env.StartupResult.
+			// If the body is the JSON literal null, result is null and the next line stores it as
+			// Env.StartupResult; an empty body throws.
 			DM_StartupResult result = await HttpResponseMessage.Content.ReadFromJsonAsync<DM_StartupResult>()
 			.ConfigureAwait(continueOnCapturedContext: false);
 
