@@ -343,9 +343,8 @@ namespace AppKit
         public void SizeToFit() { }
         public double DoubleValue { get; set; }
         public NSProgressIndicatorStyle Style { get; set; }
-        public bool Animating { get; private set; }
-        public void StartAnimation(NSObject sender) => Animating = true;
-        public void StopAnimation(NSObject sender) => Animating = false;
+        public void StartAnimation(NSObject sender) { }
+        public void StopAnimation(NSObject sender) { }
     }
 
     public class NSBox : NSView
@@ -398,8 +397,8 @@ namespace AppKit
 
     public class NSScroller : NSControl
     {
-        /// <summary>The system setting; overlay scrollers (the default with a trackpad) unless a test sets it.</summary>
-        public static NSScrollerStyle PreferredScrollerStyle { get; set; } = NSScrollerStyle.Overlay;
+        /// <summary>The system setting; overlay scrollers (the default with a trackpad).</summary>
+        public static NSScrollerStyle PreferredScrollerStyle { get; } = NSScrollerStyle.Overlay;
 
         public static nfloat ScrollerWidth(NSControlSize controlSize, NSScrollerStyle scrollerStyle)
         {
@@ -422,8 +421,6 @@ namespace AppKit
         public NSSplitView() { } public NSSplitView(IntPtr handle) : base(handle) { } public NSSplitView(NSCoder coder) : base(coder) { }
         public NSSplitView(NSObjectFlag x) : base(x) { }
 
-        public NSSplitViewDelegate Delegate { get; set; }
-
         /// <summary>A collapsed subview is a hidden one.</summary>
         public bool IsSubviewCollapsed(NSView subview) => subview != null && subview.Hidden;
         public void SetPositionOfDivider(nfloat position, nint dividerIndex) { }
@@ -432,7 +429,6 @@ namespace AppKit
     public class NSTabViewItem : NSObject
     {
         public NSTabViewItem() { }
-        public NSObject Identifier { get; set; }
         public string Label { get; set; } = "";
         public NSTabView TabView { get; internal set; }
     }
@@ -486,7 +482,6 @@ namespace AppKit
         public string Identifier { get; set; }
         public nfloat Width { get; set; } = 100;
         public bool Hidden { get; set; }
-        public bool Editable { get; set; } = true;
         public NSTableView TableView { get; internal set; }
         public string Title { get; set; } = "";
         public NSSortDescriptor SortDescriptorPrototype { get; set; }

@@ -208,15 +208,13 @@ namespace AppKit
             NSApplication.SharedApplication.WindowClosed(this);
         }
 
-        /// <summary>Whether the window is minimized to the Dock / zoomed to fill the screen.</summary>
-        public bool IsMiniaturized { get; internal set; }
+        /// <summary>Whether the window is zoomed to fill the screen.</summary>
         public bool IsZoomed { get; private set; }
 
         // The standard actions of the Window menu.
         [Export("performMiniaturize:")]
         public void PerformMiniaturize(NSObject sender)
         {
-            IsMiniaturized = true;
             Console.Out.WriteLine($"window minimized: {Name}");
             Console.Out.Flush();
         }
@@ -322,7 +320,6 @@ namespace AppKit
         public NSColor ForegroundColor { get; set; }
         public NSColor BackgroundColor { get; set; }
         public NSParagraphStyle ParagraphStyle { get; set; }
-        public float? KerningAdjustment { get; set; }
     }
 
     public class NSMenu : NSObject
@@ -375,9 +372,8 @@ namespace AppKit
         }
     }
 
-    public interface INSDraggingInfo { }
     /// <summary>A drag in progress: what it carries is on its own pasteboard.</summary>
-    public class NSDraggingInfo : NSObject, INSDraggingInfo
+    public class NSDraggingInfo : NSObject
     {
         public NSPasteboard DraggingPasteboard { get; } = new NSPasteboard();
     }

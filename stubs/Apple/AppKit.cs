@@ -22,7 +22,7 @@ namespace AppKit
         public NSApplicationDelegate Delegate { get; set; }
         public NSWindow KeyWindow { get; internal set; }
         public NSWindow MainWindow { get; internal set; }
-        public NSEvent CurrentEvent { get; set; }
+        public NSEvent CurrentEvent { get; }
         public NSWindow[] Windows => windows.ToArray();
 
         /// <summary>Marks the calling thread as the main thread and starts afresh: a new shared
@@ -86,25 +86,21 @@ namespace AppKit
             return false;
         }
 
-        /// <summary>Whether the application's windows are hidden (Hide).</summary>
-        public bool IsHidden { get; private set; }
-
         static void Print(string line) { Console.Out.WriteLine(line); Console.Out.Flush(); }
 
         // The standard actions of the application menu and the Window menu.
         [Export("hide:")]
-        public void Hide(NSObject sender) { IsHidden = true; Print("application hidden"); }
+        public void Hide(NSObject sender) => Print("application hidden");
 
         [Export("hideOtherApplications:")]
         public void HideOtherApplications(NSObject sender) => Print("other applications hidden");
 
         [Export("unhideAllApplications:")]
-        public void UnhideAllApplications(NSObject sender) { IsHidden = false; Print("all applications shown"); }
+        public void UnhideAllApplications(NSObject sender) => Print("all applications shown");
 
         [Export("arrangeInFront:")]
         public void ArrangeInFront(NSObject sender)
         {
-            foreach (var w in windows.Where(x => x.IsVisible)) w.IsMiniaturized = false;
             Print("windows brought to front: " + windows.Count(x => x.IsVisible));
         }
 
@@ -209,10 +205,9 @@ namespace AppKit
         bool loading;
 
         public NSWindowController() { }
-        public NSWindowController(string windowNibName) { WindowNibName = windowNibName; }
+        public NSWindowController(string windowNibName) { }
         public NSWindowController(NSWindow window) { Window = window; }
 
-        public string WindowNibName { get; }
         public bool IsWindowLoaded => window != null;
 
         /// <summary>On first read, "loads the nib": see LoadWindow.</summary>
@@ -258,10 +253,7 @@ namespace AppKit
         bool loading;
 
         public NSViewController() { }
-        public NSViewController(string nibNameOrNull, NSBundle nibBundleOrNull) { NibName = nibNameOrNull; NibBundle = nibBundleOrNull; }
-
-        public string NibName { get; }
-        public NSBundle NibBundle { get; }
+        public NSViewController(string nibNameOrNull, NSBundle nibBundleOrNull) { }
 
         /// <summary>On first read, "loads the nib": the view class registered under this
         /// controller's name less "Controller", its outlets, AwakeFromNib, ViewDidLoad.</summary>
@@ -300,8 +292,6 @@ namespace AppKit
     {
         readonly List<NSButton> buttons = new List<NSButton>();
 
-        /// <summary>Every alert run, in order.</summary>
-        public static List<NSAlert> Shown { get; } = new List<NSAlert>();
         /// <summary>Answers RunModal gives next (test hook); when empty it answers the first button.</summary>
         public static Queue<nint> Answers { get; } = new Queue<nint>();
 
@@ -319,7 +309,6 @@ namespace AppKit
         /// <summary>Headless: writes "alert: message | informative" and answers without blocking.</summary>
         public nint RunModal()
         {
-            lock (Shown) Shown.Add(this);
             Console.Out.WriteLine($"alert: {MessageText} | {InformativeText}");
             Console.Out.Flush();
             lock (Answers) return Answers.Count > 0 ? Answers.Dequeue() : (nint)(long)NSAlertButtonReturn.First;
@@ -335,7 +324,6 @@ namespace AppKit
         /// when empty it answers Cancel.</summary>
         public static Queue<string> Answers { get; } = new Queue<string>();
 
-        public string Title { get; set; } = "";
         public string NameFieldStringValue { get; set; } = "";
         public NSUrl DirectoryUrl { get; set; }
         public string[] AllowedFileTypes { get; set; }
@@ -429,14 +417,14 @@ namespace AppKit
 
     public class NSPrinter : NSObject
     {
-        /// <summary>Headless: no printers unless a test sets some.</summary>
-        public static string[] PrinterNames { get; set; } = new string[0];
+        /// <summary>Headless: no printers.</summary>
+        public static string[] PrinterNames { get; } = new string[0];
     }
 
     public class NSScreen : NSObject
     {
         public static NSScreen MainScreen { get; } = new NSScreen();
-        public nfloat BackingScaleFactor { get; set; } = 2;
+        public nfloat BackingScaleFactor { get; } = 2;
     }
 
     public class NSAppearance : NSObject
@@ -456,15 +444,15 @@ namespace AppKit
         DeviceIndependentModifierFlagsMask = 0xffff0000,
     }
 
-    /// <summary>Events are built by whoever drives the program headless.</summary>
+    /// <summary>Headless: no keys or clicks arrive, so an event carries none.</summary>
     public class NSEvent : NSObject
     {
-        /// <summary>The modifier keys held now; none unless a test sets them.</summary>
-        public static NSEventModifierMask CurrentModifierFlags { get; set; }
-        public string Characters { get; set; } = "";
-        public ushort KeyCode { get; set; }
-        public nint ClickCount { get; set; }
-        public NSEventModifierMask ModifierFlags { get; set; }
+        /// <summary>The modifier keys held now; none.</summary>
+        public static NSEventModifierMask CurrentModifierFlags { get; }
+        public string Characters { get; } = "";
+        public ushort KeyCode { get; }
+        public nint ClickCount { get; }
+        public NSEventModifierMask ModifierFlags { get; }
     }
 
     public enum NSBitmapImageFileType : ulong { Tiff = 0, Bmp = 1, Gif = 2, Jpeg = 3, Png = 4, Jpeg2000 = 5 }

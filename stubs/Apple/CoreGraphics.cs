@@ -11,7 +11,6 @@ namespace CoreGraphics
         public nfloat X, Y;
         public CGPoint(nfloat x, nfloat y) { X = x; Y = y; }
         public CGPoint(double x, double y) { X = (nfloat)x; Y = (nfloat)y; }
-        public static readonly CGPoint Empty;
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{{X={0}, Y={1}}}", X, Y);
     }
 
@@ -20,7 +19,6 @@ namespace CoreGraphics
         public nfloat Width, Height;
         public CGSize(nfloat width, nfloat height) { Width = width; Height = height; }
         public CGSize(double width, double height) { Width = (nfloat)width; Height = (nfloat)height; }
-        public static readonly CGSize Empty;
         public bool IsEmpty => Width == 0 && Height == 0;
         public static bool operator ==(CGSize a, CGSize b) => a.Width == b.Width && a.Height == b.Height;
         public static bool operator !=(CGSize a, CGSize b) => !(a == b);
@@ -60,9 +58,8 @@ namespace CoreGraphics
 
     public class CGColor : NSObject
     {
-        public CGColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { Components = new[] { red, green, blue, alpha }; }
+        public CGColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { }
         public CGColor(double red, double green, double blue, double alpha = 1) : this((nfloat)red, (nfloat)green, (nfloat)blue, (nfloat)alpha) { }
-        public nfloat[] Components { get; }
     }
 
     public class CGColorSpace : NSObject

@@ -114,9 +114,7 @@ namespace Foundation
     {
         public RegisterAttribute() { }
         public RegisterAttribute(string name) { Name = name; }
-        public RegisterAttribute(string name, bool isWrapper) { Name = name; IsWrapper = isWrapper; }
         public string Name { get; set; }
-        public bool IsWrapper { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field)]
@@ -347,10 +345,9 @@ namespace Foundation
 
     public class NSNotification : NSObject
     {
-        public NSNotification(string name, NSObject obj = null, NSDictionary userInfo = null) { Name = name; Object = obj; UserInfo = userInfo; }
+        public NSNotification(string name, NSObject obj = null) { Name = name; Object = obj; }
         public string Name { get; }
         public NSObject Object { get; }
-        public NSDictionary UserInfo { get; }
     }
 
     public class NSNotificationCenter : NSObject
@@ -371,9 +368,9 @@ namespace Foundation
 
         /// <summary>Calls, on the posting thread, each observer of that name (or of all names)
         /// whose sender filter is null or this sender.</summary>
-        public void PostNotificationName(string name, NSObject sender, NSDictionary userInfo = null)
+        public void PostNotificationName(string name, NSObject sender)
         {
-            var n = new NSNotification(name, sender, userInfo);
+            var n = new NSNotification(name, sender);
             Observer[] matching;
             lock (observers) matching = observers.Where(o => (o.Name == null || o.Name == name) && (o.Sender == null || o.Sender == sender)).ToArray();
             foreach (var o in matching) o.Handler?.Invoke(n);
@@ -420,7 +417,7 @@ namespace Foundation
     public class NSProcessInfo : NSObject
     {
         public static NSProcessInfo ProcessInfo { get; } = new NSProcessInfo();
-        /// <summary>The macOS version the program believes it runs on; settable for tests.</summary>
-        public NSOperatingSystemVersion OperatingSystemVersion { get; set; } = new NSOperatingSystemVersion(10, 15, 7);
+        /// <summary>The macOS version the program believes it runs on.</summary>
+        public NSOperatingSystemVersion OperatingSystemVersion { get; } = new NSOperatingSystemVersion(10, 15, 7);
     }
 }

@@ -31,7 +31,6 @@ namespace CoreAnimation
         public nfloat BorderWidth { get; set; }
         public nfloat CornerRadius { get; set; }
         public bool MasksToBounds { get; set; }
-        public CGRect Frame { get; set; }
     }
 
     public static class CATransaction

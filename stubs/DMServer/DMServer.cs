@@ -19,7 +19,6 @@ namespace DMServer
 		public const string RefusalMessage = "This copy may not run: the licence service refused it.";
 
 		readonly HttpListener listener = new HttpListener();
-		readonly Task loop;
 
 		/// <summary>Method, path and body of each request, in arrival order.</summary>
 		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
@@ -34,7 +33,7 @@ namespace DMServer
 			FilesFolder = filesFolder;
 			listener.Prefixes.Add(prefix.EndsWith("/") ? prefix : prefix + "/");
 			listener.Start();
-			loop = Task.Run(Serve);
+			Task.Run(Serve);
 		}
 
 		async Task Serve()

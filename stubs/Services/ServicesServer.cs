@@ -29,7 +29,7 @@ namespace ServicesServer
 		readonly object gate = new object();
 		public readonly string Root;
 
-		/// <summary>Seconds a token lives (a stand-in call can shorten it).</summary>
+		/// <summary>Seconds a token lives.</summary>
 		public int TokenLifetime = 3600;
 
 		// Sign-in
@@ -246,7 +246,7 @@ namespace ServicesServer
 					// The hub's briefs (given with a group) are the hub's only, as the feed's are (Briefs.cs).
 					return Json(new JsonObject { ["briefsById"] = new JsonObject(briefs.Where(b => Str(b.Value, "group") == null).Select(b => new KeyValuePair<string, JsonNode>(b.Key, b.Value.DeepClone()))) });
 				case "GetUser":
-					return Json(new JsonObject { ["id"] = UserId(user), ["username"] = user, ["istock_username"] = user, ["roles"] = new JsonArray("contributor") });
+					return Json(new JsonObject { ["id"] = UserId(user), ["username"] = user });
 				case "CreateSubmissionBatch":
 				{
 					string id = NewId("sb-");
@@ -476,9 +476,6 @@ namespace ServicesServer
 					return Json(new JsonObject());
 				case "POST recent_activity":
 					recentActivity = request;
-					return Json(new JsonObject());
-				case "POST token_lifetime":
-					TokenLifetime = request["seconds"].GetValue<int>();
 					return Json(new JsonObject());
 				case "POST batch_status":
 					if (!Batches.TryGetValue(Str(request, "id") ?? "", out JsonObject batch))

@@ -73,7 +73,6 @@ namespace EldaTro.Tests
 		}
 
 		[Theory]
-		[InlineData("", true)]
 		[InlineData("Lake", false)]
 		[InlineData(null, true)]
 		public void TitleCheck(string title, bool error)

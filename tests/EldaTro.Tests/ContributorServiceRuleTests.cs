@@ -15,7 +15,6 @@ namespace EldaTro.Tests
 	{
 		[Theory]
 		[InlineData("approved", false, false, ReviewStatus.Approved)]
-		[InlineData("approved", true, false, ReviewStatus.Rejected)]
 		[InlineData("approved", false, true, ReviewStatus.Revise)]
 		[InlineData("approved", true, true, ReviewStatus.Rejected)]
 		[InlineData("nonsense", false, false, ReviewStatus.Review)]

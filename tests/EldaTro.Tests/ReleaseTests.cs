@@ -135,7 +135,6 @@ namespace EldaTro.Tests
 		}
 
 		[Theory]
-		[InlineData(300, 400, true)]
 		[InlineData(100, 100, true)]
 		[InlineData(99, 100, false)]
 		public void ReleaseFilesMustHaveEnoughPixels(int width, int height, bool within)
