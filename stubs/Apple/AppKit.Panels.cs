@@ -35,9 +35,6 @@ namespace AppKit
         /// <summary>The files the next panels answer with, one set per panel (test hook).</summary>
         public static Queue<string[]> Choices { get; } = new Queue<string[]>();
 
-        /// <summary>Every panel run, in order.</summary>
-        public static List<NSOpenPanel> Shown { get; } = new List<NSOpenPanel>();
-
         public static NSOpenPanel OpenPanel => new NSOpenPanel();
 
         public string Title { get; set; } = "";
@@ -52,7 +49,6 @@ namespace AppKit
         /// <summary>Headless: prints a line and answers at once.</summary>
         public nint RunModal()
         {
-            lock (Shown) Shown.Add(this);
             Console.Out.WriteLine($"open panel shown: {Title}");
             Console.Out.Flush();
             string[] chosen;

@@ -112,7 +112,6 @@ namespace Foundation
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]
     public sealed class RegisterAttribute : Attribute
     {
-        public RegisterAttribute() { }
         public RegisterAttribute(string name) { Name = name; }
         public string Name { get; set; }
     }

@@ -30,7 +30,7 @@ namespace ServicesServer
 		public readonly string Root;
 
 		/// <summary>Seconds a token lives.</summary>
-		public int TokenLifetime = 3600;
+		public const int TokenLifetime = 3600;
 
 		// Sign-in
 		readonly Dictionary<string, string> passwords = new Dictionary<string, string>();
