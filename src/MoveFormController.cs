@@ -160,6 +160,7 @@ namespace EldaTro
             VM.NewBatch.type.Load();
             VM.NewBatch.Load();
             VM.NewBatch.Localize();
+            eventType.InsertItem("", 0);
             VM.NewBatch.eventType.SelectedValue = new Batch().BatchType;
             VM.NewBatch.Initialized = true;
             VM.Load();

@@ -66,6 +66,7 @@ namespace EldaTro.Shared
 			{
 				App.CUR.Batches.AsList.FirstOrDefault(b => b.ID == asset.BatchID)?.RemoveAsset(asset.ID);
 				target.AddAsset(asset.ID);
+				App.CUR.Assets.NotifyItemChanged(asset, true);
 			}
 			if (SetBatchActive)
 				App.CUR.Admin.SetActiveBatch(target);

@@ -37,7 +37,7 @@ namespace EldaTro.Shared
 				if (batch.ESPID == null)
 				{
 					ESP_SubmissionBatch created = await ESPCmd.CreateSubmissionBatch(batch, cancellationToken);
-					await OnMainThread(job, () => batch.ReadFromESP(created));
+					await OnMainThread(job, () => { batch.ReadFromESP(created); App.CUR.Batches.NotifyItemChanged(batch, true); });
 				}
 			}
 			finally

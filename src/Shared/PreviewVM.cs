@@ -327,13 +327,15 @@ namespace EldaTro.Shared
     }
 
     /// <summary>
-    /// Actions are ignored while nothing has been selected.
+    /// Actions are ignored while nothing has been selected. A link names "action:param", the
+    /// parameter (a command number, a chart's metric) after the first colon.
     /// </summary>
     void WebBrowser_ActionClicked(string action)
     {
       if (SelectedItems != null)
       {
-        ExecAction(action, null);
+        string[] parts = action.Split(':', 2);
+        ExecAction(parts[0], parts.Length > 1 ? parts[1] : null);
       }
     }
 

@@ -30,9 +30,8 @@ namespace EldaTro.Shared
 		protected override void ExecAction(string action,string param)
 		{
 			// Has no actions of its own (the base has none to hand on to), but the page's choice of
-			// a chart's metric, "chartID:metricID".
-			string[] ids = (action ?? "").Split(':');
-			if (ids.Length == 2 && System.Enum.TryParse(ids[0], out ChartID chart) && System.Enum.TryParse(ids[1], out ChartMetricID metric))
+			// a chart's metric, "chartID:metricID" (the chart the action, the metric its parameter).
+			if (System.Enum.TryParse(action, out ChartID chart) && System.Enum.TryParse(param, out ChartMetricID metric))
 				ChooseChartMetric(chart, metric);
 			switch(action)
 			{

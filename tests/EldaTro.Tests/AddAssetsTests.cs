@@ -156,6 +156,7 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addAssets:", Main, null));
 				WaitForHistory(HistoryItemType.AddAssets);
 				Assert.Equal(3, batch.AssetCount);
+				program.OnMainThread(App.CUR.Save);
 				program.OnMainThread(() =>
 				{
 					var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
@@ -171,9 +172,18 @@ namespace EldaTro.Tests
 					ProgramRunner.Outlet<NSTabView>(form, "actionTabs").SelectAt(1);
 					ProgramRunner.Outlet<NSSegmentedControl>(form, "type").ClickSegment(0);
 					ProgramRunner.Outlet<NSTextField>(form, "name").StringValue = "Pier";
+					// the pop-up's third item, after its placeholder and Brief, is Event
+					var eventType = ProgramRunner.Outlet<NSPopUpButton>(form, "eventType");
+					eventType.SelectItem(2);
+					eventType.PerformClick(null);
+					ProgramRunner.Outlet<NSTextField>(form, "briefOrEventID").TypeText("0042");
 					ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null);
 				});
-				Assert.Equal((2, 1), (batch.AssetCount, App.CUR.Batches.AsList.Single(b => b.Name == "Pier").AssetCount));
+				Batch pier = App.CUR.Batches.AsList.Single(b => b.Name == "Pier");
+				Assert.Equal((2, 1, BatchType.Event), (batch.AssetCount, pier.AssetCount, pier.BatchType));
+				// the moved asset is saved with its new batch and leaves the active batch's grid
+				Assert.True(App.CUR.Assets.IsDiskDirty);
+				Assert.True(ProgramRunner.WaitFor(() => ((AssetListController)Main.SectionController).Grid.ItemCount == 2));
 			}
 			finally
 			{

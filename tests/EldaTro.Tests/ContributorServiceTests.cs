@@ -383,6 +383,7 @@ namespace EldaTro.Tests
 				}
 
 				int historyBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(App.CUR.Save);
 				program.OnMainThread(() => MacPlatform.Default.StartUpload());
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == historyBefore + 1), "no history item");
 				HistoryItem item = App.CUR.History.AsList.Last();
@@ -390,6 +391,8 @@ namespace EldaTro.Tests
 				Assert.Equal("2 / 2", item.Result);
 
 				Assert.NotNull(batch.ESPID);
+				// The batch's service id is saved.
+				Assert.True(App.CUR.Batches.IsDiskDirty);
 				// The service's reply carries no brief or type: the batch keeps its own.
 				Assert.Equal("b-4", batch.BriefID);
 				Assert.Equal(BatchType.EditorialStill, batch.Type);
@@ -408,6 +411,16 @@ namespace EldaTro.Tests
 				JsonObject uploadedRelease = Assert.Single(services.Releases.Values);
 				Assert.Equal(batch.ESPID, uploadedRelease["batch_espid"].ToString());
 				Assert.Equal(new byte[] { 1, 2, 3 }, services.Parts["release/" + uploadedRelease["id"] + "/1"]);
+
+				// A sync reads a review of both assets into one review that names each once.
+				Post(services.Root + "standin/reviews", new JsonObject
+				{
+					["id"] = "r-2", ["batch_id"] = batch.ESPID, ["status"] = "review",
+					["contribution_ids"] = new JsonArray(assets[0].ESPID, assets[1].ESPID),
+				}.ToJsonString());
+				Macros.Sync.Request();
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Last().Type == HistoryItemType.Sync), "sync failed");
+				Assert.Equal(assets.Select(a => a.ID), Assert.Single(App.CUR.Reviews.AsList).AssetIDs);
 			}
 			finally
 			{

@@ -94,8 +94,9 @@ namespace EldaTro.Tests
 				release = App.CUR.Releases.AsList.Single(r => r.FilePath == anna);
 				Assert.Equal(("Anna B", new DateTime(1990, 2, 3), ReleaseEnhanced.No, ReleaseGender.Female), (release.Name, release.BirthDate, release.Enhanced, release.Gender));
 
-				// Delete removes the selected release and its thumbnail, and the preview no longer shows it.
-				program.OnMainThread(() => pane.Exec(ReleaseGridCommand.Delete));
+				// The preview's Delete button (its link as the page's script makes it) removes the selected
+				// release and its thumbnail, and the preview no longer shows it.
+				program.OnMainThread(() => info.SimulateNavigation(new Foundation.NSUrl("http://web.local/ReleaseGridCommand%3A1?arg=%7B%22cmd%22%3A1%2C%22arg%22%3A1%7D")));
 				Assert.DoesNotContain(release, App.CUR.Releases.AsList);
 				Assert.False(release.ThumbsExist);
 				Assert.True(ProgramRunner.WaitFor(() => !File.ReadAllText(info.LastRequestUrl.Path).Contains("anna.png")));
