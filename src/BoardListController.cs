@@ -49,6 +49,7 @@ namespace EldaTro
 		}
 		protected override void OnLoad()
         {
+			Macros.AggregateBoardSales.Aggregate();
 			this.LoadSection(TypeVM, PreviewVM, App.CUR.Boards, Refresh);
 			TypeVM.type.SelectionChanged += Refresh;
                 Refresh();

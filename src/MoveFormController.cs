@@ -838,7 +838,7 @@ namespace EldaTro
             Reload();
         }
 
-        protected override FastSort<Sale> Sorter => new SaleSort(SortAscending ? 1 : -1, (SortAscending ? "" : "-") + SortPropertyName);
+        protected override FastSort<Sale> Sorter => new FastSort<Sale>(SortAscending ? 1 : -1, SortPropertyName);
 
         protected override IEnumerable<ColumnID?> HeaderContextMenuItems() => SaleGrid.PossibleColumns;
 

@@ -44,6 +44,10 @@ namespace EldaTro.Shared
 				ViewSectionID.Assets or ViewSectionID.UploadsNew or ViewSectionID.UploadsQueue => AssetGrid.PossibleColumns,
 				ViewSectionID.Reviews => ReviewGrid.PossibleColumns,
 				ViewSectionID.Boards => BoardGrid.PossibleColumns,
+				ViewSectionID.Statements => StatementGrid.PossibleColumns,
+				ViewSectionID.Sales => SaleGrid.PossibleColumns,
+				ViewSectionID.Terms => TermGrid.PossibleColumns,
+				ViewSectionID.Briefs => BriefGrid.PossibleColumns,
 				_ => Enumerable.Empty<ColumnID?>(),
 			};
 			// Columns the user moved keep the order kept in the view settings.

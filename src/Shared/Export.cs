@@ -531,7 +531,7 @@ namespace EldaTro.Shared
                 case ExportType.Term: WriteRows(path, TermFields, Rows(items, app?.Terms)); break;
                 case ExportType.Board: WriteRows(path, BoardFields, Rows(items, app?.Boards)); break;
                 case ExportType.Statement: WriteRows(path, StatementFields, Rows(items, app?.Statements)); break;
-                case ExportType.Sale: WriteRows(path, SaleFields, Rows(items, app?.Sales)); break;
+                case ExportType.Sale: WriteRows(path, SaleFields, Rows(items, app?.Sales?.Where(sale => sale.Statement != null))); break;
                 case ExportType.Review: WriteRows(path, ReviewFields, Rows(items, app?.Reviews)); break;
                 case ExportType.Activity: WriteRows(path, ActivityFields, Rows(items, app?.Activities)); break;
                 // History items are not catalogue objects: the whole history is written.

@@ -39,6 +39,7 @@ namespace EldaTro.Shared
 			Macros.AggregateAssetSales?.Aggregate();
 			Macros.AggregateTermSales?.Aggregate();
 			Macros.AggregateBoardSales?.Aggregate();
+			history.EndedAt = DateTime.Now;
 			App.CUR.History.Add(history, imported + "/" + paths.Count);
 			}
 

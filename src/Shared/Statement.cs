@@ -382,6 +382,8 @@ namespace EldaTro.Shared
         public DateTime RoyaltyPayDate
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
+            get => _this.RoyaltyPayDate;
+            [MethodImpl(MethodImplOptions.NoInlining)]
             set => _this.RoyaltyPayDate = value;
         }
 

@@ -570,6 +570,15 @@ namespace AppKit
             if (SelectionTarget != null) Runtime.TrySend(SelectionTarget, SelectionDidChangeSelector, new object[] { note }, out _);
         }
 
+        /// <summary>Edit > Select All: every row, when more than one may be selected.</summary>
+        [Export("selectAll:")]
+        public void SelectAll(NSObject sender)
+        {
+            if (AllowsMultipleSelection) SetSelection(Enumerable.Range(0, (int)RowCount).Select(r => (nint)r));
+            Console.Out.WriteLine($"selected all: {SelectedRowCount} rows");
+            Console.Out.Flush();
+        }
+
         internal virtual object SelectionTarget => Delegate;
         internal virtual string SelectionDidChangeName => "NSTableViewSelectionDidChangeNotification";
         internal virtual string SelectionDidChangeSelector => "tableViewSelectionDidChange:";

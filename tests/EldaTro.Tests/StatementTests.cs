@@ -40,6 +40,12 @@ namespace EldaTro.Tests
 		});
 
 		/// <summary>
+		/// A grid row's cells by column, in the grid's column order.
+		/// </summary>
+		static System.Collections.Generic.Dictionary<string, string> Cells<T>(GridVM<T> grid, NSDMTableView table, int row) where T : class =>
+			table.TableColumns().ToDictionary(c => c.Identifier, c => grid.GetObjectValue(table, c, row).ToString());
+
+		/// <summary>
 		/// Puts a term in the catalogue and on the asset, as the keywords jobs would.
 		/// </summary>
 		static void Tag(Asset asset, Term term)
@@ -117,7 +123,8 @@ namespace EldaTro.Tests
 				Assert.True(program.Printed("open panel shown:"));
 				Assert.Equal(new[] { "C1", "C2" }, App.CUR.Statements.AsList.Select(s => s.ContractID).OrderBy(c => c));
 				Assert.Equal(3, App.CUR.Sales.Count);
-				Assert.Single(App.CUR.History.AsList, h => h.Type == HistoryItemType.AddStatements);
+				var history = Assert.Single(App.CUR.History.AsList, h => h.Type == HistoryItemType.AddStatements);
+				Assert.True(history.EndedAt >= history.StartedAt);
 				Assert.Equal(Path.GetDirectoryName(path), App.CUR.Admin.LastPathStatements);
 				// each statement's totals are worked out from its sales
 				var c1 = App.CUR.Statements.AsList.Single(s => s.ContractID == "C1");
@@ -142,6 +149,10 @@ namespace EldaTro.Tests
 				var pane = Assert.IsType<StatementListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
 				Assert.Equal(2, pane.Grid.Items.Count);
+				// the grid has the statement columns, and each cell reads
+				var cells = Cells(pane.Grid, ProgramRunner.Outlet<NSDMTableView>(pane, "grid"), pane.Grid.Items.IndexOf(c1));
+				Assert.Equal(StatementGrid.PossibleColumns.Select(c => c.ToString()), cells.Keys);
+				Assert.Equal("Alpha", cells[nameof(ColumnID.Statement_ContractName)]);
 				// deleting a statement from the grid's menu deletes its sales
 				program.OnMainThread(() =>
 				{
@@ -207,6 +218,25 @@ namespace EldaTro.Tests
 				var pane = Assert.IsType<SaleListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
 				Assert.Equal(4, pane.Grid.Items.Count);
+				// the grid has the sale columns; a click on a column's header sorts by that column
+				var table = ProgramRunner.Outlet<NSDMTableView>(pane, "grid");
+				Assert.Equal(SaleGrid.PossibleColumns.Where(c => c != null).Select(c => c.ToString()), Cells(pane.Grid, table, 0).Keys);
+				var royalty = table.TableColumns().Single(c => c.Identifier == nameof(ColumnID.Sale_GrossRoyalty));
+				program.OnMainThread(() =>
+				{
+					var old = table.SortDescriptors;
+					table.SortDescriptors = new[] { new NSSortDescriptor(royalty.SortDescriptorPrototype.Key, true) };
+					pane.Grid.SortDescriptorsChanged(table, old);
+				});
+				Assert.Equal(new[] { 1m, 2m, 3m, 25m }, pane.Grid.Items.Select(sale => sale.GrossRoyalty));
+				Assert.Equal(pane.Grid.Items[3].GrossRoyalty.ToString(), pane.Grid.GetObjectValue(table, royalty, 3).ToString());
+				// Edit > Select All with the grid first selects every row
+				program.OnMainThread(() =>
+				{
+					Main.Window.MakeFirstResponder(table);
+					ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuSelectAll").PerformClick();
+				});
+				Assert.Equal(pane.Grid.Items, pane.Grid.SelectedItemList);
 				// clicking "regular" off leaves the Connect sale
 				var type = ProgramRunner.Outlet<NSSegmentedControl>(pane, "type");
 				program.OnMainThread(() => type.ClickSegment(0));
@@ -234,6 +264,19 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => grid.Menu.Items.Single(i => i.Tag == (int)SaleGridCommand.Delete).PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => pane.Grid.Items.Count == 1));
 				Assert.DoesNotContain(deleted, pane.Grid.Items);
+				// File > Export of all sales leaves the deleted sale out
+				program.OnMainThread(() => ProgramRunner.Outlet<NSMenuItem>(NSApplication.SharedApplication.Delegate, "menuExport").PerformClick());
+				var form = MacPlatform.Default.ExportFormController;
+				string exported = Path.Combine(Path.GetTempPath(), "sales-" + Guid.NewGuid().ToString("N") + ".csv");
+				NSSavePanel.Answers.Enqueue(exported);
+				program.OnMainThread(() =>
+				{
+					foreach (string box in new[] { "assetExport", "releaseExport", "batchExport", "termExport", "boardExport", "statementExport", "activityExport" })
+						ProgramRunner.Outlet<NSButton>(form, box).State = NSCellStateValue.Off;
+					ProgramRunner.Outlet<NSButton>(form, "saleExport").State = NSCellStateValue.On;
+					ProgramRunner.Outlet<NSButton>(form, "ok").PerformClick(null);
+				});
+				Assert.Equal(3, File.ReadAllLines(exported).Length - 1);
 				// its statement's figures follow, and one undo step brings the sale and the figures back
 				Assert.Equal((figures.ItemCount - 1, figures.Actual_GrossRoyalty - deleted.GrossRoyalty), (statement.ItemCount, statement.Actual_GrossRoyalty));
 				Assert.Equal("Deleted 1 sales.", UndoHandler.Default.TopUndoDescription);
@@ -361,12 +404,36 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Terms[8].UseCount == 2));
 				program.OnMainThread(() => pane.Grid.Reload());
 				var alps = pane.Grid.Items.Single(t => t.ID == 7);
+				var cells = Cells(pane.Grid, ProgramRunner.Outlet<NSDMTableView>(pane, "grid"), pane.Grid.Items.IndexOf(alps));
+				Assert.Equal(TermGrid.PossibleColumns.Select(c => c.ToString()), cells.Keys);
+				Assert.Equal("alps", cells[nameof(ColumnID.Term_Text)]);
 				var snow = pane.Grid.Items.Single(t => t.ID == 8);
 				Assert.Equal((2, 3, 28.00m, 2.00m, 26.00m, new DateTime(2024, 1, 12)), (alps.UseCount, alps.Downloads, alps.Royalty, alps.RoyaltyUS, alps.RoyaltyNonUS, alps.LastDownloadedAt));
 				Assert.Equal((2, 1, 25.00m, 25.00m), (snow.UseCount, snow.Downloads, snow.Royalty, snow.RPD));
 				// clicking CT off leaves the vocabulary terms
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(1));
 				Assert.Equal(new[] { 7 }, pane.Grid.Items.Select(t => t.ID));
+			}
+			finally
+			{
+				program.Quit();
+			}
+		}
+
+		[Fact]
+		public void ABoardShowsTheSalesOfItsAssetsAfterARestart()
+		{
+			var program = StartAndImport(out _);
+			try
+			{
+				var board = new Board { ID = Guid.NewGuid(), Name = "Peaks", Type = BoardType.Owned };
+				board.ReadFromAPI(new GTY_Board { id = "bd-1", name = "Peaks", assets = new System.Collections.Generic.List<GTY_BoardAsset> { new GTY_BoardAsset { id = "A1" } } }, false);
+				program.OnMainThread(() => App.CUR.Boards.Add(board));
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				program.OnMainThread(() => Main.GoToUISection(UISection.Boards));
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Boards.Single().Downloads == 2));
 			}
 			finally
 			{
