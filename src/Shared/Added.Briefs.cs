@@ -323,8 +323,8 @@ namespace EldaTro.Shared
 			public static ColumnID StartsAt => ColumnID.Brief_StartsAt;
 			public static ColumnID ExpiresAt => ColumnID.Brief_ExpiresAt;
 			public static ColumnID TypeLong => ColumnID.Brief_Type;
-			public static ColumnID Headline => ColumnID.Brief_Title;
-			public static ColumnID Body => ColumnID.Brief_Title;
+			public static ColumnID Headline => ColumnID.Brief_Headline;
+			public static ColumnID Body => ColumnID.Brief_Body;
 			public static ColumnID ExclusivesOnly => ColumnID.Brief_ExclusivesOnly;
 			public static ColumnID RewardPoints => ColumnID.Brief_RewardPoints;
 			public static ColumnID Models => ColumnID.Brief_ModelsRequired;

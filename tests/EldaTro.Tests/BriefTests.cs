@@ -44,8 +44,9 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => briefs.Grid.ItemCount == 2));
 
 				var grid = ProgramRunner.Outlet<NSDMTableView>(briefs, "grid");
-				// the grid has the brief columns; the title column shows the brief's title
-				var title = grid.TableColumns().First(c => c.Identifier == nameof(ColumnID.Brief_Title));
+				// the grid has the brief columns, the title once (headline and body have their own); it shows the brief's title
+				var title = grid.TableColumns().Single(c => c.Identifier == ColumnID.Title.ToString());
+				Assert.Single(grid.TableColumns(), c => c.Identifier == ColumnID.Headline.ToString());
 				Assert.Equal(harbour.Title, briefs.Grid.GetObjectValue(grid, title, briefs.Grid.Items.IndexOf(harbour)).ToString());
 				program.OnMainThread(() => grid.SelectRow(briefs.Grid.Items.ToList().IndexOf(harbour), false));
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.Interested));
