@@ -26,6 +26,7 @@ namespace EldaTro
 
 			InitSourceList();
 			searchField.Activated += SearchField_Activated;
+			toolAddAssets.Activated += (s, e) => addAssets(toolAddAssets);
 			toolAddModelReleases.Activated += (s, e) => addModelReleases(toolAddModelReleases);
 			toolAddPropertyReleases.Activated += (s, e) => addPropertyReleases(toolAddPropertyReleases);
 			// The import strip follows the import job, the batch list the catalogue.

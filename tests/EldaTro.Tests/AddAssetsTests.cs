@@ -48,7 +48,8 @@ namespace EldaTro.Tests
 			{
 				program.OnMainThread(() => ((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 4711, EnglishText = "boat" }));
 				NSOpenPanel.Choices.Enqueue(new[] { photo, small });
-				program.OnMainThread(() => NSApplication.SharedApplication.SendAction("addAssets:", Main, null));
+				// The toolbar's Add Files item.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSToolbarItem>(Main, "toolAddAssets").PerformClick());
 				Assert.True(program.Printed("open panel shown"));
 				HistoryItem history = WaitForHistory(HistoryItemType.AddAssets);
 
