@@ -18,6 +18,8 @@ namespace EldaTro.Shared
 
 		static int ReleaseUploadLock;
 		protected int Errors;
+		/// <summary>The assets this run has uploaded.</summary>
+		protected int Uploaded;
 		protected bool IsVideo;
 
 		/// <summary>
@@ -39,6 +41,7 @@ namespace EldaTro.Shared
 		protected async Task DoExecute(CancellationToken cancellationToken)
 		{
 			Errors=0;
+			Uploaded=0;
 			IsVideo=false;
 			int TotalCount=Assets.Count;
 
@@ -115,6 +118,7 @@ namespace EldaTro.Shared
 			try
 			{
 				await ESPUpload.UploadAsync(asset,this,cancellationToken);
+				Interlocked.Increment(ref Uploaded);
 				progress.Report(1);
 				return true;
 			}
@@ -149,8 +153,9 @@ namespace EldaTro.Shared
 				{
 					Env.Platform?.AllowOSSystemSleep();
 					item.EndedAt=DateTime.Now;
-					int failed=Errors;
-					BeginDo(() => App.CUR.History.Add(item, (Assets.Count-failed)+" / "+Assets.Count));
+					// Cancelled assets count as not uploaded, as failed ones do.
+					int uploaded=Uploaded;
+					BeginDo(() => App.CUR.History.Add(item, uploaded+" / "+Assets.Count));
 				}
 			});
 		}

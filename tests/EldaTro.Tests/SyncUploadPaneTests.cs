@@ -113,6 +113,13 @@ namespace EldaTro.Tests
 				// The queue's order is the grid's sort: either asset may come first.
 				Assert.Matches("\"Title\": \"Title [01]\"", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
 
+				// An upload cancelled at once (the button clicked again) uploads nothing, and its History item says so.
+				int cancelledBefore = App.CUR.History.AsList.Count;
+				program.OnMainThread(() => { var upload = ProgramRunner.Outlet<NSButton>(pane, "upload"); upload.PerformClick(null); upload.PerformClick(null); });
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Count == cancelledBefore + 1 && !Macros.UploadAssets.IsBusy));
+				Assert.Equal("0 / 2", App.CUR.History.AsList.Last().Result);
+				Assert.All(assets, a => Assert.Equal(AssetStatus.QueuedForUpload, a.UploadStatus));
+
 				// The user asks for the computer to shut down when the upload is done; the choice is kept in Admin.
 				program.OnMainThread(() => { var box = ProgramRunner.Outlet<NSButton>(pane, "shutdownAfterUpload"); box.State = NSCellStateValue.On; box.PerformClick(null); });
 				Assert.True(App.CUR.Admin.Flags.ShutdownAfterUpload);
