@@ -35,12 +35,15 @@ namespace EldaTro.Shared
 
         private void UpdateAssets(DateTime now)
         {
-            // The totals go to the admin record, each reported asset's counts to the catalogue's asset of its master ID.
+            // The totals go to the admin record, each reported asset's counts to the catalogue's asset of its master ID, which is saved.
             var admin = App.CUR?.Admin;
             if (admin == null)
                 return;
             foreach (Asset asset in App.CUR.Assets.AsList.Where(a => a.MasterID != null && this.Stats.ContainsKey(a.MasterID)))
+            {
                 asset.SetRecentActivity(this.Stats[asset.MasterID], now);
+                App.CUR.Assets.NotifyItemChanged(asset, true);
+            }
             admin.LastRecentActivityUpdate = now;
             admin.LastRecentActivityViews = this.DetectedViews;
             admin.LastRecentActivityInteractions = this.DetectedInteractions;

@@ -200,8 +200,11 @@ namespace EldaTro.Tests
 					["total_views"] = 5, ["total_interactions"] = 2,
 					["assets"] = new JsonArray(new JsonObject { ["master_id"] = "m1", ["istock_file_id"] = "123", ["view_count"] = 5 }),
 				}.ToJsonString());
+				program.OnMainThread(App.CUR.Save);
 				Macros.Sync.Request();
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Admin.LastRecentActivityViews == 5 && asset.RecentViews == 5), "activity not read again");
+				// The asset's new figures are saved.
+				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Assets.IsDiskDirty));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Reviews.AsList.Count == 1));
 				Review review = Assert.Single(App.CUR.Reviews.AsList);
 				Assert.Equal("r-1", review.ESPID);
