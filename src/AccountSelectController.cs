@@ -34,6 +34,7 @@ namespace EldaTro
 			VM.showAtStartup = new CheckBoxVM(showAtStartup);
 			VM.accountsBox = new BoxVM(accountsBox);
 			VM.Done += Close;
+			VM.Done += AppDelegate.CompanyBound;
 			VM.Load();
 		}
 

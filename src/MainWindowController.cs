@@ -59,6 +59,12 @@ namespace EldaTro
 			AccountStatus = new AccountStatusVM();
 			AccountStatus.Load();
 			App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+			// Another account's catalogue (AppDelegate.CompanyBound): the window shows it, and the
+			// account button follows that account's Admin.
+			AppDelegate.CompanyStatusChanged += () => {
+				App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+				OnViewModelChanged(this, EventArgs.Empty);
+			};
 			if (Macros.FormLogin != null)
 				Macros.FormLogin.StatusChanged += running => BeginInvokeOnMainThread(UpdateAccountStatus);
 			OnViewModelChanged(this, EventArgs.Empty);

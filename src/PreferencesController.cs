@@ -411,6 +411,7 @@ namespace EldaTro
 			// closes without saving, since its controls show the account that was left.
 			VM.Done += Done;
 			VM.accountSelectVM.Done += Close;
+			VM.accountSelectVM.Done += AppDelegate.CompanyBound;
 			VM.Load();
 		}
 

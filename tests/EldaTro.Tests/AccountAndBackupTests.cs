@@ -71,10 +71,16 @@ namespace EldaTro.Tests
 			program.OnMainThread(() => menuPreferences.PerformClick());
 			Assert.True(program.Printed("window shown: Preferences"), program.Output.ToString());
 
+			program.OnMainThread(() => App.CUR.Batches.Add(new Batch { ID = Guid.NewGuid(), Name = "First" }));
+			var popup = ProgramRunner.Outlet<NSPopUpButton>(MacPlatform.Default.MainWindowController, "batches");
+			Assert.True(ProgramRunner.WaitFor(() => popup.ItemTitle(popup.ItemCount - 1) == "First"));
+
 			var preferences = MacPlatform.Default.PreferencesController;
 			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(preferences, "addAccount").PerformClick(null));
 			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(preferences, "restart").PerformClick(null));
 			Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
+			// The main window shows the new account's catalogue: its batch pop-up no longer lists the first account's batch.
+			Assert.True(ProgramRunner.WaitFor(() => popup.ItemTitle(popup.ItemCount - 1) != "First"));
 			Assert.True(program.Quit());
 		}
 
