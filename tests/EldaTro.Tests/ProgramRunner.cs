@@ -39,7 +39,9 @@ namespace EldaTro.Tests
 		public static bool WaitFor(Func<bool> condition, int seconds = 20)
 		{
 			var until = DateTime.UtcNow.AddSeconds(seconds);
-			while (!condition())
+			// A page the program is writing at that moment can't be read yet: not yet.
+			bool Holds() { try { return condition(); } catch (IOException) { return false; } }
+			while (!Holds())
 			{
 				if (DateTime.UtcNow > until)
 					return false;
