@@ -162,10 +162,11 @@ namespace EldaTro.Shared
 		public static object Notification => null;
 	}
 
-	/// <summary>The theme's images by name; blank placeholders.</summary>
+	/// <summary>The theme: its images by name (blank placeholders), and whether the dark theme is wanted (kept in Options).</summary>
 	public static class Theming
 	{
 		public static string Path(string name) => null;
+		public static bool WantDarkTheme { get => App.CUR?.Options?.DarkTheme == true; set => App.CUR.Options.DarkTheme = value; }
 	}
 
 	public static class SyncUploadExtensions

@@ -13,9 +13,15 @@ namespace EldaTro.Shared
 	public class Admin : PersistableRootObject
 	{
 		/// <summary>
-		/// The preview colour mode picked in the preview mode selector (Default, Light or Dark).
+		/// The preview colour mode picked in the preview mode selector (Default, Light or Dark) in
+		/// this account's session; until one is picked, Dark when the settings keep the dark theme.
 		/// </summary>
-		public static PreviewMode PreviewMode = PreviewMode.Default;
+		public static PreviewMode PreviewMode
+		{
+			get => App.CUR?.Admin?.previewMode ?? (App.CUR?.Options?.DarkTheme == true ? PreviewMode.Dark : PreviewMode.Default);
+			set { if (App.CUR?.Admin != null) App.CUR.Admin.previewMode = value; }
+		}
+		PreviewMode? previewMode;
 
 		/// <summary>
 		/// Saves the settings after a section's preview mode changed: the dark theme setting

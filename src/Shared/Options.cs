@@ -950,6 +950,8 @@ namespace EldaTro.Shared
           
           public bool DarkTheme
           {
+               // Read back by testing MiscFlags against MiscFlag_DarkTheme.
+               get => (MiscFlags & MiscFlag_DarkTheme) != 0;
                [MethodImpl(MethodImplOptions.NoInlining)]
                set
                {

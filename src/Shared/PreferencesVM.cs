@@ -212,6 +212,8 @@ namespace EldaTro.Shared
             deleteV2Data.Clicked += DeleteV2Data_Clicked;
             importV2DataNow.Clicked += ImportV2DataNow_Clicked;
 
+            darkTheme.Checked = Theming.WantDarkTheme;
+
             // Init keywords tab
 
             textualSuggestions.Checked = IsKeywordSuggestionOn(KeywordSuggestionType.TextualKeywords);
@@ -376,7 +378,7 @@ namespace EldaTro.Shared
                 // An unknown saved language or region leaves the selection empty.
                 var languages = App.CUR.Refs?.Languages ?? new Languages();
                 keywordLanguage.SelectedIndex = App.CUR.Options.TagLanguage == null ? -1 : languages.FindIndex(l => l.Index == App.CUR.Options.TagLanguage.Index);
-                uiLanguage.SelectedIndex = languages.FindIndex(l => l.Name == App.CUR.Options.UILanguage);
+                uiLanguage.SelectedIndex = languages.FindIndex(l => l.Locale == App.CUR.Options.UILanguage);
                 uploadRegion.SelectedIndex = Array.IndexOf(App.CUR.Options.UploadRegions, App.CUR.Options.UploadRegion.ToString());
                 var countries = App.CUR.Refs?.Countries?.List ?? new System.Collections.Generic.List<Country>();
                 defaultCountry.SelectedIndex = App.CUR.Admin.ShootCountry == null ? -1 : countries.FindIndex(c => c.Index == App.CUR.Admin.ShootCountry.Index);
@@ -802,7 +804,7 @@ namespace EldaTro.Shared
             // An empty selection leaves the stored language, region or country as it was.
             var languages = App.CUR.Refs?.Languages ?? new Languages();
             if (uiLanguage.SelectedIndex >= 0)
-                App.CUR.Options.UILanguage = languages[uiLanguage.SelectedIndex].Name;
+                App.CUR.Options.UILanguage = languages[uiLanguage.SelectedIndex].Locale;
 
             // Keyword language is stored as the language itself, taken at the same index.
             if (keywordLanguage.SelectedIndex >= 0)
@@ -816,6 +818,7 @@ namespace EldaTro.Shared
             App.CUR.Admin.SetCopyFileOnImport(BatchType.EditorialVideo, copyVideo.Checked);
             
             App.CUR.Options.SubmitAfterUpload = submit.Checked;
+            Theming.WantDarkTheme = darkTheme.Checked;
 
 			if (uploadRegion.SelectedIndex >= 0)
 				App.CUR.Options.UploadRegion = Enum.Parse<UploadRegion>(App.CUR.Options.UploadRegions[uploadRegion.SelectedIndex]);

@@ -219,7 +219,7 @@ namespace EldaTro.Tests
 				program.OnMainThread(() =>
 				{
 					// A click on a check box turns it over.
-					foreach (string box in new[] { "submit", "updateCheckBeta" })
+					foreach (string box in new[] { "submit", "updateCheckBeta", "darkTheme" })
 					{
 						var button = ProgramRunner.Outlet<NSButton>(prefs, box);
 						button.State = button.State == NSCellStateValue.On ? NSCellStateValue.Off : NSCellStateValue.On;
@@ -243,6 +243,7 @@ namespace EldaTro.Tests
 				Assert.True(program.Printed("window shown: MainWindow"));
 				Assert.Equal(!settingsKept, App.CUR.Options.SubmitAfterUpload);
 				Assert.Equal(settingsKept, App.CUR.Options.CheckForBetaDownloads);
+				Assert.Equal(settingsKept, App.CUR.Options.DarkTheme);
 				Assert.Equal(batchKept, App.CUR.Batches.Any(b => b.ID == batch.ID));
 			}
 			finally { Assert.True(program.Quit()); }
@@ -264,6 +265,7 @@ namespace EldaTro.Tests
 				program.OnMainThread(() =>
 				{
 					ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").SelectItem(3);
+					ProgramRunner.Outlet<NSPopUpButton>(prefs, "uiLanguage").SelectItem(3);
 					ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").SelectItem(4);
 					ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State = NSCellStateValue.Off;
 				});
@@ -281,6 +283,7 @@ namespace EldaTro.Tests
 				Menu(program, "menuPreferences");
 				var prefs = MacPlatform.Default.PreferencesController;
 				Assert.Equal(3, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "keywordLanguage").IndexOfSelectedItem);
+				Assert.Equal(3, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "uiLanguage").IndexOfSelectedItem);
 				Assert.Equal(4, (int)ProgramRunner.Outlet<NSPopUpButton>(prefs, "defaultCountry").IndexOfSelectedItem);
 				Assert.Equal(NSCellStateValue.Off, ProgramRunner.Outlet<NSButton>(prefs, "visualSuggestions").State);
 				Assert.Equal("gina", ProgramRunner.Outlet<NSTextField>(prefs, "usernameIST").StringValue);

@@ -345,6 +345,8 @@ namespace EldaTro.Tests
 				Select(program, UISection.Batches);
 				table = ProgramRunner.Outlet<NSDMTableView>((BatchListController)Main.SectionController, "grid");
 				Assert.Equal(88, (int)table.TableColumns()[1].Width);
+				// The dark preview is kept in the settings.
+				Assert.True(App.CUR.Options.DarkTheme);
 			}
 			finally
 			{
