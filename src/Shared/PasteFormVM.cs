@@ -122,7 +122,8 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// The undo entry that pastes the chosen fields of the source on the targets: each chosen
-		/// field replaces the targets' value; a chosen clear box empties the field first.
+		/// field replaces the targets' value; a chosen clear box empties the field first. As an edit in
+		/// the editor does, it makes the targets ready for upload.
 		/// </summary>
 		public UndoEntry PasteEntry(int flags)
 		{
@@ -130,22 +131,22 @@ namespace EldaTro.Shared
 			IList<Asset> t = TargetAssets;
 			bool has(int flag) => (flags & flag) != 0;
 			var entries = new List<UndoEntry>();
-			if (has(Options.PasteFlag_Title)) entries.Add(new UndoAssetGenericField<string>(t, s.Title, FieldDef.headline));
-			if (has(Options.PasteFlag_Description)) entries.Add(new UndoAssetDescription(t, s.Description, true));
-			else if (has(Options.PasteFlag_ClearDescription)) entries.Add(new UndoAssetDescription(t, "", true));
-			if (has(Options.PasteFlag_Keywords)) entries.Add(new UndoAssetTagTerms(t, s.KeywordList, null, s.TermIDs, null, true));
-			else if (has(Options.PasteFlag_ClearKeywords)) entries.Add(new UndoAssetTagTerms(t, null, null, null, null, true));
-			if (has(Options.PasteFlag_Releases)) entries.Add(new UndoAssetReleases(t, s.ReleaseIDs, true, true));
-			else if (has(Options.PasteFlag_ClearReleases)) entries.Add(new UndoAssetReleases(t, new Guid[0], true, true));
-			if (has(Options.PasteFlag_ShootCountry)) entries.Add(new UndoAssetShootCountry(t, s.ShootCountry));
-			if (has(Options.PasteFlag_ShootDate)) entries.Add(new UndoAssetGenericField<DateTime?>(t, s.ShootDate, FieldDef.camera_shot_date));
-			if (has(Options.PasteFlag_EventID)) entries.Add(new UndoAssetGenericField<string>(t, s.EventID, FieldDef.event_id));
-			if (has(Options.PasteFlag_Color)) entries.Add(new UndoAssetGenericField<int>(t, s.VisualColor, FieldDef.visual_color));
-			if (has(Options.PasteFlag_Copyright)) entries.Add(new UndoAssetGenericField<string>(t, s.Copyright, FieldDef.copyright));
-			if (has(Options.PasteFlag_ProvinceState)) entries.Add(new UndoAssetGenericField<string>(t, s.ProvinceState, FieldDef.province_state));
-			if (has(Options.PasteFlag_City)) entries.Add(new UndoAssetGenericField<string>(t, s.City, FieldDef.city));
-			if (has(Options.PasteFlag_Category)) entries.Add(new UndoAssetGenericField<int>(t, s.IptcCategory, FieldDef.iptc_category));
-			if (has(Options.PasteFlag_ShotSpeed)) entries.Add(new UndoAssetGenericField<int>(t, s.ShotSpeed, FieldDef.shot_speed));
+			if (has(Options.PasteFlag_Title)) entries.Add(new UndoAssetGenericField<string>(t, s.Title, FieldDef.headline) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Description)) entries.Add(new UndoAssetDescription(t, s.Description, true) { UpdateStatus = true });
+			else if (has(Options.PasteFlag_ClearDescription)) entries.Add(new UndoAssetDescription(t, "", true) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Keywords)) entries.Add(new UndoAssetTagTerms(t, s.KeywordList, null, s.TermIDs, null, true) { UpdateStatus = true });
+			else if (has(Options.PasteFlag_ClearKeywords)) entries.Add(new UndoAssetTagTerms(t, null, null, null, null, true) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Releases)) entries.Add(new UndoAssetReleases(t, s.ReleaseIDs, true, true) { UpdateStatus = true });
+			else if (has(Options.PasteFlag_ClearReleases)) entries.Add(new UndoAssetReleases(t, new Guid[0], true, true) { UpdateStatus = true });
+			if (has(Options.PasteFlag_ShootCountry)) entries.Add(new UndoAssetShootCountry(t, s.ShootCountry) { UpdateStatus = true });
+			if (has(Options.PasteFlag_ShootDate)) entries.Add(new UndoAssetGenericField<DateTime?>(t, s.ShootDate, FieldDef.camera_shot_date) { UpdateStatus = true });
+			if (has(Options.PasteFlag_EventID)) entries.Add(new UndoAssetGenericField<string>(t, s.EventID, FieldDef.event_id) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Color)) entries.Add(new UndoAssetGenericField<int>(t, s.VisualColor, FieldDef.visual_color) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Copyright)) entries.Add(new UndoAssetGenericField<string>(t, s.Copyright, FieldDef.copyright) { UpdateStatus = true });
+			if (has(Options.PasteFlag_ProvinceState)) entries.Add(new UndoAssetGenericField<string>(t, s.ProvinceState, FieldDef.province_state) { UpdateStatus = true });
+			if (has(Options.PasteFlag_City)) entries.Add(new UndoAssetGenericField<string>(t, s.City, FieldDef.city) { UpdateStatus = true });
+			if (has(Options.PasteFlag_Category)) entries.Add(new UndoAssetGenericField<int>(t, s.IptcCategory, FieldDef.iptc_category) { UpdateStatus = true });
+			if (has(Options.PasteFlag_ShotSpeed)) entries.Add(new UndoAssetGenericField<int>(t, s.ShotSpeed, FieldDef.shot_speed) { UpdateStatus = true });
 			return new UndoAsset(entries);
 		}
 		//--------------------------------------------------------------------------------------------------

@@ -267,6 +267,8 @@ namespace EldaTro.Tests
 					Assert.Equal("A lake in the Alps", target.Description);
 					Assert.Equal(new[] { "lake", "alps" }, target.KeywordList);
 					Assert.Equal("Bern", target.City);
+					// As an edit does, the paste makes the asset ready for upload.
+					Assert.Equal(AssetStatus.ToUpload, target.UploadStatus);
 				}
 				Assert.Equal(new[] { "Peak", "Glacier" }, assets.Skip(1).Select(a => a.Title));
 				Assert.True((App.CUR.Options.PasteFlags & Options.PasteFlag_City) != 0);
