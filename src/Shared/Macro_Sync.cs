@@ -118,12 +118,7 @@ namespace EldaTro.Shared
 			review.BatchID = batch.ID;
 			foreach (Review old in App.CUR.Reviews.Where(r => r.ESPID == review.ESPID).ToList())
 				App.CUR.Reviews.Remove(old);
-			// Reviews.Add looks up each asset's review and would find this one for its second asset
-			// while going through its list: it goes in with its first asset and then takes the rest.
-			List<Guid> assetIDs = review.AssetIDs;
-			review.AssetIDs = assetIDs.Take(1).ToList();
 			App.CUR.Reviews.Add(review);
-			review.AssetIDs = assetIDs;
 			return review;
 		}
 

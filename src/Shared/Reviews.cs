@@ -14,12 +14,13 @@ namespace EldaTro.Shared {
       var wasUpdated = false;
       var wasAdded = false;
       // The review is matched per asset. Where an asset already has a review, the id is added to
-      // that review; otherwise this review is added.
+      // that review; otherwise this review is added. Once added, it finds itself for its other
+      // assets and leaves them as they are.
       foreach (var espid in review.AssetIDs) {
         if (!GetReviewFromAssetID(espid, out Review ReviewFound)) {
           base.Add(review);
           wasAdded = true;
-        } else {
+        } else if (ReviewFound != review) {
           ReviewFound.AssetIDs.Add(espid);
           wasUpdated = true;
         }
