@@ -158,19 +158,19 @@ namespace AppKit
         [Export("cut:")]
         public void Cut(NSObject sender)
         {
-            NSPasteboard.GeneralPasteboard.ClearContents();
-            NSPasteboard.GeneralPasteboard.SetStringForType(StringValue, NSPasteboard.NSPasteboardTypeString);
-            Console.Out.WriteLine($"cut: {StringValue}");
-            Console.Out.Flush();
+            ToPasteboard("cut");
             StringValue = "";
         }
 
         [Export("copy:")]
-        public void Copy(NSObject sender)
+        public void Copy(NSObject sender) => ToPasteboard("copied");
+
+        /// <summary>Puts the field's text on the pasteboard and prints what was done with it.</summary>
+        void ToPasteboard(string done)
         {
             NSPasteboard.GeneralPasteboard.ClearContents();
             NSPasteboard.GeneralPasteboard.SetStringForType(StringValue, NSPasteboard.NSPasteboardTypeString);
-            Console.Out.WriteLine($"copied: {StringValue}");
+            Console.Out.WriteLine($"{done}: {StringValue}");
             Console.Out.Flush();
         }
 
