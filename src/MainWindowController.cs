@@ -58,11 +58,13 @@ namespace EldaTro
 			// The account button follows the stored login and the login job.
 			AccountStatus = new AccountStatusVM();
 			AccountStatus.Load();
-			App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+			Admin.CredentialsEventHandler credentialsChanged = () => BeginInvokeOnMainThread(UpdateAccountStatus);
+			App.CUR.Admin.CredentialsChanged += credentialsChanged;
 			// Another account's catalogue (AppDelegate.CompanyBound): the window shows it, and the
-			// account button follows that account's Admin.
+			// account button follows that account's Admin, once.
 			AppDelegate.CompanyStatusChanged += () => {
-				App.CUR.Admin.CredentialsChanged += () => BeginInvokeOnMainThread(UpdateAccountStatus);
+				App.CUR.Admin.CredentialsChanged -= credentialsChanged;
+				App.CUR.Admin.CredentialsChanged += credentialsChanged;
 				OnViewModelChanged(this, EventArgs.Empty);
 			};
 			if (Macros.FormLogin != null)
