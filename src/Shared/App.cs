@@ -160,7 +160,7 @@ namespace EldaTro.Shared
 			// A sale reads back a statement that holds only its ID: the loaded statement takes its place.
 			foreach (Sale sale in Sales)
 				if (sale.Statement != null)
-					sale.Statement = Statements.Contains(sale.Statement.ID) ? Statements[sale.Statement.ID] : null;
+					sale.Statement = Statements.GetStatement(sale.Statement.ID);
 			// Undo steps belong to the catalogue they changed.
 			UndoHandler.Default.Clear();
 		}
