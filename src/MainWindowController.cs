@@ -61,10 +61,12 @@ namespace EldaTro
 			Admin.CredentialsEventHandler credentialsChanged = () => BeginInvokeOnMainThread(UpdateAccountStatus);
 			App.CUR.Admin.CredentialsChanged += credentialsChanged;
 			// Another account's catalogue (AppDelegate.CompanyBound): the window shows it, and the
-			// account button follows that account's Admin, once.
+			// account button and its status follow that account's Admin and login state, once.
 			AppDelegate.CompanyStatusChanged += () => {
 				App.CUR.Admin.CredentialsChanged -= credentialsChanged;
 				App.CUR.Admin.CredentialsChanged += credentialsChanged;
+				AccountStatus.Unload();
+				AccountStatus.Load();
 				OnViewModelChanged(this, EventArgs.Empty);
 			};
 			if (Macros.FormLogin != null)

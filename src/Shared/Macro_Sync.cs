@@ -18,6 +18,9 @@ namespace EldaTro.Shared
 		/// </summary>
 		public void Request() => DoAsync(() => RunAsync(Cancellation.Token));
 
+		/// <summary>The Sync pane clears the action line when the sync ends, so a failure is shown in an alert.</summary>
+		protected override bool ActionLineStays => false;
+
 		/// <summary>
 		/// The sync: the user, the recent activity, the account's submission batches and their
 		/// statuses, then each batch's reviews, the briefs, and the agency's parts (AgencySteps). One History item of type Sync tells the numbers of

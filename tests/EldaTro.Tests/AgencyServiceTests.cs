@@ -173,13 +173,17 @@ namespace EldaTro.Tests
 				var board = new Board { ID = Guid.NewGuid(), Name = "Mine", Type = BoardType.Owned };
 				program.OnMainThread(() =>
 				{
-					App.CUR.Admin.ACMCredentials.SetAndReportChange("ivo", "acm-pw");
+					App.CUR.Admin.ACMCredentials.SetAndReportChange("ivo", "wrong");
 					// December is synced already; the download is forced, whatever the day.
 					App.CUR.Admin.LastSyncedRoyaltyPeriod = new DateTime(2023, 12, 1);
 					App.CUR.Options.TargetedFlags0 |= Options.TargetedFlag0_ForceStatementDownload;
 					board.ReadFromAPI(new GTY_Board { id = "bd-5", name = "Mine", assets = new List<GTY_BoardAsset> { new GTY_BoardAsset { id = "A1" } } }, false);
 					App.CUR.Boards.Add(board);
 				});
+				// A wrong statements password: the sync's refusal is shown in an alert.
+				SyncFromThePane(program);
+				Assert.True(program.Printed("alert: EldaTro | Sync statements: refused"), program.Output.ToString());
+				program.OnMainThread(() => App.CUR.Admin.ACMCredentials.SetAndReportChange("ivo", "acm-pw"));
 				SyncFromThePane(program);
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Any(h => h.Type == HistoryItemType.AddStatements)), program.Output.ToString());
 				Statement statement = Assert.Single(App.CUR.Statements.AsList);

@@ -126,6 +126,20 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => menuPreferences.PerformClick());
 				Assert.True(program.Printed("window shown: Preferences"));
 				Assert.Equal("alice", ProgramRunner.Outlet<NSBox>(MacPlatform.Default.PreferencesController, "loginStatusTextESP").Title);
+
+				// Started on an account that is not signed in, a switch to the signed-in one: the account button names its user.
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "addAccount").PerformClick(null));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
+				Assert.True(program.Quit());
+				program = ProgramRunner.Start();
+				Assert.True(program.Printed("window shown: MainWindow"));
+				accountStatus = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "accountStatus");
+				Assert.NotEqual("alice", accountStatus.Title);
+				program.OnMainThread(() => menuPreferences.PerformClick());
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "account0").PerformClick(null));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
+				Assert.Equal("Account1", App.CUR.Options.ActiveAccountDirName);
+				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == "alice"), accountStatus.Title);
 			}
 			finally
 			{
