@@ -16,6 +16,8 @@ namespace AppKit
         public NSResponder(NSObjectFlag x) : base(x) { }
 
         public NSMenu Menu { get; set; }
+        /// <summary>Where a key this responder does not take goes next.</summary>
+        public virtual NSResponder NextResponder => null;
         public virtual void MouseUp(NSEvent theEvent) { }
         public virtual void MouseEntered(NSEvent theEvent) { }
         public virtual void MouseExited(NSEvent theEvent) { }
@@ -51,6 +53,7 @@ namespace AppKit
         CGPoint boundsOrigin;
         CALayer layer;
         internal NSWindow ownerWindow;
+        internal NSViewController viewController;
 
         public NSView() { } public NSView(IntPtr handle) : base(handle) { } public NSView(NSCoder coder) : base(coder) { }
         public NSView(NSObjectFlag x) : base(x) { }
@@ -79,6 +82,9 @@ namespace AppKit
         public bool WantsLayer { get; set; }
         /// <summary>Views are layer-backed (as on macOS 10.14 and later), so a layer is always there.</summary>
         public CALayer Layer { get => layer ??= new CALayer(); set => layer = value; }
+
+        /// <summary>The view's controller, then its superview (the window, for a content view).</summary>
+        public override NSResponder NextResponder => viewController ?? (NSResponder)Superview ?? ownerWindow;
 
         public NSView[] Subviews => subviews.ToArray();
         public NSView Superview { get; private set; }
@@ -160,6 +166,7 @@ namespace AppKit
         public CGRect Frame => frame;
 
         public bool MakeFirstResponder(NSResponder responder) { FirstResponder = responder; return true; }
+        public override NSResponder NextResponder => WindowController;
 
         string Name => Runtime.GetRegisteredName(GetType());
 

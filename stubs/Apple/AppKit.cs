@@ -1,4 +1,4 @@
-// Stand-in for AppKit (application, windows, controllers, nib loading, target-action, alerts, workspace, pasteboard, images), for running the program headless on Linux.
+// Stand-in for AppKit (application, windows, controllers, nib loading, target-action, typed keys, alerts, workspace, pasteboard, images), for running the program headless on Linux.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +84,16 @@ namespace AppKit
                 if (Runtime.TrySend(responder, action.Name, args, out _)) return true;
             if (action.Name == "terminate:") { Terminate(sender); return true; }
             return false;
+        }
+
+        /// <summary>What typing a key does (test hook): an event carrying the typed characters and
+        /// the key's code goes as keyDown: to the key window's first responder (the window when it
+        /// has none), then up the responder chain to the first responder that takes it.</summary>
+        public void TypeKey(string characters, ushort keyCode)
+        {
+            var key = new NSEvent(characters, keyCode);
+            for (var responder = KeyWindow?.FirstResponder ?? KeyWindow; responder != null; responder = responder.NextResponder)
+                if (Runtime.TrySend(responder, "keyDown:", new object[] { key }, out _)) return;
         }
 
         static void Print(string line) { Console.Out.WriteLine(line); Console.Out.Flush(); }
@@ -274,12 +284,15 @@ namespace AppKit
                 }
                 return view;
             }
-            set { view = value; }
+            set { view = value; if (value != null) value.viewController = this; }
         }
+
+        /// <summary>What follows the view's controller: the view's superview (or its window).</summary>
+        public override NSResponder NextResponder => view == null ? null : (NSResponder)view.Superview ?? view.ownerWindow;
 
         public virtual void LoadView()
         {
-            if (view == null) view = Nib.CreateRoot<NSView>(this);
+            if (view == null) View = Nib.CreateRoot<NSView>(this);
         }
 
         public virtual void ViewDidLoad() { }
@@ -444,9 +457,12 @@ namespace AppKit
         DeviceIndependentModifierFlagsMask = 0xffff0000,
     }
 
-    /// <summary>Headless: no keys or clicks arrive, so an event carries none.</summary>
+    /// <summary>Headless: no clicks arrive, so an event carries none; a key typed through
+    /// NSApplication.TypeKey carries its characters and code.</summary>
     public class NSEvent : NSObject
     {
+        internal NSEvent(string characters, ushort keyCode) { Characters = characters; KeyCode = keyCode; }
+
         /// <summary>The modifier keys held now; none.</summary>
         public static NSEventModifierMask CurrentModifierFlags { get; }
         public string Characters { get; } = "";

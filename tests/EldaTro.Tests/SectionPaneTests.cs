@@ -112,6 +112,15 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => table.Menu.Items.Single(i => i.Tag == (int)BatchGridCommand.Delete).PerformClick());
 				Assert.True(ProgramRunner.WaitFor(() => BatchNames(pane).SequenceEqual(new[] { "Beach" })));
 				Assert.Equal(new[] { "Beach" }, App.CUR.Batches.Select(b => b.Name));
+				// Delete typed in the grid deletes the selected batch too.
+				program.OnMainThread(() =>
+				{
+					table.SelectRow(0, false);
+					Main.Window.MakeFirstResponder(table);
+					NSApplication.SharedApplication.TypeKey("\u007f", 51);
+				});
+				Assert.True(ProgramRunner.WaitFor(() => BatchNames(pane).Count == 0));
+				Assert.Empty(App.CUR.Batches);
 			}
 			finally
 			{
