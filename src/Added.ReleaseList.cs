@@ -46,8 +46,9 @@ namespace EldaTro
 		}
 
 		/// <summary>
-		/// Type-select: selects the first row, from the one after the selection on, whose first
-		/// column's text starts with the typed character (ignoring case).
+		/// Type-select, as the table's own does: selects the first row, from the one after the
+		/// selection on, with a shown column whose text starts with the typed character (ignoring
+		/// case).
 		/// </summary>
 		public static void SelectItem(this char typed, NSDMTableView grid)
 		{
@@ -59,12 +60,13 @@ namespace EldaTro
 			for (int i = 0; i < count; i++)
 			{
 				int row = (start + i) % count;
-				if (ObjCRuntime.Runtime.TrySend(grid.DataSource, "tableView:objectValueForTableColumn:row:", new object[] { grid, columns[0], (nint)row }, out object value)
-					&& value?.ToString()?.StartsWith(typed.ToString(), StringComparison.OrdinalIgnoreCase) == true)
-				{
-					grid.SelectRow(row, false);
-					return;
-				}
+				foreach (NSTableColumn column in columns)
+					if (!column.Hidden && ObjCRuntime.Runtime.TrySend(grid.DataSource, "tableView:objectValueForTableColumn:row:", new object[] { grid, column, (nint)row }, out object value)
+						&& value?.ToString()?.StartsWith(typed.ToString(), StringComparison.OrdinalIgnoreCase) == true)
+					{
+						grid.SelectRow(row, false);
+						return;
+					}
 			}
 		}
 	}

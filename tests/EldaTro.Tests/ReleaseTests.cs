@@ -54,6 +54,13 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => Assert.True(((MainWindow)Main.Window).PerformDragOperation(drag)));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Releases.AsList.Any(r => r.FilePath == sheet && r.ThumbsExist)));
 				Assert.True(ProgramRunner.WaitFor(() => table.RowCount == 2));
+				// A letter typed in the grid selects the release whose name starts with it.
+				program.OnMainThread(() =>
+				{
+					Main.Window.MakeFirstResponder(table);
+					NSApplication.SharedApplication.TypeKey("s", 1);
+				});
+				Assert.Equal("sheet", (table.SelectedItem as Release)?.Name);
 
 				// The search leaves the releases whose name or file holds the words.
 				program.OnMainThread(() =>
