@@ -328,7 +328,8 @@ namespace EldaTro.Shared
 
 		/// <summary>
 		/// The keyword being typed (after the entry's last comma) gets the catalogue's matching
-		/// terms and tags in the suggestion box; when signed in, the service is asked for the entry.
+		/// terms and tags in the suggestion box, then the asset's received cards; when signed in,
+		/// the service is asked for the entry.
 		/// </summary>
 		void KeywordField_Changed()
 		{
@@ -341,6 +342,8 @@ namespace EldaTro.Shared
 			Client.Instance.Asked(typed, local);
 			foreach (string keyword in local)
 				suggestionPanel.AddItem(keyword);
+			// The cards received for the asset (its visual and colour ones) follow the typed matches.
+			AddSuggestBox(KeywordSuggestionType.VisualKeywords);
 			if (NetLinkLevel > 0 && Session.Active.HasPermitForKeywordSuggestionType(PermittingServices[0], KeywordSuggestionType.TextualKeywords) && typed.Length > 1)
 				TextualSuggestions.Request(text.Trim());
 		}

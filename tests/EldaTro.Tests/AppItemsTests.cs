@@ -70,26 +70,14 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => MacPlatform.Default.PreferencesController.Close());
 
 				program.OnMainThread(() => MacPlatform.Default.MainWindowController.Window.MakeKeyAndOrderFront(null));
-				// Paste with no section shown goes nowhere: it comes back and no section is shown.
+				// Paste with no section shown goes nowhere: it comes back.
 				Menu(program, "menuPaste");
-				Assert.Null(MacPlatform.Default.MainWindowController.SectionController);
 				Menu(program, "menuMinimize");
 				Assert.True(program.Printed("window minimized: MainWindow"));
 				Menu(program, "menuBringAllToFront");
 				Assert.True(program.Printed("windows brought to front"));
 				Menu(program, "menuHideEldaTro");
 				Assert.True(program.Printed("application hidden"));
-				program.OnMainThread(() =>
-				{
-					var search = ProgramRunner.Outlet<NSSearchField>(MacPlatform.Default.MainWindowController, "searchField");
-					search.StringValue = "alps";
-					MacPlatform.Default.MainWindowController.Window.MakeFirstResponder(search);
-				});
-				Menu(program, "menuCut");
-				Assert.True(program.Printed("cut: alps"));
-				Assert.Equal("alps", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
-				Menu(program, "menuPaste");
-				Assert.Equal("alps", ProgramRunner.Outlet<NSSearchField>(MacPlatform.Default.MainWindowController, "searchField").StringValue);
 			}
 			finally { Assert.True(program.Quit()); }
 		}

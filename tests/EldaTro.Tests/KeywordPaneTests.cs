@@ -178,8 +178,12 @@ namespace EldaTro.Tests
 				});
 
 				AssetsKeywordPaneVM pane = null;
-				program.OnMainThread(() => pane = Pane(new NSTextField(), new ClickableStatus(), asset));
+				var field = new NSTextField();
+				program.OnMainThread(() => pane = Pane(field, new ClickableStatus(), asset));
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
+				// While a keyword is typed, the box shows its matches and the asset's cards still.
+				program.OnMainThread(() => { AddTerm(5, "lighthouse"); field.TypeText("light"); });
+				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("lighthouse") && Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
 				// The prefetch (as the portfolio queues it) keeps the service's visual suggestions in the asset.
 				Macros.PrefetchVisualSuggestions.Request(asset.ID);
 				Assert.True(ProgramRunner.WaitFor(() => asset.VisualSuggestions?.SequenceEqual(new[] { 55 }) == true));
