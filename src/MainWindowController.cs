@@ -61,12 +61,13 @@ namespace EldaTro
 			Admin.CredentialsEventHandler credentialsChanged = () => BeginInvokeOnMainThread(UpdateAccountStatus);
 			App.CUR.Admin.CredentialsChanged += credentialsChanged;
 			// Another account's catalogue (AppDelegate.CompanyBound): the window shows it, and the
-			// account button and its status follow that account's Admin and login state, once.
+			// account button and its status (a new one, as at the start) follow that account's Admin
+			// and login state, once.
 			AppDelegate.CompanyStatusChanged += () => {
 				App.CUR.Admin.CredentialsChanged -= credentialsChanged;
 				App.CUR.Admin.CredentialsChanged += credentialsChanged;
 				AccountStatus.Unload();
-				AccountStatus.Load();
+				(AccountStatus = new AccountStatusVM()).Load();
 				OnViewModelChanged(this, EventArgs.Empty);
 			};
 			if (Macros.FormLogin != null)

@@ -54,11 +54,11 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void VisualSuggestions_StatusChanged(bool running)
         {
-            // The service's visual answer and the image's colour terms become the visual cue cards; those the assets lack are shown.
+            // The service's visual answer (for an uploaded asset) and the image's colour terms become the visual cue cards; those the assets lack are shown.
             if (running || Digest == null)
                 return;
             AllShownCueCards[1].Clear();
-            foreach (string keyword in SuggestionTexts.Of(VisualSuggestions.Suggested.Union(ColorSuggestions.Suggested)))
+            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.Suggested : Array.Empty<int>()).Union(ColorSuggestions.Suggested)))
                 AllShownCueCards[1].AddItem(keyword);
             AddSuggestBox(KeywordSuggestionType.VisualKeywords);
         }
@@ -136,7 +136,9 @@ namespace EldaTro.Shared
             deleteAllTags.Enabled = tagPanel.HasItems;
             deleteAllTerms.Enabled = termPanel.HasItems; 
 
-            // The shown asset's visual suggestions (once uploaded) and colour terms, when signed in.
+            // The shown asset's visual suggestions (once uploaded) and colour terms, when signed in;
+            // it has no cards until they are there.
+            AllShownCueCards[1].Clear();
             if (NetLinkLevel > 0)
             {
                 VisualSuggestions.Request(Digest.IDForVisualSuggestions);

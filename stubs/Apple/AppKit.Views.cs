@@ -108,10 +108,13 @@ namespace AppKit
 
         void Detach() { Superview.subviews.Remove(this); Superview = null; }
 
+        /// <summary>A first responder taken out of its window leaves the window the first responder.</summary>
         public void RemoveFromSuperview()
         {
             if (Superview == null) return;
+            NSWindow window = Window;
             Detach();
+            if (window?.FirstResponder is NSView first && first.Window != window) window.MakeFirstResponder(window);
             ViewDidMoveToSuperview();
         }
 

@@ -134,12 +134,19 @@ namespace EldaTro.Tests
 				program = ProgramRunner.Start();
 				Assert.True(program.Printed("window shown: MainWindow"));
 				accountStatus = ProgramRunner.Outlet<NSButton>(MacPlatform.Default.MainWindowController, "accountStatus");
-				Assert.NotEqual("alice", accountStatus.Title);
+				string notSignedIn = accountStatus.Title;
+				Assert.NotEqual("alice", notSignedIn);
 				program.OnMainThread(() => menuPreferences.PerformClick());
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "account0").PerformClick(null));
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
 				Assert.Equal("Account1", App.CUR.Options.ActiveAccountDirName);
 				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == "alice"), accountStatus.Title);
+				// And back to the account that is not signed in: the button is as at its start.
+				program.OnMainThread(() => menuPreferences.PerformClick());
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "account1").PerformClick(null));
+				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
+				Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
+				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == notSignedIn), accountStatus.Title);
 			}
 			finally
 			{

@@ -184,6 +184,16 @@ namespace EldaTro.Tests
 				// While a keyword is typed, the box shows its matches and the asset's cards still.
 				program.OnMainThread(() => { AddTerm(5, "lighthouse"); field.TypeText("light"); });
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("lighthouse") && Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
+				// Another photo, not uploaded: its cards are its colours only, not the first one's suggestions.
+				var other = ContributorServiceTests.AddAssets(program, new Batch { Name = "Dock" }, System.IO.Path.GetDirectoryName(asset.FileOrigPath), AssetStatus.ToEdit, "dock.png")[0];
+				System.IO.File.Copy(asset.FileOrigPath, other.FileOrigPath, true);
+				program.OnMainThread(() => { pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(new[] { other })); field.TypeText("light"); });
+				program.OnMainThread(() => { });
+				Assert.DoesNotContain("quay", Shown(pane));
+				Assert.True(ProgramRunner.WaitFor(() => pane.AllShownCueCards[1].AllItems.Contains("Navy")));
+				program.OnMainThread(() => field.TypeText("lig"));
+				program.OnMainThread(() => { });
+				Assert.DoesNotContain("quay", Shown(pane));
 				// The prefetch (as the portfolio queues it) keeps the service's visual suggestions in the asset.
 				Macros.PrefetchVisualSuggestions.Request(asset.ID);
 				Assert.True(ProgramRunner.WaitFor(() => asset.VisualSuggestions?.SequenceEqual(new[] { 55 }) == true));
