@@ -182,9 +182,13 @@ namespace EldaTro.Shared
 		public void SwitchAccount(string accountDirName)
 		{
 			Save();
+			// A sign-in under way belongs to the account it was started on.
+			Macros.FormLogin?.Cancel();
 			Options.ActiveAccountDirName = accountDirName;
 			Options.Persist();
 			LoadAccount();
+			// The new account's kept sign-in is refreshed, as at the start.
+			(Macros.AutoLogin = new Macro_AutoLogin()).Request();
 		}
 
 		/// <summary>

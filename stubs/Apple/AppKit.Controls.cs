@@ -189,6 +189,19 @@ namespace AppKit
             Console.Out.WriteLine($"selected all: {StringValue}");
             Console.Out.Flush();
         }
+
+        [Export("delete:")]
+        public void Delete(NSObject sender) => StringValue = "";
+
+        /// <summary>A key typed into the field stays in it, as the field editor takes it: Return ends
+        /// editing, Delete takes off the last character, other characters are typed.</summary>
+        [Export("keyDown:")]
+        public void KeyDown(NSEvent theEvent)
+        {
+            string text = StringValue ?? "";
+            if (theEvent.Characters == "\r") EndEditing();
+            else if (Editable) TypeText(theEvent.Characters == "\u007f" ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + theEvent.Characters);
+        }
         public new NSTextFieldCell Cell => base.Cell as NSTextFieldCell;
 
         public NSColor BackgroundColor { get; set; }

@@ -141,6 +141,8 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
 				Assert.Equal("Account1", App.CUR.Options.ActiveAccountDirName);
 				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == "alice"), accountStatus.Title);
+				// Its kept sign-in is refreshed, as at the start.
+				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
 				// And back to the account that is not signed in: the button is as at its start.
 				program.OnMainThread(() => menuPreferences.PerformClick());
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "account1").PerformClick(null));
