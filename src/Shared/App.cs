@@ -182,8 +182,9 @@ namespace EldaTro.Shared
 		public void SwitchAccount(string accountDirName)
 		{
 			Save();
-			// A sign-in under way belongs to the account it was started on.
+			// A sign-in under way, or its refresh, belongs to the account it was started on.
 			Macros.FormLogin?.Cancel();
+			Macros.AutoLogin?.Cancel();
 			Options.ActiveAccountDirName = accountDirName;
 			Options.Persist();
 			LoadAccount();

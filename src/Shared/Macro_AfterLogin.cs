@@ -26,8 +26,9 @@ namespace EldaTro.Shared
         public async System.Threading.Tasks.Task RefreshUserAsync(System.Threading.CancellationToken cancellationToken)
         {
             var user = await ESPCmd.GetUser("me", cancellationToken);
-            // Admin changes on the main thread; the caller goes on once it holds the user.
-            await OnMainThread(() => App.CUR?.Admin?.ReadFromESP(user, user));
+            // Admin changes on the main thread, unless the run was cancelled (another account's
+            // Admin is there then); the caller goes on once it holds the user.
+            await OnMainThread(() => { if (!cancellationToken.IsCancellationRequested) App.CUR?.Admin?.ReadFromESP(user, user); });
             await RefreshFieldRulesAsync(cancellationToken);
         }
 

@@ -31,15 +31,22 @@ namespace EldaTro.Shared
 			// Set before the attempt so a concurrent or repeated request does not log in twice,
 			// even if the attempt fails.
 			this.AutoLoginComplete = true;
+			// A switch to another account cancels the attempt (App.SwitchAccount).
+			this.Cancellation = new CancellationTokenSource();
+			CancellationToken token = this.Cancellation.Token;
 
 			// A kept sign-in is refreshed with its stored refresh token, and the user read again.
 			try
 				{
-				if (await ESPAuth.Default.GetTokenAsync(CancellationToken.None) != null)
+				if (await ESPAuth.Default.GetTokenAsync(token) != null)
 					{
-					await Macros.AfterLogin.RefreshUserAsync(CancellationToken.None);
+					await Macros.AfterLogin.RefreshUserAsync(token);
 					return;
 					}
+				}
+			catch (OperationCanceledException)
+				{
+				return;
 				}
 			catch (Exception e)
 				{
@@ -48,7 +55,7 @@ namespace EldaTro.Shared
 				}
 
 			// A login was stored but no longer holds: the login window asks for it again.
-			if (ESP.Credentials.Exists)
+			if (!token.IsCancellationRequested && ESP.Credentials.Exists)
 				Macros.FormLogin?.Request();
 
 			return;

@@ -191,16 +191,19 @@ namespace AppKit
         }
 
         [Export("delete:")]
-        public void Delete(NSObject sender) => StringValue = "";
+        public void Delete(NSObject sender) { if (Editable) TypeText(""); }
 
-        /// <summary>A key typed into the field stays in it, as the field editor takes it: Return ends
-        /// editing, Delete takes off the last character, other characters are typed.</summary>
+        /// <summary>A key typed into the field stays in it, as the field editor takes it: Return
+        /// ends editing and sends the action, Tab ends editing, Delete takes off the last character,
+        /// other keys that are no text (arrows, function keys) change nothing, characters are typed.</summary>
         [Export("keyDown:")]
         public void KeyDown(NSEvent theEvent)
         {
-            string text = StringValue ?? "";
-            if (theEvent.Characters == "\r") EndEditing();
-            else if (Editable) TypeText(theEvent.Characters == "\u007f" ? text.Substring(0, Math.Max(0, text.Length - 1)) : text + theEvent.Characters);
+            string keys = theEvent.Characters ?? "", text = StringValue ?? "";
+            if (keys == "\r" || keys == "\t") EndEditing();
+            if (keys == "\r") PerformClick(this);
+            else if (keys == "\u007f" && Editable) TypeText(text.Substring(0, Math.Max(0, text.Length - 1)));
+            else if (Editable && !keys.Any(c => char.IsControl(c) || c >= '\uf700' && c <= '\uf8ff')) TypeText(text + keys);
         }
         public new NSTextFieldCell Cell => base.Cell as NSTextFieldCell;
 

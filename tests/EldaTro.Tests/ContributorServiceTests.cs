@@ -149,6 +149,10 @@ namespace EldaTro.Tests
 				program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "restart").PerformClick(null));
 				Assert.Equal("Account2", App.CUR.Options.ActiveAccountDirName);
 				Assert.True(ProgramRunner.WaitFor(() => accountStatus.Title == notSignedIn), accountStatus.Title);
+				// Through the signed-in account and straight back: its sign-in's refresh does not land in this one.
+				program.OnMainThread(() => { App.CUR.SwitchAccount("Account1"); App.CUR.SwitchAccount("Account2"); });
+				System.Threading.Thread.Sleep(1000);
+				Assert.True(string.IsNullOrEmpty(App.CUR.Admin.ReportedUsername), App.CUR.Admin.ReportedUsername);
 			}
 			finally
 			{
