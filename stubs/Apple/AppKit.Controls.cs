@@ -200,9 +200,12 @@ namespace AppKit
         public void KeyDown(NSEvent theEvent)
         {
             string keys = theEvent.Characters ?? "", text = StringValue ?? "";
-            if (keys == "\r" || keys == "\t") EndEditing();
-            if (keys == "\r") PerformClick(this);
-            else if (keys == "\u007f" && Editable) TypeText(text.Substring(0, Math.Max(0, text.Length - 1)));
+            if (keys == "\r" || keys == "\t")
+            {
+                EndEditing();
+                if (keys == "\r") PerformClick(this);
+            }
+            else if (Editable && keys == "\u007f") TypeText(text.Substring(0, Math.Max(0, text.Length - 1)));
             else if (Editable && !keys.Any(c => char.IsControl(c) || c >= '\uf700' && c <= '\uf8ff')) TypeText(text + keys);
         }
         public new NSTextFieldCell Cell => base.Cell as NSTextFieldCell;

@@ -188,7 +188,7 @@ namespace EldaTro.Tests
 				var other = ContributorServiceTests.AddAssets(program, new Batch { Name = "Dock" }, System.IO.Path.GetDirectoryName(asset.FileOrigPath), AssetStatus.ToEdit, "dock.png")[0];
 				System.IO.File.Copy(asset.FileOrigPath, other.FileOrigPath, true);
 				program.OnMainThread(() => { pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(new[] { other })); field.TypeText("light"); });
-				program.OnMainThread(() => { });
+				program.OnMainThread(() => { }); // the box's queued additions have run
 				Assert.DoesNotContain("quay", Shown(pane));
 				Assert.True(ProgramRunner.WaitFor(() => pane.AllShownCueCards[1].AllItems.Contains("Navy")));
 				program.OnMainThread(() => field.TypeText("lig"));
