@@ -142,9 +142,9 @@ namespace EldaTro.Shared
 							Statement statement = new Statement();
 							statement.Type = header.Type;
 							statement.Period = tsvSale.RoyaltyMonth;
-							statement.ContactID = tsvSale.ContactID;
-							statement.ContractID = tsvSale.ContractID;
-							statement.ContractName = tsvSale.ContractName;
+							statement.ContactID = tsvSale.ContactID ?? "";
+							statement.ContractID = tsvSale.ContractID ?? "";
+							statement.ContractName = tsvSale.ContractName ?? "";
 							statement.RoyaltyPayDate = tsvSale.RoyaltyPayDate;
 							statement.ContributorsNetPayment = tsvSale.ContributorsNetPayment;
 							statement.Currency = tsvSale.Currency;

@@ -190,11 +190,11 @@ namespace EldaTro.Tests
 		}
 
 		/// <summary>
-		/// A Connect statement: its header names Connect columns; the sale's content type is not
-		/// given, so the catalogue asset's type stands.
+		/// A Connect statement: its header names Connect columns and has no Contact ID column; the
+		/// sale's content type is not given, so the catalogue asset's type stands.
 		/// </summary>
-		const string ConnectHeader = Header + "\tConnect Transactions";
-		const string ConnectRow = "C3\t\"Gamma\"\tP9\tFeb 2024\t2024-02-01\tA2\t\tUS\tGetty Images\t0\t0\t3.00\tExclusive\t1";
+		static readonly string ConnectHeader = Header.Replace("\tContact ID", "") + "\tConnect Transactions";
+		const string ConnectRow = "C3\t\"Gamma\"\tFeb 2024\t2024-02-01\tA2\t\tUS\tGetty Images\t0\t0\t3.00\tExclusive\t1";
 
 		[Fact]
 		public void TheSalesGridIsFilteredBySaleTypeAndAssetType()
@@ -214,6 +214,7 @@ namespace EldaTro.Tests
 				program = ProgramRunner.Start();
 				Assert.True(program.Printed("window shown: MainWindow"));
 				Assert.All(App.CUR.Sales.AsList, sale => Assert.Same(App.CUR.Statements[sale.Statement.ID], sale.Statement));
+				Assert.Equal("Gamma", App.CUR.Statements.AsList.Single(s => s.ContractID == "C3").ContractName);
 				Select(program, UISection.Sales);
 				var pane = Assert.IsType<SaleListController>(Main.SectionController);
 				program.OnMainThread(() => pane.Grid.Reload());
