@@ -22,6 +22,20 @@ namespace EldaTro.Shared
 		public string ObjectOnBucket => S3KeyName;
 		/// <summary>The raster file of a vector or video asset; null when the asset has none.</summary>
 		public string ContentsFilePath => _this.RasterOrigPath;
+		/// <summary>The asset's file on disk, else its raster file, and that file's name (the asset's name).</summary>
+		public string FileOrRasterOrigPath => _this.FileOrigPath ?? _this.RasterOrigPath;
+		public string FileOrRasterOrigName => Path.GetFileName(FileOrRasterOrigPath);
+		public new string Name => FileOrRasterOrigName;
+
+		/// <summary>When the service took the asset in: its submitted contribution's date; null before that.</summary>
+		public DateTime? UploadedAt { get => CachedUploadedAt ??= _this.RawUploadedAt; set { _this.RawUploadedAt = value; CachedUploadedAt = null; } }
+
+		/// <summary>The sales of the asset's agency number, as Macros.AggregateAssetSales totals them.</summary>
+		AssetSaleAggregate Sales => App.CUR?.Sales?.AssetSaleAggregate(MasterID);
+		public int Downloads => Sales?.Downloads ?? 0;
+		public decimal Royalty => Sales?.GrossRoyalty ?? 0;
+		public DateTime? LastDownloadedAt => Sales?.LastDownloadedAt;
+
 		/// <summary>The content address of the asset's file: its hash.</summary>
 		public string IPFSAddress => FileHash == null ? null : Convert.ToHexString(FileHash).ToLowerInvariant();
 

@@ -137,8 +137,9 @@ namespace EldaTro.Shared
             deleteAllTerms.Enabled = termPanel.HasItems; 
 
             // The shown asset's visual suggestions (once uploaded) and colour terms, when signed in;
-            // it has no cards until they are there.
+            // it has no cards until they are there, and the box starts empty.
             AllShownCueCards[1].Clear();
+            suggestionPanel.Clear();
             if (NetLinkLevel > 0)
             {
                 VisualSuggestions.Request(Digest.IDForVisualSuggestions);

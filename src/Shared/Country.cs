@@ -19,5 +19,8 @@ namespace EldaTro.Shared
             this.GettyCode = gettyCode;
             this.Name = name;
         }
+
+        /// <summary>The country as the program shows it: its name's resource.</summary>
+        public override string ToString() => Rsc.GetString(this.RscID);
     }
 }

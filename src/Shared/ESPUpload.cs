@@ -70,9 +70,10 @@ namespace EldaTro.Shared
 
 			bool submit = (App.CUR.Options.MiscFlags & 1) != 0;
 			if (submit)
-				await ESPCmd.MintContribution(batch.ESPID, contribution.id, cancellationToken);
+				contribution = await ESPCmd.MintContribution(batch.ESPID, contribution.id, cancellationToken);
 			await OnMainThread(job, () =>
 			{
+				asset.UploadedAt = contribution.SubmittedAt;
 				asset.UploadStatus = submit ? AssetStatus.Submitted : AssetStatus.ToSubmit;
 				App.CUR.Assets.NotifyItemChanged(asset, true);
 			});

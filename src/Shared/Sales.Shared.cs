@@ -30,6 +30,13 @@ namespace EldaTro.Shared
         protected Dictionary<Guid, AssetsSaleAggregate> _BoardAggregates;
 
         /// <summary>
+        /// The sales of the asset with the agency number, as Macros.AggregateAssetSales last totalled
+        /// them (totalled here at the first call after a start); null for an asset without sales.
+        /// </summary>
+        public AssetSaleAggregate AssetSaleAggregate(string masterID) =>
+            masterID != null && (_AssetAggregates ??= Macro_AggregateAssetSales.ByAsset(AsList)).TryGetValue(masterID, out AssetSaleAggregate aggregate) ? aggregate : null;
+
+        /// <summary>
         /// The sales of the assets carrying the term, as Macros.AggregateTermSales last totalled
         /// them; null before that or for a term no asset carries.
         /// </summary>

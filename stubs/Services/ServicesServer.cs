@@ -335,6 +335,7 @@ namespace ServicesServer
 					if (!Contributions.TryGetValue(Str(request, "contribution_espid") ?? "", out JsonObject contribution))
 						return Error(404, "not_found", "No such contribution.");
 					contribution["status"] = "submitted";
+					contribution["submitted_at"] = Now();
 					return Json(contribution.DeepClone());
 				}
 				case "SuggestKeywords":

@@ -61,6 +61,12 @@ namespace EldaTro.Tests
 				Assert.Equal("boat, harbour", asset.IptcKeywords);
 				Assert.Equal("DE", asset.IptcCountry);
 				Assert.Equal("DE", asset.ShootCountry?.IsoCode);
+				// The Assets grid shows the file's name and path, and the country as the program names it (a hidden string).
+				StatementTests.Select(program, UISection.Assets);
+				var pane = Assert.IsType<AssetListController>(Main.SectionController);
+				program.OnMainThread(() => pane.Grid.Reload());
+				var cells = StatementTests.Cells(pane.Grid, ProgramRunner.Outlet<NSDMTableView>(pane, "grid"), pane.Grid.Items.IndexOf(asset));
+				Assert.Equal(("harbour.jpg", photo, ""), (cells[nameof(ColumnID.Asset_FileOrRasterOrigName)], cells[nameof(ColumnID.Asset_FileOrRasterOrigPath)], cells[nameof(ColumnID.Asset_ShootCountry)]));
 				// The file's keywords reach the asset: a term's as the term, the others free.
 				Assert.Equal(new[] { "boat", "harbour" }, asset.KeywordList.OrderBy(k => k));
 				Assert.Equal(new[] { 4711 }, asset.TermIDs);

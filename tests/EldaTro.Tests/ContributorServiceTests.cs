@@ -432,6 +432,7 @@ namespace EldaTro.Tests
 					JsonObject contribution = services.Contributions[asset.ESPID];
 					Assert.Equal(batch.ESPID, contribution["submission_batch_id"].ToString());
 					Assert.Equal("submitted", contribution["status"].ToString());
+					Assert.Equal(System.IO.Path.GetFileName(asset.FileOrigPath), contribution["name"].ToString());
 					Assert.Equal(asset.Title, contribution["metadata"]["headline"].ToString());
 					Assert.Equal(asset.Description, contribution["metadata"]["caption"].ToString());
 					Assert.Equal(System.IO.File.ReadAllBytes(asset.FileOrigPath), services.Parts["contribution/" + asset.ESPID + "/1"]);
@@ -451,6 +452,12 @@ namespace EldaTro.Tests
 				Macros.Sync.Request();
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.History.AsList.Last().Type == HistoryItemType.Sync), "sync failed");
 				Assert.Equal(assets.Select(a => a.ID), Assert.Single(App.CUR.Reviews.AsList).AssetIDs);
+				// The Assets grid shows the date the service took each asset in.
+				StatementTests.Select(program, UISection.Assets);
+				var pane = Assert.IsType<AssetListController>(MacPlatform.Default.MainWindowController.SectionController);
+				program.OnMainThread(() => pane.Grid.Reload());
+				var cells = StatementTests.Cells(pane.Grid, ProgramRunner.Outlet<NSDMTableView>(pane, "grid"), pane.Grid.Items.IndexOf(assets[0]));
+				Assert.Equal(DateTime.Parse(services.Contributions[assets[0].ESPID]["submitted_at"].ToString()).ToString(), cells[nameof(ColumnID.Asset_UploadedAt)]);
 			}
 			finally
 			{

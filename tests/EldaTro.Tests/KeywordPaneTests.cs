@@ -187,7 +187,10 @@ namespace EldaTro.Tests
 				// Another photo, not uploaded: its cards are its colours only, not the first one's suggestions.
 				var other = ContributorServiceTests.AddAssets(program, new Batch { Name = "Dock" }, System.IO.Path.GetDirectoryName(asset.FileOrigPath), AssetStatus.ToEdit, "dock.png")[0];
 				System.IO.File.Copy(asset.FileOrigPath, other.FileOrigPath, true);
-				program.OnMainThread(() => { pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(new[] { other })); field.TypeText("light"); });
+				program.OnMainThread(() => pane.ModelToView(ThrottleReason.SelectionChanged, new AssetDigest(new[] { other })));
+				program.OnMainThread(() => { });
+				Assert.Empty(Shown(pane).Intersect(new[] { "lighthouse", "quay" }));
+				program.OnMainThread(() => field.TypeText("light"));
 				program.OnMainThread(() => { }); // the box's queued additions have run
 				Assert.DoesNotContain("quay", Shown(pane));
 				Assert.True(ProgramRunner.WaitFor(() => pane.AllShownCueCards[1].AllItems.Contains("Navy")));

@@ -33,7 +33,7 @@ namespace EldaTro.Tests
 
 		static MainWindowController Main => MacPlatform.Default.MainWindowController;
 
-		static void Select(ProgramRunner program, UISection section) => program.OnMainThread(() =>
+		internal static void Select(ProgramRunner program, UISection section) => program.OnMainThread(() =>
 		{
 			var sourceList = ProgramRunner.Outlet<SourceListView>(Main, "sourceList");
 			sourceList.SelectRow(sourceList.Items.FindIndex(item => item.Section == section), false);
@@ -42,7 +42,7 @@ namespace EldaTro.Tests
 		/// <summary>
 		/// A grid row's cells by column, in the grid's column order.
 		/// </summary>
-		static System.Collections.Generic.Dictionary<string, string> Cells<T>(GridVM<T> grid, NSDMTableView table, int row) where T : class =>
+		internal static System.Collections.Generic.Dictionary<string, string> Cells<T>(GridVM<T> grid, NSDMTableView table, int row) where T : class =>
 			table.TableColumns().ToDictionary(c => c.Identifier, c => grid.GetObjectValue(table, c, row).ToString());
 
 		/// <summary>
@@ -193,8 +193,8 @@ namespace EldaTro.Tests
 		/// A Connect statement: its header names Connect columns and has no Contact ID column; the
 		/// sale's content type is not given, so the catalogue asset's type stands.
 		/// </summary>
-		static readonly string ConnectHeader = Header.Replace("\tContact ID", "") + "\tConnect Transactions";
-		const string ConnectRow = "C3\t\"Gamma\"\tFeb 2024\t2024-02-01\tA2\t\tUS\tGetty Images\t0\t0\t3.00\tExclusive\t1";
+		static readonly string ConnectHeader = Header.Replace("\tContact ID", "") + "\tConnect Transactions\tSales Territory";
+		const string ConnectRow = "C3\t\"Gamma\"\tFeb 2024\t2024-02-01\tA2\t\tUS\tGetty Images\t0\t0\t3.00\tExclusive\t1\tDE";
 
 		[Fact]
 		public void TheSalesGridIsFilteredBySaleTypeAndAssetType()
@@ -231,6 +231,8 @@ namespace EldaTro.Tests
 				});
 				Assert.Equal(new[] { 1m, 2m, 3m, 25m }, pane.Grid.Items.Select(sale => sale.GrossRoyalty));
 				Assert.Equal(pane.Grid.Items[3].GrossRoyalty.ToString(), pane.Grid.GetObjectValue(table, royalty, 3).ToString());
+				// a sale's country shows as the program names it (a hidden string)
+				Assert.Equal(("DE", ""), (pane.Grid.Items[2].Country?.IsoCode, Cells(pane.Grid, table, 2)[nameof(ColumnID.Sale_Country)]));
 				// Edit > Select All with the grid first selects every row
 				program.OnMainThread(() =>
 				{
@@ -386,7 +388,7 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
-		public void TheTermsGridShowsTheSalesAggregatedOverTheAssetsOfEachTerm()
+		public void TheTermsAndAssetsGridsShowTheSalesAggregatedOverTheirAssets()
 		{
 			var program = StartAndImport(out _);
 			try
@@ -414,6 +416,12 @@ namespace EldaTro.Tests
 				// clicking CT off leaves the vocabulary terms
 				program.OnMainThread(() => ProgramRunner.Outlet<NSSegmentedControl>(pane, "type").ClickSegment(1));
 				Assert.Equal(new[] { 7 }, pane.Grid.Items.Select(t => t.ID));
+				// the Assets grid shows each asset's own sales
+				Select(program, UISection.Assets);
+				var assets = Assert.IsType<AssetListController>(Main.SectionController);
+				program.OnMainThread(() => assets.Grid.Reload());
+				cells = Cells(assets.Grid, ProgramRunner.Outlet<NSDMTableView>(assets, "grid"), assets.Grid.Items.IndexOf(App.CUR.Assets.ByMasterID("A1")));
+				Assert.Equal(("2", 3.00m.ToString(), new DateTime(2024, 1, 12).ToString()), (cells[nameof(ColumnID.Asset_Downloads)], cells[nameof(ColumnID.Asset_Royalty)], cells[nameof(ColumnID.Asset_LastDownloadedAt)]));
 			}
 			finally
 			{
