@@ -1013,20 +1013,36 @@ namespace EldaTro.Shared
 		public int[] Suggested => macro()?.SuggestedTermRefs?.ToArray ?? Array.Empty<int>();
 
 		/// <summary>
-		/// Asks for suggestions for the phrase; StatusChanged(false) follows when they are there.
+		/// The term IDs suggested for the phrase; empty while the last answer is another phrase's.
+		/// </summary>
+		public int[] SuggestedFor(string phrase) => macro()?.Phrase == phrase ? Suggested : Array.Empty<int>();
+
+		/// <summary>
+		/// The phrase last asked for: a later request (or one with no phrase) drops an earlier one's answer.
+		/// </summary>
+		volatile string Latest;
+
+		/// <summary>
+		/// Asks for suggestions for the phrase; StatusChanged(false) follows when they are there. The
+		/// macro parks a phrase asked for while another is under way, so it is asked again until answered.
 		/// </summary>
 		public void Request(string phrase)
 		{
+			Latest = phrase;
 			Macro_GetKeywordSuggestions m = macro();
 			if (m == null || string.IsNullOrWhiteSpace(phrase))
 				return;
 			Client.Instance.Sending(phrase);
 			StatusChanged?.Invoke(true);
-			m.RequestIfNeeded(phrase);
 			Task.Run(async () =>
 			{
-				for (int i = 0; i < 300 && !m.SuggestionsAvailable; i++)
+				for (int i = 0; i < 300 && Latest == phrase && !(m.Phrase == phrase && m.SuggestionsAvailable); i++)
+				{
+					m.RequestIfNeeded(phrase);
 					await Task.Delay(100);
+				}
+				if (Latest != phrase)
+					return;
 				Client.Instance.Answered(Suggested);
 				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
 			});

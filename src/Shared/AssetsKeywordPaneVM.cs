@@ -58,7 +58,7 @@ namespace EldaTro.Shared
             if (running || Digest == null)
                 return;
             AllShownCueCards[1].Clear();
-            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.Suggested : Array.Empty<int>()).Union(ColorSuggestions.Suggested)))
+            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.SuggestedFor(Digest.IDForVisualSuggestions) : Array.Empty<int>()).Union(ColorSuggestions.SuggestedFor(Digest.EditableAsset?.ID.ToString()))))
                 AllShownCueCards[1].AddItem(keyword);
             AddSuggestBox(KeywordSuggestionType.VisualKeywords);
         }
@@ -114,6 +114,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] public void ModelToView(ThrottleReason reason, Guid? token, AssetDigest digest)
         {
+            bool another = Digest?.AllAssets.SequenceEqual(digest.AllAssets) != true;
             Digest = digest;
             // The token returned here is passed into later keyword lookups so that they can be
             // matched to this snapshot of the data.
@@ -137,9 +138,14 @@ namespace EldaTro.Shared
             deleteAllTerms.Enabled = termPanel.HasItems; 
 
             // The shown asset's visual suggestions (once uploaded) and colour terms, when signed in;
-            // it has no cards until they are there, and the box starts empty.
+            // it has no cards until they are there; for another asset the box starts empty, and no
+            // answer asked for the last one is shown.
             AllShownCueCards[1].Clear();
-            suggestionPanel.Clear();
+            if (another)
+            {
+                suggestionPanel.Clear();
+                TextualSuggestions.Request(null);
+            }
             if (NetLinkLevel > 0)
             {
                 VisualSuggestions.Request(Digest.IDForVisualSuggestions);

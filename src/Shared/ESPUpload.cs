@@ -70,7 +70,7 @@ namespace EldaTro.Shared
 
 			bool submit = (App.CUR.Options.MiscFlags & 1) != 0;
 			if (submit)
-				contribution = await ESPCmd.MintContribution(batch.ESPID, contribution.id, cancellationToken);
+				contribution = await ESPCmd.MintContribution(batch.ESPID, contribution.id, cancellationToken) ?? contribution;
 			await OnMainThread(job, () =>
 			{
 				asset.UploadedAt = contribution.SubmittedAt;

@@ -78,6 +78,7 @@ namespace EldaTro.Shared
         public void Remove(Sale sale)
         {
             base.Remove(sale);
+            _AssetAggregates = null; // the assets' totals are worked out again at their next read
         }
     }
 }
