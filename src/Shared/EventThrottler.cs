@@ -149,10 +149,10 @@ namespace EldaTro.Shared {
                     while(Busy == true) {
                         await Task.Delay(100);
                     }
-                    // Prepare runs inside the invoked delegate, and only the action itself goes to
-                    // the thread pool.
+                    // Prepare and action run inside the invoked delegate, in the order asked, so the
+                    // latest items' page is shown last (on the thread pool an older one could land after it).
                     ItemActionData = ThrottledItemPrepare(reason, items);
-                    await Task.Run(() => ThrottledItemAction(reason, ItemActionData, token));
+                    ThrottledItemAction(reason, ItemActionData, token);
                 }, true, false);
             }, true, false);
         }
