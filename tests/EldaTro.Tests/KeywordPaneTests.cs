@@ -219,13 +219,16 @@ namespace EldaTro.Tests
 				program.OnMainThread(() =>
 				{
 					AddTerm(5, "lighthouse");
+					AddTerm(6, "lightning");
 					first = NewAsset("sea");
 					second = NewAsset();
 					pane = Pane(field, new ClickableStatus(), first, second);
 					field.TypeText("light");
 				});
-				Assert.Equal(new[] { "lighthouse" }, Shown(pane));
+				Assert.Equal(new[] { "lighthouse", "lightning" }, Shown(pane));
 				program.OnMainThread(() => pane.suggestionPanel.ItemOf("lighthouse").Choose());
+				// the same assets shown again keep the box
+				Assert.Contains("lightning", Shown(pane));
 				Assert.Equal(new[] { "sea", "lighthouse" }, first.KeywordList);
 				Assert.Equal(new[] { "lighthouse" }, second.KeywordList);
 				Assert.All(new[] { first, second }, a => Assert.Equal(new[] { 5 }, a.TermIDs));

@@ -161,6 +161,7 @@ namespace EldaTro.Tests
 					grid.Menu.Items.Single(i => i.Tag == (int)StatementGridCommand.Delete).PerformClick();
 				});
 				Assert.Equal((1, 1), (App.CUR.Statements.Count, App.CUR.Sales.Count));
+				Assert.Equal(0, App.CUR.Assets.ByMasterID("A2").Downloads);
 			}
 			finally
 			{
