@@ -345,7 +345,7 @@ namespace EldaTro.Shared
 			// The cards received for the asset (its visual and colour ones) follow the typed matches.
 			AddSuggestBox(KeywordSuggestionType.VisualKeywords);
 			if (NetLinkLevel > 0 && Session.Active.HasPermitForKeywordSuggestionType(PermittingServices[0], KeywordSuggestionType.TextualKeywords) && typed.Length > 1)
-				TextualSuggestions.Request(text.Trim());
+				TextualSuggestions.Request(text.Trim(), this);
 		}
 
 		/// <summary>
@@ -1008,27 +1008,35 @@ namespace EldaTro.Shared
 		public SuggestionFeed(Func<Macro_GetKeywordSuggestions> macro) { this.macro = macro; }
 
 		/// <summary>
-		/// The term IDs suggested for the last phrase; empty before any.
+		/// What one pane asked for last and the answer it got: a later request (or one with no phrase)
+		/// drops an earlier one's answer. The macro holds only the answer of whoever asked last.
 		/// </summary>
-		public int[] Suggested => macro()?.SuggestedTermRefs?.ToArray ?? Array.Empty<int>();
-
-		/// <summary>
-		/// The term IDs suggested for the phrase; empty while the last answer is another phrase's.
-		/// </summary>
-		public int[] SuggestedFor(string phrase) => macro()?.Phrase == phrase ? Suggested : Array.Empty<int>();
-
-		/// <summary>
-		/// The phrase last asked for: a later request (or one with no phrase) drops an earlier one's answer.
-		/// </summary>
-		volatile string Latest;
-
-		/// <summary>
-		/// Asks for suggestions for the phrase; StatusChanged(false) follows when they are there. The
-		/// macro parks a phrase asked for while another is under way, so it is asked again until answered.
-		/// </summary>
-		public void Request(string phrase)
+		class Asking
 		{
-			Latest = phrase;
+			public volatile string Latest;
+			public string AnsweredPhrase;
+			public int[] Answered = Array.Empty<int>();
+		}
+		readonly System.Runtime.CompilerServices.ConditionalWeakTable<object, Asking> askers = new System.Runtime.CompilerServices.ConditionalWeakTable<object, Asking>();
+
+		/// <summary>
+		/// The term IDs suggested for the phrase the pane asked for last; empty until they are there.
+		/// </summary>
+		public int[] SuggestedTo(object asker)
+		{
+			Asking asking = askers.GetOrCreateValue(asker);
+			return asking.AnsweredPhrase == asking.Latest ? asking.Answered : Array.Empty<int>();
+		}
+
+		/// <summary>
+		/// Asks for suggestions for the phrase for a pane; StatusChanged(false) follows when they are
+		/// there. The macro parks a phrase asked for while another is under way, so it is asked again
+		/// until answered.
+		/// </summary>
+		public void Request(string phrase, object asker)
+		{
+			Asking asking = askers.GetOrCreateValue(asker);
+			asking.Latest = phrase;
 			Macro_GetKeywordSuggestions m = macro();
 			if (m == null || string.IsNullOrWhiteSpace(phrase))
 				return;
@@ -1036,15 +1044,16 @@ namespace EldaTro.Shared
 			StatusChanged?.Invoke(true);
 			Task.Run(async () =>
 			{
-				for (int i = 0; i < 300 && Latest == phrase && !(m.Phrase == phrase && m.SuggestionsAvailable); i++)
+				for (int i = 0; i < 300 && asking.Latest == phrase && !(m.Phrase == phrase && m.SuggestionsAvailable); i++)
 				{
 					m.RequestIfNeeded(phrase);
 					await Task.Delay(100);
 				}
-				if (Latest != phrase)
+				if (asking.Latest != phrase)
 					return;
-				Client.Instance.Answered(Suggested);
-				Env.Platform.InvokeOnMainThread(() => StatusChanged?.Invoke(false));
+				int[] answer = m.Phrase == phrase ? m.SuggestedTermRefs?.ToArray ?? Array.Empty<int>() : Array.Empty<int>();
+				Client.Instance.Answered(answer);
+				Env.Platform.InvokeOnMainThread(() => { (asking.AnsweredPhrase, asking.Answered) = (phrase, answer); StatusChanged?.Invoke(false); });
 			});
 		}
 	}

@@ -47,7 +47,7 @@ namespace EldaTro.Shared
             if (running || Digest == null)
                 return;
             AllShownCueCards[0].Clear();
-            foreach (string keyword in SuggestionTexts.Of(TextualSuggestions.Suggested))
+            foreach (string keyword in SuggestionTexts.Of(TextualSuggestions.SuggestedTo(this)))
                 AllShownCueCards[0].AddItem(keyword);
             AddSuggestBox(KeywordSuggestionType.TextualKeywords);
         }
@@ -58,7 +58,7 @@ namespace EldaTro.Shared
             if (running || Digest == null)
                 return;
             AllShownCueCards[1].Clear();
-            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.SuggestedFor(Digest.IDForVisualSuggestions) : Array.Empty<int>()).Union(ColorSuggestions.SuggestedFor(Digest.EditableAsset?.ID.ToString()))))
+            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.SuggestedTo(this) : Array.Empty<int>()).Union(ColorSuggestions.SuggestedTo(this))))
                 AllShownCueCards[1].AddItem(keyword);
             AddSuggestBox(KeywordSuggestionType.VisualKeywords);
         }
@@ -144,12 +144,14 @@ namespace EldaTro.Shared
             if (another)
             {
                 suggestionPanel.Clear();
-                TextualSuggestions.Request(null);
+                TextualSuggestions.Request(null, this);
             }
+            else // a keyword the assets now carry is no longer offered
+                suggestionPanel.RemoveList(suggestionPanel.AllItems.Where(k => Digest.KeywordIDs.ContainsKey(CanonEquiv.loCase(k))).ToList());
             if (NetLinkLevel > 0)
             {
-                VisualSuggestions.Request(Digest.IDForVisualSuggestions);
-                ColorSuggestions.Request(Digest.EditableAsset?.ID.ToString());
+                VisualSuggestions.Request(Digest.IDForVisualSuggestions, this);
+                ColorSuggestions.Request(Digest.EditableAsset?.ID.ToString(), this);
             }
         }
 

@@ -127,16 +127,20 @@ namespace EldaTro.Tests
 					new JsonObject { ["term_id"] = "42", ["term"] = "harbour", ["aliases"] = new JsonArray("port") },
 					new JsonObject { ["term_id"] = "7", ["term"] = "boat" }).ToJsonString());
 				var field = new NSTextField();
-				AssetsKeywordPaneVM pane = null;
+				AssetsKeywordPaneVM pane = null, beside = null;
 				Asset asset = null;
 				program.OnMainThread(() =>
 				{
 					asset = NewAsset();
 					pane = Pane(field, new ClickableStatus(), asset);
+					// another pane open on another asset (as the Assets window beside the Assets section's editor)
+					beside = Pane(new NSTextField(), new ClickableStatus(), NewAsset());
 					field.TypeText("harbour at dusk");
 				});
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("harbour")), string.Join(",", Shown(pane)));
 				Assert.DoesNotContain("boat", Shown(pane));
+				program.OnMainThread(() => { });
+				Assert.Empty(Shown(beside));
 
 				program.OnMainThread(() => { field.TypeText("port, sky"); field.EndEditing(); });
 				Assert.True(ProgramRunner.WaitFor(() => asset.KeywordList.Length == 2), string.Join(",", asset.KeywordList));
@@ -160,7 +164,8 @@ namespace EldaTro.Tests
 				ContributorServiceTests.SignIn(program, "lea", "pw");
 				Assert.True(ProgramRunner.WaitFor(() => ESPAuth.Default.IsLoggedIn));
 				// An uploaded navy image; the catalogue's term data holds two colour terms.
-				var asset = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, System.IO.Directory.CreateTempSubdirectory().FullName, AssetStatus.QueuedForUpload, "quay.png")[0];
+				var added = ContributorServiceTests.AddAssets(program, new Batch { Name = "Quay" }, System.IO.Directory.CreateTempSubdirectory().FullName, AssetStatus.QueuedForUpload, "quay.png", "pier.png");
+				var (asset, pier) = (added[0], added[1]);
 				using (var image = new SkiaSharp.SKBitmap(20, 20))
 				{
 					image.Erase(SkiaSharp.SKColors.Navy);
@@ -168,19 +173,22 @@ namespace EldaTro.Tests
 				}
 				// Uploaded without submitting, so it stays editable.
 				program.OnMainThread(() => { App.CUR.Options.SubmitAfterUpload = false; MacPlatform.Default.StartUpload(); });
-				Assert.True(ProgramRunner.WaitFor(() => asset.ESPID != null && asset.UploadStatus == AssetStatus.ToSubmit), "not uploaded");
+				Assert.True(ProgramRunner.WaitFor(() => asset.ESPID != null && asset.UploadStatus == AssetStatus.ToSubmit && pier.ESPID != null), "not uploaded");
 				ContributorServiceTests.Post(services.Root + "standin/visual_suggestions", new JsonArray(
-					new JsonObject { ["contribution_id"] = asset.ESPID, ["term_id"] = "55", ["term"] = "quay" }).ToJsonString());
+					new JsonObject { ["contribution_id"] = asset.ESPID, ["term_id"] = "55", ["term"] = "quay" },
+					new JsonObject { ["contribution_id"] = pier.ESPID, ["term_id"] = "56", ["term"] = "jetty" }).ToJsonString());
 				program.OnMainThread(() => App.CUR.Terms.DefaultTermData = new Dictionary<int, Terms.TermData>
 				{
 					[900] = new Terms.TermData { Category = TermCategory.Color, Text = "Navy" },
 					[901] = new Terms.TermData { Category = TermCategory.Color, Text = "White" },
 				});
 
-				AssetsKeywordPaneVM pane = null;
+				AssetsKeywordPaneVM pane = null, beside = null;
 				var field = new NSTextField();
-				program.OnMainThread(() => pane = Pane(field, new ClickableStatus(), asset));
-				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
+				// Another pane opened at once on the other photo (as the Assets window beside the section's editor) gets its own cards.
+				program.OnMainThread(() => { pane = Pane(field, new ClickableStatus(), asset); beside = Pane(new NSTextField(), new ClickableStatus(), pier); });
+				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy") && Shown(beside).Contains("jetty")), string.Join(",", Shown(pane)));
+				Assert.DoesNotContain("quay", Shown(beside));
 				// While a keyword is typed, the box shows its matches and the asset's cards still.
 				program.OnMainThread(() => { AddTerm(5, "lighthouse"); field.TypeText("light"); });
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("lighthouse") && Shown(pane).Contains("quay") && Shown(pane).Contains("Navy")), string.Join(",", Shown(pane)));
@@ -227,8 +235,8 @@ namespace EldaTro.Tests
 				});
 				Assert.Equal(new[] { "lighthouse", "lightning" }, Shown(pane));
 				program.OnMainThread(() => pane.suggestionPanel.ItemOf("lighthouse").Choose());
-				// the same assets shown again keep the box
-				Assert.Contains("lightning", Shown(pane));
+				// the same assets shown again keep the box, less the keyword they now carry
+				Assert.Equal(new[] { "lightning" }, Shown(pane));
 				Assert.Equal(new[] { "sea", "lighthouse" }, first.KeywordList);
 				Assert.Equal(new[] { "lighthouse" }, second.KeywordList);
 				Assert.All(new[] { first, second }, a => Assert.Equal(new[] { 5 }, a.TermIDs));
