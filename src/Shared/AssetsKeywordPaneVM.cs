@@ -144,6 +144,7 @@ namespace EldaTro.Shared
             if (another)
             {
                 suggestionPanel.Clear();
+                AllShownCueCards[0].Clear();
                 TextualSuggestions.Request(null, this);
             }
             else // a keyword the assets now carry is no longer offered
