@@ -28,7 +28,7 @@ namespace EldaTro.Shared
 		public new string Name => FileOrRasterOrigName;
 
 		/// <summary>When the service took the asset in: its submitted contribution's date; null before that.</summary>
-		public DateTime? UploadedAt { get => CachedUploadedAt ??= _this.RawUploadedAt; set { _this.RawUploadedAt = value; CachedUploadedAt = null; } }
+		public DateTime? UploadedAt { get => _this.RawUploadedAt; set => _this.RawUploadedAt = value; }
 
 		/// <summary>The sales of the asset's agency number, as Macros.AggregateAssetSales totals them.</summary>
 		AssetSaleAggregate Sales => App.CUR?.Sales?.AssetSaleAggregate(MasterID);

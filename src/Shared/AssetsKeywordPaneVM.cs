@@ -54,11 +54,11 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void VisualSuggestions_StatusChanged(bool running)
         {
-            // The service's visual answer (for an uploaded asset) and the image's colour terms become the visual cue cards; those the assets lack are shown.
+            // The service's visual answer (for an uploaded asset: another asks none) and the image's colour terms become the visual cue cards; those the assets lack are shown.
             if (running || Digest == null)
                 return;
             AllShownCueCards[1].Clear();
-            foreach (string keyword in SuggestionTexts.Of((Digest.IDForVisualSuggestions != null ? VisualSuggestions.SuggestedTo(this) : Array.Empty<int>()).Union(ColorSuggestions.SuggestedTo(this))))
+            foreach (string keyword in SuggestionTexts.Of(VisualSuggestions.SuggestedTo(this).Union(ColorSuggestions.SuggestedTo(this))))
                 AllShownCueCards[1].AddItem(keyword);
             AddSuggestBox(KeywordSuggestionType.VisualKeywords);
         }
