@@ -1029,9 +1029,15 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
+		/// The panes take turns at the macro, each until its phrase's run is over, so that one's
+		/// request does not clear another's answer before it is read.
+		/// </summary>
+		readonly System.Threading.SemaphoreSlim turn = new System.Threading.SemaphoreSlim(1, 1);
+
+		/// <summary>
 		/// Asks for suggestions for the phrase for a pane; StatusChanged(false) follows when they are
-		/// there. The macro parks a phrase asked for while another is under way, so it is asked again
-		/// until answered.
+		/// there, or when its run failed (no suggestions). The macro parks a phrase asked for while
+		/// another is under way, so it is asked again until answered.
 		/// </summary>
 		public void Request(string phrase, object asker)
 		{
@@ -1044,14 +1050,20 @@ namespace EldaTro.Shared
 			StatusChanged?.Invoke(true);
 			Task.Run(async () =>
 			{
-				for (int i = 0; i < 300 && asking.Latest == phrase && !(m.Phrase == phrase && m.SuggestionsAvailable); i++)
+				TermRefs terms = null;
+				await turn.WaitAsync();
+				try
 				{
-					m.RequestIfNeeded(phrase);
-					await Task.Delay(100);
+					for (int i = 0; i < 300 && asking.Latest == phrase && (terms = m.SuggestionsFor(phrase)) == null; i++)
+					{
+						m.RequestIfNeeded(phrase);
+						await Task.Delay(100);
+					}
 				}
+				finally { turn.Release(); }
 				if (asking.Latest != phrase)
 					return;
-				int[] answer = m.Phrase == phrase ? m.SuggestedTermRefs?.ToArray ?? Array.Empty<int>() : Array.Empty<int>();
+				int[] answer = terms?.ToArray ?? Array.Empty<int>();
 				Client.Instance.Answered(answer);
 				Env.Platform.InvokeOnMainThread(() => { (asking.AnsweredPhrase, asking.Answered) = (phrase, answer); StatusChanged?.Invoke(false); });
 			});

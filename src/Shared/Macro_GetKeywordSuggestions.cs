@@ -102,13 +102,26 @@ namespace EldaTro.Shared
                                 this.FailedAssetTermRefs = this.NextAssetTermRefs;
                                 Global.ReportError ($"Request failed: {ex}");
                             } finally {
+                                lock (this.Lock) { // SuggestionsFor reads the answer with its phrase.
                                 this.Phrase = this.NextPhrase;
                                 this.NextPhrase = "";
                                 this.NextAssetTermRefs = null;
+                                }
                             }
                         });
                     }
                 }
+            }
+        }
+
+        /// The suggestions for the phrase once the last run, over, was for it: empty when it failed
+        /// (SuggestionsAvailable reports what the user is to see); null while a run is under way or for another phrase.
+        public TermRefs SuggestionsFor(string phrase)
+        {
+            lock (this.Lock) {
+                if (this.NextPhrase != "" || this.Phrase != phrase)
+                    return null;
+                return this.SuggestionsAvailable ? this.SuggestedTermRefs : new TermRefs ();
             }
         }
 

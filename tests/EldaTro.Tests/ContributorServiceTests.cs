@@ -60,7 +60,7 @@ namespace EldaTro.Tests
 			int before = Regex.Matches(program.Output.ToString(), "open url: ").Count;
 			program.OnMainThread(() => ProgramRunner.Outlet<NSButton>(MacPlatform.Default.PreferencesController, "loginButtonESP").PerformClick(null));
 			Assert.True(ProgramRunner.WaitFor(() => Regex.Matches(program.Output.ToString(), "open url: (\\S*esp/auth/login\\S*)").Count > 0
-				&& Regex.Matches(program.Output.ToString(), "open url: ").Count > before) || Dump(program));
+				&& Regex.Matches(program.Output.ToString(), "open url: ").Count > before));
 			string url = Regex.Matches(program.Output.ToString(), "open url: (\\S*esp/auth/login\\S*)").Last().Groups[1].Value;
 			string session = new Uri(url).Query.Split('=')[1];
 			Post(url.Split('?')[0], "session=" + session + "&username=" + Uri.EscapeDataString(user) + "&password=" + Uri.EscapeDataString(password), "application/x-www-form-urlencoded");
@@ -90,8 +90,6 @@ namespace EldaTro.Tests
 			});
 			return assets;
 		}
-
-		static bool Dump(ProgramRunner program) { System.IO.File.WriteAllText("/tmp/dump9.txt", program.Output.ToString()); return false; }
 
 		static string LoginResult() => ProgramRunner.Outlet<NSBox>(MacPlatform.Default.PreferencesController, "loginResultESP").Title;
 

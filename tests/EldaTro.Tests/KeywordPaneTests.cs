@@ -185,7 +185,8 @@ namespace EldaTro.Tests
 
 				AssetsKeywordPaneVM pane = null, beside = null;
 				var field = new NSTextField();
-				// Another pane opened at once on the other photo (as the Assets window beside the section's editor) gets its own cards.
+				// Another pane opened at once on the other photo (as the Assets window beside the section's editor) gets its own cards;
+				// pier.png holds no picture, so its colour request fails, and the first pane's colour cards come all the same.
 				program.OnMainThread(() => { pane = Pane(field, new ClickableStatus(), asset); beside = Pane(new NSTextField(), new ClickableStatus(), pier); });
 				Assert.True(ProgramRunner.WaitFor(() => Shown(pane).Contains("quay") && Shown(pane).Contains("Navy") && Shown(beside).Contains("jetty")), string.Join(",", Shown(pane)));
 				Assert.DoesNotContain("quay", Shown(beside));
