@@ -103,9 +103,9 @@ namespace EldaTro.Shared
                                 Global.ReportError ($"Request failed: {ex}");
                             } finally {
                                 lock (this.Lock) { // SuggestionsFor reads the answer with its phrase.
-                                this.Phrase = this.NextPhrase;
-                                this.NextPhrase = "";
-                                this.NextAssetTermRefs = null;
+                                    this.Phrase = this.NextPhrase;
+                                    this.NextPhrase = "";
+                                    this.NextAssetTermRefs = null;
                                 }
                             }
                         });
@@ -114,8 +114,8 @@ namespace EldaTro.Shared
             }
         }
 
-        /// The suggestions for the phrase once the last run, over, was for it: empty when it failed
-        /// (SuggestionsAvailable reports what the user is to see); null while a run is under way or for another phrase.
+        /// The suggestions for the phrase when no run is under way and the last one was for it: empty when
+        /// it failed (SuggestionsAvailable reports what the user is to see); null otherwise.
         public TermRefs SuggestionsFor(string phrase)
         {
             lock (this.Lock) {
