@@ -149,7 +149,7 @@ namespace EldaTro
 			ReflectedDate = reflectedDate;
 
 		//Init
-			IsTabStop = ComboBox.RefusesFirstResponder;
+			IsTabStop = !ComboBox.RefusesFirstResponder;
 			Text = ComboBox.StringValue;
 
 			ComboBox.DataSource = new DateComboDataSource(ComboBox);
@@ -159,8 +159,8 @@ namespace EldaTro
 				Entered = delegate (object sender, EventArgs e) { Entered?.Invoke(); }
 			};
 
-			ComboBox.SelectionChanged += comboBox_SelectionChanged;
-			ComboBox.Changed += comboBox_Changed;
+			NSComboBox.Notifications.ObserveSelectionDidChange(ComboBox, comboBox_SelectionChanged);
+			NSControl.Notifications.ObserveTextDidChange(ComboBox, comboBox_Changed);
 			ComboBox.Activated += comboBox_Activated;
 		}
 

@@ -68,6 +68,15 @@ namespace AppKit
         public NSObject Target { get; set; }
         public event EventHandler Activated;
 
+        /// <summary>Observers of a control's notifications, through the default notification centre; as in the binding, a handler's sender is null (the control is the notification's Object).</summary>
+        public static class Notifications
+        {
+            internal const string TextDidChange = "NSControlTextDidChangeNotification";
+
+            public static NSObject ObserveTextDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
+                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(TextDidChange), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
+        }
+
         public bool Enabled { get; set; } = true;
         public bool Highlighted { get; set; }
         public NSTextAlignment Alignment { get; set; }
@@ -223,7 +232,12 @@ namespace AppKit
         public void SelectText(NSObject sender) => Window?.MakeFirstResponder(this);
 
         /// <summary>What typing does: sets the text and raises Changed (test hook).</summary>
-        public void TypeText(string text) { StringValue = text; Changed?.Invoke(this, EventArgs.Empty); }
+        public void TypeText(string text)
+        {
+            StringValue = text;
+            Changed?.Invoke(this, EventArgs.Empty);
+            NSNotificationCenter.DefaultCenter.PostNotificationName(Notifications.TextDidChange, this);
+        }
         /// <summary>What leaving the field does: raises EditingEnded (test hook).</summary>
         public void EndEditing() => EditingEnded?.Invoke(this, EventArgs.Empty);
     }
@@ -263,6 +277,21 @@ namespace AppKit
 
         public event EventHandler SelectionChanged;
 
+        /// <summary>Observers of a combo box's notifications, through the default notification centre; as in the binding, a handler's sender is null (the combo box is the notification's Object).</summary>
+        public static new class Notifications
+        {
+            internal const string SelectionDidChange = "NSComboBoxSelectionDidChangeNotification";
+
+            public static NSObject ObserveSelectionDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
+                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(SelectionDidChange), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
+        }
+
+        void RaiseSelectionChanged()
+        {
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            NSNotificationCenter.DefaultCenter.PostNotificationName(Notifications.SelectionDidChange, this);
+        }
+
         public void Add(NSObject obj) { if (obj != null) values.Add(obj); }
         public void RemoveAll() { values.Clear(); SelectedIndex = -1; }
 
@@ -272,14 +301,14 @@ namespace AppKit
             if (index < 0 || index >= values.Count || index == SelectedIndex) return;
             SelectedIndex = index;
             StringValue = values[(int)index].ToString();
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            RaiseSelectionChanged();
         }
 
         public void DeselectItem(nint index)
         {
             if (index != SelectedIndex || index < 0) return;
             SelectedIndex = -1;
-            SelectionChanged?.Invoke(this, EventArgs.Empty);
+            RaiseSelectionChanged();
         }
     }
 

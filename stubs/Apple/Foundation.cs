@@ -349,6 +349,12 @@ namespace Foundation
         public NSObject Object { get; }
     }
 
+    public class NSNotificationEventArgs : EventArgs
+    {
+        public NSNotificationEventArgs(NSNotification notification) { Notification = notification; }
+        public NSNotification Notification { get; }
+    }
+
     public class NSNotificationCenter : NSObject
     {
         class Observer : NSObject { public string Name; public Action<NSNotification> Handler; public NSObject Sender; }
