@@ -302,6 +302,12 @@ namespace EldaTro
         /// </summary>
         protected void Items_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (!NSThread.IsMain)
+            {
+                InvokeOnMainThread(() => Items_CollectionChanged(sender, e));
+                return;
+            }
+
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
