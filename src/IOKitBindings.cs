@@ -18,9 +18,9 @@ namespace EldaTro
 
 		public static void PreventOSSystemSleep(string reason)
 		{
-			// Level 600 is passed as the assertion level; the reason string is what the system
+			// Level 255 (on) is passed as the assertion level; the reason string is what the system
 			// shows for the sleep block.
-			IOPMAssertionCreateWithName(Foundation.NSString.CreateNative("PreventUserIdleSystemSleep"), 600, Foundation.NSString.CreateNative(reason), out AssertionID);
+			IOPMAssertionCreateWithName(Foundation.NSString.CreateNative("PreventUserIdleSystemSleep"), 255, Foundation.NSString.CreateNative(reason), out AssertionID);
 		}
 
 		public static void AllowOSSystemSleep()
