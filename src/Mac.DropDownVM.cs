@@ -88,9 +88,9 @@ namespace EldaTro
         }
 
         /// <summary>
-        /// The count is the raw item count, so it includes the placeholder item.
+        /// The count excludes the placeholder item.
         /// </summary>
-        public override int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] get { return (int) DropDown.ItemCount; } }
+        public override int ItemCount { [MethodImpl(MethodImplOptions.NoInlining)] get { return Math.Max(0, (int) DropDown.ItemCount - 1); } }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
 
