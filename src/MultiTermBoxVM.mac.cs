@@ -135,6 +135,8 @@ namespace EldaTro
 		{
 			set
 			{
+				IsSelected = value;
+
 				// Redraws only on a real state change. The tooltips below are reassigned every
 				// time.
 				if (Checkbox.IntegerValue != value.ToState())
