@@ -517,10 +517,14 @@ namespace EldaTro
         public nint GetChildrenCount(NSOutlineView outlineView, NSObject item)
         {
             // A null item is the outline view asking for the root level, so the count comes from
-            // Items; any item that is not a ReloadableSourceListItem is also answered from Items.
-            if (item == null || item as ReloadableSourceListItem == null)
+            // Items; any other item that is not a ReloadableSourceListItem has no children.
+            if (item == null)
             {
                 return Items.Count;
+            }
+            else if (item as ReloadableSourceListItem == null)
+            {
+                return 0;
             }
             else
             {
@@ -531,8 +535,8 @@ namespace EldaTro
         [Export("outlineView:child:ofItem:")]
         public NSObject GetChild(NSOutlineView outlineView, nint childIndex, NSObject item)
         {
-            // Same split as GetChildrenCount: null or a non-Reloadable item indexes into Items, so
-            // the two methods must agree or the view will index past the end.
+            // Null or a non-Reloadable item indexes into Items; the view only asks for an index
+            // below the count GetChildrenCount returns for the same item.
             if (item == null || item as ReloadableSourceListItem == null)
             {
                 // childIndex is trusted to be below the count returned for the same item; an
@@ -550,7 +554,7 @@ namespace EldaTro
         public bool ItemExpandable(NSOutlineView outlineView, NSObject item)
         {
             // Expandable exactly when the item reports one or more children; a non-Reloadable item
-            // is answered with the root count, so such items expand whenever Items is non-empty.
+            // reports none, so such items never expand.
             return GetChildrenCount(outlineView, item) > 0 as bool? ?? false;
         }
     }
