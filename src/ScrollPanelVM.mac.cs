@@ -204,7 +204,7 @@ namespace EldaTro
 						DocumentView.Subviews.Last().Subviews[0]);
 
 					DocumentView.Subviews.Last().RemoveFromSuperview();
-					DocumentView.Subviews.Last(v => v != DocumentView.Subviews.Last()).SubviewsDidResize();
+					DocumentView.Subviews.Last().SubviewsDidResize();
 				}
 				else if (item.Length == 0)
 					DocumentView.Subviews[0].RemoveFromSuperview();
@@ -255,8 +255,6 @@ namespace EldaTro
 		private void Render()
 		{
 			Clear();
-			// Clears again from a timer callback 500 ms later.
-			new System.Threading.Timer(delegate { Clear(); }).Change(500, 0);
 
 			if (UIItems == null)
 				UIItems = new System.Collections.Generic.List<IFlowItem<T>>();
@@ -269,10 +267,11 @@ namespace EldaTro
 		private void AddItemsIfNeeded()
 		{
 			// Adds one box per pass until enough exist or the last view reaches MaxVisibleY. With
-			// no subviews the lifted comparison is false, so nothing is added.
+			// no subviews a box is always added.
 			while ((ItemsToShow > UIItems.Count) &&
+				((ScrollView.DocumentView.Subviews.Length == 0) ||
 				(ScrollView.DocumentView.Subviews.LastOrDefault()?.AT(NSLayoutAttribute.Bottom) <
-				MaxVisibleY))
+				MaxVisibleY)))
 				AddItem();
 		}
 
@@ -298,7 +297,7 @@ namespace EldaTro
 					{ if (!(ContainsKey(UIItemsByValue, item.SortValue))) UIItemsByValue.Add(item.SortValue, item); });
 
 			// Re-checks 50 ms later so filling continues after layout has caught up.
-			new System.Threading.Timer(delegate { AddItemsIfNeeded(); }).Change(50, 0);
+			new System.Threading.Timer(delegate { ScrollView.BeginInvokeOnMainThread(AddItemsIfNeeded); }).Change(50, 0);
 		}
 
 		private void RemoveItem()
@@ -309,7 +308,7 @@ namespace EldaTro
 			// Both lists are kept parallel, so their last entries are removed together.
 			UIItemsByValue.RemoveAt(UIItemsByValue.Count - 1);
 			DoRemove(item);
-			DocumentView.Subviews.Last(v => v != DocumentView.Subviews.Last()).SubviewsDidResize();
+			DocumentView.Subviews.Last().SubviewsDidResize();
 		}
 
 		private void RemoveAll()
@@ -321,8 +320,6 @@ namespace EldaTro
 
 		private void ResizeItems()
 		{
-			DoClear();
-
 			// E.g. 5 pages with ShownPages 0 show the button (5 > 2). After three clicks 5 > 5
 			// fails and the button is hidden.
 			DoShowMoreButton = (Pages == null) ? false : (Pages.Count > ShownPages + InitiallyShownPages);
@@ -348,6 +345,8 @@ namespace EldaTro
 				// null Page counts as page 1.
 				while ((j < UIItems.Count) && (UIItems[j].BringPosition == Place.Post))
 					j++;
+				if (j >= UIItems.Count)
+					break;
 
 				Pages[(Page ?? 1) - 1].Items[i].Width = UIItems[j].Width;
 				Pages[(Page ?? 1) - 1].Items[i].Height = UIItems[j].ViewHeight;
@@ -404,10 +403,10 @@ namespace EldaTro
 			if (Page == 0)
 				y = ResizePage(Place.Pre);
 			else
-				ResizePage(Place.Post, (int)Page - 1);
+				ResizePage(Place.Post, (Page ?? 1) - 1);
 
 			// Relays pages from max(Page - 1, 1) up to Page, e.g. pages 2 and 3 for Page 3.
-			for (var p = System.Math.Max((int)Page - 1, 1); p < ((int)Page + 1); p++)
+			for (var p = System.Math.Max((Page ?? 1) - 1, 1); p < ((Page ?? 1) + 1); p++)
 				y = ResizePage(Place.Parent, p);
 
 			// Shrinks the document by YPadding when its bottom falls more than about 16 short of
