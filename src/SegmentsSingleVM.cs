@@ -32,7 +32,18 @@ namespace EldaTro
 
         public override bool Enabled { set { InvokeInMainThread(delegate { }); } }
         public override bool Visible { set { InvokeInMainThread(delegate { }); } }
-        public override int SilentSelectedIndex { set { InvokeInMainThread(delegate { SegmentedControl.SetSelected(true, value); }); } }
+        public override int SilentSelectedIndex
+        {
+            set
+            {
+                InvokeInMainThread(delegate
+                {
+                    int button = value >= 0 && value < MapIdxToButton.Count ? MapIdxToButton[value] : -1;
+                    if (button >= 0)
+                        SegmentedControl.SetSelected(true, button);
+                });
+            }
+        }
         public override string BackgroundColor { set { InvokeInMainThread(delegate { }); } }
 
         public override void Clear()
