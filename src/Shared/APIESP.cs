@@ -403,7 +403,7 @@ namespace EldaTro.Shared {
 		public static async Task<string> CopyrightStatus(string imageUrl, GTYKey key, Language language, CancellationToken cancellationToken = default(CancellationToken))
 		{
 			string action = "copyrightstatus/";
-			var query = "image_url=" + imageUrl;
+			var query = "image_url=" + Uri.EscapeDataString(imageUrl ?? string.Empty);
 
 			return await GTY.Default.Execute(action + "?" + query, key, language, cancellationToken).ConfigureAwait(false);
 		}
