@@ -415,7 +415,7 @@ namespace EldaTro.Shared
 	public class APIFatalException : Exception
     {
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public APIFatalException(string message)
+		public APIFatalException(string message) : base(message)
 		{
 		}
     }
