@@ -26,12 +26,13 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// The status is not checked, so after all retries fail the error body is still
-		/// deserialized as T.
+		/// Returns null when all retries end with an unsuccessful status.
 		/// </summary>
 		public async Task<T> Get<T>(string uri, CancellationToken cancellationToken = default(CancellationToken)) where T : class
 		{
 			HttpResponseMessage response = await SendRequestAsync(HttpMethod.Get, uri, null, cancellationToken).ConfigureAwait(false);
+			if (!response.IsSuccessStatusCode)
+				return null;
 			string json = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
 			return System.Text.Json.JsonSerializer.Deserialize<T>(json);
 		}
@@ -53,7 +54,10 @@ namespace EldaTro.Shared
 
 				// A new request message is built each try because a sent HttpRequestMessage cannot
 				// be reused.
-				result = await BlobClient.SendAsync(new HttpRequestMessage(method, BaseUrl + uri), cancellationToken).ConfigureAwait(false);
+				HttpRequestMessage request = new HttpRequestMessage(method, BaseUrl + uri);
+				if (content != null)
+					request.Content = new StringContent(content);
+				result = await BlobClient.SendAsync(request, cancellationToken).ConfigureAwait(false);
 				++retries;
 			}
 			while (result.StatusCode != System.Net.HttpStatusCode.OK && retries < delay.Length);
