@@ -217,6 +217,8 @@ namespace EldaTro.Shared
 				if (imageDownloads > 0) { activity.ImageDownloads += imageDownloads; wasUpdated = true; }
 				if (illustrationDownloads > 0) { activity.IllustrationDownloads += illustrationDownloads; wasUpdated = true; }
 				if (videoDownloads > 0) { activity.VideoDownloads += videoDownloads; wasUpdated = true; }
+				if (wasUpdated)
+					IsDiskDirty = true;
 			}
 		}
 
