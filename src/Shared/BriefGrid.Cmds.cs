@@ -98,7 +98,7 @@ namespace EldaTro.Shared
 							{
 							Ctx.CreateNewUploadBatchCommand.Execute(uploadBlock.BriefPacks, null);
 
-							return;
+							continue;
 							}
 
 
@@ -113,7 +113,7 @@ namespace EldaTro.Shared
 						}
 					else
 						{
-						switch (mediaType)
+						switch (mediaType != MediaType.Undefined ? mediaType : initialMediaType)
 							{
 							case MediaType.Video:
 								uploadBlock.MediaTypesToSearch = MediaType.AllMediaCustomOnly.BitMask;
@@ -123,7 +123,8 @@ namespace EldaTro.Shared
 								break;
 							case MediaType.Image:
 								uploadBlock.MediaTypesToSearch = MediaType.AllMediaCustomOnly.BitMask;
-								Ctx.CreateNewUploadBatchCommand.Execute(uploadBlock.BriefPacks[uploadBlock.FirstImageIdx], null);
+								if (uploadBlock.FirstImageIdx != -1)
+									Ctx.CreateNewUploadBatchCommand.Execute(uploadBlock.BriefPacks[uploadBlock.FirstImageIdx], null);
 								foreach (int idx in uploadBlock.VideoBriefsIdx)
 									Ctx.CreateNewUploadBatchCommand.Execute(uploadBlock.BriefPacks[idx], null);
 								break;
