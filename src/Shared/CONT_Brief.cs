@@ -40,8 +40,8 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				// An empty or MAX start date marks a brief with no time limit.
-				return string.IsNullOrEmpty(this.Starts) || this.Starts == "MAX";
+				// An empty or MAX expiry date marks a brief with no time limit.
+				return string.IsNullOrEmpty(this.Expires) || this.Expires == "MAX";
 			}
 		}
 
@@ -49,7 +49,7 @@ namespace EldaTro.Shared
 		{
 			get
 			{
-				// Open-ended briefs never count as expired, even when an expiry date is given.
+				// Open-ended briefs, those with no expiry date, never count as expired.
 				return !this.AlwaysNeeded && this.ExpiresAt.HasValue && this.ExpiresAt.Value < DateTime.Now;
 			}
 		}
