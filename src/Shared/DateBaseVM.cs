@@ -60,9 +60,9 @@ namespace EldaTro.Shared
 		//--------------------------------------------------------------------------------------------------
 		protected void OnTextChanged(string text)
 		{
-			// Empty text means no date. Any other text is parsed with DateTime.Parse under the
-			// current culture and throws if it cannot be read.
-			_Value = text == string.Empty ? null : (DateTime?)DateTime.Parse(text);
+			// Empty text means no date. Any other text is read in the display or parse pattern,
+			// and text that cannot be read also gives no date.
+			_Value = text == string.Empty ? null : TryParseDate(text);
 			Changed?.Invoke();
 		}
 	}
