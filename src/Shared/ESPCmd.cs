@@ -269,6 +269,7 @@ namespace EldaTro.Shared
                 new
                 {
                     raster = isRaster,
+                    contribution_espid = contributionID,
                     bucket,
                     @object = asset.ObjectOnBucket
                 }, cancellationToken).ConfigureAwait(false);
