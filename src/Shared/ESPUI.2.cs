@@ -116,7 +116,10 @@ namespace EldaTro.Shared {
 
     public async Task<T> InvokeIntern<T>(HttpMethod method, string uri, HttpContent content, CancellationToken cancellationToken, bool forceENLocale) where T : IESPUI_Response {
       try {
-        var res = await PerformRequestAsync(method, uri, content, cancellationToken, forceENLocale).ConfigureAwait(false);
+        var res = await SendUncheckedAsync(method, uri, content, cancellationToken).ConfigureAwait(false);
+        if (res.StatusCode < HttpStatusCode.BadRequest) {
+          res.EnsureSuccessStatusCode();
+        }
         // The error body is read only for status 400 and above. It is parsed as ESP_Error and
         // thrown as ESP_RequestFailed instead of being deserialized as T.
         var error = res.StatusCode >= HttpStatusCode.BadRequest ? JsonSerializer.Deserialize<ESP_Error>(await res.Content.ReadAsStringAsync().ConfigureAwait(false)) : null;
@@ -125,6 +128,12 @@ namespace EldaTro.Shared {
         return error != null ? throw new ESP_RequestFailed(error) : JsonSerializer.Deserialize<T>(await res.Content.ReadAsByteArrayAsync().ConfigureAwait(false), Steward.Json);
       } finally {
         Interlocked.Decrement(ref InvokeCnt);
+      }
+    }
+
+    private async Task<HttpResponseMessage> SendUncheckedAsync(HttpMethod method, string uri, HttpContent content, CancellationToken cancellationToken) {
+      using (var req = new HttpRequestMessage(method, uri) { Content = content }) {
+        return await Client.SendAsync(req, HttpCompletionOption.ResponseContentRead, cancellationToken).ConfigureAwait(false);
       }
     }
 
