@@ -158,9 +158,9 @@ namespace EldaTro.Shared
                 if ((isRelease && !includeConnect) || (!isRelease && !includeRegular))
                     continue;
 
-                // Any non-null assetMap drops every remaining sale. Only a null map lets sales
-                // through.
-                if (assetMap == null)
+                // A null assetMap lets every remaining sale through; otherwise only sales whose
+                // asset hash maps to true pass.
+                if (assetMap == null || (assetMap.TryGetValue(sale.AssetMasterID, out bool keepAsset) && keepAsset))
                 {
                     filteredSales.Add(sale);
                 }
@@ -217,9 +217,9 @@ namespace EldaTro.Shared
             // The range starts at the current time, so MinSalesDate only moves back and MaxDate
             // only moves forward. With no sales, both stay at now.
             MinSalesDate = MaxDate = DateTime.Now;
-            // MinUploadDate starts 36525 days (about 100 years) back, so an upload date only
-            // replaces it when it is earlier still. With no sales, it stays at that floor.
-            MinUploadDate = DateTime.Now - TimeSpan.FromDays(36525);
+            // MinUploadDate also starts at the current time and only moves back. With no sales,
+            // it stays at now.
+            MinUploadDate = DateTime.Now;
 
             #endregion
 
@@ -266,9 +266,8 @@ namespace EldaTro.Shared
                     EncounteredTransactionTypes.Add((_TransactionType)tt);
                 }
 
-                // This stores the count of distinct hashes seen so far, not the sale's own type.
-                // Sales sharing a hash that first appeared earlier get the later running count.
-                _statEntries[Enum.GetName(typeof(Field), Field._transType)].Add(((int)EncounteredAssetHashes.Count).ToString());
+                // This stores the sale's own transaction type.
+                _statEntries[Enum.GetName(typeof(Field), Field._transType)].Add(((int)GetTransactionType(sale.ProductType)).ToString());
 
                 // Convert.ToInt16 rounds to the nearest value and throws OverflowException outside
                 // -32768..32767, so a gross royalty above 32767 stops the build.
