@@ -274,7 +274,7 @@ namespace EldaTro.Shared {
                         }
                         if(ch != date) continue;
                         if(i == 3) break;
-                        var required = tag.ToString(rdfIdx - 5, 10) + "-Length:10";
+                        var required = tag.ToString(rdfIdx - 5, 10);
 
                         // collect for a real date
                         if(exifDateTimeOriginal == null && DateTime.TryParse(required, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out DateTime dt)) {
