@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -228,8 +229,8 @@ namespace EldaTro.Shared {
             // Every failure in the request path comes back as an empty HttpResponseMessage rather
             // than an exception, so the status check below is the only error signal.
             var response = await SendAPIRequest(method, uri, content, cancellationToken).ConfigureAwait(false);
-            // A default HttpResponseMessage has status 200, so the empty reply from a failed send
-            // or login also passes this check and its body is decoded.
+            // The empty reply from a failed send or login carries a non-success status, so it
+            // fails this check and is not decoded.
             if (response.IsSuccessStatusCode) {
                 var text = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                 var result = Singleton<PS>.Singleton.Decode<T>(text);
@@ -261,14 +262,14 @@ namespace EldaTro.Shared {
                     var response = await Client.SendAsync(request, cancellationToken).ConfigureAwait(false);
                     return response;
                 } catch (Exception) {
-                    return new HttpResponseMessage();
+                    return new HttpResponseMessage(HttpStatusCode.ServiceUnavailable);
                 } finally {
                     // Runs on both the success and the exception path.
                     WindowLag = false;
                 }
             }
             WindowLag = false;
-            return new HttpResponseMessage();
+            return new HttpResponseMessage(HttpStatusCode.Unauthorized);
         }
 
         /// <summary>
@@ -282,9 +283,9 @@ namespace EldaTro.Shared {
         private async Task<HttpRequestMessage> CreateRequest(HttpMethod method, string uri, string content, CancellationToken cancellationToken) {
             // Reference comparison against the shared HttpMethod.Get instance.
             if (method == HttpMethod.Get) {
-                // Content is appended only when it is longer than one character, so "" and a
-                // single character send no query. It is added without URL encoding.
-                if (content.Length > 1) {
+                // Content is appended only when it is non-empty, so "" sends no query. It is
+                // added without URL encoding.
+                if (content.Length > 0) {
                     uri = uri + "?compID=" + content;
                 }
                 // Adds a slash only when uri lacks one, so "items" and "/items" both give
