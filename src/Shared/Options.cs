@@ -190,7 +190,7 @@ namespace EldaTro.Shared
           public        const long TargetedFlag0_AllowKeywordAPIFallback         =           0x0000000002000000;     // 2.2.8
           public        const long TargetedFlag0_ForbidCandidateTerms            =           0x0000000004000000;     // 2.2.8
           public        const long TargetedFlag0_OnlyCountCVTerms                =           0x0000000008000000;     // 2.2.8
-          public        const long TargetedFlag0_OnlySendCVTerms                 =           0x0000000020000000;     // 2.2.9
+          public        const long TargetedFlag0_OnlySendCVTerms                 =           0x0000000010000000;     // 2.2.9
           public        const long TargetedFlag0_HideYTDDownloadCharts           =           0x0000000020000000;     // 2.2.8
           public        const long TargetedFlag0_SkipAssetDedup                  =           0x0000000040000000;     // 2.2.8
           public        const long TargetedFlag0_SkipBrowserDPIAwareSetting      =           0x0000000080000000;     // 2.2.8
