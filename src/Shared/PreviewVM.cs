@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using System.Globalization;
 
 using Xamarin.Mac;
 using ColorMine.ColorSpaces;
@@ -304,7 +305,7 @@ namespace EldaTro.Shared
       {
         case "scroll":
           // Throws FormatException if the script sends a non-numeric value.
-          AppSettings.StatsScroll = double.Parse(param);
+          AppSettings.StatsScroll = double.Parse(param, CultureInfo.InvariantCulture);
           break;
 
         // Hovering over stats switches only the visible tab to hover frames, then tells listeners
