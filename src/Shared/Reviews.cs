@@ -13,15 +13,17 @@ namespace EldaTro.Shared {
     public override void Add(Review review) {
       var wasUpdated = false;
       var wasAdded = false;
-      // The review is matched per asset. Where an asset already has a review, the id is added to
-      // that review; otherwise this review is added. Once added, it finds itself for its other
+      // The review is matched per asset. Where an asset already has a review, that review keeps
+      // the id, held once; otherwise this review is added. Once added, it finds itself for its other
       // assets and leaves them as they are.
       foreach (var espid in review.AssetIDs) {
         if (!GetReviewFromAssetID(espid, out Review ReviewFound)) {
           base.Add(review);
           wasAdded = true;
         } else if (ReviewFound != review) {
-          ReviewFound.AssetIDs.Add(espid);
+          if (!ReviewFound.AssetIDs.Contains(espid)) {
+            ReviewFound.AssetIDs.Add(espid);
+          }
           wasUpdated = true;
         }
       }
