@@ -97,7 +97,7 @@ Do you really want to do that?"), sales.Count)))
 
                  // Unmodifiable statements are skipped only when Explorium is null; otherwise
                  // every sale with a statement is deleted.
-                 if ((sale.Statement != null) && (Global.Explorium == null) && !Statements.GetStatement(sale.Statement.ID).IsModifiable())
+                 if ((sale.Statement != null) && (Global.Explorium == null) && !(Statements.GetStatement(sale.Statement.ID)?.IsModifiable() ?? true))
                      continue;
 
                  // Delete only drops the statement link; the sale stays in the set.
