@@ -102,7 +102,6 @@ public class Session
   [MethodImpl(MethodImplOptions.NoInlining)]
   public void UnpersistData(BinaryReader reader, int persistID)
   {
-    int version = reader.ReadInt32();
     int num = (int)reader.ReadUInt32();
     uiEvents = new uint[num];
     for (int i = 0; i < MaxEventID; i++)
