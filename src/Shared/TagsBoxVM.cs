@@ -19,8 +19,8 @@ namespace EldaTro.Shared
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		protected void OnRemoveClicked()
 		{
-			(Parent as FlowPanelVM).RemoveTagBoxForTags(this as VM_Asset_Editor.TagsBoxVM);
-			(Parent as MultiTagsBoxVM).RemoveTagBoxForTags();
+			(Parent as FlowPanelVM)?.RemoveTagBoxForTags(this as VM_Asset_Editor.TagsBoxVM);
+			(Parent as MultiTagsBoxVM)?.RemoveTagBoxForTags();
 		}
 
 		/// <summary>
