@@ -90,8 +90,8 @@ namespace EldaTro.Shared
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void SaveChange(List<Asset> assets)
     {
-      // Casts SelectedValue to DateTime, so a null selection throws before any asset is written.
-      assets.ForEach(a => a.GetField(field).Value = (DateTime)DateField.SelectedValue); // Use .SelectedValue because the editor may have alterawritten the value, in Humanize mode
+      // Casts SelectedValue to DateTime?, so a null selection is written as an empty value.
+      assets.ForEach(a => a.GetField(field).Value = (DateTime?)DateField.SelectedValue); // Use .SelectedValue because the editor may have alterawritten the value, in Humanize mode
     }
   }
 }
