@@ -26,9 +26,8 @@ namespace EldaTro.Shared
 			ESP.Upload.Progress.OnProgressed += Upload_Progressed;
 			ESP.Upload.Progress.OnActionChanged += Upload_ActionChanged;
 
-			// The lambda added here is a different instance from the one removed in OnUnload, so
-			// this handler is not detached.
-			Prefs.OnShutdownAfterUploadChanged += () => ShutdownAfterUpload.Checked = Prefs.ShutdownAfterUpload;
+			// The same method is removed in OnUnload, so this handler is detached there.
+			Prefs.OnShutdownAfterUploadChanged += Prefs_ShutdownAfterUploadChanged;
 		}
 
 		/// <summary>
@@ -40,7 +39,15 @@ namespace EldaTro.Shared
 			ESP.Upload.Progress.OnProgressed -= Upload_Progressed;
 			ESP.Upload.Progress.OnActionChanged -= Upload_ActionChanged;
 
-			Prefs.OnShutdownAfterUploadChanged -= () => ShutdownAfterUpload.Checked = Prefs.ShutdownAfterUpload;
+			Prefs.OnShutdownAfterUploadChanged -= Prefs_ShutdownAfterUploadChanged;
+		}
+
+		/// <summary>
+		/// Shutdown after upload preference has changed
+		/// </summary>
+		private void Prefs_ShutdownAfterUploadChanged()
+		{
+			ShutdownAfterUpload.Checked = Prefs.ShutdownAfterUpload;
 		}
 
 		// VM
