@@ -153,7 +153,7 @@ namespace EldaTro.Shared
 				}
 
 				tableDates.Append(@"
-					<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>" + (CultureInfo.CurrentCulture == Rsc.Japanese ? MonthNames.FullJapaneseNames : MonthNames.FullEnglishNames)[month] + @"</th>");
+					<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>" + (CultureInfo.CurrentCulture == Rsc.Japanese ? MonthNames.FullJapaneseNames : MonthNames.FullEnglishNames)[DateUtils.GetDateForMonthIdx(monthIdx).Month - 1] + @"</th>");
 
 				// flush the row
 
@@ -386,8 +386,8 @@ namespace EldaTro.Shared
 			var members = MemberUtils.LoadDesiredForAllMembers();
 
 			// Only keys that are not empty and hold no hyphen, space or dot are listed.
-			var memberIds = members.ToDictionary(x => x.Key, x => !string.IsNullOrEmpty(x.Key) && (!x.Key.Contains("-") && !x.Key.Contains(" ") && !x.Key.Contains("."))).Select(x => x.Key).Where(x => x != null).ToList();
-			var collectionIds = collections.ToDictionary(x => x.collectionName, x => !string.IsNullOrEmpty(x.collectionName) && (!x.collectionName.FiltratedCollectionName().Contains("-") && !x.collectionName.FiltratedCollectionName().Contains(" ") && !x.collectionName.FiltratedCollectionName().Contains("."))).Select(x => x.Key);
+			var memberIds = members.ToDictionary(x => x.Key, x => !string.IsNullOrEmpty(x.Key) && (!x.Key.Contains("-") && !x.Key.Contains(" ") && !x.Key.Contains("."))).Where(x => x.Value).Select(x => x.Key).Where(x => x != null).ToList();
+			var collectionIds = collections.ToDictionary(x => x.collectionName, x => !string.IsNullOrEmpty(x.collectionName) && (!x.collectionName.FiltratedCollectionName().Contains("-") && !x.collectionName.FiltratedCollectionName().Contains(" ") && !x.collectionName.FiltratedCollectionName().Contains("."))).Where(x => x.Value).Select(x => x.Key.FiltratedCollectionName());
 
 			// One running sum: the second heading below shows collections and members together,
 			// not the members alone.
@@ -411,7 +411,7 @@ namespace EldaTro.Shared
 
 			toptotal.Append($"<div class='d-flex'><div class='d-flex px-2 py-1 col-4 my-auto text-light align-middle bottom-shadow rounded' style='height:14px;background:#473d5f;'>");
 			toptotal.Append($"<p class='pt-0 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
-				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:11%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{theUltimateArtworksCollection}'>" +
+				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:11%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(theUltimateArtworksCollection.ToString())}'>" +
 				$"{Rsc.GetString(7900)}" +
 				$"</svg>" +
 				$"</p>");
@@ -429,7 +429,7 @@ namespace EldaTro.Shared
 
 			toptotal.Append($"<div class='d-flex px-2 py-1 col-8 my-auto text-light align-middle bottom-shadow rounded' style='height:54px;background:#473d5f;'>");
 			toptotal.Append($"<p class='pt-2 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
-				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:17%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{theUltimateArtworksMembers}'>" +
+				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:17%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(theUltimateArtworksMembers.ToString())}'>" +
 				$"{Rsc.GetString(7889)}" +
 				$"</svg>" +
 				$"</p>");
@@ -514,16 +514,23 @@ namespace EldaTro.Shared
 
 		static void AppendTypeRow(StringBuilder html, string label, CountsPerType counts, bool addActiveColumn = false, bool addPercentColumn = false, string cssClass = "", CountsPerType totals = null)
 		{
-			html.Replace("<span class='leg'></span>", counts.CreativeStill.ToString() /*statCreativeStill*/ );
-			html.Replace("<span class='leg'></span>", counts.CreativeIllustration.ToString() /*statCreativeIllustration*/ );
-			html.Replace("<span class='leg'></span>", counts.CreativeVideo.ToString() /*statCreativeVideo*/ );
-			html.Replace("<span class='leg'></span>", counts.EditorialStill.ToString() /*statEditorialStill*/ );
-			html.Replace("<span class='leg'></span>", counts.EditorialVideo.ToString() /*statEditorialVideo*/ );
+			ReplaceFirst(html, "<span class='leg'></span>", counts.CreativeStill.ToString() /*statCreativeStill*/ );
+			ReplaceFirst(html, "<span class='leg'></span>", counts.CreativeIllustration.ToString() /*statCreativeIllustration*/ );
+			ReplaceFirst(html, "<span class='leg'></span>", counts.CreativeVideo.ToString() /*statCreativeVideo*/ );
+			ReplaceFirst(html, "<span class='leg'></span>", counts.EditorialStill.ToString() /*statEditorialStill*/ );
+			ReplaceFirst(html, "<span class='leg'></span>", counts.EditorialVideo.ToString() /*statEditorialVideo*/ );
 
 			html.Replace("column_active", addActiveColumn ? "<td class='px-3 py-1 leg'>" + counts.Active + "</td>" : "");
 			// Needs totals whenever addPercentColumn is true; a zero totals.Active gives a
 			// non-numeric result rather than an exception.
 			html.Replace("column_percent", addPercentColumn ? "<td class='px-3 py-1 leg'>" + ((double)counts.Active / totals.Active).ToString("P1") + "</td>" : "");
+		}
+
+		private static void ReplaceFirst(StringBuilder sb, string oldValue, string newValue)
+		{
+			int index = sb.ToString().IndexOf(oldValue, StringComparison.Ordinal);
+			if (index >= 0)
+				sb.Remove(index, oldValue.Length).Insert(index, newValue);
 		}
 		#endregion
 
