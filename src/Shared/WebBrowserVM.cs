@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace EldaTro.Shared
 {
@@ -43,15 +44,18 @@ namespace EldaTro.Shared
 		}
 		//--------------------------------------------------------------------------------------------------
 		protected ScriptData DelayedScriptData;
+		private readonly Queue<ScriptData> pendingScriptData = new Queue<ScriptData>();
 		protected bool PageLoadDone;
 		public bool ScriptIsBusy;
 		//--------------------------------------------------------------------------------------------------
 		public void InvokeScript(string fn, string param)
 		{
-			if (PageLoadDone && !ScriptIsBusy)
+			if (PageLoadDone && !ScriptIsBusy && DelayedScriptData == null)
 				SendInvokeScript(fn, param);
-			else
+			else if (DelayedScriptData == null)
 				DelayedScriptData = new ScriptData() { Fn = fn, Param = param };
+			else
+				pendingScriptData.Enqueue(new ScriptData() { Fn = fn, Param = param });
 		}
 		//--------------------------------------------------------------------------------------------------
 		protected void OnLoadCompleted()
@@ -61,12 +65,12 @@ namespace EldaTro.Shared
 			PageLoadDone = true;
 			ScriptIsBusy = false;
 
-			if (DelayedScriptData != null)
+			while (DelayedScriptData != null && !ScriptIsBusy)
 			{
 				SendInvokeScript(DelayedScriptData.Fn, DelayedScriptData.Param);
 				// The stored call is cleared after sending so that a later load does not run it
 				// again.
-				DelayedScriptData = null;
+				DelayedScriptData = pendingScriptData.Count > 0 ? pendingScriptData.Dequeue() : null;
 			}
 		}
 		//--------------------------------------------------------------------------------------------------
