@@ -174,6 +174,7 @@ namespace EldaTro
 						else
 						{
 							CreateNoSuggestionsFound(ref y);
+							_hasProgress = false;
 							_hasServerError = false;
 						}
 						_resizeSuggestions = true;
@@ -181,10 +182,10 @@ namespace EldaTro
 
 					if (!_resizeSuggestionItems)
 					{
-						// Remembers where the suggestion list starts; Refresh uses this as the
+						// Remembers where the suggestion list ends; Refresh uses this as the
 						// total height when suggestions are shown.
-						_suggestionHeight = y;
 						AddSuggestionItems(ref y, TermID);
+						_suggestionHeight = y;
 						_resizeSuggestionItems = true;
 					}
 				}
