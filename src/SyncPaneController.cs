@@ -93,7 +93,7 @@ namespace EldaTro
 		public void copy(NSObject sender)
 		{
 			string s = "";
-			switch ((int)sender?.IfType<NSDMMenuItem>()?.UserObject)
+			switch ((int?)sender?.IfType<NSDMMenuItem>()?.UserObject ?? -1)
 			{
 				case 0:
 					// Menu item 0 copies the sync status title; any other item copies an empty
@@ -103,9 +103,9 @@ namespace EldaTro
 				default:
 					break;
 			}
+			ClipboardShim.Instance().Set(s);
 			if (!App.VM.QuietClipboard)
-				ClipboardShim.Instance().Set(s);
-			App.ShowAlert("DM_StringCopiedToClipboard".Localized());
+				App.ShowAlert("DM_StringCopiedToClipboard".Localized());
 		}
 		#endregion
 	}
