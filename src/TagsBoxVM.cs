@@ -345,17 +345,17 @@ namespace EldaTro
 					StringValue = "",
 					State = NSCellStateValue.Off
 				}.UI();
+				// These handlers are attached only when the button is first built, so they never
+				// stack up.
+				LabelButton.Activated += delegate { Merge(); };
+				((NSDMButton)LabelButton).Entered += delegate { OnHover(TermID); };
+				((NSDMButton)LabelButton).Exited += delegate { OnHover(); };
 			}
 
 			View.AddSubview(LabelButton);
 			LabelButton.Title = BoxText;
 			LabelButton.Font = Styles.Fonts.UISansSerif(Styles.UIStates.FontSize);
 			LabelButton.Cell.BackgroundColor = BoxColor;
-			// These handlers are added on every call; Activated has no dedup, so repeated calls
-			// can merge more than once.
-			LabelButton.Activated += delegate { Merge(); };
-			((NSDMButton)LabelButton).Entered += delegate { OnHover(TermID); };
-			((NSDMButton)LabelButton).Exited += delegate { OnHover(); };
 			// Border and tooltip appear only for plural boxes.
 			LabelButton.ToolTip = !IsPlural ? "" : BoxTooltip;
 			LabelButton.Layer.BorderColor = !IsPlural ? NSColor.Clear.CGColor : Styles.Colors.HSLUIString(TermID).ToNSColor().CGColor;
