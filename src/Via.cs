@@ -357,13 +357,23 @@ namespace EldaTro
 		{
 			var host = request.Url.Host;
 
+			// The program's own pages are local files: they load in the web view.
+			if (request.Url.IsFileUrl)
+			{
+				WebPolicyDelegate.DecisionUse(decisionToken);
+				return;
+			}
+
 			// Any host other than web.local, or a URL with no host, opens in the default
 			// application through NSWorkspace.
 			if (host == null || host != "web.local")
 			{
 				NSWorkspace.SharedWorkspace.OpenUrl(request.Url);
+				WebPolicyDelegate.DecisionIgnore(decisionToken);
 				return;
 			}
+
+			WebPolicyDelegate.DecisionIgnore(decisionToken);
 
 			var components = request.Url.PathComponents;
 			if (components == null || components.Length < 2)
@@ -381,6 +391,7 @@ namespace EldaTro
 		public override void DecidePolicyForNewWindow(WebView webView, NSDictionary actionInformation, NSUrlRequest request, string newFrameName, NSObject decisionToken)
 		{
 			NSWorkspace.SharedWorkspace.OpenUrl(request.Url);
+			WebPolicyDelegate.DecisionIgnore(decisionToken);
 		}
 	}
 
