@@ -24,6 +24,9 @@ namespace EldaTro.Tests
 			var sourceList = window.ContentView.Subviews.OfType<SourceListView>().Single();
 			var expected = Enum.GetValues(typeof(UISection)).Cast<UISection>().Where(s => s != UISection.None);
 			Assert.Equal(expected, sourceList.Items.Select(item => item.Section));
+			// A section row has no rows under it, as the outline view asks of each row.
+			program.OnMainThread(() => Assert.All(sourceList.Items, item => Assert.True(ObjCRuntime.Runtime.TrySend(sourceList.DataSource,
+				"outlineView:isItemExpandable:", new object[] { sourceList, item }, out var expandable) && !(bool)expandable, item.Title)));
 			// The undo buttons and panel show the undo history's state from the start (the tests
 			// share one process, so an earlier test may have left redo steps).
 			var undo = UndoHandler.Default;
