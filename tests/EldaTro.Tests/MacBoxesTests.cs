@@ -81,6 +81,32 @@ namespace EldaTro.Tests
 		}
 
 		[Fact]
+		public void AMacSuggestionBoxIsAsTallAsItsSuggestionRows()
+		{
+			WithAssets((program, pane, assets) =>
+			{
+				var keywords = pane.Form.keywordPaneVM;
+				var field = ProgramRunner.Outlet<NSTextField>(pane, "keywordField");
+				program.OnMainThread(() =>
+				{
+					((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 8, EnglishText = "sunrise" });
+					((IPersistableCollection<Term>)App.CUR.Terms).Add(new Term { ID = 9, EnglishText = "sunny" });
+					ProgramRunner.Outlet<NSTabView>(pane, "tabPanel").SelectAt(1);
+				});
+				// "sunset" alone is one suggestion row; "sun" gives the box of "sunset" three rows.
+				int HeightOfSunsetBox(string typed)
+				{
+					program.OnMainThread(() => field.TypeText(typed));
+					Assert.True(ProgramRunner.WaitFor(() => keywords.suggestionPanel.ItemVMs.OfType<SuggestBoxVM>().Any(b => b.Key == "sunset")));
+					return keywords.suggestionPanel.ItemVMs.OfType<SuggestBoxVM>().Single(b => b.Key == "sunset").LogicalHeight;
+				}
+				int oneRow = HeightOfSunsetBox("sunset");
+				int threeRows = HeightOfSunsetBox("sun");
+				Assert.True(threeRows > oneRow, threeRows + " <= " + oneRow);
+			}, "Harbour");
+		}
+
+		[Fact]
 		public void ATagsBoxsDeleteButtonTakesItsTermOffBothSelectedAssetsAndUndoPutsItBack()
 		{
 			WithAssets((program, pane, assets) =>
