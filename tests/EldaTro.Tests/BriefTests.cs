@@ -65,6 +65,11 @@ namespace EldaTro.Tests
 				});
 				Assert.Equal("Harbour", harbour.ToBatch()?.Name);
 				Assert.Null(harbour.ToBatch().EventID);
+				// with both briefs selected, Create Batch opens the batch form too
+				program.OnMainThread(() => grid.SelectRow(1 - briefs.Grid.Items.ToList().IndexOf(harbour), true));
+				program.OnMainThread(() => briefs.Exec(BriefGridCommand.CreateBatch));
+				Assert.NotSame(form, MacPlatform.Default.BatchFormController);
+				program.OnMainThread(() => grid.SelectRow(briefs.Grid.Items.ToList().IndexOf(harbour), false));
 
 				program.OnMainThread(() => briefs.Exec(BriefGridCommand.Delete));
 				Assert.True(ProgramRunner.WaitFor(() => App.CUR.Briefs.Count == 1 && briefs.Grid.ItemCount == 1));
