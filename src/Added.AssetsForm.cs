@@ -116,7 +116,7 @@ namespace EldaTro
 			IButtonVM Button(string name) => owner.Button(name);
 
 			var shootDate = new DateComboVM(O<NSComboBox>("shootDate"), O<NSTextField>("_shootDateReflect"));
-			O<NSComboBox>("shootDate").EditingEnded += (s, e) => shootDate.Commit();
+			NSControl.Notifications.ObserveTextDidEndEditing(O<NSComboBox>("shootDate"), (s, e) => shootDate.Commit());
 			var general = new AssetsGeneralPaneVM
 			{
 				_title = Label("_title"), _description = Label("_description"), _descriptionInfo = Label("_descriptionInfo"),

@@ -75,6 +75,11 @@ namespace AppKit
 
             public static NSObject ObserveTextDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
                 => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(TextDidChange), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
+
+            internal const string TextDidEndEditing = "NSControlTextDidEndEditingNotification";
+
+            public static NSObject ObserveTextDidEndEditing(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
+                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(TextDidEndEditing), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
         }
 
         public bool Enabled { get; set; } = true;
@@ -239,7 +244,11 @@ namespace AppKit
             NSNotificationCenter.DefaultCenter.PostNotificationName(Notifications.TextDidChange, this);
         }
         /// <summary>What leaving the field does: raises EditingEnded (test hook).</summary>
-        public void EndEditing() => EditingEnded?.Invoke(this, EventArgs.Empty);
+        public void EndEditing()
+        {
+            EditingEnded?.Invoke(this, EventArgs.Empty);
+            NSNotificationCenter.DefaultCenter.PostNotificationName(Notifications.TextDidEndEditing, this);
+        }
     }
 
     public class NSSearchField : NSTextField
