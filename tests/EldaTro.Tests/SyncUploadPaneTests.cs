@@ -52,6 +52,10 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSDMTableView>(pane, "historyGrid").RowCount == historyBefore + 1));
 				// Nothing waits to go up, so the button says the catalogue is up to date.
 				Assert.True(ProgramRunner.WaitFor(() => ProgramRunner.Outlet<NSButton>(pane, "sync").Title == "Up-to-Date"));
+				// Edit > Copy, sent by no menu item of the pane, puts an empty text on the clipboard.
+				NSPasteboard.GeneralPasteboard.SetStringForType("before", NSPasteboard.NSPasteboardTypeString);
+				program.OnMainThread(() => pane.copy(null));
+				Assert.Equal("", NSPasteboard.GeneralPasteboard.GetStringForType(NSPasteboard.NSPasteboardTypeString));
 			}
 			finally
 			{
