@@ -146,7 +146,7 @@ namespace EldaTro.Shared
 		static string holdForNetworkUse;
 
 		/// <summary>Passes the value to the function and returns its result.</summary>
-		public static R WTF<T, R>(this T value, Func<T, R> function) => function(value);
+		public static R Pipe<T, R>(this T value, Func<T, R> function) => function(value);
 
 		/// <summary>The texts joined by the separator.</summary>
 		public static string StringJoin(this IEnumerable<string> texts, string separator) => string.Join(separator, texts);

@@ -318,7 +318,7 @@ namespace EldaTro.Shared
 	    {
 		    // Duplicates collapse through the set, so several rows of the same sale still count as
 		    // one; a null sale ID is also one distinct value.
-		    var distinctSaleIds = assets.Select(asset => asset.ESPSaleID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
+		    var distinctSaleIds = assets.Select(asset => asset.ESPSaleID).Pipe(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
 
 		    // Only one distinct sale can be downloaded; zero or several selected sales end in the
 		    // error dialog.
@@ -368,7 +368,7 @@ namespace EldaTro.Shared
 	    {
 		    // The batch link is built per batch, so the selection may hold many assets as long as
 		    // they all share one BatchID.
-		    var distinctBatchIds = assets.Select(asset => asset.BatchID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid>).ToArray();
+		    var distinctBatchIds = assets.Select(asset => asset.BatchID).Pipe(enumerable => enumerable.ToHashSet() as ISet<Guid>).ToArray();
 
 		    if (distinctBatchIds.Length == 1)
 		    {
@@ -391,7 +391,7 @@ namespace EldaTro.Shared
 	    {
 		    // As in ExecDownload, one distinct sale ID is required; an asset not on sale gets the
 		    // error dialog.
-		    var distinctSaleIds = assets.Select(asset => asset.ESPSaleID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
+		    var distinctSaleIds = assets.Select(asset => asset.ESPSaleID).Pipe(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
 
 		    if (distinctSaleIds.Length == 1 && distinctSaleIds[0].HasValue)
 		    {
@@ -409,7 +409,7 @@ namespace EldaTro.Shared
 	    {
 		    // Assets with the same ESPRequestID point at the same brief, so any number of them
 		    // still count as one.
-		    var distinctESPRequestIds = assets.Select(asset => asset.ESPRequestID).WTF(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
+		    var distinctESPRequestIds = assets.Select(asset => asset.ESPRequestID).Pipe(enumerable => enumerable.ToHashSet() as ISet<Guid?>).ToArray();
 
 		    if (distinctESPRequestIds.Length == 1 && distinctESPRequestIds[0].HasValue)
 		    {
@@ -450,7 +450,7 @@ namespace EldaTro.Shared
 	    {
 		    // Assets with identical keyword sets collapse, so searching several copies of one
 		    // keyword set is allowed.
-		    var search_keywordset = assets.Select(asset => asset.Keywordset).WTF(enumerable => enumerable.ToHashSet() as ISet<string>);
+		    var search_keywordset = assets.Select(asset => asset.Keywordset).Pipe(enumerable => enumerable.ToHashSet() as ISet<string>);
 
 		    if (search_keywordset.Count == 1)
 		    {
