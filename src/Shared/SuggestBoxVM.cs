@@ -90,11 +90,11 @@ namespace EldaTro.Shared
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-				var kssp=(Parent as SuggestionsBoxVM).SuggestionsPane;
+				var suggestionsPane=(Parent as SuggestionsBoxVM).SuggestionsPane;
 
-				Debug.Assert(kssp.SuggestionsMacroNotNull(out var smvq));
+				Debug.Assert(suggestionsPane.SuggestionsMacroNotNull(out var macro));
 
-				return smvq;
+				return macro;
 			}
 		}
 
