@@ -266,7 +266,7 @@ namespace EldaTro.Shared
           public        const int ImportFlag_TruncateTitle         = 1;
           public        const int ImportFlags_Default              = ImportFlag_TruncateTitle;
           
-          private       Options.StoringUponExitHandler bum;
+          private       Options.StoringUponExitHandler storingUponExit;
           public        delegate void StoringUponExitHandler();
           /// <summary>
           /// The accessors combine handlers as a multicast delegate. A handler added twice runs
@@ -277,13 +277,13 @@ namespace EldaTro.Shared
                [MethodImpl(MethodImplOptions.NoInlining)]
                add
                {
-                    bum += value;
+                    storingUponExit += value;
                }
                
                [MethodImpl(MethodImplOptions.NoInlining)]
                remove
                {
-                    bum -= value;
+                    storingUponExit -= value;
                }
           }
 
@@ -1582,7 +1582,7 @@ namespace EldaTro.Shared
           [MethodImpl(MethodImplOptions.NoInlining)]
           public void RequestStoringUponExit()
           {
-               bum?.Invoke();
+               storingUponExit?.Invoke();
           }
           
           
