@@ -316,7 +316,7 @@ namespace EldaTro.Shared
 		{
 			// Istock Collection Archive Table
 
-			StringBuilder toptotal = new StringBuilder(), wrotechamber = new StringBuilder();
+			StringBuilder totalHtml = new StringBuilder(), tableHtml = new StringBuilder();
 			var collections = CollectionsUtils.GetAllCollections();
 			var collectionToDesired = CollectionsUtils.LoadDesiredForAllCollections();
 
@@ -326,20 +326,20 @@ namespace EldaTro.Shared
 
 			State.ProPortraitContributorRunningTotal = total;
 
-			toptotal.Append("<div class='d-flex px-2 py-1 col-4 my-auto text-light align-middle bottom-shadow rounded' style='height:54px;background:#473d5f;'>");
-			toptotal.Append($"<h4 class='pt-2 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>{Rsc.GetString(7885)}</h4>");
-			toptotal.Append($"<h4 class='pt-2 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>{GeneralUtils.ToDollars(total)}</h4>");
-			toptotal.Append("</div>");
+			totalHtml.Append("<div class='d-flex px-2 py-1 col-4 my-auto text-light align-middle bottom-shadow rounded' style='height:54px;background:#473d5f;'>");
+			totalHtml.Append($"<h4 class='pt-2 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>{Rsc.GetString(7885)}</h4>");
+			totalHtml.Append($"<h4 class='pt-2 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>{GeneralUtils.ToDollars(total)}</h4>");
+			totalHtml.Append("</div>");
 
-			wrotechamber.Append("<table class='table table-sm text-dark d-flex'>");
-			wrotechamber.Append($"<thead><tr>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7627)}</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7886)}</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small' colspan='3'>{Rsc.GetString(7887)}</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-stroked-red'>{Rsc.GetString(7888)}</th>");
-			wrotechamber.Append($"</tr></thead>");
-			wrotechamber.Append("</th></thead>");
-			wrotechamber.Append("<tbody>");
+			tableHtml.Append("<table class='table table-sm text-dark d-flex'>");
+			tableHtml.Append($"<thead><tr>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7627)}</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7886)}</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small' colspan='3'>{Rsc.GetString(7887)}</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-stroked-red'>{Rsc.GetString(7888)}</th>");
+			tableHtml.Append($"</tr></thead>");
+			tableHtml.Append("</th></thead>");
+			tableHtml.Append("<tbody>");
 
 			foreach (var year in collectionToDesired.OrderByDescending(x => x.Key).Select(x => x).ToList()) {
 				var desired = year.Key;
@@ -353,7 +353,7 @@ namespace EldaTro.Shared
 					// for that year.
 					var desiredOk = collection.quantityDesired <= desired.Count && collection.feePaid >= desired.Fee;
 
-					wrotechamber.Append($@"
+					tableHtml.Append($@"
 									<tr>
 										<th scope='row' class='px-2 py-1 col-1 small {valueIndicator(collection.feePaid)}'>{desired.Year}</th>
 										<td class='px-2 py-1 small col-6 {valueIndicator(collection.feePaid)}'>{collection.collectionName}</td>
@@ -365,16 +365,16 @@ namespace EldaTro.Shared
 				}
 			}
 
-			wrotechamber.Append("</tbody></table>");
+			tableHtml.Append("</tbody></table>");
 
-			html.Replace("IstockTotal", toptotal.ToString());
-			html.Replace("AggregateCollectionTable", wrotechamber.ToString());
+			html.Replace("IstockTotal", totalHtml.ToString());
+			html.Replace("AggregateCollectionTable", tableHtml.ToString());
 		}
 		static void AppendGettyCollectionTable(StringBuilder html)
 		{
 			// Memberships Collection Archive Table
 
-			StringBuilder toptotal = new StringBuilder(), wrotechamber = new StringBuilder();
+			StringBuilder totalHtml = new StringBuilder(), tableHtml = new StringBuilder();
 			var memberships = MemberUtils.GetAllMemberships();
 			var collections = CollectionsUtils.GetAllCollections();
 			// Adds 220 to the first fee paid by each member name and rounds half away from zero,
@@ -391,91 +391,91 @@ namespace EldaTro.Shared
 
 			// One running sum: the second heading below shows collections and members together,
 			// not the members alone.
-			var TheUltimateArithmeticArt = 0M;
+			var runningTotal = 0M;
 
-			StringBuilder theUltimateArtworksCollection = new StringBuilder().Append("<tbody>");
-			StringBuilder theUltimateArtworksMembers = new StringBuilder().Append("<tbody>");
+			StringBuilder collectionRows = new StringBuilder().Append("<tbody>");
+			StringBuilder memberRows = new StringBuilder().Append("<tbody>");
 
 			foreach (var pair in collectionIndex) {
 				if (collectionIds.Contains(pair.Key)) {
-					theUltimateArtworksCollection.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
+					collectionRows.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
 				}
 			}
 			foreach (var pair in memberIndex) {
 				if (memberIds.Contains(pair.Key)) {
-					theUltimateArtworksMembers.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
+					memberRows.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
 				}
 			}
 
-			theUltimateArtworksCollection.Append("</tbody>"); theUltimateArtworksMembers.Append("</tbody>");
+			collectionRows.Append("</tbody>"); memberRows.Append("</tbody>");
 
-			toptotal.Append($"<div class='d-flex'><div class='d-flex px-2 py-1 col-4 my-auto text-light align-middle bottom-shadow rounded' style='height:14px;background:#473d5f;'>");
-			toptotal.Append($"<p class='pt-0 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
-				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:11%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(theUltimateArtworksCollection.ToString())}'>" +
+			totalHtml.Append($"<div class='d-flex'><div class='d-flex px-2 py-1 col-4 my-auto text-light align-middle bottom-shadow rounded' style='height:14px;background:#473d5f;'>");
+			totalHtml.Append($"<p class='pt-0 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
+				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:11%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(collectionRows.ToString())}'>" +
 				$"{Rsc.GetString(7900)}" +
 				$"</svg>" +
 				$"</p>");
-			toptotal.Append($"<h4 class='pt-0 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>");
+			totalHtml.Append($"<h4 class='pt-0 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>");
 
 			foreach (var pair in collectionIndex) {
 				if (collectionIds.Contains(pair.Key)) {
-					TheUltimateArithmeticArt = TheUltimateArithmeticArt + decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero);
+					runningTotal = runningTotal + decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero);
 				}
 			}
 
-			toptotal.Append(TheUltimateArithmeticArt);
-			toptotal.Append($"</h4>");
-			toptotal.Append("</div><div class='d-flex'></div>");
+			totalHtml.Append(runningTotal);
+			totalHtml.Append($"</h4>");
+			totalHtml.Append("</div><div class='d-flex'></div>");
 
-			toptotal.Append($"<div class='d-flex px-2 py-1 col-8 my-auto text-light align-middle bottom-shadow rounded' style='height:54px;background:#473d5f;'>");
-			toptotal.Append($"<p class='pt-2 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
-				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:17%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(theUltimateArtworksMembers.ToString())}'>" +
+			totalHtml.Append($"<div class='d-flex px-2 py-1 col-8 my-auto text-light align-middle bottom-shadow rounded' style='height:54px;background:#473d5f;'>");
+			totalHtml.Append($"<p class='pt-2 mb-0 text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>" +
+				$"<svg data-toggle='tooltip' class='ic-14' style='margin-top:17%;margin-left:20%;height:100%;display:inline-block;cursor:pointer;opacity:1;' title='{System.Net.WebUtility.HtmlEncode(memberRows.ToString())}'>" +
 				$"{Rsc.GetString(7889)}" +
 				$"</svg>" +
 				$"</p>");
-			toptotal.Append($"<h4 class='pt-0 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>");
+			totalHtml.Append($"<h4 class='pt-0 mb-0 mx-auto text-nowrap font-weight-lighter' style='text-shadow: 1px 1px 2px black;'>");
 
 			foreach (var pair in memberIndex) {
 				if (memberIds.Contains(pair.Key)) {
-					TheUltimateArithmeticArt = TheUltimateArithmeticArt + decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero);
+					runningTotal = runningTotal + decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero);
 				}
 			}
 
-			toptotal.Append(TheUltimateArithmeticArt);
-			toptotal.Append("</h4></div>");
-			toptotal.Append("</div>");
+			totalHtml.Append(runningTotal);
+			totalHtml.Append("</h4></div>");
+			totalHtml.Append("</div>");
 
-			wrotechamber.Append("<table class='table table-sm text-dark d-flex'>");
-			wrotechamber.Append($"<thead><tr>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>Start</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7890)}</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7891)}</th>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-stroked-red'>{Rsc.GetString(7892)}</th>");
-			wrotechamber.Append($"</tr></thead>");
-			wrotechamber.Append("<tbody>");
+			tableHtml.Append("<table class='table table-sm text-dark d-flex'>");
+			tableHtml.Append($"<thead><tr>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>Start</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7890)}</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small'>{Rsc.GetString(7891)}</th>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-stroked-red'>{Rsc.GetString(7892)}</th>");
+			tableHtml.Append($"</tr></thead>");
+			tableHtml.Append("<tbody>");
 
-			wrotechamber.Append($"<tr>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-muted remedyin-medium'>?</th>");
-			wrotechamber.Append($"<td scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-center'>Roll-in</td>");
-			wrotechamber.Append($"<td scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-muted remedyin-medium'>=</td>");
-			wrotechamber.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-right'>$" + State.ProPortraitContributorRunningTotal + "</th>");
-			wrotechamber.Append($"</tr>");
+			tableHtml.Append($"<tr>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-muted remedyin-medium'>?</th>");
+			tableHtml.Append($"<td scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-center'>Roll-in</td>");
+			tableHtml.Append($"<td scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-muted remedyin-medium'>=</td>");
+			tableHtml.Append($"<th scope='col' class='px-2 py-1 text-nowrap my-auto x-small text-right'>$" + State.ProPortraitContributorRunningTotal + "</th>");
+			tableHtml.Append($"</tr>");
 
 			foreach (var pair in collectionIndex) {
 				if (collectionIds.Contains(pair.Key)) {
-					wrotechamber.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
+					tableHtml.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
 				}
 			}
 			foreach (var pair in memberIndex) {
 				if (memberIds.Contains(pair.Key)) {
-					wrotechamber.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
+					tableHtml.Append($"<tr><td class='px-2 text-left'>{pair.Key}</td><td class='px-2'> - </td><td class='px-2 text-right'>{decimal.Round(pair.Value, 2, MidpointRounding.AwayFromZero)}</td></tr>");
 				}
 			}
 
-			wrotechamber.Append("</tbody></table>");
+			tableHtml.Append("</tbody></table>");
 
-			html.Replace("IstockTotal", toptotal.ToString());
-			html.Replace("AggregateMemberTable", wrotechamber.ToString());
+			html.Replace("IstockTotal", totalHtml.ToString());
+			html.Replace("AggregateMemberTable", tableHtml.ToString());
 		}
 		static void AppendPortfolioTable(StringBuilder html) { }
 
