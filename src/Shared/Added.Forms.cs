@@ -433,10 +433,8 @@ namespace EldaTro.Shared
 	public static class UIThread
 	{
 		public static void Invoke(Action action) => App.CurrentApp.Invoke(action, true, false);
-		/// <summary>Same as Invoke.</summary>
-		public static void Happen(Action action) => Invoke(action);
 		/// <summary>Runs the action on the main thread after the work queued there so far.</summary>
-		public static void OnDistantPast(Action action) => Env.Platform.InvokeOnMainThread(action);
+		public static void InvokeLater(Action action) => Env.Platform.InvokeOnMainThread(action);
 	}
 
 	/// <summary>

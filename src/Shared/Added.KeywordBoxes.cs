@@ -239,7 +239,7 @@ namespace EldaTro.Shared
 				foreach (string keyword in mine)
 					if (Macros.LookupKeywords.Found.TryGetValue(keyword, out var terms))
 						TermMapEntry.Learn(keyword, terms);
-				UIThread.OnDistantPast(() => GiveKeywords(asset, mine));
+				UIThread.InvokeLater(() => GiveKeywords(asset, mine));
 			};
 			Macros.LookupKeywords.KeywordStatusChanged += lookedUp;
 			Macros.LookupKeywords.Request(match.Unknown, new[] { asset });

@@ -176,7 +176,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] protected void LookupKeywords_StatusChanged(IEnumerable<string> keywords)
         {
-            UIThread.OnDistantPast(() =>
+            UIThread.InvokeLater(() =>
             {
                 IThread._ti.Add(() =>
                 {

@@ -25,7 +25,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void Sync_ActionChanged(string action)
         {
-            UIThread.Happen(() =>
+            UIThread.Invoke(() =>
             {
                 if (string.IsNullOrEmpty(action))
                     SyncProgressText.Text = string.Empty;
@@ -38,7 +38,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void Thumbs_ActionChanged(string action)
         {
-            UIThread.Happen(() =>
+            UIThread.Invoke(() =>
             {
                 if (string.IsNullOrEmpty(action))
                     SyncProgressText.Text = string.Empty;
@@ -118,7 +118,7 @@ namespace EldaTro.Shared
             // the work onto the UI thread.
             Task.Run(SetSyncButtonState);
             if (!running)
-                UIThread.Happen(() =>
+                UIThread.Invoke(() =>
                 {
                     SyncStatus.Text = string.Empty;
                     SyncProgressText.Text = string.Empty;
@@ -146,7 +146,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] void SetSyncButtonState()
         {
-            UIThread.Happen(() =>
+            UIThread.Invoke(() =>
             {
                 int count = AddedAssets.Count;
                 // The number of outdated thumbnails is the sum of low-resolution thumbnails,
@@ -191,7 +191,7 @@ namespace EldaTro.Shared
 
         [MethodImpl(MethodImplOptions.NoInlining)] private void Sync_Progressed(int value)
         {
-            UIThread.Happen(() =>
+            UIThread.Invoke(() =>
             {
                 SyncProgress.Progress = value;
 
