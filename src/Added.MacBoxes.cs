@@ -502,7 +502,7 @@ namespace EldaTro
 			/// <summary>
 			/// The lightness of a highlighted row.
 			/// </summary>
-			public const double HiglightColorAlpha = 90;
+			public const double HighlightLightness = 90;
 
 			/// <summary>
 			/// The text colour of a box's title: the term's colour, darker.

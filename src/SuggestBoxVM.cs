@@ -106,7 +106,7 @@ namespace EldaTro
 						{
 							H = labelColor.H,
 							S = labelColor.S,
-							L = Styles.Colors.HiglightColorAlpha
+							L = Styles.Colors.HighlightLightness
 						};
 						// With no stored colour, one is derived from the term's hue and saturation
 						// with a fixed lightness and stored under TermID for later items.

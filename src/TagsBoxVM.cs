@@ -115,7 +115,7 @@ namespace EldaTro
 						{
 							H = labelColor.H,
 							S = labelColor.S,
-							L = Styles.Colors.HiglightColorAlpha
+							L = Styles.Colors.HighlightLightness
 						};
 						Styles.Static.TermOuterViewIDHighlightColors[TermID] = hsl.ToNSColor();
 						item.OuterBox.Layer.BackgroundColor = hsl.ToNSColor().CGColor;
