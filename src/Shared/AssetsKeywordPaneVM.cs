@@ -186,18 +186,18 @@ namespace EldaTro.Shared
 
                     foreach (string keyword in keywords)
                     {
-                        async void terminal() {Term trm = await AddKeyword(keyword, Selection.SelectedCount > 1);}
+                        async void addKeyword() {await AddKeyword(keyword, Selection.SelectedCount > 1);}
 
                         // If the mapped keyword is itself a terminology entry, it is added as a
                         // keyword; if it has a term map, the mapped term is added; otherwise the
                         // entry's own term is added.
                         if (Terminology.TryGetValue(keyword, out TermMapEntry tme))
                         {
-                            if (!string.IsNullOrEmpty(tme.MappedKeyword) && Terminology.TryGetValue(tme.MappedKeyword, out TermMapEntry tme2)) terminal();
+                            if (!string.IsNullOrEmpty(tme.MappedKeyword) && Terminology.TryGetValue(tme.MappedKeyword, out _)) addKeyword();
                             else if (!string.IsNullOrEmpty(tme.MappedKeyword) && TermMaps.TryGetValue(tme.MappedKeyword, out int mky)) AddTerm(mky, Selection.SelectedCount > 1);
                             else AddTerm(tme.TermID, Selection.SelectedCount > 1);
                         }
-                        else terminal();
+                        else addKeyword();
                     }
                     IThread._ti.TurnCaching(IThread._ti.CacheLeave);
                 });
