@@ -336,14 +336,6 @@ namespace EldaTro.Shared
 		}
 
 		/// <summary>
-		/// Escaping of text inside an HTML attribute.
-		/// </summary>
-		static class Quill
-		{
-			public static string AttribEscaped(string text) => System.Net.WebUtility.HtmlEncode(text ?? "");
-		}
-
-		/// <summary>
 		/// The shooting place's parts below the country.
 		/// </summary>
 		static class AssetModel

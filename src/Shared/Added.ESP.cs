@@ -122,15 +122,6 @@ namespace EldaTro.Shared
 		public ESP_RequestFailed(ESP_Error error) : base(error?.Text) { Error = error; }
 	}
 
-	/// <summary>
-	/// Text sent to the service in one Unicode form: composed (NFC), as the ENS normaliser
-	/// composes it; letters keep their case.
-	/// </summary>
-	public static class ENSNormalizer
-	{
-		public static string Norm(string text) => ADRaffy.ENSNormalize.ENSNormalize.NF.NFC(text);
-	}
-
 	/// <summary>A user and the roles it takes in a submission or release.</summary>
 	public class SubmissionVirtualRole
 	{

@@ -42,7 +42,7 @@ namespace EldaTro.Shared
 			// JS string and link text.
 			html.Append("<a href='"
 							+ State.Props.DetailURLPrefix
-							+ Quill.AttribEscaped(title)
+							+ WebUtility.HtmlEncode(title)
 							+ "' onclick='return postActionWithArg(\"LocalFileCommand\", {cmd:" + ((int)LocalFileCommand.OpenFileBrowserForAssets) +
 							", arg:\"" + Rsc.EscapeJsString(title, true) + "\"});'>"
 						+ WebUtility.HtmlEncode(title)

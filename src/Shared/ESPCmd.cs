@@ -81,8 +81,8 @@ namespace EldaTro.Shared
                 .ConfigureAwait(false);
 
         /// <summary>
-        /// Text fields go through ENSNormalizer.Norm so the server receives one normalised form.
-        /// Each null is checked first and sent as null rather than passed to Norm, and that applies
+        /// Text fields go through ENSNormalize.NF.NFC so the server receives one normalised form.
+        /// Each null is checked first and sent as null rather than normalised, and that applies
         /// at every nesting level (roles, role names, terms).
         /// </summary>
         public static async Task<ESP_SubmissionBatch?> CreateSubmissionBatch(
@@ -90,8 +90,8 @@ namespace EldaTro.Shared
             await Steward.API<ESP_SubmissionBatch?>(
                 "ESP", "CreateSubmissionBatch", "POST", null, new
                 {
-                    title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
+                    title = batch.Title == null ? null : ENSNormalize.NF.NFC(batch.Title),
+                    description = batch.Note == null ? null : ENSNormalize.NF.NFC(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {
@@ -100,12 +100,12 @@ namespace EldaTro.Shared
                             roles = u.Roles == null ? null : u.Roles.Select(r => new SubmissionRole
                             {
                                 role_descriptor = r.RoleDescriptor,
-                                name = r.Name == null ? null : ENSNormalizer.Norm(r.Name)
+                                name = r.Name == null ? null : ENSNormalize.NF.NFC(r.Name)
                             })
                         }),
                     terms = batch.Terms == null ? null : batch.Terms.Select(t => new SubmissionTerm
                     {
-                        name = t.Name == null ? null : ENSNormalizer.Norm(t.Name),
+                        name = t.Name == null ? null : ENSNormalize.NF.NFC(t.Name),
                         relation_descriptor = t.RelationDescriptor
                     })
                 }, cancellationToken).ConfigureAwait(false);
@@ -120,8 +120,8 @@ namespace EldaTro.Shared
                 "ESP", "UpdateSubmissionBatch", "PATCH", null, new
                 {
                     espid = batch.ESPID,
-                    title = batch.Title == null ? null : ENSNormalizer.Norm(batch.Title),
-                    description = batch.Note == null ? null : ENSNormalizer.Norm(batch.Note),
+                    title = batch.Title == null ? null : ENSNormalize.NF.NFC(batch.Title),
+                    description = batch.Note == null ? null : ENSNormalize.NF.NFC(batch.Note),
                     virtual_roles = batch.VirtualRoles == null ? null : batch.VirtualRoles.Select(u =>
                         new SubmissionVirtualRole
                         {
@@ -130,12 +130,12 @@ namespace EldaTro.Shared
                             roles = u.Roles == null ? null : u.Roles.Select(r => new SubmissionRole
                             {
                                 role_descriptor = r.RoleDescriptor,
-                                name = r.Name == null ? null : ENSNormalizer.Norm(r.Name)
+                                name = r.Name == null ? null : ENSNormalize.NF.NFC(r.Name)
                             })
                         }),
                     terms = batch.Terms == null ? null : batch.Terms.Select(t => new SubmissionTerm
                     {
-                        name = t.Name == null ? null : ENSNormalizer.Norm(t.Name),
+                        name = t.Name == null ? null : ENSNormalize.NF.NFC(t.Name),
                         relation_descriptor = t.RelationDescriptor
                     })
                 }, cancellationToken).ConfigureAwait(false);
@@ -159,13 +159,13 @@ namespace EldaTro.Shared
                             roles = u.Roles == null ? null : u.Roles.Select(r => new SubmissionRole
                             {
                                 role_descriptor = r.RoleDescriptor,
-                                name = r.Name == null ? null : ENSNormalizer.Norm(r.Name)
+                                name = r.Name == null ? null : ENSNormalize.NF.NFC(r.Name)
                             })
                         }),
                     license_descriptor = release.LicenseDescriptor,
                     terms = release.Terms == null ? null : release.Terms.Select(t => new SubmissionTerm
                     {
-                        name = t.Name == null ? null : ENSNormalizer.Norm(t.Name),
+                        name = t.Name == null ? null : ENSNormalize.NF.NFC(t.Name),
                         relation_descriptor = t.RelationDescriptor
                     })
                 }, cancellationToken).ConfigureAwait(false);
@@ -306,7 +306,7 @@ namespace EldaTro.Shared
                     branch = asset.ReleaseOrBatchESPID == null || SubmissionAPIPayload.IsID(asset.ReleaseOrBatchESPID) ? null : asset.ReleaseOrBatchESPID,
                     terms = keywords.Select(t => new SubmissionTerm
                     {
-                        name = t.Name == null ? null : ENSNormalizer.Norm(t.Name),
+                        name = t.Name == null ? null : ENSNormalize.NF.NFC(t.Name),
                         relation_descriptor = t.RelationDescriptor
                     })
                 }, cancellationToken).ConfigureAwait(false);
