@@ -429,7 +429,7 @@ namespace EldaTro.Shared
 
 	    /// <summary>
 	    /// A contribution as the Google search builds it: only its keyword set, read into single
-	    /// keywords. The contributor service's own ESP_Contribution comes with that service's issue.
+	    /// keywords.
 	    /// </summary>
 	    private class ESP_Contribution
 	    {

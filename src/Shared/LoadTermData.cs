@@ -64,7 +64,7 @@ namespace EldaTro.Shared
                             var remainingTermIDs = missingTermIDs.Take(1000);
                             missingTermIDs = missingTermIDs.Skip(1000);
                             keywords.IDs = remainingTermIDs.Select(id => new MissingTerm() { id = id }).ToList();
-                            // The first commit names no service that takes the chunk (README, "Left as the first commit has them").
+                            // No service is named that takes the chunk, so it is not sent.
 
                         }
                         lock (this.MissingTerms)

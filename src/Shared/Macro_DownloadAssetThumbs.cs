@@ -36,8 +36,8 @@ namespace EldaTro.Shared
                             return;
                     }
 
-                    // The first commit's step here (App.Model.SetupAssetThumbnailsIfNeeded) has
-                    // no service or address to fetch from (README, "Left as the first commit has them").
+                    // The asset's thumbnails are not set up here (App.Model.SetupAssetThumbnailsIfNeeded):
+                    // the program has no service or address to fetch them from.
                 }
             });
         }
