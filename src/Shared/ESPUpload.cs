@@ -68,7 +68,7 @@ namespace EldaTro.Shared
 				await ESPCmd.AssignReleaseToContribution(contribution.id, releaseESPID, cancellationToken);
 			}
 
-			bool submit = (App.CUR.Options.MiscFlags & 1) != 0;
+			bool submit = App.CUR.Options.SubmitAfterUpload;
 			if (submit)
 				contribution = await ESPCmd.MintContribution(batch.ESPID, contribution.id, cancellationToken) ?? contribution;
 			await OnMainThread(job, () =>

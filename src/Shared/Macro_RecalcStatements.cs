@@ -14,7 +14,7 @@ namespace EldaTro.Shared
 			{
 			// Does nothing unless a recalculation is flagged (the admin flag RecalcStatements, bit
 			// 2048 of AdminFlags.Flags).
-			if (App.CUR?.Admin?.Flags == null || (App.CUR.Admin.Flags.Flags & 2048) == 0)
+			if (App.CUR?.Admin?.Flags == null || !App.CUR.Admin.Flags.RecalcStatements)
 				return;
 
 
