@@ -250,10 +250,10 @@ namespace EldaTro
 
             // Uloží šířky sloupců
             foreach (var column in TableView.TableColumns())
-                viewSetting.SetSectionColumnWidth(ViewSectionID, (ColumnID)column.Identifier.GetEnumValue<ColumnID>(), (int)column.Width);
+                viewSetting.SetSectionColumnWidth(ViewSectionID, column.Identifier.GetEnumValue<ColumnID>(), (int)column.Width);
 
             // Uloží pořadí sloupců
-            string order = string.Join(".", TableView.TableColumns().Select(x => (int)(ColumnID)x.Identifier.GetEnumValue<ColumnID>()));
+            string order = string.Join(".", TableView.TableColumns().Select(x => (int)x.Identifier.GetEnumValue<ColumnID>()));
             // Order is stored as numeric ColumnID values joined by dots in the current display
             // order. For example, columns 3, 0 and 5 are stored as "3.0.5".
             viewSetting.SetSectionColumnOrder(ViewSectionID, order);
@@ -500,7 +500,7 @@ namespace EldaTro
                 CATransaction.Begin();
                 CATransaction.DisableActions = true;
 
-                var width = vs.GetSectionColumnWidth(ViewSectionID, (ColumnID)column.Identifier.GetEnumValue<ColumnID>());
+                var width = vs.GetSectionColumnWidth(ViewSectionID, column.Identifier.GetEnumValue<ColumnID>());
 
                 // A saved width of 0 means the column is hidden.
                 if (width == 0)
@@ -571,7 +571,7 @@ namespace EldaTro
 
             // Subclasses receive every tag, including the header values handled above, and the
             // table is always rebound afterwards.
-            OnContextMenuRowAction((int)tag);
+            OnContextMenuRowAction(tag);
             Rebind();
         }
     }
