@@ -263,7 +263,7 @@ namespace EldaTro.Shared
                     // A transaction type is recorded only for the first sale of each asset hash,
                     // so EncounteredTransactionTypes runs parallel to EncounteredAssetHashes.
                     var tt = GetTransactionType(sale.ProductType);
-                    EncounteredTransactionTypes.Add((_TransactionType)tt);
+                    EncounteredTransactionTypes.Add(tt);
                 }
 
                 // This stores the sale's own transaction type.

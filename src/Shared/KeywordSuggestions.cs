@@ -11,12 +11,12 @@ namespace EldaTro.Shared
     public class KeywordSuggestions
     {
         //Options
-        protected const int Types_Default = (int)ushort.MaxValue;
+        protected const int Types_Default = ushort.MaxValue;
         /// <summary>
         /// Both defaults set the low 16 bits, so every type and option value up to bit 15 starts
         /// enabled. Higher bits start off.
         /// </summary>
-        protected const int Options_Default = (int)ushort.MaxValue;
+        protected const int Options_Default = ushort.MaxValue;
 
         public int Types = Types_Default;
         public int Options = Options_Default;

@@ -94,7 +94,7 @@ public class Session
   public void PersistData(BinaryWriter writer)
   {
     writer.Write((UInt32)uiEvents.Length);
-    foreach (uint item in uiEvents) writer.Write((UInt32)item);
+    foreach (uint item in uiEvents) writer.Write(item);
     writer.Write((UInt64)startedOn.Value.Ticks);
     writer.Write((UInt64)stoppedOn.Value.Ticks);
   }
@@ -107,7 +107,7 @@ public class Session
     for (int i = 0; i < MaxEventID; i++)
     {
       if (i >= num) break;
-      uiEvents[i] = (uint)reader.ReadUInt32();
+      uiEvents[i] = reader.ReadUInt32();
     }
     startedOn = new DateTime((long)reader.ReadUInt64());
     stoppedOn = new DateTime((long)reader.ReadUInt64());

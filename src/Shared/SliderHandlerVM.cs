@@ -16,7 +16,7 @@ namespace EldaTro.Shared
     public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
     #endregion INotifyPropertyChanged stuff
 
-    public int SliderValue = (int)Prefs2.ThumbSize;
+    public int SliderValue = Prefs2.ThumbSize;
 
     private int _ThumbRows = 1;
     public int ThumbRows

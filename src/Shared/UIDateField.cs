@@ -77,7 +77,7 @@ namespace EldaTro.Shared
       base.Init(reason);
       // Our VM is able to store noMatchDates. Purge them (before anything is being shown),
       // because we don't need 'em.
-      DateTimes.RemoveNoMatchDates((List<KeyValuePair<DateTime, int>>)dropMenu.ValuesAndCounts);
+      DateTimes.RemoveNoMatchDates(dropMenu.ValuesAndCounts);
       // Items must be built after the purge so no removed date shows up as a caption.
       DateField.Items = DateTimes.GetCaptionStrings(false, dropMenu.ValuesAndCounts); // Use humanized captions and let results be SORTED
       // Since the list received from VM is sorted, here we only can get minValue at first item and mixValue at last item, both are quite straightforward, right?

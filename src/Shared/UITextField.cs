@@ -83,7 +83,7 @@ namespace EldaTro.Shared
       base.Init(reason);
       // Our VM is able to store noMatchValues. Purge them (before anything is being shown),
       // because we don't need 'em.
-      Strings.RemoveNoMatchStrings((List<KeyValuePair<string, int>>)dropMenu.ValuesAndCounts);
+      Strings.RemoveNoMatchStrings(dropMenu.ValuesAndCounts);
       // Items are the keys left after the purge, in the VM's order.
       TextField.Items = dropMenu.ValuesAndCounts.Select(x => x.Key).ToList();
       // With several values the last listed key is preselected, otherwise the first; IndexOf
