@@ -232,7 +232,7 @@ namespace EldaTro
                     foundVisibleButtons[j] = true;
                     // Offset from the leftmost visible control to the first control's x; e.g.
                     // first at 10, leftmost visible at 40, so every control moves by -30.
-                    xOffsets[j] = (float) ((float) rows[j][0].Frame.X - results[0]);
+                    xOffsets[j] = (float) rows[j][0].Frame.X - results[0];
                 }
             }
 

@@ -65,7 +65,7 @@ namespace EldaTro
 				// refreshed, then are turned on again; nothing turns them back on if that first
 				// refresh throws.
 				notify_refresh = false;
-				VM = new SyncPageVM(((NSDMViewController)this.ViewController).App);
+				VM = new SyncPageVM(this.ViewController.App);
 				Refresh();
 				notify_refresh = true;
 
