@@ -130,8 +130,6 @@ namespace EldaTro.Shared {
             double sumOfY = 0;
             double sumOfXSq = 0;
             double sumOfYSq = 0;
-            double ssX = 0;
-            double ssY = 0;
             double sumCodeviates = 0;
             double sCo = 0;
             double count = exclusiveEnd - inclusiveStart;
@@ -145,8 +143,6 @@ namespace EldaTro.Shared {
                 sumOfXSq += x * x;
                 sumOfYSq += y * y;
             }
-            ssX = sumOfXSq - ((sumOfX * sumOfX) / count);
-            ssY = sumOfYSq - ((sumOfY * sumOfY) / count);
             double rNumerator = (count * sumCodeviates) - (sumOfX * sumOfY);
             double rDenom = (count * sumOfXSq - (sumOfX * sumOfX)) * (count * sumOfYSq - (sumOfY * sumOfY));
             double sCoNumerator = (sumOfY * sumOfXSq) - (sumOfX * sumCodeviates);
