@@ -709,7 +709,7 @@ namespace EldaTro
             var origWidth = sourceImage.Width;
             var origHeight = sourceImage.Height;
 
-            NSImageRep rep = null;
+            NSImageRep rep;
 
             if (origWidth <= maxPixels && origHeight <= maxPixels)
             {

@@ -193,7 +193,7 @@ namespace EldaTro.Shared {
             ScanState scanState = ScanState.LookingForStartTag;
             var rdfTagStart = "<rdf:RDF";
             var rdfTagEnd = "</rdf:RDF>";
-            var dotIdx = 0;
+            int dotIdx;
             var rdfIdx = 0;
             var tag = new StringBuilder();
             int len;

@@ -50,7 +50,7 @@ namespace EldaTro.Shared
 			{
 			//First we need to build new Statement records out of this TSV file.  A TSV may hold more than one
 			//Statement (one per contract and royalty month), each with the Sale records of its rows
-			StatementInfo statementInfo = null;
+			StatementInfo statementInfo;
 
 			byte[] fileHash;
 

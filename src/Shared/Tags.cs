@@ -258,7 +258,7 @@ namespace EldaTro.Shared
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                Tag tag = null;
+                Tag tag;
                 // TryGetValue throws on a null key, so callers must not pass null text.
                 _Dict.TryGetValue(text, out tag);
 
@@ -289,7 +289,7 @@ namespace EldaTro.Shared
             if (tag.Text == null)
                 return;
 
-            Tag tag_old = null;
+            Tag tag_old;
             _Dict.TryGetValue(tag.Text, out tag_old);
 
             // Update entry
