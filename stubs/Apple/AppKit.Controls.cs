@@ -72,14 +72,13 @@ namespace AppKit
         public static class Notifications
         {
             internal const string TextDidChange = "NSControlTextDidChangeNotification";
-
-            public static NSObject ObserveTextDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
-                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(TextDidChange), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
-
             internal const string TextDidEndEditing = "NSControlTextDidEndEditingNotification";
 
-            public static NSObject ObserveTextDidEndEditing(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
-                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(TextDidEndEditing), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
+            public static NSObject ObserveTextDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler) => Observe(TextDidChange, objectToObserve, handler);
+            public static NSObject ObserveTextDidEndEditing(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler) => Observe(TextDidEndEditing, objectToObserve, handler);
+
+            internal static NSObject Observe(string name, NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
+                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(name), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
         }
 
         public bool Enabled { get; set; } = true;
@@ -292,7 +291,7 @@ namespace AppKit
             internal const string SelectionDidChange = "NSComboBoxSelectionDidChangeNotification";
 
             public static NSObject ObserveSelectionDidChange(NSObject objectToObserve, EventHandler<NSNotificationEventArgs> handler)
-                => NSNotificationCenter.DefaultCenter.AddObserver(new NSString(SelectionDidChange), n => handler(null, new NSNotificationEventArgs(n)), objectToObserve);
+                => NSControl.Notifications.Observe(SelectionDidChange, objectToObserve, handler);
         }
 
         void RaiseSelectionChanged()
