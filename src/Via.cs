@@ -364,16 +364,16 @@ namespace EldaTro
 				return;
 			}
 
+			// Any other navigation is handled here and not loaded in the web view.
+			WebPolicyDelegate.DecisionIgnore(decisionToken);
+
 			// Any host other than web.local, or a URL with no host, opens in the default
 			// application through NSWorkspace.
 			if (host == null || host != "web.local")
 			{
 				NSWorkspace.SharedWorkspace.OpenUrl(request.Url);
-				WebPolicyDelegate.DecisionIgnore(decisionToken);
 				return;
 			}
-
-			WebPolicyDelegate.DecisionIgnore(decisionToken);
 
 			var components = request.Url.PathComponents;
 			if (components == null || components.Length < 2)

@@ -28,16 +28,11 @@ namespace WebKit
         }
     }
 
-    /// <summary>The token of one navigation's policy decision: it keeps what the delegate decided.</summary>
-    public class WebPolicyDecisionToken : NSObject
-    {
-        public string Decision { get; internal set; }
-    }
-
     public class WebPolicyDelegate : NSObject
     {
-        public static void DecisionUse(NSObject decisionToken) { if (decisionToken is WebPolicyDecisionToken t) t.Decision = "use"; }
-        public static void DecisionIgnore(NSObject decisionToken) { if (decisionToken is WebPolicyDecisionToken t) t.Decision = "ignore"; }
+        /// <summary>Headless, no load waits on a navigation's decision, so the answer is not kept.</summary>
+        public static void DecisionUse(NSObject decisionToken) { }
+        public static void DecisionIgnore(NSObject decisionToken) { }
 
         public virtual void DecidePolicyForNavigation(WebView webView, NSDictionary actionInformation, NSUrlRequest request, WebFrame frame, NSObject decisionToken) { }
         public virtual void DecidePolicyForNewWindow(WebView webView, NSDictionary actionInformation, NSUrlRequest request, string newFrameName, NSObject decisionToken) { }
@@ -68,13 +63,8 @@ namespace WebKit
             return "";
         }
 
-        /// <summary>Test hook: a click on a link to url, handed to the PolicyDelegate as WebKit would;
-        /// gives the token that holds the delegate's decision.</summary>
-        public WebPolicyDecisionToken SimulateNavigation(NSUrl url, NSDictionary actionInformation = null)
-        {
-            var token = new WebPolicyDecisionToken();
-            PolicyDelegate?.DecidePolicyForNavigation(this, actionInformation ?? new NSDictionary(), new NSUrlRequest(url), MainFrame, token);
-            return token;
-        }
+        /// <summary>Test hook: a click on a link to url, handed to the PolicyDelegate as WebKit would.</summary>
+        public void SimulateNavigation(NSUrl url, NSDictionary actionInformation = null)
+            => PolicyDelegate?.DecidePolicyForNavigation(this, actionInformation ?? new NSDictionary(), new NSUrlRequest(url), MainFrame, null);
     }
 }
