@@ -424,9 +424,9 @@ namespace EldaTro
 				var buttonsSuperView = (((MultiPanelVM<T>)ScrollView.DocumentView.Subviews[0]
 							as NSDMBox).ContentView.Subviews[0] as MultiPanelVM<T>);
 
-				// The button lives inside the first box's content. A different trailing top-level
-				// view is removed first.
-				if (ScrollView.DocumentView.Subviews.Last() != buttonsSuperView)
+				// The button lives inside the first box's content. A button left trailing at the
+				// top level is removed first.
+				if (ScrollView.DocumentView.Subviews.Last() == ShowMoreButton)
 					ScrollView.DocumentView.Subviews.Last().RemoveFromSuperview();
 
 				buttonsSuperView.AddSubview(ShowMoreButton);

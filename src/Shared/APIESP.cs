@@ -194,8 +194,9 @@ namespace EldaTro.Shared {
 			{
 				using(var responseMessage = await Retry.Async(async () =>
 				{
-					var loginUri = new Uri(this.BaseUrl + loginPath + "?username=" + Uri.EscapeDataString(username ?? string.Empty) + "&password=" + Uri.EscapeDataString(password ?? string.Empty) + "&return_path=" + Uri.EscapeDataString(returnPath ?? string.Empty));
-					return await this.Client.GetAsync(loginUri, cancellationToken).ConfigureAwait(false);
+					var loginUri = new Uri(this.BaseUrl + loginPath + "?return_path=" + Uri.EscapeDataString(returnPath ?? string.Empty));
+					var credentials = new FormUrlEncodedContent(new Dictionary<string, string> { ["username"] = username ?? string.Empty, ["password"] = password ?? string.Empty });
+					return await this.Client.PostAsync(loginUri, credentials, cancellationToken).ConfigureAwait(false);
 				})){
 					if(responseMessage.StatusCode == HttpStatusCode.Found)
 					{

@@ -80,6 +80,7 @@ namespace EldaTro.Shared
 																Done(this, EventArgs.Empty);
 																};
 			ok.WhenClicked					+= Ok_Clicked;
+			batchFormVM.Changed				+= BatchForm_Changed;
 
 			batchFormVM.ModelToView(Batch, null);
 

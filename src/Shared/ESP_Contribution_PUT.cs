@@ -588,11 +588,11 @@ namespace EldaTro.Shared
 						city = prop.Value?.ToString();
 						break;
 
-					// Numerator and denominator both write media_format, so only the one met last
-					// survives, never the pair.
+					// The frame rate is the numerator over the denominator, set once both are known.
 					case MetaPropKind_.video_rate_num_:
 					case MetaPropKind_.video_rate_den_:
-						media_format = prop.Value?.ToString();
+						if (asset.Data.Properties.TryGetValue(MetaPropKind_.video_rate_num_, out var rateNum) && asset.Data.Properties.TryGetValue(MetaPropKind_.video_rate_den_, out var rateDen))
+							frame_rate = (Convert.ToDouble(rateNum.Value) / Convert.ToDouble(rateDen.Value)).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case MetaPropKind_.source_file_:
@@ -616,7 +616,7 @@ namespace EldaTro.Shared
 					case MetaPropKind_.caption_:
 					case MetaPropKind_.description_:
 					case MetaPropKind_.extended_description_en_:
-					case MetaPropKind_.add_media_title_:
+					case MetaPropKind_.add_media_caption_:
 						{
 						switch(prop.Status)
 							{
@@ -631,10 +631,10 @@ namespace EldaTro.Shared
 						break;
 						}
 
-					// Title and add-media caption feed the headline under the same status rule as
+					// Title and add-media title feed the headline under the same status rule as
 					// the caption.
 					case MetaPropKind_.title_:
-					case MetaPropKind_.add_media_caption_:
+					case MetaPropKind_.add_media_title_:
 						{
 						switch(prop.Status)
 							{

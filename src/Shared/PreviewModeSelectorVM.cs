@@ -104,7 +104,7 @@ namespace EldaTro.Shared
 
     public class AssetViewSelectorVM : ViewSelectorVM
     {
-        protected override ViewSectionID ViewSectionID { get; }
+        protected override ViewSectionID ViewSectionID { get; } = ViewSectionID.Asset;
 
         [MethodImpl(MethodImplOptions.NoInlining)] public override void Localize()
         {

@@ -145,7 +145,7 @@ namespace EldaTro.Shared {
     }
     public string PublicThumbURL {
       get {
-        return FirstAsset?.ThumbnailUrl ?? "/img/ClosedReview.svg";
+        return Assets.FirstOrDefault()?.ThumbnailUrl ?? "/img/ClosedReview.svg";
       }
     }    
     public string LargeThumbFilePath {

@@ -268,14 +268,10 @@ namespace EldaTro.Shared
 
 					for (int monthIdx = maxMonthIdx; monthIdx >= minMonthIdx; --monthIdx) {
 
-						// get count data for month
-
-						if (!months.TryGetValue(monthIdx, out CountsPerType countsForMonth)) {
-							countsForMonth = new CountsPerType();
-						}
+						// No editorial asset is an illustration, so this row's cells stay empty.
 
 						tableDates.Append(@"
-						<td class='leg'>" + (countsForMonth.EditorialVideo > 0 ? countsForMonth.EditorialVideo.ToString() : "") + @"</td>");
+						<td class='leg'></td>");
 					}
 
 					tableDates.Append(@"

@@ -16,7 +16,7 @@ namespace EldaTro.Shared
 		protected Dictionary<long,V36TagRef> MarkedForAddition;
 
 		/// <summary>
-		/// Counts pending additions too, even though they are not yet written by PersistData.
+		/// Counts pending additions too; PersistData writes them with the saved refs.
 		/// </summary>
 		public int Count { get { return this.Refs.Count + (this.MarkedForAddition?.Count ?? 0); } }
 
@@ -35,9 +35,9 @@ namespace EldaTro.Shared
 
 		protected override void PersistData( BinaryWriter writer )
 			{
-			// Only Refs are written; entries still in MarkedForAddition are not persisted.
-			writer.Write(this.Refs.Count);
-			foreach ( var tag in this.Refs.Values )
+			// Pending additions are written after the saved refs.
+			writer.Write(this.Count);
+			foreach ( var tag in this.Refs.Values.Concat(this.MarkedForAddition?.Values ?? Enumerable.Empty<V36TagRef>()) )
 				tag.Persist(writer);
 			}
 

@@ -33,20 +33,19 @@ namespace EldaTro.Shared
 		private string _raster_file_name;
 		private string _raster_mime_type;
 
-		public string submission_batch_id { set { _submission_batch_id = value; } }
-		public string upload_bucket { set { _upload_bucket = value; } }
-		public string file_name { set { _file_name = value; } }
-		public string mime_type { set { _mime_type = value; } }
-		public string raster_file_name { set { _raster_file_name = value; } }
-		public string raster_mime_type { set { _raster_mime_type = value; } }
+		public string submission_batch_id { get { return _submission_batch_id; } set { _submission_batch_id = value; } }
+		public string upload_bucket { get { return _upload_bucket; } set { _upload_bucket = value; } }
+		public string file_name { get { return _file_name; } set { _file_name = value; } }
+		public string mime_type { get { return _mime_type; } set { _mime_type = value; } }
+		public string raster_file_name { get { return _raster_file_name; } set { _raster_file_name = value; } }
+		public string raster_mime_type { get { return _raster_mime_type; } set { _raster_mime_type = value; } }
 
 		//----------------------------
 		public ESP_ContributionCreate(Asset asset, string bucket)
 		{
 			upload_bucket = bucket;
 			file_name = asset.S3KeyName;
-			// Reads the backing field just set through the property, since the property has no
-			// getter.
+			// Reads the backing field just set through the property.
 			mime_type = MimeTypes.GetMimeType(_file_name);
 
 			// With no separate contents file, the raster fields repeat the main file's name and

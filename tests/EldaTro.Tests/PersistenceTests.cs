@@ -218,5 +218,13 @@ namespace EldaTro.Tests
 				Assert.Throws<PersistIdException>(() => new Admin().Unpersist(new BinaryReader(stream), PersistableRootObject.PersistID_Admin));
 			}
 		}
+
+		[Fact]
+		public void TagRefsAddedBeforeASaveAreWritten()
+		{
+			var refs = new V36TagRefs();
+			refs.Add(new V36TagRef(1, 7, false));
+			Assert.Equal(1, ReadBack(Write(refs), new V36TagRefs(), 0).Count);
+		}
 	}
 }
