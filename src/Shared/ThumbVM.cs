@@ -18,6 +18,7 @@ namespace EldaTro.Shared
 		protected string _FilePath;
 		protected bool ThumbBusy;
 		protected bool ThumbRequested;
+		protected TimeSpan RequestedTimecode;
 		public TimeSpan ClipLength;
 		public double Framerate = 0;
 		public TimeSpan? Timecode = null;
@@ -85,18 +86,21 @@ namespace EldaTro.Shared
 			{
 				var frameTime = (float)timecode.TotalSeconds;
 
-				// If a frame is already being extracted, this call marks a request and waits by
-				// polling every 10 ms until the running loop finishes.
+				// If a frame is already being extracted, this call marks a request with its
+				// timecode and waits by polling every 10 ms until the running loop, which shows
+				// the latest request, finishes.
 				if (ThumbBusy)
 				{
+					RequestedTimecode = timecode;
 					ThumbRequested = true;
 
 					while (ThumbBusy)
 						await Task.Delay(10);
+					return null;
 				}
 
-				// The loop repeats extraction while new requests arrive during a run, and only the
-				// last completed pass sets Timecode.
+				// The loop repeats extraction for the latest request while new requests arrive
+				// during a run, and only the last completed pass sets Timecode.
 				while (true)
 				{
 					ThumbBusy = true;
@@ -113,6 +117,7 @@ namespace EldaTro.Shared
 
 					if (ThumbRequested)
 					{
+						timecode = RequestedTimecode;
 						frameTime = (float)timecode.TotalSeconds;
 					}
 					else

@@ -255,6 +255,13 @@ namespace EldaTro.Tests
 				Assert.Null(asset.PosterFrame);
 				program.OnMainThread(() => { slider.DoubleValue = 1; slider.PerformClick(null); });
 				Assert.True(ProgramRunner.WaitFor(() => asset.PosterFrame == TimeSpan.FromSeconds(1)), asset.PosterFrame?.ToString());
+				// Moves made while a frame is extracted: the last one is kept.
+				foreach (double position in new[] { 2.0, 0, 2, 0, 2 })
+				{
+					program.OnMainThread(() => { slider.DoubleValue = position; slider.PerformClick(null); });
+					System.Threading.Thread.Sleep(20);
+				}
+				Assert.True(ProgramRunner.WaitFor(() => asset.PosterFrame == TimeSpan.FromSeconds(2)), asset.PosterFrame?.ToString());
 				program.OnMainThread(() => Main.Undo(null));
 				Assert.Null(asset.PosterFrame);
 			}
