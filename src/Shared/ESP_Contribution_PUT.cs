@@ -591,7 +591,8 @@ namespace EldaTro.Shared
 					// The frame rate is the numerator over the denominator, set once both are known.
 					case MetaPropKind_.video_rate_num_:
 					case MetaPropKind_.video_rate_den_:
-						if (asset.Data.Properties.TryGetValue(MetaPropKind_.video_rate_num_, out var rateNum) && asset.Data.Properties.TryGetValue(MetaPropKind_.video_rate_den_, out var rateDen))
+						var rates = asset.Data.Properties;
+						if (rates.TryGetValue(MetaPropKind_.video_rate_num_, out var rateNum) && rates.TryGetValue(MetaPropKind_.video_rate_den_, out var rateDen))
 							frame_rate = (Convert.ToDouble(rateNum.Value) / Convert.ToDouble(rateDen.Value)).ToString("0.###", System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
