@@ -70,10 +70,11 @@ namespace EldaTro.Tests
 				Assert.True(ProgramRunner.WaitFor(() => briefs.Grid.ItemCount == 2));
 				var webView = ProgramRunner.Outlet<WebKit.WebView>(briefs, "webViewInfo");
 				program.OnMainThread(() => ProgramRunner.Outlet<NSDMTableView>(briefs, "grid").SelectRow(briefs.Grid.Items.ToList().IndexOf(harbour), false));
+				string page = "";
 				Assert.True(ProgramRunner.WaitFor(() => webView.LastRequestUrl != null
-					&& File.ReadAllText(webView.LastRequestUrl.Path).Contains("src='file://" + harbour.LargeThumbFilePath + "'")), program.Output.ToString());
+					&& (page = File.ReadAllText(webView.LastRequestUrl.Path)).Contains("src='file://" + harbour.LargeThumbFilePath + "'")), program.Output.ToString());
 				// The brief's body is shown as the HTML it is.
-				Assert.Contains("<div class=\"fr_cover\"><p class=\"mediumtext fr_justify\">Boats at first light</p>", File.ReadAllText(webView.LastRequestUrl.Path));
+				Assert.Contains("<div class=\"fr_cover\"><p class=\"mediumtext fr_justify\">Boats at first light</p>", page);
 			}
 			finally
 			{

@@ -192,9 +192,11 @@ namespace EldaTro.Tests
 			{
 				var webView = ProgramRunner.Outlet<WebKit.WebView>(pane, "webViewInfo");
 				string Page() => webView.LastRequestUrl == null ? "" : System.IO.File.ReadAllText(webView.LastRequestUrl.Path);
-				Assert.True(ProgramRunner.WaitFor(() => Page().Contains("<li>Harbour</li>") && Page().Contains("<li>Lighthouse</li>")), Page());
+				// The page is read once per try: a refresh may be rewriting the file.
+				string page = "";
+				Assert.True(ProgramRunner.WaitFor(() => (page = Page()).Contains("<li>Harbour</li>") && page.Contains("<li>Lighthouse</li>")), page);
 				// The edit button runs the grid's Edit command on the selection.
-				Assert.Contains("{cmd:" + (int)AssetGridCommand.Edit, Page());
+				Assert.Contains("{cmd:" + (int)AssetGridCommand.Edit, page);
 			}, "Harbour", "Lighthouse");
 		}
 	}
